@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.Assertions;
+using UnityEngine.UI;
+using Zenject;
+using PLAYMAKER;
+using DOTrackingEnums;
+
+[RequireComponent(typeof(RigidBodyObservable))]
+[RequireComponent(typeof(BoxCollider))]
+public class DumperCallZoneDescriptor : MonoBehaviour {
+    /// <summary>
+    /// Lane index of the dump-truck lane tied to this trigger zone.
+    /// </summary>
+    public int LaneID;
+}

@@ -1,0 +1,14 @@
+using ProSimuladorDLL;
+using System.Security.Cryptography;
+using systemCheckDLL;
+using UnityEngine;
+
+
+public interface IConnectionManager{
+	
+	/// <summary>
+	/// Request and reply are both XML carried as plain strings.
+	/// </summary>
+	string Call(string xml);
+	string GetGroupErrorCode();
+}

@@ -1,0 +1,12 @@
+using TellaDor.Services.Infraction;
+using UnityEngine;
+
+public abstract class InfractionFSM : InfractionMonobehaviour
+{
+    public abstract void SetInfraction(bool isInfraction);
+    public override void Dispose()
+    {
+        // Disposing destroys the whole GameObject, not only this component.
+        GameObject.Destroy(gameObject);
+    }
+}

@@ -1,0 +1,16 @@
+using HutongGames.PlayMaker;
+using UnityEngine;
+using TellaDor.Configuration;
+using Joint = TellaDor.Utils.Joint;
+using Zenject;
+using TellaDor.Element;
+using TellaDor.Login;
+using TellaDor.Log;
+
+/// <summary>
+/// Declares no members, so attaching it adds no behaviour.
+/// </summary>
+public class InitialFSM : MonoBehaviour 
+{
+   
+}

@@ -1,0 +1,13 @@
+using System;
+using JetBrains.Annotations;
+using UnityEngine;
+using UnityEngine.Rendering;
+using Object = System.Object;
+
+/// <summary>
+/// Pairs an identifier with a visibility flag that starts as visible.
+/// </summary>
+public class InstrVisiblesPair {
+	public string identifier;
+	public bool visible = true;
+}

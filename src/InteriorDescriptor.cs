@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+[DisallowMultipleComponent]
+public class InteriorDescriptor : BaseVehicleDescriptor
+{
+    public List<Transform> rearviews = new List<Transform>();
+
+    public override bool ValidateDescriptor()
+    {
+        // Both a missing list and an empty one fail, so the interior always needs at least one
+        // rearview transform.
+        if (ObjectUtil.IsNull(rearviews) || rearviews.Count == 0)
+        {
+            ValidateMsg = "Rearviews list in Interior descriptor is empty. Please fill";
+            return false;
+        }
+
+        return base.ValidateDescriptor();
+    }
+}

@@ -1,0 +1,5 @@
+namespace MovementEffects
+{
+    // Timing Segments
+    public enum Segment { Update, FixedUpdate, LateUpdate, SlowUpdate }
+}

@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using Perception.Stimulus;
+using UnityEngine;
+using System.Linq;
+
+namespace Perception.Sensor
+{
+	/// <summary>
+	/// Watches stop-trigger objects seen by sight and raises events when the player passes through
+	/// one it was facing at the time of detection.
+	/// </summary>
+	[Serializable]
+	public class StopTriggerSensor : SensorBase
+	{
+
+        bool isInDictionary;
+        Dictionary<GameObject, RigidBodyObservable> _stopTriggersObservables;
+
+        SightStimulus _stimulusDetected;
+
+        GameObject stimulusGO;
+        float range = 20;
+
+        private IEnumerable<SightStimulus> EntitiesDetected { get; set; }
+
+		public event Action onStopTriggerEnterFromRightAngle;
+		public event Action onStopTriggerExit;
+
+		public void Init(IEnumerable<SightStimulus> entitiesDetected)
+		{
+            _stopTriggersObservables = new Dictionary<GameObject, RigidBodyObservable>();
+			EntitiesDetected = entitiesDetected;
+        }
+
+		public override void Update()
+		{
+			if (!enabled) return;
+
+			CheckEntities();
+		}
+
+		private void CheckEntities()
+		{
+			// Every stimulus is visited each frame, and the last one visited stays in the shared
+			// fields that the exit handler reads.
+			foreach (var stim in EntitiesDetected)
+            {
+                _stimulusDetected = stim;
+                // Assumes Source is a Transform, which holds for SightStimulus.
+                stimulusGO = (stim.Source as Transform).gameObject;
+
+                isInDictionary = _stopTriggersObservables.Keys.Contains(stimulusGO);
+
+				if (!isInDictionary)
+				{
+					var isStop = ObjectUtil.IsNotNull(stim.multiTag) &&
+								 stim.multiTag.Tags.Contains(Tags.StopTrigger);
+					// Heading must be within 18 degrees of the trigger's forward for the trigger
+					// to be subscribed to.
+					var is45Degrees = stim.YAngleDiff() <= 18;
+
+					if (isStop && is45Degrees && !isInDictionary)
+					{ 
+						var compo = stimulusGO.GetComponent<RigidBodyObservable>();
+						// Registered even when the component is missing, so the object is never
+						// checked again.
+						AddObservable(stimulusGO, compo);
+                    }
+				}
+			}
+		}
+
+		void OnStopTriggerEnterFromRightAngle(Collider col, GameObject self)
+		{
+			if (col.CompareTag("Player"))
+				onStopTriggerEnterFromRightAngle();
+		}
+
+		void OnStopTriggerExit(Collider col, GameObject self)
+		{
+			if(col.CompareTag("Player"))
+			{
+                // Uses the stimulus from the latest frame's loop, not necessarily the trigger that
+                // was exited.
+                var isAcute = _stimulusDetected.YAngleDiff() <= 18;
+                if (isAcute)
+                    onStopTriggerExit();
+
+                // Removes the entry so that the trigger can be picked up again on a later pass.
+                RemoveObservable(stimulusGO, _stopTriggersObservables[stimulusGO]);
+			}
+		}
+
+		private void RemoveObservable(GameObject go, RigidBodyObservable rigidbodyObservable)
+		{
+            if (ObjectUtil.IsNotNull(rigidbodyObservable))
+            {
+                rigidbodyObservable.OnTriggerEnterObserver -= OnStopTriggerEnterFromRightAngle;
+                rigidbodyObservable.OnTriggerExitObserver -= OnStopTriggerExit;
+            }
+            // Removal runs even with no component, keeping the dictionary consistent with
+            // AddObservable.
+            _stopTriggersObservables.Remove(go);
+		}
+
+		private void AddObservable(GameObject go, RigidBodyObservable rigidbodyObservable)
+		{
+            if (ObjectUtil.IsNotNull(rigidbodyObservable))
+            {
+                rigidbodyObservable.OnTriggerEnterObserver += OnStopTriggerEnterFromRightAngle;
+                rigidbodyObservable.OnTriggerExitObserver += OnStopTriggerExit;
+            }
+            _stopTriggersObservables.Add(go, rigidbodyObservable);
+		}
+
+		public override void FinalizeInScene()
+		{
+			// After this, Update or the trigger handlers would dereference null.
+			_stopTriggersObservables.Clear();
+			_stopTriggersObservables = null;
+		}
+	}
+}

@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using TellaDor.Services;
+using UnityEngine;
+
+namespace Perception
+{
+    /// <summary>
+    /// Forwards tunnel entry by the main camera's collider to its perception controller.
+    /// </summary>
+    public class TunnelTrigger : MonoBehaviour
+    {
+
+        IAWSCameraService _cameraService;
+        /// <summary>
+        /// Static: the first trigger initialised fills it for all triggers; later calls are
+        /// ignored.
+        /// </summary>
+        static Dictionary<Collider, BasePerceptionController> dict;
+        IAWSPIPOCameraService _pipoCameraService;
+        public void InitializeInScene(IAWSCameraService cameraService)
+        {
+            if (dict == null)
+            {
+                _cameraService = cameraService;
+
+                dict = new Dictionary<Collider, BasePerceptionController>();
+                Collider col = _cameraService.MainCamera.GetComponent<LogicCamera>().CameraCollider;
+                BasePerceptionController perceptionController = _cameraService.MainCamera.GetComponent<LogicCamera>().PerceptionController;
+                dict.Add(col, perceptionController);
+            }
+        }
+
+        public void OnDestroy()
+        {
+            // Any trigger's destruction clears the shared map; OnTriggerEnter throws on null until
+            // a trigger is initialised again.
+            if(dict != null)
+            {
+                dict.Clear();
+                dict = null;
+            }
+        }
+
+        private void OnTriggerEnter(Collider c)
+        {
+            foreach (KeyValuePair<Collider, BasePerceptionController> itrate in dict)
+            {
+                // Only the registered camera collider reacts; other colliders are ignored.
+                if (itrate.Key == c)
+                {
+                    itrate.Value.OnTunnel();
+                    break;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace TellaDor.Configuration
+{
+    public interface IBindingDefinition
+    {
+        /// <summary>
+        /// Adds this definition's bindings to the supplied Zenject container.
+        /// </summary>
+        void Bind(Zenject.DiContainer container);
+    }
+}

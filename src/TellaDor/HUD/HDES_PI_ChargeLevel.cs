@@ -1,0 +1,16 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TellaDor.HUD{
+    /// <summary>
+    /// One button per load level, from 0 to 100 percent in 25-percent steps.
+    /// </summary>
+    public class HDES_PI_ChargeLevel : AbstractHComponentDescriptor {
+
+        public Selectable Charge00Button;
+        public Selectable Charge25Button;
+        public Selectable Charge50Button;
+        public Selectable Charge75Button;
+        public Selectable Charge100Button;
+    }
+}

@@ -1,0 +1,7 @@
+namespace TellaDor.Services.Network.Messages
+{
+    public class EmptyNetMessage : BaseNetMessage
+    {
+        public EmptyNetMessage() : base() { }
+    }
+}

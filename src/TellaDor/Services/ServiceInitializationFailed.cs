@@ -1,0 +1,30 @@
+using System;
+
+namespace TellaDor.Services
+{
+	/// <summary>
+	/// This event should be fired to notice all objects subscribed to it that this service has failed at some step of his initialization
+	/// </summary>
+	public delegate void ServiceInitializationFailed (ServiceInitFailEvent reason);
+	
+
+	/// <summary>
+	/// Wraps the failure reason so subscribers can log or display it.
+	/// </summary>
+	public class ServiceInitFailEvent : EventArgs 
+	{
+		protected string m_Reason;
+
+
+		public ServiceInitFailEvent (string m_Reason)
+		{
+			this.m_Reason = m_Reason;
+		}
+
+		public string Reason {
+			get {
+				return m_Reason;
+			}
+		}
+	}
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace VehicleDatabase
+{
+	public class VehicleDatabaseException : Exception
+	{
+		public VehicleDatabaseException(string msg)
+			: base(msg)
+		{
+		}
+	}
+}

@@ -1,0 +1,27 @@
+using VehicleDatabase.DataModel;
+using VehicleDynamics;
+
+namespace VehicleDatabase
+{
+  /// <summary>
+  /// Base for helpers that read settings from an ItemWithVariables. Subclasses must set item in
+  /// Init before any member is used.
+  /// </summary>
+  public abstract class VehicleHelper
+  {
+    protected ItemWithVariables item;
+    public abstract void Init(UserData userData, int id);
+
+    public int Id { get { return this.item.id; } }
+
+    /// <summary>
+    /// Any entry with the IsBus id marks a bus; its value is not read.
+    /// </summary>
+    public bool IsBus()
+    {
+      return this.item.values.ExistsId((int)VehicleDataType.IsBus);
+    }
+
+    public SerializedSettings SerializedSettings { get { return (this.item.values.Exists((int)VehicleDataType.SerializedSettings)) ? this.item.values.ReadObject((int)VehicleDataType.SerializedSettings) as SerializedSettings : null; } }
+  }
+}

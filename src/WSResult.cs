@@ -1,0 +1,108 @@
+using UnityEngine;
+
+/// <summary>
+/// Outcome of one call. The error fields are filled in by WS.SetWSResult only when IsError is true.
+/// </summary>
+public class WSResult
+{
+    private WS  m_WS;
+
+    private int m_ReturnIntCode;
+
+    private string m_ResultMessage;
+
+    private string m_GroupErrorCode;
+
+    private string m_ErrorCode;
+
+    private string m_ErrorMessage;
+
+    private bool m_HastToInterrupt;
+
+    public WSResult(int returnIntCode, WS ws)
+    {
+        // Negative codes are stored as positive, so -1 becomes 1.
+        m_ReturnIntCode = Mathf.Abs(returnIntCode);
+        m_WS = ws;
+    }
+
+    public WSResult(int returnIntCode, string resultMessage, WS ws)
+    {
+        m_ReturnIntCode = Mathf.Abs(returnIntCode);
+        m_ResultMessage = resultMessage;
+        m_WS = ws;
+    }
+
+    public WS GetWS()
+    {
+        return m_WS;
+    }
+
+	public int GetReturnCode()
+	{
+		return m_ReturnIntCode;
+	}
+
+    public void SetResultMessage(string resultMessage)
+    {
+        m_ResultMessage = resultMessage;
+    }
+
+	public string GetResultMessage()
+	{
+		return m_ResultMessage;
+	}
+
+    public void SetGroupErrorCode(string groupErrorCode)
+    {
+        m_GroupErrorCode = groupErrorCode;
+    }
+
+    public string GetGroupErrorCode()
+    {
+        return m_GroupErrorCode;
+    }
+
+    public void SetErrorCode(string errorCode)
+    {
+        m_ErrorCode = errorCode;
+    }
+
+    public string GetErrorCode()
+    {
+        return m_ErrorCode;
+    }
+
+    public void SetErrorMessage(string errorMessage)
+    {
+        m_ErrorMessage = errorMessage;
+    }
+
+    public string GetErrorMessage()
+    {
+        return m_ErrorMessage;
+    }
+    
+    public void SetHasToInterrupt(bool hasToInterrupt)
+    {
+        m_HastToInterrupt = hasToInterrupt;
+    }
+
+    public bool GetHasToInterrupt()
+    {
+        return m_HastToInterrupt;
+    }
+
+    /// <summary>
+    /// The owning WS decides what counts as an error, so a WSResult needs a non-null ws.
+    /// </summary>
+    public bool IsError()
+    {
+        return m_WS.IsError(m_ReturnIntCode);
+    }
+
+	public override string ToString()
+	{
+        return "[" + m_WS + ".WSResult] " + m_ReturnIntCode + ": " + m_ResultMessage + " " + m_GroupErrorCode + "." + m_ErrorCode + " (" + m_ErrorMessage + ")";
+	}
+}
