@@ -3,12 +3,6 @@ using System;
 namespace TellaDor.Services
 {
 	/// <summary>
-	/// This event should be fired to notice all objects subscribed to it that this service has failed at some step of his initialization
-	/// </summary>
-	public delegate void ServiceInitializationFailed (ServiceInitFailEvent reason);
-	
-
-	/// <summary>
 	/// Wraps the failure reason so subscribers can log or display it.
 	/// </summary>
 	public class ServiceInitFailEvent : EventArgs 
