@@ -3,7 +3,6 @@ using UnityEngine;
 using TellaDor.Log;
 using TellaDor.Services;
 using TellaDor.Exceptions;
-using ProSimuladorServicos.WS;
 
 /// <summary>
 /// Login call. The request is the serialized RequestMessage, the reply's ReturnCode becomes the

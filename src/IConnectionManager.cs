@@ -1,6 +1,5 @@
 using ProSimuladorDLL;
 using System.Security.Cryptography;
-using systemCheckDLL;
 using UnityEngine;
 
 

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using UnityEngine;
 using TellaDor.Log;
-using ProSimuladorServicos.WS;
 
 /// <summary>
 /// Student picture call. Its error codes are based at 5400, the same base SocratesInitialLoginWS

@@ -4,7 +4,6 @@ using UnityEngine;
 using TellaDor.Log;
 using TellaDor.Exceptions;
 using TellaDor.Services;
-using ProSimuladorServicos.WS;
 
 /// <summary>
 /// Session end call. Its error codes are based at 5300.
