@@ -158,8 +158,6 @@ namespace UnityEngine
             }
         }
 
-        public float determinant => (float)Det(ToArray());
-
         public Matrix4x4 inverse => Inverse(this);
 
         /// <summary>General inverse by Gauss-Jordan elimination with partial pivoting; zero if singular.</summary>
@@ -193,39 +191,6 @@ namespace UnityEngine
                 for (int j = 0; j < 4; j++)
                     res[i, j] = (float)a[i, 4 + j];
             return res;
-        }
-
-        private double[,] ToArray()
-        {
-            var a = new double[4, 4];
-            for (int i = 0; i < 4; i++)
-                for (int j = 0; j < 4; j++)
-                    a[i, j] = this[i, j];
-            return a;
-        }
-
-        private static double Det(double[,] a)
-        {
-            double det = 1;
-            for (int c = 0; c < 4; c++)
-            {
-                int pivot = c;
-                for (int r = c + 1; r < 4; r++)
-                    if (Math.Abs(a[r, c]) > Math.Abs(a[pivot, c])) pivot = r;
-                if (a[pivot, c] == 0) return 0;
-                if (pivot != c)
-                {
-                    for (int j = 0; j < 4; j++) { double t = a[c, j]; a[c, j] = a[pivot, j]; a[pivot, j] = t; }
-                    det = -det;
-                }
-                det *= a[c, c];
-                for (int r = c + 1; r < 4; r++)
-                {
-                    double f = a[r, c] / a[c, c];
-                    for (int j = c; j < 4; j++) a[r, j] -= f * a[c, j];
-                }
-            }
-            return det;
         }
 
         public bool Equals(Matrix4x4 other)

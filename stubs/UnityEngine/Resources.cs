@@ -24,12 +24,14 @@ namespace UnityEngine
         private static string Normalise(string path) => (path ?? "").Replace('\\', '/').Trim('/');
 
         /// <summary>Stand-in: makes an asset loadable by path; it is named after the path's last part. A GameObject
-        /// becomes a prefab template: a root outside every scene, never active in a hierarchy (components it had
-        /// get OnDisable; components added after registering get no Awake) - Instantiate makes live copies.</summary>
+        /// (a component stands for its object) becomes a prefab template: a root outside every scene, never active
+        /// in a hierarchy (components it had get OnDisable; components added after registering get no Awake);
+        /// Instantiate makes live copies.</summary>
         public static void Register(string path, Object asset)
         {
             path = Normalise(path);
             if ((object)asset == null) throw new ArgumentNullException(nameof(asset));
+            if (asset is Component component) asset = component.gameObject;
             asset.name = path.Substring(path.LastIndexOf('/') + 1);
             if (asset is GameObject go) MakeTemplate(go);
             s_Registered[path] = asset;
