@@ -1,4 +1,3 @@
-using Rewired.Data.Mapping;
 using TellaDor.Services.AWSCamera;
 using System.Collections;
 using System.Collections.Generic;

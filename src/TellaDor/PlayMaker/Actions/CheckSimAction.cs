@@ -2,7 +2,6 @@ using TellaDor.HUD;
 using Zenject;
 using HutongGames.PlayMaker;
 using Rewired;
-using Rewired.Data.Mapping;
 using TellaDor.Factories;
 using TellaDor.Services;
 using TellaDor.Events;
