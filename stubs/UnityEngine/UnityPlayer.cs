@@ -1,6 +1,7 @@
 // Part of the Unity engine stand-in, NOT Unity API: the player loop driver that the start and the tests
 // call. A frame: advance Time; pending scene loads; Start; fixed steps (FixedUpdate, then
-// WaitForFixedUpdate coroutines) while fixed time lags behind; Start for late-enabled scripts; Update;
+// WaitForFixedUpdate coroutines) while fixed time lags behind; Start for late-enabled scripts; BeforeUpdate
+// hook; Update;
 // Invoke calls; coroutines (null, WaitForSeconds, waits); LateUpdate; WaitForEndOfFrame coroutines;
 // OnApplicationQuit when Quit was called; pending Destroy calls.
 using System;
@@ -23,6 +24,10 @@ namespace UnityEngine
 
         /// <summary>Raised by Reset after the engine is cleared, so other stand-ins can clear their statics.</summary>
         public static event Action Resetting;
+
+        /// <summary>Raised each frame just before the Update phase, for engine-side work of other stand-ins
+        /// (e.g. dispatching received network messages on the main thread).</summary>
+        public static event Action BeforeUpdate;
 
         private static bool s_QuitHandled;
 
@@ -47,6 +52,7 @@ namespace UnityEngine
                 }
             }
             Lifecycle.RunStarts();
+            BeforeUpdate?.Invoke();
             Lifecycle.RunUpdate(i => i.Update);
             Invoker.Run();
             CoroutineScheduler.RunFrame();
