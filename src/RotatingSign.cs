@@ -1,6 +1,3 @@
-using DG.Tweening;
-using Tobii.Gaming;
-using UniRx;
 using UnityEngine;
 using UnityEngine.Events;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DG.Tweening;
 using TellaDor.Apps;
 using TellaDor.Services;
 using TellaDor.Vehicles;

@@ -7,8 +7,6 @@ using System.Xml.Serialization;
 using System.Collections.Generic;
 using System.Collections;
 using System.Runtime.Remoting.Messaging;
-using DG.Tweening.Core;
-using DG.Tweening;
 using Zenject;
 using Rewired;
 

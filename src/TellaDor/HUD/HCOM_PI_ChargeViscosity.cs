@@ -1,7 +1,6 @@
 using UnityEngine;
 using TellaDor.Services;
 using Zenject;
-using DG.Tweening;
 using UnityEngine.UI;
 
 namespace TellaDor.HUD

@@ -1,5 +1,4 @@
 using System;
-using DG.Tweening;
 using TellaDor.Configuration;
 using TellaDor.Utils;
 using UnityEngine;

@@ -1,7 +1,5 @@
 using System;
 using console;
-using DotRecast.Detour;
-using DotRecast.Recast;
 using UnityEngine;
 using Zenject;
 using DOTrackingEnums;

@@ -3,7 +3,6 @@ using Rewired;
 using Zenject;
 using UnityEngine;
 using TellaDor.Core;
-using LeapInternal;
 using TellaDor.ExerciseDefinition.Scenario.Triggers;
 using TellaDor.Services.Statistics;
 using TellaDor.Services.Interop;

@@ -12,7 +12,6 @@ using UnityEngine.PostProcessing;
 using VehicleDynamics;
 using Zenject;
 using Perception;
-using AK.Wwise;
 namespace TellaDor.Services
 {
     public class LogicCamera : MonoBehaviour, ILogicCamera {

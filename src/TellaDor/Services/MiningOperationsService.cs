@@ -1,7 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using DotRecast.Detour;
-using DotRecast.Recast;
 using DOTrackingEnums;
 using TellaDor.Services.Network.Messages;
 using TellaDor.SimulatorModes;

@@ -13,7 +13,6 @@ using TellaDor.UI.Injectors;
 using TellaDor.Vehicles;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using DG.Tweening;
 using TellaDor.Assets;
 using TellaDor.Log;
 using TellaDor.Mouse;

@@ -8,7 +8,6 @@ using TellaDor.UI.Home;
 using TellaDor.UI.Injectors;
 using TellaDor.Vehicles;
 using UnityEngine;
-using DG.Tweening;
 using HutongGames.PlayMaker.Actions;
 using Rewired;
 using TellaDor.UI.Fade.Camera;

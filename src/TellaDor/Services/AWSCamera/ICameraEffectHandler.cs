@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 using TellaDor.Services.EnvironmentService;
 
 namespace TellaDor.Services.AWSCamera
