@@ -3,7 +3,6 @@ using Zenject;
 using System.Collections;
 using UnityEngine.Networking;
 using VehicleDynamics;
-using norderen.common.NetGameObjects;
 
 /// <summary>
 /// On remote clients, keeps this object parented to the main vehicle whose net id the authority

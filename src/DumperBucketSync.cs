@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Networking;
-using norderen.common.NetGameObjects;
 
 internal class DumperBucketSync : NetAuthorityBehaviour {
 

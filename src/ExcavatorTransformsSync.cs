@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Networking;
-using norderen.common.NetGameObjects;
 
 /// <summary>
 /// Registers each moving excavator part as a network child: the boom and bucket cylinders, the

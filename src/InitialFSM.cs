@@ -3,7 +3,6 @@ using UnityEngine;
 using TellaDor.Configuration;
 using Joint = TellaDor.Utils.Joint;
 using Zenject;
-using TellaDor.Element;
 using TellaDor.Login;
 using TellaDor.Log;
 

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Utils;
 
 /// <summary>
 /// Shared serializable parts for arm machinery, with no behaviour of its own.

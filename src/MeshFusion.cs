@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using ELROREN.Actions;
 
 [ExecuteInEditMode]
 public class MeshFusion : MonoBehaviour, IMetaObserver

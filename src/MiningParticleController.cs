@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using DOTrackingEnums;
-using PLAYMAKER;
 using UnityEngine;
 using Zenject;
 using VehicleDynamics;

@@ -1,4 +1,3 @@
-using DOTrackingEnums;
 using UnityEngine;
 
 /// <summary>

@@ -3,11 +3,8 @@ using TellaDor.Log;
 using TellaDor.Services;
 using VehicleDynamics;
 using TellaDor.SimulatorModes;
-using ModelObjectCreator;
 using TellaDor.HUD;
 using Zenject;
-using TellaDor.Telemetry;
-using TellaDor.Scenario.ReplaySystem.Saver;
 
 /// <summary>
 /// Places a rearview camera under this pivot, binds it to the vehicle's render texture and

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using VehicleDynamics.SurfaceCast.SurfacesBehaviour;
 
 [DisallowMultipleComponent]
 public class SnowPlowDescriptor : BaseVehicleDescriptor

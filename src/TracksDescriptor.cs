@@ -1,5 +1,4 @@
 using UnityEngine;
-using Utils;
 
 [DisallowMultipleComponent]
 public class TracksDescriptor : BaseVehicleDescriptor

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using TellaDor.Apps;
 using TellaDor.Services;
 using TellaDor.Vehicles;
 using UnityEngine;

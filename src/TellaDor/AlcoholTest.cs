@@ -1,4 +1,3 @@
-using TellaDor.Strategies;
 using System.Xml.Serialization;
 
 namespace TellaDor

@@ -1,4 +1,3 @@
-using Logging;
 using TellaDor;
 using TellaDor.Services;
 using TellaDor.Services.Network.Messages;

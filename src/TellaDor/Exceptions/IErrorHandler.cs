@@ -1,7 +1,6 @@
 using UnityEngine;
 using Zenject;
 using TellaDor.ZMS;
-using TellaDor.Orchestrator;
 using TellaDor.Configuration;
 using TellaDor.EventLog;
 

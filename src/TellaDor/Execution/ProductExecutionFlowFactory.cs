@@ -1,5 +1,4 @@
 using TellaDor.Configuration;
-using TellaDor.Utils;
 using Zenject;
 
 namespace TellaDor.Execution

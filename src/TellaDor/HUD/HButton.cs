@@ -1,4 +1,3 @@
-using TellaDor.Localization;
 using TellaDor.Services;
 using TellaDor.ZMS;
 using UnityEngine;

@@ -5,7 +5,6 @@ using System;
 using UnityEngine.UI;
 
 using TellaDor.Services;
-using TellaDor.Logger;
 using VehicleDynamics;
 
 namespace TellaDor.HUD

@@ -1,6 +1,5 @@
 using UnityEngine.UI;
 using Zenject;
-using TellaDor.Logger;
 using TellaDor.Services;
 
 namespace TellaDor.HUD

@@ -2,11 +2,8 @@ using System.Collections.Generic;
 using VehicleDynamics.Breakdown;
 using Zenject;
 using UnityEngine.UI;
-using VehicleDynamics.Vehicles;
-using VehicleDynamics.Management;
 using UnityEngine;
 using TellaDor.Services;
-using TellaDor.Blackboards;
 
 
 namespace TellaDor.HUD

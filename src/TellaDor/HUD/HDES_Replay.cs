@@ -1,4 +1,3 @@
-using TellaDor.ExerciseDescription;
 using TellaDor.ZMS;
 using UnityEngine;
 using UnityEngine.EventSystems;

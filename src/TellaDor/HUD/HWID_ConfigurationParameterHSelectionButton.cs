@@ -1,10 +1,7 @@
 using System;
-using HUD;
 using TellaDor.Configuration;
 using TellaDor.HUD;
-using TellaDor.Localization;
 using TellaDor.Services;
-using TellaDor.Tools;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine;

@@ -1,8 +1,5 @@
-using HUD;
 using TellaDor.Configuration;
 using TellaDor.HUD;
-using TellaDor.Localization;
-using TellaDor.Tools;
 using UnityEngine.UI;
 using UnityEngine;
 using Zenject;

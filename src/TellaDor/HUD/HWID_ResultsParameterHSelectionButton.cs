@@ -1,6 +1,5 @@
 using System;
 using TellaDor.Configuration;
-using TellaDor.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;

@@ -1,6 +1,4 @@
-using RLogging;
 using TellaDor.Services;
-using Simulator.TruckStorage;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using TellaDor.Services;
 using TellaDor.Services.Telemetry;
-using TellaDor.Services.Communication;
-using TellaDor.Session.Data;
 using System.Collections.Generic;
 using Zenject;
 

@@ -1,4 +1,3 @@
-using TellaDor.MathLib;
 using System.Net.Sockets;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Zenject;
-using TellaDor.UI;
 using TellaDor.Exceptions;
 using TellaDor.Log;
 using TellaDor.Services.AssetBundleSystem;

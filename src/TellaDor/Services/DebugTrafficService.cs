@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using VehicleDynamics;
 using Zenject;
 using TellaDor.SimulatorModes;
-using TellaDor.VRInput.Service;
 using UnityEngine;
 using VehicleFactory;
 

@@ -1,12 +1,8 @@
 using System;
-using console;
 using UnityEngine;
 using Zenject;
-using DOTrackingEnums;
-using vehiclephysics;
 using VehicleDynamics;
 using UnityEngine.Networking;
-using JALTALORNetworking.JALTALORMessages;
 using TellaDor.Services.Network.Messages;
 using TellaDor.SimulatorModes;
 using Assets.tellador.platform.DeformableMeshes;

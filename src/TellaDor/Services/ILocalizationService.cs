@@ -1,5 +1,4 @@
 using System;
-using TellaDor.Services.Locale;
 
 namespace TellaDor.Services
 {

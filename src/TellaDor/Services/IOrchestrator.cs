@@ -1,5 +1,4 @@
 using System;
-using TellaDor.CacheManager;
 
 namespace TellaDor.Services
 {

@@ -1,6 +1,5 @@
 using TellaDor.Configuration;
 using UnityEngine;
-using TellaDor.Services.SessionModel;
 using TellaDor.Services.Statistics;
 
 namespace TellaDor.Services

@@ -1,5 +1,4 @@
 using System;
-using TellaDor.AI.MassTraffic;
 using TellaDor.Configuration;
 using UnityEngine;
 

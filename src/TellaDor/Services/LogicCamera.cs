@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using HutongGames.PlayMaker;
-using ScreenConfiguration;
 using TellaDor.Log;
 using TellaDor.Services.AWSCamera;
 using UnityEngine;

@@ -1,15 +1,12 @@
 using System.Collections;
 using System.Collections.Generic;
-using DOTrackingEnums;
 using TellaDor.Services.Network.Messages;
 using TellaDor.SimulatorModes;
 using UnityEngine;
 using UnityEngine.Rendering;
 using UnityEngine.Networking;
-using vehiclephysics;
 using VehicleDynamics;
 using Zenject;
-using Assets.platform.ScriptableTypes;
 using Assets.tellador.platform.DeformableMeshes;
 
 namespace TellaDor.Services {

@@ -1,17 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TellaDor.Scenario.ReplaySystem;
 using TellaDor.SimulatorModes;
 using UnityEngine;
-using TellaDor.Services.GUI;
 using TellaDor.HUD;
 using TellaDor.Log;
-using TellaDor.Services.InputMap;
-using TellaDor.Kernel;
 using VehicleDynamics;
 using VehicleFactory;
-using TellaDor.Services.GUI.Core;
 using Zenject;
 
 namespace TellaDor.Services

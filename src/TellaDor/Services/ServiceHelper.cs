@@ -1,5 +1,4 @@
 using System;
-using Common.Xml;
 using System.Collections.Generic;
 
 using UnityEngine;

@@ -5,7 +5,6 @@ using System.Net.Sockets;
 using TellaDor.Configuration;
 using TellaDor.Exceptions;
 using TellaDor.Log;
-using TellaDor.Services.Simfleet;
 using Zenject;
 
 namespace TellaDor.Services

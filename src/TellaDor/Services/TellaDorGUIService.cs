@@ -1,4 +1,3 @@
-using TellaDor.Device;
 using TellaDor.Exceptions;
 using TellaDor.Factories;
 using TellaDor.HUD;

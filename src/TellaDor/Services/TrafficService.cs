@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using TellaDor.VehicleDynamics;
 using TellaDor.Services.Network;
-using TellaDor.Services.Input;
 using TellaDor.Services.Network.Messages;
 using UnityEngine;
 using UnityEngine.Events;

@@ -6,7 +6,6 @@ using UnityEngine.Audio;
 using VehicleDynamics;
 using VehicleFactory;
 using Zenject;
-using TellaDor.UnityObjectHandler;
 using TellaDor.Services.EnvironmentService;
 
 namespace TellaDor.Services {

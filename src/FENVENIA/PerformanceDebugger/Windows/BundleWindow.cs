@@ -1,7 +1,6 @@
 using System.Collections;
 using FENVENIA.PerformanceDebugger.Helpers;
 using TellaDor;
-using TellaDor.Enums;
 using TellaDor.Services;
 using UnityEngine;
 using Zenject;

@@ -2,7 +2,6 @@ using HutongGames.PlayMaker;
 using UnityEngine;
 using VehicleDynamics;
 using Zenject;
-using VehicleDynamics.IModel;
 
 namespace TellaDor.PlayMaker.Actions
 {

@@ -2,11 +2,9 @@ using System;
 using HutongGames.PlayMaker;
 using TellaDor;
 using TellaDor.HUD;
-using TellaDor.Net;
 using TellaDor.PlayMaker;
 using TellaDor.Services;
 using TellaDor.Services.Interop;
-using TellaDor.Utils;
 using Zenject;
 
 namespace TellaDor.PlayMaker.Actions

@@ -1,11 +1,8 @@
 using HutongGames.PlayMaker;
 using TellaDor;
-using TellaDor.DomainModel;
-using TellaDor.Net;
 using TellaDor.PlayMaker;
 using TellaDor.Services;
 using TellaDor.Services.Interop;
-using TellaDor.Utils;
 using Zenject;
 
 namespace TellaDor.PlayMaker.Actions

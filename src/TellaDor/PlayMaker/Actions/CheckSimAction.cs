@@ -5,22 +5,10 @@ using Rewired;
 using Rewired.Data.Mapping;
 using TellaDor.Factories;
 using TellaDor.Services;
-using TellaDor.Events;
-using TellaDor.UI;
-using TellaDor.UI.Audio.GUI;
-using TellaDor.UI.Components;
-using TellaDor.UI.Injectors;
 using TellaDor.Vehicles;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using TellaDor.Assets;
 using TellaDor.Log;
-using TellaDor.Mouse;
-using TellaDor.UI.Fade.Camera;
-using TellaDor.UI.Audio;
-using TellaDor.Events.GUICommand;
-using TellaDor.Events.PlayMaker;
-using TellaDor.UI.Settings;
 
 
 namespace TellaDor.PlayMaker.Actions

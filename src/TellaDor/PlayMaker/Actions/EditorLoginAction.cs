@@ -1,9 +1,6 @@
 using HutongGames.PlayMaker;
 using TellaDor;
-using TellaDor.DomainModel;
 using TellaDor.PlayMaker;
-using TellaDor.Net;
-using TellaDor.Utils;
 using Zenject;
 using TellaDor.HUD;
 using UnityEngine;

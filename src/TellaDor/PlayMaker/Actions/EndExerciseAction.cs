@@ -1,12 +1,9 @@
 using HutongGames.PlayMaker;
 using TellaDor;
-using TellaDor.DomainModel;
 using TellaDor.HUD;
-using TellaDor.Net;
 using TellaDor.PlayMaker;
 using TellaDor.Services;
 using TellaDor.Services.Interop;
-using TellaDor.Utils;
 using Zenject;
 
 namespace TellaDor.PlayMaker.Actions

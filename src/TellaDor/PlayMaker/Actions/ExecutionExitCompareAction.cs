@@ -1,6 +1,4 @@
-using TellaDor.DomainModel;
 using HutongGames.PlayMaker;
-using TellaDor.Net;
 
 namespace TellaDor.PlayMaker.Actions
 {

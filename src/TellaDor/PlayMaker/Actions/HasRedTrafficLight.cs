@@ -1,7 +1,5 @@
 using HutongGames.PlayMaker;
 using TellaDor;
-using TellaDor.Net;
-using TellaDor.Utils;
 using Zenject;
 
 namespace TellaDor.PlayMaker.Actions

@@ -1,7 +1,4 @@
 using HutongGames.PlayMaker;
-using TellaDor.DomainModel;
-using TellaDor.Net;
-using TellaDor.Utils;
 using Zenject;
 
 using UnityEngine;

@@ -1,8 +1,4 @@
 using HutongGames.PlayMaker;
-using TellaDor.DomainModel;
-using TellaDor.Engine;
-using TellaDor.Net;
-using TellaDor.Utils;
 
 namespace TellaDor.PlayMaker.Actions
 {

@@ -1,12 +1,9 @@
-using TellaDor.DomainModel;
 using HutongGames.PlayMaker;
 using TellaDor;
 using TellaDor.PlayMaker;
 using TellaDor.HUD;
-using TellaDor.Net;
 using TellaDor.Services;
 using TellaDor.Services.Interop;
-using TellaDor.Utils;
 using Zenject;
 
 namespace TellaDor.PlayMaker.Actions

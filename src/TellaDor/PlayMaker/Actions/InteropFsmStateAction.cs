@@ -2,10 +2,8 @@ using HutongGames.PlayMaker;
 using TellaDor.Configuration;
 using TellaDor.HUD;
 using TellaDor.Log;
-using TellaDor.Net;
 using TellaDor.Services;
 using TellaDor.Services.Interop;
-using TellaDor.Utils;
 using Zenject;
 
 namespace TellaDor.PlayMaker.Actions

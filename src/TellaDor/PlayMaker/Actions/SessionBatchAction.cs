@@ -1,23 +1,13 @@
 using HutongGames.PlayMaker;
 using TellaDor.Factories;
 using TellaDor.Services;
-using TellaDor.UI;
-using TellaDor.UI.Components;
-using TellaDor.UI.Factories;
-using TellaDor.UI.Home;
-using TellaDor.UI.Injectors;
 using TellaDor.Vehicles;
 using UnityEngine;
 using HutongGames.PlayMaker.Actions;
 using Rewired;
-using TellaDor.UI.Fade.Camera;
 using UnityEngine.UI;
 using Zenject;
 using TellaDor.PlayMaker;
-using TellaDor.PlayMaker.Events;
-using TellaDor.Events;
-using TellaDor.UI.Audio.GUI;
-using TellaDor.UI.Audio;
 
 namespace TellaDor.PlayMaker.Actions
 {

@@ -1,7 +1,5 @@
 using HutongGames.PlayMaker;
-using TellaDor.Net;
 using Zenject;
-using TellaDor.Utils;
 
 namespace TellaDor.PlayMaker.Actions
 {

@@ -1,5 +1,4 @@
 using HutongGames.PlayMaker;
-using TellaDor.Utils;
 using Zenject;
 
 namespace TellaDor.PlayMaker.Actions

@@ -7,7 +7,6 @@ namespace TellaDor.Services.AssetBundleSystem
     using System.Collections;
     using System.Collections.Generic;
     using System.Linq;
-    using BundleNetworkingSystem.Services.Networking.SmkNetwork;
     using TellaDor.Log;
     using TellaDor.Exceptions;
     using UnityEngine;

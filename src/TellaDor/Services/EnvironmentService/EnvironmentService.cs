@@ -1,4 +1,3 @@
-using LVR.Core.Rendering;
 using TellaDor.Configuration;
 using TellaDor.Services.Network;
 using TellaDor.Services.Network.Messages;

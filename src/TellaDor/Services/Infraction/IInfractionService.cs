@@ -1,6 +1,5 @@
 using System;
 using TellaDor.Configuration;
-using TellaDor.Services.EnumsModel;
 using TellaDor.Services.Infraction;
 using UnityEngine;
 

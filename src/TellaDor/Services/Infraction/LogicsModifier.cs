@@ -1,10 +1,5 @@
 using UnityEngine;
 using VehicleDynamics;
-using VehicleDynamics.Utils;
-using Commons.Utils;
-using TellaDor.Commons;
-using TellaDor.Commons.InversionOfControl;
-using TellaDor.Database;
 
 
 namespace TellaDor.Services.Infraction

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using TellaDor.Utils;
 using Zenject;
 using TellaDor.Services.Replay;
 

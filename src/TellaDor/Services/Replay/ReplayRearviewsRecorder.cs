@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using TellaDor.Logs;
 using TellaDor.Services.Replay.DataTypes;
 using Zenject;
 

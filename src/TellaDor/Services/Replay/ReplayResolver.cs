@@ -1,4 +1,3 @@
-using Smk;
 
 
 using UnityEngine;

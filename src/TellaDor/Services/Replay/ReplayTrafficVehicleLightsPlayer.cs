@@ -1,4 +1,3 @@
-using TellaDor.Logs;
 using TellaDor.Services.Replay.DataTypes;
 using UnityEngine;
 using System.IO;

@@ -2,7 +2,6 @@ using UnityEngine;
 using Zenject;
 using System;
 using VehicleDynamics;
-using TellaDor.Configuration.Input.Controllers;
 
 namespace TellaDor.Services.Audio.Managers
 {

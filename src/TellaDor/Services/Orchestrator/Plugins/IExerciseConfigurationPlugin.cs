@@ -1,4 +1,3 @@
-using TellaDor.SCORM;
 using System.Collections.Generic;
 
 namespace TellaDor.Services.Orchestrator.Plugins {

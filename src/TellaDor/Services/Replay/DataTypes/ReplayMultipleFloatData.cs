@@ -1,4 +1,3 @@
-using TellaDor.Utils;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;

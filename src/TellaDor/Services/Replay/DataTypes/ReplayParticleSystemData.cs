@@ -1,6 +1,5 @@
 using System.IO;
 using UnityEngine;
-using TellaDor.Utils;
 
 namespace TellaDor.Services.Replay.DataTypes
 {

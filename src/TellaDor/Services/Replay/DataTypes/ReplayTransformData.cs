@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using UnityEngine;
-using TellaDor.Utils;
 
 namespace TellaDor.Services.Replay.DataTypes
 {

@@ -1,4 +1,3 @@
-using TellaDor.Serializable;
 using UnityEngine;
 namespace Assets.platform.traffic.Core.iTS.Simple_Car_Physics.Scripts
 {
