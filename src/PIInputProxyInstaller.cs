@@ -16,7 +16,7 @@ public class PIInputProxyInstaller : SMKMonoInstaller
 		Container.Bind<EnvironmentInput>().AsSingle();
 		Container.Bind<ITickable>().To<EnvironmentInput>().AsSingle();
 		Container.Bind<IInitializable>().To<EnvironmentInput>().AsSingle();
-		Container.Bind<SpawnInput>().To().AsSingle();
+		Container.Bind<SpawnInput>().AsSingle();
 		Container.Bind<ITickable>().To<SpawnInput>().AsSingle();
 		Container.Bind<IInitializable>().To<SpawnInput>().AsSingle();
 		// Only SpawnInput is bound as IDisposable, because it is the only handler that unregisters
@@ -25,7 +25,7 @@ public class PIInputProxyInstaller : SMKMonoInstaller
 		// The cargo input is installed only for the product key "MQ".
 		if (Configuration.ProductModel.ProductKey == "MQ")
 		{
-			Container.Bind<MineSimCargoInput>().To().AsSingle();
+			Container.Bind<MineSimCargoInput>().AsSingle();
 			Container.Bind<ITickable>().To<MineSimCargoInput>().AsSingle();
 			Container.Bind<IInitializable>().To<MineSimCargoInput>().AsSingle();
 		}
