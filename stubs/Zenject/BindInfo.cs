@@ -22,8 +22,7 @@ namespace Zenject
         {
             Owner = owner;
             ContractTypes = new List<Type>(contractTypes);
-            Creator = (c, type, ctx, onCreated) => c.InstantiateInternal(type, null, onCreated);
-            CreationKey = "new";
+            SetCreator("new", null, (c, type, ctx, onCreated) => c.InstantiateInternal(type, null, onCreated));
         }
 
         public DiContainer Owner;

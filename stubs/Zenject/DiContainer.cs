@@ -143,6 +143,10 @@ namespace Zenject
                     foreach (Type concrete in info.ToTypes ?? new List<Type> { contract })
                     {
                         _providers.Add(new ProviderEntry { Contract = contract, Concrete = concrete, Info = info });
+                        if (info.Scope == ScopeTypes.Singleton && !info.IsInstance)
+                        {
+                            RegisterSingleton(concrete, info);
+                        }
                     }
                 }
             }
@@ -290,28 +294,14 @@ namespace Zenject
                 }
             }
 
-            var key = Tuple.Create(entry.Concrete, info.ConcreteIdentifier);
-            SingletonEntry single;
-            if (owner._singletons.TryGetValue(key, out single))
+            SingletonEntry single = owner._singletons[Tuple.Create(entry.Concrete, info.ConcreteIdentifier)];
+            if (single.Instance != null)
             {
-                if (!Equals(single.CreationKey, info.CreationKey))
-                {
-                    throw new ZenjectException("AsSingle was used more than once for type '" + entry.Concrete
-                        + "' with different creation methods.");
-                }
-                if (single.Instance == null && single.Creating)
-                {
-                    throw new ZenjectException("Circular dependency while making " + entry.Concrete);
-                }
-                if (single.Instance != null)
-                {
-                    return single.Instance;
-                }
+                return single.Instance;
             }
-            else
+            if (single.Creating)
             {
-                single = new SingletonEntry { CreationKey = info.CreationKey };
-                owner._singletons[key] = single;
+                throw new ZenjectException("Circular dependency while making " + entry.Concrete);
             }
             single.Creating = true;
             try
@@ -328,6 +318,22 @@ namespace Zenject
                 single.Creating = false;
             }
             return single.Instance;
+        }
+
+        /// <summary>AsSingle bindings of one concrete type (and concrete id) share one instance, so they must make it the same way.</summary>
+        void RegisterSingleton(Type concrete, BindInfo info)
+        {
+            var key = Tuple.Create(concrete, info.ConcreteIdentifier);
+            SingletonEntry single;
+            if (!_singletons.TryGetValue(key, out single))
+            {
+                _singletons[key] = new SingletonEntry { CreationKey = info.CreationKey };
+            }
+            else if (!Equals(single.CreationKey, info.CreationKey))
+            {
+                throw new ZenjectException("AsSingle was used more than once for type '" + concrete
+                    + "' with different creation methods.");
+            }
         }
 
         /// <summary>Makes every NonLazy binding's instance (the contexts call this after installing).</summary>
