@@ -424,6 +424,10 @@ namespace Zenject
 
         internal object InstantiateInternal(Type type, List<object> extraArgs, Action<object> onCreated)
         {
+            if (type == null)
+            {
+                throw new ZenjectException("Instantiate was given a null type.");
+            }
             if (type.IsAbstract || type.IsInterface)
             {
                 throw new ZenjectException("Cannot instantiate abstract type or interface '" + type + "'.");
