@@ -1,5 +1,4 @@
 using System;
-using LeapInternal;
 using TellaDor.SimulatorModes;
 using TellaDor.Services;
 using TellaDor.Services.Network;
