@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.Assertions;
 using UnityEngine.UI;
 using Zenject;
-using PLAYMAKER;
 using DOTrackingEnums;
 
 [RequireComponent(typeof(RigidBodyObservable))]

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DOTrackingEnums;
-using PLAYMAKER;
 using UnityEngine;
 using Zenject;
 using VehicleDynamics;

@@ -1,4 +1,3 @@
-using Fsm;
 using HutongGames.PlayMaker;
 using TellaDor.Services;
 using System.Collections;

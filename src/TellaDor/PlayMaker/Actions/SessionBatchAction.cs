@@ -9,7 +9,6 @@ using TellaDor.UI.Injectors;
 using TellaDor.Vehicles;
 using UnityEngine;
 using DG.Tweening;
-using HutongGames.PlayMaker.Actions;
 using Rewired;
 using TellaDor.UI.Fade.Camera;
 using UnityEngine.UI;
