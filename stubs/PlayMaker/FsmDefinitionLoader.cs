@@ -53,7 +53,7 @@ using UnityEngine;
 
 namespace HutongGames.PlayMaker
 {
-    public class FsmDefinitionException : Exception
+    internal class FsmDefinitionException : Exception
     {
         public FsmDefinitionException(string message)
             : base(message)
@@ -61,7 +61,7 @@ namespace HutongGames.PlayMaker
         }
     }
 
-    public static class FsmDefinitionLoader
+    internal static class FsmDefinitionLoader
     {
         private static readonly Dictionary<string, Type> typeCache = new Dictionary<string, Type>();
 
