@@ -1,4 +1,5 @@
 using HutongGames.PlayMaker;
+using TooltipAttribute = HutongGames.PlayMaker.TooltipAttribute;
 using Perception;
 using UnityEngine;
 using VehicleDynamics;

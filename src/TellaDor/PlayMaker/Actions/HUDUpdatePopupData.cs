@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using HutongGames.PlayMaker;
+using TooltipAttribute = HutongGames.PlayMaker.TooltipAttribute;
 using Zenject;
 using TellaDor.Services;
 using TellaDor.Log;

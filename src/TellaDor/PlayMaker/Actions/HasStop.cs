@@ -1,4 +1,5 @@
 using HutongGames.PlayMaker;
+using TooltipAttribute = HutongGames.PlayMaker.TooltipAttribute;
 using TellaDor.DomainModel;
 using TellaDor.Net;
 using TellaDor.Utils;

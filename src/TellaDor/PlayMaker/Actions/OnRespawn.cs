@@ -1,5 +1,6 @@
 using UnityEngine;
 using HutongGames.PlayMaker;
+using TooltipAttribute = HutongGames.PlayMaker.TooltipAttribute;
 using Zenject;
 using VehicleDynamics;
 using VehicleDynamics.Breakdown;
