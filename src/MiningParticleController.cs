@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DOTrackingEnums;
 using UnityEngine;
 using Zenject;
 using VehicleDynamics;

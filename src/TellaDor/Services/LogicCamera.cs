@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using HutongGames.PlayMaker;
-using ScreenConfiguration;
 using TellaDor.Log;
 using TellaDor.Services.AWSCamera;
 using UnityEngine;
@@ -12,7 +11,6 @@ using UnityEngine.PostProcessing;
 using VehicleDynamics;
 using Zenject;
 using Perception;
-using AK.Wwise;
 namespace TellaDor.Services
 {
     public class LogicCamera : MonoBehaviour, ILogicCamera {

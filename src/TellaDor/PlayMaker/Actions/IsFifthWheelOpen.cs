@@ -3,7 +3,6 @@ using HutongGames.PlayMaker;
 using TooltipAttribute = HutongGames.PlayMaker.TooltipAttribute;
 using Zenject;
 using VehicleDynamics;
-using TellaDor.Util;
 
 namespace TellaDor.PlayMaker.Actions
 {

@@ -4,7 +4,6 @@ using TooltipAttribute = HutongGames.PlayMaker.TooltipAttribute;
 using Zenject;
 using VehicleDynamics;
 using VehicleDynamics.Breakdown;
-using TellaDor.Util;
 
 namespace TellaDor.PlayMaker.Actions
 {
