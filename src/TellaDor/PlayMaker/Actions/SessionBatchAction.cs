@@ -3,7 +3,6 @@ using TellaDor.Factories;
 using TellaDor.Services;
 using TellaDor.Vehicles;
 using UnityEngine;
-using HutongGames.PlayMaker.Actions;
 using Rewired;
 using UnityEngine.UI;
 using Zenject;
