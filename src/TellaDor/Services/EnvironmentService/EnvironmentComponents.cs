@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.Rendering.PostProcessing;
 using Zenject;
 using Object = UnityEngine.Object;
 

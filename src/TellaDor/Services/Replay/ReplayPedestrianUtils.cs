@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.AI;
 using TellaDor.Services.Replay.DataTypes;
 
 namespace TellaDor.Services.Replay
