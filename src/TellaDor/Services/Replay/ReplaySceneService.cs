@@ -1,8 +1,6 @@
-using FMOD;
 
 
 
-using Smk;
 
 
 
