@@ -1,6 +1,5 @@
-// Stand-in for Unity's UnityEngine Caching, DynamicGI, ColorUtility and Network (legacy) statics: the
-// asset bundle cache is always empty, global illumination is not computed, HTML colour strings are parsed
-// for real, the network clock is the player's real time.
+// Stand-in for Unity's UnityEngine Caching, DynamicGI and ColorUtility statics: the asset bundle cache is
+// always empty, global illumination is not computed, HTML colour strings are parsed for real.
 using System.Globalization;
 
 namespace UnityEngine
@@ -72,11 +71,5 @@ namespace UnityEngine
                 default: return null;
             }
         }
-    }
-
-    public static class Network
-    {
-        /// <summary>Seconds of the player's real-time clock.</summary>
-        public static double time => Time.realtimeSinceStartup;
     }
 }
