@@ -20,4 +20,15 @@ public static class DictionaryExtensions
 
         return result;
     }
+
+    /// <summary>
+    /// Gives every key the same value; the keys stay as they are.
+    /// </summary>
+    public static void SetValueToAll<K, V>(this Dictionary<K, V> me, V value)
+    {
+        foreach (K key in me.Keys.ToList())
+        {
+            me[key] = value;
+        }
+    }
 }
