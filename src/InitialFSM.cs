@@ -1,7 +1,6 @@
 using HutongGames.PlayMaker;
 using UnityEngine;
 using TellaDor.Configuration;
-using Joint = TellaDor.Utils.Joint;
 using Zenject;
 using TellaDor.Element;
 using TellaDor.Login;

@@ -69,7 +69,7 @@ namespace TellaDor.HUD
 			newNavigation.mode = UnityEngine.UI.Navigation.Mode.Explicit;
 			// The configuration button is shown only when ConfigurationParams is non-null and has
 			// at least one entry; otherwise login is the only navigable button.
-			if (TellaDor.Util.ObjectUtil.IsNotNull(_configuration.ProductModel.ConfigurationParams) && _configuration.ProductModel.ConfigurationParams.Length > 0) {
+			if (ObjectUtil.IsNotNull(_configuration.ProductModel.ConfigurationParams) && _configuration.ProductModel.ConfigurationParams.Length > 0) {
 				newNavigation.selectOnDown = this.mainMenuDescriptor.configurationButton.GetComponent<UnityEngine.UI.Button>();
 				newNavigation.selectOnUp = this.mainMenuDescriptor.configurationButton.GetComponent<UnityEngine.UI.Button>();
 				this.mainMenuDescriptor.loginButton.navigation = newNavigation;
@@ -158,7 +158,7 @@ namespace TellaDor.HUD
 			this.mainMenuDescriptor.updateButton.gameObject.SetActive(true);
 			UnityEngine.UI.Navigation newNavigation = new UnityEngine.UI.Navigation();
 			newNavigation.mode = UnityEngine.UI.Navigation.Mode.Explicit;
-			if (TellaDor.Util.ObjectUtil.IsNotNull(_configuration.ProductModel.ConfigurationParams) && _configuration.ProductModel.ConfigurationParams.Length > 0) {
+			if (ObjectUtil.IsNotNull(_configuration.ProductModel.ConfigurationParams) && _configuration.ProductModel.ConfigurationParams.Length > 0) {
 				newNavigation.selectOnDown = this.mainMenuDescriptor.configurationButton.GetComponent<UnityEngine.UI.Button>();
 				newNavigation.selectOnUp = this.mainMenuDescriptor.updateButton.GetComponent<UnityEngine.UI.Button>();
 				this.mainMenuDescriptor.loginButton.navigation = newNavigation;

@@ -5,7 +5,6 @@ using TellaDor.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
-using Logger = TellaDor.Utils.Logger;
 
 namespace TellaDor.HUD
 {

@@ -27,7 +27,7 @@ namespace VehicleDynamics.Input
             inputService = input;
             // The enabled flag is read only once, at injection; toggling it later does not add or
             // remove a module.
-            inputModules = this.GetAllFields<BaseInputModule>().Where(inputModule=> inputModule.enabled).ToArray();
+            inputModules = ReflectionUtils.GetAllFields<BaseInputModule>(this).Where(inputModule=> inputModule.enabled).ToArray();
             inputModuleCount = inputModules.Length;
             for(int i = 0; i < inputModuleCount; i++)
             {

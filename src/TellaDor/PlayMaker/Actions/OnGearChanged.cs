@@ -2,7 +2,6 @@ using UnityEngine;
 using HutongGames.PlayMaker;
 using Zenject;
 using VehicleDynamics;
-using TellaDor.Util;
 
 namespace TellaDor.PlayMaker.Actions
 {

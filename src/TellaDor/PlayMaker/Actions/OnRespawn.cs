@@ -3,7 +3,6 @@ using HutongGames.PlayMaker;
 using Zenject;
 using VehicleDynamics;
 using VehicleDynamics.Breakdown;
-using TellaDor.Util;
 
 namespace TellaDor.PlayMaker.Actions
 {
