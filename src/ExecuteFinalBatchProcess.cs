@@ -16,10 +16,10 @@ public class ExecuteFinalBatchProcess : MonoBehaviour
             System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo();
             
             info.WindowStyle = System.Diagnostics.ProcessWindowStyle.Normal;
-            info.WorkingDirectory = FileNames.GetApplicationPath();
+            info.WorkingDirectory = FileNamesPaths.GetApplicationPath();
             // Plain string concatenation, so GetApplicationPath has to end with a directory
             // separator.
-            info.FileName = FileNames.GetApplicationPath() + "FinalBatch.bat";
+            info.FileName = FileNamesPaths.GetApplicationPath() + "FinalBatch.bat";
             info.Arguments = "";
 
             System.Diagnostics.Process.Start(info);

@@ -30,10 +30,10 @@ public class InitialChecker
         catch (System.Exception e)
         {
             string error = "InitialChecker: systemCheck creation failed.";
-            this.logger.LogException(new JALTALORException(7, 1, error + "\n" + e.ToString()));
+            this.logger.LogException(new SMKException(7, 1, error + "\n" + e.ToString()));
             logger.LogError(logTag, error);
             // Rethrown after logging, so an InitialChecker is never created without a systemCheck.
-            throw new JALTALORException(7, 1, error + "\n" + e.ToString());
+            throw new SMKException(7, 1, error + "\n" + e.ToString());
         }
     }
     /// <summary>
@@ -53,11 +53,11 @@ public class InitialChecker
         catch (System.Exception e)
         {
             string error = "InitialChecker: systemCheck check installation failed.";
-            this.logger.LogException(new JALTALORException(7, 2, error + "\n" + e.ToString()));
+            this.logger.LogException(new SMKException(7, 2, error + "\n" + e.ToString()));
             logger.LogError(logTag, error);
             // Check catches its own exceptions, so this mostly catches errors in reading
             // configuration.ProductModel.
-            throw new JALTALORException(7, 2, error + "\n" + e.ToString());
+            throw new SMKException(7, 2, error + "\n" + e.ToString());
         }
     }
 

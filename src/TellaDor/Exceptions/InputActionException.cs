@@ -5,7 +5,7 @@ namespace TellaDor.Exceptions
     /// <summary>
     /// Raised when a named action is missing in Rewired; reported with fixed group 20 and code 1.
     /// </summary>
-    public class InputActionException : JALTALORException
+    public class InputActionException : SMKException
     {
         /// <summary>
         /// The message argument is the action name and is embedded in the full text.

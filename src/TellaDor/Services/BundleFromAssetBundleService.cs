@@ -13,7 +13,7 @@ namespace TellaDor.Services
 	/// <summary>
 	/// Load Asset Bundles
 	/// </summary>
-	public class BundleFromAssetBundleService : JALTALORBehaviour, IBundleService, IGlobalService, IService
+	public class BundleFromAssetBundleService : SMKBehaviour, IBundleService, IGlobalService, IService
 	{
 		#region Members
 		[Inject] protected IErrorHandler errorHandler;
@@ -68,7 +68,7 @@ namespace TellaDor.Services
 		#endregion
 
 		#region MonoBehaviour
-		protected override void JALTALORAwake()
+		protected override void SMKAwake()
 		{
 			//Link the controller with the service.
 			bundleManager = GetComponentInChildren<BundleManager>();
@@ -125,7 +125,7 @@ namespace TellaDor.Services
 				errorHandler.RaiseError(21, 11, message);
 				if(OnServiceFailed != null)
 					OnServiceFailed(this, 21, 11, message);
-				((ILogger)logger).LogException(new JALTALORException(21, 11, message));
+				((ILogger)logger).LogException(new SMKException(21, 11, message));
 			}
 		}
 
@@ -382,7 +382,7 @@ namespace TellaDor.Services
 		#endregion
 
 		#region JALTALOR
-		public override void JALTALOROnDisable()
+		public override void SMKOnDisable()
 		{
 		}
 		#endregion

@@ -10,13 +10,13 @@ using Random = UnityEngine.Random;
 using Assets.tellador.platform.DeformableMeshes;
 
 namespace Assets.platform.installers {
-	public class MiningOperationsServiceInstaller : JALTALORMonoInstaller {
+	public class MiningOperationsServiceInstaller : SMKMonoInstaller {
 		[SerializeField]
 		GameObject _miningOperationsServicePrefab;
 
 		public override void InstallBindings() {
 
-			string _productKey = JALTALORMonoInstaller.Configuration.ProductModel.ProductKey;
+			string _productKey = SMKMonoInstaller.Configuration.ProductModel.ProductKey;
 
 			// Mining services are bound only for the MQ and MQPI product keys; other products get
 			// no binding.

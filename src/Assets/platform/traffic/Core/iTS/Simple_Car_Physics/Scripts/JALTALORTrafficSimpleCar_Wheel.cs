@@ -6,7 +6,7 @@ namespace Assets.platform.traffic.Core.iTS.Simple_Car_Physics.Scripts
     /// class to script the wheel, basically activate the wheel collider, disable the wheel if vehicle physics are
     /// super simple, and give movement visuals
     /// </summary>
-    public class JALTALORTrafficSimpleCar_Wheel : JALTALORBehaviour
+    public class JALTALORTrafficSimpleCar_Wheel : SMKBehaviour
     {
         private Rigidbody _vehicleRigidbody;
         [SerializeField]
@@ -30,11 +30,11 @@ namespace Assets.platform.traffic.Core.iTS.Simple_Car_Physics.Scripts
         public Transform VisualWheelTransform { get => _visualWheelTransform; set => _visualWheelTransform = value; }
         #endregion
 
-        public override void JALTALOROnDisable()
+        public override void SMKOnDisable()
         {
         }
 
-        protected override void JALTALORAwake()
+        protected override void SMKAwake()
         {
         }
 
@@ -43,7 +43,7 @@ namespace Assets.platform.traffic.Core.iTS.Simple_Car_Physics.Scripts
         /// <summary>
         /// Moves the visual wheel to match suspension compression and spins it by rpm.
         /// </summary>
-        public override void JALTALORUpdate()
+        public override void SMKUpdate()
         {
             WheelHit carHit;
             float carGroundDistance = 0;
@@ -72,7 +72,7 @@ namespace Assets.platform.traffic.Core.iTS.Simple_Car_Physics.Scripts
         }
 
         /// <summary>
-        /// Must be called before JALTALORUpdate has any effect. It enables the collider and stores
+        /// Must be called before SMKUpdate has any effect. It enables the collider and stores
         /// the wheel's rest position.
         /// </summary>
         public void Initialize()
