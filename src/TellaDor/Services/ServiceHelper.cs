@@ -20,19 +20,21 @@ namespace TellaDor.Services
 
 		public int AddInstance ( IService service )
 		{
-			return 1;
+			InstanceCounter[service.GetType()] = GetInstanceCounter(service) + 1;
+			return InstanceCounter[service.GetType()];
 		}
 
 
 		public bool HasBeenInstancedPreviously ( IService service )
 		{
-			return false;
+			return GetInstanceCounter(service) > 1;
 		}
 
 
 		public int GetInstanceCounter ( IService service )
 		{
-			return 0;
+			int count;
+			return InstanceCounter.TryGetValue(service.GetType(), out count) ? count : 0;
 		}
 
 
