@@ -1,14 +1,8 @@
 using System;
-using console;
-using DotRecast.Detour;
-using DotRecast.Recast;
 using UnityEngine;
 using Zenject;
-using DOTrackingEnums;
-using vehiclephysics;
 using VehicleDynamics;
 using UnityEngine.Networking;
-using JALTALORNetworking.JALTALORMessages;
 using TellaDor.Services.Network.Messages;
 using TellaDor.SimulatorModes;
 using Assets.tellador.platform.DeformableMeshes;
