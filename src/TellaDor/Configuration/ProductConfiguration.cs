@@ -24,7 +24,7 @@ namespace TellaDor.Configuration
         [XmlArrayItem(Type = typeof(InterfaceToSinglePrefabBindingDefinition))]
         [XmlArrayItem(Type = typeof(ToSingleBindingDefinition))]
         [XmlArrayItem(Type = typeof(ToSinglePrefabBindingDefinition))]
-        public IBindingDefinition[] bindings;
+        public ToSingleBindingDefinition[] bindings;
 
         public ProductConfiguration() { }
 
@@ -111,9 +111,9 @@ namespace TellaDor.Configuration
             Type interfaceImpl = Type.GetType(interfaceType);
             Type implementation = Type.GetType(implementationType);
             if (string.IsNullOrEmpty(identifier))
-                container.Bind(new Type[] { interfaceImpl }).AsSingle(implementation);
+                container.Bind(new Type[] { interfaceImpl }).To(implementation).AsSingle();
             else
-                container.Bind(new Type[] { interfaceImpl }).WithId(identifier).AsSingle(implementation);
+                container.Bind(new Type[] { interfaceImpl }).WithId(identifier).To(implementation).AsSingle();
 
         }
     }
