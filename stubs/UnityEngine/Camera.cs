@@ -59,6 +59,8 @@ namespace UnityEngine
         public DepthTextureMode depthTextureMode;
         public StereoTargetEyeMask stereoTargetEye = StereoTargetEyeMask.Both;
         public int targetDisplay;
+        /// <summary>The viewport on the display in normalised coordinates; plain data (points use the full pixel size).</summary>
+        public Rect rect = new Rect(0f, 0f, 1f, 1f);
         public RenderTexture targetTexture;
         private float m_Aspect = -1f;
         private bool m_CustomProjection;

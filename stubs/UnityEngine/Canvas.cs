@@ -41,6 +41,9 @@ namespace UnityEngine
             set => m_PlaneDistance = value;
         }
 
+        /// <summary>The display a screen-space overlay canvas is drawn on; plain data.</summary>
+        public int targetDisplay { get; set; }
+
         private void OnEnable() => FitScreen();
 
         /// <summary>A root overlay canvas covers the screen: a Screen.width x height rect, bottom-left at the origin.</summary>
