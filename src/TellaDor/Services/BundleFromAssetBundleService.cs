@@ -6,6 +6,7 @@ using Zenject;
 using TellaDor.Exceptions;
 using TellaDor.Log;
 using TellaDor.Services.AssetBundleSystem;
+using DistantLights;
 
 namespace TellaDor.Services
 {

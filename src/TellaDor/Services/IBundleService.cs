@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Zenject;
+using DistantLights;
 
 namespace TellaDor.Services
 {
