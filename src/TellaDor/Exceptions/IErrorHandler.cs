@@ -2,7 +2,6 @@ using UnityEngine;
 using Zenject;
 using TellaDor.ZMS;
 using TellaDor.Configuration;
-using TellaDor.EventLog;
 
 namespace TellaDor.Exceptions
 {
