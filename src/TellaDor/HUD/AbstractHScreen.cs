@@ -37,7 +37,7 @@ namespace TellaDor.HUD
 		[Inject(Id = "descriptorsToComponents")]
 		protected Dictionary<string, string> DescriptorToComponent;
 
-		protected Dictionary<string, IHComponent> _ComponentsRegistry;
+		protected Dictionary<string, IHComponent> _ComponentsRegistry = new Dictionary<string, IHComponent>();
 		
 		protected AbstractHComponentDescriptor[] _ComponentsDescriptors;
 
@@ -135,6 +135,7 @@ namespace TellaDor.HUD
                         AbstractHComponent subcomponent = (AbstractHComponent)container.InstantiateComponent(componentType, descriptor.gameObject);
                         subcomponent.InitializeComponent(this, descriptor);
                         componentsToShow.Add(subcomponent);
+                        RegisterComponent(subcomponent);
 					}
 					// This runs injection on the descriptor's object, after its handlers have been
 					// added.
@@ -195,7 +196,7 @@ namespace TellaDor.HUD
 		}
 
 		/// <summary>
-		/// Ids not in the registry are ignored. The registry must already be set.
+		/// Ids not in the registry are ignored.
 		/// </summary>
 		public void ShowComponent(string id)
 		{
@@ -220,10 +221,10 @@ namespace TellaDor.HUD
 		}
 
         /// <summary>
-        /// This adds to the copy returned by components, so the registry itself is left unchanged.
+        /// Registers the component under its ComponentID, for ShowComponent and HideComponent.
         /// </summary>
         public virtual void RegisterComponent(IHComponent component) {
-            components.Add(component);
+            _ComponentsRegistry[component.ComponentID] = component;
         }
 
         public virtual int GetMonitorIndexForThisScreen() {

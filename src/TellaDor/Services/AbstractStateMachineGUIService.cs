@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
-using Instruments.ViewControls;
 using TellaDor.Configuration;
 using TellaDor.Exceptions;
 using TellaDor.HUD;
@@ -13,7 +12,6 @@ using UnityEngine.Assertions;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Zenject;
-using AnimationEvents = Instruments.ViewControls.AnimationEvents;
 
 namespace TellaDor.Services
 {
@@ -127,6 +125,7 @@ namespace TellaDor.Services
             private set { _TypeHudElementsCache = value; }
         }
 
+        [Inject(Id = "descriptorsToComponents")]
         public Dictionary<string, string> DescriptorToComponent
         {
             get { return _DescriptorToComponent; }
@@ -910,7 +909,7 @@ namespace TellaDor.Services
 
         #region Device Events
 
-        protected void Awake()
+        protected override void SMKAwake()
         {
             animDefinitions = new Dictionary<string, IAnimDefinition>();
         }
@@ -967,7 +966,7 @@ namespace TellaDor.Services
             }
         }
 
-        protected virtual void OnDisable()
+        public override void SMKOnDisable()
         {
             ReleaseAtlas();
 

@@ -44,7 +44,7 @@ namespace TellaDor.Services
         /// Zenject fills this map from descriptor names to component names through the binding with
         /// this id.
         /// </summary>
-        [Inject(Id = "descriptorsToComponent")]
+        [Inject(Id = "descriptorsToComponents")]
         Dictionary<string, string> DescriptorToComponent { get; }
 
         /// <summary>

@@ -60,6 +60,7 @@ namespace TellaDor.Services
         /// </summary>
         public override void SMKOnDisable()
         {
+            base.SMKOnDisable();
             Resources.UnloadUnusedAssets();
             GC.Collect();
         }
