@@ -1,0 +1,199 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using TellaDor;
+using TellaDor.Configuration;
+using TellaDor.Exceptions;
+using TellaDor.Factories;
+using TellaDor.HUD;
+using TellaDor.Services;
+using TellaDor.Services.VR;
+using TellaDor.ZMS;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+using Zenject;
+
+namespace Simulator.Tests
+{
+    /// <summary>
+    /// The GUI service as the start binds it (from its prefab, with the camera service, the
+    /// descriptor map and the data folder's screens and popups).
+    /// </summary>
+    [Collection("Unity")]
+    public class GuiServiceTests
+    {
+        private DiContainer container;
+        private IGUIService gui;
+
+        private void Bind(string guiManagerConfig)
+        {
+            UnityPlayer.Reset();
+            Application.dataPath = DataPath();
+            if (guiManagerConfig != null)
+            {
+                Resources.Register("GUIManagerConfig", new TextAsset(guiManagerConfig));
+            }
+
+            container = new DiContainer();
+            container.Bind<IConfiguration>().FromInstance(Fake<IConfiguration>.With(
+                ("get_ProductModel", a => new ProductModelFromFile(new Dictionary<string, Param>())),
+                ("GetStrValue", a => (string)a[0] == "Configuration_ProxyAtlasImpl" ? typeof(ProxyAtlas).FullName : null)));
+            container.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With(("Get", a => "<" + a[0] + ">")));
+            container.Bind<IGlobalVRService>().FromInstance(Fake<IGlobalVRService>.With());
+            container.Bind<IInputService>().FromInstance(Fake<IInputService>.With());
+            container.Bind<IBundleService>().FromInstance(Fake<IBundleService>.With());
+            container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
+            container.Bind<IPOFactory>().To<POFactory>().AsSingle();
+            container.Bind(typeof(IGlobalCameraService), typeof(IGlobalService)).To<GlobalCameraService>().AsSingle();
+            DescriptorsToComponentsInstaller.Install(container);
+            container.Bind(typeof(IGUIService), typeof(IGlobalService)).To<SimulatorGUIService>().FromPrefabResource("GUIService").AsSingle();
+        }
+
+        private void Start(string guiManagerConfig = null)
+        {
+            Bind(guiManagerConfig);
+            container.Resolve<IGlobalCameraService>().GlobalInitialization();
+            gui = container.Resolve<IGUIService>();
+            gui.GlobalInitialization();
+            Assert.True(gui.IsServiceReady);
+        }
+
+        [Fact]
+        public void TheLoadingScreenShowsOnceTheGuiServiceIsReadyWhileTheGlobalServicesInitialise()
+        {
+            Bind(null);
+            container.Bind<List<Type>>().WithId("globalInitializationOrder").FromInstance(new List<Type> { typeof(IGlobalCameraService), typeof(IGUIService) });
+            container.Bind<ProductFsmFactory>().AsSingle();
+            container.Bind<IErrorHandler>().FromInstance(Fake<IErrorHandler>.With());
+            var orchestrator = container.Instantiate<GlobalOrchestratorFromList>();
+
+            orchestrator.Initialize();
+
+            Assert.True(orchestrator.AreServiceInitialized);
+            var screen = (HSCR_InterludeScreen)container.Resolve<IGUIService>().CurrentScreen;
+            Assert.NotNull(screen.GetComponentInChildren<HCOM_Interlude>());
+        }
+
+        [Fact]
+        public void AScreenBuiltFromItsDescriptorsGetsItsHandlersShowsAndHides()
+        {
+            Start();
+
+            gui.ChangeScreen("LoadingSimulatorScreen", ScriptableObject.CreateInstance<GlobalOrchestratorScreenData>());
+            gui.ShowMessage(new InterludeMessageData("loading"));
+
+            var screen = (HSCR_InterludeScreen)gui.CurrentScreen;
+            HDES_Interlude descriptor = screen.GetComponentInChildren<HDES_Interlude>();
+            HCOM_Interlude handler = descriptor.GetComponent<HCOM_Interlude>();
+            Assert.NotNull(handler);
+            Assert.Same(descriptor, handler.InterludeDescriptor);
+            Assert.Same(gui.GetMonitors[0].transform, screen.transform.parent);
+            Assert.Equal("<loading>", descriptor.messageLabel.text);
+            Assert.True(descriptor.gameObject.activeInHierarchy);
+
+            gui.HideAllScreens();
+
+            Assert.False(descriptor.gameObject.activeInHierarchy);
+        }
+
+        [Fact]
+        public void ShowComponentAndHideComponentFindTheScreensHandlerById()
+        {
+            Start();
+            gui.ChangeScreen("LoadingSimulatorScreen");
+            IHScreen screen = gui.CurrentScreen;
+            HCOM_Interlude handler = ((Component)screen).GetComponentInChildren<HCOM_Interlude>();
+
+            screen.HideComponent(handler.ComponentID);
+            Assert.False(handler.gameObject.activeSelf);
+
+            screen.ShowComponent(handler.ComponentID);
+            Assert.True(handler.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void ChangingScreenHidesAndPutsAwayThePreviousScreen()
+        {
+            Start("<guimanager><screens>"
+                + "<screen id=\"First\" prefabs=\"LoadingSimulatorScreen\"/>"
+                + "<screen id=\"Second\" prefabs=\"LoadingSimulatorScreen\"/>"
+                + "</screens><atlases/><popups/><anims/></guimanager>");
+            gui.ChangeScreen("First");
+            var first = (AbstractHScreen)gui.CurrentScreen;
+            HDES_Interlude firstDescriptor = first.GetComponentInChildren<HDES_Interlude>();
+
+            gui.ChangeScreen("Second");
+            var second = (AbstractHScreen)gui.CurrentScreen;
+
+            Assert.NotSame(first, second);
+            Assert.False(firstDescriptor.gameObject.activeSelf);
+            Assert.False(first.gameObject.activeSelf);
+            Assert.True(second.GetComponentInChildren<HDES_Interlude>().gameObject.activeInHierarchy);
+            UnityPlayer.Frame();
+            Assert.True(first == null);
+        }
+
+        [Fact]
+        public void APopupIsShownByItsKeyAndItsAcceptButtonSignalsAndClosesIt()
+        {
+            Start();
+            gui.ChangeScreen("LoadingSimulatorScreen");
+            var data = ScriptableObject.CreateInstance<PopUpData>();
+            data.title = "Error";
+            data.message = "Licence refused";
+            data.buttons = (int)BUTTON_FLAGS.FLAG_ACCEPT;
+            var signals = new List<string>();
+
+            var panel = (PopupPanel)gui.ShowPopup(data, "DefaultPopupPrefab", s => { signals.Add(s); return false; });
+
+            Assert.Same(gui.GetMonitors[0].transform, panel.transform.parent);
+            Assert.Equal("Error", panel.title.text);
+            Assert.Equal("Licence refused", panel.message.text);
+            Assert.Same(panel.buttons[0].gameObject, EventSystem.current.currentSelectedGameObject);
+
+            panel.buttons[0].ProcessOnClick();
+
+            Assert.Equal(new[] { "ACCEPT" }, signals);
+            Assert.False(panel.gameObject.activeSelf);
+        }
+
+        private static string DataPath()
+        {
+            DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!File.Exists(Path.Combine(dir.FullName, "Simulator.sln")))
+            {
+                dir = dir.Parent;
+            }
+            return Path.Combine(dir.FullName, "data");
+        }
+
+        /// <summary>
+        /// An implementation of a service interface that another part of the program provides:
+        /// the members given answer, the others return their type's default.
+        /// </summary>
+        public class Fake<T> : DispatchProxy
+        {
+            private Dictionary<string, Func<object[], object>> members;
+
+            public static T With(params (string name, Func<object[], object> answer)[] answers)
+            {
+                T fake = Create<T, Fake<T>>();
+                ((Fake<T>)(object)fake).members = answers.ToDictionary(m => m.name, m => m.answer);
+                return fake;
+            }
+
+            protected override object Invoke(MethodInfo method, object[] args)
+            {
+                Func<object[], object> answer;
+                if (members.TryGetValue(method.Name, out answer))
+                {
+                    return answer(args);
+                }
+                return method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
+            }
+        }
+    }
+}
