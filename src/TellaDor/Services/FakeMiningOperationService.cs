@@ -5,7 +5,6 @@ using DotRecast.Recast;
 using UnityEngine;
 using Zenject;
 using DOTrackingEnums;
-using vehiclephysics;
 using VehicleDynamics;
 using UnityEngine.Networking;
 using JALTALORNetworking.JALTALORMessages;

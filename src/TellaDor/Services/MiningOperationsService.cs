@@ -8,7 +8,6 @@ using TellaDor.SimulatorModes;
 using UnityEngine;
 using UnityEngine.Rendering;
 using UnityEngine.Networking;
-using vehiclephysics;
 using VehicleDynamics;
 using Zenject;
 using Assets.platform.ScriptableTypes;
