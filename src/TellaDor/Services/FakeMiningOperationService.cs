@@ -1,6 +1,10 @@
 using System;
 using UnityEngine;
 using Zenject;
+<<<<<<< HEAD
+=======
+using DOTrackingEnums;
+>>>>>>> traffic-vpp
 using VehicleDynamics;
 using UnityEngine.Networking;
 using TellaDor.Services.Network.Messages;
