@@ -1,10 +1,6 @@
 using System;
 using UnityEngine;
 using Zenject;
-<<<<<<< HEAD
-=======
-using DOTrackingEnums;
->>>>>>> traffic-vpp
 using VehicleDynamics;
 using UnityEngine.Networking;
 using TellaDor.Services.Network.Messages;
