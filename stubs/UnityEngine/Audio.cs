@@ -12,7 +12,7 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        private bool m_Playing;
+        [System.NonSerialized] private bool m_Playing;
 
         public bool isPlaying => m_Playing;
 

@@ -60,9 +60,9 @@ namespace UnityEngine
         public StereoTargetEyeMask stereoTargetEye = StereoTargetEyeMask.Both;
         public int targetDisplay;
         public RenderTexture targetTexture;
-        private float m_Aspect = -1f;
-        private bool m_CustomProjection;
-        private Matrix4x4 m_Projection;
+        [System.NonSerialized] private float m_Aspect = -1f;
+        [System.NonSerialized] private bool m_CustomProjection;
+        [System.NonSerialized] private Matrix4x4 m_Projection;
 
         /// <summary>The first enabled camera tagged "MainCamera", or null.</summary>
         public static Camera main

@@ -140,7 +140,7 @@ namespace UnityEngine
     public sealed class MeshFilter : Component
     {
         private Mesh m_Mesh;
-        private bool m_Owned;
+        [System.NonSerialized] private bool m_Owned;
 
         public Mesh sharedMesh
         {

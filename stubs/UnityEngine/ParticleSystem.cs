@@ -1,6 +1,8 @@
 // Stand-in for Unity's UnityEngine.ParticleSystem: nothing is simulated or drawn. Play/Stop set isPlaying,
 // Emit counts the particles emitted, the start values are plain data; the module structs (main, emission,
 // shape) write through to their particle system, as Unity's do.
+using System;
+
 namespace UnityEngine
 {
     public class ParticleSystem : Component
@@ -8,8 +10,8 @@ namespace UnityEngine
         public float startLifetime = 5f;
         public float startSize = 1f;
         public float startSpeed = 5f;
-        private bool m_Playing;
-        private int m_ParticleCount;
+        [NonSerialized] private bool m_Playing;
+        [NonSerialized] private int m_ParticleCount;
         private bool m_EmissionEnabled = true;
         private Burst[] m_Bursts = new Burst[0];
         private Color m_StartColor = Color.white;

@@ -1,7 +1,7 @@
 // Stand-in for Unity's UnityEngine.Physics, RaycastHit, Collision and ContactPoint: there is no physics
-// world. The ray and sphere casts test the world bounds of the live, enabled colliders on the masked layers
-// (a collider the ray starts inside is not hit, as in Unity); nearest hits first. Collisions are plain data
-// that the code or a test hands to the OnCollision* messages.
+// world. The ray and sphere casts test the world bounds of the live, enabled colliders on the masked
+// layers (not wheel colliders; a collider the ray starts inside is not hit, as in Unity); nearest hits
+// first. Collisions are plain data that the code or a test hands to the OnCollision* messages.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -64,7 +64,7 @@ namespace UnityEngine
             foreach (Object o in Object.FindLive(typeof(Collider), false))
             {
                 var c = (Collider)o;
-                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                if (!c.enabled || c is WheelCollider || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 if (c.isTrigger && query == QueryTriggerInteraction.Ignore) continue;
                 Bounds b = c.bounds;
                 b.Expand(radius * 2f);

@@ -9,7 +9,7 @@ namespace UnityEngine
         public bool enabled = true;
         public bool receiveShadows = true;
         private Material[] m_Materials = new Material[0];
-        private bool m_Instanced;
+        [System.NonSerialized] private bool m_Instanced;
         private MaterialPropertyBlock m_Block = new MaterialPropertyBlock();
 
         public Material sharedMaterial

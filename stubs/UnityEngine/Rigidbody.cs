@@ -36,7 +36,7 @@ namespace UnityEngine
         public bool useGravity = true;
         public RigidbodyConstraints constraints;
         public RigidbodyInterpolation interpolation;
-        private Vector3 m_Force;
+        [NonSerialized] private Vector3 m_Force;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => m_Force += force;
 
