@@ -62,9 +62,9 @@ namespace UnityEngine
         /// <summary>The viewport on the display in normalised coordinates; plain data (points use the full pixel size).</summary>
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
         public RenderTexture targetTexture;
-        private float m_Aspect = -1f;
-        private bool m_CustomProjection;
-        private Matrix4x4 m_Projection;
+        [System.NonSerialized] private float m_Aspect = -1f;
+        [System.NonSerialized] private bool m_CustomProjection;
+        [System.NonSerialized] private Matrix4x4 m_Projection;
 
         /// <summary>The first enabled camera tagged "MainCamera", or null.</summary>
         public static Camera main
