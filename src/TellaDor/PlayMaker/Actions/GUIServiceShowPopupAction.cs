@@ -8,7 +8,7 @@ namespace TellaDor.PlayMaker.Actions{
     public class GUIServiceShowPopupAction : GUIFsmStateAction{
 
         public string popupPrefabNameID;
-        public POPUP_CLOSE_MODE closeMode = POPUP_CLOSE_MODE.CANCEL;
+        public POPUP_CLOSE_MODE closeMode = POPUP_CLOSE_MODE.ALL;
 		[UIHint(UIHint.FsmEvent)]
 		public FsmEvent acceptEvent;
 		[UIHint(UIHint.FsmEvent)]

@@ -22,8 +22,7 @@ namespace TellaDor.PlayMaker.Actions{
             PopUpData data = UnityEngine.ScriptableObject.CreateInstance<PopUpData>();
             data.title = titleLocKey;
 
-            // CLOSE_MODE.ALL is passed instead of the CANCEL default used by the generic popup
-            // action.
+            // Popups already open are closed, as the generic popup action does by default.
             guiService.ShowPopup (data, popupPrefabNameID, POPUP_CLOSE_MODE.ALL);
             
             Finish();
