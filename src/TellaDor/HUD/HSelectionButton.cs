@@ -10,6 +10,13 @@ namespace TellaDor.HUD
         public Text SelectionValueLabel;
 
         /// <summary>
+        /// A click does nothing unless the button says otherwise; the value changes by moving.
+        /// </summary>
+        public override void ProcessOnClick()
+        {
+        }
+
+        /// <summary>
         /// Gives the button's image the atlas sprite for its place in a row; the atlas names those
         /// sprites after BUTTON_POSITION_SPRITE (FIRST, LAST, MIDDLE, ALONE).
         /// </summary>
