@@ -6,7 +6,6 @@ using System.Timers;
 using System.Xml.Serialization;
 using System.Collections.Generic;
 using System.Collections;
-using System.Runtime.Remoting.Messaging;
 using Zenject;
 using Rewired;
 
@@ -25,7 +24,7 @@ namespace TellaDor.HUD
 		protected IEnumerator stateInfoRoutine;
 		private string lastVersionID;
 		private bool animRoutineRunning;
-		private TellaDor.GUI.Atlas atlas;
+		private Atlas atlas;
 
 		public HCOM_MainMenu () {}
 
