@@ -2,6 +2,7 @@
 // The FSM calls Awake once when it is built, OnEnter when the state is entered, OnUpdate,
 // OnFixedUpdate and OnLateUpdate each frame until the action calls Finish, and OnExit when the
 // state is left.
+using System.Collections;
 using UnityEngine;
 
 namespace HutongGames.PlayMaker
@@ -57,6 +58,12 @@ namespace HutongGames.PlayMaker
         public virtual string ErrorCheck()
         {
             return string.Empty;
+        }
+
+        /// <summary>Runs a coroutine on the FSM's component.</summary>
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            return Fsm.Owner.StartCoroutine(routine);
         }
 
         /// <summary>Stops the per-frame calls; when every action of the state has finished, the FSM sends FINISHED.</summary>
