@@ -1,4 +1,5 @@
 using HutongGames.PlayMaker;
+using TooltipAttribute = HutongGames.PlayMaker.TooltipAttribute;
 using Zenject;
 
 using UnityEngine;
