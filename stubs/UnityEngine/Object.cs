@@ -171,7 +171,14 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 
-        public static Object[] FindObjectsOfType(Type type) => new List<Object>(FindLive(type, false)).ToArray();
+        // The array's element type is the requested type, as in Unity, so `as T[]` works on it.
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            var found = new List<Object>(FindLive(type, false));
+            var array = (Object[])Array.CreateInstance(type, found.Count);
+            found.CopyTo(array);
+            return array;
+        }
 
         public static T[] FindObjectsOfType<T>() where T : Object
         {
