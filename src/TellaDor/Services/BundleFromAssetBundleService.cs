@@ -12,7 +12,7 @@ namespace TellaDor.Services
 	/// <summary>
 	/// Load Asset Bundles
 	/// </summary>
-	public class BundleFromAssetBundleService : JALTALORBehaviour, IBundleService, IGlobalService, IService
+	public class BundleFromAssetBundleService : SMKBehaviour, IBundleService, IGlobalService, IService
 	{
 		#region Members
 		[Inject] protected IErrorHandler errorHandler;
@@ -67,7 +67,7 @@ namespace TellaDor.Services
 		#endregion
 
 		#region MonoBehaviour
-		protected override void JALTALORAwake()
+		protected override void SMKAwake()
 		{
 			//Link the controller with the service.
 			bundleManager = GetComponentInChildren<BundleManager>();
@@ -124,7 +124,7 @@ namespace TellaDor.Services
 				errorHandler.RaiseError(21, 11, message);
 				if(OnServiceFailed != null)
 					OnServiceFailed(this, 21, 11, message);
-				((ILogger)logger).LogException(new JALTALORException(21, 11, message));
+				((ILogger)logger).LogException(new SMKException(21, 11, message));
 			}
 		}
 
@@ -381,7 +381,7 @@ namespace TellaDor.Services
 		#endregion
 
 		#region JALTALOR
-		public override void JALTALOROnDisable()
+		public override void SMKOnDisable()
 		{
 		}
 		#endregion
