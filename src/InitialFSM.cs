@@ -2,7 +2,6 @@ using HutongGames.PlayMaker;
 using UnityEngine;
 using TellaDor.Configuration;
 using Zenject;
-using TellaDor.Element;
 using TellaDor.Login;
 using TellaDor.Log;
 

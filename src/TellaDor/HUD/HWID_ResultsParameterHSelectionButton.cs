@@ -1,7 +1,5 @@
 using System;
-using DG.Tweening;
 using TellaDor.Configuration;
-using TellaDor.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;

@@ -1,7 +1,5 @@
 using HutongGames.PlayMaker;
-using TellaDor.DomainModel;
-using TellaDor.Net;
-using TellaDor.Utils;
+using TooltipAttribute = HutongGames.PlayMaker.TooltipAttribute;
 using Zenject;
 
 using UnityEngine;
