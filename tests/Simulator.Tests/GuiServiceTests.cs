@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using HutongGames.PlayMaker;
 using TellaDor;
 using TellaDor.Configuration;
 using TellaDor.Exceptions;
@@ -137,18 +138,32 @@ namespace Simulator.Tests
         }
 
         [Fact]
-        public void APopupIsShownByItsKeyAndItsAcceptButtonSignalsAndClosesIt()
+        public void AnFsmErrorShowsTheDefaultPopupWhoseAcceptButtonMovesTheFsmOnAndClosesIt()
         {
             Start();
             gui.ChangeScreen("LoadingSimulatorScreen");
+            var owner = new GameObject("SimulatorFSM");
+            owner.SetActive(false);
+            PlayMakerFSM fsm = owner.AddComponent<PlayMakerFSM>();
+            fsm.LoadDefinition("<fsm name=\"Simulator\" start=\"Idle\"><variables><object name=\"gLoginError\"/></variables>"
+                + "<globalTransition event=\"gOnError\" to=\"Error\"/><state name=\"Idle\"/>"
+                + "<state name=\"Error\"><action type=\"TellaDor.PlayMaker.Actions.GUIServiceShowPopupAction\">"
+                + "<field name=\"popupData\" var=\"gLoginError\"/><field name=\"acceptEvent\" event=\"Exit\"/>"
+                + "<field name=\"showAcceptButton\" value=\"true\"/><field name=\"closeOnClick\" value=\"true\"/></action>"
+                + "<transition event=\"Exit\" to=\"Idle\"/></state></fsm>");
+            owner.AddComponent<FsmInjector>();
+            container.InjectGameObject(owner);
+            owner.SetActive(true);
+            UnityPlayer.Frame();
             var data = ScriptableObject.CreateInstance<PopUpData>();
             data.title = "Error";
             data.message = "Licence refused";
-            data.buttons = (int)BUTTON_FLAGS.FLAG_ACCEPT;
-            var signals = new List<string>();
+            fsm.FsmVariables.GetFsmObject("gLoginError").Value = data;
 
-            var panel = (PopupPanel)gui.ShowPopup(data, "DefaultPopupPrefab", s => { signals.Add(s); return false; });
+            fsm.SendEvent("gOnError");
+            UnityPlayer.Frame();
 
+            PopupPanel panel = gui.GetUIRoot().GetComponentInChildren<PopupPanel>();
             Assert.Same(gui.GetMonitors[0].transform, panel.transform.parent);
             Assert.Equal("Error", panel.title.text);
             Assert.Equal("Licence refused", panel.message.text);
@@ -156,7 +171,7 @@ namespace Simulator.Tests
 
             panel.buttons[0].ProcessOnClick();
 
-            Assert.Equal(new[] { "ACCEPT" }, signals);
+            Assert.Equal("Idle", fsm.ActiveStateName);
             Assert.False(panel.gameObject.activeSelf);
         }
 
