@@ -38,10 +38,12 @@ namespace Simulator.Tests
                 Resources.Register("GUIManagerConfig", new TextAsset(guiManagerConfig));
             }
 
+            // The trainee product of the data folder; its values stand for the configuration's.
+            ProductModelFromFile product = ProductModelFromFile.Load("ST", "ES");
             container = new DiContainer();
             container.Bind<IConfiguration>().FromInstance(Fake<IConfiguration>.With(
-                ("get_ProductModel", a => new ProductModelFromFile(new Dictionary<string, Param>())),
-                ("GetStrValue", a => (string)a[0] == "Configuration_ProxyAtlasImpl" ? typeof(ProxyAtlas).FullName : null)));
+                ("get_ProductModel", a => product),
+                ("GetStrValue", a => product.ProductParameters[(string)a[0]].value)));
             container.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With(("Get", a => "<" + a[0] + ">")));
             container.Bind<IGlobalVRService>().FromInstance(Fake<IGlobalVRService>.With());
             container.Bind<IInputService>().FromInstance(Fake<IInputService>.With());
