@@ -13,7 +13,7 @@ namespace TellaDor.Services
 		{
 			get
 			{
-				return SMKMonoInstaller.Configuration != null ? SMKMonoInstaller.Configuration.SceneInitializationOrder : new List<Type>();
+				return SMKMonoInstaller.Configuration != null ? SMKMonoInstaller.Configuration.ProductModel.SceneInitializationOrder : new List<Type>();
 			}
 		}
 	}
