@@ -21,7 +21,7 @@ namespace TellaDor.Services.Infraction
         }
 
         /// <summary>
-        /// Example output: "InfractionId: Collision. Category: Events. Count: 2,LocutionKey: k".
+        /// Example output: "InfractionId: Collision. Category: Infraction. Count: 2,LocutionKey: k".
         /// </summary>
         public override string ToString()
         {

@@ -194,10 +194,10 @@ namespace TellaDor.Services.Infraction
         private void OnInfraction(IInfraction obj)
         {
             InfractionEventData infractionEventData = null;
-            if (obj.Category == Category.Events)
+            if (obj.Category == Category.Infraction)
             {
                 // The result text is looked up by the id padded to three digits; for example, an
-                // id of 7 becomes "007". Events use the RESULTS_INFRACTIONS table and Praxis uses
+                // id of 7 becomes "007". Infractions use the RESULTS_INFRACTIONS table and Praxis uses
                 // RESULTS_PRAXIS_ERROR.
                 infractionEventData = new InfractionEventData(obj.infractionId, obj.Category, obj.EventCount,
                     configuration.ResultsParametersDB.Parameters.Find(x => x.key.Equals("RESULTS_INFRACTIONS")).GetDescriptionById(((int)obj.infractionId).ToString("000")));
