@@ -85,7 +85,7 @@ public class DataBusKey
     public static DataBusKey BrakeFailure = new DataBusKey("BrakeFailure", 15);
     public static DataBusKey Esp = new DataBusKey("ESP", 16);
     public static DataBusKey AsrEngaged = new DataBusKey("AsrEngaged", 17);
-    public static DataBusKey EspEngaged = new DataBusKey("EspEngaged", 86);
+    public static DataBusKey EspEngaged = new DataBusKey("EspEngaged", 112);
     public static DataBusKey DifferentialLock = new DataBusKey("DifferentialLock", 18);
     public static DataBusKey StabilitySensor = new DataBusKey("StabilitySensor", 19);
     public static DataBusKey StopRequested = new DataBusKey("StopRequested", 20);
@@ -202,8 +202,8 @@ public class DataBusKey
 	public static DataBusKey RotaryLight = new DataBusKey("RotaryLight", 96);
 	public static DataBusKey FloatingMode = new DataBusKey("FloatingMode", 97);
 	public static DataBusKey SaltSpread = new DataBusKey("SaltSpread", 98);
-	public static DataBusKey SnowplowEmergencyLights = new DataBusKey("SnowplowEmergencyLights", 99);
-	public static DataBusKey SnowplowRotaryLights = new DataBusKey("SnowplowRotaryLights", 100);
+	public static DataBusKey SnowplowEmergencyLights = new DataBusKey("SnowplowEmergencyLights", 113);
+	public static DataBusKey SnowplowRotaryLights = new DataBusKey("SnowplowRotaryLights", 114);
 
 	//Dumper
     public static DataBusKey CargoInVehicle = new DataBusKey("CargoInVehicle", 99);
@@ -231,4 +231,20 @@ public class DataBusKey
     public static DataBusKey ForwardShift = new DataBusKey("ForwardShift", 109);
     public static DataBusKey Lift = new DataBusKey("Lift", 110);
     public static DataBusKey Tilt = new DataBusKey("Tilt", 111);
+
+    //Driver assistance, snow plow, input and speed control (read by the bus writers)
+    public static DataBusKey LaneDepartureWarning = new DataBusKey("LaneDepartureWarning", 115);
+    public static DataBusKey CollisionWarning = new DataBusKey("CollisionWarning", 116);
+    public static DataBusKey SnowPlowDown = new DataBusKey("SnowPlowDown", 117);
+    public static DataBusKey SnowPlowUp = new DataBusKey("SnowPlowUp", 118);
+    public static DataBusKey SnowPlowLight = new DataBusKey("SnowPlowLight", 119);
+    public static DataBusKey Steering = new DataBusKey("Steering", 120);
+    public static DataBusKey SteeringInput = new DataBusKey("SteeringInput", 121);
+    public static DataBusKey FullBrakePedal = new DataBusKey("FullBrakePedal", 122);
+    public static DataBusKey FullAcceleration = new DataBusKey("FullAcceleration", 123);
+    public static DataBusKey FullClutch = new DataBusKey("FullClutch", 124);
+    public static DataBusKey HighBeamInput = new DataBusKey("HighBeamInput", 125);
+    public static DataBusKey WiperButton = new DataBusKey("WiperButton", 126);
+    public static DataBusKey TotalBrakePedal = new DataBusKey("TotalBrakePedal", 127);
+    public static DataBusKey SpeedControlDeviceStatus = new DataBusKey("SpeedControlDeviceStatus", 128);
 }
