@@ -65,9 +65,16 @@ namespace TellaDor.Services.Telemetry
             busService.SubscribeOnChangeValue(key, OnValueChanged);
         }
 
+        /// <summary>
+        /// A subclass made through the protected constructor subscribed its own keys (and leaves
+        /// its own finalizer to release them); this one has no key to release then.
+        /// </summary>
         ~TelemetryData()
         {
-            busService.UnsubscribeOnChangeValue(key, OnValueChanged);
+            if (ObjectUtil.IsNotNull(key))
+            {
+                busService.UnsubscribeOnChangeValue(key, OnValueChanged);
+            }
         }
 
         public virtual string ToHeaderString()
