@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using Zenject;
 using VehicleDynamics;
+using Perception;
 
 namespace TellaDor.Services.Infraction
 {
