@@ -334,6 +334,34 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void ProximityTellsEntitiesOfTheAskedTagsWithinTheDistanceOfTheirSide()
+        {
+            UnityPlayer.Reset();
+            GameObject vehicle = new GameObject("Vehicle");
+            ConsciousnessController consciousness = vehicle.AddComponent<ConsciousnessController>();
+            consciousness.Init();
+            ColliderAwareness awareness = vehicle.AddComponent<ColliderAwareness>();
+            awareness.layerMask = 1 << 9;
+            ProximitySensor sensor = new ProximitySensor { enabled = true };
+            sensor.Init(consciousness.GetSightStimuli());
+            GameObject worker = new GameObject("Operator");
+            worker.layer = 9;
+            worker.AddComponent<MultiTag>().Tags.Add(Tags.MineOperator);
+            worker.AddComponent<BoxCollider>();
+            worker.transform.position = new Vector3(-3f, 0f, 0f);
+            UnityPlayer.Frame();
+            awareness.OnTriggerEnter(worker.GetComponent<Collider>());
+            UnityPlayer.Frame();
+            List<Tags> operators = new List<Tags> { Tags.MineOperator };
+            Vector2 around = new Vector2(0f, 180f);
+
+            Assert.True(sensor.HasEntitiesOfTypesAround(operators, around, 1f, 4f));
+            Assert.False(sensor.HasEntitiesOfTypesAround(operators, around, 4f, 1f));
+            Assert.False(sensor.HasEntitiesOfTypesAround(new List<Tags> { Tags.MineCrusher }, around, 4f, 4f));
+            Assert.False(sensor.HasEntitiesOfTypesAround(operators, new Vector2(0f, 45f), 4f, 4f));
+        }
+
+        [Fact]
         public void TheCeilingTogglesOnEachTunnelAndTellsIt()
         {
             UnityPlayer.Reset();
