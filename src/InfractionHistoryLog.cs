@@ -6,7 +6,8 @@ using TellaDor.Services.Infraction;
 /// <summary>
 /// One infraction of the exercise as the results keep it: the infraction's code padded to three
 /// digits (the form the results tables look it up by), the time it was logged and its text, the
-/// localised locution when a localisation is given, else the locution key.
+/// localised locution when a localisation is given, else the locution key. The results hold its
+/// kinds (DrivingErrorHistoryLog), which are the ones written out.
 /// </summary>
 [Serializable]
 public class InfractionHistoryLog
@@ -25,13 +26,18 @@ public class InfractionHistoryLog
         InfractionBody = ObjectUtil.IsNotNull(localization) ? localization.Get(infraction.LocutionKey) : infraction.LocutionKey;
     }
 
-    [XmlElement("INFRACTION_ERROR_ID")]
+    /// <summary>
+    /// The kinds of infraction record name the elements these are saved under, by overriding
+    /// them with their own attributes (XmlSerializer refuses an override whose attributes differ
+    /// from serialised ones of the base).
+    /// </summary>
+    [XmlIgnore]
     public virtual string InfractionErrorId { get; set; }
 
-    [XmlElement("INFRACTION_ERROR_TIME")]
+    [XmlIgnore]
     public virtual string InfractionTime { get; set; }
 
-    [XmlElement("INFRACTION_ERROR_BODY")]
+    [XmlIgnore]
     public virtual string InfractionBody { get; set; }
 
     public override string ToString()

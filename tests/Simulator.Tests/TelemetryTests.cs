@@ -450,6 +450,27 @@ namespace Simulator.Tests
             Assert.False(detector.IsInfringing());
         }
 
+        [Fact]
+        public void TheSessionEndCarriesTheLoggedInfractionsAndEventsUnderTheirOwnElements()
+        {
+            SessionEndRequestMessage message = new SessionEndRequestMessage();
+            message.FreeExerciseResults = new TellaDor.FreeExerciseResults();
+            message.FreeExerciseResults.infractions = new List<InfractionHistoryLog>
+            {
+                new DrivingErrorHistoryLog(new InfractionEventData(InfractionId.Collision, Category.Infraction, 2, "collision"),
+                    GuiServiceTests.Fake<ILocalizationService>.With(("Get", a => "<" + a[0] + ">")))
+            };
+            message.FreeExerciseResults.events = new List<EventHistory> { new EventHistoryLog(107) { Body = "bus stop" } };
+            Type[] customTypes = { typeof(DrivingErrorHistoryLog), typeof(EventHistoryLog), typeof(BreakdownHistoryLog), typeof(EnvironmentHistoryLog) };
+
+            string xml = XMLUtils.ConvertToString(message, customTypes);
+
+            Assert.Contains("<DRIVING_ERROR_ID>032</DRIVING_ERROR_ID>", xml);
+            Assert.Contains("<DRIVING_ERROR_BODY>&lt;collision&gt;</DRIVING_ERROR_BODY>", xml);
+            Assert.Contains("<EVENT_ID>107</EVENT_ID>", xml);
+            Assert.Contains("<EVENT_BODY>bus stop</EVENT_BODY>", xml);
+        }
+
         #endregion
     }
 }
