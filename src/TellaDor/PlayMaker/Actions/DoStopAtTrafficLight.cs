@@ -114,9 +114,9 @@ namespace TellaDor.PlayMaker.Actions
                 return;
             }
 
-            // A stop only counts while Approaching; standing still inside the intersection does
-            // not.
-            if (vehiclePerception.CurrentTrafficLightStatus == PrioritySignalStimulus.IntersectionStatus.Approaching)
+            // A stop only counts while approaching (the light seen, not yet crossed); standing
+            // still inside the intersection does not.
+            if (vehiclePerception.CurrentTrafficLightStatus == PrioritySignalStimulus.IntersectionStatus.Seen)
             {
                 if (Mathf.Abs(speed.Value) <= tolerance)
                 {
