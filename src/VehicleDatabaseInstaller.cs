@@ -18,8 +18,8 @@ public class VehicleDatabaseInstaller : MonoInstaller
 
   public override void InstallBindings()
   {
-    // Each binding has its own FromPrefab...AsSingle, so the two interfaces may not resolve to the
-    // same instance.
+    // Both bindings make the same concrete type from the same prefab AsSingle, so the two interfaces
+    // resolve to one instance.
     Container.Bind<IVehicleDatabaseService>().To<VehicleDatabaseService>().FromPrefab(settings.databaseService.gameObject).AsSingle();
     Container.Bind<IGlobalService>().To<VehicleDatabaseService>().FromPrefab(settings.databaseService.gameObject).AsSingle();
   }

@@ -91,11 +91,11 @@ namespace VehicleDatabase
     /// <summary>
     /// Unlike CameraData, this does no Exists check before reading the HUD data.
     /// </summary>
-    public HUDVehicleData HudData { get { return item.values.ReadObject((int) VehicleDataType.HudData) as HUDVehicleData; } }
+    public HUDVehicleData HudData { get { return item.values.ReadObject((int) VariableId.HUDDataVehicle) as HUDVehicleData; } }
     public CameraVehicleData CameraData
     {
       // Returns null when the setup has no camera data, so callers must handle a missing entry.
-      get { return (item.values.Exists((int)VehicleDataType.CameraData)) ? item.values.ReadObject((int)VehicleDataType.CameraData) as CameraVehicleData : null; }
+      get { return (item.values.Exists((int)VariableId.CameraVehicleData)) ? item.values.ReadObject((int)VariableId.CameraVehicleData) as CameraVehicleData : null; }
     }
 
     public HUDConfigurationParametersData HudConfigurationParameters { get { return GetHudConfig(); } }
@@ -107,31 +107,31 @@ namespace VehicleDatabase
     /// </summary>
     private HUDConfigurationParametersData GetHudConfig()
     {
-      return item.values.ReadObject((int) VehicleDataType.HUDConfigurationParameters) as HUDConfigurationParametersData;
+      return item.values.ReadObject((int) VariableId.HUDConfigurationParameters) as HUDConfigurationParametersData;
     }
 
     private VehicleAllowedLanes GetVehicleAllowedLanes()
     {
-      return item.values.ReadObject((int) VehicleDataType.VehicleAllowedLanes) as VehicleAllowedLanes;
+      return item.values.ReadObject((int) VariableId.AllowedLanes) as VehicleAllowedLanes;
     }
 
     public InfractionFilter InfractionFilter
     {
-      get { return (item.values.Exists((int)VehicleDataType.VehicleInfractionFilter)) ? item.values.ReadObject((int)VehicleDataType.VehicleInfractionFilter) as InfractionFilter : null; }
+      get { return (item.values.Exists((int)VariableId.Infractions)) ? item.values.ReadObject((int)VariableId.Infractions) as InfractionFilter : null; }
     }
 
     public TelemetryFilter TelemetryFilter
     {
-      get { return (item.values.Exists((int)VehicleDataType.VehicleTelemetryFilter)) ? item.values.ReadObject((int)VehicleDataType.VehicleTelemetryFilter) as TelemetryFilter : null; }
+      get { return (item.values.Exists((int)VariableId.Telemetry)) ? item.values.ReadObject((int)VariableId.Telemetry) as TelemetryFilter : null; }
     }
 
     public StatisticsFilter StatisticsFilter
     {
-      get { return (item.values.Exists((int)VehicleDataType.VehicleBehaviourFilter)) ? item.values.ReadObject((int)VehicleDataType.VehicleBehaviourFilter) as StatisticsFilter : null; }
+      get { return (item.values.Exists((int)VariableId.Statistics)) ? item.values.ReadObject((int)VariableId.Statistics) as StatisticsFilter : null; }
     }
     public VehicleSounds VehicleSounds
     {
-      get { return (item.values.Exists((int)VehicleDataType.VehicleSounds)) ? item.values.ReadObject((int)VehicleDataType.VehicleSounds) as VehicleSounds : null; }
+      get { return (item.values.Exists((int)VariableId.VehicleSounds)) ? item.values.ReadObject((int)VariableId.VehicleSounds) as VehicleSounds : null; }
     }
   }
 }

@@ -19,9 +19,9 @@ namespace VehicleDatabase
     /// </summary>
     public bool IsBus()
     {
-      return this.item.values.ExistsId((int)VehicleDataType.IsBus);
+      return this.item.values.ExistsId((int)VariableId.IsBus);
     }
 
-    public SerializedSettings SerializedSettings { get { return (this.item.values.Exists((int)VehicleDataType.SerializedSettings)) ? this.item.values.ReadObject((int)VehicleDataType.SerializedSettings) as SerializedSettings : null; } }
+    public SerializedSettings SerializedSettings { get { return (this.item.values.Exists((int)VariableId.SerializableSettings)) ? this.item.values.ReadObject((int)VariableId.SerializableSettings) as SerializedSettings : null; } }
   }
 }
