@@ -57,8 +57,9 @@ public class VehicleInstaller : MonoInstaller
 
 	private void InstallVehicleService()
 	{
-		// The service comes from the manager prefab, and each binding makes its own AsSingle, so
-		// this binding and the ISceneService one below may each create an instance.
+		// The service comes from the manager prefab. Both bindings make the same concrete type AsSingle,
+		// so this binding and the ISceneService one below share one instance (the prefab is
+		// instantiated once).
 		Container.Bind<VehicleDynamics.IVehicleService>().To<VehicleDynamics.VehicleService>()
 			.FromPrefab(ManagerPrefab).AsSingle();
 

@@ -296,7 +296,7 @@ namespace VehicleDynamics
       {
         if(OnServiceFailed != null)
         {
-          OnServiceFailed(this, ServiceErrorLevel.Major, ErrorCode.ServiceInstantiatedTwice,
+          OnServiceFailed(this, ErrorCodes.GROUP_SERVICES, ErrorCodes.CODE_SERVICES_INSTANCED_TWICE,
             string.Format("Service {0} has been instanced twice", ServiceName));
         }
         return;

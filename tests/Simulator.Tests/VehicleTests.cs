@@ -1,12 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using TellaDor.Services;
+using TellaDor.Vehicles;
 using UnityEngine;
 using VehicleDatabase;
 using VehicleDatabase.DataModel;
+using VehicleDynamics;
+using VehicleFactory;
 using Xunit;
 using Zenject;
+using static Simulator.Tests.GuiServiceTests;
 
 namespace Simulator.Tests
 {
@@ -65,6 +70,139 @@ namespace Simulator.Tests
             VariableDefinition payload = data.variables.Create(VariableDefinition.VariableType.Float);
             truck.UserVehicle.values.Write(payload, 12.5f);
             Assert.Equal(12.5f, database.GetByMenuKey(MenuKey.Truck_with_Trailer).UserVehicle.values.ReadFloat(payload));
+        }
+
+        #endregion
+
+        #region User vehicle (J9)
+
+        /// <summary>
+        /// What the rest of the program hands the vehicle's scene services: the session's exercise
+        /// parameters, a spawn service that loads entities from the resources, the network (not
+        /// connected), and the scene's spawn point service.
+        /// </summary>
+        private class SceneBindings : MonoInstaller
+        {
+            public Dictionary<string, string> exerciseParameters;
+            public SpawnPointService spawnPointService;
+
+            public override void InstallBindings()
+            {
+                Container.Bind<ServiceHelper>().AsSingle();
+                Container.Bind<IContextService>().FromInstance(Fake<IContextService>.With(("get_CurrentExerciseParameteres", a => exerciseParameters)));
+                Container.Bind<ISpawnService>().FromInstance(Fake<ISpawnService>.With(
+                    ("GetEntity", a => { ((Action<GameObject>)a[1])(Resources.Load<GameObject>((string)a[0])); return null; })));
+                Container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
+                Container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With());
+                Container.Bind<ICoroutineService>().FromInstance(Fake<ICoroutineService>.With());
+                Container.Bind<ISpawnPointService>().FromInstance(spawnPointService);
+            }
+        }
+
+        /// <summary>
+        /// A scene context with the vehicle installers and the scene's bindings for an exercise with
+        /// the given vehicle type and spawn point.
+        /// </summary>
+        private static DiContainer InstallVehicle(string vehicleType, string spawnPoint)
+        {
+            UnityPlayer.Reset();
+            Application.dataPath = DataPath();
+            var contextObject = new GameObject("SceneContext");
+            contextObject.SetActive(false);
+            var context = contextObject.AddComponent<SceneContext>();
+            var bindings = contextObject.AddComponent<SceneBindings>();
+            bindings.exerciseParameters = new Dictionary<string, string>
+            {
+                { ExerciseParamKeys.PARAM_VEHICLE_TYPE, vehicleType },
+                { ExerciseParamKeys.PARAM_SPAWN_POINT, spawnPoint }
+            };
+            bindings.spawnPointService = new GameObject("SpawnPoints").AddComponent<SpawnPointService>();
+            var databaseInstaller = contextObject.AddComponent<VehicleDatabaseInstaller>();
+            databaseInstaller.settings = new VehicleDatabaseInstaller.Settings
+            {
+                databaseService = Resources.Load<GameObject>("VehicleDatabase").GetComponent<VehicleDatabaseService>()
+            };
+            var vehicleInstaller = contextObject.AddComponent<VehicleInstaller>();
+            vehicleInstaller.vehicleSettings = new VehicleInstaller.Settings
+            {
+                userVehicleManagerPrefab = Resources.Load<GameObject>("UserVehicleManager")
+            };
+            context.Installers = new MonoInstaller[] { bindings, databaseInstaller, vehicleInstaller };
+            contextObject.SetActive(true);
+            return context.Container;
+        }
+
+        /// <summary>
+        /// A zone of spawn points with the given index over a ground collider; its point stands 5 m
+        /// above the ground, facing east.
+        /// </summary>
+        private static SpawnPointDescriptor AddSpawnZone(int index, Vector3 position)
+        {
+            var ground = new GameObject("Ground").AddComponent<BoxCollider>();
+            ground.transform.position = position + Vector3.down;
+            ground.size = new Vector3(50f, 2f, 50f);
+            var zone = new GameObject("SpawnZone" + index).AddComponent<SpawnZoneDescriptor>();
+            zone.spawnPointIndex = index;
+            var point = new GameObject("SpawnPoint").AddComponent<SpawnPointDescriptor>();
+            point.transform.SetParent(zone.transform, false);
+            point.transform.position = position + 5f * Vector3.up;
+            point.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+            point.layers = ~0;
+            return point;
+        }
+
+        /// <summary>
+        /// The scene services in their order: the parser, the factory (its pieces loaded), the
+        /// vehicle service and the spawn points; frames run until the vehicle is ready.
+        /// </summary>
+        private static IVehicleService StartScene(DiContainer container)
+        {
+            container.Resolve<IVehicleDatabaseService>().GlobalInitialization();
+            container.Resolve<IVehicleConfigurationParserService>().InitializeInScene(null);
+            container.Resolve<IVehicleFactoryService>().InitializeInScene(null);
+            var vehicleService = container.Resolve<IVehicleService>();
+            vehicleService.InitializeInScene(null);
+            container.Resolve<ISpawnPointService>().InitializeInScene(null);
+            for (int frame = 0; frame < 10 && !vehicleService.IsServiceReady; frame++)
+            {
+                UnityPlayer.Frame();
+            }
+            return vehicleService;
+        }
+
+        [Fact]
+        public void TheUserVehicleIsBuiltByTheFactoryReachesReadyAndSpawnsAtTheExercisesSpawnPoint()
+        {
+            DiContainer container = InstallVehicle(MenuKey.Truck_with_Trailer, "2");
+            AddSpawnZone(1, new Vector3(-300f, 0f, 0f));
+            SpawnPointDescriptor spawnPoint = AddSpawnZone(2, new Vector3(100f, 0f, 50f));
+
+            IVehicleService vehicleService = StartScene(container);
+
+            Assert.True(vehicleService.IsServiceReady);
+            Assert.IsType<UserVehicleMotor>(vehicleService.MainVehicle);
+            Assert.IsType<VehicleDynamics.MotorVehicle>(vehicleService.MainVehicle.Dynamics);
+            Assert.Equal(AllVehiclesId.Cargo_Trailer, vehicleService.Trailers.Single().Id);
+            Assert.True(vehicleService.Trailers.Single().IsReady);
+            Assert.Equal(MenuKey.Truck_with_Trailer, vehicleService.StaticInfo.MenuKey);
+
+            int completed = 0;
+            vehicleService.OnCompletedSpawn += () => completed++;
+            vehicleService.Spawn();
+            Assert.True(vehicleService.IsSpawning);
+            for (int frame = 0; frame < 10 && vehicleService.IsSpawning; frame++)
+            {
+                UnityPlayer.Frame();
+            }
+
+            Assert.Equal(1, completed);
+            Transform truck = ((Component)vehicleService.MainVehicle).transform;
+            Assert.Equal(new Vector3(100f, 0f, 50f), truck.position);
+            Assert.Equal(spawnPoint.CalculatedSpawnRotation, truck.rotation);
+            Vector3 rearJoint = truck.Find("RearJoint").position;
+            Vector3 frontJoint = ((Component)vehicleService.LastVehicle).transform.Find("FrontJoint").position;
+            Assert.True(Vector3.Distance(rearJoint, frontJoint) < 1e-3f);
+            Assert.Same(vehicleService.LastVehicle, vehicleService.GetUserVehicleWithChild(((Component)vehicleService.LastVehicle).transform.Find("FrontJoint")));
         }
 
         #endregion

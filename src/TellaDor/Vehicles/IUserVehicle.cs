@@ -1,7 +1,7 @@
-using TellaDor.Vehicles.Perception;
+using Perception;
 using UnityEngine;
-using D = TellaDor.Vehicles.VehicleDynamics;
-using B = TellaDor.Vehicles.VehicleDynamics.Breakdown;
+using D = VehicleDynamics;
+using B = VehicleDynamics.Breakdown;
 
 namespace TellaDor.Vehicles {
   /// <summary>

@@ -1,0 +1,145 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Perception;
+using UnityEngine;
+using D = VehicleDynamics;
+using B = VehicleDynamics.Breakdown;
+
+namespace TellaDor.Vehicles {
+  /// <summary>
+  /// The root of one part of the user vehicle (the motor vehicle or a trailer). Create hangs the
+  /// physics and 3D model pieces from it; a trailer is hitched behind the part before it, joining
+  /// that part's rear joint with its own front joint. Initialize waits for the dynamics, hands the
+  /// vehicle to the components that rely on it and then reports ready.
+  /// </summary>
+  public class BaseUserVehicle : MonoBehaviour, IUserVehicle {
+
+    protected readonly string logTag = "User Vehicle";
+    protected Log.IExtendedLogger logger = Log.LogManager.Instance.GetLogger();
+
+    private BaseUserVehicle lastVehicle;
+    private Rigidbody[] rigidbodies = new Rigidbody[0];
+    private bool[] kinematicBeforeDisable;
+    private Coroutine readyCoroutine;
+
+    public int Id { get; private set; }
+    public bool IsReady { get; private set; }
+    public bool PhysicsEnabled { get; private set; }
+    public GameObject Physics { get; private set; }
+    public GameObject Model3D { get; private set; }
+
+    public IVehiclePerceptionController PerceptionController { get { return GetComponentInVehicle<IVehiclePerceptionController>(); } }
+    public B.IBreakdownController BreakdownController { get { return GetComponentInVehicle<B.IBreakdownController>(); } }
+    public D.IVehicle Dynamics { get { return GetComponentInVehicle<D.IVehicle>(); } }
+
+    /// <summary>
+    /// lastVehicle is the part this one is hitched behind (null for the motor vehicle).
+    /// </summary>
+    public void Create(Transform parent, VehicleFactory.VehicleFactory factory, BaseUserVehicle lastVehicle, VehicleFactory.VehicleFactory lastVehicleFactory) {
+      Id = factory.Id;
+      this.lastVehicle = lastVehicle;
+      transform.SetParent(parent, false);
+      Physics = factory.InstantiatePhysics();
+      AddChild(Physics.transform);
+      Model3D = factory.InstantiateModel3D();
+      AddChild(Model3D.transform);
+      rigidbodies = GetComponentsInVehicle<Rigidbody>();
+      PhysicsEnabled = true;
+      if (lastVehicle != null)
+        HitchBehind(lastVehicle);
+    }
+
+    /// <summary>
+    /// onReady runs once the dynamics are ready and every IUserVehicleReliant of the vehicle has it.
+    /// </summary>
+    public void Initialize(Action onReady) {
+      var dynamics = Dynamics;
+      if (dynamics == null) {
+        logger.LogError(logTag, string.Format("Vehicle {0} has no dynamics", Id));
+        return;
+      }
+      dynamics.SetVehiclePhysics(GetComponentInVehicle<VehiclePhysics.VehicleBase>());
+      readyCoroutine = StartCoroutine(WaitForDynamics(dynamics, onReady));
+    }
+
+    private IEnumerator WaitForDynamics(D.IVehicle dynamics, Action onReady) {
+      yield return new WaitUntil(dynamics.IsReady);
+      foreach (var reliant in GetComponentsInVehicle<IUserVehicleReliant>())
+        reliant.SetUserVehicle(this);
+      IsReady = true;
+      logger.Log(logTag, string.Format("Vehicle {0} ready", Id));
+      onReady();
+    }
+
+    public void Dispose() {
+      if (readyCoroutine != null)
+        StopCoroutine(readyCoroutine);
+      IsReady = false;
+      Destroy(gameObject);
+    }
+
+    public void AddChild(Transform t) {
+      TransformUtils.AddChildAndResetItsLocalPositionAndRotation(transform, t);
+    }
+
+    public T GetComponentInVehicle<T>() {
+      return GetComponentInChildren<T>();
+    }
+
+    public T[] GetComponentsInVehicle<T>() {
+      return GetComponentsInChildren<T>();
+    }
+
+    public bool IsChild(Transform t) {
+      return t != null && t.IsChildOf(transform);
+    }
+
+    /// <summary>
+    /// The rigidbodies become kinematic; EnablePhysics gives each back the state it had.
+    /// </summary>
+    public void DisablePhysics() {
+      PhysicsEnabled = false;
+      kinematicBeforeDisable = rigidbodies.Select(body => body.isKinematic).ToArray();
+      foreach (var body in rigidbodies)
+        body.isKinematic = true;
+    }
+
+    public void EnablePhysics() {
+      for (int i = 0; i < rigidbodies.Length; i++) {
+        rigidbodies[i].isKinematic = kinematicBeforeDisable != null && kinematicBeforeDisable[i];
+        rigidbodies[i].velocity = Vector3.zero;
+      }
+      PhysicsEnabled = true;
+    }
+
+    /// <summary>
+    /// The motor vehicle moves to the pose; a trailer, moved after the part before it, is hitched
+    /// behind that part again.
+    /// </summary>
+    public void SetPosition(Vector3 position, Quaternion rotation) {
+      if (lastVehicle != null) {
+        HitchBehind(lastVehicle);
+        return;
+      }
+      transform.SetPositionAndRotation(position, rotation);
+    }
+
+    private void HitchBehind(BaseUserVehicle vehicle) {
+      transform.rotation = vehicle.transform.rotation;
+      var rearJoint = vehicle.GetJoint(JointDescriptor.Position.Behind);
+      var frontJoint = GetJoint(JointDescriptor.Position.Front);
+      if (rearJoint == null || frontJoint == null) {
+        logger.LogError(logTag, string.Format("Vehicle {0} cannot be hitched behind vehicle {1}: a joint is missing", Id, vehicle.Id));
+        transform.position = vehicle.transform.position;
+        return;
+      }
+      transform.position += rearJoint.jointPosition.position - frontJoint.jointPosition.position;
+    }
+
+    private JointDescriptor GetJoint(JointDescriptor.Position position) {
+      return GetComponentsInVehicle<JointDescriptor>().FirstOrDefault(joint => joint.pos == position);
+    }
+  }
+}
