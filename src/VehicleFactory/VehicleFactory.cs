@@ -51,6 +51,11 @@ namespace VehicleFactory
             return Instantiate(pieces.Model3DPrefab);
         }
 
+        public VehicleLightsDescriptor InstantiateLights()
+        {
+            return GetComponentInPiece<VehicleLightsDescriptor>(Instantiate(pieces.LightsPrefab));
+        }
+
         public GameObject InstantiateRearviewPivots()
         {
             return Instantiate(pieces.RearviewPivotsPrefab);

@@ -72,6 +72,74 @@ namespace Simulator.Tests
             Assert.Equal(12.5f, database.GetByMenuKey(MenuKey.Truck_with_Trailer).UserVehicle.values.ReadFloat(payload));
         }
 
+        [Fact]
+        public void TheCatalogueLeavesOutASetUpWhoseKeyIsNoMenuKeyButItsKeyStillReadsById()
+        {
+            var database = InstallDatabase().Resolve<IVehicleDatabaseService>();
+            UserVehicle prototype = Data(database).userVehicles.Create();
+
+            database.GlobalInitialization();
+
+            Assert.Equal("UserVehicle0", prototype.key);
+            Assert.Null(database.GetById(prototype.id));
+            Assert.Equal(2, database.UserVehicles.Count);
+            Assert.Equal("UserVehicle0", database.GetMenuKeyFromId(prototype.id));
+        }
+
+        [Fact]
+        public void ADuplicateComesRightAfterItsSourceWithAFreeIdANewNameAndValuesOfItsOwn()
+        {
+            var database = InstallDatabase().Resolve<IVehicleDatabaseService>();
+            UserData data = Data(database);
+            VariableDefinition isBus = data.variables.GetById(VariableId.IsBus);
+
+            Assert.True(data.userVehicles.Duplicate(0));
+            Assert.False(data.userVehicles.Duplicate(5));
+
+            UserVehicle copy = data.userVehicles[1];
+            Assert.Equal(new[] { 1, 0, 5 }, data.userVehicles.GetIds());
+            Assert.Equal("Truck with trailer0", copy.name);
+            Assert.Equal(MenuKey.Truck_with_Trailer, copy.key);
+            Assert.Equal(new[] { AllVehiclesId.Cargo_Trailer }, copy.trailersId);
+            copy.values.Write(isBus);
+            Assert.False(data.userVehicles[0].values.Exists(isBus));
+        }
+
+        [Fact]
+        public void RemovingAVehicleMovesTheSetUpsThatUsedItAndRemovingAVariableDropsItsValues()
+        {
+            var database = InstallDatabase().Resolve<IVehicleDatabaseService>();
+            UserData data = Data(database);
+
+            data.RemoveTrailer(AllVehiclesId.Cargo_Trailer);
+            data.RemoveMotorVehicle(AllVehiclesId.Truck);
+            data.RemoveVariable(VariableId.IsBus);
+
+            UserVehicle truck = data.userVehicles.GetByMenuKey(MenuKey.Truck_with_Trailer);
+            Assert.Empty(truck.trailersId);
+            Assert.Equal(AllVehiclesId.Urban_Bus, truck.motorVehicleId);
+            Assert.False(data.userVehicles.GetByMenuKey(MenuKey.Urban_Bus).values.Exists(VariableId.IsBus));
+        }
+
+        [Fact]
+        public void AValueIsReadAndWrittenOnlyAsItsVariablesTypeAndAChangeOfTypeResetsIt()
+        {
+            var database = InstallDatabase().Resolve<IVehicleDatabaseService>();
+            UserData data = Data(database);
+            VariableValues values = data.motorVehicles.GetById(AllVehiclesId.Truck).values;
+            VariableDefinition axles = data.variables.Create(VariableDefinition.VariableType.Int);
+
+            Assert.Throws<VehicleDatabaseException>(() => values.ReadInt(axles));
+            values.Write(axles, 3);
+            Assert.Throws<VehicleDatabaseException>(() => values.Write(axles, 2.5f));
+            Assert.Throws<VehicleDatabaseException>(() => values.ReadString(axles));
+            Assert.Equal(3, values.ReadInt(axles));
+
+            data.ChangeVariableType(axles.id, VariableDefinition.VariableType.Float);
+
+            Assert.Equal(0f, values.ReadFloat(axles));
+        }
+
         #endregion
 
         #region User vehicle (J9)
@@ -203,6 +271,111 @@ namespace Simulator.Tests
             Vector3 frontJoint = ((Component)vehicleService.LastVehicle).transform.Find("FrontJoint").position;
             Assert.True(Vector3.Distance(rearJoint, frontJoint) < 1e-3f);
             Assert.Same(vehicleService.LastVehicle, vehicleService.GetUserVehicleWithChild(((Component)vehicleService.LastVehicle).transform.Find("FrontJoint")));
+        }
+
+        [Fact]
+        public void TheVehicleInstallerBindsOneVehicleServiceParserAndFactoryUnderBothContracts()
+        {
+            DiContainer container = InstallVehicle(MenuKey.Truck_with_Trailer, "1");
+
+            List<ISceneService> sceneServices = container.Resolve<List<ISceneService>>();
+
+            Assert.Equal(3, sceneServices.Count);
+            Assert.Contains(container.Resolve<IVehicleService>(), sceneServices);
+            Assert.Contains(container.Resolve<IVehicleConfigurationParserService>(), sceneServices);
+            Assert.Contains(container.Resolve<IVehicleFactoryService>(), sceneServices);
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<VehicleService>());
+            Assert.Same(container.Resolve<IVehicleDatabaseService>(), container.Resolve<IGlobalService>());
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<VehicleDatabaseService>());
+        }
+
+        [Fact]
+        public void AVehicleTypeTheCatalogueHasNotFailsTheParserAndASetUpWithoutPiecesFailsTheFactory()
+        {
+            var failures = new List<(IService, int, int)>();
+            DiContainer container = InstallVehicle("NO_SUCH_VEHICLE", "1");
+            container.Resolve<IVehicleDatabaseService>().GlobalInitialization();
+            var parser = container.Resolve<IVehicleConfigurationParserService>();
+            parser.OnServiceFailed += (service, group, code, reason) => failures.Add((service, group, code));
+            parser.InitializeInScene(null);
+
+            container = InstallVehicle(MenuKey.Urban_Bus, "1");
+            container.Resolve<IVehicleDatabaseService>().GlobalInitialization();
+            container.Resolve<IVehicleConfigurationParserService>().InitializeInScene(null);
+            var factory = container.Resolve<IVehicleFactoryService>();
+            factory.OnServiceFailed += (service, group, code, reason) => failures.Add((service, group, code));
+            factory.InitializeInScene(null);
+
+            Assert.False(parser.IsServiceReady);
+            Assert.False(factory.IsServiceReady);
+            Assert.Equal(new[] { ((IService)parser, ErrorCodes.GROUP_VEHICLE_FACTORY, ErrorCodes.CODE_VEHICLEFACTORY_DATABASE_NOT_FOUND),
+                ((IService)factory, ErrorCodes.GROUP_VEHICLE_FACTORY, ErrorCodes.CODE_VEHICLEFACTORY_DATABASE_NOT_FOUND) }, failures);
+        }
+
+        [Fact]
+        public void ASpawnPointSkipsThePointsThatForbidTheVehicleAndAnUnknownIndexLeavesTheVehicleWhereItIs()
+        {
+            DiContainer container = InstallVehicle(MenuKey.Truck_with_Trailer, "1");
+            SpawnPointDescriptor forbidden = AddSpawnZone(3, new Vector3(0f, 0f, 200f));
+            forbidden.vehicles.Add(new SpawnPointDescriptor.VehicleIsSpawnable(MenuKey.Truck_with_Trailer, false));
+            var allowed = new GameObject("SpawnPoint").AddComponent<SpawnPointDescriptor>();
+            allowed.transform.SetParent(forbidden.transform.parent, false);
+            allowed.transform.position = new Vector3(10f, 0f, 200f);
+            IVehicleService vehicleService = StartScene(container);
+            var spawnPoints = container.Resolve<ISpawnPointService>();
+            Transform truck = ((Component)vehicleService.MainVehicle).transform;
+
+            spawnPoints.SpawnAt(3);
+            for (int frame = 0; frame < 10 && vehicleService.IsSpawning; frame++)
+            {
+                UnityPlayer.Frame();
+            }
+            spawnPoints.SpawnAt(7);
+
+            Assert.Same(allowed, spawnPoints.CurrentSpawnPoint);
+            Assert.False(vehicleService.IsSpawning);
+            Assert.Equal(new Vector3(10f, 0f, 200f), truck.position);
+        }
+
+        [Fact]
+        public void ARespawnStopsTheVehicleAndGivesEachBodyBackTheKinematicStateItHad()
+        {
+            DiContainer container = InstallVehicle(MenuKey.Truck_with_Trailer, "1");
+            IVehicleService vehicleService = StartScene(container);
+            var truck = (BaseUserVehicle)vehicleService.MainVehicle;
+            Rigidbody truckBody = truck.GetComponentInVehicle<Rigidbody>();
+            Rigidbody trailerBody = vehicleService.LastVehicle.GetComponentInVehicle<Rigidbody>();
+            trailerBody.isKinematic = true;
+            truckBody.velocity = new Vector3(0f, 0f, 20f);
+
+            vehicleService.Spawn(new Vector3(5f, 0f, 5f), Quaternion.identity);
+            for (int frame = 0; frame < 10 && vehicleService.IsSpawning; frame++)
+            {
+                UnityPlayer.Frame();
+            }
+            Assert.False(vehicleService.IsSpawning);
+            Assert.True(truck.PhysicsEnabled);
+            Assert.Equal(new Vector3(5f, 0f, 5f), truck.transform.position);
+            Assert.False(truckBody.isKinematic);
+            Assert.True(trailerBody.isKinematic);
+            Assert.Equal(Vector3.zero, truckBody.velocity);
+        }
+
+        #endregion
+
+        #region Vehicle descriptors
+
+        [Fact]
+        public void ADescriptorWithoutARequiredReferenceFailsItsCheckNamingTheField()
+        {
+            UnityPlayer.Reset();
+            var joint = new GameObject("Hitch").AddComponent<JointDescriptor>();
+
+            Assert.False(joint.ValidateDescriptor());
+            Assert.Equal("JointDescriptor in Hitch: \n - JointDescriptor.jointPosition is null", joint.ValidateMsg);
+
+            joint.jointPosition = joint.transform;
+            Assert.True(joint.ValidateDescriptor());
         }
 
         #endregion
