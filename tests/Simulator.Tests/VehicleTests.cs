@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using TellaDor.Services;
+using TellaDor.Services.Network.Messages;
 using TellaDor.Vehicles;
 using UnityEngine;
+using UnityEngine.Networking;
 using VehicleDatabase;
 using VehicleDatabase.DataModel;
 using VehicleDynamics;
@@ -153,6 +155,7 @@ namespace Simulator.Tests
         {
             public Dictionary<string, string> exerciseParameters;
             public SpawnPointService spawnPointService;
+            public List<(NetMessageType, BaseNetMessage)> sentToServer = new List<(NetMessageType, BaseNetMessage)>();
 
             public override void InstallBindings()
             {
@@ -161,7 +164,8 @@ namespace Simulator.Tests
                 Container.Bind<ISpawnService>().FromInstance(Fake<ISpawnService>.With(
                     ("GetEntity", a => { ((Action<GameObject>)a[1])(Resources.Load<GameObject>((string)a[0])); return null; })));
                 Container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
-                Container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With());
+                Container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
+                    ("ClientSendMessageToServer", a => { sentToServer.Add(((NetMessageType)a[0], (BaseNetMessage)a[1])); return null; })));
                 Container.Bind<ICoroutineService>().FromInstance(Fake<ICoroutineService>.With());
                 Container.Bind<ISpawnPointService>().FromInstance(spawnPointService);
             }
@@ -171,6 +175,8 @@ namespace Simulator.Tests
         /// A scene context with the vehicle installers and the scene's bindings for an exercise with
         /// the given vehicle type and spawn point.
         /// </summary>
+        private static SceneBindings lastBindings;
+
         private static DiContainer InstallVehicle(string vehicleType, string spawnPoint)
         {
             UnityPlayer.Reset();
@@ -185,6 +191,7 @@ namespace Simulator.Tests
                 { ExerciseParamKeys.PARAM_SPAWN_POINT, spawnPoint }
             };
             bindings.spawnPointService = new GameObject("SpawnPoints").AddComponent<SpawnPointService>();
+            lastBindings = bindings;
             var databaseInstaller = contextObject.AddComponent<VehicleDatabaseInstaller>();
             databaseInstaller.settings = new VehicleDatabaseInstaller.Settings
             {
@@ -271,6 +278,19 @@ namespace Simulator.Tests
             Vector3 frontJoint = ((Component)vehicleService.LastVehicle).transform.Find("FrontJoint").position;
             Assert.True(Vector3.Distance(rearJoint, frontJoint) < 1e-3f);
             Assert.Same(vehicleService.LastVehicle, vehicleService.GetUserVehicleWithChild(((Component)vehicleService.LastVehicle).transform.Find("FrontJoint")));
+        }
+
+        [Fact]
+        public void OnceReadyTheVehicleServiceTellsTheOtherStationsItsMotorVehicleAndItsSet()
+        {
+            DiContainer container = InstallVehicle(MenuKey.Truck_with_Trailer, "1");
+
+            IVehicleService vehicleService = StartScene(container);
+
+            var vehicleInfo = (MotorVehicleInitNetMessage)lastBindings.sentToServer.Single(m => m.Item1 == NetMessageType.VEHICLE_INFO).Item2;
+            Assert.Equal(MenuKey.Truck_with_Trailer, vehicleInfo.MenuKey);
+            Assert.Equal(vehicleService.MainVehicle.GetComponentInVehicle<NetworkIdentity>().netId, vehicleInfo.InstanceId);
+            Assert.Contains(lastBindings.sentToServer, m => m.Item1 == NetMessageType.VEHICLE_TRANSFORM_SYNCS);
         }
 
         [Fact]
