@@ -1,4 +1,5 @@
 using UnityEngine.Networking;
+using DistantLights;
 
 namespace TellaDor.Services
 {
