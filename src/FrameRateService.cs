@@ -1,4 +1,5 @@
 using System.Collections;
+using TellaDor;
 
 using TellaDor.Services;
 
@@ -110,8 +111,33 @@ public class FrameRateService : MonoService, IFrameRateService {
 
 
 
+    /// <summary>
+    /// Every frame the subscribed cameras are switched off and the next _camerasPerFrame of them,
+    /// taken in turn, are switched on for that frame if the main camera sees their mirror; with
+    /// more cameras than that, each renders every few frames.
+    /// </summary>
     private IEnumerator UpdateCameras() {
-        yield break;
+        while (true) {
+            yield return null;
+
+            foreach (Camera camera in _camerasToRender)
+                camera.enabled = false;
+
+            int camerasThisFrame = Mathf.Min(_camerasPerFrame, _camerasToRender.Count);
+            for (int i = 0; i < camerasThisFrame; i++) {
+                Camera camera = _camerasToRender[_cameraToUpdate % _camerasToRender.Count];
+                _cameraToUpdate = (_cameraToUpdate + 1) % _camerasToRender.Count;
+                camera.enabled = IsVisibleFromMainCamera(_renderers[camera]);
+            }
+        }
+    }
+
+    private bool IsVisibleFromMainCamera(Renderer renderer) {
+        foreach (Camera camera in cameraService.MainLogicCamera.EnvironmentCameras) {
+            if (IsVisibleFrom(renderer, camera))
+                return true;
+        }
+        return false;
     }
 
 
