@@ -124,17 +124,14 @@ namespace TellaDor.Services
             
         }
         /// <summary>
-        /// Readiness is raised only through the coroutine, and only when the external cameras are
-        /// not yet registered. If they are already registered, this method raises no ready event.
+        /// Readiness is raised only through the coroutine, once the external cameras are
+        /// registered (at once when they already are).
         /// </summary>
         public void CreateCameras()
         {
             CreateExternalCameras();
             CreateDrivingCamera();
-            if (!externalCamerasRegistered)
-            {
-                StartCoroutine(WaitForRegisteredCameras());
-            }
+            StartCoroutine(WaitForRegisteredCameras());
         }
 
         /// <summary>
