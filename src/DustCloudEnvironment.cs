@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using TellaDor.Services;
+using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.Network.Messages;
 using UnityEngine;
 using Zenject;

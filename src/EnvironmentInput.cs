@@ -2,6 +2,7 @@ using TellaDor.Services;
 using System;
 using UnityEngine;
 using Zenject;
+using EnvironmentService = TellaDor.Services.EnvironmentService;
 
 /// <summary>
 /// Maps panel buttons to environment changes: road modifiers, time of day, weather and effect

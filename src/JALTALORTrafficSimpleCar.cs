@@ -494,7 +494,7 @@ public class JALTALORTrafficSimpleCar : TSSimpleCar
     /// </summary>
     void OnEnvConfiguration(TDaytime daytime, TWeather weather, TAmbient ambient, TIntensity intensity)
     {
-        if (daytime != TDaytime.Day) 
+        if (daytime != TDaytime.DAY) 
         {
             EnableDipLights(true);
             return;
@@ -502,7 +502,7 @@ public class JALTALORTrafficSimpleCar : TSSimpleCar
 
         for (int i = 0; i < _environmentService.EnvironmentConfig.ModifiersApplied.Count; i++)
         {
-            TEnvModifier mod = _environmentService.EnvironmentConfig.ModifiersApplied[i];
+            TellaDor.Services.EnvironmentService.IModifierEnvironment mod = _environmentService.EnvironmentConfig.ModifiersApplied[i];
             if (mod.ModifierType == TModifiers.FOG)
             {
                 EnableDipLights(true);

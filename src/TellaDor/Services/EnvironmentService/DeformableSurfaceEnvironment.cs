@@ -1,0 +1,92 @@
+using TellaDor.Services.Network.Messages;
+using UnityEngine;
+using Zenject;
+
+namespace TellaDor.Services.EnvironmentService
+{
+    /// <summary>
+    /// The deformable (snow-covered) ground of the scene. Deformation and the snow depth are
+    /// switched by the deformable surface message, which the server relays to the other stations;
+    /// each switch is told through OnEnvEvent. The surfaces under the cast position are tracked by
+    /// a DeformableSurfaceController while deformation is on.
+    /// </summary>
+    public class DeformableSurfaceEnvironment : EnvironmentEvent, IDeformableSurfaceEnvironment
+    {
+        [SerializeField]
+        private ThicknessSnowMode _thicknessSnowDefault;
+
+        [SerializeField]
+        private Transform _surfaceCastPosition;
+
+        private bool _enableDeformation;
+        private bool _tracking;
+        private DeformableSurfaceController _controller;
+        private INetworkMessageService _netService;
+        private NetworkMessageID _networkMessageId;
+
+        public override event EnvironmentEventDelegate OnEnvEvent;
+
+        public override int EventID
+        {
+            get { return (int)ENVIRONMENT_EVENT_ID.SNOW; }
+        }
+
+        public override string LocalizationKey
+        {
+            get { return EnvironmentLocalizationKeys.LOC_SNOW; }
+        }
+
+        public bool EnableDeformation
+        {
+            get { return _enableDeformation; }
+        }
+
+        public ThicknessSnowMode ThicknessSnowDefault
+        {
+            get { return _thicknessSnowDefault; }
+        }
+
+        [Inject]
+        private void Inject(ICoroutineService coroutineService, INetworkMessageService netService)
+        {
+            _controller = new DeformableSurfaceController(coroutineService, _surfaceCastPosition);
+            _netService = netService;
+            _netService.RegisterServerBroadcastOthers<DeformableSurfaceMessage>(NetMessageType.ENVIRONMENT_DEFORMABLE_SURFACE);
+            _networkMessageId = _netService.RegisterClientMessageHandler<DeformableSurfaceMessage>(NetMessageType.ENVIRONMENT_DEFORMABLE_SURFACE, OnDeformableSurfaceMessage);
+        }
+
+        /// <summary>
+        /// 0 while deformation is off.
+        /// </summary>
+        public float GetCollisionOffset(Vector3 point)
+        {
+            if (!_enableDeformation)
+                return 0f;
+            return _controller.GetCollisionOffset(point);
+        }
+
+        /// <summary>
+        /// The surface tracking starts the first time deformation is switched on.
+        /// </summary>
+        private void OnDeformableSurfaceMessage(BaseNetMessage message)
+        {
+            DeformableSurfaceMessage surfaceMessage = (DeformableSurfaceMessage)message;
+            _thicknessSnowDefault = surfaceMessage.thicknessSnowMode;
+            if (surfaceMessage.value && !_tracking)
+            {
+                _tracking = true;
+                _controller.InitEnabledDeformableSurfaces();
+            }
+            _enableDeformation = surfaceMessage.value;
+
+            if (ObjectUtil.IsNotNull(OnEnvEvent))
+                OnEnvEvent.Invoke(this, _enableDeformation);
+        }
+
+        private void OnDestroy()
+        {
+            if (ObjectUtil.IsNotNull(_netService))
+                _netService.UnRegisterClientMessageHandler(_networkMessageId);
+        }
+    }
+}
