@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.Network.Messages;
+using VehicleDynamics;
 using UnityEngine;
 using Zenject;
 
