@@ -8,7 +8,7 @@ public delegate void NetMessageDelegate<T>(T message) where T : MessageBase, new
 
 /// <summary>
 /// UNET reserves ids up to MsgType.Highest (47), so every value here must stay above it. Ids must
-/// also stay unique.
+/// also stay unique: a second name for the same message takes that message's value.
 /// </summary>
 public enum NetMessageType : short
 {
@@ -35,6 +35,10 @@ public enum NetMessageType : short
     ENVIRONMENT_DEFORMABLE_SURFACE = 306,
 
     PI_EVENT = 401,
+    /// <summary>
+    /// The instructor buttons' name for PI_EVENT.
+    /// </summary>
+    MSG_INSTRUCTOR_NETMESSAGE = PI_EVENT,
     PI_ERROR = 402,
     PI_SPAWNDISTANCE = 403,
     PI_SPAWNRESPONSE = 404,
@@ -47,6 +51,10 @@ public enum NetMessageType : short
 
     TRAFFICLIGHT_INFO = 504,
     TRAFFICLIGHT_REQUEST = 505,
+    /// <summary>
+    /// The name a station without traffic uses for TRAFFICLIGHT_REQUEST when it asks for the lights.
+    /// </summary>
+    TRAFFICLIGHT_INIT_CLIENTSIDE = TRAFFICLIGHT_REQUEST,
 
     VEHICLE_INFO = 601,
     VEHICLE_CAMERA_PIVOTS = 602,
@@ -60,5 +68,6 @@ public enum NetMessageType : short
     TELEMETRY = 802,
 
     DEFORMABLEMESH_INITIALSTATUS = 901,
-    DEFORMABLEMESH_TILEMODIFIED = 902
+    DEFORMABLEMESH_TILEMODIFIED = 902,
+    DEFORMABLEMESH_INITIALSTATUS_REQUEST = 903
 }

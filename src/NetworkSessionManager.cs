@@ -56,9 +56,8 @@ public class NetworkSessionManager : IInitializeInScene, IFinalizeInScene
     {
         if (simModes.IsInstructorMode())
         {
-            // Sent only by the instructor side; the host has no handler for SIM_CLOSED registered
-            // here.
-            netMessageService.ClientSendMessageToServer(NetMessageType.SIM_CLOSED);
+            // Sent only by the instructor side; the host relays it and raises the PI closed signal.
+            netMessageService.ClientSendMessageToServer(NetMessageType.PI_CLOSED);
         }
     }
 

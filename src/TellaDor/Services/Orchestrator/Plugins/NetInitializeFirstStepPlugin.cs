@@ -25,8 +25,9 @@ namespace TellaDor.Services.Orchestrator.Plugins
         }
 
         /// <summary>
-        /// Polls once per frame until connected, then tells the server the client is ready. It
-        /// waits one second before finishing the step.
+        /// Polls once per frame until connected, then tells the server the client is not ready yet
+        /// (the next step marks it ready once the scene's objects are spawned). It waits one second,
+        /// for the server's answer, before finishing the step.
         /// </summary>
         IEnumerator<float> WaitUntilConnected()
         {
@@ -34,7 +35,7 @@ namespace TellaDor.Services.Orchestrator.Plugins
             {
                 yield return CoroutineUtils.WaitForTheNextFrame();
             }
-            netMessageService.ClientSendMessageToServer(NetworkMessageTypes.CLIENT_READY);
+            netMessageService.ClientSendMessageToServer(NetMessageType.CLIENT_NOT_READY);
             yield return CoroutineUtils.WaitForSeconds(1f);
             Finish();
         }
