@@ -202,7 +202,7 @@ namespace TellaDor.Services {
 
 		private void InitNet() {
 			if (this.simMode.IsSimulationMode()) {
-				netService.RegisterServerMessageHandler(NetMessageType.DEFORMABLEMESH_INITIALSTATUS, InitialStatusRequested);				
+				netService.RegisterServerMessageHandler(NetMessageType.DEFORMABLEMESH_INITIALSTATUS_REQUEST, InitialStatusRequested);				
 			}
 			if (simMode.IsInstructorMode()) {
 
