@@ -195,7 +195,7 @@ namespace TellaDor.Services
                         if (ObjectUtil.IsNull(_TrafficLightList[i].greenLight))
                             continue;
 
-                        netService.ClientSendMessageToServer(NetMessageType.TRAFFICLIGHT_REQUEST, new TrafficLightNetMessage(_TrafficLightList[i]._id, _TrafficLightList[i].LightOn()));
+                        netService.ClientSendMessageToServer(NetMessageType.TRAFFICLIGHT_INFO, new TrafficLightNetMessage(_TrafficLightList[i]._id, _TrafficLightList[i].LightOn()));
 
                         count++;
                         // Yields one frame each time the running count reaches a multiple of half
