@@ -10,7 +10,7 @@ public class UDPClient
     private UdpClient client;
     private int listenerPort;
 
-    public event Action<string> OnMessageReceived;
+    public event Action<string, string> OnMessageReceived;
     
     public UDPClient()
     {
@@ -31,10 +31,19 @@ public class UDPClient
     void Receive(IAsyncResult ar)
     {
         IPEndPoint ip = new IPEndPoint(IPAddress.Any, listenerPort);
-        byte[] bytes = client.EndReceive(ar, ref ip);
+        byte[] bytes;
+        try
+        {
+            bytes = client.EndReceive(ar, ref ip);
+        }
+        catch (ObjectDisposedException)
+        {
+            // Closed: the pending receive ends here.
+            return;
+        }
         string message = Encoding.ASCII.GetString(bytes, 0, bytes.Length);
         if (OnMessageReceived != null)
-            OnMessageReceived(message);
+            OnMessageReceived(message, ip.Address.ToString());
         client.BeginReceive(Receive, null);
     }
 
