@@ -1,0 +1,198 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Loader;
+using System.Threading;
+using TellaDor;
+using TellaDor.Configuration;
+using TellaDor.Services;
+using TellaDor.Services.Network.Messages;
+using UnityEngine;
+using UnityEngine.Networking;
+using Xunit;
+using Zenject;
+using static Simulator.Tests.GuiServiceTests;
+
+namespace Simulator.Tests
+{
+    /// <summary>
+    /// Networking between stations: each station is the network part of the program (the network
+    /// and message services bound and initialised as the start does). The other machine is this
+    /// assembly, the project and the stand-ins loaded again in a load context of their own, so its
+    /// engine, network and services are apart, and both talk over loopback.
+    /// </summary>
+    [Collection("Unity")]
+    public class NetworkSyncTests
+    {
+        private const int OtherUdpPort = 7779;
+
+        #region Station
+
+        /// <summary>
+        /// One station's program, in each load context its own.
+        /// </summary>
+        public static class NetStation
+        {
+            /// <summary>
+            /// This station's container (in each load context its own).
+            /// </summary>
+            public static DiContainer Station;
+
+            /// <summary>
+            /// Text a station's handler wrote down, read from the other context.
+            /// </summary>
+            public static string Received;
+
+            /// <summary>
+            /// Composes and starts a station: the data folder, the services the network services ask
+            /// for (stand-ins of other parts), the network and message services initialised in order.
+            /// </summary>
+            public static void StartStation(string mode, int udpPort, Dictionary<string, string> exerciseParameters)
+            {
+                UnityPlayer.Reset();
+                Application.dataPath = DataPath();
+                Resources.Load<SimNetworkManager>("NetworkManager").udpPort = udpPort;
+                Received = null;
+                var networkMode = (NETWORK_MODE)Enum.Parse(typeof(NETWORK_MODE), mode);
+                Station = new DiContainer();
+                Station.Bind<IConfiguration>().FromInstance(Fake<IConfiguration>.With(("get_NetworkMode", a => networkMode)));
+                Station.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With(("Get", a => "Guest")));
+                Station.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With());
+                Station.Bind<IContextService>().FromInstance(Fake<IContextService>.With(
+                    ("get_CurrentExerciseParameteres", a => exerciseParameters)));
+                Station.Bind(typeof(INetworkService), typeof(IGlobalService)).To<NetworkService>().FromNewComponentOnNewGameObject().AsSingle();
+                Station.Bind(typeof(INetworkMessageService), typeof(IGlobalService)).To<NetworkMessageService>().FromNewComponentOnNewGameObject().AsSingle();
+                Station.Resolve<INetworkService>().GlobalInitialization();
+                Station.Resolve<INetworkMessageService>().GlobalInitialization();
+            }
+
+            public static void StartHost()
+            {
+                StartStation("HOST", OtherUdpPort, new Dictionary<string, string>());
+            }
+
+            public static void Frame()
+            {
+                UnityPlayer.Frame();
+            }
+
+            public static bool IsConnected()
+            {
+                return Station.Resolve<INetworkService>().IsConnected();
+            }
+
+            /// <summary>
+            /// Host side: the server handler of the spawn position message writes down its fields.
+            /// </summary>
+            public static void ListenForSpawnPositions()
+            {
+                Station.Resolve<INetworkMessageService>().RegisterServerMessageHandler(NetMessageType.PI_SPAWNRESPONSE, msg =>
+                {
+                    var message = msg.ReadMessage<PISpawnPositionNetMessage>();
+                    Received = Describe(message.position, message.rotation);
+                });
+            }
+
+            public static string Describe(Vector3 p, Quaternion r)
+            {
+                return string.Join(" ", new[] { p.x, p.y, p.z, r.x, r.y, r.z, r.w }.Select(f => f.ToString("R")));
+            }
+
+            private static string DataPath()
+            {
+                DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
+                while (!File.Exists(Path.Combine(dir.FullName, "Simulator.sln")))
+                {
+                    dir = dir.Parent;
+                }
+                return Path.Combine(dir.FullName, "data");
+            }
+        }
+
+        /// <summary>
+        /// The other machine: this class in the other load context, its static methods run there.
+        /// </summary>
+        private sealed class OtherMachine : AssemblyLoadContext
+        {
+            private static OtherMachine instance;
+            private readonly Type station;
+
+            private OtherMachine()
+            {
+                Assembly tests = LoadFromAssemblyPath(typeof(NetworkSyncTests).Assembly.Location);
+                station = tests.GetType(typeof(NetStation).FullName);
+            }
+
+            public static OtherMachine Get()
+            {
+                return instance ?? (instance = new OtherMachine());
+            }
+
+            protected override Assembly Load(AssemblyName name)
+            {
+                string path = Path.Combine(AppContext.BaseDirectory, name.Name + ".dll");
+                bool ours = name.Name == "Stubs" || name.Name == "Simulator";
+                return ours ? LoadFromAssemblyPath(path) : null;
+            }
+
+            public object Run(string method)
+            {
+                return station.GetMethod(method).Invoke(null, null);
+            }
+
+            public object Field(string name)
+            {
+                return station.GetField(name).GetValue(null);
+            }
+        }
+
+        /// <summary>
+        /// Runs frames on both machines until the condition holds (bounded: about ten seconds).
+        /// </summary>
+        private static void RunUntil(OtherMachine other, Func<bool> condition)
+        {
+            for (int i = 0; i < 2000 && !condition(); i++)
+            {
+                other.Run(nameof(NetStation.Frame));
+                UnityPlayer.Frame();
+                Thread.Sleep(5);
+            }
+            Assert.True(condition());
+        }
+
+        /// <summary>
+        /// The host of the other machine and a client on this one, connected.
+        /// </summary>
+        private static OtherMachine HostAndClient()
+        {
+            OtherMachine host = OtherMachine.Get();
+            host.Run(nameof(NetStation.StartHost));
+            NetStation.StartStation("CLIENT", 7778, new Dictionary<string, string>());
+            RunUntil(host, () => NetStation.IsConnected());
+            return host;
+        }
+
+        #endregion
+
+        #region Message service
+
+        [Fact]
+        public void AMessageSentByAClientReachesTheServersHandlerWithItsFieldsIntact()
+        {
+            OtherMachine host = HostAndClient();
+            host.Run(nameof(NetStation.ListenForSpawnPositions));
+            var position = new Vector3(1.5f, -2f, 300.25f);
+            Quaternion rotation = Quaternion.Euler(0, 90, 0);
+
+            NetStation.Station.Resolve<INetworkMessageService>().ClientSendMessageToServer(NetMessageType.PI_SPAWNRESPONSE,
+                new PISpawnPositionNetMessage(position, rotation));
+
+            RunUntil(host, () => host.Field(nameof(NetStation.Received)) != null);
+            Assert.Equal(NetStation.Describe(position, rotation), host.Field(nameof(NetStation.Received)));
+        }
+
+        #endregion
+    }
+}
