@@ -49,7 +49,8 @@ namespace Simulator.Tests
             /// Composes and starts a station: the data folder, the services the network services ask
             /// for (stand-ins of other parts), the network and message services initialised in order.
             /// </summary>
-            public static void StartStation(string mode, int udpPort, Dictionary<string, string> exerciseParameters)
+            public static void StartStation(string mode, int udpPort, Dictionary<string, string> exerciseParameters,
+                string[] whiteList = null)
             {
                 UnityPlayer.Reset();
                 Application.dataPath = DataPath();
@@ -57,7 +58,8 @@ namespace Simulator.Tests
                 Received = null;
                 var networkMode = (NETWORK_MODE)Enum.Parse(typeof(NETWORK_MODE), mode);
                 Station = new DiContainer();
-                Station.Bind<IConfiguration>().FromInstance(Fake<IConfiguration>.With(("get_NetworkMode", a => networkMode)));
+                Station.Bind<IConfiguration>().FromInstance(Fake<IConfiguration>.With(("get_NetworkMode", a => networkMode),
+                    ("GetStrDomain", a => whiteList)));
                 Station.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With(("Get", a => "Guest")));
                 Station.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With());
                 Station.Bind<IContextService>().FromInstance(Fake<IContextService>.With(
@@ -71,6 +73,16 @@ namespace Simulator.Tests
             public static void StartHost()
             {
                 StartStation("HOST", OtherUdpPort, new Dictionary<string, string>());
+            }
+
+            public static void AnnounceSession()
+            {
+                Station.Resolve<INetworkService>().StartDiscovery("Ann Lee", "FREE", "SN-1");
+            }
+
+            public static void StopAnnouncing()
+            {
+                Station.Resolve<INetworkService>().StopDiscovery();
             }
 
             public static void Frame()
@@ -191,6 +203,80 @@ namespace Simulator.Tests
 
             RunUntil(host, () => host.Field(nameof(NetStation.Received)) != null);
             Assert.Equal(NetStation.Describe(position, rotation), host.Field(nameof(NetStation.Received)));
+        }
+
+        #endregion
+
+        #region Discovery
+
+        [Fact]
+        public void AnAnnouncedSessionIsDiscoveredWithItsFieldsAndDroppedWhenNoLongerAnnounced()
+        {
+            OtherMachine host = HostAndClient();
+            INetworkService netService = NetStation.Station.Resolve<INetworkService>();
+            var deleted = new List<string>();
+            netService.OnSimulationSessionDeleted += deleted.Add;
+
+            host.Run(nameof(NetStation.AnnounceSession));
+            netService.StartDiscovery(null, null, null);
+            RunUntil(host, () => netService.Sessions.Count == 1);
+
+            SimulatorNetSession session = netService.Sessions["127.0.0.1"];
+            Assert.Equal("7777", session.Port);
+            Assert.Equal("AnnLee", session.Student.Name);
+            Assert.Equal("FREE", session.Status);
+            Assert.Equal("SN-1", session.SerialNumber);
+
+            host.Run(nameof(NetStation.StopAnnouncing));
+            RunUntil(host, () => deleted.Count == 1);
+            Assert.Equal("127.0.0.1", deleted[0]);
+            Assert.Empty(netService.Sessions);
+        }
+
+        [Fact]
+        public void ASessionFromAnAddressOutOfTheWhiteListIsNotShown()
+        {
+            OtherMachine host = OtherMachine.Get();
+            host.Run(nameof(NetStation.StartHost));
+            NetStation.StartStation("CLIENT", 7778, new Dictionary<string, string>(), new[] { "127.0.0.2" });
+            INetworkService netService = NetStation.Station.Resolve<INetworkService>();
+            host.Run(nameof(NetStation.AnnounceSession));
+            netService.StartDiscovery(null, null, null);
+
+            for (int i = 0; i < 200; i++)
+            {
+                host.Run(nameof(NetStation.Frame));
+                UnityPlayer.Frame();
+            }
+
+            Assert.Empty(netService.Sessions);
+        }
+
+        #endregion
+
+        #region UDP scenario query
+
+        [Fact]
+        public void AStationAskedForItsScenarioByUdpAnswersWithTheExercisesScenario()
+        {
+            NetStation.StartStation("NONE", 7778, new Dictionary<string, string> { { "SCENARIO", "Port_Night" } });
+            var subscribed = new List<IInitializeInScene>();
+            NetStation.Station.Bind<IOrchestrator>().FromInstance(Fake<IOrchestrator>.With(
+                ("SubscribeInitializeInScene", a => { subscribed.Add((IInitializeInScene)a[0]); return null; })));
+            NetStation.Station.Instantiate<UDPListener>();
+            subscribed.Single().InitializeInScene();
+            INetworkService netService = NetStation.Station.Resolve<INetworkService>();
+            var answers = new List<string>();
+            netService.OnUdpMessageReceived += (message, ip) => answers.Add(message + "@" + ip);
+
+            netService.SendUdpMessage("SCENARIO", "127.0.0.1");
+
+            for (int i = 0; i < 400 && answers.Count < 2; i++)
+            {
+                UnityPlayer.Frame();
+                Thread.Sleep(5);
+            }
+            Assert.Equal(new[] { "SCENARIO@127.0.0.1", "Port_Night@127.0.0.1" }, answers);
         }
 
         #endregion
