@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.Loader;
 
 namespace UnityEngine
 {
@@ -94,7 +95,13 @@ namespace UnityEngine
             {
                 if (s_Cache.TryGetValue(name, out Type cached)) return cached;
                 Type found = null;
-                var assemblies = new List<Assembly>(AppDomain.CurrentDomain.GetAssemblies());
+                // Those of the stand-in's own load context (a program loaded again in a context of its
+                // own finds its own types), then the shared ones.
+                AssemblyLoadContext own = AssemblyLoadContext.GetLoadContext(typeof(TypeResolver).Assembly);
+                var assemblies = new List<Assembly>(own.Assemblies);
+                if (own != AssemblyLoadContext.Default)
+                    foreach (Assembly shared in AssemblyLoadContext.Default.Assemblies)
+                        if (!assemblies.Exists(a => a.GetName().Name == shared.GetName().Name)) assemblies.Add(shared);
                 // The project's and the stand-ins' assemblies before the framework's.
                 assemblies.Sort((a, b) => IsFramework(a).CompareTo(IsFramework(b)));
                 foreach (Assembly a in assemblies)
