@@ -9,6 +9,7 @@ using TellaDor;
 using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.Network.Messages;
+using TellaDor.Services.Orchestrator.Plugins;
 using UnityEngine;
 using UnityEngine.Networking;
 using Xunit;
@@ -47,7 +48,7 @@ namespace Simulator.Tests
 
             /// <summary>
             /// Composes and starts a station: the data folder, the services the network services ask
-            /// for (stand-ins of other parts), the network and message services initialised in order.
+            /// for (stand-ins of other parts), the message and network services initialised in order.
             /// </summary>
             public static void StartStation(string mode, int udpPort, Dictionary<string, string> exerciseParameters,
                 string[] whiteList = null)
@@ -66,8 +67,9 @@ namespace Simulator.Tests
                     ("get_CurrentExerciseParameteres", a => exerciseParameters)));
                 Station.Bind(typeof(INetworkService), typeof(IGlobalService)).To<NetworkService>().FromNewComponentOnNewGameObject().AsSingle();
                 Station.Bind(typeof(INetworkMessageService), typeof(IGlobalService)).To<NetworkMessageService>().FromNewComponentOnNewGameObject().AsSingle();
-                Station.Resolve<INetworkService>().GlobalInitialization();
+                // The message service follows the network service's events from the start.
                 Station.Resolve<INetworkMessageService>().GlobalInitialization();
+                Station.Resolve<INetworkService>().GlobalInitialization();
             }
 
             public static void StartHost()
@@ -83,6 +85,46 @@ namespace Simulator.Tests
             public static void StopAnnouncing()
             {
                 Station.Resolve<INetworkService>().StopDiscovery();
+            }
+
+            /// <summary>
+            /// The crate prefab both stations know: a networked object with a lid, its parts
+            /// synced by TransformSync, registered as spawnable.
+            /// </summary>
+            public static void RegisterCrate()
+            {
+                var crate = new GameObject("Crate");
+                crate.AddComponent<NetworkIdentity>();
+                var lid = new GameObject("Lid");
+                lid.transform.SetParent(crate.transform, false);
+                NetAuthorityBehaviour.AddBehaviour<TransformSync>(crate).AddTransform(lid.transform, true);
+                Resources.Register("Crate", crate);
+                Station.Resolve<INetworkService>().RegisterSpawnableObject(crate);
+            }
+
+            /// <summary>
+            /// Host side: a crate in the scene, spawned by the network service.
+            /// </summary>
+            public static void SpawnCrate()
+            {
+                UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Crate"));
+                Station.Resolve<INetworkService>().SpawnSceneObjects();
+            }
+
+            public static void MoveCrate()
+            {
+                Transform crate = UnityEngine.Object.FindObjectOfType<TransformSync>().transform;
+                crate.localPosition = new Vector3(4, 0, -2);
+                crate.Find("Lid").localRotation = Quaternion.Euler(80, 0, 0);
+            }
+
+            /// <summary>
+            /// The crate's root position and lid rotation, as this station shows them.
+            /// </summary>
+            public static string DescribeCrate()
+            {
+                TransformSync sync = UnityEngine.Object.FindObjectOfType<TransformSync>();
+                return sync == null ? null : Describe(sync.transform.localPosition, sync.transform.Find("Lid").localRotation);
             }
 
             public static void Frame()
@@ -277,6 +319,63 @@ namespace Simulator.Tests
                 Thread.Sleep(5);
             }
             Assert.Equal(new[] { "SCENARIO@127.0.0.1", "Port_Night@127.0.0.1" }, answers);
+        }
+
+        #endregion
+
+        #region Sync behaviours
+
+        [Fact]
+        public void TheHostsTransformSyncMovesTheClientsCopyOfTheObject()
+        {
+            OtherMachine host = HostAndClient();
+            host.Run(nameof(NetStation.RegisterCrate));
+            NetStation.RegisterCrate();
+            host.Run(nameof(NetStation.SpawnCrate));
+            RunUntil(host, () => NetStation.DescribeCrate() != null);
+            TransformSync copy = UnityEngine.Object.FindObjectOfType<TransformSync>();
+            Assert.False(copy.hasAuthority);
+
+            host.Run(nameof(NetStation.MoveCrate));
+
+            RunUntil(host, () => NetStation.DescribeCrate() == (string)host.Run(nameof(NetStation.DescribeCrate)));
+            Assert.Equal(new Vector3(4, 0, -2), copy.transform.localPosition);
+        }
+
+        #endregion
+
+        #region Client start steps
+
+        private static void Run(OtherMachine host, IOrchestratorPlugin plugin)
+        {
+            NetStation.Station.Inject(plugin);
+            bool done = false;
+            plugin.OnPluginInitialized += p => done = true;
+            plugin.Initialize(null);
+            RunUntil(host, () => done);
+        }
+
+        [Fact]
+        public void AClientGetsTheObjectsTheHostSpawnsOnlyOnceItsStartStepsMarkItReady()
+        {
+            OtherMachine host = HostAndClient();
+            NetStation.Station.Bind<ICoroutineService>().To<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
+            host.Run(nameof(NetStation.RegisterCrate));
+            NetStation.RegisterCrate();
+
+            Run(host, new NetInitializeFirstStepPlugin());
+            host.Run(nameof(NetStation.SpawnCrate));
+            for (int i = 0; i < 30; i++)
+            {
+                host.Run(nameof(NetStation.Frame));
+                UnityPlayer.Frame();
+                Thread.Sleep(5);
+            }
+            Assert.Null(NetStation.DescribeCrate());
+
+            Run(host, new NetInitializeSecondStepPlugin());
+            RunUntil(host, () => NetStation.DescribeCrate() != null);
+            Assert.True(NetStation.Station.Resolve<INetworkService>().IsClientReady);
         }
 
         #endregion

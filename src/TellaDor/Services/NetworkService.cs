@@ -15,7 +15,8 @@ namespace TellaDor.Services
     /// "NetworkManager" resource and starts the network in the mode the configuration selects: a
     /// simulator hosts, an instructor station joins it at the manager's address. Discovered sessions
     /// are kept by address and dropped when no longer announced; raw UDP messages between stations
-    /// are handed to their listeners on the main thread.
+    /// are handed to their listeners on the main thread. Services that follow its start events (the
+    /// message service) are initialised before it.
     /// </summary>
     public class NetworkService : MonoBehaviour, INetworkService
     {
