@@ -10,6 +10,7 @@ using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.Network.Messages;
 using TellaDor.Services.Orchestrator.Plugins;
+using TellaDor.SimulatorModes;
 using UnityEngine;
 using UnityEngine.Networking;
 using Xunit;
@@ -50,26 +51,31 @@ namespace Simulator.Tests
             /// Composes and starts a station: the data folder, the services the network services ask
             /// for (stand-ins of other parts), the message and network services initialised in order.
             /// </summary>
-            public static void StartStation(string mode, int udpPort, Dictionary<string, string> exerciseParameters,
-                string[] whiteList = null)
+            public static void StartStation(int udpPort, IConfiguration configuration, IContextService context)
             {
                 UnityPlayer.Reset();
                 Application.dataPath = DataPath();
                 Resources.Load<SimNetworkManager>("NetworkManager").udpPort = udpPort;
                 Received = null;
-                var networkMode = (NETWORK_MODE)Enum.Parse(typeof(NETWORK_MODE), mode);
                 Station = new DiContainer();
-                Station.Bind<IConfiguration>().FromInstance(Fake<IConfiguration>.With(("get_NetworkMode", a => networkMode),
-                    ("GetStrDomain", a => whiteList)));
+                Station.Bind<IConfiguration>().FromInstance(configuration);
+                Station.Bind<IContextService>().FromInstance(context);
                 Station.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With(("Get", a => "Guest")));
                 Station.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With());
-                Station.Bind<IContextService>().FromInstance(Fake<IContextService>.With(
-                    ("get_CurrentExerciseParameteres", a => exerciseParameters)));
                 Station.Bind(typeof(INetworkService), typeof(IGlobalService)).To<NetworkService>().FromNewComponentOnNewGameObject().AsSingle();
                 Station.Bind(typeof(INetworkMessageService), typeof(IGlobalService)).To<NetworkMessageService>().FromNewComponentOnNewGameObject().AsSingle();
                 // The message service follows the network service's events from the start.
                 Station.Resolve<INetworkMessageService>().GlobalInitialization();
                 Station.Resolve<INetworkService>().GlobalInitialization();
+            }
+
+            public static void StartStation(string mode, int udpPort, Dictionary<string, string> exerciseParameters,
+                string[] whiteList = null)
+            {
+                var networkMode = (NETWORK_MODE)Enum.Parse(typeof(NETWORK_MODE), mode);
+                StartStation(udpPort,
+                    Fake<IConfiguration>.With(("get_NetworkMode", a => networkMode), ("GetStrDomain", a => whiteList)),
+                    Fake<IContextService>.With(("get_CurrentExerciseParameteres", a => exerciseParameters)));
             }
 
             public static void StartHost()
@@ -125,6 +131,41 @@ namespace Simulator.Tests
             {
                 TransformSync sync = UnityEngine.Object.FindObjectOfType<TransformSync>();
                 return sync == null ? null : Describe(sync.transform.localPosition, sync.transform.Find("Lid").localRotation);
+            }
+
+            /// <summary>
+            /// The session manager of the station's scene in the given simulator mode, initialised
+            /// in the scene; a PI closed notice is written down.
+            /// </summary>
+            public static NetworkSessionManager StartSessionManager(bool instructor)
+            {
+                Station.Bind<ISimulatorModes>().FromInstance(Fake<ISimulatorModes>.With(
+                    ("IsInstructorMode", a => instructor), ("IsSimulationMode", a => !instructor)));
+                Station.Bind<IOrchestrator>().FromInstance(Fake<IOrchestrator>.With());
+                Station.DeclareSignal<SimClosingNetSessionSignal>();
+                Station.DeclareSignal<PILeavingNetSessionSignal>();
+                Station.DeclareSignal<PIClosedNetSessionSignal>();
+                Station.Resolve<PIClosedNetSessionSignal>().Listen(() => Received = "PI closed");
+                var manager = Station.Instantiate<NetworkSessionManager>();
+                manager.InitializeInScene();
+                return manager;
+            }
+
+            public static void StartSimulationSessionManager()
+            {
+                StartSessionManager(false);
+            }
+
+            /// <summary>
+            /// Host whose context holds the exercise chosen on it.
+            /// </summary>
+            public static void StartHostWithExercise()
+            {
+                var template = new ExerciseTemplate { Id = "T-7" };
+                var exercise = new ExerciseConfiguration(template) { Id = "E-3", Title = "Night port", Description = "Docks" };
+                StartStation(OtherUdpPort, Fake<IConfiguration>.With(("get_NetworkMode", a => NETWORK_MODE.HOST)),
+                    Fake<IContextService>.With(("get_CurrentExerciseConfiguration", a => exercise),
+                        ("get_CurrentExerciseParameteres", a => new Dictionary<string, string> { { "SCENARIO", "Port" }, { "WEATHER", "Rain" } })));
             }
 
             public static void Frame()
@@ -376,6 +417,48 @@ namespace Simulator.Tests
             Run(host, new NetInitializeSecondStepPlugin());
             RunUntil(host, () => NetStation.DescribeCrate() != null);
             Assert.True(NetStation.Station.Resolve<INetworkService>().IsClientReady);
+        }
+
+        #endregion
+
+        #region Session close notices
+
+        [Fact]
+        public void TheInstructorsSceneEndingReachesTheSimulatorAsThePIClosedSignal()
+        {
+            OtherMachine host = HostAndClient();
+            host.Run(nameof(NetStation.StartSimulationSessionManager));
+            NetworkSessionManager instructor = NetStation.StartSessionManager(true);
+
+            instructor.FinalizeInScene();
+
+            RunUntil(host, () => (string)host.Field(nameof(NetStation.Received)) == "PI closed");
+            Assert.Null(NetStation.Received);
+        }
+
+        #endregion
+
+        #region Exercise configuration
+
+        [Fact]
+        public void AClientGetsTheHostsExerciseThroughTheNetExerciseConfigurationPlugin()
+        {
+            OtherMachine host = OtherMachine.Get();
+            host.Run(nameof(NetStation.StartHostWithExercise));
+            var localTemplate = new ExerciseTemplate { Id = "T-7" };
+            var validated = new List<Dictionary<string, string>>();
+            NetStation.StartStation(7778, Fake<IConfiguration>.With(("get_NetworkMode", a => NETWORK_MODE.CLIENT),
+                    ("get_ExerciseTemplatesDB", a => new Dictionary<string, ExerciseTemplate> { { "T-7", localTemplate } })),
+                Fake<IContextService>.With(("ValidateParameters", a => { validated.Add((Dictionary<string, string>)a[0]); return null; })));
+            var plugin = new NetExerciseConfigurationPlugin();
+
+            Run(host, plugin);
+
+            Assert.Equal("E-3", plugin.ExerciseConfiguration.Id);
+            Assert.Equal("Night port", plugin.ExerciseConfiguration.Title);
+            Assert.Same(localTemplate, plugin.ExerciseConfiguration.ExerciseTemplate);
+            Assert.Equal(new Dictionary<string, string> { { "SCENARIO", "Port" }, { "WEATHER", "Rain" } }, plugin.ExerciseParams);
+            Assert.Same(plugin.ExerciseParams, validated.Single());
         }
 
         #endregion
