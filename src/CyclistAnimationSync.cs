@@ -8,7 +8,7 @@ using UnityEngine.Networking;
 /// </summary>
 public class CyclistAnimationSync : NetAuthorityBehaviour {
 
-	public JALTALORTrafficVehicleGraphicsDescriptor descriptor;
+	public SMKTrafficVehicleGraphicsDescriptor descriptor;
 	private int turningCoefId;
 	
 	protected override void NetStart() {
@@ -43,8 +43,8 @@ public class CyclistAnimationSync : NetAuthorityBehaviour {
 	}
 
 	private bool HasAnimator() {
-		return ObjectUtil.IsNotNull(GetComponent<JALTALORTrafficVehicleGraphicsDescriptor>()) &&
-		       ObjectUtil.IsNotNull(GetComponent<JALTALORTrafficVehicleGraphicsDescriptor>().VehicleAnimator);
+		return ObjectUtil.IsNotNull(GetComponent<SMKTrafficVehicleGraphicsDescriptor>()) &&
+		       ObjectUtil.IsNotNull(GetComponent<SMKTrafficVehicleGraphicsDescriptor>().VehicleAnimator);
 	}
 	
 	private bool IsCorrectName() {
@@ -56,7 +56,7 @@ public class CyclistAnimationSync : NetAuthorityBehaviour {
 	}
 
 	protected override void AddBehaviourToGameObject() {
-		descriptor = GetComponent<JALTALORTrafficVehicleGraphicsDescriptor>();
+		descriptor = GetComponent<SMKTrafficVehicleGraphicsDescriptor>();
 	}
 
 	protected override void DefaultConfiguration() {
