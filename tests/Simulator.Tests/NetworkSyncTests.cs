@@ -168,6 +168,15 @@ namespace Simulator.Tests
                         ("get_CurrentExerciseParameteres", a => new Dictionary<string, string> { { "SCENARIO", "Port" }, { "WEATHER", "Rain" } })));
             }
 
+            /// <summary>
+            /// Writes down each network error this station is told of.
+            /// </summary>
+            public static void ListenForErrors()
+            {
+                Received = "";
+                Station.Resolve<INetworkMessageService>().onNetError += error => Received += error + ";";
+            }
+
             public static void Frame()
             {
                 UnityPlayer.Frame();
@@ -286,6 +295,25 @@ namespace Simulator.Tests
 
             RunUntil(host, () => host.Field(nameof(NetStation.Received)) != null);
             Assert.Equal(NetStation.Describe(position, rotation), host.Field(nameof(NetStation.Received)));
+        }
+
+        [Fact]
+        public void AClientsErrorReachesTheHostOnce()
+        {
+            OtherMachine host = HostAndClient();
+            host.Run(nameof(NetStation.ListenForErrors));
+            NetStation.ListenForErrors();
+
+            NetStation.Station.Resolve<INetworkMessageService>().ClientSendErrorMessage(NetError.TRAFFIC);
+
+            RunUntil(host, () => (string)host.Field(nameof(NetStation.Received)) != "");
+            for (int i = 0; i < 20; i++)
+            {
+                host.Run(nameof(NetStation.Frame));
+                UnityPlayer.Frame();
+            }
+            Assert.Equal("TRAFFIC;", host.Field(nameof(NetStation.Received)));
+            Assert.Equal("", NetStation.Received);
         }
 
         #endregion

@@ -82,7 +82,8 @@ namespace TellaDor.Services
         {
             RegisterServerMessageHandler(NetMessageType.EXERCISE_PARAMETERS_REQUEST, SendExerciseConfiguration);
             RegisterServerMessageHandler(NetMessageType.CLIENT_NOT_READY, OnClientNotReady);
-            RegisterErrorMessage();
+            // The error handlers are registered when the host's own client connects, as on every
+            // station.
         }
 
         private void OnHostStopped()
