@@ -36,9 +36,9 @@ public class UDPClient
         {
             bytes = client.EndReceive(ar, ref ip);
         }
-        catch (ObjectDisposedException)
+        catch (Exception e) when (e is ObjectDisposedException || e is SocketException)
         {
-            // Closed: the pending receive ends here.
+            // Closed: the pending receive ends here (cancelled or disposed).
             return;
         }
         string message = Encoding.ASCII.GetString(bytes, 0, bytes.Length);
