@@ -1,0 +1,413 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using TellaDor.Services;
+using TellaDor.Services.Network.Messages;
+using TellaDor.Vehicles;
+using UnityEngine;
+using UnityEngine.Networking;
+using VehicleDatabase;
+using VehicleDatabase.DataModel;
+using VehicleDynamics;
+using VehicleFactory;
+using Xunit;
+using Zenject;
+using static Simulator.Tests.GuiServiceTests;
+
+namespace Simulator.Tests
+{
+    /// <summary>
+    /// The vehicle catalogue (J8) and the user vehicle (J9) as their installers bind them.
+    /// </summary>
+    [Collection("Unity")]
+    public class VehicleTests
+    {
+        #region Vehicle catalogue (J8)
+
+        /// <summary>
+        /// A scene context with the vehicle database installer, its service from the data folder's
+        /// prefab.
+        /// </summary>
+        private static DiContainer InstallDatabase()
+        {
+            UnityPlayer.Reset();
+            Application.dataPath = DataPath();
+            var contextObject = new GameObject("SceneContext");
+            contextObject.SetActive(false);
+            var context = contextObject.AddComponent<SceneContext>();
+            var installer = contextObject.AddComponent<VehicleDatabaseInstaller>();
+            installer.settings = new VehicleDatabaseInstaller.Settings
+            {
+                databaseService = Resources.Load<GameObject>("VehicleDatabase").GetComponent<VehicleDatabaseService>()
+            };
+            context.Installers = new MonoInstaller[] { installer };
+            contextObject.SetActive(true);
+            return context.Container;
+        }
+
+        private static UserData Data(IVehicleDatabaseService database)
+        {
+            return ((VehicleDatabaseService)database).GetComponent<DataModelManager>().userData;
+        }
+
+        [Fact]
+        public void TheDatabaseServiceLoadsTheCatalogueAndAnEditedValueReadsBack()
+        {
+            DiContainer container = InstallDatabase();
+            var database = container.Resolve<IVehicleDatabaseService>();
+            Assert.Same(database, container.Resolve<IGlobalService>());
+
+            database.GlobalInitialization();
+
+            Assert.True(database.IsServiceReady);
+            UserVehicleHelper truck = database.GetByMenuKey(MenuKey.Truck_with_Trailer);
+            Assert.Equal(AllVehiclesId.Truck, truck.MotorVehicle.Id);
+            Assert.Equal(new[] { AllVehiclesId.Cargo_Trailer }, truck.Trailers.Select(t => t.Id));
+            Assert.Same(truck, database.GetById(UserVehicleId.Truck_with_Trailer));
+            Assert.True(database.GetByMenuKey(MenuKey.Urban_Bus).IsBus());
+            Assert.False(truck.IsBus());
+
+            UserData data = Data(database);
+            VariableDefinition payload = data.variables.Create(VariableDefinition.VariableType.Float);
+            truck.UserVehicle.values.Write(payload, 12.5f);
+            Assert.Equal(12.5f, database.GetByMenuKey(MenuKey.Truck_with_Trailer).UserVehicle.values.ReadFloat(payload));
+        }
+
+        [Fact]
+        public void TheCatalogueLeavesOutASetUpWhoseKeyIsNoMenuKeyButItsKeyStillReadsById()
+        {
+            var database = InstallDatabase().Resolve<IVehicleDatabaseService>();
+            UserVehicle prototype = Data(database).userVehicles.Create();
+
+            database.GlobalInitialization();
+
+            Assert.Equal("UserVehicle0", prototype.key);
+            Assert.Null(database.GetById(prototype.id));
+            Assert.Equal(2, database.UserVehicles.Count);
+            Assert.Equal("UserVehicle0", database.GetMenuKeyFromId(prototype.id));
+        }
+
+        [Fact]
+        public void ADuplicateComesRightAfterItsSourceWithAFreeIdANewNameAndValuesOfItsOwn()
+        {
+            var database = InstallDatabase().Resolve<IVehicleDatabaseService>();
+            UserData data = Data(database);
+            VariableDefinition isBus = data.variables.GetById(VariableId.IsBus);
+
+            Assert.True(data.userVehicles.Duplicate(0));
+            Assert.False(data.userVehicles.Duplicate(5));
+
+            UserVehicle copy = data.userVehicles[1];
+            Assert.Equal(new[] { 1, 0, 5 }, data.userVehicles.GetIds());
+            Assert.Equal("Truck with trailer0", copy.name);
+            Assert.Equal(MenuKey.Truck_with_Trailer, copy.key);
+            Assert.Equal(new[] { AllVehiclesId.Cargo_Trailer }, copy.trailersId);
+            copy.values.Write(isBus);
+            Assert.False(data.userVehicles[0].values.Exists(isBus));
+        }
+
+        [Fact]
+        public void RemovingAVehicleMovesTheSetUpsThatUsedItAndRemovingAVariableDropsItsValues()
+        {
+            var database = InstallDatabase().Resolve<IVehicleDatabaseService>();
+            UserData data = Data(database);
+
+            data.RemoveTrailer(AllVehiclesId.Cargo_Trailer);
+            data.RemoveMotorVehicle(AllVehiclesId.Truck);
+            data.RemoveVariable(VariableId.IsBus);
+
+            UserVehicle truck = data.userVehicles.GetByMenuKey(MenuKey.Truck_with_Trailer);
+            Assert.Empty(truck.trailersId);
+            Assert.Equal(AllVehiclesId.Urban_Bus, truck.motorVehicleId);
+            Assert.False(data.userVehicles.GetByMenuKey(MenuKey.Urban_Bus).values.Exists(VariableId.IsBus));
+        }
+
+        [Fact]
+        public void AValueIsReadAndWrittenOnlyAsItsVariablesTypeAndAChangeOfTypeResetsIt()
+        {
+            var database = InstallDatabase().Resolve<IVehicleDatabaseService>();
+            UserData data = Data(database);
+            VariableValues values = data.motorVehicles.GetById(AllVehiclesId.Truck).values;
+            VariableDefinition axles = data.variables.Create(VariableDefinition.VariableType.Int);
+
+            Assert.Throws<VehicleDatabaseException>(() => values.ReadInt(axles));
+            values.Write(axles, 3);
+            Assert.Throws<VehicleDatabaseException>(() => values.Write(axles, 2.5f));
+            Assert.Throws<VehicleDatabaseException>(() => values.ReadString(axles));
+            Assert.Equal(3, values.ReadInt(axles));
+
+            data.ChangeVariableType(axles.id, VariableDefinition.VariableType.Float);
+
+            Assert.Equal(0f, values.ReadFloat(axles));
+        }
+
+        #endregion
+
+        #region User vehicle (J9)
+
+        /// <summary>
+        /// What the rest of the program hands the vehicle's scene services: the session's exercise
+        /// parameters, a spawn service that loads entities from the resources, the network (not
+        /// connected), and the scene's spawn point service.
+        /// </summary>
+        private class SceneBindings : MonoInstaller
+        {
+            public Dictionary<string, string> exerciseParameters;
+            public SpawnPointService spawnPointService;
+            public List<(NetMessageType, BaseNetMessage)> sentToServer = new List<(NetMessageType, BaseNetMessage)>();
+
+            public override void InstallBindings()
+            {
+                Container.Bind<ServiceHelper>().AsSingle();
+                Container.Bind<IContextService>().FromInstance(Fake<IContextService>.With(("get_CurrentExerciseParameteres", a => exerciseParameters)));
+                Container.Bind<ISpawnService>().FromInstance(Fake<ISpawnService>.With(
+                    ("GetEntity", a => { ((Action<GameObject>)a[1])(Resources.Load<GameObject>((string)a[0])); return null; })));
+                Container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
+                Container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
+                    ("ClientSendMessageToServer", a => { sentToServer.Add(((NetMessageType)a[0], (BaseNetMessage)a[1])); return null; })));
+                Container.Bind<ICoroutineService>().FromInstance(Fake<ICoroutineService>.With());
+                Container.Bind<ISpawnPointService>().FromInstance(spawnPointService);
+            }
+        }
+
+        /// <summary>
+        /// A scene context with the vehicle installers and the scene's bindings for an exercise with
+        /// the given vehicle type and spawn point.
+        /// </summary>
+        private static SceneBindings lastBindings;
+
+        private static DiContainer InstallVehicle(string vehicleType, string spawnPoint)
+        {
+            UnityPlayer.Reset();
+            Application.dataPath = DataPath();
+            var contextObject = new GameObject("SceneContext");
+            contextObject.SetActive(false);
+            var context = contextObject.AddComponent<SceneContext>();
+            var bindings = contextObject.AddComponent<SceneBindings>();
+            bindings.exerciseParameters = new Dictionary<string, string>
+            {
+                { ExerciseParamKeys.PARAM_VEHICLE_TYPE, vehicleType },
+                { ExerciseParamKeys.PARAM_SPAWN_POINT, spawnPoint }
+            };
+            bindings.spawnPointService = new GameObject("SpawnPoints").AddComponent<SpawnPointService>();
+            lastBindings = bindings;
+            var databaseInstaller = contextObject.AddComponent<VehicleDatabaseInstaller>();
+            databaseInstaller.settings = new VehicleDatabaseInstaller.Settings
+            {
+                databaseService = Resources.Load<GameObject>("VehicleDatabase").GetComponent<VehicleDatabaseService>()
+            };
+            var vehicleInstaller = contextObject.AddComponent<VehicleInstaller>();
+            vehicleInstaller.vehicleSettings = new VehicleInstaller.Settings
+            {
+                userVehicleManagerPrefab = Resources.Load<GameObject>("UserVehicleManager")
+            };
+            context.Installers = new MonoInstaller[] { bindings, databaseInstaller, vehicleInstaller };
+            contextObject.SetActive(true);
+            return context.Container;
+        }
+
+        /// <summary>
+        /// A zone of spawn points with the given index over a ground collider; its point stands 5 m
+        /// above the ground, facing east.
+        /// </summary>
+        private static SpawnPointDescriptor AddSpawnZone(int index, Vector3 position)
+        {
+            var ground = new GameObject("Ground").AddComponent<BoxCollider>();
+            ground.transform.position = position + Vector3.down;
+            ground.size = new Vector3(50f, 2f, 50f);
+            var zone = new GameObject("SpawnZone" + index).AddComponent<SpawnZoneDescriptor>();
+            zone.spawnPointIndex = index;
+            var point = new GameObject("SpawnPoint").AddComponent<SpawnPointDescriptor>();
+            point.transform.SetParent(zone.transform, false);
+            point.transform.position = position + 5f * Vector3.up;
+            point.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+            point.layers = ~0;
+            return point;
+        }
+
+        /// <summary>
+        /// The scene services in their order: the parser, the factory (its pieces loaded), the
+        /// vehicle service and the spawn points; frames run until the vehicle is ready.
+        /// </summary>
+        private static IVehicleService StartScene(DiContainer container)
+        {
+            container.Resolve<IVehicleDatabaseService>().GlobalInitialization();
+            container.Resolve<IVehicleConfigurationParserService>().InitializeInScene(null);
+            container.Resolve<IVehicleFactoryService>().InitializeInScene(null);
+            var vehicleService = container.Resolve<IVehicleService>();
+            vehicleService.InitializeInScene(null);
+            container.Resolve<ISpawnPointService>().InitializeInScene(null);
+            for (int frame = 0; frame < 10 && !vehicleService.IsServiceReady; frame++)
+            {
+                UnityPlayer.Frame();
+            }
+            return vehicleService;
+        }
+
+        [Fact]
+        public void TheUserVehicleIsBuiltByTheFactoryReachesReadyAndSpawnsAtTheExercisesSpawnPoint()
+        {
+            DiContainer container = InstallVehicle(MenuKey.Truck_with_Trailer, "2");
+            AddSpawnZone(1, new Vector3(-300f, 0f, 0f));
+            SpawnPointDescriptor spawnPoint = AddSpawnZone(2, new Vector3(100f, 0f, 50f));
+
+            IVehicleService vehicleService = StartScene(container);
+
+            Assert.True(vehicleService.IsServiceReady);
+            Assert.IsType<UserVehicleMotor>(vehicleService.MainVehicle);
+            Assert.IsType<VehicleDynamics.MotorVehicle>(vehicleService.MainVehicle.Dynamics);
+            Assert.Equal(AllVehiclesId.Cargo_Trailer, vehicleService.Trailers.Single().Id);
+            Assert.True(vehicleService.Trailers.Single().IsReady);
+            Assert.Equal(MenuKey.Truck_with_Trailer, vehicleService.StaticInfo.MenuKey);
+
+            int completed = 0;
+            vehicleService.OnCompletedSpawn += () => completed++;
+            vehicleService.Spawn();
+            Assert.True(vehicleService.IsSpawning);
+            for (int frame = 0; frame < 10 && vehicleService.IsSpawning; frame++)
+            {
+                UnityPlayer.Frame();
+            }
+
+            Assert.Equal(1, completed);
+            Transform truck = ((Component)vehicleService.MainVehicle).transform;
+            Assert.Equal(new Vector3(100f, 0f, 50f), truck.position);
+            Assert.Equal(spawnPoint.CalculatedSpawnRotation, truck.rotation);
+            Vector3 rearJoint = truck.Find("RearJoint").position;
+            Vector3 frontJoint = ((Component)vehicleService.LastVehicle).transform.Find("FrontJoint").position;
+            Assert.True(Vector3.Distance(rearJoint, frontJoint) < 1e-3f);
+            Assert.Same(vehicleService.LastVehicle, vehicleService.GetUserVehicleWithChild(((Component)vehicleService.LastVehicle).transform.Find("FrontJoint")));
+        }
+
+        [Fact]
+        public void OnceReadyTheVehicleServiceTellsTheOtherStationsItsMotorVehicleAndItsSet()
+        {
+            DiContainer container = InstallVehicle(MenuKey.Truck_with_Trailer, "1");
+
+            IVehicleService vehicleService = StartScene(container);
+
+            var vehicleInfo = (MotorVehicleInitNetMessage)lastBindings.sentToServer.Single(m => m.Item1 == NetMessageType.VEHICLE_INFO).Item2;
+            Assert.Equal(MenuKey.Truck_with_Trailer, vehicleInfo.MenuKey);
+            Assert.Equal(vehicleService.MainVehicle.GetComponentInVehicle<NetworkIdentity>().netId, vehicleInfo.InstanceId);
+            Assert.Contains(lastBindings.sentToServer, m => m.Item1 == NetMessageType.VEHICLE_TRANSFORM_SYNCS);
+        }
+
+        [Fact]
+        public void TheVehicleInstallerBindsOneVehicleServiceParserAndFactoryUnderBothContracts()
+        {
+            DiContainer container = InstallVehicle(MenuKey.Truck_with_Trailer, "1");
+
+            List<ISceneService> sceneServices = container.Resolve<List<ISceneService>>();
+
+            Assert.Equal(3, sceneServices.Count);
+            Assert.Contains(container.Resolve<IVehicleService>(), sceneServices);
+            Assert.Contains(container.Resolve<IVehicleConfigurationParserService>(), sceneServices);
+            Assert.Contains(container.Resolve<IVehicleFactoryService>(), sceneServices);
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<VehicleService>());
+            Assert.Same(container.Resolve<IVehicleDatabaseService>(), container.Resolve<IGlobalService>());
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<VehicleDatabaseService>());
+        }
+
+        [Fact]
+        public void AVehicleTypeTheCatalogueHasNotFailsTheParserAndASetUpWithoutPiecesFailsTheFactory()
+        {
+            var failures = new List<(IService, int, int)>();
+            DiContainer container = InstallVehicle("NO_SUCH_VEHICLE", "1");
+            container.Resolve<IVehicleDatabaseService>().GlobalInitialization();
+            var parser = container.Resolve<IVehicleConfigurationParserService>();
+            parser.OnServiceFailed += (service, group, code, reason) => failures.Add((service, group, code));
+            parser.InitializeInScene(null);
+
+            container = InstallVehicle(MenuKey.Urban_Bus, "1");
+            container.Resolve<IVehicleDatabaseService>().GlobalInitialization();
+            container.Resolve<IVehicleConfigurationParserService>().InitializeInScene(null);
+            var factory = container.Resolve<IVehicleFactoryService>();
+            factory.OnServiceFailed += (service, group, code, reason) => failures.Add((service, group, code));
+            factory.InitializeInScene(null);
+
+            Assert.False(parser.IsServiceReady);
+            Assert.False(factory.IsServiceReady);
+            Assert.Equal(new[] { ((IService)parser, ErrorCodes.GROUP_VEHICLE_FACTORY, ErrorCodes.CODE_VEHICLEFACTORY_DATABASE_NOT_FOUND),
+                ((IService)factory, ErrorCodes.GROUP_VEHICLE_FACTORY, ErrorCodes.CODE_VEHICLEFACTORY_DATABASE_NOT_FOUND) }, failures);
+        }
+
+        [Fact]
+        public void ASpawnPointSkipsThePointsThatForbidTheVehicleAndAnUnknownIndexLeavesTheVehicleWhereItIs()
+        {
+            DiContainer container = InstallVehicle(MenuKey.Truck_with_Trailer, "1");
+            SpawnPointDescriptor forbidden = AddSpawnZone(3, new Vector3(0f, 0f, 200f));
+            forbidden.vehicles.Add(new SpawnPointDescriptor.VehicleIsSpawnable(MenuKey.Truck_with_Trailer, false));
+            var allowed = new GameObject("SpawnPoint").AddComponent<SpawnPointDescriptor>();
+            allowed.transform.SetParent(forbidden.transform.parent, false);
+            allowed.transform.position = new Vector3(10f, 0f, 200f);
+            IVehicleService vehicleService = StartScene(container);
+            var spawnPoints = container.Resolve<ISpawnPointService>();
+            Transform truck = ((Component)vehicleService.MainVehicle).transform;
+
+            spawnPoints.SpawnAt(3);
+            for (int frame = 0; frame < 10 && vehicleService.IsSpawning; frame++)
+            {
+                UnityPlayer.Frame();
+            }
+            spawnPoints.SpawnAt(7);
+
+            Assert.Same(allowed, spawnPoints.CurrentSpawnPoint);
+            Assert.False(vehicleService.IsSpawning);
+            Assert.Equal(new Vector3(10f, 0f, 200f), truck.position);
+        }
+
+        [Fact]
+        public void ARespawnStopsTheVehicleAndGivesEachBodyBackTheKinematicStateItHad()
+        {
+            DiContainer container = InstallVehicle(MenuKey.Truck_with_Trailer, "1");
+            IVehicleService vehicleService = StartScene(container);
+            var truck = (BaseUserVehicle)vehicleService.MainVehicle;
+            Rigidbody truckBody = truck.GetComponentInVehicle<Rigidbody>();
+            Rigidbody trailerBody = vehicleService.LastVehicle.GetComponentInVehicle<Rigidbody>();
+            trailerBody.isKinematic = true;
+            truckBody.velocity = new Vector3(0f, 0f, 20f);
+
+            vehicleService.Spawn(new Vector3(5f, 0f, 5f), Quaternion.identity);
+            for (int frame = 0; frame < 10 && vehicleService.IsSpawning; frame++)
+            {
+                UnityPlayer.Frame();
+            }
+            Assert.False(vehicleService.IsSpawning);
+            Assert.True(truck.PhysicsEnabled);
+            Assert.Equal(new Vector3(5f, 0f, 5f), truck.transform.position);
+            Assert.False(truckBody.isKinematic);
+            Assert.True(trailerBody.isKinematic);
+            Assert.Equal(Vector3.zero, truckBody.velocity);
+        }
+
+        #endregion
+
+        #region Vehicle descriptors
+
+        [Fact]
+        public void ADescriptorWithoutARequiredReferenceFailsItsCheckNamingTheField()
+        {
+            UnityPlayer.Reset();
+            var joint = new GameObject("Hitch").AddComponent<JointDescriptor>();
+
+            Assert.False(joint.ValidateDescriptor());
+            Assert.Equal("JointDescriptor in Hitch: \n - JointDescriptor.jointPosition is null", joint.ValidateMsg);
+
+            joint.jointPosition = joint.transform;
+            Assert.True(joint.ValidateDescriptor());
+        }
+
+        #endregion
+
+        private static string DataPath()
+        {
+            DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!File.Exists(Path.Combine(dir.FullName, "Simulator.sln")))
+            {
+                dir = dir.Parent;
+            }
+            return Path.Combine(dir.FullName, "data");
+        }
+    }
+}
