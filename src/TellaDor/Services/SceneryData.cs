@@ -11,5 +11,15 @@ namespace TellaDor.Services
         public LogicCameraSetting PICameraSetting;
 
         public LogicCameraSetting POCameraSetting;
+
+        /// <summary>
+        /// The infractions that do not apply in this scenery (none when null or empty).
+        /// </summary>
+        public Infraction.InfractionFilter InfractionFilter;
+
+        /// <summary>
+        /// The ground materials a vehicle may drive on here without being off road.
+        /// </summary>
+        public PhysicMaterial[] allowedGrounds;
     }
 }
