@@ -6,6 +6,7 @@ using Perception;
 using Perception.Awareness;
 using Perception.Sensor;
 using TellaDor.Configuration;
+using TellaDor.ParameterDB;
 using TellaDor.Exceptions;
 using TellaDor.HUD;
 using TellaDor.Services;
@@ -382,6 +383,52 @@ namespace Simulator.Tests
         #endregion
 
         #region Infractions (J15)
+
+        [Fact]
+        public void AnInfractionDetectedIsRecordedByTheServiceCountedInTheStatisticsAndLogged()
+        {
+            UnityPlayer.Reset();
+            Application.dataPath = RepoPath("data");
+            ResultDB results = ResultDB.LoadConfigFile(Path.Combine(Application.dataPath, "configuration", "resultparamdb.xml"));
+            DiContainer database = new DiContainer();
+            database.Bind<IVehicleDatabaseService>().To<VehicleDatabaseService>().FromPrefabResource("VehicleDatabase").AsSingle();
+            IVehicleDatabaseService vehicles = database.Resolve<IVehicleDatabaseService>();
+            vehicles.GlobalInitialization();
+            VehicleDatabase.UserVehicleHelper truck = vehicles.GetByMenuKey(VehicleDatabase.MenuKey.Truck_with_Trailer);
+            Application.dataPath = Path.Combine(AppContext.BaseDirectory, "Data");
+            LoadComplete loadComplete = null;
+
+            DiContainer container = new DiContainer();
+            container.Bind<ServiceHelper>().AsSingle();
+            container.Bind<VehicleDynamics.IVehicleService>().FromInstance(GuiServiceTests.Fake<VehicleDynamics.IVehicleService>.With(("get_StaticInfo", a => truck)));
+            container.Bind<ISceneryService>().FromInstance(GuiServiceTests.Fake<ISceneryService>.With(("get_SceneryData", a => new GameObject("Scenery").AddComponent<SceneryData>())));
+            container.Bind<IOrchestrator>().FromInstance(GuiServiceTests.Fake<IOrchestrator>.With(("add_OnLoadComplete", a => loadComplete = (LoadComplete)a[0])));
+            container.Bind<IConfiguration>().FromInstance(GuiServiceTests.Fake<IConfiguration>.With(("get_ResultsParametersDB", a => results)));
+            container.Bind<Infractions>().WithId("infractions").FromInstance(Resources.Load<GameObject>("Infractions").GetComponent<Infractions>());
+            container.Bind<IFactory<Infractions>>().To<InfractionFactory>().AsSingle();
+            container.Bind<IInfractionService>().To<InfractionService>().AsSingle();
+            IInfractionService service = container.Resolve<IInfractionService>();
+            StatistInfractionCounter collisions = new StatistInfractionCounter("Collisions", InfractionId.Collision, service);
+            collisions.SubscribeBus(null);
+            List<InfractionHistoryLog> log = new List<InfractionHistoryLog>();
+            service.SubscribeAnyInfraction(infraction => log.Add(new DrivingErrorHistoryLog(infraction)));
+
+            service.InitializeInScene(null);
+            loadComplete();
+            UnityPlayer.Run(2);
+            PlayMakerFSM detector = UnityEngine.Object.FindObjectOfType<PlayMakerFSM>();
+            detector.FsmVariables.GetFsmBool("Infringing").Value = true;
+            UnityPlayer.Run(2);
+            detector.FsmVariables.GetFsmBool("Infringing").Value = false;
+            UnityPlayer.Run(2);
+
+            Assert.True(service.IsServiceReady);
+            Assert.Equal(2, service.Count(Category.Infraction));
+            Assert.Equal(2, collisions.GetResponse());
+            Assert.Equal(new[] { "032", "032" }, log.Select(entry => entry.InfractionErrorId));
+            Assert.Equal(results.Parameters.Find(x => x.key.Equals("RESULTS_INFRACTIONS")).GetDescriptionById("032"), log[0].InfractionBody);
+            Assert.False(string.IsNullOrEmpty(log[0].InfractionBody));
+        }
 
         /// <summary>
         /// An infraction detector of the test data: an FSM whose Infraction action hands the
