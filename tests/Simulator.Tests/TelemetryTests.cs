@@ -103,6 +103,94 @@ namespace Simulator.Tests
             Assert.Equal("0", TelemetryConfig.GetDataForId(TelemetryId.HandBrake).ToValueString());
         }
 
+        /// <summary>
+        /// The truck of the data folder's vehicle catalogue, read from the data folder.
+        /// </summary>
+        private static VehicleDatabase.UserVehicleHelper Truck()
+        {
+            DiContainer database = new DiContainer();
+            database.Bind<IVehicleDatabaseService>().To<VehicleDatabaseService>().FromPrefabResource("VehicleDatabase").AsSingle();
+            IVehicleDatabaseService vehicles = database.Resolve<IVehicleDatabaseService>();
+            vehicles.GlobalInitialization();
+            return vehicles.GetByMenuKey(VehicleDatabase.MenuKey.Truck_with_Trailer);
+        }
+
+        /// <summary>
+        /// The scene's telemetry service over the bus for the main vehicle, writing through the
+        /// persistent service into a folder of its own, read through the global telemetry service.
+        /// </summary>
+        private static (ITelemetryService telemetry, GlobalTelemetryService global, DiContainer container, string folder) Telemetry(IDataBusService bus, VehicleDatabase.UserVehicleHelper vehicle)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "telemetry-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            DiContainer container = new DiContainer();
+            container.Bind<IDataBusService>().FromInstance(bus);
+            container.Bind<IConfiguration>().FromInstance(GuiServiceTests.Fake<IConfiguration>.With(("GetStrValue", a => folder)));
+            container.Bind<IPersistentService>().To<BasicPersistentService>().AsSingle();
+            container.Bind<VehicleDynamics.IVehicleService>().FromInstance(GuiServiceTests.Fake<VehicleDynamics.IVehicleService>.With(("get_StaticInfo", a => vehicle)));
+            GlobalTelemetryService global = new GlobalTelemetryService();
+            container.Bind<IGlobalTelemetryService>().FromInstance(global);
+            container.Bind(typeof(ITelemetryService), typeof(ITickable)).To<TelemetryService>().AsSingle();
+            return (container.Resolve<ITelemetryService>(), global, container, folder);
+        }
+
+        private static string[][] TelemetryFile(DiContainer container, string folder)
+        {
+            container.Resolve<IPersistentService>().Dispose();
+            string[][] lines = File.ReadAllLines(Directory.GetFiles(folder, "Telemetry_*.txt").Single()).Select(line => line.Split(';')).ToArray();
+            Directory.Delete(folder, true);
+            return lines;
+        }
+
+        [Fact]
+        public void AValueOnTheLiveBusReachesTheTelemetryFileAndTheGlobalTelemetry()
+        {
+            IDataBusService bus = LiveBus();
+            var (telemetry, global, container, folder) = Telemetry(bus, Truck());
+
+            telemetry.InitializeInScene(null);
+            bus.Write(DataBusKey.Velocity, 42.5f);
+            bus.Write(DataBusKey.HandBrake, true);
+            container.Resolve<ITickable>().Tick();
+
+            Assert.Equal(42.5f, global.GetValue(TelemetryId.Velocity));
+            Assert.Equal(1f, global.GetValue(TelemetryId.HandBrake));
+            string[][] lines = TelemetryFile(container, folder);
+            string[] header = lines[0];
+            Assert.Equal(2, lines.Length);
+            Assert.Equal(header.Length, lines[1].Length);
+            Assert.Equal("42,5", lines[1][Array.IndexOf(header, "Speed")]);
+            Assert.Equal("1", lines[1][Array.IndexOf(header, "HandBrake")]);
+
+            telemetry.OnExerciseEndInScene();
+            Assert.False(global.AmSubscribedToService());
+        }
+
+        [Fact]
+        public void TheVehiclesTelemetryFilterLeavesItsColumnsOutOfTheFileAndTheReads()
+        {
+            IDataBusService bus = LiveBus();
+            VehicleDatabase.UserVehicleHelper truck = Truck();
+            TelemetryFilter filter = ScriptableObject.CreateInstance<TelemetryFilter>();
+            filter.idsToAvoid = new List<int> { TelemetryId.Velocity.Id };
+            VehicleDatabase.DataModel.VariableDefinition telemetryFilter = new VehicleDatabase.DataModel.VariableDefinition
+            {
+                id = VehicleDatabase.VariableId.Telemetry,
+                VarType = VehicleDatabase.DataModel.VariableDefinition.VariableType.Object
+            };
+            truck.UserVehicle.values.Write(telemetryFilter, filter);
+            var (telemetry, global, container, folder) = Telemetry(bus, truck);
+
+            telemetry.InitializeInScene(null);
+            bus.Write(DataBusKey.Velocity, 42.5f);
+            container.Resolve<ITickable>().Tick();
+
+            float value;
+            Assert.False(global.TryGetValue(TelemetryId.Velocity, out value));
+            Assert.True(global.TryGetValue(TelemetryId.HandBrake, out value));
+            Assert.DoesNotContain("Speed", TelemetryFile(container, folder)[0]);
+        }
+
         [Fact]
         public void TheInstructorReplayingBindsTheReplayBusAndNoSceneService()
         {
@@ -390,11 +478,7 @@ namespace Simulator.Tests
             UnityPlayer.Reset();
             Application.dataPath = RepoPath("data");
             ResultDB results = ResultDB.LoadConfigFile(Path.Combine(Application.dataPath, "configuration", "resultparamdb.xml"));
-            DiContainer database = new DiContainer();
-            database.Bind<IVehicleDatabaseService>().To<VehicleDatabaseService>().FromPrefabResource("VehicleDatabase").AsSingle();
-            IVehicleDatabaseService vehicles = database.Resolve<IVehicleDatabaseService>();
-            vehicles.GlobalInitialization();
-            VehicleDatabase.UserVehicleHelper truck = vehicles.GetByMenuKey(VehicleDatabase.MenuKey.Truck_with_Trailer);
+            VehicleDatabase.UserVehicleHelper truck = Truck();
             Application.dataPath = Path.Combine(AppContext.BaseDirectory, "Data");
             LoadComplete loadComplete = null;
 
