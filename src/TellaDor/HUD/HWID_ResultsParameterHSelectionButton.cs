@@ -3,7 +3,6 @@ using TellaDor.Configuration;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
-using Logger = TellaDor.Utils.Logger;
 
 namespace TellaDor.HUD
 {
