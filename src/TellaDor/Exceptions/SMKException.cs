@@ -85,13 +85,14 @@ namespace TellaDor.Exceptions
             if (errors.ContainsKey(key))
             {
                 // An XML message of exactly "{returnMessage}" is a placeholder for the caller's
-                // exception message.
-                if (errors[key].ErrorMessage.Equals("{returnMessage}"))
+                // exception message; a copy takes it, so the placeholder stays for later callers.
+                ErrorDescriptor descriptor = errors[key];
+                if (descriptor.ErrorMessage.Equals("{returnMessage}"))
                 {
-                    errors[key].ErrorMessage = exceptionMessage;
+                    descriptor = new ErrorDescriptor(descriptor.GroupCode, descriptor.ErrorCode, exceptionMessage, descriptor.TechMessage, descriptor.MustLog, descriptor.MustInterrupExecution) { HiddenError = descriptor.HiddenError };
                 }
 
-                return errors[key];
+                return descriptor;
             }
             else
             {
