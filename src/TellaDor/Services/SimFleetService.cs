@@ -30,7 +30,7 @@ namespace TellaDor.Services
 		public event SimFleetOperationResult OnCheckSimResult;
 		public event SimFleetOperationResult OnHWIdResult;
 		public event SimFleetOperationResult OnSerialNumberResult;
-		public string ServiceName { get; private set; }
+		public string ServiceName { get; private set; } = typeof(SimFleetService).ToString();
 		public bool IsServiceReady { get; private set; }
 		public event ServiceReady OnServiceReady;
 		public event ServiceInitializationFailed OnServiceFailed;
