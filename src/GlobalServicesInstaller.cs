@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using TellaDor;
+using TellaDor.Configuration;
+using TellaDor.Exceptions;
+using TellaDor.Factories;
+using TellaDor.HUD;
+using TellaDor.Services;
+using TellaDor.Services.Audio;
+using TellaDor.Services.VR;
+using TellaDor.ZMS;
+using Zenject;
+
+/// <summary>
+/// Binds the start's services: the configuration of the product, the error handling, the FSM
+/// factory, the global orchestrator with the order in which it initialises the global services,
+/// and the global services themselves.
+/// </summary>
+public class GlobalServicesInstaller : MonoInstaller
+{
+	/// <summary>
+	/// Product to run; empty runs the one the configuration data base names.
+	/// </summary>
+	public string productKey;
+
+	/// <summary>
+	/// Each service starts once the ones it needs are ready: the VR platform before the cameras
+	/// and screens that ask it; the context before what reads the session (errors, fleet);
+	/// localisation before the texts shown; the cameras before the GUI lays out its monitors; the
+	/// GUI before the input it subscribes to once that is ready; the fleet service (licence
+	/// client) last, for the licence checks that follow.
+	/// </summary>
+	private static readonly List<Type> GlobalInitializationOrder = new List<Type>
+	{
+		typeof(IGlobalVRService),
+		typeof(IContextService),
+		typeof(ILocalizationService),
+		typeof(ICoroutineService),
+		typeof(IGlobalAudioService),
+		typeof(IGlobalCameraService),
+		typeof(IGUIService),
+		typeof(IInputService),
+		typeof(ISimFleetService)
+	};
+
+	private const string GUI_SERVICE_PREFAB = "GUIService";
+
+	public override void InstallBindings()
+	{
+		IConfiguration configuration = new ConfigurationFromFile(productKey);
+		Container.Bind<IConfiguration>().FromInstance(configuration);
+		Container.Bind<IStudent>().FromInstance(configuration.ProductModel.StudentProfileType);
+		Container.Bind<IInstructor>().FromInstance(configuration.ProductModel.InstructorProfileType);
+		Container.Bind<string>().WithId("InputPlayerName").FromInstance(configuration.ProductModel.InputPlayerName);
+
+		Container.Bind<ErrorResolver>().AsSingle();
+		Container.Bind<IErrorHandler>().To<ErrorHandler>().AsSingle();
+		Container.Bind<ProductFsmFactory>().AsSingle();
+		Container.Bind<GlobalOrchestratorFromList>().AsSingle();
+		Container.Bind<List<Type>>().WithId("globalInitializationOrder").FromInstance(new List<Type>(GlobalInitializationOrder));
+
+		Container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
+		Container.Bind<IPOFactory>().To<POFactory>().AsSingle();
+		DescriptorsToComponentsInstaller.Install(Container);
+
+		// No bundle service yet: BundleFromAssetBundleService cannot be built until its bundle
+		// manager's classes and a network service exist. The GUI service asks it only for atlases
+		// kept in bundles.
+		Container.Bind<IBundleService>().FromInstance(null);
+
+		Container.Bind(typeof(IGlobalVRService), typeof(IGlobalService)).To<GlobalVRService>().AsSingle();
+		Container.Bind(typeof(IContextService), typeof(IGlobalService)).To<ContextService>().AsSingle();
+		Container.Bind(typeof(ILocalizationService), typeof(IGlobalService)).To<LocalizationService>().AsSingle();
+		Container.Bind(typeof(ICoroutineService), typeof(IGlobalService)).To<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
+		Container.Bind(typeof(IGlobalAudioService), typeof(IGlobalService)).To<GlobalAudioService>().FromNewComponentOnNewGameObject().AsSingle();
+		Container.Bind(typeof(IGlobalCameraService), typeof(IGlobalService)).To<GlobalCameraService>().AsSingle();
+		Container.Bind(typeof(IGUIService), typeof(IGlobalService)).To<SimulatorGUIService>().FromPrefabResource(GUI_SERVICE_PREFAB).AsSingle();
+		Container.Bind(typeof(IInputService), typeof(IGlobalService)).To<RewiredInputSystem>().FromNewComponentOnNewGameObject().AsSingle();
+		Container.Bind(typeof(ISimFleetService), typeof(IGlobalService)).To<SimFleetService>().AsSingle();
+	}
+}
