@@ -1,0 +1,73 @@
+using System.IO;
+using System.Linq;
+using Rewired;
+using TellaDor;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Zenject;
+
+/// <summary>
+/// The boot scene as the player builds it: the scene context with the global services' installer,
+/// the input manager's data (the action table and the products' input player), and the start
+/// behaviour, ProductConfigurator. Also where the data folder is and whether the boot flow ended.
+/// </summary>
+public static class BootScene
+{
+    public const string Name = "Boot";
+
+    /// <summary>Definition of the simulator FSM and its states where the flow ends (the error shown).</summary>
+    private const string SimulatorFsmDefinition = "fsm/Simulator.xml";
+    private static readonly string[] EndStates = { "Error", "End" };
+
+    /// <summary>Registers the scene; productKey null or empty runs the product the configuration names.</summary>
+    public static void Register(string productKey)
+    {
+        SceneManager.RegisterScene(Name, () =>
+        {
+            ReInput.mapping.AddActions(typeof(RewiredActions));
+            ReInput.players.AddPlayer("Default");
+
+            var contextObject = new GameObject("SceneContext");
+            var context = contextObject.AddComponent<SceneContext>();
+            var installer = contextObject.AddComponent<GlobalServicesInstaller>();
+            installer.productKey = productKey;
+            context.Installers = new MonoInstaller[] { installer };
+
+            new GameObject("Boot").AddComponent<ProductConfigurator>();
+        });
+    }
+
+    /// <summary>The simulator FSM once created, else null.</summary>
+    public static PlayMakerFSM SimulatorFsm
+    {
+        get { return Object.FindObjectsOfType<PlayMakerFSM>().FirstOrDefault(f => f.fsmDefinition == SimulatorFsmDefinition); }
+    }
+
+    /// <summary>True once the simulator FSM shows the error (or has ended after it).</summary>
+    public static bool FlowEnded
+    {
+        get
+        {
+            PlayMakerFSM fsm = SimulatorFsm;
+            return fsm != null && EndStates.Contains(fsm.ActiveStateName);
+        }
+    }
+
+    /// <summary>The data folder: the first "data" folder with a configuration, looking up from the
+    /// current directory, then from the executable's.</summary>
+    public static string FindDataPath()
+    {
+        foreach (string start in new[] { Directory.GetCurrentDirectory(), System.AppContext.BaseDirectory })
+        {
+            for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+            {
+                string data = Path.Combine(dir.FullName, "data");
+                if (Directory.Exists(Path.Combine(data, "configuration")))
+                {
+                    return data;
+                }
+            }
+        }
+        throw new DirectoryNotFoundException("No data folder (with data/configuration) above " + Directory.GetCurrentDirectory());
+    }
+}
