@@ -1,0 +1,101 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using SMKCOM;
+using TellaDor.HUD;
+using TellaDor.Services;
+using TellaDor.Services.Audio;
+using TellaDor.Services.VR;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Zenject;
+using Object = UnityEngine.Object;
+
+namespace Simulator.Tests
+{
+    /// <summary>
+    /// The boot scene as the start builds it (BootScene), run frame by frame: the global services
+    /// initialise in their order, the simulator and login FSMs are made, StartSimulator runs the
+    /// licence checks, the refusal shows the error popup, and accepting it ends the flow.
+    /// </summary>
+    [Collection("Unity")]
+    public class BootTests
+    {
+        /// <summary>
+        /// Loads the boot scene; the services of its container are handed to the caller once the
+        /// scene is built (before the orchestrator starts them), then frames run until the flow
+        /// ends.
+        /// </summary>
+        internal static DiContainer Boot(Action<DiContainer> onSceneBuilt = null)
+        {
+            UnityPlayer.Reset();
+            Application.dataPath = BootScene.FindDataPath();
+            BootScene.Register(null);
+            SceneManager.LoadScene(BootScene.Name);
+            UnityPlayer.Frame();
+            DiContainer container = Object.FindObjectOfType<SceneContext>().Container;
+            onSceneBuilt?.Invoke(container);
+            for (int frame = 0; frame < 120 && !BootScene.FlowEnded; frame++)
+            {
+                UnityPlayer.Frame();
+            }
+            return container;
+        }
+
+        internal static PopupPanel ShownPopup(DiContainer container)
+        {
+            PopupPanel panel = container.Resolve<IGUIService>().GetMonitors[0].GetComponentInChildren<PopupPanel>();
+            return panel != null && panel.gameObject.activeInHierarchy ? panel : null;
+        }
+
+        [Fact]
+        public void TheBootStartsTheServicesInOrderAndTheLicenceRefusalEndsInTheErrorPopup()
+        {
+            var ready = new List<Type>();
+            DiContainer container = Boot(c =>
+            {
+                foreach (IGlobalService service in c.ResolveAll<IGlobalService>())
+                {
+                    service.OnServiceReady += s => ready.Add(s.GetType());
+                }
+            });
+
+            Assert.Equal(new[]
+            {
+                typeof(GlobalVRService), typeof(ContextService), typeof(LocalizationService), typeof(CoroutineService),
+                typeof(GlobalAudioService), typeof(GlobalCameraService), typeof(SimulatorGUIService),
+                typeof(RewiredInputSystem), typeof(SimFleetService)
+            }, ready);
+            PlayMakerFSM simulator = BootScene.SimulatorFsm;
+            Assert.Equal("Error", simulator.ActiveStateName);
+            PlayMakerFSM login = Object.FindObjectsOfType<PlayMakerFSM>().Single(f => f != simulator);
+            Assert.Equal("Idle", login.ActiveStateName);
+
+            PopupPanel popup = ShownPopup(container);
+            Assert.StartsWith("Licence refused", popup.message.text);
+
+            popup.buttons[0].ProcessOnClick();
+
+            Assert.Equal("End", simulator.ActiveStateName);
+            Assert.Null(ShownPopup(container));
+        }
+
+        [Fact]
+        public void AFailingServiceStopsTheChainAndItsErrorReachesTheSimulatorFsmAndTheRemoteLog()
+        {
+            int sent = LOG.Sent.Count;
+
+            DiContainer container = Boot(c => c.Resolve<ILocalizationService>().LocalizationPath = Path.GetTempPath());
+
+            Assert.False(container.Resolve<IGUIService>().IsServiceReady);
+            Assert.False(container.Resolve<ISimFleetService>().IsServiceReady);
+            Assert.Equal("Error", BootScene.SimulatorFsm.ActiveStateName);
+            LOG.Entry entry = LOG.Sent.Skip(sent).Single();
+            Assert.Contains("[39.1]", entry.Message);
+            Assert.Contains("The texts of the language are missing", entry.Message);
+            Assert.Equal("LOCALIZATION", entry.Tag);
+        }
+    }
+}
