@@ -11,9 +11,9 @@ namespace TellaDor.Services
     /// <summary>
     /// Client of the licence check of this machine (InitialChecker, over the system check). It
     /// writes the requests, gets the answers and reads them into a return code, a message and
-    /// parameters. An answer is
-    /// &lt;CERBERUS&gt;&lt;RETURN_CODE/&gt;&lt;RETURN_MESSAGE/&gt;&lt;PARAMETERS&gt;&lt;KEY&gt;value&lt;/KEY&gt;...&lt;/PARAMETERS&gt;&lt;/CERBERUS&gt;;
-    /// code 0 grants. The parameters of every answer read are kept together.
+    /// parameters. An answer is a CERBERUS element with RETURN_CODE, RETURN_MESSAGE and PARAMETERS
+    /// (one element per parameter); code 0 grants. The parameters of every answer read are kept
+    /// together.
     /// </summary>
     public class Cerberus : ICerberus
     {
