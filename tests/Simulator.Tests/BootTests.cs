@@ -83,6 +83,21 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void TheFleetsCheckOfTheSimulatorIsRefusedToo()
+        {
+            DiContainer container = Boot();
+            var simFleet = container.Resolve<ISimFleetService>();
+            WSResult checkSim = null;
+            simFleet.OnCheckSimResult += result => checkSim = result;
+
+            simFleet.SynchronousValidateSystem();
+
+            Assert.True(checkSim.IsError());
+            Assert.Equal(2, checkSim.GetReturnCode());
+            Assert.StartsWith("Licence refused", checkSim.GetResultMessage());
+        }
+
+        [Fact]
         public void AFailingServiceStopsTheChainAndItsErrorReachesTheSimulatorFsmAndTheRemoteLog()
         {
             int sent = LOG.Sent.Count;
