@@ -2,14 +2,16 @@ using System.IO;
 using System.Linq;
 using Rewired;
 using TellaDor;
+using TellaDor.Services;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Zenject;
 
 /// <summary>
-/// The boot scene as the player builds it: the scene context with the global services' installer,
-/// the input manager's data (the action table and the products' input player), and the start
-/// behaviour, ProductConfigurator. Also where the data folder is and whether the boot flow ended.
+/// The boot scene as the player builds it: the scene context with the global services' installer
+/// and the vehicle catalogue's (its service from the VehicleDatabase prefab), the input manager's
+/// data (the action table and the products' input player), and the start behaviour,
+/// ProductConfigurator. Also where the data folder is and whether the boot flow ended.
 /// </summary>
 public static class BootScene
 {
@@ -31,7 +33,12 @@ public static class BootScene
             var context = contextObject.AddComponent<SceneContext>();
             var installer = contextObject.AddComponent<GlobalServicesInstaller>();
             installer.productKey = productKey;
-            context.Installers = new MonoInstaller[] { installer };
+            var databaseInstaller = contextObject.AddComponent<VehicleDatabaseInstaller>();
+            databaseInstaller.settings = new VehicleDatabaseInstaller.Settings
+            {
+                databaseService = Resources.Load<GameObject>("VehicleDatabase").GetComponent<VehicleDatabaseService>()
+            };
+            context.Installers = new MonoInstaller[] { installer, databaseInstaller };
 
             new GameObject("Boot").AddComponent<ProductConfigurator>();
         });

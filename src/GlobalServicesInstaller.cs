@@ -27,8 +27,9 @@ public class GlobalServicesInstaller : MonoInstaller
 	/// Each service starts once the ones it needs are ready: the VR platform before the cameras
 	/// and screens that ask it; the context before what reads the session (errors, fleet);
 	/// localisation before the texts shown; the cameras before the GUI lays out its monitors; the
-	/// GUI before the input it subscribes to once that is ready; the fleet service (licence
-	/// client) last, for the licence checks that follow.
+	/// GUI before the input it subscribes to once that is ready; the network before the message
+	/// service that listens to it; the vehicle catalogue (bound by VehicleDatabaseInstaller); the
+	/// fleet service (licence client) last, for the licence checks that follow.
 	/// </summary>
 	private static readonly List<Type> GlobalInitializationOrder = new List<Type>
 	{
@@ -40,6 +41,9 @@ public class GlobalServicesInstaller : MonoInstaller
 		typeof(IGlobalCameraService),
 		typeof(IGUIService),
 		typeof(IInputService),
+		typeof(INetworkService),
+		typeof(INetworkMessageService),
+		typeof(IVehicleDatabaseService),
 		typeof(ISimFleetService)
 	};
 
@@ -64,8 +68,7 @@ public class GlobalServicesInstaller : MonoInstaller
 		DescriptorsToComponentsInstaller.Install(Container);
 
 		// No bundle service yet: BundleFromAssetBundleService cannot be built until its bundle
-		// manager's classes and a network service exist. The GUI service asks it only for atlases
-		// kept in bundles.
+		// manager's classes exist. The GUI service asks it only for atlases kept in bundles.
 		Container.Bind<IBundleService>().FromInstance(null);
 
 		Container.Bind(typeof(IGlobalVRService), typeof(IGlobalService)).To<GlobalVRService>().AsSingle();
@@ -76,6 +79,8 @@ public class GlobalServicesInstaller : MonoInstaller
 		Container.Bind(typeof(IGlobalCameraService), typeof(IGlobalService)).To<GlobalCameraService>().AsSingle();
 		Container.Bind(typeof(IGUIService), typeof(IGlobalService)).To<SimulatorGUIService>().FromPrefabResource(GUI_SERVICE_PREFAB).AsSingle();
 		Container.Bind(typeof(IInputService), typeof(IGlobalService)).To<RewiredInputSystem>().FromNewComponentOnNewGameObject().AsSingle();
+		Container.Bind(typeof(INetworkService), typeof(IGlobalService)).To<NetworkService>().FromNewComponentOnNewGameObject().AsSingle();
+		Container.Bind(typeof(INetworkMessageService), typeof(IGlobalService)).To<NetworkMessageService>().FromNewComponentOnNewGameObject().AsSingle();
 		Container.Bind(typeof(ISimFleetService), typeof(IGlobalService)).To<SimFleetService>().AsSingle();
 	}
 }

@@ -66,7 +66,8 @@ namespace Simulator.Tests
             {
                 typeof(GlobalVRService), typeof(ContextService), typeof(LocalizationService), typeof(CoroutineService),
                 typeof(GlobalAudioService), typeof(GlobalCameraService), typeof(SimulatorGUIService),
-                typeof(RewiredInputSystem), typeof(SimFleetService)
+                typeof(RewiredInputSystem), typeof(NetworkService), typeof(NetworkMessageService),
+                typeof(VehicleDatabaseService), typeof(SimFleetService)
             }, ready);
             PlayMakerFSM simulator = BootScene.SimulatorFsm;
             Assert.Equal("Error", simulator.ActiveStateName);
