@@ -29,7 +29,8 @@ public class GlobalServicesInstaller : MonoInstaller
 	/// localisation before the texts shown; the cameras before the GUI lays out its monitors; the
 	/// GUI before the input it subscribes to once that is ready; the network before the message
 	/// service that listens to it; the vehicle catalogue (bound by VehicleDatabaseInstaller); the
-	/// fleet service (licence client) last, for the licence checks that follow.
+	/// interop service the product file binds (training server sign-in and sessions); the fleet
+	/// service (licence client) last, for the licence checks that follow.
 	/// </summary>
 	private static readonly List<Type> GlobalInitializationOrder = new List<Type>
 	{
@@ -44,10 +45,13 @@ public class GlobalServicesInstaller : MonoInstaller
 		typeof(INetworkService),
 		typeof(INetworkMessageService),
 		typeof(IVehicleDatabaseService),
+		typeof(IInteropService),
 		typeof(ISimFleetService)
 	};
 
 	private const string GUI_SERVICE_PREFAB = "GUIService";
+
+	private const string PRODUCT_FILE = "/configuration/products/product_config_{0}.xml";
 
 	public override void InstallBindings()
 	{
@@ -82,5 +86,13 @@ public class GlobalServicesInstaller : MonoInstaller
 		Container.Bind(typeof(INetworkService), typeof(IGlobalService)).To<NetworkService>().FromNewComponentOnNewGameObject().AsSingle();
 		Container.Bind(typeof(INetworkMessageService), typeof(IGlobalService)).To<NetworkMessageService>().FromNewComponentOnNewGameObject().AsSingle();
 		Container.Bind(typeof(ISimFleetService), typeof(IGlobalService)).To<SimFleetService>().AsSingle();
+
+		// The product file's own bindings: the implementations the product takes (its interop
+		// service among them).
+		ProductConfiguration product = ProductConfiguration.Load(UnityEngine.Application.dataPath + string.Format(PRODUCT_FILE, configuration.ProductModel.ProductKey));
+		foreach (IBindingDefinition binding in product.bindings ?? new ToSingleBindingDefinition[0])
+		{
+			binding.Bind(Container);
+		}
 	}
 }

@@ -67,7 +67,7 @@ namespace Simulator.Tests
                 typeof(GlobalVRService), typeof(ContextService), typeof(LocalizationService), typeof(CoroutineService),
                 typeof(GlobalAudioService), typeof(GlobalCameraService), typeof(SimulatorGUIService),
                 typeof(RewiredInputSystem), typeof(NetworkService), typeof(NetworkMessageService),
-                typeof(VehicleDatabaseService), typeof(SimFleetService)
+                typeof(VehicleDatabaseService), typeof(LegacyProInteropService), typeof(SimFleetService)
             }, ready);
             PlayMakerFSM simulator = BootScene.SimulatorFsm;
             Assert.Equal("Error", simulator.ActiveStateName);
