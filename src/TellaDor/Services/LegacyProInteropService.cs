@@ -409,8 +409,13 @@ namespace TellaDor.Services
             }
         }
 
+        /// <summary>
+        /// An asynchronous call is handed to the WS manager, which polls it until its result is
+        /// delivered.
+        /// </summary>
         public void Register(WS ws)
         {
+            WSManager.Instance.Register(ws);
         }
 
         public string ServiceName
