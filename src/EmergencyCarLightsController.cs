@@ -7,12 +7,12 @@ public class EmergencyCarLightsController : MonoBehaviour
     [SerializeField] private float _blinkingTime = 0.4f;
     private Renderer _carRenderer;
     private bool _enabled;
-    private SMKTrafficSimpleCar _simpleCar;
+    private JALTALORTrafficSimpleCar _simpleCar;
     private Material _vehicleMaterial;
 
     public void Start()
     {
-        _simpleCar = GetComponent<SMKTrafficSimpleCar>();
+        _simpleCar = GetComponent<JALTALORTrafficSimpleCar>();
         if (_simpleCar != null) _carRenderer = _simpleCar.GraphicsDescriptor.ChasisRenderer;
         StartCoroutine(EmergencyLights());
     }

@@ -3,7 +3,7 @@ using UnityEngine;
 using Zenject;
 
 /// <summary>
-/// Emits dust behind a traffic vehicle only on gravel scenery, in daytime with free ambient, and
+/// Emits dust behind a traffic vehicle only on gravel scenery, in daytime with a sunny ambient, and
 /// above a speed threshold.
 /// </summary>
 public class TrafficParticleEmmiter : MonoBehaviour, IInitializeInScene
@@ -14,7 +14,7 @@ public class TrafficParticleEmmiter : MonoBehaviour, IInitializeInScene
 
     private ParticleSystem _dustCloud;
     private SMKTrafficAI _trafficAI;
-    private SMKTrafficSimpleCar _simplecar;
+    private JALTALORTrafficSimpleCar _simplecar;
     private ParticleSystem.EmissionModule emitter;
     private float _initialSpeed;
     private bool _emissionAuthorized;
@@ -44,7 +44,7 @@ public class TrafficParticleEmmiter : MonoBehaviour, IInitializeInScene
     
     private void RetrieveCarComponents()
     {
-        _simplecar = GetComponent<SMKTrafficSimpleCar>();
+        _simplecar = GetComponent<JALTALORTrafficSimpleCar>();
         _trafficAI = GetComponent<SMKTrafficAI>();
         
         var graphics = GetComponentInChildren<SMKTrafficVehicleGraphicsDescriptor>();
@@ -119,7 +119,7 @@ public class TrafficParticleEmmiter : MonoBehaviour, IInitializeInScene
     /// </summary>
     private void OnEnvironmentConfiguration(TDaytime daytime, TWeather weather, TAmbient ambient, TIntensity intensity)
     {
-        if (_environmentService.EnvironmentConfig.CurrentDaytime == TDaytime.Day && _environmentService.EnvironmentConfig.CurrentAmbient == TAmbient.Free)
+        if (_environmentService.EnvironmentConfig.CurrentDaytime == TDaytime.DAY && _environmentService.EnvironmentConfig.CurrentAmbient == TAmbient.SUNNY)
         {
             _emissionAuthorized = true;
         }

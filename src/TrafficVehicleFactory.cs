@@ -28,7 +28,7 @@ public class TrafficVehicleFactory : BaseTrafficVehicleFactory
 
     private void ResolveDescriptors(GameObject root, GameObject physics, GameObject graphics)
     {
-        SMKTrafficSimpleCar smktc = root.GetComponent<SMKTrafficSimpleCar>();
+        JALTALORTrafficSimpleCar smktc = root.GetComponent<JALTALORTrafficSimpleCar>();
         SMKTrafficAI smkAI = root.GetComponent<SMKTrafficAI>();
         SMKTrafficVehiclePhysicsDescriptor pd = physics.GetComponent<SMKTrafficVehiclePhysicsDescriptor>();
         SMKTrafficVehicleGraphicsDescriptor gd = graphics.GetComponent<SMKTrafficVehicleGraphicsDescriptor>();
@@ -56,7 +56,7 @@ public class TrafficVehicleFactory : BaseTrafficVehicleFactory
             smktc.BackWheels[i] = pd.BackWheels[i];
         }
 
-        var visualWheels = physics.GetComponentsInChildren<Assets.platform.traffic.Core.iTS.Simple_Car_Physics.Scripts.SMKTrafficSimpleCar_Wheel>();
+        var visualWheels = physics.GetComponentsInChildren<Assets.platform.traffic.Core.iTS.Simple_Car_Physics.Scripts.JALTALORTrafficSimpleCar_Wheel>();
 
         foreach (var visualWheel in visualWheels)
         {

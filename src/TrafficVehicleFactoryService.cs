@@ -25,7 +25,7 @@ public class TrafficVehicleFactoryService : MonoService, ITrafficVehicleFactoryS
         // A second instance reports failure and stops without building a factory.
         if(CheckInstance())
         {
-            if (OnServiceFailed != null) OnServiceFailed(this, ServiceEditorErrors.SERVICE_CHECKINSTANCE_ERROR, 1, string.Format("Service {0} has been instanced twice", ServiceName));
+            if (OnServiceFailed != null) OnServiceFailed(this, ErrorCodes.GROUP_SERVICES, ErrorCodes.CODE_SERVICES_INSTANCED_TWICE, string.Format("Service {0} has been instanced twice", ServiceName));
             return;
         }
         _trafficVehicleFactory = new TrafficVehicleFactory(_spawnService, _container);
@@ -86,7 +86,7 @@ public class TrafficVehicleFactoryService : MonoService, ITrafficVehicleFactoryS
         {
             IsServiceReady = false;
 
-            if (OnServiceFailed != null) OnServiceFailed(this, ServiceEditorErrors.SERVICE_INITIALIZATION_UNKNOWN, 1, "TrafficVehicles Database error found. It could not find the necessary vehicles");
+            if (OnServiceFailed != null) OnServiceFailed(this, ErrorCodes.GROUP_TRAFFIC, ErrorCodes.CODE_TRAFFIC_DB_NOT_FOUND, "TrafficVehicles Database error found. It could not find the necessary vehicles");
         }
     }
 }

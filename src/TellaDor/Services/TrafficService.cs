@@ -3,7 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using TellaDor.VehicleDynamics;
+using VehicleDynamics;
 using TellaDor.Services.Network;
 using TellaDor.Services.Network.Messages;
 using UnityEngine;
@@ -1019,7 +1019,7 @@ namespace TellaDor.Services
             // axis-aligned to the cabin. Its rotation is then restored.
             Quaternion _oldrot = cabin.transform.rotation;
             cabin.transform.rotation = Quaternion.identity;
-            encapsule.AddChildBoundsCollider(cabin.gameObject);
+            encapsule.AddChildBoundsCollider(cabin.gameObject, true);
             cabin.transform.rotation = _oldrot;
             encapsule.gameObject.transform.rotation = cabin.transform.rotation;
 
@@ -1034,7 +1034,7 @@ namespace TellaDor.Services
                 var trailer = _vehicleService.Trailers[i].GetComponentInVehicle<VPVehicleController>();
                 Quaternion _oldtrailerRot = trailer.transform.rotation;
                 trailer.transform.rotation = Quaternion.identity;
-                encapsuleTrailer.AddChildBoundsCollider(trailer.gameObject);
+                encapsuleTrailer.AddChildBoundsCollider(trailer.gameObject, true);
                 // The trailer ends up set to the cabin's rotation, not back to its own earlier
                 // rotation.
                 trailer.transform.rotation = cabin.transform.rotation;
@@ -1573,7 +1573,7 @@ namespace TellaDor.Services
                             if (previouspointinfo != null && previouspointinfo.carwhoReserved != null)
                             {
                                 var vehAi = previouspointinfo.carwhoReserved;
-                                var data = new VehicleAroundEventsArg(new TrafficVehicleData(vehAi.myVehicleType, vehAi.CarSpeed, vehAi.carDepth, vehAi.carHeight), distance, vehAi.currenPoint);
+                                var data = new VehicleAroundEventsArg(new TrafficVehicleData(vehAi.myVehicleType, vehAi.CarSpeed, vehAi.carDepth, vehAi.carHeight), distance, vehAi.currenPoint, false);
                                 if (vehAi.GetComponent<MultiTag>() != null && vehAi.gameObject.HasTag(Tags.Emergency))
                                 {
                                     data.IsEmergencyCar = true;

@@ -79,7 +79,7 @@ namespace TellaDor.PlayMaker.Actions
         /// </summary>
         private void OnBusStopEvent(TBusStopEventType e, IBusStop busStop)
         {
-            if (ObjectUtil.IsNotNull(Transition) && e == TBusStopEventType.OnStopEntering)
+            if (ObjectUtil.IsNotNull(Transition) && e == TBusStopEventType.OnStopEnter)
             {
                 Fsm.Event(Transition);
             }

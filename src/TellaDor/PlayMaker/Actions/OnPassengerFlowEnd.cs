@@ -78,13 +78,13 @@ namespace TellaDor.PlayMaker.Actions
         }
 
         /// <summary>
-        /// Stores the outcome in the enum field and sends Success only for COMPLETE when Success is
-        /// set; every other case, and a COMPLETE with no Success, sends Fail if it is set.
+        /// Stores the outcome in the enum field and sends Success only for BusStopFinishedOk when Success
+        /// is set; every other case, and a BusStopFinishedOk with no Success, sends Fail if it is set.
         /// </summary>
         private void OnBusStopEvent(BusStopResult result)
         {
             this.result = result;
-            if ((result == BusStopResult.COMPLETE)&&(ObjectUtil.IsNotNull(Success)))
+            if ((result == BusStopResult.BusStopFinishedOk)&&(ObjectUtil.IsNotNull(Success)))
             {
                 Fsm.Event(Success);
             }
