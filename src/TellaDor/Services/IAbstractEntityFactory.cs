@@ -14,7 +14,7 @@ namespace TellaDor.Services
         bool IsLoaded(string entityName);
 
         /// <summary>
-        /// onLoad receives the prefab once it is loaded.
+        /// onLoad receives an instance of the entity once its prefab is loaded (the pool keeps it).
         /// </summary>
         void LoadAsset(string entityName, Action<GameObject> onLoad);
 
