@@ -33,7 +33,7 @@ public class MiningParticleController : MonoBehaviour {
 		foreach (var descriptor in _particlesArray) {
 			if (descriptor.ParticleEmmiterType == TMiningParticleSystem.DIGGER) {
 				this._diggParticleDescriptors.Add(descriptor);
-			} else if (descriptor.ParticleEmmiterType == TMiningParticleSystem.THROW) {
+			} else if (descriptor.ParticleEmmiterType == TMiningParticleSystem.THROWER) {
 				this._throwParticleDescriptors.Add(descriptor);
 			} else if (descriptor.ParticleEmmiterType == TMiningParticleSystem.MOVEMENT) {
 				this._movementParticleDescriptors.Add(descriptor);

@@ -69,7 +69,7 @@ public class SandManipulator : MonoBehaviour {
         } 
         // This runs in HOLD too, so contacts keep ageing while the bucket is idle.
         PurgeMeshes();
-        if(_containerState == TContainerState.DRAG) {
+        if(_containerState == TContainerState.DIGG) {
             Debug.DrawRay(transform.position, Vector2.down,Color.magenta);
         }else if(_containerState == TContainerState.THROW) {
             Debug.DrawRay(transform.position, Vector2.down,Color.green);
@@ -197,7 +197,7 @@ public class SandManipulator : MonoBehaviour {
                             {
                                 deltaSand = AmmountPerSec;
                             }
-                            if (_containerState == TContainerState.DRAG && IsInSand)
+                            if (_containerState == TContainerState.DIGG && IsInSand)
                             {
                                 // Depth is measured against the mesh origin height, e.g. a point
                                 // 0.2 below it at 20 per second gives 4. The clamp stops dragging
@@ -211,7 +211,7 @@ public class SandManipulator : MonoBehaviour {
                             // Pouring only touches vertices at or below the floor reference, and
                             // digging only those at or above it.
                             if ((GetContainerState() == TContainerState.THROW && m_tPos.y <= _floorRef.position.y && _shovel.CargoType == TCargoType.Sand) ||
-                                 (GetContainerState() == TContainerState.DRAG && m_tPos.y >= _floorRef.position.y))
+                                 (GetContainerState() == TContainerState.DIGG && m_tPos.y >= _floorRef.position.y))
                             {
                                 // The per-vertex change is normalised by bucket size, e.g. 20 / 2
                                 // = 10 per second times the frame time.

@@ -27,7 +27,7 @@ public static class WorldOperators
 
 	/*Contains: es la funciona que verifica que una variable de tipo Vector3 esta
     dentro de un set de 4 coordenadas que describen un cubo o un objeto trasladable*/
-	public static bool Contains(Vector3 v, out float distance, Transform transf, float d_x, float d_y, bool needDistance = true)
+	public static bool Contains(this Vector3 v, out float distance, Transform transf, float d_x, float d_y, bool needDistance = true)
 	{
 		// Only x and z are tested. The rectangle spans ±d_x on local x and ±d_y on local z, and is
 		// split along the P2–P1 diagonal into two triangles.

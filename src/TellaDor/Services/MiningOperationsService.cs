@@ -302,7 +302,7 @@ namespace TellaDor.Services {
 	/// </summary>
 	public class MiningCargoVehiclesManager {
 		readonly ITrafficService _trafficService;
-		JALTALORTrafficSpawner _spawner;
+		SMKTrafficSpawner _spawner;
 		IMiningOperationsService _miningOperationsService;
 		GameObject _cargoDumpers;
 		List<TSTrafficAI> _vehiclePool;
