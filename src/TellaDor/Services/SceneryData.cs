@@ -6,7 +6,7 @@ namespace TellaDor.Services
     /// Data of the loaded scenery. The camera settings, when set, replace the PI and PO external
     /// camera settings of the camera service for this scenery. The traffic spawner is the
     /// scenery's own (with its lane network); unused traffic cars and crossing entities are parked
-    /// at unusedAssetsPosition; allowedGrounds are the ground materials of the scenery's roads.
+    /// at unusedAssetsPosition.
     /// </summary>
     public class SceneryData : MonoBehaviour
     {
@@ -18,6 +18,14 @@ namespace TellaDor.Services
 
         public Vector3 unusedAssetsPosition;
 
+        /// <summary>
+        /// The infractions that do not apply in this scenery (none when null or empty).
+        /// </summary>
+        public Infraction.InfractionFilter InfractionFilter;
+
+        /// <summary>
+        /// The ground materials a vehicle may drive on here without being off road.
+        /// </summary>
         public PhysicMaterial[] allowedGrounds;
     }
 }
