@@ -1,0 +1,577 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Assets.platform.installers;
+using Assets.tellador.platform.DeformableMeshes;
+using SimulatorRelease_Asset.Assets.Scripts.ClassScripts;
+using TellaDor.Configuration;
+using TellaDor.Services;
+using TellaDor.Services.EnvironmentService;
+using TellaDor.Services.Network.Messages;
+using TellaDor.SimulatorModes;
+using TellaDor.Vehicles;
+using UnityEngine;
+using VehicleDatabase;
+using VehicleDynamics;
+using VehicleFactory;
+using Xunit;
+using Zenject;
+using static Simulator.Tests.GuiServiceTests;
+using Object = UnityEngine.Object;
+
+namespace Simulator.Tests
+{
+    /// <summary>
+    /// Traffic (J16) and mining (J19) in a scene composed as the program joins them: the vehicle
+    /// installers with the user truck, the instructor's input proxies, the mining installer of the
+    /// MQ product, the spawn service over the bundle service, the traffic vehicle factory and the
+    /// traffic service over the scenery's lane network.
+    /// </summary>
+    [Collection("Unity")]
+    public class TrafficMiningTests : IDisposable
+    {
+        public void Dispose()
+        {
+            SMKMonoInstaller.Configuration = null;
+            SMKMonoInstaller.SimMode = null;
+        }
+
+        #region Scene
+
+        /// <summary>
+        /// What the rest of the program hands the traffic and mining services: the configuration,
+        /// the simulator mode, the session's exercise parameters, a bundle service that loads from
+        /// the resources, the network (not connected), the scenery, the environment (not ready)
+        /// and the instructor's buttons.
+        /// </summary>
+        private class SceneBindings : MonoInstaller
+        {
+            public IConfiguration configuration;
+            public SimulatorModes modes;
+            public Dictionary<string, string> exerciseParameters;
+            public SceneryData scenery;
+            public SpawnPointService spawnPointService;
+            public Transform camera;
+            public readonly HashSet<int> buttonsDown = new HashSet<int>();
+            public readonly List<(NetMessageType, BaseNetMessage)> sentToServer = new List<(NetMessageType, BaseNetMessage)>();
+            public readonly List<NetError> errorsSent = new List<NetError>();
+            public readonly Dictionary<NetMessageType, Delegate> clientHandlers = new Dictionary<NetMessageType, Delegate>();
+
+            public override void InstallBindings()
+            {
+                Container.Bind<IConfiguration>().FromInstance(configuration);
+                Container.Bind<ISimulatorModes>().FromInstance(modes);
+                Container.Bind<ServiceHelper>().AsSingle();
+                Container.Bind<IContextService>().FromInstance(Fake<IContextService>.With(("get_CurrentExerciseParameteres", a => exerciseParameters)));
+                Container.Bind<IBundleService>().FromInstance(Fake<IBundleService>.With(
+                    ("LoadAsset", a => { ((Action<Object>)a[a.Length - 1])(Resources.Load((string)a[0])); return null; })));
+                Container.Bind<ISpawnService>().To<SpawnService>().AsSingle();
+                Container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
+                Container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
+                    ("ClientSendMessageToServer", a => { sentToServer.Add(((NetMessageType)a[0], a.Length > 1 ? (BaseNetMessage)a[1] : null)); return null; }),
+                    ("ClientSendErrorMessage", a => { errorsSent.Add((NetError)a[0]); return null; }),
+                    ("RegisterClientMessageHandler", a => { clientHandlers[(NetMessageType)a[0]] = (Delegate)a[1]; return null; })));
+                Container.Bind<ICoroutineService>().To<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
+                if (spawnPointService != null)
+                {
+                    Container.Bind<ISpawnPointService>().FromInstance(spawnPointService);
+                }
+                Container.Bind<ISceneryService>().FromInstance(Fake<ISceneryService>.With(("get_SceneryData", a => scenery)));
+                Container.Bind<IEnvironmentService>().FromInstance(Fake<IEnvironmentService>.With());
+                Container.Bind<IEnvironmentComponents>().FromInstance(Fake<IEnvironmentComponents>.With());
+                Container.Bind<IAWSCameraService>().FromInstance(Fake<IAWSCameraService>.With(("get_MainCamera", a => camera)));
+                Container.Bind<IInputService>().FromInstance(Fake<IInputService>.With(("GetButtonDown", a => buttonsDown.Contains((int)a[0]))));
+                Container.BindFactory<EncapsulateColliderUtility, TrafficService.ColliderFactory>()
+                    .FromMethod(c => new GameObject("TrafficCollider").AddComponent<EncapsulateColliderUtility>());
+                Container.BindFactory<SMKTrafficPlayerFinder, TrafficService.PlayerFinderFactory>()
+                    .FromMethod(c => c.InstantiatePrefabResource("Traffic/PlayerFinder").GetComponent<SMKTrafficPlayerFinder>());
+                Container.Bind<ITrafficVehicleFactoryService>().FromComponentInNewPrefabResource("Traffic/TrafficVehicleFactory").AsSingle();
+                Container.Bind<ITrafficService>().To<TrafficService>().FromNewComponentOnNewGameObject().AsSingle();
+            }
+        }
+
+        private class Scene
+        {
+            public DiContainer container;
+            public SceneBindings bindings;
+            public TSMainManager road;
+            public SMKTrafficSpawner spawner;
+            public IVehicleService vehicleService;
+            public ITrafficService traffic;
+        }
+
+        /// <summary>
+        /// The scenery's lane network: lane 0 and lane 1 run north side by side, 20 points 5 m apart;
+        /// lane 1 ends with no connector (a dead end).
+        /// </summary>
+        private static TSMainManager BuildRoad()
+        {
+            var road = new GameObject("Road").AddComponent<TSMainManager>();
+            road.lanes = new[] { Lane(0, 0f), Lane(1, 10f) };
+            return road;
+        }
+
+        /// <summary>
+        /// Each point lists the points before and after it on its lane as its nearby points; no
+        /// connector crosses it.
+        /// </summary>
+        private static TSLaneInfo Lane(int index, float x)
+        {
+            var lane = new TSLaneInfo
+            {
+                points = Enumerable.Range(0, 20).Select(i => new TSPoints
+                {
+                    point = new Vector3(x, 0f, 5f * i),
+                    distanceToNextPoint = 5f,
+                    nearbyPoints = new[] { i - 1, i + 1 }.Where(n => n >= 0 && n < 20)
+                        .Select(n => new TSPoints.PointReference { lane = index, pointIndex = n }).ToArray(),
+                    otherConnectorsPoints = new TSPoints.PointReference[0]
+                }).ToArray(),
+                connectors = new TSLaneConnector[0],
+                conectorA = new Vector3(x, 0f, -5f),
+                maxSpeed = 50f,
+                vehicleType = (TSLaneInfo.VehicleType)(1 << (int)TSLaneInfo.VehicleType.Car),
+                totalDistance = 95f,
+                trafficDensity = 1f
+            };
+            return lane;
+        }
+
+        /// <summary>
+        /// A scene context with the scene bindings, the vehicle installers (the truck with trailer
+        /// as user vehicle), the instructor's input proxies and the mining installer (or the
+        /// bindings and the mining installer alone), for the given product; the scenery objects
+        /// are made first.
+        /// </summary>
+        private static Scene Install(string productKey = "MQ", Mode mode = Mode.Simulation, Action sceneryObjects = null, bool userVehicle = true)
+        {
+            UnityPlayer.Reset();
+            Application.dataPath = GuiServiceTests.DataPath();
+            Resources.Register("Mining/SandPileHeightMap", SandPileHeightMap());
+            var scene = new Scene { road = BuildRoad() };
+            scene.spawner = Object.Instantiate(Resources.Load<GameObject>("Traffic/TrafficSpawner")).GetComponent<SMKTrafficSpawner>();
+            scene.spawner.manager = scene.road;
+            var scenery = new GameObject("Scenery").AddComponent<SceneryData>();
+            scenery.trafficSpawner = scene.spawner;
+            scenery.unusedAssetsPosition = new Vector3(0f, -500f, 0f);
+            sceneryObjects?.Invoke();
+
+            var contextObject = new GameObject("SceneContext");
+            contextObject.SetActive(false);
+            var context = contextObject.AddComponent<SceneContext>();
+            var bindings = contextObject.AddComponent<SceneBindings>();
+            bindings.configuration = new ConfigurationFromFile(productKey);
+            bindings.modes = new SimulatorModes { Mode = mode };
+            bindings.exerciseParameters = new Dictionary<string, string>
+            {
+                { ExerciseParamKeys.PARAM_VEHICLE_TYPE, MenuKey.Truck_with_Trailer },
+                { ExerciseParamKeys.PARAM_SPAWN_POINT, "1" },
+                { "SCENARIO", "Mineland" },
+                { "TRAFFIC_INTENSITY", "1" }
+            };
+            bindings.scenery = scenery;
+            bindings.spawnPointService = userVehicle ? new GameObject("SpawnPoints").AddComponent<SpawnPointService>() : null;
+            bindings.camera = new GameObject("MainCamera").transform;
+            var databaseInstaller = contextObject.AddComponent<VehicleDatabaseInstaller>();
+            databaseInstaller.settings = new VehicleDatabaseInstaller.Settings
+            {
+                databaseService = Resources.Load<GameObject>("VehicleDatabase").GetComponent<VehicleDatabaseService>()
+            };
+            var vehicleInstaller = contextObject.AddComponent<VehicleInstaller>();
+            vehicleInstaller.vehicleSettings = new VehicleInstaller.Settings
+            {
+                userVehicleManagerPrefab = Resources.Load<GameObject>("UserVehicleManager")
+            };
+            var inputInstaller = contextObject.AddComponent<PIInputProxyInstaller>();
+            var miningInstaller = Object.Instantiate(Resources.Load<GameObject>("Mining/MiningInstaller")).GetComponent<MiningOperationsServiceInstaller>();
+            context.Installers = userVehicle ? new MonoInstaller[] { bindings, databaseInstaller, vehicleInstaller, inputInstaller, miningInstaller }
+                : new MonoInstaller[] { bindings, miningInstaller };
+            contextObject.SetActive(true);
+            scene.container = context.Container;
+            scene.bindings = bindings;
+            return scene;
+        }
+
+        /// <summary>
+        /// The scene services in their order: the user vehicle (until ready), the traffic vehicle
+        /// factory, the traffic service, and the mining service when the product has it.
+        /// </summary>
+        private static void Start(Scene scene)
+        {
+            DiContainer container = scene.container;
+            UnityPlayer.Frame();
+            container.Resolve<IVehicleDatabaseService>().GlobalInitialization();
+            container.Resolve<IVehicleConfigurationParserService>().InitializeInScene(null);
+            container.Resolve<IVehicleFactoryService>().InitializeInScene(null);
+            scene.vehicleService = container.Resolve<IVehicleService>();
+            scene.vehicleService.InitializeInScene(null);
+            container.Resolve<ISpawnPointService>().InitializeInScene(null);
+            Frames(10, () => scene.vehicleService.IsServiceReady);
+            container.Resolve<ISpawnService>().InitializeInScene(null);
+            container.Resolve<ITrafficVehicleFactoryService>().InitializeInScene(null);
+            scene.traffic = container.Resolve<ITrafficService>();
+            scene.traffic.InitializeInScene(null);
+            container.TryResolve<IMiningOperationsService>()?.InitializeInScene(null);
+            UnityPlayer.Frame();
+        }
+
+        private static void Frames(int count, Func<bool> until = null)
+        {
+            for (int frame = 0; frame < count && (until == null || !until()); frame++)
+            {
+                UnityPlayer.Frame();
+            }
+        }
+
+        /// <summary>
+        /// A round pile of sand, 3 m high at the middle of the zone.
+        /// </summary>
+        private static Texture2D SandPileHeightMap()
+        {
+            var map = new Texture2D(21, 21, TextureFormat.ARGB32, false);
+            var pixels = new Color[21 * 21];
+            for (int x = 0; x < 21; x++)
+            {
+                for (int y = 0; y < 21; y++)
+                {
+                    float grey = Mathf.Clamp01(1f - Vector2.Distance(new Vector2(x, y), new Vector2(10f, 10f)) / 9f);
+                    pixels[y * 21 + x] = new Color(grey, grey, grey);
+                }
+            }
+            map.SetPixels(pixels);
+            return map;
+        }
+
+        #endregion
+
+        #region Traffic (J16)
+
+        [Fact]
+        public void TheTrafficServiceSpawnsTrafficVehiclesBuiltByTheFactoryOntoTheLanes()
+        {
+            Scene scene = Install();
+            Start(scene);
+
+            Assert.True(scene.traffic.IsServiceReady);
+            TSTrafficAI[] cars = scene.spawner.TrafficCars;
+            Assert.Equal(2, cars.Length);
+            foreach (TSTrafficAI car in cars)
+            {
+                var simpleCar = car.GetComponent<JALTALORTrafficSimpleCar>();
+                Assert.Same(car.GetComponentInChildren<SMKTrafficVehicleGraphicsDescriptor>(), simpleCar.GraphicsDescriptor);
+                Assert.Same(car.GetComponentInChildren<SMKTrafficVehiclePhysicsDescriptor>(), simpleCar.PhysicsDescriptor);
+                Assert.True(car.gameObject.activeSelf);
+                TSPoints[] held = scene.road.lanes[0].points.Where(p => p.carwhoReserved == car).ToArray();
+                Assert.NotEmpty(held);
+                Assert.Contains(scene.road.lanes[0].points, p => p.point == car.transform.position);
+            }
+        }
+
+        /// <summary>
+        /// A traffic light whose lamps cycle green, yellow, red (half a second each), with its
+        /// graphic of the same id, whose halo holds the yellow, red and green lamps in that order.
+        /// </summary>
+        private static LogicTrafficLight AddTrafficLight(int id)
+        {
+            var lightObject = new GameObject("TrafficLight");
+            var cycle = lightObject.AddComponent<TSTrafficLight>();
+            cycle.lights = new[]
+            {
+                new TSTrafficLight.TSLight { lightType = TSTrafficLight.LightType.Green, lightTime = 0.5f },
+                new TSTrafficLight.TSLight { lightType = TSTrafficLight.LightType.Yellow, lightTime = 0.5f },
+                new TSTrafficLight.TSLight { lightType = TSTrafficLight.LightType.Red, lightTime = 0.5f }
+            };
+            var logic = lightObject.AddComponent<LogicTrafficLight>();
+            logic._id = id;
+            var graphic = new GameObject("TrafficLightGraphic").AddComponent<GraphicTrafficLight>();
+            graphic._id = id;
+            graphic._Halo = new GameObject("Halo");
+            graphic._Halo.transform.SetParent(graphic.transform);
+            foreach (string lamp in new[] { "Yellow", "Red", "Green" })
+            {
+                new GameObject(lamp).transform.SetParent(graphic._Halo.transform);
+            }
+            return logic;
+        }
+
+        [Fact]
+        public void ATrafficLightCyclesItsLampsAndItsOwnerSendsTheLampThatIsOn()
+        {
+            LogicTrafficLight light = null;
+            Scene scene = Install(sceneryObjects: () => light = AddTrafficLight(3));
+            Start(scene);
+
+            var seen = new List<TSTrafficLight.LightType> { light.LightOn() };
+            for (int frame = 0; frame < 100; frame++)
+            {
+                UnityPlayer.Frame();
+                if (light.LightOn() != seen.Last()) seen.Add(light.LightOn());
+            }
+
+            Assert.Equal(new[] { TSTrafficLight.LightType.Green, TSTrafficLight.LightType.Yellow, TSTrafficLight.LightType.Red, TSTrafficLight.LightType.Green }, seen);
+            Assert.Single(light.greenLight.transform.parent.Cast<Transform>(), lamp => lamp.gameObject.activeSelf);
+            var sent = scene.bindings.sentToServer.Where(m => m.Item1 == NetMessageType.TRAFFICLIGHT_INFO).Select(m => (TrafficLightNetMessage)m.Item2).ToList();
+            Assert.All(sent, m => Assert.Equal(3, m.trafficLightId));
+            List<TSTrafficLight.LightType> changes = sent.Select(m => m.lightOn).Where((lamp, i) => i == 0 || lamp != sent[i - 1].lightOn).ToList();
+            Assert.Equal(seen.Take(changes.Count), changes);
+            Assert.True(changes.Count >= 3);
+        }
+
+        /// <summary>
+        /// A bus stop with its ready, not-ready and stop triggers and a catcher that picks the
+        /// pedestrians standing at the stop as its passengers.
+        /// </summary>
+        private static BusStop AddBusStop(int passengers)
+        {
+            var stop = new GameObject("BusStop").AddComponent<BusStop>();
+            RigidBodyObservable Trigger(string name)
+            {
+                var trigger = new GameObject(name).AddComponent<RigidBodyObservable>();
+                trigger.transform.SetParent(stop.transform);
+                return trigger;
+            }
+            stop._readyTriggers = new[] { Trigger("Ready") };
+            stop._notReadyTriggers = new[] { Trigger("NotReady") };
+            stop._busStopTrigger = new[] { Trigger("Stop") };
+            stop._passengerCatcher = Trigger("Catcher");
+            for (int i = 0; i < passengers; i++)
+            {
+                var pedestrian = new GameObject("Pedestrian" + i);
+                var body = new GameObject("Body").AddComponent<SphereCollider>();
+                body.tag = "TrafficCar";
+                body.transform.SetParent(pedestrian.transform);
+            }
+            return stop;
+        }
+
+        [Fact]
+        public void ABusStopTakesThePedestriansWaitingAsPassengersShowsThemOnRequestAndTellsWhenTheBusIsReady()
+        {
+            BusStop stop = null;
+            Scene scene = Install(sceneryObjects: () => stop = AddBusStop(3));
+            var events = new List<TBusStopEventType>();
+            bool readyBeforeStops = true;
+            scene.container.Resolve<ITrafficService>().OnBusStopEvent += (e, busStop) => events.Add(e);
+            scene.container.Resolve<ITrafficService>().OnServiceReady += service => readyBeforeStops = false;
+            Start(scene);
+            GameObject[] pedestrians = Object.FindObjectsOfType<SphereCollider>().Select(body => body.transform.parent.gameObject).ToArray();
+            foreach (SphereCollider body in Object.FindObjectsOfType<SphereCollider>())
+            {
+                stop._passengerCatcher.SendMessage("OnTriggerStay", body);
+            }
+            Frames(10);
+
+            Assert.False(readyBeforeStops);
+            Assert.True(scene.traffic.IsServiceReady);
+            Assert.Equal(0, stop.PassengersCount);
+            Assert.All(pedestrians, pedestrian => Assert.False(pedestrian.activeSelf));
+
+            scene.bindings.buttonsDown.Add(RewiredActions.Traffic_BusStopWithTravelers);
+            UnityPlayer.Frame();
+            scene.bindings.buttonsDown.Clear();
+
+            Assert.Equal(10, stop.PassengersCount);
+            Assert.All(pedestrians, pedestrian => Assert.True(pedestrian.activeSelf));
+            Assert.Contains(scene.bindings.sentToServer, m => m.Item1 == NetMessageType.BUSSTOP_FILL);
+
+            var bus = ((Component)scene.vehicleService.MainVehicle).gameObject.AddComponent<BoxCollider>();
+            var rear = new GameObject("Rear").AddComponent<BoxCollider>();
+            bus.tag = rear.tag = "Player";
+            stop._busStopTrigger[0].SendMessage("OnTriggerEnter", bus);
+            stop._readyTriggers[0].SendMessage("OnTriggerEnter", bus);
+            stop._readyTriggers[0].SendMessage("OnTriggerEnter", rear);
+
+            Assert.Equal(new[] { TBusStopEventType.OnStopEnter, TBusStopEventType.OnReady }, events);
+            Assert.True(stop.Occupied());
+        }
+
+        [Fact]
+        public void AnAccidentAskedForIsPlacedAheadOnTheUsersLaneAndABrokenCarIsRefusedAwayFromTheLanes()
+        {
+            Scene scene = Install();
+            Start(scene);
+            int accidents = 0;
+            scene.traffic.OnSpawnAccident += () => accidents++;
+
+            scene.traffic.SpawnAccidentByDistance(20f);
+
+            Transform spawned = GameObject.Find("SpawnedEntitiesContainer").transform;
+            Transform crash = spawned.GetChild(0);
+            Assert.Equal("Crash", crash.name);
+            Assert.Equal(scene.road.lanes[0].points[4].point, crash.position);
+            Assert.Equal(Quaternion.LookRotation(Vector3.forward), crash.rotation);
+            Assert.Equal(1, accidents);
+            Assert.Empty(scene.bindings.errorsSent);
+
+            ((Component)scene.vehicleService.MainVehicle).transform.position = new Vector3(100f, 0f, 40f);
+            UnityPlayer.Frame();
+            scene.traffic.SpawnBrokenCarByDistance(20f);
+
+            Assert.Equal(new[] { NetError.TRAFFIC }, scene.bindings.errorsSent);
+            Assert.Equal(1, spawned.childCount);
+        }
+
+        #endregion
+
+        #region Mining (J19)
+
+        [Fact]
+        public void DiggingLowersTheDeformableTerrainAndTheBucketsLoadGrows()
+        {
+            DeformableMeshZone zone = null;
+            SandManipulator digger = null;
+            Scene scene = Install(sceneryObjects: () =>
+            {
+                zone = Object.Instantiate(Resources.Load<GameObject>("Mining/SandZone")).GetComponent<DeformableMeshZone>();
+                digger = Object.Instantiate(Resources.Load<GameObject>("Mining/Bucket")).GetComponentInChildren<SandManipulator>();
+            });
+            Start(scene);
+            // The tiles are built flat and rise to the loaded heights over the terrain's first
+            // updates.
+            Frames(80);
+            MeshController tile = zone.ArrayMesh.Single();
+            Vector3 top = tile.HighResMesh.vertices[10 * 21 + 10];
+            float foot = zone.VertexArray[10, 2];
+            Assert.Equal(3f, top.y, 3);
+            digger.transform.parent.position = tile.transform.TransformPoint(top) + 0.5f * Vector3.down;
+            var bucket = digger.GetComponentInParent<SandContainer>();
+
+            digger.SetContainerState(TContainerState.DIGG);
+            digger.SendMessage("OnTriggerEnter", tile.GetComponent<Collider>());
+            for (int frame = 0; frame < 30; frame++)
+            {
+                digger.SendMessage("OnTriggerStay", tile.GetComponent<Collider>());
+                UnityPlayer.Frame();
+            }
+
+            Assert.True(zone.VertexArray[10, 10] < 2.5f);
+            Assert.True(tile.HighResMesh.vertices[10 * 21 + 10].y < 2.5f);
+            Assert.True(bucket.GetCargo() > 0f);
+            Assert.Equal(TCargoType.Sand, bucket.CargoType);
+            Assert.Equal(foot, zone.VertexArray[10, 2]);
+        }
+
+        /// <summary>
+        /// The truck carries a sand box with an unload zone checker (on its physics piece); a call
+        /// zone of the scenery calls dumpers on lane 1.
+        /// </summary>
+        private static Scene StartMiningScene(out SandContainer truckBox, out UnloadZoneChecker checker, out RigidBodyObservable callZone)
+        {
+            RigidBodyObservable zone = null;
+            Scene scene = Install(sceneryObjects: () =>
+            {
+                GameObject truckPhysics = Resources.Load<GameObject>("Vehicles/TruckPhysics");
+                truckPhysics.AddComponent<SandContainer>();
+                truckPhysics.AddComponent<BoxCollider>().isTrigger = true;
+                truckPhysics.AddComponent<UnloadZoneChecker>();
+                zone = new GameObject("DumperCallZone").AddComponent<RigidBodyObservable>();
+                zone.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+                zone.gameObject.AddComponent<DumperCallZoneDescriptor>().LaneID = 1;
+            });
+            Start(scene);
+            truckBox = scene.vehicleService.MainVehicle.GetComponentInVehicle<SandContainer>();
+            checker = scene.vehicleService.MainVehicle.GetComponentInVehicle<UnloadZoneChecker>();
+            callZone = zone;
+            return scene;
+        }
+
+        [Fact]
+        public void TheUserEnteringADumperCallZoneCallsAWaitingDumperOntoTheZonesLaneAndSandUnloadedIntoItCounts()
+        {
+            Scene scene = StartMiningScene(out SandContainer truckBox, out UnloadZoneChecker checker, out RigidBodyObservable callZone);
+            var mining = scene.container.Resolve<IMiningOperationsService>();
+            TSTrafficAI[] dumpers = GameObject.Find("CargoDumpers").GetComponentsInChildren<TSTrafficAI>(true);
+            Assert.Equal(3, dumpers.Length);
+            Assert.All(dumpers, dumper => Assert.False(dumper.gameObject.activeSelf));
+            var player = ((Component)scene.vehicleService.MainVehicle).gameObject.AddComponent<BoxCollider>();
+            player.tag = "Player";
+
+            callZone.SendMessage("OnTriggerEnter", player);
+            Frames(30);
+
+            TSTrafficAI called = dumpers.Single(dumper => dumper.gameObject.activeSelf);
+            Assert.Equal(scene.road.lanes[1].conectorA, called.transform.position);
+            Assert.Equal(1, called.GetComponent<TSNavigation>().currentLane);
+            Assert.True(called.artificiallyStoppped);
+            Assert.True(called.GetComponent<Rigidbody>().isKinematic);
+            Assert.False(mining.GetCargoDumperSpawnerManager().DumperIsLeaving);
+
+            truckBox.SetCargoRatio(40f);
+            checker.SendMessage("OnTriggerEnter", called.GetComponentInChildren<UnloadZoneContainer>().GetComponent<Collider>());
+            truckBox.SetCargoRatio(10f);
+
+            ISceneryCargoManager cargo = mining.GetCargoManager();
+            Assert.Equal(30f, cargo.SandUnloadedOnDumper, 3);
+            Assert.Equal(10f, cargo.CargoInVehicle, 3);
+            Assert.Equal(0f, cargo.SandUnloadedOnGround);
+        }
+
+        [Fact]
+        public void TheInstructorsCargoButtonsSetTheTrucksSandLoad()
+        {
+            Scene scene = StartMiningScene(out SandContainer truckBox, out UnloadZoneChecker checker, out RigidBodyObservable callZone);
+            var loads = new List<float>();
+
+            foreach (int button in new[] { 166, 168, 167, 164 })
+            {
+                scene.bindings.buttonsDown.Add(button);
+                UnityPlayer.Frame();
+                scene.bindings.buttonsDown.Clear();
+                loads.Add(truckBox.GetCargo());
+            }
+
+            Assert.Equal(new[] { 50f, 100f, 25f, 0f }, loads);
+            Assert.Equal(TCargoType.Sand, truckBox.CargoType);
+        }
+
+        #endregion
+
+        #region Installers
+
+        [Fact]
+        public void TheMiningInstallerBindsOneServiceUnderBothContractsAndALodFactoryThatBuildsWithItsContainer()
+        {
+            Scene scene = Install();
+
+            var mining = scene.container.Resolve<IMiningOperationsService>();
+            Assert.IsType<MiningOperationsService>(mining);
+            Assert.Contains(mining, scene.container.Resolve<List<ISceneService>>());
+            Assert.Single(Object.FindObjectsOfType<MiningOperationsService>());
+            var zone = Object.Instantiate(Resources.Load<GameObject>("Mining/SandZone")).GetComponent<DeformableMeshZone>();
+            DeformableMeshLODController lod = scene.container.Resolve<DeformableMeshLODFactory>().Create(zone);
+            Assert.Same(zone.gameObject, lod.gameObject);
+            Assert.Same(zone, lod.MeshZone);
+            Assert.NotNull(lod.GetComponent<MeshFilter>());
+        }
+
+        [Fact]
+        public void TheMiningInstallerBindsNothingForAProductOtherThanTheMiningOnes()
+        {
+            Scene scene = Install("ST", userVehicle: false);
+
+            Assert.Null(scene.container.TryResolve<IMiningOperationsService>());
+            Assert.Null(scene.container.TryResolve<DeformableMeshLODFactory>());
+            Assert.Empty(Object.FindObjectsOfType<MiningOperationsService>());
+        }
+
+        [Fact]
+        public void TheFakeMiningInstallerGivesEveryConsumerOneSharedServiceWithoutCargo()
+        {
+            UnityPlayer.Reset();
+            var contextObject = new GameObject("SceneContext");
+            contextObject.SetActive(false);
+            var context = contextObject.AddComponent<SceneContext>();
+            context.Installers = new MonoInstaller[] { contextObject.AddComponent<FakeMiningOperationInstaller>() };
+            contextObject.SetActive(true);
+
+            var mining = context.Container.Resolve<IMiningOperationsService>();
+            Assert.IsType<FakeMiningOperationService>(mining);
+            Assert.Same(mining, context.Container.Resolve<IMiningOperationsService>());
+            Assert.True(mining.IsServiceReady);
+            Assert.Null(mining.GetCargoManager());
+        }
+
+        #endregion
+    }
+}
