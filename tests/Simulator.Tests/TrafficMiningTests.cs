@@ -216,6 +216,16 @@ namespace Simulator.Tests
             UnityPlayer.Frame();
         }
 
+        /// <summary>
+        /// The instructor presses a panel button: down for one frame.
+        /// </summary>
+        private static void Press(Scene scene, int button)
+        {
+            scene.bindings.buttonsDown.Add(button);
+            UnityPlayer.Frame();
+            scene.bindings.buttonsDown.Remove(button);
+        }
+
         private static void Frames(int count, Func<bool> until = null)
         {
             for (int frame = 0; frame < count && (until == null || !until()); frame++)
@@ -367,9 +377,7 @@ namespace Simulator.Tests
             Assert.Equal(0, stop.PassengersCount);
             Assert.All(pedestrians, pedestrian => Assert.False(pedestrian.activeSelf));
 
-            scene.bindings.buttonsDown.Add(RewiredActions.Traffic_BusStopWithTravelers);
-            UnityPlayer.Frame();
-            scene.bindings.buttonsDown.Clear();
+            Press(scene, RewiredActions.Traffic_BusStopWithTravelers);
 
             Assert.Equal(10, stop.PassengersCount);
             Assert.All(pedestrians, pedestrian => Assert.True(pedestrian.activeSelf));
@@ -410,6 +418,92 @@ namespace Simulator.Tests
 
             Assert.Equal(new[] { NetError.TRAFFIC }, scene.bindings.errorsSent);
             Assert.Equal(1, spawned.childCount);
+        }
+
+        [Fact]
+        public void TheNoTrafficButtonTakesTheCarsOffTheRoadAndALockedIntensityIsRefusedAsATrafficError()
+        {
+            Scene scene = Install();
+            Start(scene);
+            var changes = new List<float>();
+            scene.traffic.OnTrafficIntensityChanged += changes.Add;
+
+            Press(scene, RewiredActions.Traffic_TrafficIntensityNone);
+
+            Assert.Equal(new[] { 0f }, changes);
+            Assert.Equal(0, scene.spawner.Amount);
+            Assert.All(scene.spawner.TrafficCars, car =>
+            {
+                Assert.False(car.gameObject.activeSelf);
+                Assert.Equal(new Vector3(0f, -500f, 0f), car.transform.position);
+            });
+            Assert.All(scene.road.lanes[0].points, point => Assert.Null(point.carwhoReserved));
+
+            scene.traffic.TrafficIntensityLocked = true;
+            Press(scene, RewiredActions.Traffic_TrafficIntensityHigh);
+
+            Assert.Equal(new[] { 0f }, changes);
+            Assert.Equal(0, scene.spawner.Amount);
+            Assert.Equal(new[] { NetError.TRAFFIC }, scene.bindings.errorsSent);
+        }
+
+        [Fact]
+        public void AStationWithoutTrafficSwitchesItsLightLogicOffAndShowsTheLampItsOwnerSends()
+        {
+            LogicTrafficLight light = null;
+            Scene scene = Install(mode: Mode.Instructor, sceneryObjects: () => light = AddTrafficLight(3));
+            Start(scene);
+            Frames(40);
+            Transform[] lamps = light.greenLight.transform.parent.Cast<Transform>().ToArray();
+
+            Assert.Empty(scene.spawner.TrafficCars);
+            Assert.All(lamps, lamp => Assert.False(lamp.gameObject.activeSelf));
+            Assert.Contains(scene.bindings.sentToServer, m => m.Item1 == NetMessageType.TRAFFICLIGHT_REQUEST);
+            Assert.DoesNotContain(scene.bindings.sentToServer, m => m.Item1 == NetMessageType.TRAFFICLIGHT_INFO);
+
+            scene.bindings.clientHandlers[NetMessageType.TRAFFICLIGHT_INFO].DynamicInvoke(new TrafficLightNetMessage(3, TSTrafficLight.LightType.Yellow));
+            Frames(60);
+
+            Assert.Equal(TSTrafficLight.LightType.Yellow, light.LightOn());
+            Assert.Equal(new[] { "Yellow" }, lamps.Where(lamp => lamp.gameObject.activeSelf).Select(lamp => lamp.name));
+        }
+
+        [Fact]
+        public void AnUnknownTrafficVehicleIsBuiltAsTheFirstConfiguredOne()
+        {
+            Scene scene = Install();
+            Start(scene);
+            GameObject built = null;
+
+            scene.container.Resolve<ITrafficVehicleFactoryService>().Create(TrafficVehicleInfo.Id.Bus, vehicle => built = vehicle);
+
+            Assert.Equal("CarRoot(Clone)", built.name);
+            Assert.NotNull(built.GetComponentInChildren<SMKTrafficVehiclePhysicsDescriptor>());
+            Assert.Null(built.GetComponentInChildren<UnloadZoneContainer>());
+        }
+
+        [Fact]
+        public void TheSpawnServiceSpawnsOnlyLoadedEntitiesAndHandsAReleasedInstanceOutAgain()
+        {
+            Scene scene = Install();
+            var spawn = scene.container.Resolve<ISpawnService>();
+
+            var notLoaded = Assert.Throws<TellaDor.Exceptions.SMKException>(() => spawn.Spawn("Traffic/Crash"));
+            GameObject first = null;
+            spawn.SafeSpawn("Traffic/Crash", instance => first = instance);
+            GameObject second = spawn.Spawn("Traffic/Crash");
+            spawn.Release(first);
+            bool releasedActive = first.activeSelf;
+            GameObject third = spawn.Spawn("Traffic/Crash");
+            var missing = Assert.Throws<TellaDor.Exceptions.SMKException>(() => spawn.GetEntity("Traffic/NoSuchEntity", prefab => { }));
+
+            Assert.Equal(ErrorCodes.GROUP_SPAWN + "_" + ErrorCodes.CODE_SPAWN_GAMEOBJECT_NOT_AVAILABLE, notLoaded.FullErrorCode);
+            Assert.Equal("Traffic/Crash", first.name);
+            Assert.NotSame(first, second);
+            Assert.False(releasedActive);
+            Assert.Same(first, third);
+            Assert.True(third.activeSelf);
+            Assert.Equal(ErrorCodes.GROUP_ENTITIES_FACTORY + "_" + ErrorCodes.CODE_ENTITYFACTORY_PREFAB_NOT_FOUND, missing.FullErrorCode);
         }
 
         #endregion
@@ -515,14 +609,57 @@ namespace Simulator.Tests
 
             foreach (int button in new[] { 166, 168, 167, 164 })
             {
-                scene.bindings.buttonsDown.Add(button);
-                UnityPlayer.Frame();
-                scene.bindings.buttonsDown.Clear();
+                Press(scene, button);
                 loads.Add(truckBox.GetCargo());
             }
 
             Assert.Equal(new[] { 50f, 100f, 25f, 0f }, loads);
             Assert.Equal(TCargoType.Sand, truckBox.CargoType);
+        }
+
+        [Fact]
+        public void ADumperThatReachesTheEndOfItsLaneGoesBackToThePoolAndTheNextCallTakesAnother()
+        {
+            Scene scene = StartMiningScene(out SandContainer truckBox, out UnloadZoneChecker checker, out RigidBodyObservable callZone);
+            TSTrafficAI[] dumpers = GameObject.Find("CargoDumpers").GetComponentsInChildren<TSTrafficAI>(true);
+            var player = ((Component)scene.vehicleService.MainVehicle).gameObject.AddComponent<BoxCollider>();
+            player.tag = "Player";
+            callZone.SendMessage("OnTriggerEnter", player);
+            Frames(30);
+            TSTrafficAI first = dumpers.Single(dumper => dumper.gameObject.activeSelf);
+
+            first.SendMessage("OnDeadEndLaneReached");
+
+            Assert.False(first.gameObject.activeSelf);
+            Assert.Equal(new Vector3(0f, -500f, 0f), first.transform.position);
+            Frames(30);
+            TSTrafficAI next = dumpers.Single(dumper => dumper.gameObject.activeSelf);
+            Assert.NotSame(first, next);
+            Assert.Equal(scene.road.lanes[1].conectorA, next.transform.position);
+        }
+
+        [Fact]
+        public void CargoLeavingTheTruckAwayFromAnyZoneOrRocksOverASandDumperCountNowhere()
+        {
+            Scene scene = StartMiningScene(out SandContainer truckBox, out UnloadZoneChecker checker, out RigidBodyObservable callZone);
+            var player = ((Component)scene.vehicleService.MainVehicle).gameObject.AddComponent<BoxCollider>();
+            player.tag = "Player";
+            callZone.SendMessage("OnTriggerEnter", player);
+            Frames(30);
+            Collider dumperBox = Object.FindObjectOfType<UnloadZoneContainer>().GetComponent<Collider>();
+
+            truckBox.SetCargoRatio(40f);
+            truckBox.SetCargoRatio(20f);
+            checker.SendMessage("OnTriggerEnter", dumperBox);
+            truckBox.SetCargo(30f, TCargoType.Rocks);
+            truckBox.SetCargo(5f, TCargoType.Rocks);
+            checker.SendMessage("OnTriggerExit", dumperBox);
+            truckBox.SetCargo(0f, TCargoType.Sand);
+
+            ISceneryCargoManager cargo = scene.container.Resolve<IMiningOperationsService>().GetCargoManager();
+            Assert.Equal(0f, cargo.SandUnloadedOnDumper);
+            Assert.Equal(0f, cargo.RocksUnloadedOnDumper);
+            Assert.Equal(0f, cargo.CargoInVehicle);
         }
 
         #endregion
