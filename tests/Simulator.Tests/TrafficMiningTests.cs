@@ -42,8 +42,9 @@ namespace Simulator.Tests
         /// <summary>
         /// What the rest of the program hands the traffic and mining services: the configuration,
         /// the simulator mode, the session's exercise parameters, a bundle service that loads from
-        /// the resources, the network (not connected), the scenery, the environment (not ready)
-        /// and the instructor's buttons.
+        /// the resources, the network (not connected), the scenery, the environment (not ready),
+        /// the instructor's buttons and, with the user vehicle, its spawn points and the bus's
+        /// passengers (made with the scene, so they hear the bus stops registered later).
         /// </summary>
         private class SceneBindings : MonoInstaller
         {
@@ -51,9 +52,11 @@ namespace Simulator.Tests
             public SimulatorModes modes;
             public Dictionary<string, string> exerciseParameters;
             public SceneryData scenery;
+            public bool userVehicle;
             public SpawnPointService spawnPointService;
             public Transform camera;
             public readonly HashSet<int> buttonsDown = new HashSet<int>();
+            public readonly Dictionary<int, Action<InputEventData>> buttonPressedHandlers = new Dictionary<int, Action<InputEventData>>();
             public readonly List<(NetMessageType, BaseNetMessage)> sentToServer = new List<(NetMessageType, BaseNetMessage)>();
             public readonly List<NetError> errorsSent = new List<NetError>();
             public readonly Dictionary<NetMessageType, Delegate> clientHandlers = new Dictionary<NetMessageType, Delegate>();
@@ -73,7 +76,7 @@ namespace Simulator.Tests
                     ("ClientSendErrorMessage", a => { errorsSent.Add((NetError)a[0]); return null; }),
                     ("RegisterClientMessageHandler", a => { clientHandlers[(NetMessageType)a[0]] = (Delegate)a[1]; return null; })));
                 Container.Bind<ICoroutineService>().To<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
-                if (spawnPointService != null)
+                if (userVehicle)
                 {
                     Container.Bind<ISpawnPointService>().FromInstance(spawnPointService);
                 }
@@ -81,13 +84,18 @@ namespace Simulator.Tests
                 Container.Bind<IEnvironmentService>().FromInstance(Fake<IEnvironmentService>.With());
                 Container.Bind<IEnvironmentComponents>().FromInstance(Fake<IEnvironmentComponents>.With());
                 Container.Bind<IAWSCameraService>().FromInstance(Fake<IAWSCameraService>.With(("get_MainCamera", a => camera)));
-                Container.Bind<IInputService>().FromInstance(Fake<IInputService>.With(("GetButtonDown", a => buttonsDown.Contains((int)a[0]))));
+                Container.Bind<IInputService>().FromInstance(Fake<IInputService>.With(("GetButtonDown", a => buttonsDown.Contains((int)a[0])),
+                    ("SubscribeButtonPressed", a => { buttonPressedHandlers[(int)a[1]] = (Action<InputEventData>)a[0]; return null; })));
                 Container.BindFactory<EncapsulateColliderUtility, TrafficService.ColliderFactory>()
                     .FromMethod(c => new GameObject("TrafficCollider").AddComponent<EncapsulateColliderUtility>());
                 Container.BindFactory<SMKTrafficPlayerFinder, TrafficService.PlayerFinderFactory>()
                     .FromMethod(c => c.InstantiatePrefabResource("Traffic/PlayerFinder").GetComponent<SMKTrafficPlayerFinder>());
                 Container.Bind<ITrafficVehicleFactoryService>().FromComponentInNewPrefabResource("Traffic/TrafficVehicleFactory").AsSingle();
                 Container.Bind<ITrafficService>().To<TrafficService>().FromNewComponentOnNewGameObject().AsSingle();
+                if (userVehicle)
+                {
+                    Container.Bind<IBusPassengersController>().To<BusPassengersController>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+                }
             }
         }
 
@@ -171,6 +179,7 @@ namespace Simulator.Tests
                 { "TRAFFIC_INTENSITY", "1" }
             };
             bindings.scenery = scenery;
+            bindings.userVehicle = userVehicle;
             bindings.spawnPointService = userVehicle ? new GameObject("SpawnPoints").AddComponent<SpawnPointService>() : null;
             bindings.camera = new GameObject("MainCamera").transform;
             var databaseInstaller = contextObject.AddComponent<VehicleDatabaseInstaller>();
@@ -329,8 +338,9 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// A bus stop with its ready, not-ready and stop triggers and a catcher that picks the
-        /// pedestrians standing at the stop as its passengers.
+        /// A bus stop beside the user's vehicle with its ready, not-ready and stop triggers, a door
+        /// marker looking at where the bus's door stops, and a catcher that picks the pedestrians
+        /// standing at the stop as its passengers.
         /// </summary>
         private static BusStop AddBusStop(int passengers)
         {
@@ -345,6 +355,10 @@ namespace Simulator.Tests
             stop._notReadyTriggers = new[] { Trigger("NotReady") };
             stop._busStopTrigger = new[] { Trigger("Stop") };
             stop._passengerCatcher = Trigger("Catcher");
+            var door = new GameObject("Door").transform;
+            door.SetParent(stop.transform);
+            door.SetPositionAndRotation(new Vector3(2.5f, 0.5f, 0f), Quaternion.Euler(0f, -90f, 0f));
+            stop._BusDoors = new[] { door };
             for (int i = 0; i < passengers; i++)
             {
                 var pedestrian = new GameObject("Pedestrian" + i);
@@ -355,43 +369,81 @@ namespace Simulator.Tests
             return stop;
         }
 
-        [Fact]
-        public void ABusStopTakesThePedestriansWaitingAsPassengersShowsThemOnRequestAndTellsWhenTheBusIsReady()
+        /// <summary>
+        /// The stop's pedestrians are picked and the stop registered; the instructor fills the
+        /// stop; the bus (the user's vehicle, its body on the user vehicle layer where given) pulls
+        /// in: the stop trigger, then two of its colliders in the ready trigger.
+        /// </summary>
+        private static BusStop StopWithPassengersAndBusPullingIn(Scene scene, Vector3 busBody, out GameObject[] pedestrians)
         {
-            BusStop stop = null;
-            Scene scene = Install(sceneryObjects: () => stop = AddBusStop(3));
-            var events = new List<TBusStopEventType>();
-            bool readyBeforeStops = true;
-            scene.container.Resolve<ITrafficService>().OnBusStopEvent += (e, busStop) => events.Add(e);
-            scene.container.Resolve<ITrafficService>().OnServiceReady += service => readyBeforeStops = false;
-            Start(scene);
-            GameObject[] pedestrians = Object.FindObjectsOfType<SphereCollider>().Select(body => body.transform.parent.gameObject).ToArray();
+            BusStop stop = Object.FindObjectOfType<BusStop>();
+            pedestrians = Object.FindObjectsOfType<SphereCollider>().Select(body => body.transform.parent.gameObject).ToArray();
             foreach (SphereCollider body in Object.FindObjectsOfType<SphereCollider>())
             {
                 stop._passengerCatcher.SendMessage("OnTriggerStay", body);
             }
             Frames(10);
-
-            Assert.False(readyBeforeStops);
-            Assert.True(scene.traffic.IsServiceReady);
-            Assert.Equal(0, stop.PassengersCount);
-            Assert.All(pedestrians, pedestrian => Assert.False(pedestrian.activeSelf));
-
             Press(scene, RewiredActions.Traffic_BusStopWithTravelers);
-
-            Assert.Equal(10, stop.PassengersCount);
-            Assert.All(pedestrians, pedestrian => Assert.True(pedestrian.activeSelf));
-            Assert.Contains(scene.bindings.sentToServer, m => m.Item1 == NetMessageType.BUSSTOP_FILL);
-
             var bus = ((Component)scene.vehicleService.MainVehicle).gameObject.AddComponent<BoxCollider>();
+            bus.center = busBody;
+            bus.size = new Vector3(2f, 2f, 6f);
+            bus.gameObject.layer = LayerMask.NameToLayer("P_UserVehicle");
             var rear = new GameObject("Rear").AddComponent<BoxCollider>();
             bus.tag = rear.tag = "Player";
             stop._busStopTrigger[0].SendMessage("OnTriggerEnter", bus);
             stop._readyTriggers[0].SendMessage("OnTriggerEnter", bus);
             stop._readyTriggers[0].SendMessage("OnTriggerEnter", rear);
+            return stop;
+        }
 
+        [Fact]
+        public void ABusStopsPassengersBoardTheBusWhenItIsReadyAtTheStop()
+        {
+            Scene scene = Install(sceneryObjects: () => AddBusStop(3));
+            var events = new List<TBusStopEventType>();
+            bool readyBeforeStops = true;
+            scene.container.Resolve<ITrafficService>().OnBusStopEvent += (e, busStop) => events.Add(e);
+            scene.container.Resolve<ITrafficService>().OnServiceReady += service => readyBeforeStops = false;
+            var passengers = scene.container.Resolve<IBusPassengersController>();
+            var flow = new List<string>();
+            passengers.OnStopRequested += requested => flow.Add("request " + requested);
+            passengers.OnPassengersFlowStart += () => flow.Add("start");
+            passengers.OnPassengersExitFinished += () => flow.Add("exit " + passengers.PassengerCount);
+            passengers.OnPassengerEnterFiniched += () => flow.Add("enter " + passengers.PassengerCount);
+            passengers.OnPassengerFlowStop += result => flow.Add("stop " + result);
+            Start(scene);
+            bool filledAtStart = Object.FindObjectOfType<BusStop>().Occupied();
+
+            scene.bindings.buttonPressedHandlers[RewiredActions.Traffic_BusStopRequest](default(InputEventData));
+            BusStop stop = StopWithPassengersAndBusPullingIn(scene, Vector3.zero, out GameObject[] pedestrians);
+
+            Assert.False(readyBeforeStops);
+            Assert.False(filledAtStart);
+            Assert.Contains(scene.bindings.sentToServer, m => m.Item1 == NetMessageType.BUSSTOP_FILL);
             Assert.Equal(new[] { TBusStopEventType.OnStopEnter, TBusStopEventType.OnReady }, events);
-            Assert.True(stop.Occupied());
+            Assert.Equal(new[] { "request True", "start", "exit 0", "enter 10", "request False", "stop BusStopFinishedOk" }, flow);
+            Assert.Equal(10, passengers.PassengerCount);
+            Assert.False(passengers.WrongPosition);
+            Assert.Equal(0, stop.PassengersCount);
+            Assert.All(pedestrians, pedestrian => Assert.False(pedestrian.activeSelf));
+        }
+
+        [Fact]
+        public void ABusWhoseDoorDoesNotFaceTheStopEndsThePassengerFlowWrongAndNobodyBoards()
+        {
+            Scene scene = Install(sceneryObjects: () => AddBusStop(3));
+            var passengers = scene.container.Resolve<IBusPassengersController>();
+            var results = new List<BusStopResult>();
+            passengers.OnPassengerFlowStop += results.Add;
+            Start(scene);
+
+            BusStop stop = StopWithPassengersAndBusPullingIn(scene, new Vector3(0f, 0f, 12f), out GameObject[] pedestrians);
+
+            Assert.Equal(new[] { BusStopResult.BusStopFinishedWrong }, results);
+            Assert.True(passengers.WrongPosition);
+            Assert.Equal(0, passengers.PassengerCount);
+            Assert.Equal(10, stop.PassengersCount);
+            Assert.All(pedestrians, pedestrian => Assert.True(pedestrian.activeSelf));
         }
 
         [Fact]
