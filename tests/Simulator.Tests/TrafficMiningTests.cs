@@ -714,6 +714,30 @@ namespace Simulator.Tests
             Assert.Equal(0f, cargo.CargoInVehicle);
         }
 
+        [Fact]
+        public void AnInstructorStationAsksForTheTerrainAndShowsTheHeightsOfATileItReceives()
+        {
+            DeformableMeshZone zone = null;
+            Scene scene = Install(mode: Mode.Instructor, sceneryObjects: () =>
+                zone = Object.Instantiate(Resources.Load<GameObject>("Mining/SandZone")).GetComponent<DeformableMeshZone>());
+            Start(scene);
+            Frames(80);
+            MeshController tile = zone.ArrayMesh.Single();
+            Delegate tileModified = scene.bindings.clientHandlers[NetMessageType.DEFORMABLEMESH_TILEMODIFIED];
+
+            tileModified.DynamicInvoke(new DeformableMeshesStatusNetMessage
+            {
+                Data = new DeformableMeshStatusData { ZoneId = 1, TileIndex = 0, HeightsArray = Enumerable.Repeat(1.5f, 21 * 21).ToArray() }
+            });
+            tileModified.DynamicInvoke(new DeformableMeshesStatusNetMessage
+            {
+                Data = new DeformableMeshStatusData { ZoneId = 2, TileIndex = 0, HeightsArray = Enumerable.Repeat(9f, 21 * 21).ToArray() }
+            });
+
+            Assert.Contains(scene.bindings.sentToServer, m => m.Item1 == NetMessageType.DEFORMABLEMESH_INITIALSTATUS_REQUEST);
+            Assert.All(tile.HighResMesh.vertices, vertex => Assert.Equal(1.5f, vertex.y));
+        }
+
         #endregion
 
         #region Installers
