@@ -1,0 +1,214 @@
+using System;
+using System.Collections.Generic;
+using TellaDor;
+using TellaDor.Configuration;
+using TellaDor.Exceptions;
+using TellaDor.Services;
+using TellaDor.SimulatorModes;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Zenject;
+using static Simulator.Tests.GuiServiceTests;
+
+namespace Simulator.Tests
+{
+    /// <summary>
+    /// The simulation scene's orchestration (J7): the orchestrator installer in the scene's
+    /// context, started by OrchestratorHelper once the global services are ready.
+    /// </summary>
+    [Collection("Unity")]
+    public class SceneOrchestrationTests
+    {
+        /// <summary>Binds what the start and the other parts of the scene provide.</summary>
+        public class StartInstaller : MonoInstaller
+        {
+            public Action<DiContainer> bind;
+
+            public override void InstallBindings()
+            {
+                bind(Container);
+            }
+        }
+
+        private readonly List<string> log = new List<string>();
+        private readonly ExerciseConfiguration exercise = new ExerciseConfiguration { Id = "E-1" };
+        private IExerciseConfiguration exerciseInContext;
+        private DiContainer container;
+
+        public SceneOrchestrationTests()
+        {
+            exerciseInContext = exercise;
+        }
+
+        /// <summary>
+        /// A scene service that writes down its initialisation (with the exercise it got), its end
+        /// of exercise and of scene; it is ready at once unless it fails.
+        /// </summary>
+        private ISceneService Service<T>(string name, bool fails = false) where T : class, ISceneService
+        {
+            ServiceReady ready = null;
+            ServiceInitializationFailed failed = null;
+            T service = null;
+            service = Fake<T>.With(
+                ("get_ServiceName", a => name),
+                ("add_OnServiceReady", a => { ready += (ServiceReady)a[0]; return null; }),
+                ("remove_OnServiceReady", a => { ready -= (ServiceReady)a[0]; return null; }),
+                ("add_OnServiceFailed", a => { failed += (ServiceInitializationFailed)a[0]; return null; }),
+                ("remove_OnServiceFailed", a => { failed -= (ServiceInitializationFailed)a[0]; return null; }),
+                ("InitializeInScene", a =>
+                {
+                    log.Add(name + (a[0] == (object)exercise ? "(E-1)" : "(?)"));
+                    if (fails)
+                        failed(service, 19, 7, "broken");
+                    else
+                        ready(service);
+                    return null;
+                }),
+                ("OnExerciseEndInScene", a => { log.Add("end " + name); return null; }),
+                ("FinalizeInScene", a => { log.Add("finalize " + name); return null; }));
+            return service;
+        }
+
+        private IGlobalService GlobalService()
+        {
+            ServiceReady ready = null;
+            IGlobalService service = null;
+            service = Fake<IGlobalService>.With(
+                ("get_ServiceName", a => "Global"),
+                ("add_OnServiceReady", a => { ready += (ServiceReady)a[0]; return null; }),
+                ("remove_OnServiceReady", a => { ready -= (ServiceReady)a[0]; return null; }),
+                ("GlobalInitialization", a => { log.Add("global"); ready(service); return null; }));
+            return service;
+        }
+
+        /// <summary>
+        /// Loads the simulation scene with the orchestrator installer and OrchestratorHelper, the
+        /// product's scene order given, the scene services given, and runs frames.
+        /// </summary>
+        private void LoadScene(Mode mode, List<Type> order, params ISceneService[] services)
+        {
+            UnityPlayer.Reset();
+            Application.dataPath = DataPath();
+            IProductModel product = Fake<IProductModel>.With(("get_SceneInitializationOrder", a => order));
+            IConfiguration configuration = Fake<IConfiguration>.With(("get_ProductModel", a => product));
+            SceneManager.RegisterScene("SimulationScene", () =>
+            {
+                var contextObject = new GameObject("SceneContext");
+                var context = contextObject.AddComponent<SceneContext>();
+                var start = contextObject.AddComponent<StartInstaller>();
+                start.bind = c =>
+                {
+                    c.Bind<IConfiguration>().FromInstance(configuration);
+                    c.Bind<ISimulatorModes>().FromInstance(new SimulatorModes { Mode = mode });
+                    c.Bind<IErrorHandler>().FromInstance(Fake<IErrorHandler>.With(
+                        ("RaiseError", a => { log.Add("error " + a[0] + "_" + a[1]); return null; })));
+                    c.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With(
+                        ("SubscribeSceneGUI", a => { log.Add("scene GUI"); return null; }),
+                        ("HideAllScreens", a => { log.Add("screens hidden"); return null; })));
+                    c.Bind<IContextService>().FromInstance(Fake<IContextService>.With(
+                        ("get_CurrentExerciseConfiguration", a => exerciseInContext)));
+                    c.Bind<ProductFsmFactory>().AsSingle();
+                    c.Bind<GlobalOrchestratorFromList>().AsSingle();
+                    c.Bind<List<Type>>().WithId("globalInitializationOrder").FromInstance(new List<Type> { typeof(IGlobalService) });
+                    c.Bind<IGlobalService>().FromInstance(GlobalService());
+                    foreach (ISceneService service in services)
+                        c.Bind<ISceneService>().FromInstance(service);
+                };
+                context.Installers = new MonoInstaller[] { start, contextObject.AddComponent<OrchestratorInstaller>() };
+                new GameObject("Orchestrator").AddComponent<OrchestratorHelper>();
+                new GameObject("Subscriber").AddComponent<SceneSubscriber>().log = log;
+            });
+            SceneManager.LoadScene("SimulationScene");
+            UnityPlayer.Run(20);
+            container = UnityEngine.Object.FindObjectOfType<SceneContext>().Container;
+        }
+
+        [Fact]
+        public void TheSceneServicesInitialiseInTheProductsOrderWithTheContextsExerciseAndTheLoadCompletes()
+        {
+            LoadScene(Mode.Simulation, new List<Type> { typeof(ISpawnPointService), typeof(ISceneGUIService), typeof(IFrameRateService) },
+                Service<IFrameRateService>("frame rate"), Service<ISpawnPointService>("spawn points"));
+
+            Assert.Equal(new[] { "global", "spawn points(E-1)", "scene GUI", "frame rate(E-1)", "initialize Subscriber", "screens hidden" }, log);
+            Assert.True(container.Resolve<IOrchestrator>().OrchestratorReady);
+            Assert.True(container.Resolve<ISceneGUIService>().IsServiceReady);
+        }
+
+        [Fact]
+        public void AFailingServiceStopsTheLoadAndItsErrorReachesTheErrorHandler()
+        {
+            LoadScene(Mode.Simulation, new List<Type> { typeof(ISpawnPointService), typeof(IFrameRateService), typeof(ISceneGUIService) },
+                Service<IFrameRateService>("frame rate", fails: true), Service<ISpawnPointService>("spawn points"));
+
+            Assert.Equal(new[] { "global", "spawn points(E-1)", "frame rate(E-1)", "error 43_4" }, log);
+        }
+
+        [Fact]
+        public void AServiceListedInTheOrderThatTheSceneLacksStopsTheLoad()
+        {
+            LoadScene(Mode.Simulation, new List<Type> { typeof(ISpawnPointService), typeof(IFrameRateService) },
+                Service<ISpawnPointService>("spawn points"));
+
+            Assert.Equal(new[] { "global", "spawn points(E-1)", "error 43_4" }, log);
+        }
+
+        [Fact]
+        public void WithoutAnExerciseInTheContextTheSimulationPluginFailsAndNoServiceStarts()
+        {
+            exerciseInContext = null;
+            LoadScene(Mode.Simulation, new List<Type> { typeof(ISpawnPointService) }, Service<ISpawnPointService>("spawn points"));
+
+            Assert.Equal(new[] { "global", "error 43_2" }, log);
+        }
+
+        /// <summary>
+        /// A scene object subscribed at its injection initialises once the services are, one
+        /// subscribing after the load at once; the exercise's end and the scene's end reach them and
+        /// the services (the scene's end in the reverse order of the start).
+        /// </summary>
+        [Fact]
+        public void SubscribedObjectsFollowTheFlowAndTheServicesEndInReverseOrder()
+        {
+            LoadScene(Mode.Simulation, new List<Type> { typeof(ISpawnPointService), typeof(IFrameRateService) },
+                Service<IFrameRateService>("frame rate"), Service<ISpawnPointService>("spawn points"));
+            Assert.Equal(new[] { "global", "spawn points(E-1)", "frame rate(E-1)", "initialize Subscriber", "screens hidden" }, log);
+            log.Clear();
+            IOrchestrator orchestrator = container.Resolve<IOrchestrator>();
+            var late = new GameObject("Late").AddComponent<SceneSubscriber>();
+            late.log = log;
+            late.SubscribeToFlow(orchestrator);
+
+            orchestrator.InvokeEndExercise();
+            orchestrator.InvokeFinalizeInScene(() => log.Add("finished"));
+
+            Assert.Equal(new[] { "initialize Late", "end of exercise Subscriber", "end of exercise Late",
+                "end spawn points", "end frame rate", "finalize Subscriber", "finalize Late",
+                "finalize frame rate", "finalize spawn points", "finished" }, log);
+            Assert.False(orchestrator.OrchestratorReady);
+        }
+
+        /// <summary>A scene object in the flow, like the scene's network and debug objects.</summary>
+        public class SceneSubscriber : MonoBehaviour, IInitializeInScene, IFinalizeInScene, IFinalizeInExercise
+        {
+            public List<string> log;
+
+            [Inject]
+            private void Inject(IOrchestrator orchestrator)
+            {
+                SubscribeToFlow(orchestrator);
+            }
+
+            public void SubscribeToFlow(IOrchestrator orchestrator)
+            {
+                orchestrator.SubscribeInitializeInScene(this);
+                orchestrator.SubscribeFinalizeInScene(this);
+                orchestrator.SubscribeFinalizeInExercise(this);
+            }
+
+            public void InitializeInScene() => log.Add("initialize " + name);
+            public void FinalizeInScene() => log.Add("finalize " + name);
+            public void FinalizeInExercise() => log.Add("end of exercise " + name);
+        }
+    }
+}
