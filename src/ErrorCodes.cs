@@ -29,6 +29,7 @@ public sealed class ErrorCodes
     public const int GROUP_SERVICES = 19;
 
     public const int CODE_SERVICES_INSTANCED_TWICE = 1;
+    public const int CODE_SERVICES_START_IN_SCENE_DEPENDENCY = 3;
     #endregion
 
     #region Input

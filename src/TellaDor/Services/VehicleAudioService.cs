@@ -101,7 +101,7 @@ namespace TellaDor.Services {
 			// only the first instance drives the audio.
 			if (CheckInstance()) {
 				if (OnServiceFailed != null) {
-					OnServiceFailed.Invoke(this, (int)ErrorCode.SCENE_SERVICE_MULTIPLE_INSTANCE_ERROR, (int)ErrorLevel.WARNING, String.Format("Service {0} has been instanced twice", ServiceName));
+					OnServiceFailed.Invoke(this, ErrorCodes.GROUP_SERVICES, ErrorCodes.CODE_SERVICES_INSTANCED_TWICE, String.Format("Service {0} has been instanced twice", ServiceName));
 				}
 				return;
 			}
@@ -501,7 +501,7 @@ namespace TellaDor.Services {
 			catch (Exception exception){
 				string message = "VehicleAudioService: AudioManagers Creation failed";
 				if (OnServiceFailed != null) {
-					OnServiceFailed.Invoke(this, (int)ErrorCode.SCENE_SERVICE_START_IN_SCENE_DEPENDENCY_ERROR, (int)ErrorLevel.CRITICAL, message+"\n"+exception.Message);
+					OnServiceFailed.Invoke(this, ErrorCodes.GROUP_SERVICES, ErrorCodes.CODE_SERVICES_START_IN_SCENE_DEPENDENCY, message+"\n"+exception.Message);
 				}
 				logger.LogError(logTag,message);
 			}
@@ -553,7 +553,7 @@ namespace TellaDor.Services {
                 IsServiceReady = false;
                 if (ObjectUtil.IsNotNull(OnServiceFailed))
                 {
-                    OnServiceFailed.Invoke(this, (int)ErrorCode.SCENE_SERVICE_START_IN_SCENE_DEPENDENCY_ERROR, (int)ErrorLevel.FATAL, "IVehicleQuery is not ready. Error initaliting in scene " + "VehicleAudioService");
+                    OnServiceFailed.Invoke(this, ErrorCodes.GROUP_SERVICES, ErrorCodes.CODE_SERVICES_START_IN_SCENE_DEPENDENCY, "IVehicleQuery is not ready. Error initaliting in scene " + "VehicleAudioService");
                 }
 			}
 		}
@@ -815,7 +815,7 @@ namespace TellaDor.Services {
                 string message = "VehicleAudioService: Create AudioDescriptors failed";
                 if (ObjectUtil.IsNotNull(OnServiceFailed))
                 {
-                    OnServiceFailed.Invoke(this, (int)ErrorCode.SCENE_SERVICE_START_IN_SCENE_DEPENDENCY_ERROR, (int)ErrorLevel.ERROR, message + "\n" + exception);
+                    OnServiceFailed.Invoke(this, ErrorCodes.GROUP_SERVICES, ErrorCodes.CODE_SERVICES_START_IN_SCENE_DEPENDENCY, message + "\n" + exception);
                 }
                 logger.LogError(logTag, message);
             }
