@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using TellaDor.Services.Audio;
 using FENVENIA.FileManager;
 using FENVENIA.PerformanceDebugger.Windows;
 using TellaDor.Services.Orchestrator;
@@ -216,6 +218,161 @@ namespace Simulator.Tests
             public void InitializeInScene() => log.Add("initialize " + name);
             public void FinalizeInScene() => log.Add("finalize " + name);
             public void FinalizeInExercise() => log.Add("end of exercise " + name);
+        }
+
+        #endregion
+
+        #region Vehicle audio (J21)
+
+        /// <summary>
+        /// The vehicle audio service's part around a manager: the vehicle's sounds piece with its
+        /// descriptor, the audio piece the service loaded released into it, whose controller
+        /// registers with the service, which hands it to the manager; the sound engine through the
+        /// global audio service.
+        /// </summary>
+        private GameObject ReleaseAudioPiece<TDescriptor, TController>(Action<TController> setController)
+            where TDescriptor : AudioDescriptor where TController : MonoBehaviour
+        {
+            UnityPlayer.Reset();
+            var descriptors = new List<AudioDescriptor>();
+            var container = new DiContainer();
+            container.Bind<TellaDor.Configuration.IConfiguration>().FromInstance(Fake<TellaDor.Configuration.IConfiguration>.With());
+            container.Bind<IGlobalAudioService>().To<GlobalAudioService>().FromNewComponentOnNewGameObject().AsSingle();
+            container.Bind<IVehicleAudioService>().FromInstance(Fake<IVehicleAudioService>.With(
+                ("AddAudioDescriptor", a => { descriptors.Add((AudioDescriptor)a[0]); return null; }),
+                ("SetMotorAudio", a => { setController((TController)a[0]); return null; }),
+                ("SetCabinAudio", a => { setController((TController)a[0]); return null; }),
+                ("SetWheelAudio", a => { setController((TController)a[0]); return null; })));
+            var sounds = new GameObject("Sounds");
+            sounds.AddComponent<TDescriptor>();
+            container.InjectGameObject(sounds);
+            var prefab = new GameObject("AudioPiece");
+            prefab.SetActive(false);
+            prefab.AddComponent<TController>();
+
+            Assert.Single(descriptors);
+            descriptors[0].ReleaseAudio(prefab);
+            return sounds.transform.GetChild(0).gameObject;
+        }
+
+        private static List<string> Playing(GameObject go)
+        {
+            return AkSoundEngine.Playing.Values.Where(p => p.GameObject == go).Select(p => Name(p.EventId)).ToList();
+        }
+
+        private static readonly string[] EventNames = { "Motor_On", "Motor_Off", "Motor_Stop", "Encendido_In", "Encendido_On", "Reverse_On",
+            "Reverse_Off", "Indicadores_On", "Indicadores_Off", "Horn_On", "Horn_Off", "Movement_On", "Movement_Off" };
+
+        private static string Name(uint id)
+        {
+            return EventNames.FirstOrDefault(n => AkSoundEngine.GetIDFromString(n) == id) ?? id.ToString();
+        }
+
+        [Fact]
+        public void TheMotorsRunningSoundIsPostedWithTheRpmGameParameterOnItsAudioPiece()
+        {
+            var mixer = new UnityEngine.Audio.AudioMixer();
+            var motor = new MotorAudioManager(mixer, 600f, 2500f, 16, false, null);
+            GameObject piece = ReleaseAudioPiece<MotorAudioDescriptor, MotorAudio>(motor.SetAudioController);
+
+            motor.LaunchMotorIngnition();
+            motor.ControlTransmissionSoundRatio(1800f, 4);
+
+            Assert.Contains("Motor_On", Playing(piece));
+            Assert.Equal(1800f, AkSoundEngine.GetRTPCValue(AkSoundEngine.GetIDFromString("Rpm"), piece));
+            float ratio;
+            Assert.True(mixer.GetFloat(MotorAudioManager.TRANSMISSION_RATIO, out ratio));
+            Assert.Equal(0.25f, ratio);
+        }
+
+        /// <summary>
+        /// The starter sounds while the key is held and stops once the engine runs; the rpm stays
+        /// within idle and maximum; the engine's sound stops at the shutdown; the reverse beep
+        /// starts and ends once for each change.
+        /// </summary>
+        [Fact]
+        public void TheMotorsStarterRunningAndReverseSoundsFollowTheEngine()
+        {
+            var motor = new MotorAudioManager(new UnityEngine.Audio.AudioMixer(), 600f, 2500f, 7, true, null);
+            GameObject piece = ReleaseAudioPiece<MotorAudioDescriptor, MotorAudio>(motor.SetAudioController);
+            var runner = new GameObject("Runner").AddComponent<SceneSubscriber>();
+
+            runner.StartCoroutine(motor.startIgnitionLoop());
+            UnityPlayer.Frame();
+            Assert.Equal(new[] { "Encendido_In" }, Playing(piece));
+            motor.overlooped = true;
+            motor.LaunchMotorIngnition();
+            UnityPlayer.Frame();
+            Assert.DoesNotContain("Encendido_In", Playing(piece));
+
+            motor.ControlTransmissionSoundRatio(100f, 1);
+            Assert.Equal(600f, AkSoundEngine.GetRTPCValue(AkSoundEngine.GetIDFromString("Rpm"), piece));
+
+            motor.ActivateBackWardsBeep();
+            motor.ActivateBackWardsBeep();
+            Assert.Single(Playing(piece).Where(n => n == "Reverse_On"));
+
+            motor.LaunchMotorShutDown();
+            motor.TurnEngine(false);
+            motor.DeactivateBackWardsBeep();
+            List<string> playing = Playing(piece);
+            Assert.DoesNotContain("Motor_On", playing);
+            Assert.Contains("Motor_Off", playing);
+            Assert.Contains("Motor_Stop", playing);
+            Assert.Contains("Reverse_Off", playing);
+        }
+
+        /// <summary>
+        /// One indicator sound while any signal is on; the horn sounds while held.
+        /// </summary>
+        [Fact]
+        public void TheCabinsIndicatorAndHornSoundsStartOnceAndStopWithTheirClosingEvents()
+        {
+            var cabin = new CabinAudioManager(null, null);
+            GameObject piece = ReleaseAudioPiece<CabinAudioDescriptor, CabinAudio>(cabin.SetAudioController);
+
+            cabin.ActiveSignal(true);
+            cabin.ActiveSignal(true);
+            cabin.PlayHorn();
+            Assert.Equal(new[] { "Indicadores_On", "Horn_On" }, Playing(piece));
+
+            cabin.ActiveSignal(false);
+            cabin.StopHorn();
+            Assert.Equal(new[] { "Indicadores_Off", "Horn_Off" }, Playing(piece));
+        }
+
+        /// <summary>
+        /// The rolling switch follows the ground under the first grounded wheel, in the order of
+        /// the scene's ground materials; an unknown ground keeps it; in the air the rolling stops.
+        /// </summary>
+        [Fact]
+        public void TheWheelsRollingSurfaceFollowsTheGroundUnderTheWheels()
+        {
+            var wheels = new WheelAudioManager(null, null, 100f);
+            GameObject piece = ReleaseAudioPiece<WheelAudioDescriptor, WheelAudio>(wheels.SetAudioController);
+            var asphalt = new PhysicMaterial();
+            var grass = new PhysicMaterial();
+            wheels.setPhysicMaterials(new[] { asphalt, grass });
+            uint group = AkSoundEngine.GetIDFromString(WheelAudioManager.ROLLING_GROUP);
+
+            wheels.PlayGroundSound(new[] { Wheel(null, false), Wheel(grass, true) });
+            Assert.Equal(new[] { "Movement_On" }, Playing(piece));
+            Assert.Equal(AkSoundEngine.GetIDFromString("Rodadura_Hierba"), AkSoundEngine.GetSwitch(group, piece));
+
+            wheels.PlayGroundSound(new[] { Wheel(new PhysicMaterial(), true) });
+            Assert.Equal(AkSoundEngine.GetIDFromString("Rodadura_Hierba"), AkSoundEngine.GetSwitch(group, piece));
+
+            wheels.PlayGroundSound(new[] { Wheel(asphalt, false) });
+            Assert.Empty(Playing(piece));
+        }
+
+        private static VehiclePhysics.VehicleBase.WheelState Wheel(PhysicMaterial material, bool grounded)
+        {
+            return new VehiclePhysics.VehicleBase.WheelState
+            {
+                grounded = grounded,
+                groundMaterial = new VehiclePhysics.GroundMaterial { physicMaterial = material }
+            };
         }
 
         #endregion
