@@ -25,9 +25,11 @@ namespace Zenject
         internal SceneKernel Kernel { get; private set; }
 
         /// <summary>Installs into the container, injects the given game objects, makes the non-lazy instances and starts a kernel.</summary>
-        protected void InstallAndStart(DiContainer container, IEnumerable<GameObject> injectedRoots)
+        protected void InstallAndStart(DiContainer container, IEnumerable<GameObject> injectedRoots,
+            System.Action<DiContainer> preInstall = null, System.Action<DiContainer> postInstall = null)
         {
             container.BindInstance<Context>(this);
+            preInstall?.Invoke(container);
             foreach (MonoInstaller installer in _monoInstallers)
             {
                 if (installer != null && installer.enabled)
@@ -36,6 +38,7 @@ namespace Zenject
                     installer.InstallBindings();
                 }
             }
+            postInstall?.Invoke(container);
             foreach (GameObject root in injectedRoots)
             {
                 foreach (MonoBehaviour behaviour in DiContainer.InjectableBehaviours(root, true))
@@ -90,6 +93,12 @@ namespace Zenject
     [DefaultExecutionOrder(-9999)]
     public class SceneContext : Context
     {
+        /// <summary>Bindings for the next scene context that runs, before its installers (used once).</summary>
+        public static System.Action<DiContainer> ExtraBindingsInstallMethod;
+
+        /// <summary>Run on the next scene context's container after its installers (used once).</summary>
+        public static System.Action<DiContainer> ExtraPostInstallMethod;
+
         DiContainer _container;
 
         public override DiContainer Container
@@ -116,7 +125,10 @@ namespace Zenject
             }
             _container = new DiContainer(ProjectContext.Instance.Container);
             _container.BindInstance(this);
-            InstallAndStart(_container, gameObject.scene.GetRootGameObjects());
+            System.Action<DiContainer> preInstall = ExtraBindingsInstallMethod, postInstall = ExtraPostInstallMethod;
+            ExtraBindingsInstallMethod = null;
+            ExtraPostInstallMethod = null;
+            InstallAndStart(_container, gameObject.scene.GetRootGameObjects(), preInstall, postInstall);
         }
     }
 
