@@ -5,6 +5,7 @@ using HutongGames.PlayMaker;
 using TellaDor.Services;
 using TellaDor.Services.Replay;
 using TellaDor.SimulatorModes;
+using DistantLights;
 using Zenject;
 
 /// <summary>
