@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Collections;
 using System.IO;
+using TellaDor.Services.AssetBundleSystem;
 using System.Linq;
 using TellaDor.Services.Audio;
 using FENVENIA.FileManager;
@@ -373,6 +375,82 @@ namespace Simulator.Tests
                 grounded = grounded,
                 groundMaterial = new VehiclePhysics.GroundMaterial { physicMaterial = material }
             };
+        }
+
+        #endregion
+
+        #region Asset bundles (J22)
+
+        private IEnumerator Run(IEnumerator routine)
+        {
+            var runner = new GameObject("Runner").AddComponent<SceneSubscriber>();
+            bool done = false;
+            runner.StartCoroutine(Then(routine, () => done = true));
+            for (int i = 0; i < 10 && !done; i++)
+                UnityPlayer.Frame();
+            Assert.True(done);
+            return routine;
+        }
+
+        private static IEnumerator Then(IEnumerator routine, Action after)
+        {
+            yield return routine;
+            after();
+        }
+
+        /// <summary>
+        /// The data's manifest lists the bundles; the localisation of the running product (ES, es,
+        /// ST) approves the Spanish variant of the vehicle's sounds and not the English one; the
+        /// approved bundle loads and gives its audio piece; the scenery's bundle names its scene.
+        /// </summary>
+        [Fact]
+        public void AnAssetLoadsFromTheBundleOfTheManifestWhoseVariantTheLocalisationApproves()
+        {
+            UnityPlayer.Reset();
+            Application.dataPath = DataPath();
+            IConfiguration configuration = Fake<IConfiguration>.With(("get_Country", a => "ES"), ("get_Language", a => "es"),
+                ("GetStrValue", a => "ST"), ("GetStrDomain", a => throw new SMKException(0, 0, "none")));
+            var localizator = new BundleLocalizator(configuration, null);
+            var manifest = new ManifestBundle(Path.Combine(Application.dataPath, "Resources/Bundles/bundles.xml"), false);
+            manifest.obtainversion();
+            Run(manifest.LoadBundle(false));
+            manifest.LoadManifest();
+
+            Assert.Equal(20261213, manifest.manifestversion);
+            Assert.Equal(new[] { "vehiclesounds.xx_es_xx", "vehiclesounds.xx_en_xx", "cityland" }, manifest.bundlenames);
+            Assert.True(localizator.ApproveVariant("xx_es_xx", "vehiclesounds.xx_es_xx", manifest.bundlenames));
+            Assert.False(localizator.ApproveVariant("xx_en_xx", "vehiclesounds.xx_en_xx", manifest.bundlenames));
+
+            var sounds = new Bundle("vehiclesounds", "xx_es_xx", manifest.path, manifest.bundleHashes["vehiclesounds.xx_es_xx"], false);
+            Assert.Null(sounds.LoadAsset("cabinaudio.prefab"));
+            Run(sounds.LoadBundle(false));
+            var piece = (GameObject)sounds.LoadAsset("cabinaudio.prefab");
+            Assert.NotNull(piece.GetComponent<CabinAudio>());
+            Assert.Equal(new[] { "assets/cabinaudio.prefab", "assets/motoraudio.prefab" }, sounds.assetnames);
+            Assert.Equal(2, sounds.LoadAllTheAssets().Length);
+
+            var scenery = new Bundle("cityland", null, manifest.path, "c1", false);
+            Run(scenery.LoadBundle(false));
+            Assert.Equal(new[] { "Assets/Cityland.unity" }, scenery.scenepaths);
+            Assert.Equal(new[] { "vehiclesounds.xx_es_xx" }, manifest.bundleDependencies["cityland"]);
+        }
+
+        /// <summary>
+        /// A variant's country, language or product must be the configured one or "xx"; a variant
+        /// for another product gives way when the bundle has one for the running product.
+        /// </summary>
+        [Fact]
+        public void TheLocalisationRejectsAnotherCountryOrAProductsVariantWhenTheRunningProductHasItsOwn()
+        {
+            IConfiguration configuration = Fake<IConfiguration>.With(("get_Country", a => "ES"), ("get_Language", a => "es"),
+                ("GetStrValue", a => "ST"), ("GetStrDomain", a => new[] { "MQ" }));
+            var localizator = new BundleLocalizator(configuration, null);
+            string[] names = { "ui.xx_es_mq", "ui.xx_es_st", "map.xx_es_mq" };
+
+            Assert.False(localizator.ApproveVariant("fr_xx_xx", "ui.fr_xx_xx", names));
+            Assert.False(localizator.ApproveVariant("xx_es_mq", "ui.xx_es_mq", names));
+            Assert.True(localizator.ApproveVariant("xx_es_st", "ui.xx_es_st", names));
+            Assert.True(localizator.ApproveVariant("xx_es_mq", "map.xx_es_mq", names));
         }
 
         #endregion
