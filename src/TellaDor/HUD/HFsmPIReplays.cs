@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
+using RemoteFile = TellaDor.Services.RemoteFile;
 
 namespace TellaDor.HUD
 {

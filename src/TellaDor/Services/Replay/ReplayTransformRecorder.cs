@@ -1,0 +1,34 @@
+using TellaDor.Services.Replay.DataTypes;
+
+namespace TellaDor.Services.Replay
+{
+    /// <summary>
+    /// Records the object's world position and rotation whenever it has moved.
+    /// </summary>
+    public class ReplayTransformRecorder : ReplayBaseRecorder
+    {
+        public override RecorderID ID
+        {
+            get { return RecorderID.TRANSFORM; }
+        }
+
+        protected override void Init() { }
+
+        protected override void WriteDefaultData() { }
+
+        protected override void DoRecord()
+        {
+            new ReplayTransformData(transform).Write(Writer);
+        }
+
+        /// <summary>
+        /// Reading the flag clears it, so the next check sees only later moves.
+        /// </summary>
+        protected override bool HasToRecord()
+        {
+            bool moved = transform.hasChanged;
+            transform.hasChanged = false;
+            return moved;
+        }
+    }
+}
