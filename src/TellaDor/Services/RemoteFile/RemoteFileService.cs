@@ -11,7 +11,7 @@ namespace TellaDor.Services.RemoteFile
     /// </summary>
     public class RemoteFileService : IRemoteFileService, IGlobalService, IService
     {
-        public string ServiceName { get; private set; }
+        public string ServiceName { get; private set; } = typeof(RemoteFileService).ToString();
         public bool IsServiceReady { get; private set; }
         public event ServiceReady OnServiceReady;
         public event ServiceInitializationFailed OnServiceFailed;
