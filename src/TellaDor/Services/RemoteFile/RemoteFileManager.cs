@@ -44,6 +44,7 @@ namespace TellaDor.Services.RemoteFile
         {
             RemoteFileDownloadPaths tempPathsHandler = new RemoteFileDownloadPaths();
             List<FileInfo> fileToDownloadInfos = GetFiles(GetDirectoryInfo(ip), sid);
+            Directory.CreateDirectory(RemoteFileConstants.COPY_PATH);
 
             foreach (FileInfo file in fileToDownloadInfos)
             {
@@ -62,11 +63,11 @@ namespace TellaDor.Services.RemoteFile
 
         /// <summary>
         /// Clears the copy folder of replay and telemetry files only; other files there are left
-        /// alone.
+        /// alone. The copy folder is created when missing, here and before a download.
         /// </summary>
         public void DeleteAllDownloads()
         {
-            DirectoryInfo info = new DirectoryInfo(RemoteFileConstants.COPY_PATH);
+            DirectoryInfo info = Directory.CreateDirectory(RemoteFileConstants.COPY_PATH);
             List<FileInfo> files = GetFiles(info, RemoteFileConstants.REPLAY_FILE_BASE);
 
             files.AddRange(GetFiles(info, RemoteFileConstants.TELEMETRY_FILE_BASE));
