@@ -1,0 +1,108 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using TellaDor.Configuration;
+using TellaDor.HUD;
+using TellaDor.Services;
+using TellaDor.Services.RemoteFile;
+using TellaDor.Services.Replay;
+using UnityEngine;
+using Xunit;
+using Zenject;
+using static Simulator.Tests.GuiServiceTests;
+
+namespace Simulator.Tests
+{
+    /// <summary>
+    /// The remote replay list and download: the remote file service indexes the replays of a
+    /// simulator's telemetry folder (the simulator named by its address, here this machine) and
+    /// copies a chosen session's files into the local copy folder.
+    /// </summary>
+    [Collection("Unity")]
+    public class RemoteReplayTests
+    {
+        private const string ThisMachine = "127.0.0.1";
+
+        private DiContainer container;
+        private readonly List<string> errors = new List<string>();
+
+        private IRemoteFileService Start()
+        {
+            UnityPlayer.Reset();
+            Application.dataPath = Path.Combine(AppContext.BaseDirectory, "Data");
+
+            container = new DiContainer();
+            container.Bind<IConfiguration>().FromInstance(Fake<IConfiguration>.With(
+                ("get_ProductModel", a => Fake<IProductModel>.With(("get_IsPI", b => true)))));
+            container.Bind<IContextService>().FromInstance(Fake<IContextService>.With());
+            container.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With());
+            container.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With());
+            container.Bind<ICoroutineService>().To<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
+            container.DeclareSignal<ErrorGUIControlSignal>();
+            container.Resolve<ErrorGUIControlSignal>().Listen(errors.Add);
+            container.Bind<ReplayFileManager>().AsSingle();
+            container.Bind<RemoteFileManager>().AsSingle();
+            container.Bind<IRemoteFileService>().To<RemoteFileService>().AsSingle();
+
+            bool ready = false;
+            IRemoteFileService service = container.Resolve<IRemoteFileService>();
+            service.OnServiceReady += s => ready = true;
+            service.GlobalInitialization();
+            UnityPlayer.Run(5);
+            Assert.True(ready);
+            return service;
+        }
+
+        /// <summary>
+        /// The telemetry folder of the simulator at <paramref name="ip"/>, emptied.
+        /// </summary>
+        private string RemoteFolder(string ip)
+        {
+            string folder = Path.GetFullPath(container.Resolve<RemoteFileManager>().GetDirectoryPath(ip));
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
+            Directory.CreateDirectory(folder);
+            return folder;
+        }
+
+        private void WriteReplay(string path, string student)
+        {
+            var top = new ReplayTopInformation
+            {
+                version = ReplayVersion.v0,
+                header = new SessionInfo("01/02/2026", "10:30", student, "City", "Truck"),
+                exercise = new ReplayExercise()
+            };
+            container.Resolve<ReplayFileManager>().WriteFile(path, top, new MemoryStream());
+        }
+
+        [Fact]
+        public void TheReplaysOfASimulatorAreListedFromItsTelemetryFolderAndASessionIsDownloaded()
+        {
+            IRemoteFileService service = Start();
+            string folder = RemoteFolder(ThisMachine);
+            WriteReplay(Path.Combine(folder, "replay_1234.rep"), "Ana");
+            File.WriteAllText(Path.Combine(folder, "telemetry_1234.txt"), "telemetry");
+            WriteReplay(Path.Combine(folder, "replay_5678.rep"), "Luis");
+
+            bool reloaded = false;
+            service.ReloadRemoteFolderInfo(ThisMachine, () => reloaded = true);
+            UnityPlayer.Run(5);
+            Assert.True(reloaded);
+
+            List<SessionInfo> replays = service.GetAllRemoteReplays(ThisMachine).OrderBy(r => r.SessionId).ToList();
+            Assert.Equal(new[] { "1234", "5678" }, replays.Select(r => r.SessionId));
+            Assert.Equal("Ana", replays[0].StudentName);
+            Assert.Equal("10:30", replays[0].Hour);
+            Assert.Equal("Truck", replays[1].Vehicle);
+
+            RemoteFileDownloadPaths paths = service.DownloadRemoteReplay(ThisMachine, "1234");
+            Assert.Equal("telemetry", File.ReadAllText(paths.TelemetryPath));
+            SessionInfo header;
+            Assert.True(container.Resolve<ReplayFileManager>().ReadHeaderAndClose(paths.ReplayPath, out header));
+            Assert.Equal("Ana", header.StudentName);
+            Assert.Empty(errors);
+        }
+    }
+}
