@@ -27,14 +27,14 @@ namespace Simulator.Tests
         private DiContainer container;
         private readonly List<string> errors = new List<string>();
 
-        private IRemoteFileService Start()
+        private IRemoteFileService Start(bool isPI = true)
         {
             UnityPlayer.Reset();
             Application.dataPath = Path.Combine(AppContext.BaseDirectory, "Data");
 
             container = new DiContainer();
             container.Bind<IConfiguration>().FromInstance(Fake<IConfiguration>.With(
-                ("get_ProductModel", a => Fake<IProductModel>.With(("get_IsPI", b => true)))));
+                ("get_ProductModel", a => Fake<IProductModel>.With(("get_IsPI", b => isPI)))));
             container.Bind<IContextService>().FromInstance(Fake<IContextService>.With());
             container.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With());
             container.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With());
@@ -77,6 +77,9 @@ namespace Simulator.Tests
             container.Resolve<ReplayFileManager>().WriteFile(path, top, new MemoryStream());
         }
 
+        /// <summary>
+        /// A file whose replay header cannot be read is left out of the list.
+        /// </summary>
         [Fact]
         public void TheReplaysOfASimulatorAreListedFromItsTelemetryFolderAndASessionIsDownloaded()
         {
@@ -85,6 +88,7 @@ namespace Simulator.Tests
             WriteReplay(Path.Combine(folder, "replay_1234.rep"), "Ana");
             File.WriteAllText(Path.Combine(folder, "telemetry_1234.txt"), "telemetry");
             WriteReplay(Path.Combine(folder, "replay_5678.rep"), "Luis");
+            File.WriteAllText(Path.Combine(folder, "replay_9999.rep"), "not a replay");
 
             bool reloaded = false;
             service.ReloadRemoteFolderInfo(ThisMachine, () => reloaded = true);
@@ -103,6 +107,34 @@ namespace Simulator.Tests
             Assert.True(container.Resolve<ReplayFileManager>().ReadHeaderAndClose(paths.ReplayPath, out header));
             Assert.Equal("Ana", header.StudentName);
             Assert.Empty(errors);
+        }
+
+        [Fact]
+        public void ASimulatorFolderThatCannotBeReadGivesNoReplaysAndShowsTheError()
+        {
+            IRemoteFileService service = Start();
+
+            Assert.Empty(service.GetAllRemoteReplays("unknown-simulator"));
+
+            Assert.Single(errors);
+        }
+
+        /// <summary>
+        /// The instructor station clears the downloads of an earlier run when it starts; other
+        /// products leave them.
+        /// </summary>
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void OnlyTheInstructorStationClearsEarlierDownloadsAtTheStart(bool isPI)
+        {
+            Directory.CreateDirectory(RemoteFileConstants.COPY_PATH);
+            string earlier = Path.Combine(RemoteFileConstants.COPY_PATH, "replay_1.rep");
+            File.WriteAllText(earlier, "earlier download");
+
+            Start(isPI);
+
+            Assert.Equal(!isPI, File.Exists(earlier));
         }
     }
 }

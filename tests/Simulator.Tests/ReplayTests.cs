@@ -19,7 +19,7 @@ namespace Simulator.Tests
     /// spawns the recorded objects and plays them back.
     /// </summary>
     [Collection("Unity")]
-    public class ReplayTests
+    public class ReplayTests : IDisposable
     {
         private DiContainer container;
         private LoadComplete loadComplete;
@@ -27,7 +27,7 @@ namespace Simulator.Tests
         private readonly List<GameObject> spawned = new List<GameObject>();
         private readonly string replayPath = Path.Combine(Path.GetTempPath(), "replay_" + Guid.NewGuid().ToString("N") + ".rep");
 
-        private void Bind()
+        public ReplayTests()
         {
             UnityPlayer.Reset();
             Application.dataPath = Path.Combine(AppContext.BaseDirectory, "Data");
@@ -46,8 +46,23 @@ namespace Simulator.Tests
             container.Bind<IOrchestrator>().FromInstance(Fake<IOrchestrator>.With(
                 ("add_OnLoadComplete", a => loadComplete += (LoadComplete)a[0]),
                 ("remove_OnLoadComplete", a => loadComplete -= (LoadComplete)a[0])));
+            Action<GameObject> onSpawn = null;
             container.Bind<ISpawnService>().FromInstance(Fake<ISpawnService>.With(
-                ("Spawn", a => { GameObject go = UnityEngine.Object.Instantiate((GameObject)a[0]); spawned.Add(go); return go; })));
+                ("add_OnGOSpawn", a => onSpawn += (Action<GameObject>)a[0]),
+                ("remove_OnGOSpawn", a => onSpawn -= (Action<GameObject>)a[0]),
+                ("Spawn", a =>
+                {
+                    GameObject go = UnityEngine.Object.Instantiate(a[0] is string name ? Resources.Load<GameObject>(name) : (GameObject)a[0]);
+                    spawned.Add(go);
+                    onSpawn?.Invoke(go);
+                    return go;
+                })));
+        }
+
+        public void Dispose()
+        {
+            container.Resolve<ReplayFileManager>().CloseFile();
+            File.Delete(replayPath);
         }
 
         private static Vector3 PositionAt(int index)
@@ -56,9 +71,10 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// Records a car moving along a line over 60 fixed steps and saves the file.
+        /// Records the fixed steps 0 to frames - 1 with a car of the scene; before each step
+        /// <paramref name="step"/> moves it (or spawns and destroys objects), then the file is saved.
         /// </summary>
-        private void Record()
+        private void Record(int frames, Action<int, GameObject> step)
         {
             GameObject car = container.InstantiatePrefabResource("ReplayCar");
             var recordService = container.InstantiateComponent<RecordSceneService>(new GameObject("RecordService"));
@@ -66,42 +82,58 @@ namespace Simulator.Tests
             recordService.InitializeInScene(exercise);
             loadComplete();
 
-            for (int index = 0; index < 60; index++)
+            for (int index = 0; index < frames; index++)
             {
-                car.transform.position = PositionAt(index);
-                car.transform.eulerAngles = new Vector3(0f, index * 3f, 0f);
+                step(index, car);
                 UnityPlayer.Frame();
             }
             recordService.OnExerciseEndInScene();
             recordService.SaveReplayFile(replayPath);
+            recordService.FinalizeInScene();
             loadComplete = null;
+            spawned.Clear();
+        }
+
+        private void MoveAlongLine(int index, GameObject car)
+        {
+            car.transform.position = PositionAt(index);
+            car.transform.eulerAngles = new Vector3(0f, index * 3f, 0f);
+        }
+
+        private ReplayExerciseConfigurationPlugin OpenReplay(string path)
+        {
+            contextVariables["ReplayFilePath"] = path;
+            var plugin = container.Instantiate<ReplayExerciseConfigurationPlugin>();
+            plugin.Initialize(null);
+            return plugin;
+        }
+
+        /// <summary>
+        /// The replay service of the replay scene, with the car's prefab registered as the bundle
+        /// manager registers it, once its file is cached (one frame).
+        /// </summary>
+        private ReplaySceneService StartReplayScene(IExerciseConfiguration exercise, bool registerCar = true)
+        {
+            if (registerCar)
+                container.Resolve<ReplayRegisteredAssetsManager>().RegisterRuntimeGameObject(Resources.Load<GameObject>("ReplayCar"));
+            var replayService = container.InstantiateComponent<ReplaySceneService>(new GameObject("ReplayService"));
+            replayService.InitializeInScene(exercise);
+            UnityPlayer.Frame();
+            return replayService;
         }
 
         [Fact]
         public void ARecordedCarIsSpawnedFromItsPrefabAndReplayedAlongItsRecordedPositions()
         {
-            Bind();
-            Record();
+            Record(60, MoveAlongLine);
 
-            contextVariables["ReplayFilePath"] = replayPath;
-            var plugin = container.Instantiate<ReplayExerciseConfigurationPlugin>();
-            bool initialized = false;
-            plugin.OnPluginInitialized += p => initialized = true;
-            plugin.Initialize(null);
-            Assert.True(initialized);
+            ReplayExerciseConfigurationPlugin plugin = OpenReplay(replayPath);
             Assert.Equal("E1", plugin.ExerciseConfiguration.Id);
             Assert.Equal("Template", plugin.ExerciseConfiguration.ExerciseTemplate.Title);
             Assert.Equal("Truck", plugin.ExerciseParams["VEHICLE_TYPE"]);
 
-            container.Resolve<ReplayRegisteredAssetsManager>().RegisterRuntimeGameObject(Resources.Load<GameObject>("ReplayCar"));
-            var replayService = container.InstantiateComponent<ReplaySceneService>(new GameObject("ReplayService"));
-            container.Bind<ISceneReplayService>().FromInstance(replayService);
-            bool ready = false;
-            replayService.OnServiceReady += s => ready = true;
-            replayService.InitializeInScene(plugin.ExerciseConfiguration);
-            UnityPlayer.Frame();
-
-            Assert.True(ready);
+            ReplaySceneService replayService = StartReplayScene(plugin.ExerciseConfiguration);
+            Assert.True(replayService.IsServiceReady);
             Assert.Equal("City", replayService.CurrentReplayHeader.Scenery);
             Assert.Equal(59, replayService.LastReplayIndex);
             GameObject car = Assert.Single(spawned);
@@ -124,7 +156,108 @@ namespace Simulator.Tests
             Assert.False(replayService.IsPlaying);
             replayService.FinalizeInScene();
             Assert.False(container.Resolve<ReplayFileManager>().IsOpen);
-            File.Delete(replayPath);
+        }
+
+        /// <summary>
+        /// Nothing is recorded while the car stands still, and a jump of more than ten units is
+        /// shown as a jump, not blended across.
+        /// </summary>
+        [Fact]
+        public void AStillCarHoldsItsPlaceAndAJumpIsNotBlended()
+        {
+            Vector3 parked = new Vector3(5f, 0f, 5f);
+            Vector3 far = new Vector3(50f, 0f, 5f);
+            Record(40, (index, car) =>
+            {
+                if (index == 0 || index == 20)
+                    car.transform.position = index == 0 ? parked : far;
+            });
+
+            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration);
+            GameObject replayed = Assert.Single(spawned);
+
+            replayService.StartReplay(0f);
+            for (int frame = 0; frame < 20; frame++)
+            {
+                UnityPlayer.Frame();
+                Vector3 expected = replayService.CurrentReplayIndex < 20 ? parked : far;
+                Assert.Equal(expected, replayed.transform.position);
+            }
+        }
+
+        /// <summary>
+        /// An object spawned while recording is recorded from then on, and one destroyed keeps what
+        /// it recorded before; both are spawned again for the replay.
+        /// </summary>
+        [Fact]
+        public void ObjectsSpawnedOrDestroyedWhileRecordingAreReplayed()
+        {
+            GameObject late = null;
+            Record(40, (index, car) =>
+            {
+                MoveAlongLine(index, car);
+                if (index == 10)
+                    late = container.Resolve<ISpawnService>().Spawn("ReplayCar");
+                if (late != null)
+                    late.transform.position = new Vector3(-index, 0f, 0f);
+                if (index == 20)
+                    UnityEngine.Object.Destroy(car);
+            });
+
+            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration);
+
+            Assert.Equal(2, spawned.Count);
+            replayService.StartReplay(0.75f);
+            UnityPlayer.Frame();
+            int index = replayService.CurrentReplayIndex;
+            Assert.Equal(PositionAt(20), spawned[0].transform.position);
+            Assert.Equal(new Vector3(-index, 0f, 0f), spawned[1].transform.position);
+        }
+
+        [Fact]
+        public void AReplayWhosePrefabIsNotRegisteredNeverBecomesReady()
+        {
+            Record(20, MoveAlongLine);
+
+            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration, registerCar: false);
+            UnityPlayer.Run(3);
+
+            Assert.False(replayService.IsServiceReady);
+            Assert.Empty(spawned);
+        }
+
+        [Fact]
+        public void TheReplayServiceFailsWhenNoReplayFileIsOpen()
+        {
+            var failures = new List<(int, int, string)>();
+            var replayService = container.InstantiateComponent<ReplaySceneService>(new GameObject("ReplayService"));
+            replayService.OnServiceFailed += (s, group, code, reason) => failures.Add((group, code, reason));
+
+            replayService.InitializeInScene(null);
+
+            Assert.Equal((36, 6, "binary_reader_null"), Assert.Single(failures));
+        }
+
+        /// <summary>
+        /// A missing file and a file that is no replay both fail the plugin (file not found) and
+        /// leave no file open.
+        /// </summary>
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TheReplayPluginFailsOnAMissingOrForeignFile(bool foreignFile)
+        {
+            if (foreignFile)
+                File.WriteAllText(replayPath, "telemetry;1;2;3");
+            contextVariables["ReplayFilePath"] = replayPath;
+            var plugin = container.Instantiate<ReplayExerciseConfigurationPlugin>();
+            var errors = new List<(int, int)>();
+            plugin.OnPluginError += (group, code, reason) => errors.Add((group, code));
+
+            Assert.Throws<FileNotFoundException>(() => plugin.Initialize(null));
+
+            Assert.Equal((43, 5), Assert.Single(errors));
+            Assert.False(container.Resolve<ReplayFileManager>().IsOpen);
         }
     }
 }

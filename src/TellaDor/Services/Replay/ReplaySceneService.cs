@@ -556,7 +556,8 @@ namespace TellaDor.Services.Replay {
 
         private void OnOrchestratorLoaded() {
 
-            // Shows a starting frame once loading is done; the setter raises it to index 10.
+            // Shows a starting frame once loading is done: index 5, as this overload does not go
+            // through the CurrentReplayIndex setter.
             GoToIndex(5);
 
         }
