@@ -3,10 +3,12 @@ using System.Collections.Generic;
 using System.IO;
 using TellaDor;
 using TellaDor.Configuration;
+using TellaDor.HUD;
 using TellaDor.Services;
 using TellaDor.Services.Orchestrator.Plugins;
 using TellaDor.Services.Replay;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using Zenject;
 using static Simulator.Tests.GuiServiceTests;
@@ -212,6 +214,50 @@ namespace Simulator.Tests
             int index = replayService.CurrentReplayIndex;
             Assert.Equal(PositionAt(20), spawned[0].transform.position);
             Assert.Equal(new Vector3(-index, 0f, 0f), spawned[1].transform.position);
+        }
+
+        /// <summary>
+        /// The replay panel's play and pause buttons start and stop the replay, a position picked
+        /// on its slider while paused is shown, and the slider and time follow the replay.
+        /// </summary>
+        [Fact]
+        public void TheReplayPanelPlaysPausesAndMovesTheReplayAndFollowsIt()
+        {
+            Record(60, MoveAlongLine);
+            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration);
+            GameObject car = Assert.Single(spawned);
+            container.Bind<ISceneReplayService>().FromInstance(replayService);
+            container.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With());
+            container.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With());
+
+            var descriptor = new GameObject("ReplayPanel").AddComponent<HDES_Replay>();
+            descriptor.playButton = new GameObject("Play").AddComponent<HEventButton>();
+            descriptor.pauseButton = new GameObject("Pause").AddComponent<HEventButton>();
+            descriptor.slider = new GameObject("Slider").AddComponent<HSlider>();
+            descriptor.slider.slider = descriptor.slider.gameObject.AddComponent<Slider>();
+            descriptor.replayTime = new GameObject("Time").AddComponent<Text>();
+            container.InstantiateComponent<HCOM_Replay>(descriptor.gameObject).InitializeComponent(null, descriptor);
+
+            descriptor.playButton.OnPointerClick(null);
+            UnityPlayer.Run(10);
+            Assert.True(replayService.IsPlaying);
+            Assert.Equal((float)replayService.CurrentReplayIndex / 59, descriptor.slider.Value, 4);
+            Assert.Equal("00:00 / 00:01", descriptor.replayTime.text);
+
+            descriptor.pauseButton.OnPointerClick(null);
+            int pausedAt = replayService.CurrentReplayIndex;
+            UnityPlayer.Run(5);
+            Assert.Equal(pausedAt, replayService.CurrentReplayIndex);
+
+            descriptor.slider.OnPointerDown(null);
+            UnityPlayer.Frame();
+            descriptor.slider.slider.value = 0.5f;
+            descriptor.slider.OnPointerClick(null);
+            UnityPlayer.Frame();
+            Assert.Equal(29, replayService.CurrentReplayIndex);
+            Assert.True(Vector3.Distance(PositionAt(29), car.transform.position) < 1e-3f);
+            Assert.Equal(29f / 59, descriptor.slider.Value, 4);
+            Assert.False(replayService.IsPlaying);
         }
 
         [Fact]
