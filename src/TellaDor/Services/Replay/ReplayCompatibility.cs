@@ -16,6 +16,8 @@ namespace TellaDor.Services.Replay
             { RecorderID.TRAFFICVEHICLE_PARTICLES, typeof(ReplayTrafficVehicleParticlesPlayer) },
             { RecorderID.TRAFFIC_LIGHTS, typeof(ReplayTrafficLightPlayer) },
             { RecorderID.TRAFFIC_CRASH, typeof(ReplayTrafficCrashPlayer) },
+            { RecorderID.CYCLIST_ANIMATION, typeof(ReplayCyclistAnimationPlayer) },
+            { RecorderID.PARTICLE_SYSTEM, typeof(ReplayParticleSystemPlayer) },
         };
 
         /// <summary>
