@@ -76,12 +76,13 @@ namespace Simulator.Tests
         /// Records the fixed steps 0 to frames - 1 with a car of the scene; before each step
         /// <paramref name="step"/> moves it (or spawns and destroys objects), then the file is saved.
         /// </summary>
-        private void Record(int frames, Action<int, GameObject> step)
+        private void Record(int frames, Action<int, GameObject> step, Action beforeStart = null)
         {
             GameObject car = container.InstantiatePrefabResource("ReplayCar");
             var recordService = container.InstantiateComponent<RecordSceneService>(new GameObject("RecordService"));
             var exercise = new ExerciseConfiguration(container.Resolve<IConfiguration>().ExerciseTemplatesDB["T1"]) { Id = "E1", Title = "Exercise", Description = "Exercise description", Scenery = "City" };
             recordService.InitializeInScene(exercise);
+            beforeStart?.Invoke();
             loadComplete();
 
             for (int index = 0; index < frames; index++)
@@ -114,10 +115,10 @@ namespace Simulator.Tests
         /// The replay service of the replay scene, with the car's prefab registered as the bundle
         /// manager registers it, once its file is cached (one frame).
         /// </summary>
-        private ReplaySceneService StartReplayScene(IExerciseConfiguration exercise, bool registerCar = true)
+        private ReplaySceneService StartReplayScene(IExerciseConfiguration exercise, params string[] prefabs)
         {
-            if (registerCar)
-                container.Resolve<ReplayRegisteredAssetsManager>().RegisterRuntimeGameObject(Resources.Load<GameObject>("ReplayCar"));
+            foreach (string prefab in prefabs.Length == 0 ? new[] { "ReplayCar" } : prefabs)
+                container.Resolve<ReplayRegisteredAssetsManager>().RegisterRuntimeGameObject(Resources.Load<GameObject>(prefab));
             var replayService = container.InstantiateComponent<ReplaySceneService>(new GameObject("ReplayService"));
             replayService.InitializeInScene(exercise);
             UnityPlayer.Frame();
@@ -260,12 +261,53 @@ namespace Simulator.Tests
             Assert.False(replayService.IsPlaying);
         }
 
+        /// <summary>
+        /// Recorders are added where they find what they record: a cyclist's turning and its
+        /// particles are recorded and replayed, a car gets neither recorder.
+        /// </summary>
+        [Fact]
+        public void RecordersAreAddedWhereTheyFindWhatTheyRecord()
+        {
+            GameObject cyclist = null;
+            Animator animator = null;
+            Record(40, (index, car) =>
+            {
+                animator.SetFloat(ReplayCyclistAnimationRecorder.TurningCoefId, index * 0.1f);
+                if (index == 20)
+                    cyclist.GetComponent<ParticleSystem>().Stop();
+            }, () =>
+            {
+                GameObject car = UnityEngine.Object.FindObjectOfType<ReplayIdentity>().gameObject;
+                Assert.Null(ReplayBaseRecorder.AddRecorder<ReplayCyclistAnimationRecorder>(car, container));
+                Assert.Null(ReplayBaseRecorder.AddRecorder<ReplayParticleSystemRecorder>(car, container));
+
+                cyclist = container.InstantiatePrefabResource("ReplayCyclist");
+                cyclist.GetComponent<ParticleSystem>().Play();
+                animator = cyclist.GetComponent<Animator>();
+                Assert.NotNull(ReplayBaseRecorder.AddRecorder<ReplayCyclistAnimationRecorder>(cyclist, container));
+                Assert.NotNull(ReplayBaseRecorder.AddRecorder<ReplayParticleSystemRecorder>(cyclist, container));
+            });
+
+            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration, "ReplayCar", "ReplayCyclist");
+            GameObject replayed = spawned.Find(go => go.GetComponent<ParticleSystem>() != null);
+            Assert.Null(spawned.Find(go => go != replayed).GetComponent<ReplayCyclistAnimationPlayer>());
+
+            replayService.StartReplay(0f);
+            for (int frame = 0; frame < 20; frame++)
+            {
+                UnityPlayer.Frame();
+                int index = replayService.CurrentReplayIndex;
+                Assert.Equal(index * 0.1f, replayed.GetComponent<Animator>().GetFloat(ReplayCyclistAnimationRecorder.TurningCoefId), 3);
+                Assert.Equal(index < 20, replayed.GetComponent<ParticleSystem>().isPlaying);
+            }
+        }
+
         [Fact]
         public void AReplayWhosePrefabIsNotRegisteredNeverBecomesReady()
         {
             Record(20, MoveAlongLine);
 
-            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration, registerCar: false);
+            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration, "ReplayCyclist");
             UnityPlayer.Run(3);
 
             Assert.False(replayService.IsServiceReady);
