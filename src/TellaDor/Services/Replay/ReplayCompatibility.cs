@@ -11,6 +11,14 @@ namespace TellaDor.Services.Replay
         private static readonly Dictionary<RecorderID, Type> players = new Dictionary<RecorderID, Type>
         {
             { RecorderID.TRANSFORM, typeof(ReplayTransformPlayer) },
+            { RecorderID.CAMERAPIVOT, typeof(ReplayCameraPivotPlayer) },
+            { RecorderID.USERVEHICLE_WHEELS, typeof(ReplayUserVehicleWheelPlayer) },
+            { RecorderID.USERVEHICLE_WIPERS, typeof(ReplayUserVehicleWipersPlayer) },
+            { RecorderID.USERVEHICLE_LIGHTS, typeof(ReplayUserVehicleLightsPlayer) },
+            { RecorderID.USERVEHICLE_OPTIONALGO, typeof(ReplayUserVehicleOptionalGoPlayer) },
+            { RecorderID.SNOWPLOW_BLADES, typeof(ReplaySnowplowBladesPlayer) },
+            { RecorderID.VEHICLE_SKIN, typeof(ReplayVehicleSkinPlayer) },
+            { RecorderID.TRAFFICVEHICLE_WHEELS, typeof(ReplayTrafficVehicleWheelsPlayer) },
             { RecorderID.TRAFFICVEHICLE_BASEINFO, typeof(ReplayTrafficVehicleBaseInfoPlayer) },
             { RecorderID.TRAFFICVEHICLE_LIGHTS, typeof(ReplayTrafficVehicleLightsPlayer) },
             { RecorderID.TRAFFICVEHICLE_PARTICLES, typeof(ReplayTrafficVehicleParticlesPlayer) },
