@@ -302,6 +302,42 @@ namespace Simulator.Tests
             }
         }
 
+        /// <summary>
+        /// The user vehicle's parts: its wheels turn, an optional part shows and a light switches
+        /// on and off as recorded, each sampled at its recorder's rate (wheels 30, lights 10 and
+        /// optional parts once per second, at 50 steps per second).
+        /// </summary>
+        [Fact]
+        public void AVehiclesWheelsOptionalPartsAndLightsAreReplayedAtTheirRates()
+        {
+            GameObject truck = null;
+            Record(60, (index, car) =>
+            {
+                truck.transform.Find("Wheel").localEulerAngles = new Vector3(index * 5f, 0f, 0f);
+                truck.transform.Find("Beacon").gameObject.SetActive(index >= 10);
+                truck.transform.Find("Brake").GetComponent<Light>().enabled = index >= 20 && index < 30;
+            }, () =>
+            {
+                truck = container.InstantiatePrefabResource("ReplayTruck");
+                Assert.NotNull(ReplayBaseRecorder.AddRecorder<ReplayUserVehicleWheelRecorder>(truck, container));
+                Assert.NotNull(ReplayBaseRecorder.AddRecorder<ReplayUserVehicleOptionalGoRecorder>(truck, container));
+                Assert.NotNull(ReplayBaseRecorder.AddRecorder<ReplayUserVehicleLightsRecorder>(truck, container));
+            });
+
+            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration, "ReplayCar", "ReplayTruck");
+            GameObject replayed = spawned.Find(go => go.GetComponent<WheelsDescriptor>() != null);
+
+            replayService.StartReplay(0f);
+            for (UnityPlayer.Frame(); replayService.IsPlaying; UnityPlayer.Frame())
+            {
+                int index = replayService.CurrentReplayIndex;
+                Assert.True(Quaternion.Angle(Quaternion.Euler(index / 2 * 2 * 5f, 0f, 0f), replayed.transform.Find("Wheel").rotation) < 0.1f, "index " + index);
+                Assert.Equal(index >= 50, replayed.transform.Find("Beacon").gameObject.activeSelf);
+                Assert.Equal(index >= 20 && index < 30, replayed.transform.Find("Brake").GetComponent<Light>().enabled);
+            }
+            Assert.Equal(59, replayService.CurrentReplayIndex);
+        }
+
         [Fact]
         public void AReplayWhosePrefabIsNotRegisteredNeverBecomesReady()
         {
