@@ -262,6 +262,40 @@ namespace Simulator.Tests
         }
 
         /// <summary>
+        /// The replay's general panel shows the recorded session and the simulator it came from,
+        /// leaves the student empty when none was recorded, and its exit button leaves the session.
+        /// </summary>
+        [Fact]
+        public void TheGeneralPanelShowsTheRecordedSessionAndItsExitLeavesIt()
+        {
+            Record(20, MoveAlongLine);
+            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration);
+            contextVariables["Remote_Serial_Number"] = "SN-7";
+            contextVariables["Remote_IP"] = "127.0.0.1";
+            container.Bind<ISceneReplayService>().FromInstance(replayService);
+            container.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With());
+            container.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With());
+            container.DeclareSignal<ExitGUIControlSignal>();
+            bool exited = false;
+            container.Resolve<ExitGUIControlSignal>().Listen(() => exited = true);
+
+            var descriptor = new GameObject("GeneralPanel").AddComponent<HDES_Replay_GeneralPanel>();
+            foreach (string text in new[] { "SimulatorText", "IPText", "DateText", "HourText", "StudentNameText" })
+                typeof(HDES_Replay_GeneralPanel).GetField(text).SetValue(descriptor, new GameObject(text).AddComponent<Text>());
+            descriptor.ExitSession = new GameObject("Exit").AddComponent<Button>();
+            container.InstantiateComponent<HCOM_Replay_GeneralPanel>(descriptor.gameObject).InitializeComponent(null, descriptor);
+
+            Assert.Equal("SN-7", descriptor.SimulatorText.text);
+            Assert.Equal("IP 127.0.0.1", descriptor.IPText.text);
+            Assert.Equal(DateTime.Now.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture), descriptor.DateText.text);
+            Assert.Matches("^[0-2][0-9]:[0-5][0-9]$", descriptor.HourText.text);
+            Assert.True(string.IsNullOrEmpty(descriptor.StudentNameText.text));
+
+            descriptor.ExitSession.onClick.Invoke();
+            Assert.True(exited);
+        }
+
+        /// <summary>
         /// Recorders are added where they find what they record: a cyclist's turning and its
         /// particles are recorded and replayed, a car gets neither recorder.
         /// </summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Zenject;
@@ -174,8 +175,8 @@ namespace TellaDor.Services.Replay
             ReplayTopInformation information = new ReplayTopInformation();
             information.version = ReplayRegisteredAssetsManager.CurrentVersion;
             information.header = new SessionInfo(
-                recordStart.ToString("dd/MM/yyyy"),
-                recordStart.ToString("HH:mm"),
+                recordStart.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture),
+                recordStart.ToString("HH:mm", CultureInfo.InvariantCulture),
                 ObjectUtil.IsNotNull(context.CurrentStudent) && !string.IsNullOrEmpty(context.CurrentStudent.Name) ? context.CurrentStudent.Name : SessionInfo.EmptyValue,
                 ParameterOrEmpty(parameters, "SCENARIO"),
                 ParameterOrEmpty(parameters, "VEHICLE_TYPE"));
