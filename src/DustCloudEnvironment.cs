@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using TellaDor.Services;
+using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.Network.Messages;
+using VehicleDynamics;
 using UnityEngine;
 using Zenject;
 

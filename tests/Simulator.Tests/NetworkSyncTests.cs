@@ -1,0 +1,494 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Loader;
+using System.Threading;
+using TellaDor;
+using TellaDor.Configuration;
+using TellaDor.Services;
+using TellaDor.Services.Network.Messages;
+using TellaDor.Services.Orchestrator.Plugins;
+using TellaDor.SimulatorModes;
+using UnityEngine;
+using UnityEngine.Networking;
+using Xunit;
+using Zenject;
+using static Simulator.Tests.GuiServiceTests;
+
+namespace Simulator.Tests
+{
+    /// <summary>
+    /// Networking between stations: each station is the network part of the program (the network
+    /// and message services bound and initialised as the start does). The other machine is this
+    /// assembly, the project and the stand-ins loaded again in a load context of their own, so its
+    /// engine, network and services are apart, and both talk over loopback.
+    /// </summary>
+    [Collection("Unity")]
+    public class NetworkSyncTests
+    {
+        private const int OtherUdpPort = 7779;
+
+        #region Station
+
+        /// <summary>
+        /// One station's program, in each load context its own.
+        /// </summary>
+        public static class NetStation
+        {
+            /// <summary>
+            /// This station's container (in each load context its own).
+            /// </summary>
+            public static DiContainer Station;
+
+            /// <summary>
+            /// Text a station's handler wrote down, read from the other context.
+            /// </summary>
+            public static string Received;
+
+            /// <summary>
+            /// Composes and starts a station: the data folder, the services the network services ask
+            /// for (stand-ins of other parts), the message and network services initialised in order.
+            /// </summary>
+            public static void StartStation(int udpPort, IConfiguration configuration, IContextService context)
+            {
+                UnityPlayer.Reset();
+                Application.dataPath = DataPath();
+                Resources.Load<SimNetworkManager>("NetworkManager").udpPort = udpPort;
+                Received = null;
+                Station = new DiContainer();
+                Station.Bind<IConfiguration>().FromInstance(configuration);
+                Station.Bind<IContextService>().FromInstance(context);
+                Station.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With(("Get", a => "Guest")));
+                Station.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With());
+                Station.Bind(typeof(INetworkService), typeof(IGlobalService)).To<NetworkService>().FromNewComponentOnNewGameObject().AsSingle();
+                Station.Bind(typeof(INetworkMessageService), typeof(IGlobalService)).To<NetworkMessageService>().FromNewComponentOnNewGameObject().AsSingle();
+                // The message service follows the network service's events from the start.
+                Station.Resolve<INetworkMessageService>().GlobalInitialization();
+                Station.Resolve<INetworkService>().GlobalInitialization();
+            }
+
+            public static void StartStation(string mode, int udpPort, Dictionary<string, string> exerciseParameters,
+                string[] whiteList = null)
+            {
+                var networkMode = (NETWORK_MODE)Enum.Parse(typeof(NETWORK_MODE), mode);
+                StartStation(udpPort,
+                    Fake<IConfiguration>.With(("get_NetworkMode", a => networkMode), ("GetStrDomain", a => whiteList)),
+                    Fake<IContextService>.With(("get_CurrentExerciseParameteres", a => exerciseParameters)));
+            }
+
+            public static void StartHost()
+            {
+                StartStation("HOST", OtherUdpPort, new Dictionary<string, string>());
+            }
+
+            public static void AnnounceSession()
+            {
+                Station.Resolve<INetworkService>().StartDiscovery("Ann Lee", "FREE", "SN-1");
+            }
+
+            public static void StopAnnouncing()
+            {
+                Station.Resolve<INetworkService>().StopDiscovery();
+            }
+
+            /// <summary>
+            /// The crate prefab both stations know: a networked object with a lid, its parts
+            /// synced by TransformSync, registered as spawnable.
+            /// </summary>
+            public static void RegisterCrate()
+            {
+                var crate = new GameObject("Crate");
+                crate.AddComponent<NetworkIdentity>();
+                var lid = new GameObject("Lid");
+                lid.transform.SetParent(crate.transform, false);
+                NetAuthorityBehaviour.AddBehaviour<TransformSync>(crate).AddTransform(lid.transform, true);
+                Resources.Register("Crate", crate);
+                Station.Resolve<INetworkService>().RegisterSpawnableObject(crate);
+            }
+
+            /// <summary>
+            /// Host side: a crate in the scene, spawned by the network service.
+            /// </summary>
+            public static void SpawnCrate()
+            {
+                UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Crate"));
+                Station.Resolve<INetworkService>().SpawnSceneObjects();
+            }
+
+            public static void MoveCrate()
+            {
+                Transform crate = UnityEngine.Object.FindObjectOfType<TransformSync>().transform;
+                crate.localPosition = new Vector3(4, 0, -2);
+                crate.Find("Lid").localRotation = Quaternion.Euler(80, 0, 0);
+            }
+
+            /// <summary>
+            /// The crate's root position and lid rotation, as this station shows them.
+            /// </summary>
+            public static string DescribeCrate()
+            {
+                TransformSync sync = UnityEngine.Object.FindObjectOfType<TransformSync>();
+                return sync == null ? null : Describe(sync.transform.localPosition, sync.transform.Find("Lid").localRotation);
+            }
+
+            /// <summary>
+            /// The session manager of the station's scene in the given simulator mode, initialised
+            /// in the scene; a PI closed notice is written down.
+            /// </summary>
+            public static NetworkSessionManager StartSessionManager(bool instructor)
+            {
+                Station.Bind<ISimulatorModes>().FromInstance(Fake<ISimulatorModes>.With(
+                    ("IsInstructorMode", a => instructor), ("IsSimulationMode", a => !instructor)));
+                Station.Bind<IOrchestrator>().FromInstance(Fake<IOrchestrator>.With());
+                Station.DeclareSignal<SimClosingNetSessionSignal>();
+                Station.DeclareSignal<PILeavingNetSessionSignal>();
+                Station.DeclareSignal<PIClosedNetSessionSignal>();
+                Station.Resolve<PIClosedNetSessionSignal>().Listen(() => Received = "PI closed");
+                var manager = Station.Instantiate<NetworkSessionManager>();
+                manager.InitializeInScene();
+                return manager;
+            }
+
+            public static void StartSimulationSessionManager()
+            {
+                StartSessionManager(false);
+            }
+
+            /// <summary>
+            /// Host whose context holds the exercise chosen on it.
+            /// </summary>
+            public static void StartHostWithExercise()
+            {
+                var template = new ExerciseTemplate { Id = "T-7" };
+                var exercise = new ExerciseConfiguration(template) { Id = "E-3", Title = "Night port", Description = "Docks" };
+                StartStation(OtherUdpPort, Fake<IConfiguration>.With(("get_NetworkMode", a => NETWORK_MODE.HOST)),
+                    Fake<IContextService>.With(("get_CurrentExerciseConfiguration", a => exercise),
+                        ("get_CurrentExerciseParameteres", a => new Dictionary<string, string> { { "SCENARIO", "Port" }, { "WEATHER", "Rain" } })));
+            }
+
+            /// <summary>
+            /// Writes down each network error this station is told of.
+            /// </summary>
+            public static void ListenForErrors()
+            {
+                Received = "";
+                Station.Resolve<INetworkMessageService>().onNetError += error => Received += error + ";";
+            }
+
+            public static void Frame()
+            {
+                UnityPlayer.Frame();
+            }
+
+            public static bool IsConnected()
+            {
+                return Station.Resolve<INetworkService>().IsConnected();
+            }
+
+            /// <summary>
+            /// Host side: the server handler of the spawn position message writes down its fields.
+            /// </summary>
+            public static void ListenForSpawnPositions()
+            {
+                Station.Resolve<INetworkMessageService>().RegisterServerMessageHandler(NetMessageType.PI_SPAWNRESPONSE, msg =>
+                {
+                    var message = msg.ReadMessage<PISpawnPositionNetMessage>();
+                    Received = Describe(message.position, message.rotation);
+                });
+            }
+
+            public static string Describe(Vector3 p, Quaternion r)
+            {
+                return string.Join(" ", new[] { p.x, p.y, p.z, r.x, r.y, r.z, r.w }.Select(f => f.ToString("R")));
+            }
+
+            private static string DataPath()
+            {
+                DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
+                while (!File.Exists(Path.Combine(dir.FullName, "Simulator.sln")))
+                {
+                    dir = dir.Parent;
+                }
+                return Path.Combine(dir.FullName, "data");
+            }
+        }
+
+        /// <summary>
+        /// The other machine: this class in the other load context, its static methods run there.
+        /// </summary>
+        private sealed class OtherMachine : AssemblyLoadContext
+        {
+            private static OtherMachine instance;
+            private readonly Type station;
+
+            private OtherMachine()
+            {
+                Assembly tests = LoadFromAssemblyPath(typeof(NetworkSyncTests).Assembly.Location);
+                station = tests.GetType(typeof(NetStation).FullName);
+            }
+
+            public static OtherMachine Get()
+            {
+                return instance ?? (instance = new OtherMachine());
+            }
+
+            protected override Assembly Load(AssemblyName name)
+            {
+                string path = Path.Combine(AppContext.BaseDirectory, name.Name + ".dll");
+                bool ours = name.Name == "Stubs" || name.Name == "Simulator";
+                return ours ? LoadFromAssemblyPath(path) : null;
+            }
+
+            public object Run(string method)
+            {
+                return station.GetMethod(method).Invoke(null, null);
+            }
+
+            public object Field(string name)
+            {
+                return station.GetField(name).GetValue(null);
+            }
+        }
+
+        /// <summary>
+        /// Runs frames on both machines until the condition holds (bounded: about ten seconds).
+        /// </summary>
+        private static void RunUntil(OtherMachine other, Func<bool> condition)
+        {
+            for (int i = 0; i < 2000 && !condition(); i++)
+            {
+                other.Run(nameof(NetStation.Frame));
+                UnityPlayer.Frame();
+                Thread.Sleep(5);
+            }
+            Assert.True(condition());
+        }
+
+        /// <summary>
+        /// The host of the other machine and a client on this one, connected.
+        /// </summary>
+        private static OtherMachine HostAndClient()
+        {
+            OtherMachine host = OtherMachine.Get();
+            host.Run(nameof(NetStation.StartHost));
+            NetStation.StartStation("CLIENT", 7778, new Dictionary<string, string>());
+            RunUntil(host, () => NetStation.IsConnected());
+            return host;
+        }
+
+        #endregion
+
+        #region Message service
+
+        [Fact]
+        public void AMessageSentByAClientReachesTheServersHandlerWithItsFieldsIntact()
+        {
+            OtherMachine host = HostAndClient();
+            host.Run(nameof(NetStation.ListenForSpawnPositions));
+            var position = new Vector3(1.5f, -2f, 300.25f);
+            Quaternion rotation = Quaternion.Euler(0, 90, 0);
+
+            NetStation.Station.Resolve<INetworkMessageService>().ClientSendMessageToServer(NetMessageType.PI_SPAWNRESPONSE,
+                new PISpawnPositionNetMessage(position, rotation));
+
+            RunUntil(host, () => host.Field(nameof(NetStation.Received)) != null);
+            Assert.Equal(NetStation.Describe(position, rotation), host.Field(nameof(NetStation.Received)));
+        }
+
+        [Fact]
+        public void AClientsErrorReachesTheHostOnce()
+        {
+            OtherMachine host = HostAndClient();
+            host.Run(nameof(NetStation.ListenForErrors));
+            NetStation.ListenForErrors();
+
+            NetStation.Station.Resolve<INetworkMessageService>().ClientSendErrorMessage(NetError.TRAFFIC);
+
+            RunUntil(host, () => (string)host.Field(nameof(NetStation.Received)) != "");
+            for (int i = 0; i < 20; i++)
+            {
+                host.Run(nameof(NetStation.Frame));
+                UnityPlayer.Frame();
+            }
+            Assert.Equal("TRAFFIC;", host.Field(nameof(NetStation.Received)));
+            Assert.Equal("", NetStation.Received);
+        }
+
+        #endregion
+
+        #region Discovery
+
+        [Fact]
+        public void AnAnnouncedSessionIsDiscoveredWithItsFieldsAndDroppedWhenNoLongerAnnounced()
+        {
+            OtherMachine host = HostAndClient();
+            INetworkService netService = NetStation.Station.Resolve<INetworkService>();
+            var deleted = new List<string>();
+            netService.OnSimulationSessionDeleted += deleted.Add;
+
+            host.Run(nameof(NetStation.AnnounceSession));
+            netService.StartDiscovery(null, null, null);
+            RunUntil(host, () => netService.Sessions.Count == 1);
+
+            SimulatorNetSession session = netService.Sessions["127.0.0.1"];
+            Assert.Equal("7777", session.Port);
+            Assert.Equal("AnnLee", session.Student.Name);
+            Assert.Equal("FREE", session.Status);
+            Assert.Equal("SN-1", session.SerialNumber);
+
+            host.Run(nameof(NetStation.StopAnnouncing));
+            RunUntil(host, () => deleted.Count == 1);
+            Assert.Equal("127.0.0.1", deleted[0]);
+            Assert.Empty(netService.Sessions);
+        }
+
+        [Fact]
+        public void ASessionFromAnAddressOutOfTheWhiteListIsNotShown()
+        {
+            OtherMachine host = OtherMachine.Get();
+            host.Run(nameof(NetStation.StartHost));
+            NetStation.StartStation("CLIENT", 7778, new Dictionary<string, string>(), new[] { "127.0.0.2" });
+            INetworkService netService = NetStation.Station.Resolve<INetworkService>();
+            host.Run(nameof(NetStation.AnnounceSession));
+            netService.StartDiscovery(null, null, null);
+
+            for (int i = 0; i < 200; i++)
+            {
+                host.Run(nameof(NetStation.Frame));
+                UnityPlayer.Frame();
+            }
+
+            Assert.Empty(netService.Sessions);
+        }
+
+        #endregion
+
+        #region UDP scenario query
+
+        [Fact]
+        public void AStationAskedForItsScenarioByUdpAnswersWithTheExercisesScenario()
+        {
+            NetStation.StartStation("NONE", 7778, new Dictionary<string, string> { { "SCENARIO", "Port_Night" } });
+            var subscribed = new List<IInitializeInScene>();
+            NetStation.Station.Bind<IOrchestrator>().FromInstance(Fake<IOrchestrator>.With(
+                ("SubscribeInitializeInScene", a => { subscribed.Add((IInitializeInScene)a[0]); return null; })));
+            NetStation.Station.Instantiate<UDPListener>();
+            subscribed.Single().InitializeInScene();
+            INetworkService netService = NetStation.Station.Resolve<INetworkService>();
+            var answers = new List<string>();
+            netService.OnUdpMessageReceived += (message, ip) => answers.Add(message + "@" + ip);
+
+            netService.SendUdpMessage("SCENARIO", "127.0.0.1");
+
+            for (int i = 0; i < 400 && answers.Count < 2; i++)
+            {
+                UnityPlayer.Frame();
+                Thread.Sleep(5);
+            }
+            Assert.Equal(new[] { "SCENARIO@127.0.0.1", "Port_Night@127.0.0.1" }, answers);
+        }
+
+        #endregion
+
+        #region Sync behaviours
+
+        [Fact]
+        public void TheHostsTransformSyncMovesTheClientsCopyOfTheObject()
+        {
+            OtherMachine host = HostAndClient();
+            host.Run(nameof(NetStation.RegisterCrate));
+            NetStation.RegisterCrate();
+            host.Run(nameof(NetStation.SpawnCrate));
+            RunUntil(host, () => NetStation.DescribeCrate() != null);
+            TransformSync copy = UnityEngine.Object.FindObjectOfType<TransformSync>();
+            Assert.False(copy.hasAuthority);
+
+            host.Run(nameof(NetStation.MoveCrate));
+
+            RunUntil(host, () => NetStation.DescribeCrate() == (string)host.Run(nameof(NetStation.DescribeCrate)));
+            Assert.Equal(new Vector3(4, 0, -2), copy.transform.localPosition);
+        }
+
+        #endregion
+
+        #region Client start steps
+
+        private static void Run(OtherMachine host, IOrchestratorPlugin plugin)
+        {
+            NetStation.Station.Inject(plugin);
+            bool done = false;
+            plugin.OnPluginInitialized += p => done = true;
+            plugin.Initialize(null);
+            RunUntil(host, () => done);
+        }
+
+        [Fact]
+        public void AClientGetsTheObjectsTheHostSpawnsOnlyOnceItsStartStepsMarkItReady()
+        {
+            OtherMachine host = HostAndClient();
+            NetStation.Station.Bind<ICoroutineService>().To<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
+            host.Run(nameof(NetStation.RegisterCrate));
+            NetStation.RegisterCrate();
+
+            Run(host, new NetInitializeFirstStepPlugin());
+            host.Run(nameof(NetStation.SpawnCrate));
+            for (int i = 0; i < 30; i++)
+            {
+                host.Run(nameof(NetStation.Frame));
+                UnityPlayer.Frame();
+                Thread.Sleep(5);
+            }
+            Assert.Null(NetStation.DescribeCrate());
+
+            Run(host, new NetInitializeSecondStepPlugin());
+            RunUntil(host, () => NetStation.DescribeCrate() != null);
+            Assert.True(NetStation.Station.Resolve<INetworkService>().IsClientReady);
+        }
+
+        #endregion
+
+        #region Session close notices
+
+        [Fact]
+        public void TheInstructorsSceneEndingReachesTheSimulatorAsThePIClosedSignal()
+        {
+            OtherMachine host = HostAndClient();
+            host.Run(nameof(NetStation.StartSimulationSessionManager));
+            NetworkSessionManager instructor = NetStation.StartSessionManager(true);
+
+            instructor.FinalizeInScene();
+
+            RunUntil(host, () => (string)host.Field(nameof(NetStation.Received)) == "PI closed");
+            Assert.Null(NetStation.Received);
+        }
+
+        #endregion
+
+        #region Exercise configuration
+
+        [Fact]
+        public void AClientGetsTheHostsExerciseThroughTheNetExerciseConfigurationPlugin()
+        {
+            OtherMachine host = OtherMachine.Get();
+            host.Run(nameof(NetStation.StartHostWithExercise));
+            var localTemplate = new ExerciseTemplate { Id = "T-7" };
+            var validated = new List<Dictionary<string, string>>();
+            NetStation.StartStation(7778, Fake<IConfiguration>.With(("get_NetworkMode", a => NETWORK_MODE.CLIENT),
+                    ("get_ExerciseTemplatesDB", a => new Dictionary<string, ExerciseTemplate> { { "T-7", localTemplate } })),
+                Fake<IContextService>.With(("ValidateParameters", a => { validated.Add((Dictionary<string, string>)a[0]); return null; })));
+            var plugin = new NetExerciseConfigurationPlugin();
+
+            Run(host, plugin);
+
+            Assert.Equal("E-3", plugin.ExerciseConfiguration.Id);
+            Assert.Equal("Night port", plugin.ExerciseConfiguration.Title);
+            Assert.Same(localTemplate, plugin.ExerciseConfiguration.ExerciseTemplate);
+            Assert.Equal(new Dictionary<string, string> { { "SCENARIO", "Port" }, { "WEATHER", "Rain" } }, plugin.ExerciseParams);
+            Assert.Same(plugin.ExerciseParams, validated.Single());
+        }
+
+        #endregion
+    }
+}
