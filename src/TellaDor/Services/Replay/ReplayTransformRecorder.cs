@@ -21,14 +21,9 @@ namespace TellaDor.Services.Replay
             new ReplayTransformData(transform).Write(Writer);
         }
 
-        /// <summary>
-        /// Reading the flag clears it, so the next check sees only later moves.
-        /// </summary>
         protected override bool HasToRecord()
         {
-            bool moved = transform.hasChanged;
-            transform.hasChanged = false;
-            return moved;
+            return transform.HasMoved();
         }
     }
 }
