@@ -11,5 +11,10 @@ namespace TellaDor.Services
         public LogicCameraSetting PICameraSetting;
 
         public LogicCameraSetting POCameraSetting;
+
+        /// <summary>
+        /// Where the scenery's assets out of use (traffic, crossing entities) are parked.
+        /// </summary>
+        public Vector3 unusedAssetsPosition;
     }
 }
