@@ -120,6 +120,7 @@ namespace Simulator.Tests
             foreach (string prefab in prefabs.Length == 0 ? new[] { "ReplayCar" } : prefabs)
                 container.Resolve<ReplayRegisteredAssetsManager>().RegisterRuntimeGameObject(Resources.Load<GameObject>(prefab));
             var replayService = container.InstantiateComponent<ReplaySceneService>(new GameObject("ReplayService"));
+            container.Bind<ISceneReplayService>().FromInstance(replayService);
             replayService.InitializeInScene(exercise);
             UnityPlayer.Frame();
             return replayService;
@@ -227,7 +228,6 @@ namespace Simulator.Tests
             Record(60, MoveAlongLine);
             ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration);
             GameObject car = Assert.Single(spawned);
-            container.Bind<ISceneReplayService>().FromInstance(replayService);
             container.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With());
             container.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With());
 
@@ -272,7 +272,6 @@ namespace Simulator.Tests
             ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration);
             contextVariables["Remote_Serial_Number"] = "SN-7";
             contextVariables["Remote_IP"] = "127.0.0.1";
-            container.Bind<ISceneReplayService>().FromInstance(replayService);
             container.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With());
             container.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With());
             container.DeclareSignal<ExitGUIControlSignal>();
@@ -370,6 +369,43 @@ namespace Simulator.Tests
                 Assert.Equal(index >= 20 && index < 30, replayed.transform.Find("Brake").GetComponent<Light>().enabled);
             }
             Assert.Equal(59, replayService.CurrentReplayIndex);
+        }
+
+        /// <summary>
+        /// A traffic crash's vehicles are replayed, and when the crash is removed while recording
+        /// its vehicles are parked where the scenery keeps unused assets, one rate step (30) after
+        /// its last entry.
+        /// </summary>
+        [Fact]
+        public void ARemovedTrafficCrashParksItsVehiclesOneRateStepAfterItsLastEntry()
+        {
+            var scenery = new GameObject("Scenery").AddComponent<SceneryData>();
+            scenery.unusedAssetsPosition = new Vector3(0f, -100f, 0f);
+            container.Bind<ISceneryService>().FromInstance(Fake<ISceneryService>.With(("get_SceneryData", a => scenery)));
+            GameObject crash = null;
+            Record(80, (index, car) =>
+            {
+                if (index <= 20)
+                    crash.transform.GetChild(1).position = new Vector3(index, 0f, 0f);
+                if (index == 20)
+                    UnityEngine.Object.Destroy(crash);
+            }, () =>
+            {
+                crash = container.InstantiatePrefabResource("ReplayTrafficCrash");
+                Assert.NotNull(ReplayBaseRecorder.AddRecorder<ReplayTrafficCrashRecorder>(crash, container));
+            });
+
+            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration, "ReplayCar", "ReplayTrafficCrash");
+            Transform carB = spawned.Find(go => go.transform.childCount == 2).transform.GetChild(1);
+
+            Assert.True(replayService.IsServiceReady);
+            replayService.StartReplay(0.26f);
+            for (UnityPlayer.Frame(); replayService.IsPlaying; UnityPlayer.Frame())
+            {
+                int index = replayService.CurrentReplayIndex;
+                Vector3 expected = index < 50 ? new Vector3(20f, 0f, 0f) : scenery.unusedAssetsPosition;
+                Assert.Equal(expected, carB.position);
+            }
         }
 
         [Fact]
