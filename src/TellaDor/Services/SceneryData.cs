@@ -16,5 +16,15 @@ namespace TellaDor.Services
         /// Where the scenery's assets out of use (traffic, crossing entities) are parked.
         /// </summary>
         public Vector3 unusedAssetsPosition;
+
+        /// <summary>
+        /// The infractions that do not apply in this scenery (none when null or empty).
+        /// </summary>
+        public Infraction.InfractionFilter InfractionFilter;
+
+        /// <summary>
+        /// The ground materials a vehicle may drive on here without being off road.
+        /// </summary>
+        public PhysicMaterial[] allowedGrounds;
     }
 }
