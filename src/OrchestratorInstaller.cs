@@ -6,7 +6,7 @@ using Zenject;
 /// <summary>
 /// Binds the simulation scene's orchestrator and its plugins: the exercise configuration plugin
 /// of the simulator mode (the context's exercise in simulation, the host's through the network
-/// at the instructor station, the one bound for a test scene), the network start steps when the
+/// at the instructor station, the replay file's in replay, the one bound for a test scene), the network start steps when the
 /// product is networked, the scene services loader; and the scene's own services: the service
 /// helper and the scene GUI service.
 /// </summary>
@@ -36,6 +36,10 @@ public class OrchestratorInstaller : SMKMonoInstaller
 		if (SimMode.IsInstructorMode())
 		{
 			Container.Bind<IExerciseConfigurationPlugin>().To<NetExerciseConfigurationPlugin>().AsSingle();
+		}
+		else if (SimMode.IsReplayMode())
+		{
+			Container.Bind<IExerciseConfigurationPlugin>().To<ReplayExerciseConfigurationPlugin>().AsSingle();
 		}
 		else if (SimMode.IsTestSceneMode())
 		{
