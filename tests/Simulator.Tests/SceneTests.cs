@@ -199,6 +199,34 @@ namespace Simulator.Tests
             Assert.False(orchestrator.OrchestratorReady);
         }
 
+        /// <summary>
+        /// The scenery service loads a scenery's scene (from the project, without a bundle service)
+        /// and takes its scenery data; a scene without one added later leaves it.
+        /// </summary>
+        [Fact]
+        public void TheSceneryServiceLoadsASceneryAndTakesItsData()
+        {
+            UnityPlayer.Reset();
+            SceneryData data = null;
+            SceneManager.RegisterScene("Cityland", () => data = new GameObject("Scenery").AddComponent<SceneryData>());
+            SceneManager.RegisterScene("SimulationScene", () => new GameObject("Orchestrator"));
+            ISceneryService scenery = new DiContainer().Instantiate<SceneryService>();
+            var loaded = new List<string>();
+            scenery.OnSceneryLoaded += name => loaded.Add(name);
+            scenery.GlobalInitialization();
+
+            scenery.LoadScene("Cityland");
+            UnityPlayer.Frame();
+            scenery.LoadSceneAdditive("SimulationScene");
+            UnityPlayer.Frame();
+
+            Assert.Equal(DistantLights.LoadFromSource.Project, scenery.LoadSceneFrom);
+            Assert.NotNull(data);
+            Assert.Same(data, scenery.SceneryData);
+            Assert.Equal(new[] { "Cityland" }, loaded);
+            Assert.True(scenery.IsServiceReady);
+        }
+
         /// <summary>A scene object in the flow, like the scene's network and debug objects.</summary>
         public class SceneSubscriber : MonoBehaviour, IInitializeInScene, IFinalizeInScene, IFinalizeInExercise
         {
@@ -451,6 +479,58 @@ namespace Simulator.Tests
             Assert.False(localizator.ApproveVariant("xx_es_mq", "ui.xx_es_mq", names));
             Assert.True(localizator.ApproveVariant("xx_es_st", "ui.xx_es_st", names));
             Assert.True(localizator.ApproveVariant("xx_es_mq", "map.xx_es_mq", names));
+        }
+
+        /// <summary>
+        /// The most specific variant of each bundle is kept ("xx" counts as unspecified): a language
+        /// variant over a bare bundle, more specified parts over fewer; between equals the first.
+        /// </summary>
+        [Fact]
+        public void TheBundleManagerKeepsEachBundlesMostSpecificVariant()
+        {
+            string[] best = BundleManager.GetBestBundleVariantPaths(new[]
+            {
+                "root/ui", "root/ui.xx_xx_es", "root/map.pc_xx_xx", "root/map.pc_hd_xx", "root/map.pc_sd_xx", "root/cityland"
+            });
+
+            Assert.Equal(new[] { "root/ui.xx_xx_es", "root/map.pc_hd_xx", "root/cityland" }, best);
+        }
+
+        /// <summary>
+        /// The bundle service starts behind the installation check of the localisation: on a
+        /// machine whose bundles were not cached for this product the check runs and refuses, so the
+        /// service fails with the bundles' space error, as the licence stays in force.
+        /// </summary>
+        [Fact]
+        public void TheBundleServicesStartIsRefusedByTheInstallationCheck()
+        {
+            UnityPlayer.Reset();
+            Application.dataPath = DataPath();
+            var errors = new List<string>();
+            var container = new DiContainer();
+            container.Bind<IConfiguration>().FromInstance(Fake<IConfiguration>.With(("get_Country", a => "ES"), ("get_Language", a => "es"),
+                ("GetStrValue", a => "ST"), ("GetStrDomain", a => (string)a[0] == "Configuration_BundleManifest_Path" ? new[] { "bundles.xml" } : throw new SMKException(0, 0, "none"))));
+            container.Bind<IErrorHandler>().FromInstance(Fake<IErrorHandler>.With(("RaiseError", a => { errors.Add(a[0] + "_" + a[1]); return null; })));
+            container.Bind<ErrorResolver>().AsSingle();
+            container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
+            container.Bind<ReplayRegisteredAssetsManager>().AsSingle();
+            container.Bind<GlobalOrchestratorFromList>().FromInstance(null);
+            var serviceObject = new GameObject("BundleService");
+            serviceObject.SetActive(false);
+            var service = serviceObject.AddComponent<BundleFromAssetBundleService>();
+            new GameObject("BundleManager").AddComponent<BundleManager>().transform.SetParent(serviceObject.transform);
+            container.InjectGameObject(serviceObject);
+            serviceObject.SetActive(true);
+            int failed = 0;
+            service.OnServiceFailed += (s, group, code, reason) => failed = group * 100 + code;
+
+            service.GlobalInitialization();
+            for (int i = 0; i < 10 && failed == 0; i++)
+                UnityPlayer.Frame();
+
+            Assert.Equal(2111, failed);
+            Assert.Equal(new[] { "21_11" }, errors);
+            Assert.False(service.IsServiceReady);
         }
 
         #endregion
