@@ -201,25 +201,31 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The scenery service loads a scenery's scene (from the project, without a bundle service)
-        /// and takes its scenery data; a scene without one added later leaves it.
+        /// and takes its scenery data; the scenery's LoadSimScene adds the simulation scene, which
+        /// has none and leaves it.
         /// </summary>
         [Fact]
         public void TheSceneryServiceLoadsASceneryAndTakesItsData()
         {
             UnityPlayer.Reset();
             SceneryData data = null;
-            SceneManager.RegisterScene("Cityland", () => data = new GameObject("Scenery").AddComponent<SceneryData>());
-            SceneManager.RegisterScene("SimulationScene", () => new GameObject("Orchestrator"));
+            SceneManager.RegisterScene("Cityland", () =>
+            {
+                data = new GameObject("Scenery").AddComponent<SceneryData>();
+                new GameObject("LoadSimScene").AddComponent<LoadSimScene>();
+            });
+            GameObject orchestrator = null;
+            SceneManager.RegisterScene("SimulationScene", () => orchestrator = new GameObject("Orchestrator"));
             ISceneryService scenery = new DiContainer().Instantiate<SceneryService>();
             var loaded = new List<string>();
             scenery.OnSceneryLoaded += name => loaded.Add(name);
             scenery.GlobalInitialization();
 
             scenery.LoadScene("Cityland");
-            UnityPlayer.Frame();
-            scenery.LoadSceneAdditive("SimulationScene");
-            UnityPlayer.Frame();
+            UnityPlayer.Run(3);
 
+            Assert.NotNull(orchestrator);
+            Assert.Equal(2, SceneManager.sceneCount);
             Assert.Equal(DistantLights.LoadFromSource.Project, scenery.LoadSceneFrom);
             Assert.NotNull(data);
             Assert.Same(data, scenery.SceneryData);
