@@ -7,6 +7,8 @@ using TellaDor.Factories;
 using TellaDor.HUD;
 using TellaDor.Services;
 using TellaDor.Services.Audio;
+using TellaDor.Services.RemoteFile;
+using TellaDor.Services.Replay;
 using TellaDor.Services.VR;
 using TellaDor.ZMS;
 using Zenject;
@@ -26,7 +28,8 @@ public class GlobalServicesInstaller : MonoInstaller
 	/// <summary>
 	/// Each service starts once the ones it needs are ready: the VR platform before the cameras
 	/// and screens that ask it; the context before what reads the session (errors, fleet);
-	/// localisation before the texts shown; the cameras before the GUI lays out its monitors; the
+	/// localisation before the texts shown; the coroutines before the remote replay files copied
+	/// with them; the cameras before the GUI lays out its monitors; the
 	/// GUI before the input it subscribes to once that is ready; the network before the message
 	/// service that listens to it; the vehicle catalogue (bound by VehicleDatabaseInstaller); the
 	/// fleet service (licence client) last, for the licence checks that follow.
@@ -37,6 +40,7 @@ public class GlobalServicesInstaller : MonoInstaller
 		typeof(IContextService),
 		typeof(ILocalizationService),
 		typeof(ICoroutineService),
+		typeof(IRemoteFileService),
 		typeof(IGlobalAudioService),
 		typeof(IGlobalCameraService),
 		typeof(IGUIService),
@@ -63,6 +67,11 @@ public class GlobalServicesInstaller : MonoInstaller
 		Container.Bind<GlobalOrchestratorFromList>().AsSingle();
 		Container.Bind<List<Type>>().WithId("globalInitializationOrder").FromInstance(new List<Type>(GlobalInitializationOrder));
 
+		Container.DeclareSignal<ErrorGUIControlSignal>();
+		Container.Bind<ReplayFileManager>().AsSingle();
+		Container.Bind<ReplayRegisteredAssetsManager>().AsSingle();
+		Container.Bind<RemoteFileManager>().AsSingle();
+
 		Container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
 		Container.Bind<IPOFactory>().To<POFactory>().AsSingle();
 		DescriptorsToComponentsInstaller.Install(Container);
@@ -75,6 +84,7 @@ public class GlobalServicesInstaller : MonoInstaller
 		Container.Bind(typeof(IContextService), typeof(IGlobalService)).To<ContextService>().AsSingle();
 		Container.Bind(typeof(ILocalizationService), typeof(IGlobalService)).To<LocalizationService>().AsSingle();
 		Container.Bind(typeof(ICoroutineService), typeof(IGlobalService)).To<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
+		Container.Bind(typeof(IRemoteFileService), typeof(IGlobalService)).To<RemoteFileService>().AsSingle();
 		Container.Bind(typeof(IGlobalAudioService), typeof(IGlobalService)).To<GlobalAudioService>().FromNewComponentOnNewGameObject().AsSingle();
 		Container.Bind(typeof(IGlobalCameraService), typeof(IGlobalService)).To<GlobalCameraService>().AsSingle();
 		Container.Bind(typeof(IGUIService), typeof(IGlobalService)).To<SimulatorGUIService>().FromPrefabResource(GUI_SERVICE_PREFAB).AsSingle();

@@ -65,7 +65,7 @@ namespace Simulator.Tests
             Assert.Equal(new[]
             {
                 typeof(GlobalVRService), typeof(ContextService), typeof(LocalizationService), typeof(CoroutineService),
-                typeof(GlobalAudioService), typeof(GlobalCameraService), typeof(SimulatorGUIService),
+                typeof(TellaDor.Services.RemoteFile.RemoteFileService), typeof(GlobalAudioService), typeof(GlobalCameraService), typeof(SimulatorGUIService),
                 typeof(RewiredInputSystem), typeof(NetworkService), typeof(NetworkMessageService),
                 typeof(VehicleDatabaseService), typeof(SimFleetService)
             }, ready);
