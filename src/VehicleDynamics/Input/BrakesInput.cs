@@ -7,6 +7,8 @@ using Zenject;
 
 namespace VehicleDynamics.Input
 {
+    using RewiredActions = Training.Input.RewiredActions;
+
     /// <summary>
     /// For rewired input
     /// </summary>

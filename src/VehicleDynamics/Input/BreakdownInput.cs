@@ -5,6 +5,8 @@ using VehicleDynamics.Breakdown;
 
 namespace VehicleDynamics.Input
 {
+    using RewiredActions = Training.Input.RewiredActions;
+
     [Serializable]
     public class BreakdownInput : BaseInputModule
     {

@@ -5,6 +5,8 @@ using UnityEngine;
 
 namespace VehicleDynamics.Input
 {
+    using RewiredActions = Training.Input.RewiredActions;
+
     /// <summary>
     /// For rewired input
     /// </summary>
