@@ -56,7 +56,7 @@ public class OutputService : MonoBehaviour, IOutputService {
     private void OnPlatform(bool status) {
         platformReady = status;
         if(!status && OnServiceFailed != null) {
-            OnServiceFailed(this, Find.Output, 1, "Platform Failed");
+            OnServiceFailed(this, ErrorCodes.GROUP_OUTPUT_SERVICE, ErrorCodes.CODE_OUTPUT_PLATFORM_ERROR, "Platform Failed");
         }
         if(platformReady && forceFeedbackReady && OnServiceReady != null) {
             OnServiceReady(this);
@@ -70,7 +70,7 @@ public class OutputService : MonoBehaviour, IOutputService {
     private void OnForceFeedback(bool status) {
         forceFeedbackReady = status;
         if(!status && OnServiceFailed != null) {
-            OnServiceFailed(this, Find.Output, 2, "Force Feedback Failed");
+            OnServiceFailed(this, ErrorCodes.GROUP_OUTPUT_SERVICE, ErrorCodes.CODE_FORCE_FEEDBACK_PLATFORM_ERROR, "Force Feedback Failed");
         }
         if(platformReady && forceFeedbackReady && OnServiceReady != null) {
             OnServiceReady(this);

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using ComplexNoise;
+using static ComplexNoise;
 using UnityEngine;
 using Zenject;
 
