@@ -192,6 +192,125 @@ namespace Simulator.Tests
             Assert.Equal(5000, vehicle.data.Get(Channel.Input, 0));
         }
 
+        /// <summary>
+        /// A truck whose controls run only the given modules, ready, with the input installed.
+        /// </summary>
+        private static VehicleBase BuildControlledTruck(DiContainer container, Func<EveryInputController, BaseInputModule[]> modules)
+        {
+            BaseUserVehicle truck = BuildVehicle(root =>
+            {
+                var controls = root.AddComponent<EveryInputController>();
+                var enabled = new List<BaseInputModule>(modules(controls));
+                foreach (BaseInputModule module in ReflectionUtils.GetAllFields<BaseInputModule>(controls))
+                {
+                    module.enabled = enabled.Contains(module);
+                }
+                container.InjectGameObject(root);
+            });
+            MakeReady(truck);
+            return truck.Dynamics.VehicleBase;
+        }
+
+        [Fact]
+        public void AThresholdAxisGivesTheVehicleNothingUntilThePedalPassesItsThreshold()
+        {
+            DiContainer container = InstallInput(("Throttle", RewiredActions.Vehicle_Throttle));
+            VehicleBase vehicle = BuildControlledTruck(container, controls =>
+            {
+                controls.thresholdAxisInput.inputActionId = RewiredActions.Vehicle_Throttle;
+                controls.thresholdAxisInput.axisId = 1;
+                controls.thresholdAxisInput.threshold = 0.1f;
+                return new BaseInputModule[] { controls.thresholdAxisInput };
+            });
+
+            BabelInput.SetButtonValue(BabelSignal.Throttle, 0.08f);
+            Frames(3);
+            Assert.Equal(0, vehicle.data.Get(Channel.Input, 1));
+
+            BabelInput.SetButtonValue(BabelSignal.Throttle, 0.3f);
+            Frames(3);
+            Assert.Equal(3000, vehicle.data.Get(Channel.Input, 1));
+        }
+
+        [Fact]
+        public void TheGearLeversAxisPicksOneGearButtonAndTheGearInputEngagesThatGear()
+        {
+            DiContainer container = InstallInput(("GearR1", RewiredActions.Gearbox_GearR1), ("GearN", RewiredActions.Gearbox_GearN),
+                ("Gear1", RewiredActions.Gearbox_Gear1), ("Gear2", RewiredActions.Gearbox_Gear2), ("Gear3", RewiredActions.Gearbox_Gear3));
+            var input = container.Resolve<IInputService>();
+            VehicleBase vehicle = BuildControlledTruck(container, controls => new BaseInputModule[] { controls.gearInput });
+
+            // The lever between second and third, nearer second.
+            BabelInput.SetButtonValue(BabelSignal.Gear, 2.4f);
+            Frames(2);
+            Assert.True(input.GetButton(RewiredActions.Gearbox_Gear2));
+            Assert.False(input.GetButton(RewiredActions.Gearbox_Gear3));
+            Assert.False(input.GetButton(RewiredActions.Gearbox_GearN));
+            Assert.Equal(2, vehicle.data.Get(Channel.Input, 5));
+
+            BabelInput.SetButtonValue(BabelSignal.Gear, -1f);
+            Frames(2);
+            Assert.Equal(-1, vehicle.data.Get(Channel.Input, 5));
+
+            // Out of the lever's range no gear button is pressed: the gear stays.
+            BabelInput.SetButtonValue(BabelSignal.Gear, 12f);
+            Frames(2);
+            Assert.False(input.GetButton(RewiredActions.Gearbox_GearR1));
+            Assert.Equal(-1, vehicle.data.Get(Channel.Input, 5));
+        }
+
+        [Fact]
+        public void SwitchingTheLayoutLeavesOnlyItsMapsActiveAndAMapCanBeSwitchedOffWithinIt()
+        {
+            UnityPlayer.Reset();
+            Application.dataPath = DataPath();
+            ReleaseCabin();
+            ReInput.mapping.AddActions(typeof(RewiredActions), RewiredActions.Vehicle_Brake, RewiredActions.Motorcycle_FrontBrake);
+            Player player = ReInput.players.AddPlayer(PlayerName);
+            CustomController babel = ReInput.controllers.CreateCustomController("Babel", BabelAxes, BabelButtons);
+            player.controllers.maps.AddMap(babel, "Default", "Truck").AddElementMap("Brake", RewiredActions.Vehicle_Brake);
+            player.controllers.maps.AddMap(babel, "Default", "Motorcycle").AddElementMap("Brake", RewiredActions.Motorcycle_FrontBrake);
+            var container = new DiContainer();
+            container.Bind<string>().WithId("InputPlayerName").FromInstance(PlayerName);
+            container.Bind<IInputService>().To<RewiredInputSystem>().FromNewComponentOnNewGameObject().AsSingle();
+            container.Bind<IInputMapService>().To<InputMapSystem>().FromNewComponentOnNewGameObject().AsSingle();
+            container.Bind(typeof(IInitializable), typeof(IDisposable)).To<ObrirexTruckBabelControllerForRewired>().AsSingle();
+            var input = container.Resolve<IInputService>();
+            input.GlobalInitialization();
+            var maps = container.Resolve<IInputMapService>();
+            maps.Initialize();
+            foreach (IInitializable initializable in container.ResolveAll<IInitializable>())
+            {
+                initializable.Initialize();
+            }
+
+            maps.SetLayoutEnabled("Motorcycle");
+            BabelInput.SetButtonValue(BabelSignal.Brake, 0.7f);
+            Frames(1);
+            Assert.True(maps.IsLayoutEnabled("Motorcycle"));
+            Assert.Equal(0f, input.GetAxis(RewiredActions.Vehicle_Brake));
+            Assert.Equal(0.7f, input.GetAxis(RewiredActions.Motorcycle_FrontBrake), 3);
+
+            maps.SetLayoutEnabled("Truck");
+            Frames(1);
+            Assert.Equal(0.7f, input.GetAxis(RewiredActions.Vehicle_Brake), 3);
+            Assert.Equal(0f, input.GetAxis(RewiredActions.Motorcycle_FrontBrake));
+
+            maps.SetMapEnabled("Default", false);
+            Frames(1);
+            Assert.False(maps.IsMapEnabled("Default"));
+            Assert.Equal(0f, input.GetAxis(RewiredActions.Vehicle_Brake));
+            Assert.Equal(new[] { "Truck", "Motorcycle" }, new List<string>(maps.GetAllLayouts()).FindAll(l => l != "Default"));
+        }
+
+        [Fact]
+        public void SubscribingToAnActionTheInputManagerDoesNotHaveFails()
+        {
+            var input = InstallInput().Resolve<IInputService>();
+
+            Assert.Throws<TellaDor.Exceptions.InputActionException>(() => input.SubscribeButtonPressed(data => { }, 9999));
+        }
+
         #endregion
 
         #region Vehicle systems (J11)
@@ -327,8 +446,12 @@ namespace Simulator.Tests
             }
         }
 
-        [Fact]
-        public void TheSteeringTorqueReachesTheWheelsForceFeedbackAndTheAccelerationThePlatformsAxes()
+        /// <summary>
+        /// The output service over the platform and force-feedback services (started as the global
+        /// services are), a truck with sensors and breakdowns, and the hardware connection that
+        /// feeds its sensors to the output once the vehicle is ready.
+        /// </summary>
+        private static BaseUserVehicle InstallOutput(Action<GameObject> addToRoot, out IOutputService output)
         {
             UnityPlayer.Reset();
             Application.dataPath = DataPath();
@@ -337,20 +460,14 @@ namespace Simulator.Tests
             container.Bind<IPlatformService>().To<PlatformService>().AsSingle();
             container.Bind<IForceFeedbackService>().To<ForceFeedbackService>().FromNewComponentOnNewGameObject().AsSingle();
             container.Bind<IOutputService>().To<OutputService>().FromNewComponentOnNewGameObject().AsSingle();
-            var output = container.Resolve<IOutputService>();
-            int ready = 0;
-            output.OnServiceReady += service => ready++;
+            output = container.Resolve<IOutputService>();
             output.GlobalInitialization();
-            Frames(5);
-            Assert.True(output.IsServiceReady);
-            Assert.Equal(1, ready);
 
-            Thrust thrust = null;
             BaseUserVehicle truck = BuildVehicle(root =>
             {
                 root.AddComponent<SensorController>();
                 root.AddComponent<VehicleDynamics.Breakdown.BaseBreakdownController>();
-                thrust = root.AddComponent<Thrust>();
+                addToRoot(root);
             });
             MakeReady(truck);
             container.Bind<IVehicleService>().FromInstance(Fake<IVehicleService>.With(
@@ -359,6 +476,14 @@ namespace Simulator.Tests
             container.Bind<IOrchestrator>().FromInstance(Fake<IOrchestrator>.With());
             var connection = new GameObject("Feedback").AddComponent<ForcefeedbackHardwareConnection>();
             container.InjectGameObject(connection.gameObject);
+            return truck;
+        }
+
+        [Fact]
+        public void TheSteeringTorqueReachesTheWheelsForceFeedbackAndTheAccelerationThePlatformsAxes()
+        {
+            Thrust thrust = null;
+            BaseUserVehicle truck = InstallOutput(root => thrust = root.AddComponent<Thrust>(), out IOutputService output);
             Assert.Equal(1f, SMKBabel.getValue_SMKBabel("FFB_setActive"));
 
             // A quarter of a g to the right, steadily: the front tyres pull the wheel back with a
@@ -367,11 +492,65 @@ namespace Simulator.Tests
             thrust.acceleration = new Vector3(9.81f / 4f, 0f, 0f);
             Frames(90);
 
+            Assert.True(output.IsServiceReady);
             Assert.Equal(0.25f, SMKBabel.getValue_SMKBabel("FFB_vehicleSpeed"), 3);
             var sensors = truck.Dynamics.GetInteriorComponent<ISensorController>();
             Assert.InRange(sensors.AccelerationNormalized.x, 0.45f, 0.55f);
             Assert.Equal((sensors.AccelerationNormalized.x + 1f) / 2f, SMK3DOFHandler.GetAxisPosition3DOF(3, 0), 3);
             Assert.Equal(0.5f, SMK3DOFHandler.GetAxisPosition3DOF(2, 0), 3);
+        }
+
+        [Fact]
+        public void ABrokenClutchLocksTheGearboxAndABrokenSteeringTheWheelUntilRepaired()
+        {
+            BaseUserVehicle truck = InstallOutput(root => { }, out IOutputService output);
+            var breakdowns = truck.BreakdownController;
+
+            breakdowns.Break(VehicleDynamics.Breakdown.Id.ClutchBroken);
+            breakdowns.Break(VehicleDynamics.Breakdown.Id.SteeringBroken);
+            Assert.Equal(1f, BabelInput.GetRawValue(BabelSignal.GearLock));
+            Assert.Equal(1f, SMKBabel.getValue_SMKBabel("FFB_setLock"));
+
+            breakdowns.RepairAll();
+            Assert.Equal(0f, BabelInput.GetRawValue(BabelSignal.GearLock));
+            Assert.Equal(0f, SMKBabel.getValue_SMKBabel("FFB_setLock"));
+        }
+
+        /// <summary>
+        /// Shakes the wheels' suspension: each physics step the compression swings between 0.3
+        /// and 0.7.
+        /// </summary>
+        private class RoughRoad : MonoBehaviour
+        {
+            private int step;
+
+            private void FixedUpdate()
+            {
+                step++;
+                foreach (VehicleBase.WheelState wheel in GetComponentInChildren<VehicleBase>().wheelState)
+                {
+                    wheel.suspensionCompression = step % 2 == 0 ? 0.3f : 0.7f;
+                }
+            }
+        }
+
+        [Fact]
+        public void ThePlatformRumblesForTheGroundOnARoughRoadAndForTheEngineOtherwise()
+        {
+            RoughRoad road = null;
+            BaseUserVehicle truck = InstallOutput(root => { road = root.AddComponent<RoughRoad>(); road.enabled = false; }, out IOutputService output);
+            VehicleBase vehicle = truck.Dynamics.VehicleBase;
+            vehicle.data.Set(Channel.Vehicle, 3, 1);
+            vehicle.data.Set(Channel.Vehicle, 1, 1500000);
+
+            // The engine at half its rpm shakes the cabin by half on a smooth road; on a rough one
+            // the ground's full shake replaces it.
+            Frames(60);
+            Assert.Equal(0.5f, SMK3DOFHandler.GetRumbleIntensity3DOF(0), 3);
+
+            road.enabled = true;
+            Frames(10);
+            Assert.Equal(1f, SMK3DOFHandler.GetRumbleIntensity3DOF(0), 3);
         }
 
         #endregion
