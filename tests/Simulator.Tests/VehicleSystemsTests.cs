@@ -303,6 +303,100 @@ namespace Simulator.Tests
             Assert.Equal(new[] { "Truck", "Motorcycle" }, new List<string>(maps.GetAllLayouts()).FindAll(l => l != "Default"));
         }
 
+        /// <summary>
+        /// The input service with one more custom controller of the player (its elements named
+        /// after the actions they map to) and the source that feeds it.
+        /// </summary>
+        private static IInputService InstallSource<TSource>(string tag, int[] axes, int[] buttons, Action<DiContainer> bind)
+            where TSource : CustomControllerForRewired
+        {
+            UnityPlayer.Reset();
+            Application.dataPath = DataPath();
+            ReInput.mapping.AddActions(typeof(RewiredActions), axes);
+            Player player = ReInput.players.AddPlayer(PlayerName);
+            var axisNames = Array.ConvertAll(axes, id => ActionName(id));
+            var buttonNames = Array.ConvertAll(buttons, id => ActionName(id));
+            ControllerMap map = player.controllers.maps.AddMap(ReInput.controllers.CreateCustomController(tag, axisNames, buttonNames), "Default", "Default");
+            foreach (int id in axes)
+            {
+                map.AddElementMap(ActionName(id), id);
+            }
+            foreach (int id in buttons)
+            {
+                map.AddElementMap(ActionName(id), id);
+            }
+            var container = new DiContainer();
+            container.Bind<string>().WithId("InputPlayerName").FromInstance(PlayerName);
+            container.Bind<IInputService>().To<RewiredInputSystem>().FromNewComponentOnNewGameObject().AsSingle();
+            bind(container);
+            container.Bind(typeof(IInitializable), typeof(IDisposable)).To<TSource>().AsSingle();
+            var input = container.Resolve<IInputService>();
+            input.GlobalInitialization();
+            foreach (IInitializable initializable in container.ResolveAll<IInitializable>())
+            {
+                initializable.Initialize();
+            }
+            return input;
+        }
+
+        private static string ActionName(int id)
+        {
+            foreach (InputAction action in ReInput.mapping.Actions)
+            {
+                if (action.id == id) return action.name;
+            }
+            return null;
+        }
+
+        private static InputAction Action(int id)
+        {
+            foreach (InputAction action in ReInput.mapping.Actions)
+            {
+                if (action.id == id) return action;
+            }
+            return null;
+        }
+
+        [Fact]
+        public void AnOnScreenButtonIsPressedForOneUpdateWhileAnOnScreenAxisKeepsItsValue()
+        {
+            IInputService input = InstallSource<OnGUIControllerForRewired>("OnGUI",
+                new[] { RewiredActions.Vehicle_Throttle }, new[] { RewiredActions.Vehicle_Horn }, container => { });
+            var onScreen = OnGUIControllerForRewired.Instance;
+
+            onScreen.SetAction(Action(RewiredActions.Vehicle_Horn), true);
+            onScreen.SetAction(Action(RewiredActions.Vehicle_Throttle), 0.4f);
+            Frames(1);
+            Assert.True(input.GetButtonDown(RewiredActions.Vehicle_Horn));
+            Assert.Equal(0.4f, input.GetAxis(RewiredActions.Vehicle_Throttle), 3);
+
+            Frames(1);
+            Assert.True(input.GetButtonUp(RewiredActions.Vehicle_Horn));
+            Assert.Equal(0.4f, input.GetAxis(RewiredActions.Vehicle_Throttle), 3);
+        }
+
+        [Fact]
+        public void AnActionRelayedFromAnotherStationIsPressedForOneUpdate()
+        {
+            Delegate receive = null;
+            IInputService input = InstallSource<NetControllerForRewired>("Net", new int[0], new[] { RewiredActions.Vehicle_Horn, RewiredActions.Vehicle_Belt },
+                container =>
+                {
+                    container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With(("IsConnected", a => true)));
+                    container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
+                        ("RegisterClientMessageHandler", a => { receive = (Delegate)a[1]; return null; })));
+                });
+            Assert.NotNull(receive);
+
+            receive.DynamicInvoke(new TellaDor.Services.Network.Messages.PIEventNetMessage(RewiredActions.Vehicle_Belt));
+            Frames(1);
+            Assert.True(input.GetButtonDown(RewiredActions.Vehicle_Belt));
+            Assert.False(input.GetButton(RewiredActions.Vehicle_Horn));
+
+            Frames(1);
+            Assert.False(input.GetButton(RewiredActions.Vehicle_Belt));
+        }
+
         [Fact]
         public void SubscribingToAnActionTheInputManagerDoesNotHaveFails()
         {
