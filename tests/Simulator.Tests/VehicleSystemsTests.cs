@@ -398,6 +398,32 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void TheCabinsPadMovesTheMenusSelectionAndItsCentreButtonAcceptsIt()
+        {
+            DiContainer container = InstallInput(("DPadDown", RewiredActions.Menu_Menu_Down), ("DPadCenter", RewiredActions.Menu_Menu_Accept));
+            var first = new GameObject("Continue").AddComponent<UnityEngine.UI.Button>();
+            var second = new GameObject("Exit").AddComponent<UnityEngine.UI.Button>();
+            first.navigation = new UnityEngine.UI.Navigation { mode = UnityEngine.UI.Navigation.Mode.Explicit, selectOnDown = second };
+            int exits = 0;
+            second.onClick.AddListener(() => exits++);
+            var eventSystem = new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+            eventSystem.firstSelectedGameObject = first.gameObject;
+            eventSystem.gameObject.AddComponent<BabelInputModule>();
+            container.InjectGameObject(eventSystem.gameObject);
+            Frames(1);
+            Assert.Same(first.gameObject, eventSystem.currentSelectedGameObject);
+
+            BabelInput.SetButtonValue(BabelSignal.DPadDown, 1f);
+            Frames(2);
+            Assert.Same(second.gameObject, eventSystem.currentSelectedGameObject);
+
+            BabelInput.SetButtonValue(BabelSignal.DPadDown, 0f);
+            BabelInput.SetButtonValue(BabelSignal.DPadCenter, 1f);
+            Frames(2);
+            Assert.Equal(1, exits);
+        }
+
+        [Fact]
         public void SubscribingToAnActionTheInputManagerDoesNotHaveFails()
         {
             var input = InstallInput().Resolve<IInputService>();
