@@ -549,6 +549,80 @@ namespace Simulator.Tests
             Assert.False(animator.GetBool("Animate"));
         }
 
+        /// <summary>
+        /// The truck's lights piece, as the vehicle database names it and the spawn service loads
+        /// it: side lights and left blinkers, lit on the model's "Lights" material.
+        /// </summary>
+        private static VehicleFactory.VehicleFactory LightsFactory(DiContainer container)
+        {
+            var prefab = new GameObject("TruckLights");
+            var descriptor = prefab.AddComponent<VehicleLightsDescriptor>();
+            descriptor.materialNames = new[] { "Lights" };
+            descriptor.blinkTime = 0.25f;
+            var sideLight = new GameObject("SideLight").AddComponent<Light>();
+            sideLight.transform.SetParent(prefab.transform, false);
+            var blinker = new GameObject("LeftBlinker").AddComponent<Light>();
+            blinker.transform.SetParent(prefab.transform, false);
+            descriptor.positionLights = new[] { sideLight };
+            descriptor.leftBlinkerLights = new[] { blinker };
+            var piece = new VehicleFactory.VehiclePiece();
+            SetField(piece, "_entityName", "TruckLights");
+            piece.SetSpawnServiceAndLoad(Fake<ISpawnService>.With(("GetEntity", a => { ((Action<GameObject>)a[1])(prefab); return null; })), loaded => { });
+            var pieces = new VehicleFactory.VehiclePiecesCollection.Pieces();
+            SetField(pieces, "_lightsPrefab", piece);
+            return new VehicleFactory.VehicleFactory(pieces, container);
+        }
+
+        [Fact]
+        public void TheSideLightsFollowTheirCabinSwitchAndABlinkerBlinksWhileItsSwitchIsOn()
+        {
+            DiContainer container = InstallInput(("PositionLights", RewiredActions.Lights_Sidelight), ("LeftBlinker", RewiredActions.Lights_Turn_Left_Signal));
+            Material lightsMaterial = null;
+            BaseUserVehicle truck = BuildVehicle(root =>
+            {
+                root.AddComponent<VehicleInput>();
+                var model = new GameObject("Model");
+                model.transform.SetParent(root.transform, false);
+                var skin = model.AddComponent<SkinnedMeshRenderer>();
+                lightsMaterial = new Material(Shader.Find("Standard")) { name = "Lights" };
+                skin.sharedMaterials = new[] { lightsMaterial };
+                model.AddComponent<VehicleMeshDescriptor>().mainSkinnedMesh = skin;
+            });
+            MakeReady(truck);
+            VehicleFactory.VehicleFactory factory = LightsFactory(container);
+            container.Bind<ICoroutineService>().To<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
+            container.Bind<VehicleFactory.IVehicleFactoryService>().FromInstance(Fake<VehicleFactory.IVehicleFactoryService>.With(("get_MotorVehicleFactory", a => factory)));
+            container.Bind<IVehicleService>().FromInstance(Fake<IVehicleService>.With(
+                ("get_IsServiceReady", a => true), ("get_MainVehicle", a => truck), ("get_Trailers", a => new IUserVehicle[0])));
+            var lights = new GameObject("Lights").AddComponent<VehicleLightsController>();
+            container.Inject(lights);
+            lights.Initialize();
+            Assert.True(lights.IsReady);
+            var descriptor = truck.GetComponentInVehicle<VehicleLightsDescriptor>();
+            Light sideLight = descriptor.positionLights[0];
+            Light blinker = descriptor.leftBlinkerLights[0];
+
+            BabelInput.SetButtonValue(BabelSignal.PositionLights, 1f);
+            Frames(2);
+            Assert.True(lights.GetLightStatus(VehicleLightsController.LightID.SideLight));
+            Assert.True(sideLight.enabled);
+            Assert.Equal(1f, lightsMaterial.GetFloat("_Position"));
+
+            BabelInput.SetButtonValue(BabelSignal.PositionLights, 0f);
+            BabelInput.SetButtonValue(BabelSignal.LeftBlinker, 1f);
+            Frames(2);
+            Assert.False(sideLight.enabled);
+            Assert.Equal(0f, lightsMaterial.GetFloat("_Position"));
+            Assert.True(blinker.enabled);
+            Frames(20);
+            Assert.False(blinker.enabled);
+
+            BabelInput.SetButtonValue(BabelSignal.LeftBlinker, 0f);
+            Frames(20);
+            Assert.False(lights.GetLightStatus(VehicleLightsController.LightID.LeftBlinker));
+            Assert.False(blinker.enabled);
+        }
+
         #endregion
 
         #region Output (J12)
