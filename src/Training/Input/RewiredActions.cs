@@ -19,14 +19,9 @@ namespace Training.Input
 
         GearShiftUp = global::RewiredActions.Gearbox_GearShiftUp,
         GearShiftDown = global::RewiredActions.Gearbox_GearShiftDown,
-        GearN = global::RewiredActions.Gearbox_GearN,
         SecuencialGearN = global::RewiredActions.Gearbox_SecuencialGearN,
-        AutomaticModeUp = global::RewiredActions.Gearbox_AutomaticModeUp,
-        AutomaticModeDown = global::RewiredActions.Gearbox_AutomaticModeDown,
 
         Lean = global::RewiredActions.Motorcycle_Lean,
-        FrontBrake = global::RewiredActions.Motorcycle_FrontBrake,
-        RearBrake = global::RewiredActions.Motorcycle_RearBrake,
         KillSwitch = global::RewiredActions.Motorcycle_KillSwitch,
         KickStand = global::RewiredActions.Motorcycle_KickStand,
         Maneuver = global::RewiredActions.Motorcycle_Maneuver,
