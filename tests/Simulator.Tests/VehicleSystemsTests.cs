@@ -423,6 +423,67 @@ namespace Simulator.Tests
             Assert.Equal(1, exits);
         }
 
+        /// <summary>
+        /// The driver aids, which the dynamics package's vehicle provides: only what they are set
+        /// to is kept.
+        /// </summary>
+        private class AidsDouble : MonoBehaviour, IAids
+        {
+            public bool IsAbsActive { get; private set; } = true;
+            public bool IsAsrActive { get; private set; } = true;
+            public bool IsDifferentialLockActive { get; private set; }
+            public bool IsEspActive { get; private set; }
+            public bool IsAbsEnabled { get { return true; } }
+            public bool IsAbsEngaged { get { return false; } }
+            public bool IsEspEnabled { get { return true; } }
+            public bool IsEspEngaged { get { return false; } }
+            public bool IsAsrEnabled { get { return true; } }
+            public bool IsAsrEngaged { get { return false; } }
+            public void SetAbsActive(bool active) { IsAbsActive = active; }
+            public void SetAsrActive(bool active) { IsAsrActive = active; }
+            public void SetDifferentialLockActive(bool active) { IsDifferentialLockActive = active; }
+            public void SetEspActive(bool active) { IsEspActive = active; }
+            public void SetAbsEnabled(bool enabled) { }
+            public void SetEspEnabled(bool enabled) { }
+            public void SetAsrEnabled(bool enabled) { }
+            public bool ToggleAbs() { return IsAbsActive = !IsAbsActive; }
+            public bool ToggleDifferentialLock() { return IsDifferentialLockActive = !IsDifferentialLockActive; }
+            public bool ToggleEsp() { return IsEspActive = !IsEspActive; }
+            public bool ToggleAsr() { return IsAsrActive = !IsAsrActive; }
+        }
+
+        [Fact]
+        public void TheAbsSwitchHeldTurnsTheAbsOffAndTheDifferentialLockSwitchHeldLocksIt()
+        {
+            DiContainer container = InstallInput(("ABS", RewiredActions.Special_Systems_ABS), ("DifferentialLock", RewiredActions.Special_Systems_DifferentialLock));
+            container.Bind<IVehicleService>().FromInstance(Fake<IVehicleService>.With());
+            AidsDouble aids = null;
+            BaseUserVehicle truck = BuildVehicle(root =>
+            {
+                aids = root.AddComponent<AidsDouble>();
+                var controls = root.AddComponent<EveryInputController>();
+                foreach (BaseInputModule module in ReflectionUtils.GetAllFields<BaseInputModule>(controls))
+                {
+                    module.enabled = module == controls.aidsInput;
+                }
+                container.InjectGameObject(root);
+            });
+            MakeReady(truck);
+
+            BabelInput.SetButtonValue(BabelSignal.ABS, 1f);
+            BabelInput.SetButtonValue(BabelSignal.DifferentialLock, 1f);
+            Frames(1);
+            Assert.False(aids.IsAbsActive);
+            Assert.True(aids.IsDifferentialLockActive);
+            Assert.True(aids.IsAsrActive);
+
+            BabelInput.SetButtonValue(BabelSignal.ABS, 0f);
+            BabelInput.SetButtonValue(BabelSignal.DifferentialLock, 0f);
+            Frames(1);
+            Assert.True(aids.IsAbsActive);
+            Assert.False(aids.IsDifferentialLockActive);
+        }
+
         [Fact]
         public void SubscribingToAnActionTheInputManagerDoesNotHaveFails()
         {
