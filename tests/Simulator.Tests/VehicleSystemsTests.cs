@@ -684,6 +684,52 @@ namespace Simulator.Tests
             Assert.False(blinker.enabled);
         }
 
+        /// <summary>
+        /// The snow plough's salt spreader, which the plough provides: switched on and off, at a
+        /// spread rate.
+        /// </summary>
+        private class SaltSpreaderDouble : ISaltSpreader
+        {
+            public float Input { get; private set; }
+            public bool IsOn { get; private set; }
+            public float SpreadRate { get; set; }
+            public float SpreadAccumulated { get { return 0f; } }
+            public event Action OnChangeSaltSpreaderStatus;
+            public void SetOn(bool isOn)
+            {
+                IsOn = isOn;
+                OnChangeSaltSpreaderStatus();
+            }
+            public void SetSaltSpreaderInput(float input) { Input = input; }
+        }
+
+        [Fact]
+        public void TheSaltIsThrownWhileTheSpreaderIsOnAsThickAsItsSpreadRate()
+        {
+            UnityPlayer.Reset();
+            var spreader = new SaltSpreaderDouble { SpreadRate = 0.4f };
+            var handler = new GameObject("SaltSpreader").AddComponent<SaltSpreaderHandler>();
+            var particles = new GameObject("Salt").AddComponent<ParticleSystem>();
+            particles.transform.SetParent(handler.transform, false);
+            var container = new DiContainer();
+            container.Bind<ICoroutineService>().To<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
+            container.Inject(handler);
+            ((ISaltSpreaderHandler)handler).Init(Fake<ISnowPlow>.With(("get_SaltSpreader", a => spreader)));
+
+            spreader.SetOn(true);
+            Frames(3);
+            Assert.True(particles.isPlaying);
+            Assert.Equal(0.4f, particles.main.startColor.color.a, 3);
+
+            spreader.SpreadRate = 0.9f;
+            Frames(2);
+            Assert.Equal(0.9f, particles.main.startColor.color.a, 3);
+
+            spreader.SetOn(false);
+            Frames(2);
+            Assert.False(particles.isPlaying);
+        }
+
         #endregion
 
         #region Output (J12)
