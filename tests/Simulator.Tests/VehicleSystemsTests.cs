@@ -310,6 +310,12 @@ namespace Simulator.Tests
         private static IInputService InstallSource<TSource>(string tag, int[] axes, int[] buttons, Action<DiContainer> bind)
             where TSource : CustomControllerForRewired
         {
+            return InstallSource<TSource>(tag, axes, buttons, bind, out DiContainer container);
+        }
+
+        private static IInputService InstallSource<TSource>(string tag, int[] axes, int[] buttons, Action<DiContainer> bind, out DiContainer container)
+            where TSource : CustomControllerForRewired
+        {
             UnityPlayer.Reset();
             Application.dataPath = DataPath();
             ReInput.mapping.AddActions(typeof(RewiredActions), axes);
@@ -325,7 +331,7 @@ namespace Simulator.Tests
             {
                 map.AddElementMap(ActionName(id), id);
             }
-            var container = new DiContainer();
+            container = new DiContainer();
             container.Bind<string>().WithId("InputPlayerName").FromInstance(PlayerName);
             container.Bind<IInputService>().To<RewiredInputSystem>().FromNewComponentOnNewGameObject().AsSingle();
             bind(container);
@@ -728,6 +734,50 @@ namespace Simulator.Tests
             spreader.SetOn(false);
             Frames(2);
             Assert.False(particles.isPlaying);
+        }
+
+        [Fact]
+        public void TheForkRisesWithItsLeverUpToItsLiftLimit()
+        {
+            Action spawned = null;
+            var model = new GameObject("ForkliftModel");
+            IInputService input = InstallSource<OnGUIControllerForRewired>("OnGUI",
+                new[] { RewiredActions.Forklift_Forklift, RewiredActions.Forklift_Tilt, RewiredActions.Forklift_SideShift, RewiredActions.Forklift_ForwardShift },
+                new[] { RewiredActions.Forklift_TinesPoints }, c => { }, out DiContainer container);
+            RetractableFork fork = null;
+            BaseUserVehicle forklift = BuildVehicle(root =>
+            {
+                var mast = new GameObject("Mast");
+                mast.transform.SetParent(root.transform, false);
+                var carriage = new GameObject("Carriage");
+                carriage.transform.SetParent(mast.transform, false);
+                carriage.AddComponent<Rigidbody>();
+                carriage.AddComponent<ForkPalletController>();
+                fork = mast.AddComponent<RetractableFork>();
+                SetField(fork, "liftSpeed", 0.5f);
+                SetField(fork, "maxLiftLimit", 1f);
+                SetField(fork, "minLiftLimit", -0.1f);
+                SetField(fork, "maxTiltLimit", 5f);
+                SetField(fork, "minTiltLimit", -5f);
+                root.AddComponent<ForkliftInput>();
+                container.Bind<IVehicleService>().FromInstance(Fake<IVehicleService>.With(
+                    ("add_OnCompletedSpawn", a => { spawned += (Action)a[0]; return null; }),
+                    ("get_MainVehicle", a => Fake<IUserVehicle>.With(("get_Model3D", b => model), ("get_Dynamics", b => root.GetComponent<MotorVehicle>())))));
+                container.Bind<TellaDor.Services.Audio.IGlobalAudioService>().FromInstance(null);
+                container.InjectGameObject(root);
+            });
+            MakeReady(forklift);
+            spawned();
+
+            OnGUIControllerForRewired.Instance.SetAction(Action(RewiredActions.Forklift_Forklift), 1f);
+            Frames(60);
+            Assert.InRange(fork.Lift, 0.45f, 0.55f);
+            Assert.True(fork.IsLifting);
+            Assert.Equal(fork.Lift, fork.GetFork().position.y - model.transform.position.y, 3);
+
+            Frames(120);
+            Assert.InRange(fork.Lift, 0.97f, 1f);
+            Assert.False(fork.IsLifting);
         }
 
         #endregion
