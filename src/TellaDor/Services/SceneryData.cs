@@ -5,8 +5,7 @@ namespace TellaDor.Services
     /// <summary>
     /// Data of the loaded scenery. The camera settings, when set, replace the PI and PO external
     /// camera settings of the camera service for this scenery. The traffic spawner is the
-    /// scenery's own (with its lane network); unused traffic cars and crossing entities are parked
-    /// at unusedAssetsPosition.
+    /// scenery's own (with its lane network).
     /// </summary>
     public class SceneryData : MonoBehaviour
     {
@@ -16,6 +15,9 @@ namespace TellaDor.Services
 
         public SMKTrafficSpawner trafficSpawner;
 
+        /// <summary>
+        /// Where the scenery's assets out of use (traffic, crossing entities) are parked.
+        /// </summary>
         public Vector3 unusedAssetsPosition;
 
         /// <summary>
