@@ -203,8 +203,9 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The scene services in their order: the user vehicle (until ready), the traffic vehicle
-        /// factory, the traffic service, and the mining service when the product has it.
+        /// The scene's first frame (its objects start), then the scene services in their order: the
+        /// user vehicle (until ready), the spawn service, the traffic vehicle factory, the traffic
+        /// service, and the mining service when the product has it.
         /// </summary>
         private static void Start(Scene scene)
         {
