@@ -1,0 +1,457 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using TellaDor;
+using TellaDor.Configuration;
+using TellaDor.HUD;
+using TellaDor.Services;
+using TellaDor.Services.Orchestrator.Plugins;
+using TellaDor.Services.Replay;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Zenject;
+using static Simulator.Tests.GuiServiceTests;
+
+namespace Simulator.Tests
+{
+    /// <summary>
+    /// Recording and replay: the record service records the objects with a ReplayIdentity over the
+    /// fixed steps and writes the replay file; the replay plugin opens it and the replay service
+    /// spawns the recorded objects and plays them back.
+    /// </summary>
+    [Collection("Unity")]
+    public class ReplayTests : IDisposable
+    {
+        private DiContainer container;
+        private LoadComplete loadComplete;
+        private readonly Dictionary<string, object> contextVariables = new Dictionary<string, object>();
+        private readonly List<GameObject> spawned = new List<GameObject>();
+        private readonly string replayPath = Path.Combine(Path.GetTempPath(), "replay_" + Guid.NewGuid().ToString("N") + ".rep");
+
+        public ReplayTests()
+        {
+            UnityPlayer.Reset();
+            Application.dataPath = Path.Combine(AppContext.BaseDirectory, "Data");
+            UnityPlayer.FrameDeltaTime = Time.fixedDeltaTime;
+
+            var template = new ExerciseTemplate("T1", "Template", "Template description");
+            container = new DiContainer();
+            container.Bind<ServiceHelper>().AsSingle();
+            container.Bind<ReplayFileManager>().AsSingle();
+            container.Bind<ReplayRegisteredAssetsManager>().AsSingle();
+            container.Bind<IConfiguration>().FromInstance(Fake<IConfiguration>.With(
+                ("get_ExerciseTemplatesDB", a => new Dictionary<string, ExerciseTemplate> { { "T1", template } })));
+            container.Bind<IContextService>().FromInstance(Fake<IContextService>.With(
+                ("get_CurrentExerciseParameteres", a => new Dictionary<string, string> { { "SCENARIO", "City" }, { "VEHICLE_TYPE", "Truck" } }),
+                ("GetVariableValue", a => contextVariables.TryGetValue((string)a[0], out object value) ? value : null)));
+            container.Bind<IOrchestrator>().FromInstance(Fake<IOrchestrator>.With(
+                ("add_OnLoadComplete", a => loadComplete += (LoadComplete)a[0]),
+                ("remove_OnLoadComplete", a => loadComplete -= (LoadComplete)a[0])));
+            Action<GameObject> onSpawn = null;
+            container.Bind<ISpawnService>().FromInstance(Fake<ISpawnService>.With(
+                ("add_OnGOSpawn", a => onSpawn += (Action<GameObject>)a[0]),
+                ("remove_OnGOSpawn", a => onSpawn -= (Action<GameObject>)a[0]),
+                ("Spawn", a =>
+                {
+                    GameObject go = UnityEngine.Object.Instantiate(a[0] is string name ? Resources.Load<GameObject>(name) : (GameObject)a[0]);
+                    spawned.Add(go);
+                    onSpawn?.Invoke(go);
+                    return go;
+                })));
+        }
+
+        public void Dispose()
+        {
+            container.Resolve<ReplayFileManager>().CloseFile();
+            File.Delete(replayPath);
+        }
+
+        private static Vector3 PositionAt(int index)
+        {
+            return new Vector3(index * 0.5f, 1f, 100f - index);
+        }
+
+        /// <summary>
+        /// Records the fixed steps 0 to frames - 1 with a car of the scene; before each step
+        /// <paramref name="step"/> moves it (or spawns and destroys objects), then the file is saved.
+        /// </summary>
+        private void Record(int frames, Action<int, GameObject> step, Action beforeStart = null)
+        {
+            GameObject car = container.InstantiatePrefabResource("ReplayCar");
+            var recordService = container.InstantiateComponent<RecordSceneService>(new GameObject("RecordService"));
+            var exercise = new ExerciseConfiguration(container.Resolve<IConfiguration>().ExerciseTemplatesDB["T1"]) { Id = "E1", Title = "Exercise", Description = "Exercise description", Scenery = "City" };
+            recordService.InitializeInScene(exercise);
+            beforeStart?.Invoke();
+            loadComplete();
+
+            for (int index = 0; index < frames; index++)
+            {
+                step(index, car);
+                UnityPlayer.Frame();
+            }
+            recordService.OnExerciseEndInScene();
+            recordService.SaveReplayFile(replayPath);
+            recordService.FinalizeInScene();
+            loadComplete = null;
+            spawned.Clear();
+        }
+
+        private void MoveAlongLine(int index, GameObject car)
+        {
+            car.transform.position = PositionAt(index);
+            car.transform.eulerAngles = new Vector3(0f, index * 3f, 0f);
+        }
+
+        private ReplayExerciseConfigurationPlugin OpenReplay(string path)
+        {
+            contextVariables["ReplayFilePath"] = path;
+            var plugin = container.Instantiate<ReplayExerciseConfigurationPlugin>();
+            plugin.Initialize(null);
+            return plugin;
+        }
+
+        /// <summary>
+        /// The replay service of the replay scene, with the car's prefab registered as the bundle
+        /// manager registers it, once its file is cached (one frame).
+        /// </summary>
+        private ReplaySceneService StartReplayScene(IExerciseConfiguration exercise, params string[] prefabs)
+        {
+            foreach (string prefab in prefabs.Length == 0 ? new[] { "ReplayCar" } : prefabs)
+                container.Resolve<ReplayRegisteredAssetsManager>().RegisterRuntimeGameObject(Resources.Load<GameObject>(prefab));
+            var replayService = container.InstantiateComponent<ReplaySceneService>(new GameObject("ReplayService"));
+            container.Bind<ISceneReplayService>().FromInstance(replayService);
+            replayService.InitializeInScene(exercise);
+            UnityPlayer.Frame();
+            return replayService;
+        }
+
+        [Fact]
+        public void ARecordedCarIsSpawnedFromItsPrefabAndReplayedAlongItsRecordedPositions()
+        {
+            Record(60, MoveAlongLine);
+
+            ReplayExerciseConfigurationPlugin plugin = OpenReplay(replayPath);
+            Assert.Equal("E1", plugin.ExerciseConfiguration.Id);
+            Assert.Equal("Template", plugin.ExerciseConfiguration.ExerciseTemplate.Title);
+            Assert.Equal("Truck", plugin.ExerciseParams["VEHICLE_TYPE"]);
+
+            ReplaySceneService replayService = StartReplayScene(plugin.ExerciseConfiguration);
+            Assert.True(replayService.IsServiceReady);
+            Assert.Equal("City", replayService.CurrentReplayHeader.Scenery);
+            Assert.Equal(59, replayService.LastReplayIndex);
+            GameObject car = Assert.Single(spawned);
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<ReplayIdentity>());
+
+            loadComplete();
+            Assert.Equal(PositionAt(5), car.transform.position);
+
+            replayService.StartReplay(0f);
+            for (int frame = 0; frame < 30; frame++)
+            {
+                UnityPlayer.Frame();
+                int index = replayService.CurrentReplayIndex;
+                Assert.True(Vector3.Distance(PositionAt(index), car.transform.position) < 1e-3f, "index " + index + ": " + car.transform.position);
+                Assert.Equal(index * 3f, car.transform.eulerAngles.y, 1);
+            }
+            Assert.True(replayService.IsPlaying);
+
+            UnityPlayer.Run(40);
+            Assert.False(replayService.IsPlaying);
+            replayService.FinalizeInScene();
+            Assert.False(container.Resolve<ReplayFileManager>().IsOpen);
+        }
+
+        /// <summary>
+        /// Nothing is recorded while the car stands still, and a jump of more than ten units is
+        /// shown as a jump, not blended across.
+        /// </summary>
+        [Fact]
+        public void AStillCarHoldsItsPlaceAndAJumpIsNotBlended()
+        {
+            Vector3 parked = new Vector3(5f, 0f, 5f);
+            Vector3 far = new Vector3(50f, 0f, 5f);
+            Record(40, (index, car) =>
+            {
+                if (index == 0 || index == 20)
+                    car.transform.position = index == 0 ? parked : far;
+            });
+
+            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration);
+            GameObject replayed = Assert.Single(spawned);
+
+            replayService.StartReplay(0f);
+            for (int frame = 0; frame < 20; frame++)
+            {
+                UnityPlayer.Frame();
+                Vector3 expected = replayService.CurrentReplayIndex < 20 ? parked : far;
+                Assert.Equal(expected, replayed.transform.position);
+            }
+        }
+
+        /// <summary>
+        /// An object spawned while recording is recorded from then on, and one destroyed keeps what
+        /// it recorded before; both are spawned again for the replay.
+        /// </summary>
+        [Fact]
+        public void ObjectsSpawnedOrDestroyedWhileRecordingAreReplayed()
+        {
+            GameObject late = null;
+            Record(40, (index, car) =>
+            {
+                MoveAlongLine(index, car);
+                if (index == 10)
+                    late = container.Resolve<ISpawnService>().Spawn("ReplayCar");
+                if (late != null)
+                    late.transform.position = new Vector3(-index, 0f, 0f);
+                if (index == 20)
+                    UnityEngine.Object.Destroy(car);
+            });
+
+            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration);
+
+            Assert.Equal(2, spawned.Count);
+            replayService.StartReplay(0.75f);
+            UnityPlayer.Frame();
+            int index = replayService.CurrentReplayIndex;
+            Assert.Equal(PositionAt(20), spawned[0].transform.position);
+            Assert.Equal(new Vector3(-index, 0f, 0f), spawned[1].transform.position);
+        }
+
+        /// <summary>
+        /// The replay panel's play and pause buttons start and stop the replay, a position picked
+        /// on its slider while paused is shown, and the slider and time follow the replay.
+        /// </summary>
+        [Fact]
+        public void TheReplayPanelPlaysPausesAndMovesTheReplayAndFollowsIt()
+        {
+            Record(60, MoveAlongLine);
+            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration);
+            GameObject car = Assert.Single(spawned);
+            container.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With());
+            container.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With());
+
+            var descriptor = new GameObject("ReplayPanel").AddComponent<HDES_Replay>();
+            descriptor.playButton = new GameObject("Play").AddComponent<HEventButton>();
+            descriptor.pauseButton = new GameObject("Pause").AddComponent<HEventButton>();
+            descriptor.slider = new GameObject("Slider").AddComponent<HSlider>();
+            descriptor.slider.slider = descriptor.slider.gameObject.AddComponent<Slider>();
+            descriptor.replayTime = new GameObject("Time").AddComponent<Text>();
+            container.InstantiateComponent<HCOM_Replay>(descriptor.gameObject).InitializeComponent(null, descriptor);
+
+            descriptor.playButton.OnPointerClick(null);
+            UnityPlayer.Run(10);
+            Assert.True(replayService.IsPlaying);
+            Assert.Equal((float)replayService.CurrentReplayIndex / 59, descriptor.slider.Value, 4);
+            Assert.Equal("00:00 / 00:01", descriptor.replayTime.text);
+
+            descriptor.pauseButton.OnPointerClick(null);
+            int pausedAt = replayService.CurrentReplayIndex;
+            UnityPlayer.Run(5);
+            Assert.Equal(pausedAt, replayService.CurrentReplayIndex);
+
+            descriptor.slider.OnPointerDown(null);
+            UnityPlayer.Frame();
+            descriptor.slider.slider.value = 0.5f;
+            descriptor.slider.OnPointerClick(null);
+            UnityPlayer.Frame();
+            Assert.Equal(29, replayService.CurrentReplayIndex);
+            Assert.True(Vector3.Distance(PositionAt(29), car.transform.position) < 1e-3f);
+            Assert.Equal(29f / 59, descriptor.slider.Value, 4);
+            Assert.False(replayService.IsPlaying);
+        }
+
+        /// <summary>
+        /// The replay's general panel shows the recorded session and the simulator it came from,
+        /// leaves the student empty when none was recorded, and its exit button leaves the session.
+        /// </summary>
+        [Fact]
+        public void TheGeneralPanelShowsTheRecordedSessionAndItsExitLeavesIt()
+        {
+            Record(20, MoveAlongLine);
+            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration);
+            contextVariables["Remote_Serial_Number"] = "SN-7";
+            contextVariables["Remote_IP"] = "127.0.0.1";
+            container.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With());
+            container.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With());
+            container.DeclareSignal<ExitGUIControlSignal>();
+            bool exited = false;
+            container.Resolve<ExitGUIControlSignal>().Listen(() => exited = true);
+
+            var descriptor = new GameObject("GeneralPanel").AddComponent<HDES_Replay_GeneralPanel>();
+            foreach (string text in new[] { "SimulatorText", "IPText", "DateText", "HourText", "StudentNameText" })
+                typeof(HDES_Replay_GeneralPanel).GetField(text).SetValue(descriptor, new GameObject(text).AddComponent<Text>());
+            descriptor.ExitSession = new GameObject("Exit").AddComponent<Button>();
+            container.InstantiateComponent<HCOM_Replay_GeneralPanel>(descriptor.gameObject).InitializeComponent(null, descriptor);
+
+            Assert.Equal("SN-7", descriptor.SimulatorText.text);
+            Assert.Equal("IP 127.0.0.1", descriptor.IPText.text);
+            Assert.Equal(DateTime.Now.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture), descriptor.DateText.text);
+            Assert.Matches("^[0-2][0-9]:[0-5][0-9]$", descriptor.HourText.text);
+            Assert.True(string.IsNullOrEmpty(descriptor.StudentNameText.text));
+
+            descriptor.ExitSession.onClick.Invoke();
+            Assert.True(exited);
+        }
+
+        /// <summary>
+        /// Recorders are added where they find what they record: a cyclist's turning and its
+        /// particles are recorded and replayed, a car gets neither recorder.
+        /// </summary>
+        [Fact]
+        public void RecordersAreAddedWhereTheyFindWhatTheyRecord()
+        {
+            GameObject cyclist = null;
+            Animator animator = null;
+            Record(40, (index, car) =>
+            {
+                animator.SetFloat(ReplayCyclistAnimationRecorder.TurningCoefId, index * 0.1f);
+                if (index == 20)
+                    cyclist.GetComponent<ParticleSystem>().Stop();
+            }, () =>
+            {
+                GameObject car = UnityEngine.Object.FindObjectOfType<ReplayIdentity>().gameObject;
+                Assert.Null(ReplayBaseRecorder.AddRecorder<ReplayCyclistAnimationRecorder>(car, container));
+                Assert.Null(ReplayBaseRecorder.AddRecorder<ReplayParticleSystemRecorder>(car, container));
+
+                cyclist = container.InstantiatePrefabResource("ReplayCyclist");
+                cyclist.GetComponent<ParticleSystem>().Play();
+                animator = cyclist.GetComponent<Animator>();
+                Assert.NotNull(ReplayBaseRecorder.AddRecorder<ReplayCyclistAnimationRecorder>(cyclist, container));
+                Assert.NotNull(ReplayBaseRecorder.AddRecorder<ReplayParticleSystemRecorder>(cyclist, container));
+            });
+
+            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration, "ReplayCar", "ReplayCyclist");
+            GameObject replayed = spawned.Find(go => go.GetComponent<ParticleSystem>() != null);
+            Assert.Null(spawned.Find(go => go != replayed).GetComponent<ReplayCyclistAnimationPlayer>());
+
+            replayService.StartReplay(0f);
+            for (int frame = 0; frame < 20; frame++)
+            {
+                UnityPlayer.Frame();
+                int index = replayService.CurrentReplayIndex;
+                Assert.Equal(index * 0.1f, replayed.GetComponent<Animator>().GetFloat(ReplayCyclistAnimationRecorder.TurningCoefId), 3);
+                Assert.Equal(index < 20, replayed.GetComponent<ParticleSystem>().isPlaying);
+            }
+        }
+
+        /// <summary>
+        /// The user vehicle's parts: its wheels turn, an optional part shows and a light switches
+        /// on and off as recorded, each sampled at its recorder's rate (wheels 30, lights 10 and
+        /// optional parts once per second, at 50 steps per second).
+        /// </summary>
+        [Fact]
+        public void AVehiclesWheelsOptionalPartsAndLightsAreReplayedAtTheirRates()
+        {
+            GameObject truck = null;
+            Record(60, (index, car) =>
+            {
+                truck.transform.Find("Wheel").localEulerAngles = new Vector3(index * 5f, 0f, 0f);
+                truck.transform.Find("Beacon").gameObject.SetActive(index >= 10);
+                truck.transform.Find("Brake").GetComponent<Light>().enabled = index >= 20 && index < 30;
+            }, () =>
+            {
+                truck = container.InstantiatePrefabResource("ReplayTruck");
+                Assert.NotNull(ReplayBaseRecorder.AddRecorder<ReplayUserVehicleWheelRecorder>(truck, container));
+                Assert.NotNull(ReplayBaseRecorder.AddRecorder<ReplayUserVehicleOptionalGoRecorder>(truck, container));
+                Assert.NotNull(ReplayBaseRecorder.AddRecorder<ReplayUserVehicleLightsRecorder>(truck, container));
+            });
+
+            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration, "ReplayCar", "ReplayTruck");
+            GameObject replayed = spawned.Find(go => go.GetComponent<WheelsDescriptor>() != null);
+
+            replayService.StartReplay(0f);
+            for (UnityPlayer.Frame(); replayService.IsPlaying; UnityPlayer.Frame())
+            {
+                int index = replayService.CurrentReplayIndex;
+                Assert.True(Quaternion.Angle(Quaternion.Euler(index / 2 * 2 * 5f, 0f, 0f), replayed.transform.Find("Wheel").rotation) < 0.1f, "index " + index);
+                Assert.Equal(index >= 50, replayed.transform.Find("Beacon").gameObject.activeSelf);
+                Assert.Equal(index >= 20 && index < 30, replayed.transform.Find("Brake").GetComponent<Light>().enabled);
+            }
+            Assert.Equal(59, replayService.CurrentReplayIndex);
+        }
+
+        /// <summary>
+        /// A traffic crash's vehicles are replayed, and when the crash is removed while recording
+        /// its vehicles are parked where the scenery keeps unused assets, one rate step (30) after
+        /// its last entry.
+        /// </summary>
+        [Fact]
+        public void ARemovedTrafficCrashParksItsVehiclesOneRateStepAfterItsLastEntry()
+        {
+            var scenery = new GameObject("Scenery").AddComponent<SceneryData>();
+            scenery.unusedAssetsPosition = new Vector3(0f, -100f, 0f);
+            container.Bind<ISceneryService>().FromInstance(Fake<ISceneryService>.With(("get_SceneryData", a => scenery)));
+            GameObject crash = null;
+            Record(80, (index, car) =>
+            {
+                if (index <= 20)
+                    crash.transform.GetChild(1).position = new Vector3(index, 0f, 0f);
+                if (index == 20)
+                    UnityEngine.Object.Destroy(crash);
+            }, () =>
+            {
+                crash = container.InstantiatePrefabResource("ReplayTrafficCrash");
+                Assert.NotNull(ReplayBaseRecorder.AddRecorder<ReplayTrafficCrashRecorder>(crash, container));
+            });
+
+            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration, "ReplayCar", "ReplayTrafficCrash");
+            Transform carB = spawned.Find(go => go.transform.childCount == 2).transform.GetChild(1);
+
+            Assert.True(replayService.IsServiceReady);
+            replayService.StartReplay(0.26f);
+            for (UnityPlayer.Frame(); replayService.IsPlaying; UnityPlayer.Frame())
+            {
+                int index = replayService.CurrentReplayIndex;
+                Vector3 expected = index < 50 ? new Vector3(20f, 0f, 0f) : scenery.unusedAssetsPosition;
+                Assert.Equal(expected, carB.position);
+            }
+        }
+
+        [Fact]
+        public void AReplayWhosePrefabIsNotRegisteredNeverBecomesReady()
+        {
+            Record(20, MoveAlongLine);
+
+            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration, "ReplayCyclist");
+            UnityPlayer.Run(3);
+
+            Assert.False(replayService.IsServiceReady);
+            Assert.Empty(spawned);
+        }
+
+        [Fact]
+        public void TheReplayServiceFailsWhenNoReplayFileIsOpen()
+        {
+            var failures = new List<(int, int, string)>();
+            var replayService = container.InstantiateComponent<ReplaySceneService>(new GameObject("ReplayService"));
+            replayService.OnServiceFailed += (s, group, code, reason) => failures.Add((group, code, reason));
+
+            replayService.InitializeInScene(null);
+
+            Assert.Equal((36, 6, "binary_reader_null"), Assert.Single(failures));
+        }
+
+        /// <summary>
+        /// A missing file and a file that is no replay both fail the plugin (file not found) and
+        /// leave no file open.
+        /// </summary>
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TheReplayPluginFailsOnAMissingOrForeignFile(bool foreignFile)
+        {
+            if (foreignFile)
+                File.WriteAllText(replayPath, "telemetry;1;2;3");
+            contextVariables["ReplayFilePath"] = replayPath;
+            var plugin = container.Instantiate<ReplayExerciseConfigurationPlugin>();
+            var errors = new List<(int, int)>();
+            plugin.OnPluginError += (group, code, reason) => errors.Add((group, code));
+
+            Assert.Throws<FileNotFoundException>(() => plugin.Initialize(null));
+
+            Assert.Equal((43, 5), Assert.Single(errors));
+            Assert.False(container.Resolve<ReplayFileManager>().IsOpen);
+        }
+    }
+}
