@@ -290,6 +290,28 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void AnFsmPublishesItsMessageOnTheEventHubToItsSubscribers()
+        {
+            DiContainer container = ComposeServices();
+            container.Bind<TellaDor.ZMS.IEventHUB>().To<TellaDor.ZMS.EventHUB>().AsSingle();
+            var received = new List<ScriptableObject>();
+            Action<ScriptableObject> handler = received.Add;
+            container.Resolve<TellaDor.ZMS.IEventHUB>().Subscribe(handler);
+
+            PlayMakerFSM fsm = Fsm(container,
+                "<fsm name='Hub' start='Idle'><variables><object name='Message'/></variables>"
+                + "<state name='Idle'><transition event='Publish' to='Publish'/></state>"
+                + "<state name='Publish'><action type='TellaDor.PlayMaker.Actions.EventHUBAction'>"
+                + "<field name='message' var='Message'/></action></state></fsm>");
+            PopUpData message = ScriptableObject.CreateInstance<PopUpData>();
+            fsm.FsmVariables.GetFsmObject("Message").Value = message;
+            Send(fsm, "Publish");
+
+            Assert.Same(message, received.Single());
+            GC.KeepAlive(handler);
+        }
+
+        [Fact]
         public void TheSessionBatchRunsInTheApplicationFolderAndTheRestartStartsTheSimulatorAgainThenQuits()
         {
             DiContainer container = ComposeServices();
