@@ -1,0 +1,48 @@
+using TellaDor.Services.AWSCamera;
+using UnityEngine;
+using Zenject;
+
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// Binds the cameras of a simulation scene: the camera settings and behaviours, the logic
+    /// camera and precipitation templates with their factories, the camera system, the pivots, the
+    /// weather effect handlers and the PI/PO camera service.
+    /// </summary>
+    public class AWSCameraInstaller : MonoInstaller
+    {
+        public LogicCameraSetting[] cameraSettings;
+        public AbstractCameraBehaviourData[] cameraBehaviours;
+
+        public GameObject logicCameraTemplate;
+        public GameObject environmentCameraTemplate;
+        public GameObject vehicleCameraTemplate;
+        public GameObject effectsCameraTemplate;
+        public GameObject globalCameraTemplate;
+        public EnvironmentEffectsRoot environmentEffectsRootTemplate;
+        public string rainShader;
+
+        public override void InstallBindings()
+        {
+            Container.BindInstance(cameraSettings);
+            Container.BindInstance(cameraBehaviours);
+            Container.Bind<GameObject>().WithId("environmentCameraTemplate").FromInstance(environmentCameraTemplate);
+            Container.Bind<GameObject>().WithId("vehicleCameraTemplate").FromInstance(vehicleCameraTemplate);
+            Container.Bind<GameObject>().WithId("effectsCameraTemplate").FromInstance(effectsCameraTemplate);
+            Container.Bind<GameObject>().WithId("globalCameraTemplate").FromInstance(globalCameraTemplate);
+            Container.Bind<Shader>().WithId("rainShader").FromInstance(Shader.Find(rainShader));
+            Container.BindInstance(environmentEffectsRootTemplate);
+
+            Container.Bind<IFactory<LogicCameraSetting, LogicCamera>>().FromMethod(context => new LogicCameraFactory(context.Container, logicCameraTemplate)).AsSingle();
+            Container.Bind<IFactory<LogicCameraSetting, LogicCamera, EnvironmentEffectsRoot>>().To<RainRootFactory>().AsSingle();
+            Container.Bind<IAWSCameraSystem>().To<AWSCameraSystem>().AsSingle();
+            Container.Bind<PivotHandler>().AsSingle();
+
+            Container.Bind<ICameraEffectHandler>().To<RainyEffectHandler>().AsSingle();
+            Container.Bind<ICameraEffectHandler>().To<HailEffectHandler>().AsSingle();
+            Container.Bind<ICameraEffectHandler>().To<SnowEffectHandler>().AsSingle();
+
+            Container.Bind(typeof(IAWSCameraService), typeof(IAWSPIPOCameraService), typeof(ISceneService)).To<AWSPIPOCameraService>().FromNewComponentOnNewGameObject().AsSingle();
+        }
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+using System.Collections.Generic;
+
+namespace TellaDor.Services.EnvironmentService
+{
+    /// <summary>
+    /// Initialises the modifier managers when built and keeps the ones whose modifier is enabled.
+    /// Dispose disposes every manager and forgets the enabled ones.
+    /// </summary>
+    public class ManagersEnvironmentHandler : IDisposable
+    {
+        private List<IModifiersManager> _modifiersManagers;
+        private List<IModifiersManager> _modifiersManagersEnabled = new List<IModifiersManager>();
+
+        /// <summary>
+        /// The environment components must exist before this, since managers read them in
+        /// Initialize.
+        /// </summary>
+        public ManagersEnvironmentHandler(List<IModifiersManager> modifiersManagers)
+        {
+            _modifiersManagers = modifiersManagers;
+            foreach (IModifiersManager manager in _modifiersManagers)
+            {
+                if (ObjectUtil.IsNotNull(manager))
+                    manager.Initialize();
+            }
+        }
+
+        public List<IModifiersManager> ModifiersManagersEnabled
+        {
+            get { return _modifiersManagersEnabled; }
+        }
+
+        public void Dispose()
+        {
+            foreach (IModifiersManager manager in _modifiersManagers)
+            {
+                if (ObjectUtil.IsNotNull(manager))
+                    manager.Dispose();
+            }
+            _modifiersManagersEnabled.Clear();
+        }
+    }
+}
