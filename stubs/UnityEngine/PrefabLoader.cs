@@ -25,6 +25,8 @@
 // A ScriptableObject, "<name>.asset":
 //   <ScriptableObject type="Ns.RearviewConfiguration"> fields as above (resource/null references only) </ScriptableObject>
 // It is created with its fields set, then gets Awake and OnEnable.
+//
+// A material, "<name>.mat":  <Material shader="Particles/Additive"/>  (its shader by name, no properties)
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -63,6 +65,12 @@ namespace UnityEngine
             foreach (Pending p in pending)
                 if (p.Target is ISerializationCallbackReceiver r) r.OnAfterDeserialize();
             return root;
+        }
+
+        internal static Material LoadMaterial(string file, string name)
+        {
+            XmlElement def = ReadRoot(file, "Material");
+            return new Material(Shader.Find(def.GetAttribute("shader"))) { name = name };
         }
 
         internal static ScriptableObject LoadScriptableObject(string file, string name)
