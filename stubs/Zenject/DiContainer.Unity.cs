@@ -25,6 +25,13 @@ namespace Zenject
 
         public GameObject InstantiatePrefab(Object prefab, Transform parentTransform)
         {
+            return InstantiatePrefab(prefab, parentTransform, null);
+        }
+
+        /// <summary>onCopied sees the copy before it is injected (a singleton made from it is known by then,
+        /// so members injected into the copy may refer back to it, as in Zenject).</summary>
+        internal GameObject InstantiatePrefab(Object prefab, Transform parentTransform, Action<GameObject> onCopied)
+        {
             GameObject source = prefab as GameObject;
             if (source == null && prefab is Component)
             {
@@ -46,6 +53,7 @@ namespace Zenject
             {
                 source.SetActive(wasActive);
             }
+            onCopied?.Invoke(copy);
             InjectGameObject(copy);
             copy.SetActive(wasActive);
             return copy;
@@ -80,11 +88,17 @@ namespace Zenject
 
         public Component InstantiateComponent(Type componentType, GameObject gameObject)
         {
+            return InstantiateComponent(componentType, gameObject, null);
+        }
+
+        internal Component InstantiateComponent(Type componentType, GameObject gameObject, Action<object> onCreated)
+        {
             if (componentType == null || !typeof(Component).IsAssignableFrom(componentType))
             {
                 throw new ZenjectException("InstantiateComponent was given '" + componentType + "', which is not a component type.");
             }
             Component component = gameObject.AddComponent(componentType);
+            onCreated?.Invoke(component);
             Inject(component);
             return component;
         }

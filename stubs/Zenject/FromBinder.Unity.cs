@@ -8,10 +8,12 @@ namespace Zenject
 {
     public partial class FromBinder
     {
-        /// <summary>Instantiates (and injects) the prefab and takes the concrete type from the copy.</summary>
+        /// <summary>Instantiates (and injects) the prefab and takes the concrete type from the copy; a singleton is
+        /// known before the copy is injected, so the copy's members may depend back on it.</summary>
         public ScopeBinder FromPrefab(Object prefab)
         {
-            Info.SetCreator("prefab", prefab, (c, type, ctx, onCreated) => FindIn(c.InstantiatePrefab(prefab), type));
+            Info.SetCreator("prefab", prefab, (c, type, ctx, onCreated) =>
+                FindIn(c.InstantiatePrefab(prefab, null, copy => onCreated?.Invoke(FindIn(copy, type))), type));
             return this;
         }
 
@@ -24,7 +26,7 @@ namespace Zenject
         public ScopeBinder FromPrefabResource(string resourcePath)
         {
             Info.SetCreator("prefabResource", resourcePath,
-                (c, type, ctx, onCreated) => FindIn(c.InstantiatePrefab(DiContainer.LoadPrefab(resourcePath)), type));
+                (c, type, ctx, onCreated) => FindIn(c.InstantiatePrefab(DiContainer.LoadPrefab(resourcePath), null, copy => onCreated?.Invoke(FindIn(copy, type))), type));
             return this;
         }
 
@@ -59,7 +61,7 @@ namespace Zenject
         public ScopeBinder FromNewComponentOnNewGameObject()
         {
             Info.SetCreator("newComponentOnNewGameObject", null,
-                (c, type, ctx, onCreated) => c.InstantiateComponent(type, new GameObject(type.Name)));
+                (c, type, ctx, onCreated) => c.InstantiateComponent(type, new GameObject(type.Name), onCreated));
             return this;
         }
 
