@@ -433,7 +433,7 @@ namespace TellaDor.Services.EnvironmentService
                 {
                     WindModifier windModifier = (WindModifier)_envSettingsDefault.GetModifierEnvironment(TModifiers.WIND);
                     windModifier.IntensityContext = (TIntensity)Enum.Parse(typeof(TIntensity), windIntensityString);
-                    windModifier.SetsModifier[(int)windModifier.DefaultIntensity].DefaultDirection = (TDirection)Enum.Parse(typeof(TDirection), windDirectionString);
+                    windModifier.SetsModifier[(int)windModifier.IntensityContext].DefaultDirection = (TDirection)Enum.Parse(typeof(TDirection), windDirectionString);
                     List<TModifiers> modifiersList = _envSettingsDefault.GetModifiersEnvironmentType("WIND");
                     SetEnvironment(modifiersList);
                 }
