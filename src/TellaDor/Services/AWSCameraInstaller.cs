@@ -31,7 +31,10 @@ namespace TellaDor.Services
             Container.Bind<GameObject>().WithId("effectsCameraTemplate").FromInstance(effectsCameraTemplate);
             Container.Bind<GameObject>().WithId("globalCameraTemplate").FromInstance(globalCameraTemplate);
             Container.Bind<Shader>().WithId("rainShader").FromInstance(Shader.Find(rainShader));
-            Container.BindInstance(environmentEffectsRootTemplate);
+            // Each logic camera gets its own precipitation root from the template; the weather
+            // effect handlers drive the scene's one live root.
+            Container.BindInstance(environmentEffectsRootTemplate).WhenInjectedInto<RainRootFactory>();
+            Container.Bind<EnvironmentEffectsRoot>().FromComponentInNewPrefab(environmentEffectsRootTemplate).AsSingle().WhenInjectedInto<AbstractCameraEffectHandler>();
 
             Container.Bind<IFactory<LogicCameraSetting, LogicCamera>>().FromMethod(context => new LogicCameraFactory(context.Container, logicCameraTemplate)).AsSingle();
             Container.Bind<IFactory<LogicCameraSetting, LogicCamera, EnvironmentEffectsRoot>>().To<RainRootFactory>().AsSingle();
