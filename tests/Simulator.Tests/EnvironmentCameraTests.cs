@@ -1,10 +1,21 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using HutongGames.PlayMaker;
 using TellaDor;
+using TellaDor.Configuration;
 using TellaDor.Services;
+using TellaDor.Services.Network.Messages;
+using TellaDor.Services.AWSCamera;
+using TellaDor.Services.EnvironmentService;
+using TellaDor.Services.VR;
+using TellaDor.SimulatorModes;
+using TellaDor.Vehicles;
 using UnityEngine;
+using VehicleDynamics;
 using Xunit;
 using Zenject;
+using Object = UnityEngine.Object;
 using static Simulator.Tests.GuiServiceTests;
 
 namespace Simulator.Tests
@@ -16,6 +27,306 @@ namespace Simulator.Tests
     [Collection("Unity")]
     public class EnvironmentCameraTests
     {
+        #region Simulation scene
+
+        /// <summary>
+        /// What the rest of the program hands the environment and the cameras: the product's
+        /// configuration and screens, the session's exercise parameters, a user vehicle (its model
+        /// with the camera pivots) that is ready at once, the scenery without camera settings of its
+        /// own, and the services of other areas that stay silent.
+        /// </summary>
+        private class SceneBindings : MonoInstaller
+        {
+            public Dictionary<string, string> exerciseParameters = new Dictionary<string, string>();
+            public GameObject vehicle;
+            public bool instructor;
+            public List<(NetMessageType type, BaseNetMessage message)> sentToServer = new List<(NetMessageType, BaseNetMessage)>();
+            public Dictionary<NetMessageType, NetMessageDelegate<BaseNetMessage>> clientHandlers = new Dictionary<NetMessageType, NetMessageDelegate<BaseNetMessage>>();
+
+            public override void InstallBindings()
+            {
+                Container.Bind<ServiceHelper>().AsSingle();
+                Container.Bind<IConfiguration>().FromInstance(new ConfigurationFromFile("ST"));
+                Container.Bind<IGlobalVRService>().FromInstance(Fake<IGlobalVRService>.With());
+                Container.Bind<IGlobalCameraService>().To<GlobalCameraService>().AsSingle();
+                Container.Bind<IContextService>().FromInstance(Fake<IContextService>.With(("get_CurrentExerciseParameteres", a => exerciseParameters)));
+                IUserVehicle userVehicle = Fake<IUserVehicle>.With(("get_Model3D", a => vehicle));
+                Container.Bind<IVehicleService>().FromInstance(Fake<IVehicleService>.With(
+                    ("SubscribeVehicleReady", a => { ((Action)a[0])(); return null; }),
+                    ("get_MainVehicle", a => userVehicle)));
+                Container.Bind<IInputService>().FromInstance(Fake<IInputService>.With());
+                Container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
+                    ("ClientSendMessageToServer", a => { sentToServer.Add(((NetMessageType)a[0], (BaseNetMessage)a[1])); return null; }),
+                    ("RegisterClientMessageHandler", a => { clientHandlers[(NetMessageType)a[0]] = (NetMessageDelegate<BaseNetMessage>)a[1]; return null; })));
+                SceneryData sceneryData = new GameObject("Scenery").AddComponent<SceneryData>();
+                Container.Bind<ISceneryService>().FromInstance(Fake<ISceneryService>.With(("get_SceneryData", a => sceneryData)));
+                Container.Bind<ISimulatorModes>().FromInstance(Fake<ISimulatorModes>.With(("IsInstructorMode", a => instructor)));
+                Container.Bind<ICoroutineService>().FromInstance(Fake<ICoroutineService>.With());
+                Container.Bind<IDataBusService>().FromInstance(Fake<IDataBusService>.With());
+            }
+        }
+
+        private SceneBindings bindings;
+
+        /// <summary>
+        /// A truck model 100 m along x with two external camera pivots, left and right of it.
+        /// </summary>
+        private static GameObject Truck()
+        {
+            var truck = new GameObject("Truck");
+            truck.transform.position = new Vector3(100f, 0f, 0f);
+            AddPivot(truck, "ExternalLeft", PIVOT_TYPE.EXTERNAL, new Vector3(-5f, 2f, 0f));
+            AddPivot(truck, "ExternalRight", PIVOT_TYPE.EXTERNAL, new Vector3(5f, 2f, 0f));
+            return truck;
+        }
+
+        private static Pivot AddPivot(GameObject parent, string id, PIVOT_TYPE type, Vector3 localPosition)
+        {
+            Pivot pivot = new GameObject(id).AddComponent<Pivot>();
+            pivot.transform.SetParent(parent.transform, false);
+            pivot.transform.localPosition = localPosition;
+            pivot.Id = id;
+            pivot.Pivots.Add(new PivotTypeIsUsed(type, true));
+            return pivot;
+        }
+
+        /// <summary>
+        /// The simulation scene's context with the scene's bindings and the camera and environment
+        /// installers of the data folder; the global camera service has read the product's screens.
+        /// </summary>
+        private DiContainer InstallScene(Dictionary<string, string> exerciseParameters, bool instructor = false)
+        {
+            UnityPlayer.Reset();
+            Application.dataPath = DataPath();
+            var contextObject = new GameObject("SceneContext");
+            contextObject.SetActive(false);
+            var context = contextObject.AddComponent<SceneContext>();
+            bindings = contextObject.AddComponent<SceneBindings>();
+            bindings.vehicle = Truck();
+            bindings.exerciseParameters = exerciseParameters;
+            bindings.instructor = instructor;
+            var cameraInstaller = Object.Instantiate(Resources.Load<GameObject>("CameraInstaller")).GetComponent<AWSCameraInstaller>();
+            var environmentInstaller = Object.Instantiate(Resources.Load<GameObject>("EnvironmentInstaller")).GetComponent<EnvironmentInstaller>();
+            context.Installers = new MonoInstaller[] { bindings, cameraInstaller, environmentInstaller };
+            contextObject.SetActive(true);
+            context.Container.Resolve<IGlobalCameraService>().GlobalInitialization();
+            return context.Container;
+        }
+
+        /// <summary>
+        /// The scene services in their order, the cameras before the environment, and a frame.
+        /// </summary>
+        private static void StartScene(DiContainer container)
+        {
+            IExerciseConfiguration exercise = Fake<IExerciseConfiguration>.With();
+            var cameraService = container.Resolve<IAWSPIPOCameraService>();
+            cameraService.InitializeInScene(exercise);
+            container.Resolve<IEnvironmentService>().InitializeInScene(exercise);
+            UnityPlayer.Frame();
+            Assert.True(cameraService.IsServiceReady);
+            Assert.True(container.Resolve<IEnvironmentService>().IsServiceReady);
+        }
+
+        #endregion
+
+        #region Environment (J17)
+
+        /// <summary>
+        /// The precipitation cones the weather effect handlers drive (the logic cameras' own roots
+        /// follow their camera).
+        /// </summary>
+        private static GameObject[] WeatherCones()
+        {
+            EnvironmentEffectsRoot root = Object.FindObjectsOfType<EnvironmentEffectsRoot>().Single(r => r.RainConeGameObject.LogicCamera == null);
+            return root.RainConeGameObject.ConeObjects.ToArray();
+        }
+
+        [Fact]
+        public void TheExercisesSnowAtItsIntensityReachesTheSceneAndTheCamerasStepsDownAndGivesWayUnderACeiling()
+        {
+            DiContainer container = InstallScene(new Dictionary<string, string>
+            {
+                { "DAYTIME", "NIGHT" }, { "WEATHER_TYPE", "SNOW" }, { "WEATHER_INTENSITY", "HIGH" }
+            });
+            StartScene(container);
+            var environment = container.Resolve<IEnvironmentService>();
+            int refused = 0;
+            environment.OnValidateFail += () => refused++;
+
+            Assert.Equal(TDaytime.NIGHT, environment.EnvironmentConfig.CurrentDaytime);
+            Assert.Equal(TWeather.SNOW, environment.EnvironmentConfig.CurrentWeather);
+            Assert.Equal(TIntensity.HIGH, environment.EnvironmentConfig.CurrentIntensity);
+            Assert.Equal(TAmbient.CLOUDY, environment.EnvironmentConfig.CurrentAmbient);
+            Assert.Equal(1f, Shader.GetGlobalFloat("_SnowIntensity"));
+            Assert.All(WeatherCones(), cone => Assert.True(cone.activeSelf));
+
+            // One level down at a time, the far cone off at LOW; below LOW is refused.
+            environment.DownIntensity();
+            Assert.Equal(0.6f, Shader.GetGlobalFloat("_SnowIntensity"));
+            environment.DownIntensity();
+            Assert.Equal(TIntensity.LOW, environment.EnvironmentConfig.CurrentIntensity);
+            Assert.Equal(0.3f, Shader.GetGlobalFloat("_SnowIntensity"));
+            Assert.Equal(new[] { false, true }, WeatherCones().Select(cone => cone.activeSelf));
+            environment.DownIntensity();
+            Assert.Equal(1, refused);
+            Assert.Equal(TIntensity.LOW, environment.EnvironmentConfig.CurrentIntensity);
+            Assert.Equal(0.3f, Shader.GetGlobalFloat("_SnowIntensity"));
+
+            // Under a ceiling the main camera sees no snow and none can be chosen; out of it the
+            // snow comes back as it was.
+            var perception = ((LogicCamera)container.Resolve<IAWSPIPOCameraService>().PILogicCamera).PerceptionController;
+            perception.OnTunnel();
+            Assert.Equal(TWeather.CLOUDY, environment.EnvironmentConfig.CurrentWeather);
+            Assert.Equal(0f, Shader.GetGlobalFloat("_SnowIntensity"));
+            environment.SetModifier(TWeather.SNOW);
+            Assert.Equal(2, refused);
+            Assert.Equal(TWeather.CLOUDY, environment.EnvironmentConfig.CurrentWeather);
+
+            perception.OnTunnel();
+            Assert.Equal(TWeather.SNOW, environment.EnvironmentConfig.CurrentWeather);
+            Assert.Equal(TIntensity.LOW, environment.EnvironmentConfig.CurrentIntensity);
+            Assert.Equal(0.3f, Shader.GetGlobalFloat("_SnowIntensity"));
+        }
+
+
+        [Fact]
+        public void RainLightsTheReflectionsOfBothCamerasUntilAnotherWeatherRevertsItAndWeathersWithoutIntensityRefuseSteps()
+        {
+            DiContainer container = InstallScene(new Dictionary<string, string>());
+            StartScene(container);
+            var environment = container.Resolve<IEnvironmentService>();
+            var cameras = container.Resolve<IAWSPIPOCameraService>();
+            Func<ILogicCamera, bool> reflections = camera => camera.EnvironmentCameras[0].GetComponent<UnityEngine.PostProcessing.PostProcessingBehaviour>().profile.screenSpaceReflection.enabled;
+            var enabled = new List<TModifiers>();
+            var disabled = new List<TModifiers>();
+            environment.OnModifierEnabled += m => enabled.Add(m.ModifierType);
+            environment.OnModifierDisabled += m => disabled.Add(m.ModifierType);
+            int refused = 0;
+            environment.OnValidateFail += () => refused++;
+
+            // Sunny by default: no intensity to step.
+            Assert.Equal(TWeather.SUNNY, environment.EnvironmentConfig.CurrentWeather);
+            environment.UpIntensity();
+            Assert.Equal(1, refused);
+            Assert.Equal(TIntensity.NONE, environment.EnvironmentConfig.CurrentIntensity);
+
+            environment.SetModifier(TWeather.RAINY);
+            Assert.Equal(TIntensity.LOW, environment.EnvironmentConfig.CurrentIntensity);
+            Assert.True(reflections(cameras.PILogicCamera));
+            Assert.True(reflections(cameras.POLogicCamera));
+            environment.UpIntensity();
+            Assert.Equal(TIntensity.MODERATE, environment.EnvironmentConfig.CurrentIntensity);
+
+            environment.SetModifier(TWeather.SUNNY);
+            Assert.Equal(TIntensity.NONE, environment.EnvironmentConfig.CurrentIntensity);
+            Assert.False(reflections(cameras.PILogicCamera));
+            Assert.False(reflections(cameras.POLogicCamera));
+            Assert.DoesNotContain(environment.EnvironmentConfig.ModifiersApplied, m => m.ModifierType == TModifiers.RAINY);
+
+            // A road modifier is a toggle: the second request switches it off.
+            environment.SetModifier(TModifier.FOG);
+            Assert.Contains(environment.EnvironmentConfig.ModifiersApplied, m => m.ModifierType == TModifiers.FOG);
+            environment.SetModifier(TModifier.FOG);
+            Assert.DoesNotContain(environment.EnvironmentConfig.ModifiersApplied, m => m.ModifierType == TModifiers.FOG);
+            Assert.Equal(TModifiers.FOG, disabled.Last());
+            Assert.Equal(1, enabled.Count(m => m == TModifiers.FOG));
+        }
+
+        [Fact]
+        public void TheExercisesWindBlowsWithTheStrengthAndFromTheDirectionChosen()
+        {
+            DiContainer container = InstallScene(new Dictionary<string, string>
+            {
+                { "WIND_INTENSITY", "HIGH" }, { "WIND_DIRECTION", "EAST" }
+            });
+            StartScene(container);
+
+            WindZone wind = Object.FindObjectsOfType<WindZone>().Single();
+            Assert.Equal(1f, wind.windMain);
+            Assert.Equal(90f, wind.transform.rotation.eulerAngles.y, 3);
+        }
+
+        [Fact]
+        public void ChangesGoToTheServerAndTheInstructorStationAppliesThoseItReceives()
+        {
+            DiContainer container = InstallScene(new Dictionary<string, string>(), instructor: true);
+            StartScene(container);
+            var environment = container.Resolve<IEnvironmentService>();
+
+            bindings.sentToServer.Clear();
+            environment.SetModifier(TModifier.OIL);
+            Assert.Equal(new[] { NetMessageType.ENVIRONMENT_DAYTIME_WEATHER, NetMessageType.ENVIRONMENT_CHANGEPRESET }, bindings.sentToServer.Select(m => m.type));
+            Assert.Equal(TModifiers.OIL, ((ChangeEnvironmentPresetNetMessage)bindings.sentToServer[1].message).modifierType);
+
+            // What another station sent, as it comes off the wire.
+            var writer = new UnityEngine.Networking.NetworkWriter();
+            new EnvironmentConfigurationNetMessage(TDaytime.DUSK, TWeather.HAIL, TAmbient.CLOUDY, TIntensity.HIGH).Serialize(writer);
+            var received = new EnvironmentConfigurationNetMessage();
+            received.Deserialize(new UnityEngine.Networking.NetworkReader(writer));
+            bindings.clientHandlers[NetMessageType.ENVIRONMENT_DAYTIME_WEATHER](received);
+            bindings.clientHandlers[NetMessageType.ENVIRONMENT_CHANGEPRESET](new ChangeEnvironmentPresetNetMessage(TModifiers.FOG));
+
+            Assert.Equal(TDaytime.DUSK, environment.EnvironmentConfig.CurrentDaytime);
+            Assert.Equal(TWeather.HAIL, environment.EnvironmentConfig.CurrentWeather);
+            Assert.Equal(TIntensity.HIGH, environment.EnvironmentConfig.CurrentIntensity);
+            Assert.Contains(environment.EnvironmentConfig.ModifiersApplied, m => m.ModifierType == TModifiers.FOG);
+        }
+        #endregion
+
+        #region Cameras (J18)
+
+        [Fact]
+        public void ThePIPOCameraServiceMovesItsLogicCamerasThroughThePivotsAndSwitchesTheirBehaviours()
+        {
+            DiContainer container = InstallScene(new Dictionary<string, string>());
+            StartScene(container);
+            var service = container.Resolve<IAWSPIPOCameraService>();
+            var changes = new List<(ILogicCamera camera, Pivot pivot)>();
+            service.OnCameraPivotChanged += (camera, pivot, type) => changes.Add((camera, pivot));
+
+            // Both cameras start following the truck.
+            LogicCamera pi = (LogicCamera)service.PILogicCamera;
+            LogicCamera po = (LogicCamera)service.POLogicCamera;
+            Assert.Equal(LOGIC_CAMERAS.PI_EXTERNAL, pi.Setting.CameraType);
+            Assert.Equal(LOGIC_CAMERAS.PO_EXTERNAL, po.Setting.CameraType);
+            Assert.Single(pi.EnvironmentCameras);
+            Assert.Equal(CAMERA_BEHAVIOUR.SMOOTH_FOLLOW, pi.CurrentBehaviour.Behaviour);
+            Assert.Equal("SmoothFollow", pi.GetComponent<PlayMakerFSM>().ActiveStateName);
+            Assert.Equal(new Vector3(100f, 0f, 0f), pi.transform.position);
+            Assert.Equal(new Vector3(100f, 0f, 0f), po.transform.position);
+
+            // The next external pivot: the first for both cameras, then the next for the PI only.
+            service.NextLocalExternalCamera(APPLY_ON_CAMERA.BOTH);
+            UnityPlayer.Frame();
+            Assert.Equal(new Vector3(95f, 2f, 0f), pi.transform.position);
+            Assert.Equal(new Vector3(95f, 2f, 0f), po.transform.position);
+            Assert.Equal("Parent", pi.GetComponent<PlayMakerFSM>().ActiveStateName);
+            Assert.Equal("ExternalLeft", service.CurrentPivot.GetComponent<Pivot>().Id);
+
+            service.NextLocalExternalCamera(APPLY_ON_CAMERA.PI_CAMERA);
+            UnityPlayer.Frame();
+            Assert.Equal(new Vector3(105f, 2f, 0f), pi.transform.position);
+            Assert.Equal(new Vector3(95f, 2f, 0f), po.transform.position);
+            Assert.Equal(new[] { "ExternalLeft", "ExternalLeft", "ExternalRight" }, changes.Select(c => c.pivot.Id));
+            Assert.Equal(new ILogicCamera[] { pi, po, pi }, changes.Select(c => c.camera));
+
+            // Past the last pivot the PI starts over.
+            service.NextLocalExternalCamera(APPLY_ON_CAMERA.PI_CAMERA);
+            UnityPlayer.Frame();
+            Assert.Equal(new Vector3(95f, 2f, 0f), pi.transform.position);
+
+            // The free camera takes the input on the PO only.
+            service.ActivateFreeCamera(APPLY_ON_CAMERA.PO_CAMERA, bindings.vehicle);
+            UnityPlayer.Frame();
+            Assert.False(pi.EnableFreeCameraInputEvents);
+            Assert.True(po.EnableFreeCameraInputEvents);
+            Assert.Equal("Free", po.GetComponent<PlayMakerFSM>().ActiveStateName);
+            Assert.Equal("Parent", pi.GetComponent<PlayMakerFSM>().ActiveStateName);
+            Assert.Null(changes.Last().pivot);
+        }
+
+        #endregion
+
         #region Rear-view mirrors
 
         private Camera mainCamera;
