@@ -1,12 +1,13 @@
 using System;
+using System.Xml.Serialization;
 using TellaDor.Services;
 using TellaDor.Services.Infraction;
-using System.Xml.Serialization;
 
 /// <summary>
-/// One infraction of an exercise as the results record it (written into the session-end message):
-/// its id, when it happened and its text. The text is the infraction's locution key, or its
-/// localised text when a localisation is given.
+/// One infraction of the exercise as the results keep it: the infraction's code padded to three
+/// digits (the form the results tables look it up by), the time it was logged and its text, the
+/// localised locution when a localisation is given, else the locution key. The results hold its
+/// kinds (DrivingErrorHistoryLog), which are the ones written out.
 /// </summary>
 [Serializable]
 public class InfractionHistoryLog
@@ -16,25 +17,31 @@ public class InfractionHistoryLog
     /// </summary>
     public InfractionHistoryLog() { }
 
-    public InfractionHistoryLog(InfractionEventData infraction)
+    public InfractionHistoryLog(InfractionEventData infraction) : this(infraction, null) { }
+
+    public InfractionHistoryLog(InfractionEventData infraction, ILocalizationService localization)
     {
-        InfractionErrorId = infraction.Id.ToString();
-        // Local time, formatted like the remote log's timestamps (20240131235959).
-        InfractionTime = string.Format("{0:yyyyMMddHHmmss}", DateTime.Now);
-        InfractionBody = infraction.LocutionKey;
+        InfractionErrorId = ((int)infraction.Id).ToString("000");
+        InfractionTime = string.Format("{0:yyyy-MM-dd HH:mm:ss}", DateTime.Now);
+        InfractionBody = ObjectUtil.IsNotNull(localization) ? localization.Get(infraction.LocutionKey) : infraction.LocutionKey;
     }
 
-    public InfractionHistoryLog(InfractionEventData infraction, ILocalizationService localization) : this(infraction)
-    {
-        InfractionBody = localization.Get(infraction.LocutionKey);
-    }
-
-    [XmlElement("INFRACTION_ID")]
+    /// <summary>
+    /// The kinds of infraction record name the elements these are saved under, by overriding
+    /// them with their own attributes (XmlSerializer refuses an override whose attributes differ
+    /// from serialised ones of the base).
+    /// </summary>
+    [XmlIgnore]
     public virtual string InfractionErrorId { get; set; }
 
-    [XmlElement("INFRACTION_TIME")]
+    [XmlIgnore]
     public virtual string InfractionTime { get; set; }
 
-    [XmlElement("INFRACTION_BODY")]
+    [XmlIgnore]
     public virtual string InfractionBody { get; set; }
+
+    public override string ToString()
+    {
+        return string.Format("[InfractionHistoryLog: InfractionErrorId={0}, InfractionTime={1}, InfractionBody={2}]", InfractionErrorId, InfractionTime, InfractionBody);
+    }
 }
