@@ -1,0 +1,919 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Rewired;
+using TellaDor.Services;
+using TellaDor.Vehicles;
+using UnityEngine;
+using VehicleDynamics;
+using VehicleDynamics.Input;
+using VehicleDynamics.Sensor;
+using VehiclePhysics;
+using Xunit;
+using Zenject;
+using static Simulator.Tests.GuiServiceTests;
+
+namespace Simulator.Tests
+{
+    /// <summary>
+    /// Driving controls (J10), vehicle systems (J11) and output (J12): the cabin's signals through
+    /// the Babel driver into Rewired and the vehicle, the fuel, the wipers, the force feedback and
+    /// the motion platform.
+    /// </summary>
+    [Collection("Unity")]
+    public class VehicleSystemsTests
+    {
+        #region Set-up
+
+        private const string PlayerName = "Default";
+
+        /// <summary>
+        /// The elements the truck cabin's controller sets on the Rewired controller tagged "Babel".
+        /// </summary>
+        private static readonly string[] BabelAxes = { "Brake", "TrailerBrake", "Throttle", "Clutch", "Wheel" };
+        private static readonly string[] BabelButtons =
+        {
+            "LeftBlinker", "RightBlinker", "DPadDown", "DPadUp", "DPadRight", "DPadLeft", "DPadCenter", "Claxon",
+            "PositionLights", "BeamLights", "FullBeamLights", "Escape", "FrontFogLights", "BackFogLights",
+            "Wiper1", "Wiper2", "Wiper3", "Water", "Key1", "Key2", "Warning", "HandBrake", "Belt", "MainDoor",
+            "SecondaryDoors", "DifferentialLock", "ABS", "ASR", "Retarder0", "Retarder1", "Retarder2", "Retarder3",
+            "Retarder4", "Retarder5", "FullGearUp", "FullGearDown", "MidGearUp", "MidGearDown", "SecuencialGearN",
+            "AutomaticModeUp", "AutomaticModeDown", "MultifunctionLeverBack", "MultifunctionLeverFront",
+            "MultifunctionLeverUp", "MultifunctionLeverButton", "MultifunctionLeverRotUp", "MultifunctionLeverRotDown",
+            "MultifunctionLeverRotButton", "SplitterUp", "SplitterDown", "GearR1", "GearN", "Gear1", "Gear2", "Gear3",
+            "Gear4", "Gear5", "Gear6", "Gear7", "Gear8"
+        };
+
+        /// <summary>
+        /// The input manager's data as the editor would hold it: the action table, the player, the
+        /// cabin's custom controller and its map (elements to actions).
+        /// </summary>
+        private static void SetUpInputManager(params (string element, int action)[] elementMaps)
+        {
+            ReInput.mapping.AddActions(typeof(RewiredActions), RewiredActions.Vehicle_Brake, RewiredActions.Vehicle_Throttle,
+                RewiredActions.Vehicle_Clutch, RewiredActions.Vehicle_Wheel, RewiredActions.Vehicle_Handbrake);
+            Player player = ReInput.players.AddPlayer(PlayerName);
+            CustomController babel = ReInput.controllers.CreateCustomController("Babel", BabelAxes, BabelButtons);
+            ControllerMap map = player.controllers.maps.AddMap(babel, "Default", "Default");
+            foreach (var elementMap in elementMaps)
+            {
+                map.AddElementMap(elementMap.element, elementMap.action);
+            }
+        }
+
+        /// <summary>
+        /// The cabin's signals at rest (the driver keeps them between tests).
+        /// </summary>
+        private static void ReleaseCabin()
+        {
+            foreach (BabelSignal signal in BabelSignal.GetAllSignals())
+            {
+                BabelInput.SetButtonValue(signal, 0f);
+            }
+            BabelInput.SetButtonValue(BabelSignal.Wheel, 0.5f);
+        }
+
+        /// <summary>
+        /// The input service and the truck cabin's controller, bound and started as the global
+        /// services are.
+        /// </summary>
+        private static DiContainer InstallInput(params (string element, int action)[] elementMaps)
+        {
+            UnityPlayer.Reset();
+            Application.dataPath = DataPath();
+            ReleaseCabin();
+            SetUpInputManager(elementMaps);
+            var container = new DiContainer();
+            container.Bind<string>().WithId("InputPlayerName").FromInstance(PlayerName);
+            container.Bind<IInputService>().To<RewiredInputSystem>().FromNewComponentOnNewGameObject().AsSingle();
+            container.Bind(typeof(IInitializable), typeof(IDisposable)).To<ObrirexTruckBabelControllerForRewired>().AsSingle();
+            container.Resolve<IInputService>().GlobalInitialization();
+            foreach (IInitializable initializable in container.ResolveAll<IInitializable>())
+            {
+                initializable.Initialize();
+            }
+            return container;
+        }
+
+        /// <summary>
+        /// A motor vehicle: its root (user vehicle, dynamics and what the test adds) and its physics
+        /// piece (rigidbody, vehicle physics, two wheels resting on their suspension).
+        /// </summary>
+        private static BaseUserVehicle BuildVehicle(Action<GameObject> addToRoot)
+        {
+            var root = new GameObject("Truck");
+            root.AddComponent<BaseUserVehicle>();
+            root.AddComponent<MotorVehicle>();
+            addToRoot(root);
+            var physics = new GameObject("Physics");
+            physics.transform.SetParent(root.transform, false);
+            physics.AddComponent<Rigidbody>();
+            for (int i = 0; i < 2; i++)
+            {
+                new GameObject("Wheel" + i).AddComponent<VPWheelCollider>().transform.SetParent(physics.transform, false);
+            }
+            var vehiclePhysics = physics.AddComponent<VPVehicleController>();
+            foreach (VehicleBase.WheelState wheel in vehiclePhysics.wheelState)
+            {
+                wheel.grounded = true;
+                wheel.suspensionCompression = 0.5f;
+            }
+            return root.GetComponent<BaseUserVehicle>();
+        }
+
+        /// <summary>
+        /// Frames run until the vehicle is ready, its pieces handed the vehicle.
+        /// </summary>
+        private static void MakeReady(BaseUserVehicle vehicle)
+        {
+            bool ready = false;
+            vehicle.Initialize(() => ready = true);
+            for (int frame = 0; frame < 5 && !ready; frame++)
+            {
+                UnityPlayer.Frame();
+            }
+            Assert.True(ready);
+        }
+
+        private static void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                UnityPlayer.Frame();
+            }
+        }
+
+        private static void SetField(object target, string name, object value)
+        {
+            Type type = target.GetType();
+            FieldInfo field = null;
+            for (; field == null && type != null; type = type.BaseType)
+            {
+                field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            }
+            field.SetValue(target, value);
+        }
+
+        private static T GetField<T>(object target, string name)
+        {
+            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+        }
+
+        #endregion
+
+        #region Driving controls (J10)
+
+        [Fact]
+        public void ACabinSignalReachesItsRewiredActionAndTheInputModuleWritesItToTheVehicle()
+        {
+            DiContainer container = InstallInput(("Brake", RewiredActions.Vehicle_Brake), ("Wheel", RewiredActions.Vehicle_Wheel));
+            var input = container.Resolve<IInputService>();
+            EveryInputController controls = null;
+            BaseUserVehicle truck = BuildVehicle(root =>
+            {
+                controls = root.AddComponent<EveryInputController>();
+                foreach (BaseInputModule module in ReflectionUtils.GetAllFields<BaseInputModule>(controls))
+                {
+                    module.enabled = module == controls.brakesInput || module == controls.steeringWheelInput;
+                }
+                container.InjectGameObject(root);
+            });
+            MakeReady(truck);
+            Assert.True(controls.enabled);
+
+            BabelInput.SetButtonValue(BabelSignal.Brake, 0.6f);
+            BabelInput.SetButtonValue(BabelSignal.Wheel, 0.75f);
+            Frames(3);
+
+            Assert.Equal(0.6f, input.GetAxis(RewiredActions.Vehicle_Brake), 3);
+            Assert.Equal(0.5f, input.GetAxis(RewiredActions.Vehicle_Wheel), 3);
+            VehicleBase vehicle = truck.Dynamics.VehicleBase;
+            Assert.Equal(6000, vehicle.data.Get(Channel.Input, 2));
+            Assert.Equal(5000, vehicle.data.Get(Channel.Input, 0));
+        }
+
+        /// <summary>
+        /// A truck whose controls run only the given modules, ready, with the input installed.
+        /// </summary>
+        private static VehicleBase BuildControlledTruck(DiContainer container, Func<EveryInputController, BaseInputModule[]> modules)
+        {
+            BaseUserVehicle truck = BuildVehicle(root =>
+            {
+                var controls = root.AddComponent<EveryInputController>();
+                var enabled = new List<BaseInputModule>(modules(controls));
+                foreach (BaseInputModule module in ReflectionUtils.GetAllFields<BaseInputModule>(controls))
+                {
+                    module.enabled = enabled.Contains(module);
+                }
+                container.InjectGameObject(root);
+            });
+            MakeReady(truck);
+            return truck.Dynamics.VehicleBase;
+        }
+
+        [Fact]
+        public void AThresholdAxisGivesTheVehicleNothingUntilThePedalPassesItsThreshold()
+        {
+            DiContainer container = InstallInput(("Throttle", RewiredActions.Vehicle_Throttle));
+            VehicleBase vehicle = BuildControlledTruck(container, controls =>
+            {
+                controls.thresholdAxisInput.inputActionId = RewiredActions.Vehicle_Throttle;
+                controls.thresholdAxisInput.axisId = 1;
+                controls.thresholdAxisInput.threshold = 0.1f;
+                return new BaseInputModule[] { controls.thresholdAxisInput };
+            });
+
+            BabelInput.SetButtonValue(BabelSignal.Throttle, 0.08f);
+            Frames(3);
+            Assert.Equal(0, vehicle.data.Get(Channel.Input, 1));
+
+            BabelInput.SetButtonValue(BabelSignal.Throttle, 0.3f);
+            Frames(3);
+            Assert.Equal(3000, vehicle.data.Get(Channel.Input, 1));
+        }
+
+        [Fact]
+        public void TheGearLeversAxisPicksOneGearButtonAndTheGearInputEngagesThatGear()
+        {
+            DiContainer container = InstallInput(("GearR1", RewiredActions.Gearbox_GearR1), ("GearN", RewiredActions.Gearbox_GearN),
+                ("Gear1", RewiredActions.Gearbox_Gear1), ("Gear2", RewiredActions.Gearbox_Gear2), ("Gear3", RewiredActions.Gearbox_Gear3));
+            var input = container.Resolve<IInputService>();
+            VehicleBase vehicle = BuildControlledTruck(container, controls => new BaseInputModule[] { controls.gearInput });
+
+            // The lever between second and third, nearer second.
+            BabelInput.SetButtonValue(BabelSignal.Gear, 2.4f);
+            Frames(2);
+            Assert.True(input.GetButton(RewiredActions.Gearbox_Gear2));
+            Assert.False(input.GetButton(RewiredActions.Gearbox_Gear3));
+            Assert.False(input.GetButton(RewiredActions.Gearbox_GearN));
+            Assert.Equal(2, vehicle.data.Get(Channel.Input, 5));
+
+            BabelInput.SetButtonValue(BabelSignal.Gear, -1f);
+            Frames(2);
+            Assert.Equal(-1, vehicle.data.Get(Channel.Input, 5));
+
+            // Out of the lever's range no gear button is pressed: the gear stays.
+            BabelInput.SetButtonValue(BabelSignal.Gear, 12f);
+            Frames(2);
+            Assert.False(input.GetButton(RewiredActions.Gearbox_GearR1));
+            Assert.Equal(-1, vehicle.data.Get(Channel.Input, 5));
+        }
+
+        [Fact]
+        public void SwitchingTheLayoutLeavesOnlyItsMapsActiveAndAMapCanBeSwitchedOffWithinIt()
+        {
+            UnityPlayer.Reset();
+            Application.dataPath = DataPath();
+            ReleaseCabin();
+            ReInput.mapping.AddActions(typeof(RewiredActions), RewiredActions.Vehicle_Brake, RewiredActions.Motorcycle_FrontBrake);
+            Player player = ReInput.players.AddPlayer(PlayerName);
+            CustomController babel = ReInput.controllers.CreateCustomController("Babel", BabelAxes, BabelButtons);
+            player.controllers.maps.AddMap(babel, "Default", "Truck").AddElementMap("Brake", RewiredActions.Vehicle_Brake);
+            player.controllers.maps.AddMap(babel, "Default", "Motorcycle").AddElementMap("Brake", RewiredActions.Motorcycle_FrontBrake);
+            var container = new DiContainer();
+            container.Bind<string>().WithId("InputPlayerName").FromInstance(PlayerName);
+            container.Bind<IInputService>().To<RewiredInputSystem>().FromNewComponentOnNewGameObject().AsSingle();
+            container.Bind<IInputMapService>().To<InputMapSystem>().FromNewComponentOnNewGameObject().AsSingle();
+            container.Bind(typeof(IInitializable), typeof(IDisposable)).To<ObrirexTruckBabelControllerForRewired>().AsSingle();
+            var input = container.Resolve<IInputService>();
+            input.GlobalInitialization();
+            var maps = container.Resolve<IInputMapService>();
+            maps.Initialize();
+            foreach (IInitializable initializable in container.ResolveAll<IInitializable>())
+            {
+                initializable.Initialize();
+            }
+
+            maps.SetLayoutEnabled("Motorcycle");
+            BabelInput.SetButtonValue(BabelSignal.Brake, 0.7f);
+            Frames(1);
+            Assert.True(maps.IsLayoutEnabled("Motorcycle"));
+            Assert.Equal(0f, input.GetAxis(RewiredActions.Vehicle_Brake));
+            Assert.Equal(0.7f, input.GetAxis(RewiredActions.Motorcycle_FrontBrake), 3);
+
+            maps.SetLayoutEnabled("Truck");
+            Frames(1);
+            Assert.Equal(0.7f, input.GetAxis(RewiredActions.Vehicle_Brake), 3);
+            Assert.Equal(0f, input.GetAxis(RewiredActions.Motorcycle_FrontBrake));
+
+            maps.SetMapEnabled("Default", false);
+            Frames(1);
+            Assert.False(maps.IsMapEnabled("Default"));
+            Assert.Equal(0f, input.GetAxis(RewiredActions.Vehicle_Brake));
+            Assert.Equal(new[] { "Truck", "Motorcycle" }, new List<string>(maps.GetAllLayouts()).FindAll(l => l != "Default"));
+        }
+
+        /// <summary>
+        /// The input service with one more custom controller of the player (its elements named
+        /// after the actions they map to) and the source that feeds it.
+        /// </summary>
+        private static IInputService InstallSource<TSource>(string tag, int[] axes, int[] buttons, Action<DiContainer> bind)
+            where TSource : CustomControllerForRewired
+        {
+            return InstallSource<TSource>(tag, axes, buttons, bind, out DiContainer container);
+        }
+
+        private static IInputService InstallSource<TSource>(string tag, int[] axes, int[] buttons, Action<DiContainer> bind, out DiContainer container)
+            where TSource : CustomControllerForRewired
+        {
+            UnityPlayer.Reset();
+            Application.dataPath = DataPath();
+            ReInput.mapping.AddActions(typeof(RewiredActions), axes);
+            Player player = ReInput.players.AddPlayer(PlayerName);
+            var axisNames = Array.ConvertAll(axes, id => ActionName(id));
+            var buttonNames = Array.ConvertAll(buttons, id => ActionName(id));
+            ControllerMap map = player.controllers.maps.AddMap(ReInput.controllers.CreateCustomController(tag, axisNames, buttonNames), "Default", "Default");
+            foreach (int id in axes)
+            {
+                map.AddElementMap(ActionName(id), id);
+            }
+            foreach (int id in buttons)
+            {
+                map.AddElementMap(ActionName(id), id);
+            }
+            container = new DiContainer();
+            container.Bind<string>().WithId("InputPlayerName").FromInstance(PlayerName);
+            container.Bind<IInputService>().To<RewiredInputSystem>().FromNewComponentOnNewGameObject().AsSingle();
+            bind(container);
+            container.Bind(typeof(IInitializable), typeof(IDisposable)).To<TSource>().AsSingle();
+            var input = container.Resolve<IInputService>();
+            input.GlobalInitialization();
+            foreach (IInitializable initializable in container.ResolveAll<IInitializable>())
+            {
+                initializable.Initialize();
+            }
+            return input;
+        }
+
+        private static string ActionName(int id)
+        {
+            foreach (InputAction action in ReInput.mapping.Actions)
+            {
+                if (action.id == id) return action.name;
+            }
+            return null;
+        }
+
+        private static InputAction Action(int id)
+        {
+            foreach (InputAction action in ReInput.mapping.Actions)
+            {
+                if (action.id == id) return action;
+            }
+            return null;
+        }
+
+        [Fact]
+        public void AnOnScreenButtonIsPressedForOneUpdateWhileAnOnScreenAxisKeepsItsValue()
+        {
+            IInputService input = InstallSource<OnGUIControllerForRewired>("OnGUI",
+                new[] { RewiredActions.Vehicle_Throttle }, new[] { RewiredActions.Vehicle_Horn }, container => { });
+            var onScreen = OnGUIControllerForRewired.Instance;
+
+            onScreen.SetAction(Action(RewiredActions.Vehicle_Horn), true);
+            onScreen.SetAction(Action(RewiredActions.Vehicle_Throttle), 0.4f);
+            Frames(1);
+            Assert.True(input.GetButtonDown(RewiredActions.Vehicle_Horn));
+            Assert.Equal(0.4f, input.GetAxis(RewiredActions.Vehicle_Throttle), 3);
+
+            Frames(1);
+            Assert.True(input.GetButtonUp(RewiredActions.Vehicle_Horn));
+            Assert.Equal(0.4f, input.GetAxis(RewiredActions.Vehicle_Throttle), 3);
+        }
+
+        [Fact]
+        public void AnActionRelayedFromAnotherStationIsPressedForOneUpdate()
+        {
+            Delegate receive = null;
+            IInputService input = InstallSource<NetControllerForRewired>("Net", new int[0], new[] { RewiredActions.Vehicle_Horn, RewiredActions.Vehicle_Belt },
+                container =>
+                {
+                    container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With(("IsConnected", a => true)));
+                    container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
+                        ("RegisterClientMessageHandler", a => { receive = (Delegate)a[1]; return null; })));
+                });
+            Assert.NotNull(receive);
+
+            receive.DynamicInvoke(new TellaDor.Services.Network.Messages.PIEventNetMessage(RewiredActions.Vehicle_Belt));
+            Frames(1);
+            Assert.True(input.GetButtonDown(RewiredActions.Vehicle_Belt));
+            Assert.False(input.GetButton(RewiredActions.Vehicle_Horn));
+
+            Frames(1);
+            Assert.False(input.GetButton(RewiredActions.Vehicle_Belt));
+        }
+
+        [Fact]
+        public void TheCabinsPadMovesTheMenusSelectionAndItsCentreButtonAcceptsIt()
+        {
+            DiContainer container = InstallInput(("DPadDown", RewiredActions.Menu_Menu_Down), ("DPadCenter", RewiredActions.Menu_Menu_Accept));
+            var first = new GameObject("Continue").AddComponent<UnityEngine.UI.Button>();
+            var second = new GameObject("Exit").AddComponent<UnityEngine.UI.Button>();
+            first.navigation = new UnityEngine.UI.Navigation { mode = UnityEngine.UI.Navigation.Mode.Explicit, selectOnDown = second };
+            int exits = 0;
+            second.onClick.AddListener(() => exits++);
+            var eventSystem = new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
+            eventSystem.firstSelectedGameObject = first.gameObject;
+            eventSystem.gameObject.AddComponent<BabelInputModule>();
+            container.InjectGameObject(eventSystem.gameObject);
+            Frames(1);
+            Assert.Same(first.gameObject, eventSystem.currentSelectedGameObject);
+
+            BabelInput.SetButtonValue(BabelSignal.DPadDown, 1f);
+            Frames(2);
+            Assert.Same(second.gameObject, eventSystem.currentSelectedGameObject);
+
+            BabelInput.SetButtonValue(BabelSignal.DPadDown, 0f);
+            BabelInput.SetButtonValue(BabelSignal.DPadCenter, 1f);
+            Frames(2);
+            Assert.Equal(1, exits);
+        }
+
+        /// <summary>
+        /// The driver aids, which the dynamics package's vehicle provides: only what they are set
+        /// to is kept.
+        /// </summary>
+        private class AidsDouble : MonoBehaviour, IAids
+        {
+            public bool IsAbsActive { get; private set; } = true;
+            public bool IsAsrActive { get; private set; } = true;
+            public bool IsDifferentialLockActive { get; private set; }
+            public bool IsEspActive { get; private set; }
+            public bool IsAbsEnabled { get { return true; } }
+            public bool IsAbsEngaged { get { return false; } }
+            public bool IsEspEnabled { get { return true; } }
+            public bool IsEspEngaged { get { return false; } }
+            public bool IsAsrEnabled { get { return true; } }
+            public bool IsAsrEngaged { get { return false; } }
+            public void SetAbsActive(bool active) { IsAbsActive = active; }
+            public void SetAsrActive(bool active) { IsAsrActive = active; }
+            public void SetDifferentialLockActive(bool active) { IsDifferentialLockActive = active; }
+            public void SetEspActive(bool active) { IsEspActive = active; }
+            public void SetAbsEnabled(bool enabled) { }
+            public void SetEspEnabled(bool enabled) { }
+            public void SetAsrEnabled(bool enabled) { }
+            public bool ToggleAbs() { return IsAbsActive = !IsAbsActive; }
+            public bool ToggleDifferentialLock() { return IsDifferentialLockActive = !IsDifferentialLockActive; }
+            public bool ToggleEsp() { return IsEspActive = !IsEspActive; }
+            public bool ToggleAsr() { return IsAsrActive = !IsAsrActive; }
+        }
+
+        [Fact]
+        public void TheAbsSwitchHeldTurnsTheAbsOffAndTheDifferentialLockSwitchHeldLocksIt()
+        {
+            DiContainer container = InstallInput(("ABS", RewiredActions.Special_Systems_ABS), ("DifferentialLock", RewiredActions.Special_Systems_DifferentialLock));
+            container.Bind<IVehicleService>().FromInstance(Fake<IVehicleService>.With());
+            AidsDouble aids = null;
+            BaseUserVehicle truck = BuildVehicle(root =>
+            {
+                aids = root.AddComponent<AidsDouble>();
+                var controls = root.AddComponent<EveryInputController>();
+                foreach (BaseInputModule module in ReflectionUtils.GetAllFields<BaseInputModule>(controls))
+                {
+                    module.enabled = module == controls.aidsInput;
+                }
+                container.InjectGameObject(root);
+            });
+            MakeReady(truck);
+
+            BabelInput.SetButtonValue(BabelSignal.ABS, 1f);
+            BabelInput.SetButtonValue(BabelSignal.DifferentialLock, 1f);
+            Frames(1);
+            Assert.False(aids.IsAbsActive);
+            Assert.True(aids.IsDifferentialLockActive);
+            Assert.True(aids.IsAsrActive);
+
+            BabelInput.SetButtonValue(BabelSignal.ABS, 0f);
+            BabelInput.SetButtonValue(BabelSignal.DifferentialLock, 0f);
+            Frames(1);
+            Assert.True(aids.IsAbsActive);
+            Assert.False(aids.IsDifferentialLockActive);
+        }
+
+        [Fact]
+        public void SubscribingToAnActionTheInputManagerDoesNotHaveFails()
+        {
+            var input = InstallInput().Resolve<IInputService>();
+
+            Assert.Throws<TellaDor.Exceptions.InputActionException>(() => input.SubscribeButtonPressed(data => { }, 9999));
+        }
+
+        #endregion
+
+        #region Vehicle systems (J11)
+
+        /// <summary>
+        /// The engine, which the dynamics package's vehicle provides: only the fuel ratio it is
+        /// given is kept.
+        /// </summary>
+        private class EngineDouble : MonoBehaviour, IEngine
+        {
+            public float fuelRatio = -1f;
+            public void SetFuelRatio(float ratio) { fuelRatio = ratio; }
+            public void BlockFuelFlow(bool isBlocked) { }
+            public void SetVehiclePhysics(VehicleBase vehiclebase) { }
+            public void Initialize() { }
+            public void Deinitialize() { }
+            public float Rpm() { return 0f; }
+            public float IdleRpm { get { return 0f; } }
+            public float MinRpm { get { return 0f; } }
+            public float MaxRpm { get { return 0f; } }
+            public float Torque() { return 0f; }
+            public bool IsStalled() { return false; }
+            public bool IsWorking() { return true; }
+        }
+
+        private static FuelTank BuildFuelTank(out VehicleBase vehicle, out EngineDouble engine, float litres)
+        {
+            UnityPlayer.Reset();
+            var fuel = ScriptableObject.CreateInstance<Fuel>();
+            SetField(fuel, "density", 0.8f);
+            SetField(fuel, "airFuelRatio", 1f);
+            SetField(fuel, "co2", 2.5f);
+            FuelTank tank = null;
+            EngineDouble engineDouble = null;
+            BaseUserVehicle truck = BuildVehicle(root =>
+            {
+                engineDouble = root.AddComponent<EngineDouble>();
+                tank = root.AddComponent<FuelTank>();
+                SetField(tank, "fuel", fuel);
+                SetField(tank, "capacity", 100f);
+                tank.SetFillRate(litres / 100f);
+            });
+            MakeReady(truck);
+            vehicle = truck.Dynamics.VehicleBase;
+            engine = engineDouble;
+            return tank;
+        }
+
+        [Fact]
+        public void FuelIsConsumedAtTheEnginesRateOverTimeAndItsCo2Accumulates()
+        {
+            FuelTank tank = BuildFuelTank(out VehicleBase vehicle, out EngineDouble engine, 50f);
+            // The engine burns 36 g/s (10 g/s once corrected), the key is in contact, 20 m/s.
+            vehicle.data.Set(Channel.Vehicle, 9, 36000);
+            vehicle.data.Set(Channel.Vehicle, 0, 20000);
+            vehicle.data.Set(Channel.Input, 9, 0);
+            float start = Time.fixedTime;
+
+            Frames(60);
+
+            float seconds = Time.fixedTime - start;
+            float litres = 10f * seconds / 800f;
+            Assert.Equal(litres, tank.AccumulatedConsumption, 4);
+            Assert.Equal(50f - litres, tank.Quantity, 3);
+            Assert.Equal(litres * 2.5f, tank.AccumulateEmissionsCo2InKg, 4);
+            Assert.Equal(45f, tank.ConsumptionInLitersPerHour, 3);
+            Assert.True(tank.SufficientSpeed);
+            Assert.Equal(1f, engine.fuelRatio);
+        }
+
+        [Fact]
+        public void AnEmptyTankCutsTheEnginesFuelAndStaysEmpty()
+        {
+            FuelTank tank = BuildFuelTank(out VehicleBase vehicle, out EngineDouble engine, 0.001f);
+            vehicle.data.Set(Channel.Vehicle, 9, 360000);
+
+            Frames(30);
+
+            Assert.True(tank.IsEmpty());
+            Assert.Equal(0f, tank.Quantity);
+            Assert.Equal(0f, engine.fuelRatio);
+        }
+
+        [Fact]
+        public void TheWipersRunAtTheSpeedOfTheFastestWiperSwitchOfTheCabin()
+        {
+            DiContainer container = InstallInput(("Wiper1", RewiredActions.Vehicle_WiperSlow), ("Wiper3", RewiredActions.Vehicle_WiperFast));
+            BaseUserVehicle truck = BuildVehicle(root =>
+            {
+                root.AddComponent<WiperDescriptor>();
+                root.AddComponent<Animator>();
+            });
+            MakeReady(truck);
+            container.Bind<IVehicleService>().FromInstance(Fake<IVehicleService>.With(
+                ("get_IsServiceReady", a => true), ("get_MainVehicle", a => truck)));
+            var wipers = new GameObject("Wipers").AddComponent<VehicleWiperManager>();
+            container.Inject(wipers);
+            wipers.Initialize();
+            Animator animator = truck.GetComponentInVehicle<Animator>();
+
+            BabelInput.SetButtonValue(BabelSignal.Wiper1, 1f);
+            Frames(2);
+            Assert.Equal(1, wipers.GetWiperStatus());
+            Assert.True(animator.GetBool("Animate"));
+            Assert.Equal(wipers.slowVelocity, animator.speed);
+
+            BabelInput.SetButtonValue(BabelSignal.Wiper3, 1f);
+            Frames(2);
+            Assert.Equal(3, wipers.GetWiperStatus());
+            Assert.Equal(wipers.fastVelocity, animator.speed);
+
+            BabelInput.SetButtonValue(BabelSignal.Wiper1, 0f);
+            BabelInput.SetButtonValue(BabelSignal.Wiper3, 0f);
+            Frames(2);
+            Assert.Equal(0, wipers.GetWiperStatus());
+            Assert.False(animator.GetBool("Animate"));
+        }
+
+        /// <summary>
+        /// The truck's lights piece, as the vehicle database names it and the spawn service loads
+        /// it: side lights and left blinkers, lit on the model's "Lights" material.
+        /// </summary>
+        private static VehicleFactory.VehicleFactory LightsFactory(DiContainer container)
+        {
+            var prefab = new GameObject("TruckLights");
+            var descriptor = prefab.AddComponent<VehicleLightsDescriptor>();
+            descriptor.materialNames = new[] { "Lights" };
+            descriptor.blinkTime = 0.25f;
+            var sideLight = new GameObject("SideLight").AddComponent<Light>();
+            sideLight.transform.SetParent(prefab.transform, false);
+            var blinker = new GameObject("LeftBlinker").AddComponent<Light>();
+            blinker.transform.SetParent(prefab.transform, false);
+            descriptor.positionLights = new[] { sideLight };
+            descriptor.leftBlinkerLights = new[] { blinker };
+            var piece = new VehicleFactory.VehiclePiece();
+            SetField(piece, "_entityName", "TruckLights");
+            piece.SetSpawnServiceAndLoad(Fake<ISpawnService>.With(("GetEntity", a => { ((Action<GameObject>)a[1])(prefab); return null; })), loaded => { });
+            var pieces = new VehicleFactory.VehiclePiecesCollection.Pieces();
+            SetField(pieces, "_lightsPrefab", piece);
+            return new VehicleFactory.VehicleFactory(pieces, container);
+        }
+
+        [Fact]
+        public void TheSideLightsFollowTheirCabinSwitchAndABlinkerBlinksWhileItsSwitchIsOn()
+        {
+            DiContainer container = InstallInput(("PositionLights", RewiredActions.Lights_Sidelight), ("LeftBlinker", RewiredActions.Lights_Turn_Left_Signal));
+            Material lightsMaterial = null;
+            BaseUserVehicle truck = BuildVehicle(root =>
+            {
+                root.AddComponent<VehicleInput>();
+                var model = new GameObject("Model");
+                model.transform.SetParent(root.transform, false);
+                var skin = model.AddComponent<SkinnedMeshRenderer>();
+                lightsMaterial = new Material(Shader.Find("Standard")) { name = "Lights" };
+                skin.sharedMaterials = new[] { lightsMaterial };
+                model.AddComponent<VehicleMeshDescriptor>().mainSkinnedMesh = skin;
+            });
+            MakeReady(truck);
+            VehicleFactory.VehicleFactory factory = LightsFactory(container);
+            container.Bind<ICoroutineService>().To<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
+            container.Bind<VehicleFactory.IVehicleFactoryService>().FromInstance(Fake<VehicleFactory.IVehicleFactoryService>.With(("get_MotorVehicleFactory", a => factory)));
+            container.Bind<IVehicleService>().FromInstance(Fake<IVehicleService>.With(
+                ("get_IsServiceReady", a => true), ("get_MainVehicle", a => truck), ("get_Trailers", a => new IUserVehicle[0])));
+            var lights = new GameObject("Lights").AddComponent<VehicleLightsController>();
+            container.Inject(lights);
+            lights.Initialize();
+            Assert.True(lights.IsReady);
+            var descriptor = truck.GetComponentInVehicle<VehicleLightsDescriptor>();
+            Light sideLight = descriptor.positionLights[0];
+            Light blinker = descriptor.leftBlinkerLights[0];
+
+            BabelInput.SetButtonValue(BabelSignal.PositionLights, 1f);
+            Frames(2);
+            Assert.True(lights.GetLightStatus(VehicleLightsController.LightID.SideLight));
+            Assert.True(sideLight.enabled);
+            Assert.Equal(1f, lightsMaterial.GetFloat("_Position"));
+
+            BabelInput.SetButtonValue(BabelSignal.PositionLights, 0f);
+            BabelInput.SetButtonValue(BabelSignal.LeftBlinker, 1f);
+            Frames(2);
+            Assert.False(sideLight.enabled);
+            Assert.Equal(0f, lightsMaterial.GetFloat("_Position"));
+            Assert.True(blinker.enabled);
+            Frames(20);
+            Assert.False(blinker.enabled);
+
+            BabelInput.SetButtonValue(BabelSignal.LeftBlinker, 0f);
+            Frames(20);
+            Assert.False(lights.GetLightStatus(VehicleLightsController.LightID.LeftBlinker));
+            Assert.False(blinker.enabled);
+        }
+
+        /// <summary>
+        /// The snow plough's salt spreader, which the plough provides: switched on and off, at a
+        /// spread rate.
+        /// </summary>
+        private class SaltSpreaderDouble : ISaltSpreader
+        {
+            public float Input { get; private set; }
+            public bool IsOn { get; private set; }
+            public float SpreadRate { get; set; }
+            public float SpreadAccumulated { get { return 0f; } }
+            public event Action OnChangeSaltSpreaderStatus;
+            public void SetOn(bool isOn)
+            {
+                IsOn = isOn;
+                OnChangeSaltSpreaderStatus();
+            }
+            public void SetSaltSpreaderInput(float input) { Input = input; }
+        }
+
+        [Fact]
+        public void TheSaltIsThrownWhileTheSpreaderIsOnAsThickAsItsSpreadRate()
+        {
+            UnityPlayer.Reset();
+            var spreader = new SaltSpreaderDouble { SpreadRate = 0.4f };
+            var handler = new GameObject("SaltSpreader").AddComponent<SaltSpreaderHandler>();
+            var particles = new GameObject("Salt").AddComponent<ParticleSystem>();
+            particles.transform.SetParent(handler.transform, false);
+            var container = new DiContainer();
+            container.Bind<ICoroutineService>().To<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
+            container.Inject(handler);
+            ((ISaltSpreaderHandler)handler).Init(Fake<ISnowPlow>.With(("get_SaltSpreader", a => spreader)));
+
+            spreader.SetOn(true);
+            Frames(3);
+            Assert.True(particles.isPlaying);
+            Assert.Equal(0.4f, particles.main.startColor.color.a, 3);
+
+            spreader.SpreadRate = 0.9f;
+            Frames(2);
+            Assert.Equal(0.9f, particles.main.startColor.color.a, 3);
+
+            spreader.SetOn(false);
+            Frames(2);
+            Assert.False(particles.isPlaying);
+        }
+
+        [Fact]
+        public void TheForkRisesWithItsLeverUpToItsLiftLimit()
+        {
+            Action spawned = null;
+            var model = new GameObject("ForkliftModel");
+            IInputService input = InstallSource<OnGUIControllerForRewired>("OnGUI",
+                new[] { RewiredActions.Forklift_Forklift, RewiredActions.Forklift_Tilt, RewiredActions.Forklift_SideShift, RewiredActions.Forklift_ForwardShift },
+                new[] { RewiredActions.Forklift_TinesPoints }, c => { }, out DiContainer container);
+            RetractableFork fork = null;
+            BaseUserVehicle forklift = BuildVehicle(root =>
+            {
+                var mast = new GameObject("Mast");
+                mast.transform.SetParent(root.transform, false);
+                var carriage = new GameObject("Carriage");
+                carriage.transform.SetParent(mast.transform, false);
+                carriage.AddComponent<Rigidbody>();
+                carriage.AddComponent<ForkPalletController>();
+                fork = mast.AddComponent<RetractableFork>();
+                SetField(fork, "liftSpeed", 0.5f);
+                SetField(fork, "maxLiftLimit", 1f);
+                SetField(fork, "minLiftLimit", -0.1f);
+                SetField(fork, "maxTiltLimit", 5f);
+                SetField(fork, "minTiltLimit", -5f);
+                root.AddComponent<ForkliftInput>();
+                container.Bind<IVehicleService>().FromInstance(Fake<IVehicleService>.With(
+                    ("add_OnCompletedSpawn", a => { spawned += (Action)a[0]; return null; }),
+                    ("get_MainVehicle", a => Fake<IUserVehicle>.With(("get_Model3D", b => model), ("get_Dynamics", b => root.GetComponent<MotorVehicle>())))));
+                container.Bind<TellaDor.Services.Audio.IGlobalAudioService>().FromInstance(null);
+                container.InjectGameObject(root);
+            });
+            MakeReady(forklift);
+            spawned();
+
+            OnGUIControllerForRewired.Instance.SetAction(Action(RewiredActions.Forklift_Forklift), 1f);
+            Frames(60);
+            Assert.InRange(fork.Lift, 0.45f, 0.55f);
+            Assert.True(fork.IsLifting);
+            Assert.Equal(fork.Lift, fork.GetFork().position.y - model.transform.position.y, 3);
+
+            Frames(120);
+            Assert.InRange(fork.Lift, 0.97f, 1f);
+            Assert.False(fork.IsLifting);
+        }
+
+        #endregion
+
+        #region Output (J12)
+
+        /// <summary>
+        /// Accelerates the vehicle's rigidbody at a constant rate, every physics step.
+        /// </summary>
+        private class Thrust : MonoBehaviour
+        {
+            public Vector3 acceleration;
+
+            private void FixedUpdate()
+            {
+                GetComponentInChildren<Rigidbody>().velocity += acceleration * Time.fixedDeltaTime;
+            }
+        }
+
+        /// <summary>
+        /// The output service over the platform and force-feedback services (started as the global
+        /// services are), a truck with sensors and breakdowns, and the hardware connection that
+        /// feeds its sensors to the output once the vehicle is ready.
+        /// </summary>
+        private static BaseUserVehicle InstallOutput(Action<GameObject> addToRoot, out IOutputService output)
+        {
+            UnityPlayer.Reset();
+            Application.dataPath = DataPath();
+            var container = new DiContainer();
+            container.Bind<ICoroutineService>().To<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
+            container.Bind<IPlatformService>().To<PlatformService>().AsSingle();
+            container.Bind<IForceFeedbackService>().To<ForceFeedbackService>().FromNewComponentOnNewGameObject().AsSingle();
+            container.Bind<IOutputService>().To<OutputService>().FromNewComponentOnNewGameObject().AsSingle();
+            output = container.Resolve<IOutputService>();
+            output.GlobalInitialization();
+
+            BaseUserVehicle truck = BuildVehicle(root =>
+            {
+                root.AddComponent<SensorController>();
+                root.AddComponent<VehicleDynamics.Breakdown.BaseBreakdownController>();
+                addToRoot(root);
+            });
+            MakeReady(truck);
+            container.Bind<IVehicleService>().FromInstance(Fake<IVehicleService>.With(
+                ("get_IsServiceReady", a => true), ("get_MainVehicle", a => truck),
+                ("SubscribeVehicleReady", a => { ((Action)a[0])(); return null; })));
+            container.Bind<IOrchestrator>().FromInstance(Fake<IOrchestrator>.With());
+            var connection = new GameObject("Feedback").AddComponent<ForcefeedbackHardwareConnection>();
+            container.InjectGameObject(connection.gameObject);
+            return truck;
+        }
+
+        [Fact]
+        public void TheSteeringTorqueReachesTheWheelsForceFeedbackAndTheAccelerationThePlatformsAxes()
+        {
+            Thrust thrust = null;
+            BaseUserVehicle truck = InstallOutput(root => thrust = root.AddComponent<Thrust>(), out IOutputService output);
+            Assert.Equal(1f, SMKBabel.getValue_SMKBabel("FFB_setActive"));
+
+            // A quarter of a g to the right, steadily: the front tyres pull the wheel back with a
+            // quarter of the torque that one g would give; the platform leans towards it (its
+            // lateral axis from 0.5 towards 1 as the smoothed acceleration nears its maximum).
+            thrust.acceleration = new Vector3(9.81f / 4f, 0f, 0f);
+            Frames(90);
+
+            Assert.True(output.IsServiceReady);
+            Assert.Equal(0.25f, SMKBabel.getValue_SMKBabel("FFB_vehicleSpeed"), 3);
+            var sensors = truck.Dynamics.GetInteriorComponent<ISensorController>();
+            Assert.InRange(sensors.AccelerationNormalized.x, 0.45f, 0.55f);
+            Assert.Equal((sensors.AccelerationNormalized.x + 1f) / 2f, SMK3DOFHandler.GetAxisPosition3DOF(3, 0), 3);
+            Assert.Equal(0.5f, SMK3DOFHandler.GetAxisPosition3DOF(2, 0), 3);
+        }
+
+        [Fact]
+        public void ABrokenClutchLocksTheGearboxAndABrokenSteeringTheWheelUntilRepaired()
+        {
+            BaseUserVehicle truck = InstallOutput(root => { }, out IOutputService output);
+            var breakdowns = truck.BreakdownController;
+
+            breakdowns.Break(VehicleDynamics.Breakdown.Id.ClutchBroken);
+            breakdowns.Break(VehicleDynamics.Breakdown.Id.SteeringBroken);
+            Assert.Equal(1f, BabelInput.GetRawValue(BabelSignal.GearLock));
+            Assert.Equal(1f, SMKBabel.getValue_SMKBabel("FFB_setLock"));
+
+            breakdowns.RepairAll();
+            Assert.Equal(0f, BabelInput.GetRawValue(BabelSignal.GearLock));
+            Assert.Equal(0f, SMKBabel.getValue_SMKBabel("FFB_setLock"));
+        }
+
+        /// <summary>
+        /// Shakes the wheels' suspension: each physics step the compression swings between 0.3
+        /// and 0.7.
+        /// </summary>
+        private class RoughRoad : MonoBehaviour
+        {
+            private int step;
+
+            private void FixedUpdate()
+            {
+                step++;
+                foreach (VehicleBase.WheelState wheel in GetComponentInChildren<VehicleBase>().wheelState)
+                {
+                    wheel.suspensionCompression = step % 2 == 0 ? 0.3f : 0.7f;
+                }
+            }
+        }
+
+        [Fact]
+        public void ThePlatformRumblesForTheGroundOnARoughRoadAndForTheEngineOtherwise()
+        {
+            RoughRoad road = null;
+            BaseUserVehicle truck = InstallOutput(root => { road = root.AddComponent<RoughRoad>(); road.enabled = false; }, out IOutputService output);
+            VehicleBase vehicle = truck.Dynamics.VehicleBase;
+            vehicle.data.Set(Channel.Vehicle, 3, 1);
+            vehicle.data.Set(Channel.Vehicle, 1, 1500000);
+
+            // The engine at half its rpm shakes the cabin by half on a smooth road; on a rough one
+            // the ground's full shake replaces it.
+            Frames(60);
+            Assert.Equal(0.5f, SMK3DOFHandler.GetRumbleIntensity3DOF(0), 3);
+
+            road.enabled = true;
+            Frames(10);
+            Assert.Equal(1f, SMK3DOFHandler.GetRumbleIntensity3DOF(0), 3);
+        }
+
+        #endregion
+
+        private static string DataPath()
+        {
+            var dir = new System.IO.DirectoryInfo(AppContext.BaseDirectory);
+            while (!System.IO.File.Exists(System.IO.Path.Combine(dir.FullName, "Simulator.sln")))
+            {
+                dir = dir.Parent;
+            }
+            return System.IO.Path.Combine(dir.FullName, "data");
+        }
+    }
+}
