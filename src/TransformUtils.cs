@@ -22,7 +22,7 @@ public static class TransformUtils
     /// <summary>
     /// The child keeps no offset from the parent: local position zero and local rotation identity.
     /// </summary>
-    public static void AddChildAndResetItsLocalPositionAndRotation(Transform parent, Transform child)
+    public static void AddChildAndResetItsLocalPositionAndRotation(this Transform parent, Transform child)
     {
         child.SetParent(parent, false);
         child.localPosition = Vector3.zero;
