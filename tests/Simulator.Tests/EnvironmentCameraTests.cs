@@ -114,7 +114,8 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The scene services in their order, the cameras before the environment, and a frame.
+        /// The scene services in their order (the cameras before the environment and the mirrors'
+        /// frame rate), and a frame.
         /// </summary>
         private static void StartScene(DiContainer container)
         {
@@ -122,9 +123,11 @@ namespace Simulator.Tests
             var cameraService = container.Resolve<IAWSPIPOCameraService>();
             cameraService.InitializeInScene(exercise);
             container.Resolve<IEnvironmentService>().InitializeInScene(exercise);
+            container.Resolve<IFrameRateService>().InitializeInScene(exercise);
             UnityPlayer.Frame();
             Assert.True(cameraService.IsServiceReady);
             Assert.True(container.Resolve<IEnvironmentService>().IsServiceReady);
+            Assert.True(container.Resolve<IFrameRateService>().IsServiceReady);
         }
 
         #endregion

@@ -7,7 +7,7 @@ namespace TellaDor.Services
     /// <summary>
     /// Binds the cameras of a simulation scene: the camera settings and behaviours, the logic
     /// camera and precipitation templates with their factories, the camera system, the pivots, the
-    /// weather effect handlers and the PI/PO camera service.
+    /// weather effect handlers, the PI/PO camera service and the mirrors' frame-rate service.
     /// </summary>
     public class AWSCameraInstaller : MonoInstaller
     {
@@ -46,6 +46,7 @@ namespace TellaDor.Services
             Container.Bind<ICameraEffectHandler>().To<SnowEffectHandler>().AsSingle();
 
             Container.Bind(typeof(IAWSCameraService), typeof(IAWSPIPOCameraService), typeof(ISceneService)).To<AWSPIPOCameraService>().FromNewComponentOnNewGameObject().AsSingle();
+            Container.Bind(typeof(IFrameRateService), typeof(ISceneService)).To<FrameRateService>().FromNewComponentOnNewGameObject().AsSingle();
         }
     }
 }
