@@ -42,6 +42,9 @@ namespace Simulator.Tests
             public bool instructor;
             public List<(NetMessageType type, BaseNetMessage message)> sentToServer = new List<(NetMessageType, BaseNetMessage)>();
             public Dictionary<NetMessageType, NetMessageDelegate<BaseNetMessage>> clientHandlers = new Dictionary<NetMessageType, NetMessageDelegate<BaseNetMessage>>();
+            public List<IInitializeInScene> sceneFlow = new List<IInitializeInScene>();
+            public Dictionary<int, Action<InputEventData>> buttons = new Dictionary<int, Action<InputEventData>>();
+            public List<NetError> errorsSent = new List<NetError>();
 
             public override void InstallBindings()
             {
@@ -50,14 +53,21 @@ namespace Simulator.Tests
                 Container.Bind<IGlobalVRService>().FromInstance(Fake<IGlobalVRService>.With());
                 Container.Bind<IGlobalCameraService>().To<GlobalCameraService>().AsSingle();
                 Container.Bind<IContextService>().FromInstance(Fake<IContextService>.With(("get_CurrentExerciseParameteres", a => exerciseParameters)));
-                IUserVehicle userVehicle = Fake<IUserVehicle>.With(("get_Model3D", a => vehicle));
+                IUserVehicle userVehicle = Fake<IUserVehicle>.With(("get_Model3D", a => vehicle),
+                    ("AddChild", a => { ((Transform)a[0]).SetParent(vehicle.transform, false); return null; }));
                 Container.Bind<IVehicleService>().FromInstance(Fake<IVehicleService>.With(
                     ("SubscribeVehicleReady", a => { ((Action)a[0])(); return null; }),
                     ("get_MainVehicle", a => userVehicle)));
-                Container.Bind<IInputService>().FromInstance(Fake<IInputService>.With());
+                Container.Bind<IInputService>().FromInstance(Fake<IInputService>.With(
+                    ("SubscribeButtonPressed", a => { buttons[(int)a[1]] = (Action<InputEventData>)a[0]; return null; })));
+                Container.Bind<IOrchestrator>().FromInstance(Fake<IOrchestrator>.With(
+                    ("SubscribeInitializeInScene", a => { sceneFlow.Add((IInitializeInScene)a[0]); return null; })));
+                Container.Bind<ISpawnService>().FromInstance(Fake<ISpawnService>.With(
+                    ("NetSpawn", a => { ((Action<GameObject>)a[1])(Object.Instantiate((GameObject)a[0])); return null; })));
                 Container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
                     ("ClientSendMessageToServer", a => { sentToServer.Add(((NetMessageType)a[0], (BaseNetMessage)a[1])); return null; }),
-                    ("RegisterClientMessageHandler", a => { clientHandlers[(NetMessageType)a[0]] = (NetMessageDelegate<BaseNetMessage>)a[1]; return null; })));
+                    ("RegisterClientMessageHandler", a => { clientHandlers[(NetMessageType)a[0]] = (NetMessageDelegate<BaseNetMessage>)a[1]; return null; }),
+                    ("ClientSendErrorMessage", a => { errorsSent.Add((NetError)a[0]); return null; })));
                 SceneryData sceneryData = new GameObject("Scenery").AddComponent<SceneryData>();
                 Container.Bind<ISceneryService>().FromInstance(Fake<ISceneryService>.With(("get_SceneryData", a => sceneryData)));
                 Container.Bind<ISimulatorModes>().FromInstance(Fake<ISimulatorModes>.With(("IsInstructorMode", a => instructor)));
@@ -92,9 +102,10 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The simulation scene's context with the scene's bindings and the camera and environment
-        /// installers of the data folder; the global camera service has read the product's screens.
+        /// installers of the data folder (with the deformable ground of a snowy scenery when asked);
+        /// the global camera service has read the product's screens.
         /// </summary>
-        private DiContainer InstallScene(Dictionary<string, string> exerciseParameters, bool instructor = false)
+        private DiContainer InstallScene(Dictionary<string, string> exerciseParameters, bool instructor = false, bool deformableSurface = false)
         {
             UnityPlayer.Reset();
             Application.dataPath = DataPath();
@@ -107,6 +118,11 @@ namespace Simulator.Tests
             bindings.instructor = instructor;
             var cameraInstaller = Object.Instantiate(Resources.Load<GameObject>("CameraInstaller")).GetComponent<AWSCameraInstaller>();
             var environmentInstaller = Object.Instantiate(Resources.Load<GameObject>("EnvironmentInstaller")).GetComponent<EnvironmentInstaller>();
+            if (deformableSurface)
+            {
+                environmentInstaller.settings.hasDeformableSurface = true;
+                environmentInstaller.settings._deformableSurface = Resources.Load<GameObject>("Environment/DeformableSurface");
+            }
             context.Installers = new MonoInstaller[] { bindings, cameraInstaller, environmentInstaller };
             contextObject.SetActive(true);
             context.Container.Resolve<IGlobalCameraService>().GlobalInitialization();
@@ -273,6 +289,60 @@ namespace Simulator.Tests
             Assert.Equal(TWeather.HAIL, environment.EnvironmentConfig.CurrentWeather);
             Assert.Equal(TIntensity.HIGH, environment.EnvironmentConfig.CurrentIntensity);
             Assert.Contains(environment.EnvironmentConfig.ModifiersApplied, m => m.ModifierType == TModifiers.FOG);
+        }
+
+        [Fact]
+        public void TheDustCloudRisesOnItsButtonInDaylightFollowsTheVehicleAndSettlesAtNightWhenItIsRefused()
+        {
+            DiContainer container = InstallScene(new Dictionary<string, string>());
+            StartScene(container);
+            var environment = container.Resolve<IEnvironmentService>();
+            bindings.sceneFlow.ForEach(o => o.InitializeInScene());
+            var events = new List<bool>();
+            DustCloudEnvironment dust = Object.FindObjectsOfType<DustCloudEnvironment>().Single();
+            dust.OnEnvEvent += (e, on) => events.Add(on);
+            const int dustCloudButton = 252;
+
+            bindings.sentToServer.Clear();
+            bindings.buttons[dustCloudButton](new InputEventData());
+            DustCloud cloud = bindings.vehicle.GetComponentInChildren<DustCloud>();
+            Assert.True(cloud.GetComponentInChildren<ParticleSystem>().isPlaying);
+            Assert.Equal(new[] { true }, events);
+            Assert.True(((SingleBoolNetMessage)bindings.sentToServer.Single(m => m.type == NetMessageType.ENVIRONMENT_EVENT).message).value);
+
+            environment.SetModifier(TDaytime.NIGHT);
+            Assert.False(cloud.GetComponentInChildren<ParticleSystem>().isPlaying);
+            Assert.Equal(new[] { true, false }, events);
+
+            bindings.buttons[dustCloudButton](new InputEventData());
+            Assert.False(cloud.GetComponentInChildren<ParticleSystem>().isPlaying);
+            Assert.Equal(new[] { NetError.ENVIRONMENT }, bindings.errorsSent);
+        }
+
+        [Fact]
+        public void WhileTheGroundDeformsIceAndTheAsphaltModifiersAreWithheldAndTheyComeBackAfterwards()
+        {
+            DiContainer container = InstallScene(new Dictionary<string, string>(), deformableSurface: true);
+            StartScene(container);
+            var environment = container.Resolve<IEnvironmentService>();
+            var surface = (DeformableSurfaceEnvironment)container.Resolve<IEnvironmentComponents>().DeformableSurfaceEnvironment;
+            int refused = 0;
+            environment.OnValidateFail += () => refused++;
+            NetMessageDelegate<BaseNetMessage> surfaceMessage = bindings.clientHandlers[NetMessageType.ENVIRONMENT_DEFORMABLE_SURFACE];
+
+            surfaceMessage(new DeformableSurfaceMessage(true, default(ThicknessSnowMode)));
+            Assert.True(surface.EnableDeformation);
+            environment.SetModifier(TWeather.ICY);
+            environment.SetModifier(TModifier.OIL);
+            Assert.Equal(1, refused);
+            Assert.Equal(TWeather.SUNNY, environment.EnvironmentConfig.CurrentWeather);
+            Assert.DoesNotContain(environment.EnvironmentConfig.ModifiersApplied, m => m.ModifierType == TModifiers.OIL);
+
+            surfaceMessage(new DeformableSurfaceMessage(false, default(ThicknessSnowMode)));
+            environment.SetModifier(TWeather.ICY);
+            environment.SetModifier(TModifier.OIL);
+            Assert.Equal(TWeather.ICY, environment.EnvironmentConfig.CurrentWeather);
+            Assert.Contains(environment.EnvironmentConfig.ModifiersApplied, m => m.ModifierType == TModifiers.OIL);
         }
         #endregion
 
