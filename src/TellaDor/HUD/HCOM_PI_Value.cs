@@ -66,7 +66,7 @@ namespace TellaDor.HUD
         {
             if (OnClickPIButton != null)
                 OnClickPIButton.Invoke(GetComponent<UnityEngine.UI.Selectable>());
-            netService.ClientSendMessageToServer(NetMessageType.MSG_INSTRUCTOR_NETMESSAGE, new PIEventNetMessage(piDescriptor.actionId));
+            netService.ClientSendMessageToServer(NetMessageType.PI_EVENT, new PIEventNetMessage(piDescriptor.actionId));
             // Clearing the flag means a send that came from the scheduled Invoke lets the next
             // click start a fresh cycle.
             this.scheduledMessage = false;
