@@ -172,7 +172,7 @@ namespace TellaDor.HUD
                         var newComponent = _container.InstantiateComponent(Type.GetType(splittedComponents[index].Trim()), descriptor.gameObject) as AbstractHComponent;
 
 
-                        newComponent.InitializeComponent(hostScreen, descriptor);
+                        newComponent.InitializeComponent(ParentScreen, descriptor);
 
                         componentsToShow.Add(newComponent);
           

@@ -447,7 +447,7 @@ namespace TellaDor.HUD
                 var state = breakdown.IsBrokenDown;
                 switch (breakdown.Id)
                 {
-                    case Id.WheelMisalingnment:
+                    case Id.WheelMisalignment:
                         if (state)
                             currentVehicleBreakdown = 0;
                         else
