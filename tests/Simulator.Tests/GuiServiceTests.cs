@@ -177,7 +177,7 @@ namespace Simulator.Tests
             Assert.False(panel.gameObject.activeSelf);
         }
 
-        private static string DataPath()
+        internal static string DataPath()
         {
             DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
             while (!File.Exists(Path.Combine(dir.FullName, "Simulator.sln")))

@@ -1,0 +1,320 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using TellaDor;
+using TellaDor.Configuration;
+using TellaDor.Exceptions;
+using TellaDor.ParameterDB;
+using TellaDor.Factories;
+using TellaDor.HUD;
+using TellaDor.Services;
+using TellaDor.Services.Network.Messages;
+using TellaDor.Services.VR;
+using TellaDor.SimulatorModes;
+using TellaDor.ZMS;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using Zenject;
+using ZenFulcrum.EmbeddedBrowser;
+using static Simulator.Tests.GuiServiceTests;
+
+namespace Simulator.Tests
+{
+    /// <summary>
+    /// The instructor station (product STPI): its panels, built by the GUI service from their
+    /// descriptors on a PI screen, send the instructor's actions over the network message service
+    /// and mirror the state they chose, rolling it back when the simulator reports an error.
+    /// </summary>
+    [Collection("Unity")]
+    public class InstructorStationTests
+    {
+        private DiContainer container;
+        private IGUIService gui;
+        private readonly List<(NetMessageType type, BaseNetMessage message)> sent = new List<(NetMessageType, BaseNetMessage)>();
+        private Action<NetError> onNetError;
+        private readonly List<int> spawnedAt = new List<int>();
+        private readonly Dictionary<string, string> exerciseParameters = new Dictionary<string, string>();
+        private readonly Dictionary<string, string> contextVariables = new Dictionary<string, string>();
+        private readonly List<bool> keyboardMap = new List<bool>();
+        private FoscamConfigDB foscamDB;
+        private readonly Sprite pressed;
+        private readonly Sprite released;
+
+        /// <summary>
+        /// The GUI service of the instructor product, with the PI screen given registered as
+        /// "PIScreen"; the network message service and the spawn point service, other parts of
+        /// the program, record what they are asked.
+        /// </summary>
+        public InstructorStationTests()
+        {
+            UnityPlayer.Reset();
+            Application.dataPath = DataPath();
+            pressed = new Sprite();
+            released = new Sprite();
+        }
+
+        private void StartPIScreen(GameObject screen)
+        {
+            Resources.Register("GUIManagerConfig", new TextAsset("<guimanager><screens><screen id=\"PIScreen\" prefabs=\"PIScreen\"/></screens><atlases/><popups/><anims/></guimanager>"));
+            Resources.Register("PIScreen", screen);
+
+            ProductModelFromFile product = ProductModelFromFile.Load("STPI", null);
+            container = new DiContainer();
+            container.Bind<IConfiguration>().FromInstance(Fake<IConfiguration>.With(
+                ("get_ProductModel", a => product),
+                ("get_FoscamConfigurationDB", a => foscamDB),
+                ("GetStrValue", a => product.ProductParameters[(string)a[0]].value)));
+            container.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With(("Get", a => "<" + a[0] + ">")));
+            container.Bind<IGlobalVRService>().FromInstance(Fake<IGlobalVRService>.With());
+            container.Bind<IInputService>().FromInstance(Fake<IInputService>.With());
+            container.Bind<IInputMapService>().FromInstance(Fake<IInputMapService>.With(("SetKeyboardMapEnabled", a => { keyboardMap.Add((bool)a[0]); return null; })));
+            container.Bind<IBundleService>().FromInstance(Fake<IBundleService>.With());
+            container.Bind<IContextService>().FromInstance(Fake<IContextService>.With(
+                ("get_CurrentExerciseParameteres", a => exerciseParameters),
+                ("GetVariableValue", a => contextVariables[(string)a[0]])));
+            container.Bind<ISimulatorModes>().FromInstance(Fake<ISimulatorModes>.With(("get_Mode", a => Mode.Instructor)));
+            container.Bind<List<Type>>().WithId("globalInitializationOrder").FromInstance(new List<Type>());
+            container.Bind<ProductFsmFactory>().AsSingle();
+            container.Bind<IErrorHandler>().FromInstance(Fake<IErrorHandler>.With());
+            container.Bind<GlobalOrchestratorFromList>().AsSingle();
+            container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
+                ("ClientSendMessageToServer", a => { sent.Add(((NetMessageType)a[0], (BaseNetMessage)a[1])); return null; }),
+                ("add_onNetError", a => { onNetError += (Action<NetError>)a[0]; return null; }),
+                ("remove_onNetError", a => { onNetError -= (Action<NetError>)a[0]; return null; })));
+            container.Bind<ISpawnPointService>().FromInstance(Fake<ISpawnPointService>.With(
+                ("SpawnAt", a => { spawnedAt.Add((int)a[0]); return null; })));
+            container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
+            container.Bind<IPOFactory>().To<POFactory>().AsSingle();
+            container.Bind(typeof(IGlobalCameraService), typeof(IGlobalService)).To<GlobalCameraService>().AsSingle();
+            DescriptorsToComponentsInstaller.Install(container);
+            container.Bind(typeof(IGUIService), typeof(IGlobalService)).To<SimulatorGUIService>().FromPrefabResource("GUIService").AsSingle();
+
+            container.Resolve<IGlobalCameraService>().GlobalInitialization();
+            gui = container.Resolve<IGUIService>();
+            gui.GlobalInitialization();
+            gui.ChangeScreen("PIScreen");
+        }
+
+        private static GameObject Screen(params GameObject[] panels)
+        {
+            var screen = new GameObject("PIScreen", typeof(RectTransform), typeof(HSCR_InGamePIScreen));
+            foreach (GameObject panel in panels)
+            {
+                panel.transform.SetParent(screen.transform, false);
+            }
+            return screen;
+        }
+
+        /// <summary>
+        /// A panel button: a toggle whose image shows the pressed sprite while it is highlighted,
+        /// with the descriptor given.
+        /// </summary>
+        private Toggle Button<TDescriptor>(GameObject panel, string name, Action<TDescriptor> set = null) where TDescriptor : AbstractHComponentDescriptor
+        {
+            var button = new GameObject(name, typeof(RectTransform), typeof(Image));
+            button.transform.SetParent(panel.transform, false);
+            Toggle toggle = button.AddComponent<Toggle>();
+            toggle.spriteState = new SpriteState { pressedSprite = pressed, disabledSprite = released };
+            TDescriptor descriptor = button.AddComponent<TDescriptor>();
+            set?.Invoke(descriptor);
+            return toggle;
+        }
+
+        private static T Live<T>(string path) where T : Component
+        {
+            return GameObject.Find(path).GetComponent<T>();
+        }
+
+        private static void Click(Component button)
+        {
+            var click = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
+            foreach (IPointerClickHandler handler in button.GetComponents<IPointerClickHandler>())
+            {
+                handler.OnPointerClick(click);
+            }
+        }
+
+        private static bool Highlighted(string path)
+        {
+            return ((Image)Live<Toggle>(path).targetGraphic).sprite != null && Live<Toggle>(path).spriteState.pressedSprite == ((Image)Live<Toggle>(path).targetGraphic).sprite;
+        }
+
+        private GameObject ChargeLevelPanel()
+        {
+            var panel = new GameObject("ChargeLevel", typeof(RectTransform));
+            int[] actions = { RewiredActions.Cargo_Weight0, RewiredActions.Cargo_Weight25, RewiredActions.Cargo_Weight50, RewiredActions.Cargo_Weight75, RewiredActions.Cargo_Weight100 };
+            string[] names = { "Charge00", "Charge25", "Charge50", "Charge75", "Charge100" };
+            var buttons = new Toggle[5];
+            for (int i = 0; i < 5; i++)
+            {
+                int action = actions[i];
+                buttons[i] = Button<HDES_PI_Value>(panel, names[i], d => d.actionId = action);
+            }
+            HDES_PI_ChargeLevel level = panel.AddComponent<HDES_PI_ChargeLevel>();
+            level.Charge00Button = buttons[0];
+            level.Charge25Button = buttons[1];
+            level.Charge50Button = buttons[2];
+            level.Charge75Button = buttons[3];
+            level.Charge100Button = buttons[4];
+            return panel;
+        }
+
+        [Fact]
+        public void APanelButtonSendsItsActionToTheSimulatorAndThePanelHighlightsIt()
+        {
+            exerciseParameters["WEIGHT_CHARGE"] = "0";
+            StartPIScreen(Screen(ChargeLevelPanel()));
+            var screen = (AbstractHScreen)gui.CurrentScreen;
+            Assert.IsType<HSCR_InGamePIScreen>(screen);
+            Assert.Same(gui.GetMonitors[1].transform, screen.transform.parent);
+            Assert.True(Highlighted("PIScreen/ChargeLevel/Charge00"));
+
+            Click(Live<HCOM_PI_Value>("PIScreen/ChargeLevel/Charge50"));
+
+            var (type, message) = Assert.Single(sent);
+            Assert.Equal(NetMessageType.PI_EVENT, type);
+            Assert.Equal(RewiredActions.Cargo_Weight50, ((PIEventNetMessage)message).actionId);
+            Assert.True(Highlighted("PIScreen/ChargeLevel/Charge50"));
+            Assert.False(Highlighted("PIScreen/ChargeLevel/Charge00"));
+        }
+
+        [Fact]
+        public void ASpawnPointRefusedBySimulatorPutsThePanelBackOnThePreviousPoint()
+        {
+            exerciseParameters["SPAWN_POINT"] = "3";
+            var panel = new GameObject("Spawn", typeof(RectTransform));
+            var buttons = new Toggle[8];
+            for (int i = 0; i < 8; i++)
+            {
+                int index = i + 1;
+                buttons[i] = Button<HDES_PI_SpawnValue>(panel, "Spawn" + index, d => d.SpawnPointIndex = index);
+            }
+            HDES_PI_Spawn spawn = panel.AddComponent<HDES_PI_Spawn>();
+            spawn.Spawn1Button = buttons[0];
+            spawn.Spawn2Button = buttons[1];
+            spawn.Spawn3Button = buttons[2];
+            spawn.Spawn4Button = buttons[3];
+            spawn.Spawn5Button = buttons[4];
+            spawn.Spawn6Button = buttons[5];
+            spawn.Spawn7Button = buttons[6];
+            spawn.Spawn8Button = buttons[7];
+            StartPIScreen(Screen(panel));
+            Toggle second = Live<Toggle>("PIScreen/Spawn/Spawn2");
+            Toggle fifth = Live<Toggle>("PIScreen/Spawn/Spawn5");
+            Assert.True(Live<Toggle>("PIScreen/Spawn/Spawn3").isOn);
+
+            Click(second);
+            second.isOn = false;
+            Click(fifth);
+            onNetError(NetError.TRAFFIC);
+
+            Assert.Equal(new[] { 2, 5 }, spawnedAt);
+            Assert.False(second.isOn);
+
+            onNetError(NetError.SPAWN);
+
+            Assert.True(second.isOn);
+        }
+
+        [Fact]
+        public void CollisionsTurnedOnAndRefusedBySimulatorShowOffAgain()
+        {
+            var panel = new GameObject("Collision", typeof(RectTransform));
+            HDES_PI_InstructorCollision collision = panel.AddComponent<HDES_PI_InstructorCollision>();
+            collision.EnableButton = Button<HDES_PI_PhysicsButton>(panel, "Enable", d => d.activatePhysics = true);
+            collision.DisableButton = Button<HDES_PI_PhysicsButton>(panel, "Disable", d => d.activatePhysics = false);
+            StartPIScreen(Screen(panel));
+            Toggle enable = Live<Toggle>("PIScreen/Collision/Enable");
+            Toggle disable = Live<Toggle>("PIScreen/Collision/Disable");
+            Assert.True(disable.isOn);
+            disable.isOn = false;
+
+            Click(enable);
+
+            var (type, message) = Assert.Single(sent);
+            Assert.Equal(NetMessageType.PI_PHYSICS_CHANGE, type);
+            Assert.True(((PIPhysicsChangeNetMessage)message).nextStatus);
+            Assert.True(enable.isOn);
+
+            onNetError(NetError.NETPHYSICS);
+
+            Assert.True(disable.isOn);
+        }
+
+        private static T Child<T>(GameObject parent, string name) where T : Component
+        {
+            var child = new GameObject(name, typeof(RectTransform));
+            child.transform.SetParent(parent.transform, false);
+            return child.GetComponent<T>() ?? child.AddComponent<T>();
+        }
+
+        [Fact]
+        public void TheCabCameraStreamPlaysWhileTheSimulationRunsAndStopsAfterIt()
+        {
+            foscamDB = new FoscamConfigDB { Parameters = new[] { new FoscamConfigParam("SN-7", "cab", "secret", "127.0.0.1", "554") } };
+            contextVariables["Remote_Serial_Number"] = "SN-7\0\0";
+            var panel = new GameObject("CamStreaming", typeof(RectTransform));
+            HDES_PI_CamStreaming streaming = panel.AddComponent<HDES_PI_CamStreaming>();
+            streaming.infoText = Child<Text>(panel, "Info");
+            streaming.infoGO = streaming.infoText.gameObject;
+            streaming.infoGO.SetActive(false);
+            streaming.PlayVlc = Child<PlayVLC>(panel, "Video");
+            streaming.PlayVlc.videoView = Child<Image>(streaming.PlayVlc.gameObject, "View").gameObject;
+            StartPIScreen(Screen(panel));
+            var orchestrator = container.Resolve<GlobalOrchestratorFromList>();
+            PlayVLC video = Live<PlayVLC>("PIScreen/CamStreaming/Video");
+
+            orchestrator.OnGoToSimulation();
+
+            Assert.Equal("rtsp://cab:secret@127.0.0.1:554/videoSub", video.Url);
+            Assert.True(video.videoView.activeSelf);
+
+            orchestrator.OnBackFromSimulation();
+
+            Assert.Null(video.Url);
+            Assert.False(video.videoView.activeSelf);
+            Assert.Equal("<Locution_0860>", Live<Text>("PIScreen/CamStreaming/Info").text);
+        }
+
+        [Fact]
+        public void TheWebPanelOpensTheTrainingServerPageAndSwitchesWithTheTelemetryView()
+        {
+            var panel = new GameObject("Socrates", typeof(RectTransform));
+            HDES_PI_SocratesAndTelemetryPanel web = panel.AddComponent<HDES_PI_SocratesAndTelemetryPanel>();
+            web.SwitchButton = Child<Button>(panel, "Switch");
+            web.SwitchMenu = Child<RectTransform>(panel, "Menu").gameObject;
+            web.SocratesToggle = Child<MultiImageToggle>(web.SwitchMenu, "Web");
+            web.TelemetryAndCamToggle = Child<MultiImageToggle>(web.SwitchMenu, "Telemetry");
+            web.TitleText = Child<Text>(panel, "Title");
+            web.BackNavigationButton = Child<Button>(panel, "Back");
+            web.ForwardNavigationButton = Child<Button>(panel, "Forward");
+            web.NavigationSeparator = Child<RectTransform>(panel, "Separator").gameObject;
+            web.SocratesBrowserGroup = Child<CanvasGroup>(panel, "Browser");
+            web.SocratesBrowserGroup.gameObject.AddComponent<Browser>();
+            web.SocratesBrowserGroup.gameObject.AddComponent<SMKBrowserUI>();
+            web.TelemetryCamGroup = Child<CanvasGroup>(panel, "TelemetryCam");
+            StartPIScreen(Screen(panel));
+            UnityPlayer.Frame();
+            Assert.Equal("http://localhost:8080/socrates", Live<Browser>("PIScreen/Socrates/Browser").Url);
+            Assert.Equal("<Locution_0677>", Live<Text>("PIScreen/Socrates/Title").text);
+            Assert.Equal(0f, Live<CanvasGroup>("PIScreen/Socrates/Browser").alpha);
+
+            Live<Button>("PIScreen/Socrates/Switch").onClick.Invoke();
+            Live<MultiImageToggle>("PIScreen/Socrates/Menu/Web").isOn = true;
+
+            Assert.Equal("<Locution_0676>", Live<Text>("PIScreen/Socrates/Title").text);
+            Assert.Equal(1f, Live<CanvasGroup>("PIScreen/Socrates/Browser").alpha);
+            Assert.False(GameObject.Find("PIScreen/Socrates/TelemetryCam"));
+            Assert.False(GameObject.Find("PIScreen/Socrates/Menu"));
+
+            Live<SMKBrowserUI>("PIScreen/Socrates/Browser").OnPointerDown(new PointerEventData(EventSystem.current));
+            UnityPlayer.Frame();
+            Input.SetMouseButton(0, true);
+            UnityPlayer.Frame();
+
+            Assert.Equal(new[] { false, true }, keyboardMap);
+        }
+    }
+}
