@@ -3,13 +3,13 @@ using UnityEngine;
 namespace TellaDor.HUD
 {
     /// <summary>
-    /// Values shared by the HUD's widgets.
+    /// Colours shared by the HUD's lists.
     /// </summary>
     public static class HUDDefaultConstants
     {
         /// <summary>
-        /// Background of the even rows of a list; odd rows are white.
+        /// Background of the even rows of a list; the odd ones are white.
         /// </summary>
-        public static readonly Color BackgroundColorRow = new Color(0.9f, 0.92f, 0.95f, 1f);
+        public static readonly Color BackgroundColorRow = new Color(0.9f, 0.9f, 0.9f, 1f);
     }
 }
