@@ -43,40 +43,40 @@ public class DebugPIButtons : MonoBehaviour {
             clone = !clone;
         }
         if (GUI.Button(new Rect(0, 32, 200, 32), "Instructor PI")) {
-            POCameraService.NextLocalExternalCamera(clone ? APPLY_ON_CAMERA.APPLY_BOTH : APPLY_ON_CAMERA.APPLY_LOCAL);
+            POCameraService.NextLocalExternalCamera(clone ? APPLY_ON_CAMERA.BOTH : APPLY_ON_CAMERA.PI_CAMERA);
         }
         if (GUI.Button(new Rect(0, 64, 200, 32), "Student PI")) {
-            POCameraService.NextRemoteExternalCamera(clone ? APPLY_ON_CAMERA.APPLY_BOTH : APPLY_ON_CAMERA.APPLY_LOCAL);
+            POCameraService.NextRemoteExternalCamera(clone ? APPLY_ON_CAMERA.BOTH : APPLY_ON_CAMERA.PI_CAMERA);
         }
         if (GUI.Button(new Rect(0, 96, 200, 32), "Driving PI")) {
-            POCameraService.ChangeToLocalDrivingCamera(clone ? APPLY_ON_CAMERA.APPLY_BOTH : APPLY_ON_CAMERA.APPLY_LOCAL);
+            POCameraService.ChangeToLocalDrivingCamera(clone ? APPLY_ON_CAMERA.BOTH : APPLY_ON_CAMERA.PI_CAMERA);
         }
         if (GUI.Button(new Rect(200, 96, 200, 32), "Driving Student PI")) {
-            POCameraService.ChangeToRemoteDrivingCamera(clone ? APPLY_ON_CAMERA.APPLY_BOTH : APPLY_ON_CAMERA.APPLY_LOCAL);
+            POCameraService.ChangeToRemoteDrivingCamera(clone ? APPLY_ON_CAMERA.BOTH : APPLY_ON_CAMERA.PI_CAMERA);
         }
         if (GUI.Button(new Rect(0, 128, 200, 32), "FreeCam PI")) {
             // FreeCam needs the vehicle as its target; until the vehicle service is ready the
             // button does nothing.
             if(vehicleGO != null)
-                POCameraService.ActivateFreeCamera(clone ? APPLY_ON_CAMERA.APPLY_BOTH : APPLY_ON_CAMERA.APPLY_LOCAL, vehicleGO);
+                POCameraService.ActivateFreeCamera(clone ? APPLY_ON_CAMERA.BOTH : APPLY_ON_CAMERA.PI_CAMERA, vehicleGO);
         }
         if (GUI.Button(new Rect(0, 160, 200, 32), "Instructor PO")) {
-            POCameraService.NextLocalExternalCamera(clone ? APPLY_ON_CAMERA.APPLY_BOTH : APPLY_ON_CAMERA.APPLY_PO);
+            POCameraService.NextLocalExternalCamera(clone ? APPLY_ON_CAMERA.BOTH : APPLY_ON_CAMERA.PO_CAMERA);
         }
         if (GUI.Button(new Rect(0, 192, 200, 32), "Student PO")) {
-            POCameraService.NextRemoteExternalCamera(clone ? APPLY_ON_CAMERA.APPLY_BOTH : APPLY_ON_CAMERA.APPLY_PO);
+            POCameraService.NextRemoteExternalCamera(clone ? APPLY_ON_CAMERA.BOTH : APPLY_ON_CAMERA.PO_CAMERA);
         }
         // This row starts at 218 while its neighbours sit 32 apart, so it overlaps the row at 192
         // and the one at 240.
         if (GUI.Button(new Rect(0, 218, 200, 32), "Driving PO")) {
-            POCameraService.ChangeToLocalDrivingCamera(clone ? APPLY_ON_CAMERA.APPLY_BOTH : APPLY_ON_CAMERA.APPLY_PO);
+            POCameraService.ChangeToLocalDrivingCamera(clone ? APPLY_ON_CAMERA.BOTH : APPLY_ON_CAMERA.PO_CAMERA);
         }
         if (GUI.Button(new Rect(200, 218, 200, 32), "Driving Student PO")) {
-            POCameraService.ChangeToRemoteDrivingCamera(clone ? APPLY_ON_CAMERA.APPLY_BOTH : APPLY_ON_CAMERA.APPLY_PO);
+            POCameraService.ChangeToRemoteDrivingCamera(clone ? APPLY_ON_CAMERA.BOTH : APPLY_ON_CAMERA.PO_CAMERA);
         }
         if (GUI.Button(new Rect(0, 240, 200, 32), "FreeCam PO")) {
             if (vehicleGO != null)
-                POCameraService.ActivateFreeCamera(clone ? APPLY_ON_CAMERA.APPLY_BOTH : APPLY_ON_CAMERA.APPLY_PO, vehicleGO);
+                POCameraService.ActivateFreeCamera(clone ? APPLY_ON_CAMERA.BOTH : APPLY_ON_CAMERA.PO_CAMERA, vehicleGO);
         }
     }
 }

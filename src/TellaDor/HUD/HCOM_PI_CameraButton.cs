@@ -109,9 +109,9 @@ namespace TellaDor.HUD
                     _poCameraService.CloneView = false;
                 }
 
-                // While clone view stays on, every button is redirected to PO_CLONED_CAMERA,
-                // whatever camera it is configured for.
-                APPLY_ON_CAMERA cameraToApply = _poCameraService.CloneView ? APPLY_ON_CAMERA.PO_CLONED_CAMERA : _cameraButtonDescriptor.ApplyOnCamera;
+                // While clone view stays on, every button applies to both cameras, whatever camera
+                // it is configured for.
+                APPLY_ON_CAMERA cameraToApply = _poCameraService.CloneView ? APPLY_ON_CAMERA.BOTH : _cameraButtonDescriptor.ApplyOnCamera;
                 switch (_cameraButtonDescriptor.CameraButtonType)
                 {
                     case CAMERA_TYPES.FREE_CAMERA:
