@@ -4,6 +4,7 @@ using TellaDor.SimulatorModes;
 using TellaDor.ZMS;
 using UnityEngine;
 using Zenject;
+using Telemetry = TellaDor.Services.Telemetry;
 
 namespace TellaDor.HUD
 {
