@@ -299,7 +299,7 @@ public class FakeTrafficService : ITrafficService
 	/// <summary>
 	/// Never assigned here, so it stays null.
 	/// </summary>
-	public JALTALORTrafficSpawner TrafficSpawner { get; private set; }
+	public SMKTrafficSpawner TrafficSpawner { get; private set; }
 
 	public VehicleFactory.ITrafficVehicleFactoryService FactoryService { get; set; }
 	#endregion

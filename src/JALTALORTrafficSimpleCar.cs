@@ -20,9 +20,9 @@ public class JALTALORTrafficSimpleCar : TSSimpleCar
     ICoroutineService _coroutineService;
 
     [SerializeField]
-    JALTALORTrafficVehicleGraphicsDescriptor _graphicsDescriptor;
+    SMKTrafficVehicleGraphicsDescriptor _graphicsDescriptor;
     [SerializeField]
-    JALTALORTrafficVehiclePhysicsDescriptor _physicsDescriptor;
+    SMKTrafficVehiclePhysicsDescriptor _physicsDescriptor;
 
     [SerializeField]
     TrafficAILightsInfo _beamLights = new TrafficAILightsInfo();
@@ -141,7 +141,7 @@ public class JALTALORTrafficSimpleCar : TSSimpleCar
         }
     }
 
-    public JALTALORTrafficVehicleGraphicsDescriptor GraphicsDescriptor
+    public SMKTrafficVehicleGraphicsDescriptor GraphicsDescriptor
     {
         get
         {
@@ -154,7 +154,7 @@ public class JALTALORTrafficSimpleCar : TSSimpleCar
         }
     }
 
-    public JALTALORTrafficVehiclePhysicsDescriptor PhysicsDescriptor
+    public SMKTrafficVehiclePhysicsDescriptor PhysicsDescriptor
     {
         get
         {

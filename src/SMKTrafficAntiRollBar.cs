@@ -3,24 +3,24 @@ using UnityEngine;
 
 public class SMKTrafficAntiRollBar : SMKBehaviour
 {
-    [SerializeField] private SMKTrafficSimpleCar_Wheel _wheel1;
-    [SerializeField] private SMKTrafficSimpleCar_Wheel _wheel2;
+    [SerializeField] private JALTALORTrafficSimpleCar_Wheel _wheel1;
+    [SerializeField] private JALTALORTrafficSimpleCar_Wheel _wheel2;
     public float Coefficient = 6000;
 
-    public SMKTrafficAntiRollBar(SMKTrafficSimpleCar_Wheel wheel1, SMKTrafficSimpleCar_Wheel wheel2, float coefficient)
+    public SMKTrafficAntiRollBar(JALTALORTrafficSimpleCar_Wheel wheel1, JALTALORTrafficSimpleCar_Wheel wheel2, float coefficient)
     {
         _wheel1 = wheel1;
         _wheel2 = wheel2;
         Coefficient = coefficient;
     }
 
-    public SMKTrafficSimpleCar_Wheel Wheel2
+    public JALTALORTrafficSimpleCar_Wheel Wheel2
     {
         get => _wheel2;
         set => _wheel2 = value;
     }
 
-    public SMKTrafficSimpleCar_Wheel Wheel1
+    public JALTALORTrafficSimpleCar_Wheel Wheel1
     {
         get => _wheel1;
         set => _wheel1 = value;

@@ -213,7 +213,7 @@ public class SMKTrafficSpawner : TSTrafficSpawner
     {
         SMKTrafficAI an = gameObject.GetComponent<SMKTrafficAI>();
         SMKTrafficNavigator tn = gameObject.GetComponent<SMKTrafficNavigator>();
-        SMKTrafficSimpleCar tc = gameObject.GetComponent<SMKTrafficSimpleCar>();
+        JALTALORTrafficSimpleCar tc = gameObject.GetComponent<JALTALORTrafficSimpleCar>();
   
         // With a DI container and deferred initialization, the prefab is built through Zenject so
         // its [Inject] members get resolved. Otherwise the base instantiation is used.
@@ -234,8 +234,8 @@ public class SMKTrafficSpawner : TSTrafficSpawner
     protected override void InitializeVehicle(ref GameObject car) {
         SMKTrafficAI tm = car.GetComponent<SMKTrafficAI>();
         SMKTrafficNavigator tn = car.GetComponent<SMKTrafficNavigator>();
-        SMKTrafficSimpleCar tc = car.GetComponent<SMKTrafficSimpleCar>();
-        SMKTrafficSimpleCar_Wheel[] wheels = car.GetComponentsInChildren<SMKTrafficSimpleCar_Wheel>();
+        JALTALORTrafficSimpleCar tc = car.GetComponent<JALTALORTrafficSimpleCar>();
+        JALTALORTrafficSimpleCar_Wheel[] wheels = car.GetComponentsInChildren<JALTALORTrafficSimpleCar_Wheel>();
 
         if (tc != null) {
             tc.Initialize();
@@ -348,7 +348,7 @@ public class SMKTrafficSpawner : TSTrafficSpawner
             
             SMKTrafficAI tm = go.GetComponent<SMKTrafficAI>();
             SMKTrafficNavigator tn = go.GetComponent<SMKTrafficNavigator>();
-            SMKTrafficSimpleCar tc = go.GetComponent<SMKTrafficSimpleCar>();
+            JALTALORTrafficSimpleCar tc = go.GetComponent<JALTALORTrafficSimpleCar>();
 
             go.SetActive(true);
             InitializeVehicle(ref go);
