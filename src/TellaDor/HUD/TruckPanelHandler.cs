@@ -79,7 +79,7 @@ namespace TellaDor.HUD
         protected T GetValue<T>(DataBusKey id, T defaultValue)
         {
             DataBusObject d;
-            return databus.TryRead<DataBusObject>(id, out d) ? (T)d.Value : defaultValue;
+            return databus.TryRead(id, out d) ? (T)d.Value : defaultValue;
         }
 
         /// <summary>
@@ -109,7 +109,7 @@ namespace TellaDor.HUD
         protected float NeedleValueFor(DataBusKey id)
         {
             DataBusObject d;
-            return databus.TryRead<DataBusObject>(id, out d) ? (float)d.Value : 0;
+            return databus.TryRead(id, out d) ? (float)d.Value : 0;
         }
 
         /// <summary>
