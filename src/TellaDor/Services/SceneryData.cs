@@ -11,5 +11,12 @@ namespace TellaDor.Services
         public LogicCameraSetting PICameraSetting;
 
         public LogicCameraSetting POCameraSetting;
+
+        /// <summary>
+        /// Centre of the scenery on the ground and half its width: the minimap drags within it.
+        /// </summary>
+        public Vector3 SceneryCentre;
+
+        public float SceneryRadius;
     }
 }
