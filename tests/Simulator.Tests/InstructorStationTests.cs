@@ -12,6 +12,7 @@ using TellaDor.Services.Network.Messages;
 using TellaDor.Services.VR;
 using TellaDor.SimulatorModes;
 using TellaDor.ZMS;
+using minimap;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -316,5 +317,89 @@ namespace Simulator.Tests
 
             Assert.Equal(new[] { false, true }, keyboardMap);
         }
+
+        #region Minimap
+
+        private LogicMinimap minimap;
+        private readonly Dictionary<int, Action<InputEventData>> zoomAxes = new Dictionary<int, Action<InputEventData>>();
+
+        /// <summary>
+        /// The minimap of the test data (camera 100 above its root, looking down with a half
+        /// height of 80, a 200 x 200 map) over a scenery of radius 300 centred at (100, 0, 200);
+        /// the input, scenery, spawn and minimap services are the scene's.
+        /// </summary>
+        private void StartMinimap()
+        {
+            Application.dataPath = Path.Combine(AppContext.BaseDirectory, "Data");
+            var scenery = new GameObject("Scenery").AddComponent<SceneryData>();
+            scenery.SceneryCentre = new Vector3(100, 0, 200);
+            scenery.SceneryRadius = 300;
+            container = new DiContainer();
+            container.Bind<IInputService>().FromInstance(Fake<IInputService>.With(
+                ("get_IsServiceReady", a => true),
+                ("SubscribeAxis", a => { zoomAxes[(int)a[1]] = (Action<InputEventData>)a[0]; return null; })));
+            container.Bind<ISceneryService>().FromInstance(Fake<ISceneryService>.With(("get_SceneryData", a => scenery)));
+            container.Bind<ISpawnService>().FromInstance(Fake<ISpawnService>.With(("Spawn", a => container.InstantiatePrefab((GameObject)a[0]))));
+            container.Bind<IMiniMapService>().FromInstance(Fake<IMiniMapService>.With(("get_MiniMap", a => minimap)));
+            minimap = container.InstantiatePrefabResource("Minimap").GetComponent<LogicMinimap>();
+            minimap.MinimapCamera.aspect = 1f;
+            GameObject map = minimap.transform.Find("Map").gameObject;
+            minimap.MapCanvas = map.GetComponent<Canvas>();
+            minimap.MMUIRoot = map.GetComponent<RectTransform>();
+            minimap.MMUIRoot.sizeDelta = new Vector2(200, 200);
+            minimap.DragArea = map.GetComponent<MinimapDragArea>();
+            minimap.Init();
+        }
+
+        [Fact]
+        public void AnItemIsPlacedOnTheMinimapWhereItsWorldPositionIsSeen()
+        {
+            StartMinimap();
+
+            minimap.CreateNewItem(new bl_MMItemInfo { Position = new Vector3(130, 5, 180), Size = 20, Color = Color.white });
+            UnityPlayer.Frame();
+
+            RectTransform icon = (RectTransform)minimap.MMUIRoot.GetChild(0);
+            Assert.NotNull(icon.GetComponent<Image>());
+            // 30 right and 20 back of the centre, over a view 160 wide shown 200 wide.
+            Assert.Equal(37.5f, icon.anchoredPosition.x, 3);
+            Assert.Equal(-25f, icon.anchoredPosition.y, 3);
+        }
+
+
+        [Fact]
+        public void TheMapDragsWithinTheSceneryAndZoomsBetweenItsHeights()
+        {
+            StartMinimap();
+            Camera camera = minimap.MinimapCamera;
+
+            Input.SetMousePosition(new Vector3(0, 500, 0));
+            minimap.DragArea.OnPointerDown(new PointerEventData(EventSystem.current));
+            Input.SetMouseButton(0, true);
+            // Twenty moves of 300 pixels to the left on a screen 1920 wide: 312.5 units.
+            for (int x = 0; x >= -6000; x -= 300)
+            {
+                Input.SetMousePosition(new Vector3(x, 500, 0));
+                UnityPlayer.Frame();
+            }
+            Input.SetMouseButton(0, false);
+            for (int i = 0; i < 30; i++)
+            {
+                zoomAxes[RewiredActions.Camera_MinimapZoomIn](default);
+            }
+            UnityPlayer.Run(200);
+
+            // The map follows the drag (the view moves the other way) up to the scenery's radius.
+            Assert.Equal(400f, minimap.transform.position.x, 2);
+            Assert.Equal(200f, minimap.transform.position.z, 2);
+            Assert.Equal(5f, camera.orthographicSize, 2);
+
+            zoomAxes[RewiredActions.Camera_MinimapZoomOut](default);
+            UnityPlayer.Run(200);
+
+            Assert.Equal(8f, camera.orthographicSize, 2);
+        }
+
+        #endregion
     }
 }
