@@ -56,7 +56,7 @@ namespace Simulator.Tests
             released = new Sprite();
         }
 
-        private void StartPIScreen(GameObject screen)
+        private void StartPIScreen(GameObject screen, Action<DiContainer> bind = null)
         {
             Resources.Register("GUIManagerConfig", new TextAsset("<guimanager><screens><screen id=\"PIScreen\" prefabs=\"PIScreen\"/></screens><atlases/><popups/><anims/></guimanager>"));
             Resources.Register("PIScreen", screen);
@@ -91,6 +91,7 @@ namespace Simulator.Tests
             container.Bind(typeof(IGlobalCameraService), typeof(IGlobalService)).To<GlobalCameraService>().AsSingle();
             DescriptorsToComponentsInstaller.Install(container);
             container.Bind(typeof(IGUIService), typeof(IGlobalService)).To<SimulatorGUIService>().FromPrefabResource("GUIService").AsSingle();
+            bind?.Invoke(container);
 
             container.Resolve<IGlobalCameraService>().GlobalInitialization();
             gui = container.Resolve<IGUIService>();
@@ -316,6 +317,60 @@ namespace Simulator.Tests
             UnityPlayer.Frame();
 
             Assert.Equal(new[] { false, true }, keyboardMap);
+        }
+
+        [Fact]
+        public void ThePOCameraMirrorsThePIChoiceWhileCloneIsOnAndAPOChoiceEndsTheClone()
+        {
+            bool cloneView = true;
+            var cameraCalls = new List<string>();
+            var panel = new GameObject("Cameras", typeof(RectTransform));
+            HDES_PI_GeneralCamera cameras = panel.AddComponent<HDES_PI_GeneralCamera>();
+            Toggle CameraButton(string name, CAMERA_TYPES type, APPLY_ON_CAMERA on, bool student = false, bool clone = false)
+            {
+                return Button<HDES_PI_CameraButton>(panel, name, d => { d.CameraButtonType = type; d.ApplyOnCamera = on; d.ShowStudentCamera = student; d.IsCloneButton = clone; });
+            }
+            cameras.NextStudentCameraPISelectable = CameraButton("StudentPI", CAMERA_TYPES.EXTERNAL_CAMERA, APPLY_ON_CAMERA.PI_CAMERA, true);
+            cameras.NextStudentCameraPOSelectable = CameraButton("StudentPO", CAMERA_TYPES.EXTERNAL_CAMERA, APPLY_ON_CAMERA.PO_CAMERA, true);
+            cameras.DrivingCameraPISelectable = CameraButton("DrivingPI", CAMERA_TYPES.DRIVING_CAMERA, APPLY_ON_CAMERA.PI_CAMERA);
+            cameras.DrivingCameraPOSelectable = CameraButton("DrivingPO", CAMERA_TYPES.DRIVING_CAMERA, APPLY_ON_CAMERA.PO_CAMERA);
+            cameras.FreeCameraPISelectable = CameraButton("FreePI", CAMERA_TYPES.FREE_CAMERA, APPLY_ON_CAMERA.PI_CAMERA);
+            cameras.FreeCameraPOSelectable = CameraButton("FreePO", CAMERA_TYPES.FREE_CAMERA, APPLY_ON_CAMERA.PO_CAMERA);
+            cameras.CloneCameraSelectable = CameraButton("Clone", CAMERA_TYPES.EXTERNAL_CAMERA, APPLY_ON_CAMERA.BOTH, clone: true);
+            Func<object[], object> Call(string name)
+            {
+                return a => { cameraCalls.Add(name + " " + a[0]); return null; };
+            }
+            StartPIScreen(Screen(panel), c =>
+            {
+                c.Bind<VehicleDynamics.IVehicleService>().FromInstance(Fake<VehicleDynamics.IVehicleService>.With());
+                c.Bind<IAWSPIPOCameraService>().FromInstance(Fake<IAWSPIPOCameraService>.With(
+                    ("get_CloneView", a => cloneView),
+                    ("set_CloneView", a => { cloneView = (bool)a[0]; return null; }),
+                    ("ActivateFreeCamera", Call("Free")),
+                    ("ChangeToLocalDrivingCamera", Call("Driving")),
+                    ("NextRemoteExternalCamera", Call("Student"))));
+            });
+            Assert.True(Live<Toggle>("PIScreen/Cameras/DrivingPO").isOn);
+            Assert.True(Highlighted("PIScreen/Cameras/Clone"));
+
+            Click(Live<Toggle>("PIScreen/Cameras/FreePI"));
+
+            Assert.Equal(new[] { "Free BOTH" }, cameraCalls);
+            Assert.True(Live<Toggle>("PIScreen/Cameras/FreePO").isOn);
+
+            Click(Live<Toggle>("PIScreen/Cameras/DrivingPO"));
+
+            Assert.Equal("Driving PO_CAMERA", cameraCalls[1]);
+            Assert.True(Live<Toggle>("PIScreen/Cameras/DrivingPO").isOn);
+            Assert.False(cloneView);
+            Assert.False(Live<Toggle>("PIScreen/Cameras/Clone").isOn);
+            Assert.False(Highlighted("PIScreen/Cameras/Clone"));
+
+            Click(Live<Toggle>("PIScreen/Cameras/StudentPI"));
+
+            Assert.Equal("Student PI_CAMERA", cameraCalls[2]);
+            Assert.False(Live<Toggle>("PIScreen/Cameras/StudentPO").isOn);
         }
 
         #region Minimap
