@@ -182,6 +182,51 @@ namespace Simulator.Tests
             Assert.False(Highlighted("PIScreen/ChargeLevel/Charge00"));
         }
 
+        /// <summary>
+        /// The rigid truck of the test data, whose HUD data names the panels registered here
+        /// (dashboard, instructor events panel) by name.
+        /// </summary>
+        private static VehicleDatabase.UserVehicleHelper Truck(GameObject dashboard = null, GameObject eventsPanel = null)
+        {
+            string dataPath = Application.dataPath;
+            Application.dataPath = Path.Combine(AppContext.BaseDirectory, "Data");
+            Resources.Register("TruckDashboard", dashboard ?? new GameObject("Dashboard", typeof(RectTransform)));
+            Resources.Register("TruckEventsPanel", eventsPanel ?? new GameObject("EventsPanel", typeof(RectTransform)));
+            var userData = Resources.Load<GameObject>("TruckVehicles").GetComponent<VehicleDatabase.DataModel.DataModelManager>().userData;
+            var truck = new VehicleDatabase.UserVehicleHelper();
+            truck.Init(userData, 1);
+            Assert.NotNull(truck.HudData);
+            Application.dataPath = dataPath;
+            return truck;
+        }
+
+        [Fact]
+        public void TheInstructorScreenBuildsTheTraineeVehiclesEventsPanelOnceThatVehicleArrives()
+        {
+            exerciseParameters["WEIGHT_CHARGE"] = "0";
+            VehicleDatabase.UserVehicleHelper truck = Truck(eventsPanel: Screen(ChargeLevelPanel()));
+            Action remoteVehicleArrives = null;
+            TellaDor.Vehicles.IRemoteVehicleHelper remoteVehicle = null;
+            var screen = new GameObject("PIScreen", typeof(RectTransform), typeof(HSCR_InstructorScreen));
+            StartPIScreen(screen, c => c.Bind<VehicleDynamics.IVehicleService>().FromInstance(Fake<VehicleDynamics.IVehicleService>.With(
+                ("get_RemoteMotorVehicle", a => remoteVehicle),
+                ("get_RemoteStaticInfo", a => truck),
+                ("add_OnRemoteVehicle", a => { remoteVehicleArrives += (Action)a[0]; return null; }),
+                ("remove_OnRemoteVehicle", a => { remoteVehicleArrives -= (Action)a[0]; return null; }))));
+            var instructorScreen = (HSCR_InstructorScreen)gui.CurrentScreen;
+            Assert.Same(gui.GetMonitors[2].transform, instructorScreen.transform.parent);
+            Assert.Null(instructorScreen.GetComponentInChildren<HCOM_PI_ChargeLevel>());
+
+            remoteVehicle = Fake<TellaDor.Vehicles.IRemoteVehicleHelper>.With();
+            remoteVehicleArrives();
+
+            Assert.Null(remoteVehicleArrives);
+            Assert.NotNull(instructorScreen.GetComponentInChildren<HCOM_PI_ChargeLevel>());
+            Click(instructorScreen.GetComponentsInChildren<HCOM_PI_Value>()[4]);
+            Assert.Equal(RewiredActions.Cargo_Weight100, ((PIEventNetMessage)Assert.Single(sent).message).actionId);
+            Assert.True(((Image)instructorScreen.GetComponentsInChildren<Toggle>()[4].targetGraphic).sprite == pressed);
+        }
+
         [Fact]
         public void ASpawnPointRefusedBySimulatorPutsThePanelBackOnThePreviousPoint()
         {
