@@ -418,6 +418,47 @@ namespace Simulator.Tests
             Assert.False(Live<Toggle>("PIScreen/Cameras/StudentPO").isOn);
         }
 
+        #region Menu widgets
+
+        [Fact]
+        public void TheExitEntryOfTheConfigurationMenuTellsTheSimulatorFsmAndQuitsTheApplication()
+        {
+            ProductModelFromFile product = ProductModelFromFile.Load("ST", "ES");
+            var fsmOwner = new GameObject("SimulatorFSM");
+            fsmOwner.AddComponent<PlayMakerFSM>().LoadDefinition("<fsm name=\"Simulator\" start=\"Menu\"><state name=\"Menu\"><transition event=\"Exit\" to=\"End\"/></state><state name=\"End\"/></fsm>");
+            Resources.Register("SimulatorFSM", fsmOwner);
+            container = new DiContainer();
+            container.Bind<IConfiguration>().FromInstance(Fake<IConfiguration>.With(("get_ProductModel", a => product)));
+            container.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With(("Get", a => "<" + a[0] + ">")));
+            container.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With());
+            container.Bind<IContextService>().FromInstance(Fake<IContextService>.With());
+            container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
+            container.Bind<ProductFsmFactory>().AsSingle();
+            var coroutines = new GameObject("Coroutines").AddComponent<CoroutineService>();
+            coroutines.OnServiceReady += service => { };
+            coroutines.GlobalInitialization();
+            container.Bind<ICoroutineService>().FromInstance(coroutines);
+            var entry = new GameObject("Exit", typeof(RectTransform));
+            HWID_ConfigurationParameterHSelectionButton exit = entry.AddComponent<HWID_ConfigurationParameterHSelectionButton>();
+            exit.ButtonTitle = Child<Text>(entry, "Title");
+            exit.SelectionValueLabel = Child<Text>(entry, "Value");
+            container.InjectGameObject(entry);
+            PlayMakerFSM fsm = container.Resolve<ProductFsmFactory>().CreateSimulatorFsm().GetComponent<PlayMakerFSM>();
+            UnityPlayer.Frame();
+            Assert.Equal("Menu", fsm.ActiveStateName);
+            exit.ApplyData(new ConfigurationParam("EXIT", string.Empty, "Locution_Exit", string.Empty) { ButtonAction = "0" });
+            Assert.Equal("<Locution_Exit>", exit.ButtonTitle.text);
+
+            exit.OnPointerClick(new PointerEventData(EventSystem.current));
+
+            Assert.Equal("End", fsm.ActiveStateName);
+            Assert.False(UnityPlayer.QuitRequested);
+            UnityPlayer.Run(30);
+            Assert.True(UnityPlayer.QuitRequested);
+        }
+
+        #endregion
+
         #region Minimap
 
         private LogicMinimap minimap;
