@@ -182,6 +182,28 @@ namespace Simulator.Tests
             Assert.False(Highlighted("PIScreen/ChargeLevel/Charge00"));
         }
 
+        [Fact]
+        public void AHeldActionIsSentAgainWhenItsTimeIsUpUnlessAnotherClickEndsItFirst()
+        {
+            var panel = new GameObject("Modifiers", typeof(RectTransform));
+            Button<HDES_PI_Value>(panel, "Oil", d => { d.actionId = RewiredActions.Environment_Oil; d.pressedTime = 0.5f; });
+            StartPIScreen(Screen(panel));
+            HCOM_PI_Value oil = Live<HCOM_PI_Value>("PIScreen/Modifiers/Oil");
+
+            Click(oil);
+            UnityPlayer.Run(40);
+
+            Assert.Equal(2, sent.Count);
+            Assert.All(sent, m => Assert.Equal(RewiredActions.Environment_Oil, ((PIEventNetMessage)m.message).actionId));
+
+            Click(oil);
+            UnityPlayer.Run(10);
+            Click(oil);
+            UnityPlayer.Run(40);
+
+            Assert.Equal(4, sent.Count);
+        }
+
         /// <summary>
         /// The rigid truck of the test data, whose HUD data names the panels registered here
         /// (dashboard, instructor events panel) by name.
