@@ -13,6 +13,21 @@ namespace TellaDor.Services
         public LogicCameraSetting POCameraSetting;
 
         /// <summary>
+        /// Where the scenery's assets out of use (traffic, crossing entities) are parked.
+        /// </summary>
+        public Vector3 unusedAssetsPosition;
+
+        /// <summary>
+        /// The infractions that do not apply in this scenery (none when null or empty).
+        /// </summary>
+        public Infraction.InfractionFilter InfractionFilter;
+
+        /// <summary>
+        /// The ground materials a vehicle may drive on here without being off road.
+        /// </summary>
+        public PhysicMaterial[] allowedGrounds;
+
+        /// <summary>
         /// Centre of the scenery on the ground and half its width: the minimap drags within it.
         /// </summary>
         public Vector3 SceneryCentre;

@@ -1,0 +1,40 @@
+using System;
+using System.Collections.Generic;
+
+namespace TellaDor.Services.Replay
+{
+    /// <summary>
+    /// Which player reads the data of each recorder.
+    /// </summary>
+    public static class ReplayCompatibility
+    {
+        private static readonly Dictionary<RecorderID, Type> players = new Dictionary<RecorderID, Type>
+        {
+            { RecorderID.TRANSFORM, typeof(ReplayTransformPlayer) },
+            { RecorderID.CAMERAPIVOT, typeof(ReplayCameraPivotPlayer) },
+            { RecorderID.USERVEHICLE_WHEELS, typeof(ReplayUserVehicleWheelPlayer) },
+            { RecorderID.USERVEHICLE_WIPERS, typeof(ReplayUserVehicleWipersPlayer) },
+            { RecorderID.USERVEHICLE_LIGHTS, typeof(ReplayUserVehicleLightsPlayer) },
+            { RecorderID.USERVEHICLE_OPTIONALGO, typeof(ReplayUserVehicleOptionalGoPlayer) },
+            { RecorderID.SNOWPLOW_BLADES, typeof(ReplaySnowplowBladesPlayer) },
+            { RecorderID.VEHICLE_SKIN, typeof(ReplayVehicleSkinPlayer) },
+            { RecorderID.TRAFFICVEHICLE_WHEELS, typeof(ReplayTrafficVehicleWheelsPlayer) },
+            { RecorderID.TRAFFICVEHICLE_BASEINFO, typeof(ReplayTrafficVehicleBaseInfoPlayer) },
+            { RecorderID.TRAFFICVEHICLE_LIGHTS, typeof(ReplayTrafficVehicleLightsPlayer) },
+            { RecorderID.TRAFFICVEHICLE_PARTICLES, typeof(ReplayTrafficVehicleParticlesPlayer) },
+            { RecorderID.TRAFFIC_LIGHTS, typeof(ReplayTrafficLightPlayer) },
+            { RecorderID.TRAFFIC_CRASH, typeof(ReplayTrafficCrashPlayer) },
+            { RecorderID.CYCLIST_ANIMATION, typeof(ReplayCyclistAnimationPlayer) },
+            { RecorderID.PARTICLE_SYSTEM, typeof(ReplayParticleSystemPlayer) },
+        };
+
+        /// <summary>
+        /// Null for a recorder no player reads.
+        /// </summary>
+        public static Type GetPlayerForRecorder(RecorderID recorder)
+        {
+            Type player;
+            return players.TryGetValue(recorder, out player) ? player : null;
+        }
+    }
+}
