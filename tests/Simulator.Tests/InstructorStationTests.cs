@@ -564,5 +564,101 @@ namespace Simulator.Tests
         }
 
         #endregion
+
+        #region Vehicle dashboards
+
+        private IDataBusService bus;
+
+        /// <summary>
+        /// The lift dashboard screen of a rigid truck whose HUD data (test data) names the
+        /// dashboard given: the screen spawns it and gives its descriptors their handlers, which
+        /// read the scene's data bus.
+        /// </summary>
+        private GameObject ShowTruckDashboard(GameObject dashboard)
+        {
+            VehicleDatabase.UserVehicleHelper truck = Truck(dashboard: dashboard);
+            var vehicleRoot = new GameObject("Truck");
+
+            container = new DiContainer();
+            container.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With());
+            container.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With());
+            container.Bind<IGlobalVRService>().FromInstance(Fake<IGlobalVRService>.With());
+            container.Bind<IInputService>().FromInstance(Fake<IInputService>.With(("get_IsServiceReady", a => true)));
+            container.Bind<IVehicleWiperManager>().FromInstance(Fake<IVehicleWiperManager>.With());
+            container.Bind<IVehicleDatabaseService>().FromInstance(Fake<IVehicleDatabaseService>.With());
+            container.Bind<VehicleDynamics.IVehicleService>().FromInstance(Fake<VehicleDynamics.IVehicleService>.With(
+                ("get_StaticInfo", a => truck),
+                ("get_MainVehicle", a => Fake<TellaDor.Vehicles.IUserVehicle>.With(("AddChild", a2 => { ((Transform)a2[0]).SetParent(vehicleRoot.transform, false); return null; })))));
+            var coroutines = new GameObject("Coroutines").AddComponent<CoroutineService>();
+            coroutines.OnServiceReady += service => { };
+            coroutines.GlobalInitialization();
+            container.Bind<ICoroutineService>().FromInstance(coroutines);
+            container.Bind<ServiceHelper>().AsSingle();
+            container.Bind<IDataBusService>().To<LiveDataBusService>().FromNewComponentOnNewGameObject().AsSingle();
+            bus = container.Resolve<IDataBusService>();
+            UnityPlayer.Frame();
+            bus.InitializeInScene(null);
+            DescriptorsToComponentsInstaller.Install(container);
+
+            var screen = new GameObject("LiftDashboard", typeof(RectTransform));
+            screen.AddComponent<HSCR_LiftDashboard>();
+            container.InjectGameObject(screen);
+            screen.GetComponent<HSCR_LiftDashboard>().ShowScreen(null);
+            return screen.transform.GetChild(0).gameObject;
+        }
+
+        [Fact]
+        public void TheSpeedNeedleFollowsTheVehicleSpeed()
+        {
+            var dashboard = new GameObject("Dashboard", typeof(RectTransform));
+            var needle = new GameObject("Needle");
+            needle.transform.SetParent(dashboard.transform, false);
+            dashboard.AddComponent<HDES_TP_Velocity>().VelocityNeedle = new AbstractHComponentDescriptor.Needle
+            {
+                Pivot = needle.transform, MinValue = 0, MaxValue = 120, MinValueRotation = 0, MaxValueRotation = -240
+            };
+            GameObject shown = ShowTruckDashboard(dashboard);
+            Transform pivot = shown.transform.Find("Needle");
+            Assert.NotNull(shown.GetComponent<TPVelocityHandler>());
+
+            bus.Write(DataBusKey.Velocity, 60f);
+            UnityPlayer.Run(500);
+
+            Assert.Equal(240f, pivot.eulerAngles.z, 1);
+
+            // Reversing reads as the same speed; past the dial's end the needle stays at it.
+            bus.Write(DataBusKey.Velocity, -150f);
+            UnityPlayer.Run(500);
+
+            Assert.Equal(120f, pivot.eulerAngles.z, 1);
+        }
+
+        [Fact]
+        public void TheHandbrakeTelltaleLightsOnItsSignalWhileTheEngineRuns()
+        {
+            var dashboard = new GameObject("Dashboard", typeof(RectTransform));
+            HDES_TP_RetarderAbsAsrOthers lamps = dashboard.AddComponent<HDES_TP_RetarderAbsAsrOthers>();
+            foreach (System.Reflection.FieldInfo field in typeof(HDES_TP_RetarderAbsAsrOthers).GetFields())
+            {
+                if (field.FieldType == typeof(Image))
+                {
+                    field.SetValue(lamps, Child<Image>(dashboard, field.Name));
+                }
+            }
+            lamps.RetarderLevels = new Image[0];
+            GameObject shown = ShowTruckDashboard(dashboard);
+            Image handBrake = shown.transform.Find("HandBrake").GetComponent<Image>();
+
+            bus.Write(DataBusKey.HandBrake, true);
+            Assert.Equal(0f, handBrake.color.a);
+
+            bus.Write(DataBusKey.EngineRunning, true);
+            Assert.Equal(1f, handBrake.color.a);
+
+            bus.Write(DataBusKey.HandBrake, false);
+            Assert.Equal(0f, handBrake.color.a);
+        }
+
+        #endregion
     }
 }
