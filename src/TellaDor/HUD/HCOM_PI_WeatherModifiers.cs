@@ -15,7 +15,7 @@ namespace TellaDor.HUD
         [Inject]
         private IEnvironmentService environmentService;
         [Inject]
-        private EnvironmentService.IEnvironmentComponents _environmentComponents;
+        private IEnvironmentComponents _environmentComponents;
     
     
         public override void ShowComponent (object screenData)
