@@ -206,14 +206,15 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The rigid truck of the test data, whose HUD data names the panels registered here
-        /// (dashboard, instructor events panel) by name.
+        /// (dashboard, instructor events panel, telemetry panel) by name.
         /// </summary>
-        private static VehicleDatabase.UserVehicleHelper Truck(GameObject dashboard = null, GameObject eventsPanel = null)
+        private static VehicleDatabase.UserVehicleHelper Truck(GameObject dashboard = null, GameObject eventsPanel = null, GameObject telemetryPanel = null)
         {
             string dataPath = Application.dataPath;
             Application.dataPath = Path.Combine(AppContext.BaseDirectory, "Data");
             Resources.Register("TruckDashboard", dashboard ?? new GameObject("Dashboard", typeof(RectTransform)));
             Resources.Register("TruckEventsPanel", eventsPanel ?? new GameObject("EventsPanel", typeof(RectTransform)));
+            Resources.Register("TruckTelemetryPanel", telemetryPanel ?? new GameObject("TelemetryPanel", typeof(RectTransform)));
             var userData = Resources.Load<GameObject>("TruckVehicles").GetComponent<VehicleDatabase.DataModel.DataModelManager>().userData;
             var truck = new VehicleDatabase.UserVehicleHelper();
             truck.Init(userData, 1);
@@ -247,6 +248,39 @@ namespace Simulator.Tests
             Click(instructorScreen.GetComponentsInChildren<HCOM_PI_Value>()[4]);
             Assert.Equal(RewiredActions.Cargo_Weight100, ((PIEventNetMessage)Assert.Single(sent).message).actionId);
             Assert.True(((Image)instructorScreen.GetComponentsInChildren<Toggle>()[4].targetGraphic).sprite == pressed);
+        }
+
+        [Fact]
+        public void TheTelemetryPanelShowsTheTraineeVehiclesPanelOnceTheVehicleServiceIsReady()
+        {
+            var telemetryPanel = new GameObject("TelemetryPanel", typeof(RectTransform));
+            Button<HDES_PI_Value>(telemetryPanel, "Gear", d => d.actionId = RewiredActions.Cargo_Weight0);
+            VehicleDatabase.UserVehicleHelper truck = Truck(telemetryPanel: telemetryPanel);
+            var panel = new GameObject("Telemetry", typeof(RectTransform));
+            HDES_PI_Telemetry telemetry = panel.AddComponent<HDES_PI_Telemetry>();
+            telemetry.TelemetryCanvasGroup = Child<CanvasGroup>(panel, "Group");
+            Child<RectTransform>(telemetry.TelemetryCanvasGroup.gameObject, "Sample");
+            var globalTelemetry = new GlobalTelemetryService();
+            VehicleDynamics.IVehicleService vehicles = Fake<VehicleDynamics.IVehicleService>.With(
+                ("get_RemoteMotorVehicle", a => Fake<TellaDor.Vehicles.IRemoteVehicleHelper>.With()),
+                ("get_RemoteStaticInfo", a => truck));
+            StartPIScreen(Screen(panel), c =>
+            {
+                c.Bind<IGlobalTelemetryService>().FromInstance(globalTelemetry);
+                c.Bind<IVehicleDatabaseService>().FromInstance(Fake<IVehicleDatabaseService>.With());
+                c.Bind<TellaDor.Services.Replay.ReplayFileManager>().AsSingle();
+            });
+            Transform group = GameObject.Find("PIScreen/Telemetry/Group").transform;
+            Assert.Equal("Sample", group.GetChild(0).name);
+
+            container.Resolve<IEventHUB>().Publish(vehicles);
+
+            Assert.Same(truck.HudData, globalTelemetry.VehicleInfo);
+            Assert.Equal(1, group.childCount);
+            HCOM_PI_Value gear = group.GetComponentInChildren<HCOM_PI_Value>();
+            Assert.Same(gui.CurrentScreen, gear.ParentScreen);
+            Click(gear);
+            Assert.Equal(NetMessageType.PI_EVENT, Assert.Single(sent).type);
         }
 
         [Fact]
