@@ -4,13 +4,16 @@ namespace TellaDor.Services
 {
     /// <summary>
     /// Data of the loaded scenery. The camera settings, when set, replace the PI and PO external
-    /// camera settings of the camera service for this scenery.
+    /// camera settings of the camera service for this scenery. The traffic spawner is the
+    /// scenery's own (with its lane network).
     /// </summary>
     public class SceneryData : MonoBehaviour
     {
         public LogicCameraSetting PICameraSetting;
 
         public LogicCameraSetting POCameraSetting;
+
+        public SMKTrafficSpawner trafficSpawner;
 
         /// <summary>
         /// Where the scenery's assets out of use (traffic, crossing entities) are parked.

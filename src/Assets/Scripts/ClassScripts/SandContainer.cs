@@ -1,8 +1,8 @@
 namespace SimulatorRelease_Asset.Assets.Scripts.ClassScripts
 {
     /// <summary>
-    /// The sand container of a machine (a dumper's body or a loader's bucket): the cargo container
-    /// the instructor's load buttons fill, found on the vehicle by this type.
+    /// The sand container of a mining vehicle (its box or bucket): the load the panel sets by ratio
+    /// and the digger fills or empties.
     /// </summary>
     public class SandContainer : CCargoContainer
     {

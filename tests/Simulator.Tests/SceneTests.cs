@@ -1,0 +1,602 @@
+using System;
+using System.Collections.Generic;
+using System.Collections;
+using System.IO;
+using TellaDor.Services.AssetBundleSystem;
+using System.Linq;
+using TellaDor.Services.Audio;
+using FENVENIA.FileManager;
+using FENVENIA.PerformanceDebugger.Windows;
+using TellaDor.Services.Orchestrator;
+using TellaDor;
+using TellaDor.Configuration;
+using TellaDor.Exceptions;
+using TellaDor.Services;
+using TellaDor.SimulatorModes;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Zenject;
+using static Simulator.Tests.GuiServiceTests;
+
+namespace Simulator.Tests
+{
+    /// <summary>
+    /// The simulation scene's orchestration (J7): the orchestrator installer in the scene's
+    /// context, started by OrchestratorHelper once the global services are ready; the performance
+    /// debugger's windows and their files (J27).
+    /// </summary>
+    [Collection("Unity")]
+    public class SceneTests
+    {
+        #region Scene orchestration (J7)
+
+        /// <summary>Binds what the start and the other parts of the scene provide.</summary>
+        public class StartInstaller : MonoInstaller
+        {
+            public Action<DiContainer> bind;
+
+            public override void InstallBindings()
+            {
+                bind(Container);
+            }
+        }
+
+        private readonly List<string> log = new List<string>();
+        private readonly ExerciseConfiguration exercise = new ExerciseConfiguration { Id = "E-1" };
+        private IExerciseConfiguration exerciseInContext;
+        private DiContainer container;
+
+        public SceneTests()
+        {
+            exerciseInContext = exercise;
+        }
+
+        /// <summary>
+        /// A scene service that writes down its initialisation (with the exercise it got), its end
+        /// of exercise and of scene; it is ready at once unless it fails.
+        /// </summary>
+        private ISceneService Service<T>(string name, bool fails = false) where T : class, ISceneService
+        {
+            ServiceReady ready = null;
+            ServiceInitializationFailed failed = null;
+            T service = null;
+            service = Fake<T>.With(
+                ("get_ServiceName", a => name),
+                ("add_OnServiceReady", a => { ready += (ServiceReady)a[0]; return null; }),
+                ("remove_OnServiceReady", a => { ready -= (ServiceReady)a[0]; return null; }),
+                ("add_OnServiceFailed", a => { failed += (ServiceInitializationFailed)a[0]; return null; }),
+                ("remove_OnServiceFailed", a => { failed -= (ServiceInitializationFailed)a[0]; return null; }),
+                ("InitializeInScene", a =>
+                {
+                    log.Add(name + (a[0] == (object)exercise ? "(E-1)" : "(?)"));
+                    if (fails)
+                        failed(service, 19, 7, "broken");
+                    else
+                        ready(service);
+                    return null;
+                }),
+                ("OnExerciseEndInScene", a => { log.Add("end " + name); return null; }),
+                ("FinalizeInScene", a => { log.Add("finalize " + name); return null; }));
+            return service;
+        }
+
+        private IGlobalService GlobalService()
+        {
+            ServiceReady ready = null;
+            IGlobalService service = null;
+            service = Fake<IGlobalService>.With(
+                ("get_ServiceName", a => "Global"),
+                ("add_OnServiceReady", a => { ready += (ServiceReady)a[0]; return null; }),
+                ("remove_OnServiceReady", a => { ready -= (ServiceReady)a[0]; return null; }),
+                ("GlobalInitialization", a => { log.Add("global"); ready(service); return null; }));
+            return service;
+        }
+
+        /// <summary>
+        /// Loads the simulation scene with the orchestrator installer and OrchestratorHelper, the
+        /// product's scene order given, the scene services given, and runs frames.
+        /// </summary>
+        private void LoadScene(Mode mode, List<Type> order, params ISceneService[] services)
+        {
+            UnityPlayer.Reset();
+            Application.dataPath = DataPath();
+            IProductModel product = Fake<IProductModel>.With(("get_SceneInitializationOrder", a => order));
+            IConfiguration configuration = Fake<IConfiguration>.With(("get_ProductModel", a => product));
+            SceneManager.RegisterScene("SimulationScene", () =>
+            {
+                var contextObject = new GameObject("SceneContext");
+                var context = contextObject.AddComponent<SceneContext>();
+                var start = contextObject.AddComponent<StartInstaller>();
+                start.bind = c =>
+                {
+                    c.Bind<IConfiguration>().FromInstance(configuration);
+                    c.Bind<ISimulatorModes>().FromInstance(new SimulatorModes { Mode = mode });
+                    c.Bind<IErrorHandler>().FromInstance(Fake<IErrorHandler>.With(
+                        ("RaiseError", a => { log.Add("error " + a[0] + "_" + a[1]); return null; })));
+                    c.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With(
+                        ("SubscribeSceneGUI", a => { log.Add("scene GUI"); return null; }),
+                        ("HideAllScreens", a => { log.Add("screens hidden"); return null; })));
+                    c.Bind<IContextService>().FromInstance(Fake<IContextService>.With(
+                        ("get_CurrentExerciseConfiguration", a => exerciseInContext)));
+                    c.Bind<ProductFsmFactory>().AsSingle();
+                    c.Bind<GlobalOrchestratorFromList>().AsSingle();
+                    c.Bind<List<Type>>().WithId("globalInitializationOrder").FromInstance(new List<Type> { typeof(IGlobalService) });
+                    c.Bind<IGlobalService>().FromInstance(GlobalService());
+                    foreach (ISceneService service in services)
+                        c.Bind<ISceneService>().FromInstance(service);
+                };
+                context.Installers = new MonoInstaller[] { start, contextObject.AddComponent<OrchestratorInstaller>() };
+                new GameObject("Orchestrator").AddComponent<OrchestratorHelper>();
+                new GameObject("Subscriber").AddComponent<SceneSubscriber>().log = log;
+            });
+            SceneManager.LoadScene("SimulationScene");
+            UnityPlayer.Run(20);
+            container = UnityEngine.Object.FindObjectOfType<SceneContext>().Container;
+        }
+
+        [Fact]
+        public void TheSceneServicesInitialiseInTheProductsOrderWithTheContextsExerciseAndTheLoadCompletes()
+        {
+            LoadScene(Mode.Simulation, new List<Type> { typeof(ISpawnPointService), typeof(ISceneGUIService), typeof(IFrameRateService) },
+                Service<IFrameRateService>("frame rate"), Service<ISpawnPointService>("spawn points"));
+
+            Assert.Equal(new[] { "global", "spawn points(E-1)", "scene GUI", "frame rate(E-1)", "initialize Subscriber", "screens hidden" }, log);
+            Assert.True(container.Resolve<IOrchestrator>().OrchestratorReady);
+            Assert.True(container.Resolve<ISceneGUIService>().IsServiceReady);
+        }
+
+        [Fact]
+        public void AFailingServiceStopsTheLoadAndItsErrorReachesTheErrorHandler()
+        {
+            LoadScene(Mode.Simulation, new List<Type> { typeof(ISpawnPointService), typeof(IFrameRateService), typeof(ISceneGUIService) },
+                Service<IFrameRateService>("frame rate", fails: true), Service<ISpawnPointService>("spawn points"));
+
+            Assert.Equal(new[] { "global", "spawn points(E-1)", "frame rate(E-1)", "error 43_4" }, log);
+        }
+
+        [Fact]
+        public void AServiceListedInTheOrderThatTheSceneLacksStopsTheLoad()
+        {
+            LoadScene(Mode.Simulation, new List<Type> { typeof(ISpawnPointService), typeof(IFrameRateService) },
+                Service<ISpawnPointService>("spawn points"));
+
+            Assert.Equal(new[] { "global", "spawn points(E-1)", "error 43_4" }, log);
+        }
+
+        [Fact]
+        public void WithoutAnExerciseInTheContextTheSimulationPluginFailsAndNoServiceStarts()
+        {
+            exerciseInContext = null;
+            LoadScene(Mode.Simulation, new List<Type> { typeof(ISpawnPointService) }, Service<ISpawnPointService>("spawn points"));
+
+            Assert.Equal(new[] { "global", "error 43_2" }, log);
+        }
+
+        /// <summary>
+        /// A scene object subscribed at its injection initialises once the services are, one
+        /// subscribing after the load at once; the exercise's end and the scene's end reach them and
+        /// the services (the scene's end in the reverse order of the start).
+        /// </summary>
+        [Fact]
+        public void SubscribedObjectsFollowTheFlowAndTheServicesEndInReverseOrder()
+        {
+            LoadScene(Mode.Simulation, new List<Type> { typeof(ISpawnPointService), typeof(IFrameRateService) },
+                Service<IFrameRateService>("frame rate"), Service<ISpawnPointService>("spawn points"));
+            Assert.Equal(new[] { "global", "spawn points(E-1)", "frame rate(E-1)", "initialize Subscriber", "screens hidden" }, log);
+            log.Clear();
+            IOrchestrator orchestrator = container.Resolve<IOrchestrator>();
+            var late = new GameObject("Late").AddComponent<SceneSubscriber>();
+            late.log = log;
+            late.SubscribeToFlow(orchestrator);
+
+            orchestrator.InvokeEndExercise();
+            orchestrator.InvokeFinalizeInScene(() => log.Add("finished"));
+
+            Assert.Equal(new[] { "initialize Late", "end of exercise Subscriber", "end of exercise Late",
+                "end spawn points", "end frame rate", "finalize Subscriber", "finalize Late",
+                "finalize frame rate", "finalize spawn points", "finished" }, log);
+            Assert.False(orchestrator.OrchestratorReady);
+        }
+
+        /// <summary>
+        /// The scenery service loads a scenery's scene (from the project, without a bundle service)
+        /// and takes its scenery data; the scenery's LoadSimScene adds the simulation scene, which
+        /// has none and leaves it.
+        /// </summary>
+        [Fact]
+        public void TheSceneryServiceLoadsASceneryAndTakesItsData()
+        {
+            UnityPlayer.Reset();
+            SceneryData data = null;
+            SceneManager.RegisterScene("Cityland", () =>
+            {
+                data = new GameObject("Scenery").AddComponent<SceneryData>();
+                new GameObject("LoadSimScene").AddComponent<LoadSimScene>();
+            });
+            GameObject orchestrator = null;
+            SceneManager.RegisterScene("SimulationScene", () => orchestrator = new GameObject("Orchestrator"));
+            ISceneryService scenery = new DiContainer().Instantiate<SceneryService>();
+            var loaded = new List<string>();
+            scenery.OnSceneryLoaded += name => loaded.Add(name);
+            scenery.GlobalInitialization();
+
+            scenery.LoadScene("Cityland");
+            UnityPlayer.Run(3);
+
+            Assert.NotNull(orchestrator);
+            Assert.Equal(2, SceneManager.sceneCount);
+            Assert.Equal(DistantLights.LoadFromSource.Project, scenery.LoadSceneFrom);
+            Assert.NotNull(data);
+            Assert.Same(data, scenery.SceneryData);
+            Assert.Equal(new[] { "Cityland" }, loaded);
+            Assert.True(scenery.IsServiceReady);
+        }
+
+        /// <summary>A scene object in the flow, like the scene's network and debug objects.</summary>
+        public class SceneSubscriber : MonoBehaviour, IInitializeInScene, IFinalizeInScene, IFinalizeInExercise
+        {
+            public List<string> log;
+
+            [Inject]
+            private void Inject(IOrchestrator orchestrator)
+            {
+                SubscribeToFlow(orchestrator);
+            }
+
+            public void SubscribeToFlow(IOrchestrator orchestrator)
+            {
+                orchestrator.SubscribeInitializeInScene(this);
+                orchestrator.SubscribeFinalizeInScene(this);
+                orchestrator.SubscribeFinalizeInExercise(this);
+            }
+
+            public void InitializeInScene() => log.Add("initialize " + name);
+            public void FinalizeInScene() => log.Add("finalize " + name);
+            public void FinalizeInExercise() => log.Add("end of exercise " + name);
+        }
+
+        #endregion
+
+        #region Vehicle audio (J21)
+
+        /// <summary>
+        /// The vehicle audio service's part around a manager: the vehicle's sounds piece with its
+        /// descriptor, the audio piece the service loaded released into it, whose controller
+        /// registers with the service, which hands it to the manager; the sound engine through the
+        /// global audio service.
+        /// </summary>
+        private GameObject ReleaseAudioPiece<TDescriptor, TController>(Action<TController> setController)
+            where TDescriptor : AudioDescriptor where TController : MonoBehaviour
+        {
+            UnityPlayer.Reset();
+            var descriptors = new List<AudioDescriptor>();
+            var container = new DiContainer();
+            container.Bind<TellaDor.Configuration.IConfiguration>().FromInstance(Fake<TellaDor.Configuration.IConfiguration>.With());
+            container.Bind<IGlobalAudioService>().To<GlobalAudioService>().FromNewComponentOnNewGameObject().AsSingle();
+            container.Bind<IVehicleAudioService>().FromInstance(Fake<IVehicleAudioService>.With(
+                ("AddAudioDescriptor", a => { descriptors.Add((AudioDescriptor)a[0]); return null; }),
+                ("SetMotorAudio", a => { setController((TController)a[0]); return null; }),
+                ("SetCabinAudio", a => { setController((TController)a[0]); return null; }),
+                ("SetWheelAudio", a => { setController((TController)a[0]); return null; })));
+            var sounds = new GameObject("Sounds");
+            sounds.AddComponent<TDescriptor>();
+            container.InjectGameObject(sounds);
+            var prefab = new GameObject("AudioPiece");
+            prefab.SetActive(false);
+            prefab.AddComponent<TController>();
+
+            Assert.Single(descriptors);
+            descriptors[0].ReleaseAudio(prefab);
+            return sounds.transform.GetChild(0).gameObject;
+        }
+
+        private static List<string> Playing(GameObject go)
+        {
+            return AkSoundEngine.Playing.Values.Where(p => p.GameObject == go).Select(p => Name(p.EventId)).ToList();
+        }
+
+        private static readonly string[] EventNames = { "Motor_On", "Motor_Off", "Motor_Stop", "Encendido_In", "Encendido_On", "Reverse_On",
+            "Reverse_Off", "Indicadores_On", "Indicadores_Off", "Horn_On", "Horn_Off", "Movement_On", "Movement_Off" };
+
+        private static string Name(uint id)
+        {
+            return EventNames.FirstOrDefault(n => AkSoundEngine.GetIDFromString(n) == id) ?? id.ToString();
+        }
+
+        [Fact]
+        public void TheMotorsRunningSoundIsPostedWithTheRpmGameParameterOnItsAudioPiece()
+        {
+            var mixer = new UnityEngine.Audio.AudioMixer();
+            var motor = new MotorAudioManager(mixer, 600f, 2500f, 16, false, null);
+            GameObject piece = ReleaseAudioPiece<MotorAudioDescriptor, MotorAudio>(motor.SetAudioController);
+
+            motor.LaunchMotorIngnition();
+            motor.ControlTransmissionSoundRatio(1800f, 4);
+
+            Assert.Contains("Motor_On", Playing(piece));
+            Assert.Equal(1800f, AkSoundEngine.GetRTPCValue(AkSoundEngine.GetIDFromString("Rpm"), piece));
+            float ratio;
+            Assert.True(mixer.GetFloat(MotorAudioManager.TRANSMISSION_RATIO, out ratio));
+            Assert.Equal(0.25f, ratio);
+        }
+
+        /// <summary>
+        /// The starter sounds while the key is held and stops once the engine runs; the rpm stays
+        /// within idle and maximum; the engine's sound stops at the shutdown; the reverse beep
+        /// starts and ends once for each change.
+        /// </summary>
+        [Fact]
+        public void TheMotorsStarterRunningAndReverseSoundsFollowTheEngine()
+        {
+            var motor = new MotorAudioManager(new UnityEngine.Audio.AudioMixer(), 600f, 2500f, 7, true, null);
+            GameObject piece = ReleaseAudioPiece<MotorAudioDescriptor, MotorAudio>(motor.SetAudioController);
+            var runner = new GameObject("Runner").AddComponent<SceneSubscriber>();
+
+            runner.StartCoroutine(motor.startIgnitionLoop());
+            UnityPlayer.Frame();
+            Assert.Equal(new[] { "Encendido_In" }, Playing(piece));
+            motor.overlooped = true;
+            motor.LaunchMotorIngnition();
+            UnityPlayer.Frame();
+            Assert.DoesNotContain("Encendido_In", Playing(piece));
+
+            motor.ControlTransmissionSoundRatio(100f, 1);
+            Assert.Equal(600f, AkSoundEngine.GetRTPCValue(AkSoundEngine.GetIDFromString("Rpm"), piece));
+
+            motor.ActivateBackWardsBeep();
+            motor.ActivateBackWardsBeep();
+            Assert.Single(Playing(piece).Where(n => n == "Reverse_On"));
+
+            motor.LaunchMotorShutDown();
+            motor.TurnEngine(false);
+            motor.DeactivateBackWardsBeep();
+            List<string> playing = Playing(piece);
+            Assert.DoesNotContain("Motor_On", playing);
+            Assert.Contains("Motor_Off", playing);
+            Assert.Contains("Motor_Stop", playing);
+            Assert.Contains("Reverse_Off", playing);
+        }
+
+        /// <summary>
+        /// One indicator sound while any signal is on; the horn sounds while held.
+        /// </summary>
+        [Fact]
+        public void TheCabinsIndicatorAndHornSoundsStartOnceAndStopWithTheirClosingEvents()
+        {
+            var cabin = new CabinAudioManager(null, null);
+            GameObject piece = ReleaseAudioPiece<CabinAudioDescriptor, CabinAudio>(cabin.SetAudioController);
+
+            cabin.ActiveSignal(true);
+            cabin.ActiveSignal(true);
+            cabin.PlayHorn();
+            Assert.Equal(new[] { "Indicadores_On", "Horn_On" }, Playing(piece));
+
+            cabin.ActiveSignal(false);
+            cabin.StopHorn();
+            Assert.Equal(new[] { "Indicadores_Off", "Horn_Off" }, Playing(piece));
+        }
+
+        /// <summary>
+        /// The rolling switch follows the ground under the first grounded wheel, in the order of
+        /// the scene's ground materials; an unknown ground keeps it; in the air the rolling stops.
+        /// </summary>
+        [Fact]
+        public void TheWheelsRollingSurfaceFollowsTheGroundUnderTheWheels()
+        {
+            var wheels = new WheelAudioManager(null, null, 100f);
+            GameObject piece = ReleaseAudioPiece<WheelAudioDescriptor, WheelAudio>(wheels.SetAudioController);
+            var asphalt = new PhysicMaterial();
+            var grass = new PhysicMaterial();
+            wheels.setPhysicMaterials(new[] { asphalt, grass });
+            uint group = AkSoundEngine.GetIDFromString(WheelAudioManager.ROLLING_GROUP);
+
+            wheels.PlayGroundSound(new[] { Wheel(null, false), Wheel(grass, true) });
+            Assert.Equal(new[] { "Movement_On" }, Playing(piece));
+            Assert.Equal(AkSoundEngine.GetIDFromString("Rodadura_Hierba"), AkSoundEngine.GetSwitch(group, piece));
+
+            wheels.PlayGroundSound(new[] { Wheel(new PhysicMaterial(), true) });
+            Assert.Equal(AkSoundEngine.GetIDFromString("Rodadura_Hierba"), AkSoundEngine.GetSwitch(group, piece));
+
+            wheels.PlayGroundSound(new[] { Wheel(asphalt, false) });
+            Assert.Empty(Playing(piece));
+        }
+
+        private static VehiclePhysics.VehicleBase.WheelState Wheel(PhysicMaterial material, bool grounded)
+        {
+            return new VehiclePhysics.VehicleBase.WheelState
+            {
+                grounded = grounded,
+                groundMaterial = new VehiclePhysics.GroundMaterial { physicMaterial = material }
+            };
+        }
+
+        #endregion
+
+        #region Asset bundles (J22)
+
+        private IEnumerator Run(IEnumerator routine)
+        {
+            var runner = new GameObject("Runner").AddComponent<SceneSubscriber>();
+            bool done = false;
+            runner.StartCoroutine(Then(routine, () => done = true));
+            for (int i = 0; i < 10 && !done; i++)
+                UnityPlayer.Frame();
+            Assert.True(done);
+            return routine;
+        }
+
+        private static IEnumerator Then(IEnumerator routine, Action after)
+        {
+            yield return routine;
+            after();
+        }
+
+        /// <summary>
+        /// The data's manifest lists the bundles; the localisation of the running product (ES, es,
+        /// ST) approves the Spanish variant of the vehicle's sounds and not the English one; the
+        /// approved bundle loads and gives its audio piece; the scenery's bundle names its scene.
+        /// </summary>
+        [Fact]
+        public void AnAssetLoadsFromTheBundleOfTheManifestWhoseVariantTheLocalisationApproves()
+        {
+            UnityPlayer.Reset();
+            Application.dataPath = DataPath();
+            IConfiguration configuration = Fake<IConfiguration>.With(("get_Country", a => "ES"), ("get_Language", a => "es"),
+                ("GetStrValue", a => "ST"), ("GetStrDomain", a => throw new SMKException(0, 0, "none")));
+            var localizator = new BundleLocalizator(configuration, null);
+            var manifest = new ManifestBundle(Path.Combine(Application.dataPath, "Resources/Bundles/bundles.xml"), false);
+            manifest.obtainversion();
+            Run(manifest.LoadBundle(false));
+            manifest.LoadManifest();
+
+            Assert.Equal(20261213, manifest.manifestversion);
+            Assert.Equal(new[] { "vehiclesounds.xx_es_xx", "vehiclesounds.xx_en_xx", "cityland" }, manifest.bundlenames);
+            Assert.True(localizator.ApproveVariant("xx_es_xx", "vehiclesounds.xx_es_xx", manifest.bundlenames));
+            Assert.False(localizator.ApproveVariant("xx_en_xx", "vehiclesounds.xx_en_xx", manifest.bundlenames));
+
+            var sounds = new Bundle("vehiclesounds", "xx_es_xx", manifest.path, manifest.bundleHashes["vehiclesounds.xx_es_xx"], false);
+            Assert.Null(sounds.LoadAsset("cabinaudio.prefab"));
+            Run(sounds.LoadBundle(false));
+            var piece = (GameObject)sounds.LoadAsset("cabinaudio.prefab");
+            Assert.NotNull(piece.GetComponent<CabinAudio>());
+            Assert.Equal(new[] { "assets/cabinaudio.prefab", "assets/motoraudio.prefab" }, sounds.assetnames);
+            Assert.Equal(2, sounds.LoadAllTheAssets().Length);
+
+            var scenery = new Bundle("cityland", null, manifest.path, "c1", false);
+            Run(scenery.LoadBundle(false));
+            Assert.Equal(new[] { "Assets/Cityland.unity" }, scenery.scenepaths);
+            Assert.Equal(new[] { "vehiclesounds.xx_es_xx" }, manifest.bundleDependencies["cityland"]);
+        }
+
+        /// <summary>
+        /// A variant's country, language or product must be the configured one or "xx"; a variant
+        /// for another product gives way when the bundle has one for the running product.
+        /// </summary>
+        [Fact]
+        public void TheLocalisationRejectsAnotherCountryOrAProductsVariantWhenTheRunningProductHasItsOwn()
+        {
+            IConfiguration configuration = Fake<IConfiguration>.With(("get_Country", a => "ES"), ("get_Language", a => "es"),
+                ("GetStrValue", a => "ST"), ("GetStrDomain", a => new[] { "MQ" }));
+            var localizator = new BundleLocalizator(configuration, null);
+            string[] names = { "ui.xx_es_mq", "ui.xx_es_st", "map.xx_es_mq" };
+
+            Assert.False(localizator.ApproveVariant("fr_xx_xx", "ui.fr_xx_xx", names));
+            Assert.False(localizator.ApproveVariant("xx_es_mq", "ui.xx_es_mq", names));
+            Assert.True(localizator.ApproveVariant("xx_es_st", "ui.xx_es_st", names));
+            Assert.True(localizator.ApproveVariant("xx_es_mq", "map.xx_es_mq", names));
+        }
+
+        /// <summary>
+        /// The most specific variant of each bundle is kept ("xx" counts as unspecified): a language
+        /// variant over a bare bundle, more specified parts over fewer; between equals the first.
+        /// </summary>
+        [Fact]
+        public void TheBundleManagerKeepsEachBundlesMostSpecificVariant()
+        {
+            string[] best = BundleManager.GetBestBundleVariantPaths(new[]
+            {
+                "root/ui", "root/ui.xx_xx_es", "root/map.pc_xx_xx", "root/map.pc_hd_xx", "root/map.pc_sd_xx", "root/cityland"
+            });
+
+            Assert.Equal(new[] { "root/ui.xx_xx_es", "root/map.pc_hd_xx", "root/cityland" }, best);
+        }
+
+        /// <summary>
+        /// The bundle service starts behind the installation check of the localisation: on a
+        /// machine whose bundles were not cached for this product the check runs and refuses, so the
+        /// service fails with the bundles' space error, as the licence stays in force.
+        /// </summary>
+        [Fact]
+        public void TheBundleServicesStartIsRefusedByTheInstallationCheck()
+        {
+            UnityPlayer.Reset();
+            Application.dataPath = DataPath();
+            var errors = new List<string>();
+            var container = new DiContainer();
+            container.Bind<IConfiguration>().FromInstance(Fake<IConfiguration>.With(("get_Country", a => "ES"), ("get_Language", a => "es"),
+                ("GetStrValue", a => "ST"), ("GetStrDomain", a => (string)a[0] == "Configuration_BundleManifest_Path" ? new[] { "bundles.xml" } : throw new SMKException(0, 0, "none"))));
+            container.Bind<IErrorHandler>().FromInstance(Fake<IErrorHandler>.With(("RaiseError", a => { errors.Add(a[0] + "_" + a[1]); return null; })));
+            container.Bind<ErrorResolver>().AsSingle();
+            container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
+            container.Bind<ReplayRegisteredAssetsManager>().AsSingle();
+            container.Bind<GlobalOrchestratorFromList>().FromInstance(null);
+            var serviceObject = new GameObject("BundleService");
+            serviceObject.SetActive(false);
+            var service = serviceObject.AddComponent<BundleFromAssetBundleService>();
+            new GameObject("BundleManager").AddComponent<BundleManager>().transform.SetParent(serviceObject.transform);
+            container.InjectGameObject(serviceObject);
+            serviceObject.SetActive(true);
+            int failed = 0;
+            service.OnServiceFailed += (s, group, code, reason) => failed = group * 100 + code;
+
+            service.GlobalInitialization();
+            for (int i = 0; i < 10 && failed == 0; i++)
+                UnityPlayer.Frame();
+
+            Assert.Equal(2111, failed);
+            Assert.Equal(new[] { "21_11" }, errors);
+            Assert.False(service.IsServiceReady);
+        }
+
+        #endregion
+
+        #region Performance debugger (J27)
+
+        /// <summary>
+        /// A debugger manager beside the data folder of a fresh directory, injected with an input
+        /// service whose debug button (247) it subscribes; the button shows it, so it starts.
+        /// </summary>
+        private PerformanceDebuggerManager StartDebugger()
+        {
+            Action<InputEventData> debugButton = null;
+            IInputService input = Fake<IInputService>.With(("get_IsServiceReady", a => true),
+                ("SubscribeButtonPressed", a => { if ((int)a[1] == 247) debugButton = (Action<InputEventData>)a[0]; return null; }));
+            var debugger = new GameObject("Debugger");
+            debugger.SetActive(false);
+            var manager = debugger.AddComponent<PerformanceDebuggerManager>();
+            manager.vrpd = new GameObject("VRPanel");
+            var container = new DiContainer();
+            container.Bind<IInputService>().FromInstance(input);
+            container.InjectGameObject(debugger);
+            debugger.SetActive(true);
+            debugButton(default(InputEventData));
+            UnityPlayer.Frame();
+            return manager;
+        }
+
+        [Fact]
+        public void TheDebuggerWritesItsWindowsLayoutToItsFileAndTheNextStartReopensThem()
+        {
+            UnityPlayer.Reset();
+            string root = Path.Combine(Path.GetTempPath(), "layout" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(root, "data"));
+            Application.dataPath = Path.Combine(root, "data");
+            FileWriterUtils.CreateFile("PQPerformanceLayout", "pdlt");
+            FileWriterUtils.Write((int)WindowsID.Id.FPS);
+            FileWriterUtils.Write(new Rect(10, 20, 120, 60));
+            FileWriterUtils.Write(Color.red);
+            FileWriterUtils.CloseFile();
+
+            PerformanceDebuggerManager manager = StartDebugger();
+            FPSWindow fps = manager.GetComponentInChildren<FPSWindow>();
+            Assert.True(manager.IsOpen(WindowsID.Id.FPS));
+            Assert.Equal(new Rect(10, 20, 120, 60), fps.windowPosition);
+            Assert.Equal(Color.red, fps.currentColor);
+            Assert.Equal((int)WindowsID.Id.FPS, fps.windowIndex);
+
+            fps.windowPosition = new Rect(300, 40, 120, 60);
+            manager.SaveLayout();
+            UnityEngine.Object.Destroy(manager.gameObject);
+            UnityPlayer.Frame();
+
+            manager = StartDebugger();
+            Assert.Equal(new Rect(300, 40, 120, 60), manager.GetComponentInChildren<FPSWindow>().windowPosition);
+            Assert.False(manager.IsOpen(WindowsID.Id.Shaders));
+            Assert.True(File.Exists(Path.Combine(root, "PQPerformanceLayout.pdlt")));
+            Directory.Delete(root, true);
+        }
+
+        #endregion
+    }
+}
