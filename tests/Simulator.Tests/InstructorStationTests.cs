@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using TellaDor;
 using TellaDor.Configuration;
 using TellaDor.Exceptions;
@@ -474,6 +475,90 @@ namespace Simulator.Tests
             Assert.False(Live<Toggle>("PIScreen/Cameras/StudentPO").isOn);
         }
 
+        #region Instructor command proxies
+
+        /// <summary>
+        /// The scene's services the input proxies use, as the other parts of the scene provide
+        /// them: each records what it is asked; the input service reads a button down while it is
+        /// in buttonsDown.
+        /// </summary>
+        public class ProxyServices : MonoInstaller
+        {
+            public readonly List<string> calls = new List<string>();
+            public readonly HashSet<int> buttonsDown = new HashSet<int>();
+            public readonly Dictionary<int, int> buttonReads = new Dictionary<int, int>();
+            public NetworkMessageID spawnHandler;
+
+            private Func<object[], object> Record(string name)
+            {
+                return a => { calls.Add(name + (a.Length > 0 ? " " + string.Join(" ", a) : "")); return null; };
+            }
+
+            public override void InstallBindings()
+            {
+                Container.Bind<IInputService>().FromInstance(Fake<IInputService>.With(("GetButtonDown", a =>
+                {
+                    int action = (int)a[0];
+                    buttonReads[action] = buttonReads.TryGetValue(action, out int reads) ? reads + 1 : 1;
+                    return buttonsDown.Contains(action);
+                })));
+                Container.Bind<ITrafficService>().FromInstance(Fake<ITrafficService>.With(("get_IsServiceReady", a => true), ("ClearTraffic", Record("ClearTraffic"))));
+                Container.Bind<IEnvironmentService>().FromInstance(Fake<IEnvironmentService>.With(("get_IsServiceReady", a => true), ("NextDaytime", Record("NextDaytime"))));
+                Container.Bind<ISpawnPointService>().FromInstance(Fake<ISpawnPointService>.With(("get_IsServiceReady", a => true), ("SpawnAt", Record("SpawnAt"))));
+                Container.Bind<ISimulatorModes>().FromInstance(Fake<ISimulatorModes>.With());
+                Container.Bind<VehicleDynamics.IVehicleService>().FromInstance(Fake<VehicleDynamics.IVehicleService>.With());
+                Container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
+                    ("RegisterServerBroadcastOthers", Record("Broadcast")),
+                    ("RegisterClientMessageHandler", a => { calls.Add("Handler " + a[0]); return spawnHandler = NetworkMessageID.Create(); }),
+                    ("UnRegisterClientMessageHandler", a => { calls.Add(a[0] == spawnHandler ? "Unregister spawn handler" : "Unregister"); return null; })));
+            }
+        }
+
+        [Fact]
+        public void TheInstructorsInputProxiesAreOneEachInitialisedOnceTickedEachFrameAndTheSpawnProxyLetsGoAtTheSceneEnd()
+        {
+            ProductModelFromFile product = ProductModelFromFile.Load("ST", "ES");
+            SMKMonoInstaller.Configuration = Fake<IConfiguration>.With(("get_ProductModel", a => product));
+            var root = new GameObject("Scene");
+            root.SetActive(false);
+            ProxyServices services = root.AddComponent<ProxyServices>();
+            SceneContext context = root.AddComponent<SceneContext>();
+            context.Installers = new MonoInstaller[] { services, root.AddComponent<PIInputProxyInstaller>() };
+            root.SetActive(true);
+            DiContainer scene = context.Container;
+            UnityPlayer.Frame();
+
+            List<ITickable> ticked = scene.ResolveAll<ITickable>();
+            List<IInitializable> initialised = scene.ResolveAll<IInitializable>();
+            Assert.Equal(3, ticked.Count);
+            Assert.Equal(3, initialised.Count);
+            Assert.Same(scene.Resolve<TrafficInput>(), Assert.Single(ticked.OfType<TrafficInput>()));
+            Assert.Same(scene.Resolve<EnvironmentInput>(), Assert.Single(ticked.OfType<EnvironmentInput>()));
+            Assert.Same(scene.Resolve<SpawnInput>(), Assert.Single(ticked.OfType<SpawnInput>()));
+            Assert.Same(scene.Resolve<TrafficInput>(), Assert.Single(initialised.OfType<TrafficInput>()));
+            Assert.Same(scene.Resolve<SpawnInput>(), Assert.Single(initialised.OfType<SpawnInput>()));
+            Assert.Null(scene.TryResolve<MineSimCargoInput>());
+            Assert.Equal(new[] { "Broadcast PI_SPAWNDISTANCE", "Broadcast PI_SPAWNRESPONSE", "Handler PI_SPAWNRESPONSE" }, services.calls.OrderBy(c => c));
+
+            UnityPlayer.Run(2);
+            services.calls.Clear();
+            services.buttonsDown.UnionWith(new[] { RewiredActions.Traffic_Clean_Traffic, RewiredActions.Environment_ChangeDaytime, RewiredActions.Debug_SpawnStudentOn1 });
+            UnityPlayer.Frame();
+            services.buttonsDown.Clear();
+
+            Assert.Equal(4, services.buttonReads[RewiredActions.Traffic_Clean_Traffic]);
+            Assert.Equal(4, services.buttonReads[RewiredActions.Environment_ChangeDaytime]);
+            Assert.Equal(4, services.buttonReads[RewiredActions.Debug_SpawnStudentOn1]);
+            Assert.Equal(new[] { "ClearTraffic", "NextDaytime", "SpawnAt 1" }, services.calls.OrderBy(c => c));
+
+            UnityEngine.Object.Destroy(root);
+            UnityPlayer.Frame();
+
+            Assert.Equal("Unregister spawn handler", services.calls.Last());
+        }
+
+        #endregion
+
         #region Menu widgets
 
         [Fact]
@@ -627,6 +712,8 @@ namespace Simulator.Tests
             coroutines.OnServiceReady += service => { };
             coroutines.GlobalInitialization();
             container.Bind<ICoroutineService>().FromInstance(coroutines);
+            // No product here: the services' instance counts start from an empty order.
+            SMKMonoInstaller.Configuration = null;
             container.Bind<ServiceHelper>().AsSingle();
             container.Bind<IDataBusService>().To<LiveDataBusService>().FromNewComponentOnNewGameObject().AsSingle();
             bus = container.Resolve<IDataBusService>();
