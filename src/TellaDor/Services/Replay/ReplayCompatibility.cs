@@ -16,6 +16,10 @@ namespace TellaDor.Services.Replay
             { RecorderID.USERVEHICLE_WIPERS, typeof(ReplayUserVehicleWipersPlayer) },
             { RecorderID.USERVEHICLE_LIGHTS, typeof(ReplayUserVehicleLightsPlayer) },
             { RecorderID.USERVEHICLE_OPTIONALGO, typeof(ReplayUserVehicleOptionalGoPlayer) },
+            { RecorderID.USERVEHICLE_GLASS, typeof(ReplayUserVehicleGlassPlayer) },
+            { RecorderID.USERVEHICLE_BELLOW, typeof(ReplayUserVehicleBellowPlayer) },
+            { RecorderID.USERVEHICLE_DOOR, typeof(ReplayUserVehicleDoorPlayer) },
+            { RecorderID.USERVEHICLE_HANDLEBAR, typeof(ReplayUserVehicleMotorBikePlayer) },
             { RecorderID.SNOWPLOW_BLADES, typeof(ReplaySnowplowBladesPlayer) },
             { RecorderID.VEHICLE_SKIN, typeof(ReplayVehicleSkinPlayer) },
             { RecorderID.TRAFFICVEHICLE_WHEELS, typeof(ReplayTrafficVehicleWheelsPlayer) },
@@ -25,6 +29,9 @@ namespace TellaDor.Services.Replay
             { RecorderID.TRAFFIC_LIGHTS, typeof(ReplayTrafficLightPlayer) },
             { RecorderID.TRAFFIC_CRASH, typeof(ReplayTrafficCrashPlayer) },
             { RecorderID.CYCLIST_ANIMATION, typeof(ReplayCyclistAnimationPlayer) },
+            { RecorderID.PEDESTRIAN_ANIMATION, typeof(ReplayPedestrianAnimationPlayer) },
+            { RecorderID.CROSSING_ENTITY_ANIMATOR, typeof(ReplayCrossingEntityPlayer) },
+            { RecorderID.ENVIRONMENT, typeof(ReplayEnvironmentPlayer) },
             { RecorderID.PARTICLE_SYSTEM, typeof(ReplayParticleSystemPlayer) },
         };
 
