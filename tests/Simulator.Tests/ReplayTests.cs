@@ -295,8 +295,8 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// Recorders are added where they find what they record: a cyclist's turning and its
-        /// particles are recorded and replayed, a car gets neither recorder.
+        /// The resolver adds the recorders where they find what they record: a cyclist's turning
+        /// and its particles are recorded and replayed, a car gets neither recorder.
         /// </summary>
         [Fact]
         public void RecordersAreAddedWhereTheyFindWhatTheyRecord()
@@ -305,20 +305,21 @@ namespace Simulator.Tests
             Animator animator = null;
             Record(40, (index, car) =>
             {
+                if (index == 0)
+                {
+                    Assert.Null(car.GetComponent<ReplayCyclistAnimationRecorder>());
+                    Assert.Null(car.GetComponent<ReplayParticleSystemRecorder>());
+                    Assert.NotNull(cyclist.GetComponent<ReplayCyclistAnimationRecorder>());
+                    Assert.NotNull(cyclist.GetComponent<ReplayParticleSystemRecorder>());
+                }
                 animator.SetFloat(ReplayCyclistAnimationRecorder.TurningCoefId, index * 0.1f);
                 if (index == 20)
                     cyclist.GetComponent<ParticleSystem>().Stop();
             }, () =>
             {
-                GameObject car = UnityEngine.Object.FindObjectOfType<ReplayIdentity>().gameObject;
-                Assert.Null(ReplayBaseRecorder.AddRecorder<ReplayCyclistAnimationRecorder>(car, container));
-                Assert.Null(ReplayBaseRecorder.AddRecorder<ReplayParticleSystemRecorder>(car, container));
-
                 cyclist = container.InstantiatePrefabResource("ReplayCyclist");
                 cyclist.GetComponent<ParticleSystem>().Play();
                 animator = cyclist.GetComponent<Animator>();
-                Assert.NotNull(ReplayBaseRecorder.AddRecorder<ReplayCyclistAnimationRecorder>(cyclist, container));
-                Assert.NotNull(ReplayBaseRecorder.AddRecorder<ReplayParticleSystemRecorder>(cyclist, container));
             });
 
             ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration, "ReplayCar", "ReplayCyclist");
@@ -346,16 +347,16 @@ namespace Simulator.Tests
             GameObject truck = null;
             Record(60, (index, car) =>
             {
+                if (index == 0)
+                {
+                    Assert.NotNull(truck.GetComponent<ReplayUserVehicleWheelRecorder>());
+                    Assert.NotNull(truck.GetComponent<ReplayUserVehicleOptionalGoRecorder>());
+                    Assert.NotNull(truck.GetComponent<ReplayUserVehicleLightsRecorder>());
+                }
                 truck.transform.Find("Wheel").localEulerAngles = new Vector3(index * 5f, 0f, 0f);
                 truck.transform.Find("Beacon").gameObject.SetActive(index >= 10);
                 truck.transform.Find("Brake").GetComponent<Light>().enabled = index >= 20 && index < 30;
-            }, () =>
-            {
-                truck = container.InstantiatePrefabResource("ReplayTruck");
-                Assert.NotNull(ReplayBaseRecorder.AddRecorder<ReplayUserVehicleWheelRecorder>(truck, container));
-                Assert.NotNull(ReplayBaseRecorder.AddRecorder<ReplayUserVehicleOptionalGoRecorder>(truck, container));
-                Assert.NotNull(ReplayBaseRecorder.AddRecorder<ReplayUserVehicleLightsRecorder>(truck, container));
-            });
+            }, () => truck = container.InstantiatePrefabResource("ReplayTruck"));
 
             ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration, "ReplayCar", "ReplayTruck");
             GameObject replayed = spawned.Find(go => go.GetComponent<WheelsDescriptor>() != null);
@@ -385,15 +386,13 @@ namespace Simulator.Tests
             GameObject crash = null;
             Record(80, (index, car) =>
             {
+                if (index == 0)
+                    Assert.NotNull(crash.GetComponent<ReplayTrafficCrashRecorder>());
                 if (index <= 20)
                     crash.transform.GetChild(1).position = new Vector3(index, 0f, 0f);
                 if (index == 20)
                     UnityEngine.Object.Destroy(crash);
-            }, () =>
-            {
-                crash = container.InstantiatePrefabResource("ReplayTrafficCrash");
-                Assert.NotNull(ReplayBaseRecorder.AddRecorder<ReplayTrafficCrashRecorder>(crash, container));
-            });
+            }, () => crash = container.InstantiatePrefabResource("ReplayTrafficCrash"));
 
             ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration, "ReplayCar", "ReplayTrafficCrash");
             Transform carB = spawned.Find(go => go.transform.childCount == 2).transform.GetChild(1);
@@ -406,6 +405,160 @@ namespace Simulator.Tests
                 Vector3 expected = index < 50 ? new Vector3(20f, 0f, 0f) : scenery.unusedAssetsPosition;
                 Assert.Equal(expected, carB.position);
             }
+        }
+
+        /// <summary>
+        /// A vehicle's parts through the resolver: an articulated bus's door leaves (their animator
+        /// switched off in the replay), bellows sections and windshield glass (broken, then muddy,
+        /// as GlassHelper sets it) and a motorbike's handlebar turning right then left, as its
+        /// handler turns it, are recorded at their rates and replayed.
+        /// </summary>
+        [Fact]
+        public void ABussDoorsBellowsAndGlassAndAMotorbikesHandlebarAreRecordedAndReplayedThroughTheResolver()
+        {
+            GameObject bus = null;
+            GameObject motorbike = null;
+            Material glass = null;
+            float steer = 0f;
+            Func<int, float> steerAt = index => index < 30 ? index * 0.03f : (30 - index) * 0.03f;
+            VehicleDynamics.HandlebarHandler handlebar = null;
+            Record(60, (index, car) =>
+            {
+                bus.transform.Find("FrontDoor/Door_01").localEulerAngles = new Vector3(0f, index * 2f, 0f);
+                bus.transform.Find("Model/root/Section2").localEulerAngles = new Vector3(0f, index, 0f);
+                if (index == 25)
+                    new GlassHelper(bus).SetInteriorGlassState(glass, TellaDor.Vehicles.GLASS_STATE.BROKEN);
+                if (index == 50)
+                    new GlassHelper(bus).SetInteriorGlassState(glass, TellaDor.Vehicles.GLASS_STATE.MUD);
+                steer = steerAt(index);
+                handlebar.Update();
+            }, () =>
+            {
+                bus = container.InstantiatePrefabResource("ReplayBus");
+                glass = bus.GetComponent<VehicleMeshDescriptor>().mainSkinnedMesh.sharedMaterial;
+                motorbike = container.InstantiatePrefabResource("ReplayMotorbike");
+                handlebar = new VehicleDynamics.HandlebarHandler(Fake<VehicleDynamics.IVehicleInput>.With(("Steer", a => steer)),
+                    motorbike.GetComponent<HandlebarDescriptor>());
+            });
+
+            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration, "ReplayCar", "ReplayBus", "ReplayMotorbike");
+            Transform replayedBus = spawned.Find(go => go.GetComponent<DoorsHandler>() != null).transform;
+            Transform replayedHandlebar = spawned.Find(go => go.GetComponent<HandlebarDescriptor>() != null).transform.Find("Handlebar");
+            Assert.False(replayedBus.Find("FrontDoor").GetComponent<Animator>().enabled);
+
+            replayService.StartReplay(0f);
+            for (UnityPlayer.Frame(); replayService.IsPlaying; UnityPlayer.Frame())
+            {
+                int index = replayService.CurrentReplayIndex;
+                int entry = index / 2 * 2;
+                Assert.True(Quaternion.Angle(Quaternion.Euler(0f, entry * 2f, 0f), replayedBus.Find("FrontDoor/Door_01").rotation) < 0.1f, "door at " + index);
+                Assert.True(Quaternion.Angle(Quaternion.Euler(0f, entry, 0f), replayedBus.Find("Model/root/Section2").rotation) < 0.1f, "bellows at " + index);
+                Assert.Equal(index >= 25 ? 1f : 0f, glass.GetFloat(GlassHelper.BROKEN_GLASS_SHADER_PROPERTY));
+                Assert.Equal(index >= 50 ? 1f : 0f, glass.GetFloat(GlassHelper.MUD_GLASS_SHADER_PROPERTY));
+                Assert.True(Quaternion.Angle(Quaternion.Euler(0f, steerAt(entry) * 30f, 0f), replayedHandlebar.localRotation) < 2f,
+                    "handlebar at " + index + ": " + replayedHandlebar.localEulerAngles);
+            }
+        }
+
+        /// <summary>
+        /// A pedestrian's walk, as its controller sets it on the animator from the traffic AI's
+        /// inputs, is replayed blended between its entries (on the replay's asset of the pedestrian,
+        /// which has no controller); a crossing entity hit by the user vehicle has its animation
+        /// stopped from the hit on, and running again when the replay goes back before it.
+        /// </summary>
+        [Fact]
+        public void APedestriansWalkIsBlendedAndACrossingEntityStopsFromWhereItWasHit()
+        {
+            container.Bind<TellaDor.SimulatorModes.ISimulatorModes>().FromInstance(Fake<TellaDor.SimulatorModes.ISimulatorModes>.With());
+            container.Bind<ISceneryService>().FromInstance(Fake<ISceneryService>.With());
+            GameObject pedestrian = null;
+            GameObject crossing = null;
+            var userVehicle = new GameObject("UserVehicle") { layer = LayerMask.NameToLayer("P_UserVehicle") }.AddComponent<BoxCollider>();
+            Record(60, (index, car) =>
+            {
+                pedestrian.GetComponent<TSTrafficAI>().OnUpdateAI?.Invoke(-index * 0.01f, 0f, index * 0.01f, false);
+                if (index == 30)
+                    crossing.SendMessage("OnCollisionEnter", new Collision { collider = userVehicle });
+            }, () =>
+            {
+                pedestrian = container.InstantiatePrefabResource("ReplayPedestrian");
+                crossing = container.InstantiatePrefabResource("ReplayCrossing");
+            });
+
+            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration, "ReplayCar", "ReplayPedestrianAsset", "ReplayCrossing");
+            Animator walk = spawned.Find(go => go.name.StartsWith("ReplayPedestrianAsset")).GetComponent<Animator>();
+            Animator crossingAnimation = spawned.Find(go => go.GetComponent<CrossingEntityMovement>() != null).GetComponentInChildren<Animator>();
+
+            replayService.StartReplay(0f);
+            for (UnityPlayer.Frame(); replayService.CurrentReplayIndex <= 56; UnityPlayer.Frame())
+            {
+                int index = replayService.CurrentReplayIndex;
+                // Each step records what the controller set from the inputs of the step before.
+                Assert.Equal((index - 1) * 0.01f, walk.GetFloat(ReplayPedestrianUtils.SpeedId), 4);
+                Assert.Equal((index - 1) * -0.45f, walk.GetFloat(ReplayPedestrianUtils.DirectionId), 3);
+                Assert.Equal(index < 30, crossingAnimation.enabled);
+            }
+
+            replayService.StartReplay(0.25f);
+            UnityPlayer.Frame();
+            Assert.True(crossingAnimation.enabled);
+        }
+
+        /// <summary>
+        /// The environment, recorded on the scene's replay services object once per second, is
+        /// handed back to the environment service only where it changed: the daytime, the weather
+        /// with its intensity, a modifier switched on and then off again.
+        /// </summary>
+        [Fact]
+        public void TheEnvironmentIsHandedBackToTheEnvironmentServiceWhereItChanged()
+        {
+            var recorded = new TellaDor.Services.EnvironmentService.EnvironmentConfiguration();
+            var current = recorded;
+            var calls = new List<string>();
+            ReplaySceneService replayService = null;
+            TellaDor.Services.EnvironmentService.IModifierEnvironment Modifier(TModifiers type) =>
+                Fake<TellaDor.Services.EnvironmentService.IModifierEnvironment>.With(("get_ModifierType", a => type));
+            container.Bind<IRearviewService>().FromInstance(Fake<IRearviewService>.With());
+            container.Bind<ITrafficService>().FromInstance(Fake<ITrafficService>.With());
+            container.Bind<IEnvironmentService>().FromInstance(Fake<IEnvironmentService>.With(
+                ("get_EnvironmentConfig", a => current),
+                ("SetModifier", a =>
+                {
+                    calls.Add(replayService.CurrentReplayIndex + " " + a[0]);
+                    if (a[0] is TDaytime daytime)
+                        current.CurrentDaytime = daytime;
+                    else if (current.ModifiersApplied.RemoveAll(m => m.ModifierType == (TModifiers)a[0]) == 0)
+                        current.ModifiersApplied.Add(Modifier((TModifiers)a[0]));
+                    return null;
+                }),
+                ("OverrideModifier", a =>
+                {
+                    calls.Add(replayService.CurrentReplayIndex + " " + a[0] + " " + a[1]);
+                    current.CurrentWeather = (TWeather)a[0];
+                    current.CurrentIntensity = (TIntensity)a[1];
+                    return null;
+                })));
+            Record(160, (index, car) =>
+            {
+                if (index == 25)
+                    recorded.CurrentDaytime = TDaytime.NIGHT;
+                if (index == 75)
+                {
+                    recorded.CurrentWeather = TWeather.RAINY;
+                    recorded.CurrentIntensity = TIntensity.HIGH;
+                    recorded.ModifiersApplied.Add(Modifier(TModifiers.FOG));
+                }
+                if (index == 125)
+                    recorded.ModifiersApplied.Clear();
+            }, () => container.InstantiatePrefabResource("ReplayServices"));
+
+            current = new TellaDor.Services.EnvironmentService.EnvironmentConfiguration();
+            replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration, "ReplayCar", "ReplayServices");
+            replayService.StartReplay(0f);
+            UnityPlayer.Run(160);
+
+            Assert.Equal(new[] { "50 NIGHT", "100 RAINY HIGH", "100 FOG", "150 FOG" }, calls);
+            Assert.Empty(current.ModifiersApplied);
         }
 
         [Fact]

@@ -9,8 +9,9 @@ namespace TellaDor.Services.Replay
 {
     /// <summary>
     /// Records the exercise for a replay: from the end of the scene load to the end of the
-    /// exercise, every recorder of the objects that have a ReplayIdentity (those in the scene and
-    /// those spawned later) is asked once per fixed step whether it records that index.
+    /// exercise, the objects that have a ReplayIdentity (those in the scene and those spawned
+    /// later) get their recorders from ReplayResolver, and every recorder is asked once per fixed
+    /// step whether it records that index.
     /// SaveReplayFile writes the file: the top information, then the recording step as a float,
     /// the last index as an int, each object (its replay id and instance id, each recorder that
     /// recorded something as its id, its data's length and its data, then END_GAMEOBJECT), and the
@@ -27,6 +28,8 @@ namespace TellaDor.Services.Replay
         [Inject] private IContextService context;
 
         [Inject] private ReplayFileManager replayFile;
+
+        [Inject] private DiContainer container;
 
         private readonly string logTag = "RecordService";
 
@@ -198,13 +201,14 @@ namespace TellaDor.Services.Replay
         }
 
         /// <summary>
-        /// Starts the recorders that are on the object.
+        /// Adds the recorders that find what they record on the object and starts them.
         /// </summary>
         private void AddObject(ReplayIdentity identity)
         {
             identity.InstanceID = ++lastInstanceId;
             recordedObjects.Add(new KeyValuePair<int, string>(identity.InstanceID, identity.ReplayId));
             finishedRecorders.Add(identity.InstanceID, new List<IReplayRecorder>());
+            ReplayResolver.RecordResolve(identity.gameObject, container);
 
             foreach (IReplayRecorder recorder in identity.GetComponents<IReplayRecorder>())
             {

@@ -49,15 +49,14 @@ namespace TellaDor.Services.Replay
 
         /// <summary>
         /// The player component that ReplayCompatibility names for the recorder, added to the object
-        /// and injected.
+        /// and injected by ReplayResolver; null when no player reads that recorder.
         /// </summary>
         private IReplayPlayer CreatePlayer(RecorderID id, DiContainer container)
         {
-            System.Type playerType = ReplayCompatibility.GetPlayerForRecorder(id);
-            if (playerType == null)
+            if (ReplayCompatibility.GetPlayerForRecorder(id) == null)
                 return null;
 
-            return container.InstantiateComponent(playerType, ReplayGo) as IReplayPlayer;
+            return ReplayResolver.PlayerResolve(ReplayGo, id, container);
         }
 
         public void Play(int index)
