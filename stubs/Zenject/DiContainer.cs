@@ -10,7 +10,7 @@ using System.Runtime.ExceptionServices;
 
 namespace Zenject
 {
-    public partial class DiContainer
+    public partial class DiContainer : IInstantiator
     {
         readonly DiContainer _parent;
         readonly List<BindInfo> _bindInfos = new List<BindInfo>();
