@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.Physics, RaycastHit, Collision and ContactPoint: there is no physics
-// world. The ray and sphere casts test the world bounds of the live, enabled colliders on the masked
+// world. The ray, sphere and box casts test the world bounds of the live, enabled colliders on the masked
 // layers (not wheel colliders; a collider the ray starts inside is not hit, as in Unity); nearest hits
 // first. Collisions are plain data that the code or a test hands to the OnCollision* messages.
 using System.Collections.Generic;
@@ -53,6 +53,37 @@ namespace UnityEngine
 
         public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance, int layerMask) =>
             Cast(origin, direction, radius, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal).ToArray();
+
+        /// <summary>
+        /// The box swept along the direction against the colliders' world bounds (each widened by the
+        /// box's own axis-aligned bounds); as in Unity, colliders the box overlaps at the start are hit
+        /// at distance 0.
+        /// </summary>
+        public static RaycastHit[] BoxCastAll(Vector3 center, Vector3 halfExtents, Vector3 direction, Quaternion orientation,
+            float maxDistance, int layerMask)
+        {
+            Vector3 extents = Vector3.zero;
+            foreach (Vector3 axis in new[] { Vector3.right * halfExtents.x, Vector3.up * halfExtents.y, Vector3.forward * halfExtents.z })
+            {
+                Vector3 a = orientation * axis;
+                extents += new Vector3(Mathf.Abs(a.x), Mathf.Abs(a.y), Mathf.Abs(a.z));
+            }
+            Vector3 dir = direction.sqrMagnitude == 0f ? Vector3.zero : direction.normalized;
+            var hits = new List<RaycastHit>();
+            foreach (Object o in Object.FindLive(typeof(Collider), false))
+            {
+                var c = (Collider)o;
+                if (!c.enabled || c is WheelCollider || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                Bounds b = c.bounds;
+                b.Expand(extents * 2f);
+                if (b.Contains(center))
+                    hits.Add(new RaycastHit { collider = c, distance = 0f, point = center, normal = -dir });
+                else if (dir != Vector3.zero && Enter(b, center, dir, out float distance, out Vector3 normal) && distance <= maxDistance)
+                    hits.Add(new RaycastHit { collider = c, distance = distance, point = center + dir * distance, normal = normal });
+            }
+            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+            return hits.ToArray();
+        }
 
         /// <summary>The ray (grown by radius: each box is widened by it) against the colliders' world bounds.</summary>
         private static List<RaycastHit> Cast(Vector3 origin, Vector3 direction, float radius, float maxDistance, int layerMask,
