@@ -4,8 +4,8 @@ using UnityEngine;
 using VehicleDynamics;
 
 /// <summary>
-/// Debug client that builds a driving camera from the first injected setting and offers buttons to
-/// change pivot and behaviour.
+/// Debug client that has the camera service build its driving cameras (from the injected
+/// settings) and offers buttons to change pivot and behaviour.
 /// </summary>
 public class TestFacadeClient : MonoBehaviour {
     private IAWSCameraService cameraService;
@@ -15,7 +15,7 @@ public class TestFacadeClient : MonoBehaviour {
     {
         cameraService = fac;
         camsettings = camset;
-        (cameraService as AWSCameraService).CreateDrivingCamera(camsettings[0]);        
+        (cameraService as AWSPIPOCameraService).CreateDrivingCamera();        
     }
     void OnGUI()
     {
