@@ -108,6 +108,8 @@ namespace Simulator.Tests
         private DiContainer InstallScene(Dictionary<string, string> exerciseParameters, bool instructor = false, bool deformableSurface = false)
         {
             UnityPlayer.Reset();
+            // No product's scene order: the services' instance counts start empty, whatever a test before left.
+            SMKMonoInstaller.Configuration = null;
             Application.dataPath = DataPath();
             var contextObject = new GameObject("SceneContext");
             contextObject.SetActive(false);
@@ -411,6 +413,8 @@ namespace Simulator.Tests
         private FrameRateService StartFrameRateService()
         {
             UnityPlayer.Reset();
+            // No product's scene order: the services' instance counts start empty, whatever a test before left.
+            SMKMonoInstaller.Configuration = null;
             Application.dataPath = DataPath();
             mainCamera = new GameObject("Main").AddComponent<Camera>();
             ILogicCamera logicCamera = Fake<ILogicCamera>.With(("get_EnvironmentCameras", a => new[] { mainCamera }));

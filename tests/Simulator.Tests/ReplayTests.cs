@@ -34,6 +34,8 @@ namespace Simulator.Tests
             UnityPlayer.Reset();
             Application.dataPath = Path.Combine(AppContext.BaseDirectory, "Data");
             UnityPlayer.FrameDeltaTime = Time.fixedDeltaTime;
+            // No product's scene order: the services' instance counts start empty, whatever a test before left.
+            SMKMonoInstaller.Configuration = null;
 
             var template = new ExerciseTemplate("T1", "Template", "Template description");
             container = new DiContainer();

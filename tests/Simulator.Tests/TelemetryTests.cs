@@ -476,6 +476,8 @@ namespace Simulator.Tests
         public void AnInfractionDetectedIsRecordedByTheServiceCountedInTheStatisticsAndLogged()
         {
             UnityPlayer.Reset();
+            // No product's scene order: the services' instance counts start empty, whatever a test before left.
+            SMKMonoInstaller.Configuration = null;
             Application.dataPath = RepoPath("data");
             ResultDB results = ResultDB.LoadConfigFile(Path.Combine(Application.dataPath, "configuration", "resultparamdb.xml"));
             VehicleDatabase.UserVehicleHelper truck = Truck();

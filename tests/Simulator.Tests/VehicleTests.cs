@@ -180,6 +180,8 @@ namespace Simulator.Tests
         private static DiContainer InstallVehicle(string vehicleType, string spawnPoint)
         {
             UnityPlayer.Reset();
+            // No product's scene order: the services' instance counts start empty, whatever a test before left.
+            SMKMonoInstaller.Configuration = null;
             Application.dataPath = DataPath();
             var contextObject = new GameObject("SceneContext");
             contextObject.SetActive(false);
