@@ -1,6 +1,7 @@
 // Stand-in for Zenject 5's contexts: Context (a behaviour holding a container and its
-// MonoInstallers), SceneContext (one per scene, child of the project context) and ProjectContext
-// (one for the application, made on first use, surviving scene loads).
+// MonoInstallers), SceneContext (one per scene, child of the project context; what its container
+// creates goes to the scene's root) and ProjectContext (one for the application, made on first use,
+// surviving scene loads with what its container creates, placed under it).
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -179,6 +180,8 @@ namespace Zenject
                         _instance = gameObject.AddComponent<ProjectContext>();
                     }
                     _instance._container = new DiContainer();
+                    // What the project's container creates goes under the context, so it survives scene loads.
+                    _instance._container.DefaultParent = _instance.transform;
                     _instance._container.BindInstance(_instance);
                     _instance.InstallAndStart(_instance._container, new[] { gameObject });
                     gameObject.SetActive(true);

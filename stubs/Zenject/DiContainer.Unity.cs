@@ -1,5 +1,6 @@
 // Stand-in for Zenject 5's DiContainer, Unity-facing members: prefabs instantiated and injected
-// before they wake, components added and injected, game objects injected (children first).
+// before they wake, components added and injected, game objects injected (children first); the
+// default parent of the game objects the container creates.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,6 +10,11 @@ namespace Zenject
 {
     public partial class DiContainer
     {
+        /// <summary>Where the game objects this container creates (prefab copies without a parent given,
+        /// new game objects of its bindings) are placed: under this transform, or at the scene's root if
+        /// null. Not taken from the parent container; the project context sets its own transform.</summary>
+        public Transform DefaultParent { get; set; }
+
         partial void CheckNotComponent(Type type)
         {
             if (typeof(Component).IsAssignableFrom(type))
@@ -40,6 +46,7 @@ namespace Zenject
             GameObject copy;
             try
             {
+                parentTransform = parentTransform ?? DefaultParent;
                 copy = parentTransform == null ? Object.Instantiate(source) : Object.Instantiate(source, parentTransform);
             }
             finally
@@ -70,6 +77,17 @@ namespace Zenject
                 throw new ZenjectException("Could not find prefab at resource location '" + resourcePath + "'.");
             }
             return prefab;
+        }
+
+        /// <summary>A new game object of that name under the default parent.</summary>
+        internal GameObject CreateEmptyGameObject(string name)
+        {
+            var gameObject = new GameObject(name);
+            if (DefaultParent != null)
+            {
+                gameObject.transform.SetParent(DefaultParent, false);
+            }
+            return gameObject;
         }
 
         /// <summary>Adds the component to the game object and injects it.</summary>

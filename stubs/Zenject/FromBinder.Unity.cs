@@ -55,11 +55,12 @@ namespace Zenject
             return this;
         }
 
-        /// <summary>A new component on a new game object named after the type.</summary>
+        /// <summary>A new component on a new game object named after the type, under the binding
+        /// container's default parent.</summary>
         public ScopeBinder FromNewComponentOnNewGameObject()
         {
             Info.SetCreator("newComponentOnNewGameObject", null,
-                (c, type, ctx, onCreated) => c.InstantiateComponent(type, new GameObject(type.Name)));
+                (c, type, ctx, onCreated) => c.InstantiateComponent(type, c.CreateEmptyGameObject(type.Name)));
             return this;
         }
 
