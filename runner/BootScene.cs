@@ -8,10 +8,12 @@ using UnityEngine.SceneManagement;
 using Zenject;
 
 /// <summary>
-/// The boot scene as the player builds it: the scene context with the global services' installer
-/// and the vehicle catalogue's (its service from the VehicleDatabase prefab), the input manager's
-/// data (the action table and the products' input player), and the start behaviour,
-/// ProductConfigurator. Also where the data folder is and whether the boot flow ended.
+/// The boot scene as the player builds it, and the project context it brings up: the project
+/// context's prefab (resource "ProjectContext") with the global services' installer and the vehicle
+/// catalogue's (its service from the VehicleDatabase prefab), so the global services outlive the
+/// boot scene; the scene's own context (no installers), the input manager's data (the action table
+/// and the products' input player), and the start behaviour, ProductConfigurator. Also where the
+/// data folder is and whether the boot flow ended.
 /// </summary>
 public static class BootScene
 {
@@ -21,27 +23,35 @@ public static class BootScene
     private const string SimulatorFsmDefinition = "fsm/Simulator.xml";
     private static readonly string[] EndStates = { "Error", "End" };
 
-    /// <summary>Registers the scene; productKey null or empty runs the product the configuration names.</summary>
+    /// <summary>Registers the project context's prefab and the scene; productKey null or empty runs the
+    /// product the configuration names.</summary>
     public static void Register(string productKey)
     {
+        RegisterProjectContext(productKey);
         SceneManager.RegisterScene(Name, () =>
         {
             ReInput.mapping.AddActions(typeof(RewiredActions));
             ReInput.players.AddPlayer("Default");
 
-            var contextObject = new GameObject("SceneContext");
-            var context = contextObject.AddComponent<SceneContext>();
-            var installer = contextObject.AddComponent<GlobalServicesInstaller>();
-            installer.productKey = productKey;
-            var databaseInstaller = contextObject.AddComponent<VehicleDatabaseInstaller>();
-            databaseInstaller.settings = new VehicleDatabaseInstaller.Settings
-            {
-                databaseService = Resources.Load<GameObject>("VehicleDatabase").GetComponent<VehicleDatabaseService>()
-            };
-            context.Installers = new MonoInstaller[] { installer, databaseInstaller };
-
+            new GameObject("SceneContext").AddComponent<SceneContext>();
             new GameObject("Boot").AddComponent<ProductConfigurator>();
         });
+    }
+
+    /// <summary>The prefab the project context is made from when the boot scene's context first asks for it.</summary>
+    private static void RegisterProjectContext(string productKey)
+    {
+        var contextObject = new GameObject(ProjectContext.ProjectContextResourcePath);
+        Resources.Register(ProjectContext.ProjectContextResourcePath, contextObject);
+        var context = contextObject.AddComponent<ProjectContext>();
+        var installer = contextObject.AddComponent<GlobalServicesInstaller>();
+        installer.productKey = productKey;
+        var databaseInstaller = contextObject.AddComponent<VehicleDatabaseInstaller>();
+        databaseInstaller.settings = new VehicleDatabaseInstaller.Settings
+        {
+            databaseService = Resources.Load<GameObject>("VehicleDatabase").GetComponent<VehicleDatabaseService>()
+        };
+        context.Installers = new MonoInstaller[] { installer, databaseInstaller };
     }
 
     /// <summary>The simulator FSM once created, else null.</summary>

@@ -83,6 +83,30 @@ namespace Simulator.Tests
             Assert.Null(ShownPopup(container));
         }
 
+        /// <summary>
+        /// The global services live in the project context: the next scene's context reaches the
+        /// same ones, and what they made (the GUI with its popup, the FSMs) outlives the boot scene.
+        /// </summary>
+        [Fact]
+        public void ASceneLoadedAfterTheBootReachesTheSameGlobalServices()
+        {
+            DiContainer boot = Boot();
+            var gui = (SimulatorGUIService)boot.Resolve<IGUIService>();
+            List<IGlobalService> services = boot.ResolveAll<IGlobalService>();
+            SceneManager.RegisterScene("Next", () => new GameObject("SceneContext").AddComponent<SceneContext>());
+
+            SceneManager.LoadScene("Next");
+            UnityPlayer.Frame();
+
+            DiContainer next = Object.FindObjectOfType<SceneContext>().Container;
+            Assert.NotSame(boot, next);
+            Assert.Same(gui, next.Resolve<IGUIService>());
+            Assert.Equal(services, next.ResolveAll<IGlobalService>());
+            Assert.True(gui != null && services.OfType<MonoBehaviour>().All(service => service != null));
+            Assert.StartsWith("Licence refused", ShownPopup(next).message.text);
+            Assert.Equal("Error", BootScene.SimulatorFsm.ActiveStateName);
+        }
+
         [Fact]
         public void TheFleetsCheckOfTheSimulatorIsRefusedToo()
         {
