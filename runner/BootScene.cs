@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using Rewired;
 using TellaDor;
 using TellaDor.Services;
 using UnityEngine;
@@ -11,8 +10,9 @@ using Zenject;
 /// The boot scene as the player builds it, and the project context it brings up: the project
 /// context's prefab (resource "ProjectContext") with the global services' installer and the vehicle
 /// catalogue's (its service from the VehicleDatabase prefab), so the global services outlive the
-/// boot scene; the scene's own context (no installers), the input manager's data (the action table
-/// and the products' input player), and the start behaviour, ProductConfigurator. Also where the
+/// boot scene; the scene's own context (no installers), the input manager's data (InputManagerData:
+/// the action table, the products' input player, the cabin's controller and its map), and the start
+/// behaviour, ProductConfigurator. Also where the
 /// data folder is and whether the boot flow ended.
 /// </summary>
 public static class BootScene
@@ -30,8 +30,7 @@ public static class BootScene
         RegisterProjectContext(productKey);
         SceneManager.RegisterScene(Name, () =>
         {
-            ReInput.mapping.AddActions(typeof(RewiredActions));
-            ReInput.players.AddPlayer("Default");
+            InputManagerData.SetUp();
 
             new GameObject("SceneContext").AddComponent<SceneContext>();
             new GameObject("Boot").AddComponent<ProductConfigurator>();

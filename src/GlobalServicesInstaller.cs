@@ -10,13 +10,15 @@ using TellaDor.Services.Audio;
 using TellaDor.Services.RemoteFile;
 using TellaDor.Services.Replay;
 using TellaDor.Services.VR;
+using TellaDor.SimulatorModes;
 using TellaDor.ZMS;
 using Zenject;
 
 /// <summary>
-/// Binds the start's services: the configuration of the product, the error handling, the FSM
-/// factory, the global orchestrator with the order in which it initialises the global services,
-/// and the global services themselves.
+/// Binds the start's services: the configuration of the product, the simulator mode, the error
+/// handling, the FSM factory, the global orchestrator with the order in which it initialises the
+/// global services, the global services themselves and the cabin's controls (its controller into
+/// the input, the input maps, the force feedback and the platform under the output).
 /// </summary>
 public class GlobalServicesInstaller : MonoInstaller
 {
@@ -29,10 +31,13 @@ public class GlobalServicesInstaller : MonoInstaller
 	/// Each service starts once the ones it needs are ready: the VR platform before the cameras
 	/// and screens that ask it; the context before what reads the session (errors, fleet);
 	/// localisation before the texts shown; the coroutines before the remote replay files copied
-	/// with them; the cameras before the GUI lays out its monitors; the
-	/// GUI before the input it subscribes to once that is ready; the network before the message
-	/// service that listens to it; the vehicle catalogue (bound by VehicleDatabaseInstaller); the
-	/// fleet service (licence client) last, for the licence checks that follow.
+	/// with them; the scenery, which needs none of them (its scenes come from the project while no
+	/// bundle service is bound); the cameras before the GUI lays out its monitors; the
+	/// GUI before the input it subscribes to once that is ready; the output (the platform started
+	/// with the coroutines, the force feedback on the cabin's box) after the cabin's input; the
+	/// network before the message service that listens to it; the vehicle catalogue (bound by
+	/// VehicleDatabaseInstaller); the fleet service (licence client) last, for the licence checks
+	/// that follow.
 	/// </summary>
 	private static readonly List<Type> GlobalInitializationOrder = new List<Type>
 	{
@@ -41,10 +46,12 @@ public class GlobalServicesInstaller : MonoInstaller
 		typeof(ILocalizationService),
 		typeof(ICoroutineService),
 		typeof(IRemoteFileService),
+		typeof(ISceneryService),
 		typeof(IGlobalAudioService),
 		typeof(IGlobalCameraService),
 		typeof(IGUIService),
 		typeof(IInputService),
+		typeof(IOutputService),
 		typeof(INetworkService),
 		typeof(INetworkMessageService),
 		typeof(IVehicleDatabaseService),
@@ -60,6 +67,8 @@ public class GlobalServicesInstaller : MonoInstaller
 		Container.Bind<IStudent>().FromInstance(configuration.ProductModel.StudentProfileType);
 		Container.Bind<IInstructor>().FromInstance(configuration.ProductModel.InstructorProfileType);
 		Container.Bind<string>().WithId("InputPlayerName").FromInstance(configuration.ProductModel.InputPlayerName);
+		// One mode for the application: the FSM actions set it, the scenes' installers read it.
+		Container.Bind<ISimulatorModes>().To<SimulatorModes>().AsSingle();
 
 		Container.Bind<ErrorResolver>().AsSingle();
 		Container.Bind<IErrorHandler>().To<ErrorHandler>().AsSingle();
@@ -76,8 +85,10 @@ public class GlobalServicesInstaller : MonoInstaller
 		Container.Bind<IPOFactory>().To<POFactory>().AsSingle();
 		DescriptorsToComponentsInstaller.Install(Container);
 
-		// No bundle service yet: BundleFromAssetBundleService cannot be built until its bundle
-		// manager's classes exist. The GUI service asks it only for atlases kept in bundles.
+		// No bundle service: BundleFromAssetBundleService starts behind the installation check of
+		// the bundles' localisation (SystemCheck10WS), which this machine refuses, so binding it
+		// would stop the boot with its error (21_11). The GUI service asks it only for atlases kept
+		// in bundles, the scenery service only for scenes kept in bundles.
 		Container.Bind<IBundleService>().FromInstance(null);
 
 		Container.Bind(typeof(IGlobalVRService), typeof(IGlobalService)).To<GlobalVRService>().AsSingle();
@@ -85,10 +96,16 @@ public class GlobalServicesInstaller : MonoInstaller
 		Container.Bind(typeof(ILocalizationService), typeof(IGlobalService)).To<LocalizationService>().AsSingle();
 		Container.Bind(typeof(ICoroutineService), typeof(IGlobalService)).To<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
 		Container.Bind(typeof(IRemoteFileService), typeof(IGlobalService)).To<RemoteFileService>().AsSingle();
+		Container.Bind(typeof(ISceneryService), typeof(IGlobalService)).To<SceneryService>().AsSingle();
 		Container.Bind(typeof(IGlobalAudioService), typeof(IGlobalService)).To<GlobalAudioService>().FromNewComponentOnNewGameObject().AsSingle();
 		Container.Bind(typeof(IGlobalCameraService), typeof(IGlobalService)).To<GlobalCameraService>().AsSingle();
 		Container.Bind(typeof(IGUIService), typeof(IGlobalService)).To<SimulatorGUIService>().FromPrefabResource(GUI_SERVICE_PREFAB).AsSingle();
 		Container.Bind(typeof(IInputService), typeof(IGlobalService)).To<RewiredInputSystem>().FromNewComponentOnNewGameObject().AsSingle();
+		Container.Bind(typeof(IInitializable), typeof(IDisposable)).To(configuration.ProductModel.BabelController).AsSingle();
+		Container.Bind(typeof(IInputMapService), typeof(IInitializable)).To<InputMapSystem>().FromNewComponentOnNewGameObject().AsSingle();
+		Container.Bind<IPlatformService>().To(configuration.ProductModel.PlatformController).AsSingle();
+		Container.Bind<IForceFeedbackService>().To<ForceFeedbackService>().FromNewComponentOnNewGameObject().AsSingle();
+		Container.Bind(typeof(IOutputService), typeof(IGlobalService), typeof(IDisposable)).To<OutputService>().FromNewComponentOnNewGameObject().AsSingle();
 		Container.Bind(typeof(INetworkService), typeof(IGlobalService)).To<NetworkService>().FromNewComponentOnNewGameObject().AsSingle();
 		Container.Bind(typeof(INetworkMessageService), typeof(IGlobalService)).To<NetworkMessageService>().FromNewComponentOnNewGameObject().AsSingle();
 		Container.Bind(typeof(ISimFleetService), typeof(IGlobalService)).To<SimFleetService>().AsSingle();

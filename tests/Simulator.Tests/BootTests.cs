@@ -6,6 +6,7 @@ using SMKCOM;
 using TellaDor.HUD;
 using TellaDor.Services;
 using TellaDor.Services.Audio;
+using TellaDor.Services.Orchestrator.Plugins;
 using TellaDor.Services.VR;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -65,8 +66,8 @@ namespace Simulator.Tests
             Assert.Equal(new[]
             {
                 typeof(GlobalVRService), typeof(ContextService), typeof(LocalizationService), typeof(CoroutineService),
-                typeof(TellaDor.Services.RemoteFile.RemoteFileService), typeof(GlobalAudioService), typeof(GlobalCameraService), typeof(SimulatorGUIService),
-                typeof(RewiredInputSystem), typeof(NetworkService), typeof(NetworkMessageService),
+                typeof(TellaDor.Services.RemoteFile.RemoteFileService), typeof(SceneryService), typeof(GlobalAudioService), typeof(GlobalCameraService),
+                typeof(SimulatorGUIService), typeof(RewiredInputSystem), typeof(OutputService), typeof(NetworkService), typeof(NetworkMessageService),
                 typeof(VehicleDatabaseService), typeof(SimFleetService)
             }, ready);
             PlayMakerFSM simulator = BootScene.SimulatorFsm;
@@ -105,6 +106,64 @@ namespace Simulator.Tests
             Assert.True(gui != null && services.OfType<MonoBehaviour>().All(service => service != null));
             Assert.StartsWith("Licence refused", ShownPopup(next).message.text);
             Assert.Equal("Error", BootScene.SimulatorFsm.ActiveStateName);
+        }
+
+        /// <summary>
+        /// The simulator mode is the application's: an FSM action made by the project's container
+        /// sets it, and the next scene's installers read it (the orchestrator installer then takes
+        /// the replay's exercise plugin).
+        /// </summary>
+        [Fact]
+        public void TheModeAnFsmActionSetsIsTheOneTheNextScenesInstallersRead()
+        {
+            Boot();
+            var owner = new GameObject("ModeFSM");
+            owner.AddComponent<PlayMakerFSM>().LoadDefinition("<fsm name=\"Mode\" start=\"SetMode\"><state name=\"SetMode\">"
+                + "<action type=\"SetSimulatorModeAction\"><field name=\"modeSelected\" value=\"Replay\"/></action></state></fsm>");
+            owner.AddComponent<FsmInjector>();
+            Resources.Register("ModeFSM", owner);
+            ProjectContext.Instance.Container.InstantiatePrefabResource("ModeFSM");
+            UnityPlayer.Frame();
+            SceneManager.RegisterScene("Simulation", () =>
+            {
+                var contextObject = new GameObject("SceneContext");
+                contextObject.AddComponent<SceneContext>().Installers = new MonoInstaller[] { contextObject.AddComponent<OrchestratorInstaller>() };
+            });
+
+            SceneManager.LoadScene("Simulation");
+            UnityPlayer.Frame();
+
+            DiContainer scene = Object.FindObjectOfType<SceneContext>().Container;
+            Assert.IsType<ReplayExerciseConfigurationPlugin>(scene.Resolve<IExerciseConfigurationPlugin>());
+        }
+
+        /// <summary>
+        /// The cabin's controller the product names feeds the Babel box's signals to the input
+        /// player's actions each input update: the pedals and the wheel as axes, the switches as
+        /// buttons.
+        /// </summary>
+        [Fact]
+        public void TheCabinsSignalsReachTheInputServicesActions()
+        {
+            DiContainer container = Boot();
+            var input = container.Resolve<IInputService>();
+            try
+            {
+                BabelInput.SetButtonValue(BabelSignal.Throttle, 0.7f);
+                BabelInput.SetButtonValue(BabelSignal.Wheel, 0.75f);
+                BabelInput.SetButtonValue(BabelSignal.HandBrake, 1f);
+                UnityPlayer.Frame();
+
+                Assert.Equal(0.7f, input.GetAxis(RewiredActions.Vehicle_Throttle), 3);
+                Assert.Equal(0.5f, input.GetAxis(RewiredActions.Vehicle_Wheel), 3);
+                Assert.True(input.GetButton(RewiredActions.Vehicle_Handbrake));
+            }
+            finally
+            {
+                BabelInput.SetButtonValue(BabelSignal.Throttle, 0f);
+                BabelInput.SetButtonValue(BabelSignal.Wheel, 0.5f);
+                BabelInput.SetButtonValue(BabelSignal.HandBrake, 0f);
+            }
         }
 
         [Fact]
