@@ -33,6 +33,7 @@ namespace Simulator.Tests
         {
             UnityPlayer.Reset();
             Application.dataPath = BootScene.FindDataPath();
+            TestPorts.SetOnNetworkManager(TestPorts.Udp);
             BootScene.Register(null);
             SceneManager.LoadScene(BootScene.Name);
             UnityPlayer.Frame();

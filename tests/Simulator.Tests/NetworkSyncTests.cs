@@ -28,8 +28,6 @@ namespace Simulator.Tests
     [Collection("Unity")]
     public class NetworkSyncTests
     {
-        private const int OtherUdpPort = 7779;
-
         #region Station
 
         /// <summary>
@@ -55,7 +53,7 @@ namespace Simulator.Tests
             {
                 UnityPlayer.Reset();
                 Application.dataPath = DataPath();
-                Resources.Load<SimNetworkManager>("NetworkManager").udpPort = udpPort;
+                TestPorts.SetOnNetworkManager(udpPort);
                 Received = null;
                 Station = new DiContainer();
                 Station.Bind<IConfiguration>().FromInstance(configuration);
@@ -80,7 +78,7 @@ namespace Simulator.Tests
 
             public static void StartHost()
             {
-                StartStation("HOST", OtherUdpPort, new Dictionary<string, string>());
+                StartStation("HOST", TestPorts.OtherUdp, new Dictionary<string, string>());
             }
 
             public static void AnnounceSession()
@@ -163,7 +161,7 @@ namespace Simulator.Tests
             {
                 var template = new ExerciseTemplate { Id = "T-7" };
                 var exercise = new ExerciseConfiguration(template) { Id = "E-3", Title = "Night port", Description = "Docks" };
-                StartStation(OtherUdpPort, Fake<IConfiguration>.With(("get_NetworkMode", a => NETWORK_MODE.HOST)),
+                StartStation(TestPorts.OtherUdp, Fake<IConfiguration>.With(("get_NetworkMode", a => NETWORK_MODE.HOST)),
                     Fake<IContextService>.With(("get_CurrentExerciseConfiguration", a => exercise),
                         ("get_CurrentExerciseParameteres", a => new Dictionary<string, string> { { "SCENARIO", "Port" }, { "WEATHER", "Rain" } })));
             }
@@ -273,7 +271,7 @@ namespace Simulator.Tests
         {
             OtherMachine host = OtherMachine.Get();
             host.Run(nameof(NetStation.StartHost));
-            NetStation.StartStation("CLIENT", 7778, new Dictionary<string, string>());
+            NetStation.StartStation("CLIENT", TestPorts.Udp, new Dictionary<string, string>());
             RunUntil(host, () => NetStation.IsConnected());
             return host;
         }
@@ -333,7 +331,7 @@ namespace Simulator.Tests
             RunUntil(host, () => netService.Sessions.Count == 1);
 
             SimulatorNetSession session = netService.Sessions["127.0.0.1"];
-            Assert.Equal("7777", session.Port);
+            Assert.Equal(TestPorts.Network.ToString(), session.Port);
             Assert.Equal("AnnLee", session.Student.Name);
             Assert.Equal("FREE", session.Status);
             Assert.Equal("SN-1", session.SerialNumber);
@@ -349,7 +347,7 @@ namespace Simulator.Tests
         {
             OtherMachine host = OtherMachine.Get();
             host.Run(nameof(NetStation.StartHost));
-            NetStation.StartStation("CLIENT", 7778, new Dictionary<string, string>(), new[] { "127.0.0.2" });
+            NetStation.StartStation("CLIENT", TestPorts.Udp, new Dictionary<string, string>(), new[] { "127.0.0.2" });
             INetworkService netService = NetStation.Station.Resolve<INetworkService>();
             host.Run(nameof(NetStation.AnnounceSession));
             netService.StartDiscovery(null, null, null);
@@ -370,7 +368,7 @@ namespace Simulator.Tests
         [Fact]
         public void AStationAskedForItsScenarioByUdpAnswersWithTheExercisesScenario()
         {
-            NetStation.StartStation("NONE", 7778, new Dictionary<string, string> { { "SCENARIO", "Port_Night" } });
+            NetStation.StartStation("NONE", TestPorts.Udp, new Dictionary<string, string> { { "SCENARIO", "Port_Night" } });
             var subscribed = new List<IInitializeInScene>();
             NetStation.Station.Bind<IOrchestrator>().FromInstance(Fake<IOrchestrator>.With(
                 ("SubscribeInitializeInScene", a => { subscribed.Add((IInitializeInScene)a[0]); return null; })));
@@ -475,7 +473,7 @@ namespace Simulator.Tests
             host.Run(nameof(NetStation.StartHostWithExercise));
             var localTemplate = new ExerciseTemplate { Id = "T-7" };
             var validated = new List<Dictionary<string, string>>();
-            NetStation.StartStation(7778, Fake<IConfiguration>.With(("get_NetworkMode", a => NETWORK_MODE.CLIENT),
+            NetStation.StartStation(TestPorts.Udp, Fake<IConfiguration>.With(("get_NetworkMode", a => NETWORK_MODE.CLIENT),
                     ("get_ExerciseTemplatesDB", a => new Dictionary<string, ExerciseTemplate> { { "T-7", localTemplate } })),
                 Fake<IContextService>.With(("ValidateParameters", a => { validated.Add((Dictionary<string, string>)a[0]); return null; })));
             var plugin = new NetExerciseConfigurationPlugin();
