@@ -36,7 +36,8 @@ public class GlobalServicesInstaller : MonoInstaller
 	/// GUI before the input it subscribes to once that is ready; the output (the platform started
 	/// with the coroutines, the force feedback on the cabin's box) after the cabin's input; the
 	/// network before the message service that listens to it; the vehicle catalogue (bound by
-	/// VehicleDatabaseInstaller); the fleet service (licence client) last, for the licence checks
+	/// VehicleDatabaseInstaller); the interop service the product file binds (training server
+	/// sign-in and sessions); the fleet service (licence client) last, for the licence checks
 	/// that follow.
 	/// </summary>
 	private static readonly List<Type> GlobalInitializationOrder = new List<Type>
@@ -55,10 +56,13 @@ public class GlobalServicesInstaller : MonoInstaller
 		typeof(INetworkService),
 		typeof(INetworkMessageService),
 		typeof(IVehicleDatabaseService),
+		typeof(IInteropService),
 		typeof(ISimFleetService)
 	};
 
 	private const string GUI_SERVICE_PREFAB = "GUIService";
+
+	private const string PRODUCT_FILE = "/configuration/products/product_config_{0}.xml";
 
 	public override void InstallBindings()
 	{
@@ -109,5 +113,13 @@ public class GlobalServicesInstaller : MonoInstaller
 		Container.Bind(typeof(INetworkService), typeof(IGlobalService)).To<NetworkService>().FromNewComponentOnNewGameObject().AsSingle();
 		Container.Bind(typeof(INetworkMessageService), typeof(IGlobalService)).To<NetworkMessageService>().FromNewComponentOnNewGameObject().AsSingle();
 		Container.Bind(typeof(ISimFleetService), typeof(IGlobalService)).To<SimFleetService>().AsSingle();
+
+		// The product file's own bindings: the implementations the product takes (its interop
+		// service among them).
+		ProductConfiguration product = ProductConfiguration.Load(UnityEngine.Application.dataPath + string.Format(PRODUCT_FILE, configuration.ProductModel.ProductKey));
+		foreach (IBindingDefinition binding in product.bindings ?? new ToSingleBindingDefinition[0])
+		{
+			binding.Bind(Container);
+		}
 	}
 }
