@@ -59,6 +59,7 @@ namespace VehicleDynamics
         bool IsHydraulicFailure { get; }
         void EnableBladeControl(bool bladeControlEnabled);
         bool BladeControlEnabled { get; }
+        bool IsSnowPlowUp { get; }
     }
 
 }

@@ -24,5 +24,9 @@ namespace VehicleDynamics.Sensor
         float SpeedNormalized { get; }
 
         bool IsSuspensionStable { get; }
+
+        LaneDepartureStatus LaneDepartureWarningStatus { get; }
+        CollisionWarningStatus FrontCollisionWarningStatus { get; }
+        CollisionWarningStatus RearCollisionWarningStatus { get; }
     }
 }

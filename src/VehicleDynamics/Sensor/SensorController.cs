@@ -40,6 +40,14 @@ namespace VehicleDynamics.Sensor
 
         public bool IsSuspensionStable { get { return suspension.isStable; } }
 
+        /// <summary>
+        /// No sensor of the vehicle measures lane departure or obstacles ahead or behind, so the
+        /// warnings stay off.
+        /// </summary>
+        public LaneDepartureStatus LaneDepartureWarningStatus { get { return LaneDepartureStatus.Off; } }
+        public CollisionWarningStatus FrontCollisionWarningStatus { get { return CollisionWarningStatus.Off; } }
+        public CollisionWarningStatus RearCollisionWarningStatus { get { return CollisionWarningStatus.Off; } }
+
         public void SetVehiclePhysics(VehiclePhysics.VehicleBase vehiclebase)
         {
             sensors = new ISensor[] { accelerometer, selftAlignmentTorque, vibration, rotation, speedometer, suspension };

@@ -361,7 +361,7 @@ namespace TellaDor.Services.Bus
         IDataBusService bus;
         private IVehicleService vehicleService;
         private IInputService input;
-        private VehicleInputControllerBase inputController;
+        private IVehicleInput inputController;
 
         public VehicleInputWriter(IDataBusService bus, IVehicleService vehicleService, IInputService input)
         {
@@ -381,29 +381,27 @@ namespace TellaDor.Services.Bus
             // assumption it is available by the first frame.
             if (inputController == null)
             {
-                inputController = vehicleService.GetVehicleInputController();
+                inputController = vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IVehicleInput>();
             }
 
-            var inputState = inputController.GetState();
+            bus.Write(DataBusKey.Steering, inputController.Steer());
+            bus.Write(DataBusKey.SteeringInput, input.GetAxis(InputCatalog.STEERING));
+            bus.Write(DataBusKey.FullBrakePedal, inputController.FrontBrake());
+            bus.Write(DataBusKey.FullAcceleration, inputController.Throttle());
+            bus.Write(DataBusKey.FullClutch, inputController.ClutchPedal());
 
-            bus.Write(DataBusKey.Steering, inputState.Steering);
-            bus.Write(DataBusKey.SteeringInput, input.GetAxisRaw(InputCatalog.STEERING));
-            bus.Write(DataBusKey.FullBrakePedal, inputState.Brake);
-            bus.Write(DataBusKey.FullAcceleration, inputState.Accelerator);
-            bus.Write(DataBusKey.FullClutch, inputState.Clutch);
+            bus.Write(DataBusKey.HighBeamInput, input.GetButton(InputCatalog.HIGH_BEAM));
+            bus.Write(DataBusKey.WiperButton, input.GetButton(InputCatalog.WIPER_TYPE));
 
-            bus.Write(DataBusKey.HighBeamInput, input.IsActive(InputCatalog.HIGH_BEAM));
-            bus.Write(DataBusKey.WiperButton, input.IsActive(InputCatalog.WIPER_TYPE));
-
-            if (inputController.WantsToEmergencyBrake)
+            if (inputController.IsHandbrake())
             {
-                // TotalBrakePedal is 1 minus the brake input. Full brake 1.0 gives 0, and
-                // emergency braking also forces 0.
+                // TotalBrakePedal is 1 minus the brake input. Full brake 1.0 gives 0, and the
+                // emergency brake (the handbrake) also forces 0.
                 bus.Write(DataBusKey.TotalBrakePedal, 0f);
             }
             else
             {
-                bus.Write(DataBusKey.TotalBrakePedal,  (1- inputController.GetState().Brake));
+                bus.Write(DataBusKey.TotalBrakePedal,  (1- inputController.FrontBrake()));
             }
 
         }
@@ -474,7 +472,7 @@ namespace TellaDor.Services.Bus
 
         public void Write()
         { 
-            bus.Write(DataBusKey.SnowPlowLight,lightsController.GetLightStatus(VehicleLightsController.LightID.SnowPlow));
+            bus.Write(DataBusKey.SnowPlowLight,lightsController.GetLightStatus(VehicleLightsController.LightID.Emergency));
         }
 
         public void Dispose()
@@ -487,7 +485,7 @@ namespace TellaDor.Services.Bus
     {
         public void Write()
         {
-            bus.Write(DataBusKey.SpeedControlDeviceStatus, component.GetStatus());
+            bus.Write(DataBusKey.SpeedControlDeviceStatus, component.CurrentStatus);
         }
 
         public void Dispose()

@@ -1,0 +1,11 @@
+namespace VehicleDynamics.Sensor
+{
+    /// <summary>
+    /// What a collision warning (front or rear) reports: off, or warning of an obstacle.
+    /// </summary>
+    public enum CollisionWarningStatus
+    {
+        Off,
+        Warning
+    }
+}
