@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using VehiclePhysics;
@@ -7,9 +8,10 @@ namespace VehicleDynamics
     /// <summary>
     /// The dynamics of one vehicle part over the physics package's VehicleBase. Its interior
     /// components (engine, wheels, sensors...) are the components below it; SetVehiclePhysics hands
-    /// the VehicleBase to those that rely on it and the vehicle to the IVehicleReliant ones.
+    /// the VehicleBase to those that rely on it and the vehicle to the IVehicleReliant ones. It is
+    /// also its own rigidbody and transform: the speed, pose and collisions of its VehicleBase.
     /// </summary>
-    public class Vehicle : MonoBehaviour, IVehicle
+    public class Vehicle : MonoBehaviour, IVehicle, IVehicleRigidbody, IVehicleTransform
     {
         /// <summary>
         /// Top speed the vehicle is built for.
@@ -48,6 +50,41 @@ namespace VehicleDynamics
             get { return GetInteriorComponent<IWheels>(); }
         }
 
+        public event Action<CollisionData> OnVehicleCollision;
+
+        public Vector3 Position
+        {
+            get { return vehicleBase.transform.position; }
+        }
+
+        public Vector3 Forward
+        {
+            get { return vehicleBase.transform.forward; }
+        }
+
+        public Vector3 Up
+        {
+            get { return vehicleBase.transform.up; }
+        }
+
+        public float SpeedInMeterPerSecond()
+        {
+            return vehicleBase != null ? vehicleBase.speed : 0f;
+        }
+
+        public float SpeedInKilometersPerHour()
+        {
+            return SpeedInMeterPerSecond() * 3.6f;
+        }
+
+        public void Initialize()
+        {
+        }
+
+        public void Deinitialize()
+        {
+        }
+
         /// <summary>
         /// Ready once it has a VehicleBase that has set itself up.
         /// </summary>
@@ -59,6 +96,11 @@ namespace VehicleDynamics
         public void SetVehiclePhysics(VehicleBase vehiclebase)
         {
             vehicleBase = vehiclebase;
+            if (vehiclebase != null)
+            {
+                // The collisions reach the physics body, which has the rigidbody.
+                vehiclebase.gameObject.AddComponent<RigidBodyObservable>().OnCollisionEnterObserver += OnCollision;
+            }
             foreach (var reliant in GetComponentsInChildren<IVehiclePhysicsReliant>().Where(reliant => !ReferenceEquals(reliant, this)))
             {
                 reliant.SetVehiclePhysics(vehiclebase);
@@ -66,6 +108,14 @@ namespace VehicleDynamics
             foreach (var reliant in GetComponentsInChildren<IVehicleReliant>())
             {
                 reliant.SetVehicle(this);
+            }
+        }
+
+        private void OnCollision(Collision collision)
+        {
+            if (OnVehicleCollision != null)
+            {
+                OnVehicleCollision(new CollisionData { LastContactedCollider = collision.collider });
             }
         }
 
