@@ -31,12 +31,12 @@ namespace Perception
             perceptionController = GetComponent<IVehiclePerceptionController>();
 
             // The subscription lasts for this object's life and is removed in OnDestroy.
-            inputService.SubscribeButtonPressed(OnButtonPressed, EletronicCommandsOutputList.PERCEPTION_DEBUG);
+            inputService.SubscribeButtonPressed(OnButtonPressed, RewiredActions.Debug_PerceptionDebug);
         }
 
         private void OnDestroy()
         {
-            inputService.UnsubscribeButtonPressed(OnButtonPressed, EletronicCommandsOutputList.PERCEPTION_DEBUG);
+            inputService.UnsubscribeButtonPressed(OnButtonPressed, RewiredActions.Debug_PerceptionDebug);
         }
 
         private void OnButtonPressed(InputEventData inputEventData)

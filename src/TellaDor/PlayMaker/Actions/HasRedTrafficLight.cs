@@ -6,7 +6,7 @@ namespace TellaDor.PlayMaker.Actions
 {
     /// <summary>
     /// Sends sendEvent when the main vehicle's perception sees a red or yellow light and reports
-    /// that it is on a red light.
+    /// that the vehicle is crossing its line (Doing): it is on a red light.
     /// </summary>
     [ActionCategory("Traffic Infractions")]
     [Tooltip("Gets feedback when exists a red or yellow traffic light")]
@@ -70,12 +70,12 @@ namespace TellaDor.PlayMaker.Actions
             if (ObjectUtil.IsNotNull(vehiclePerception) && vehiclePerception.HasTrafficLight)
             {
                 // A colour match alone is not enough; the event fires only when the perception
-                // status also reports ON_RED_LIGHT, so a yellow light fires only while that status
-                // is set.
+                // status also reports the crossing (Doing), so a yellow light fires only while the
+                // vehicle crosses.
                 if (vehiclePerception.TrafficLightColor == TSTrafficLight.LightType.Red ||
                     vehiclePerception.TrafficLightColor == TSTrafficLight.LightType.Yellow)
                 {
-                    if (vehiclePerception.CurrentTrafficLightStatus == Perception.TrafficStatus.ON_RED_LIGHT)
+                    if (vehiclePerception.CurrentTrafficLightStatus == Perception.Stimulus.PrioritySignalStimulus.IntersectionStatus.Doing)
                     {
                         Fsm.Event(eventTarget, sendEvent);
                     }

@@ -8,8 +8,8 @@ namespace TellaDor.PlayMaker.Actions
 {
 
     /// <summary>
-    /// Sends sendEvent when a stop is in view and the perception reports SPEEDING_IN_INTERSECTION
-    /// for it.
+    /// Sends sendEvent when a stop is in view and the perception reports the vehicle in its
+    /// intersection (Doing), past the stop line.
     /// </summary>
     [ActionCategory("Traffic Infractions")]
     [Tooltip("Gets feedback when exists a stop")]
@@ -64,7 +64,7 @@ namespace TellaDor.PlayMaker.Actions
             // HasStop is tested first so the stop status is read only when a stop is present.
             if (ObjectUtil.IsNotNull(vehiclePerception) && vehiclePerception.HasStop)
             {
-                if (vehiclePerception.CurrentStopStatus == Perception.TrafficStatus.SPEEDING_IN_INTERSECTION)
+                if (vehiclePerception.CurrentStopStatus == Perception.Stimulus.PrioritySignalStimulus.IntersectionStatus.Doing)
                 {
                     Fsm.Event(eventTarget, sendEvent);
                 }

@@ -1,4 +1,5 @@
 using TellaDor.Services;
+using VehicleDynamics;
 using Zenject;
 
 namespace TellaDor.PlayMaker.Actions

@@ -70,7 +70,7 @@ namespace TellaDor.PlayMaker.Actions
             // Fires only for a manual gearbox with the engine working, and on every sample whose
             // gear differs from the entry baseline, not only on the first change.
             if(Transition != null && (ObjectUtil.IsNotNull(query) && vehicleService.IsServiceReady) 
-                                  && gearbox.Type() == GearboxType.Manual 
+                                  && gearbox.Type() == VehiclePhysics.Gearbox.Type.Manual 
                                   && engine.IsWorking() 
                                   && Gear != gearbox.Gear())
             {
