@@ -474,6 +474,24 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void AnAccidentTheInstructorAsksForByDifficultyIsPlacedWhereTheMovingTruckCanStopInTime()
+        {
+            Scene scene = Install();
+            Start(scene);
+            scene.vehicleService.MainVehicle.Dynamics.VehicleBase.speed = 10f;
+
+            Press(scene, RewiredActions.Traffic_ObstacleDistanceEasy);
+            Press(scene, RewiredActions.Traffic_Accident);
+
+            // At 10 m/s: 7.5 m of reaction and 7.1 m of braking, half as much again when easy (22 m),
+            // so the first lane point at least that far ahead: 25 m.
+            Transform crash = GameObject.Find("SpawnedEntitiesContainer").transform.GetChild(0);
+            Assert.Equal("Crash", crash.name);
+            Assert.Equal(scene.road.lanes[0].points[5].point, crash.position);
+            Assert.Empty(scene.bindings.errorsSent);
+        }
+
+        [Fact]
         public void TheNoTrafficButtonTakesTheCarsOffTheRoadAndALockedIntensityIsRefusedAsATrafficError()
         {
             Scene scene = Install();

@@ -1,0 +1,240 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using HutongGames.PlayMaker;
+using Perception;
+using TellaDor.Configuration;
+using TellaDor.Services;
+using TellaDor.Services.Infraction;
+using TellaDor.SimulatorModes;
+using TellaDor.Vehicles;
+using UnityEngine;
+using VehicleDynamics;
+using VehicleDynamics.Breakdown;
+using VehiclePhysics;
+using Xunit;
+using Zenject;
+using static Simulator.Tests.GuiServiceTests;
+
+namespace Simulator.Tests
+{
+    /// <summary>
+    /// The data bus writer publishing the user vehicle each frame (J13) and the vehicle's perception
+    /// reporting the traffic signals to the traffic infraction actions (J14).
+    /// </summary>
+    [Collection("Unity")]
+    public class BusPerceptionTests : IDisposable
+    {
+        public void Dispose()
+        {
+            SMKMonoInstaller.Configuration = null;
+            SMKMonoInstaller.SimMode = null;
+        }
+
+        #region Data bus writer (J13)
+
+        /// <summary>
+        /// What the rest of the scene hands the writer: the user truck, the driver's controls (the
+        /// steering wheel at 0.3, the full beam switch on), the lights (the left blinker on), the
+        /// wipers, the infractions, the bus passengers and the scene flow, whose subscribers the
+        /// test runs as the orchestrator would.
+        /// </summary>
+        private class WriterBindings : MonoInstaller
+        {
+            public BaseUserVehicle truck;
+            public readonly List<IInitializeInScene> initialize = new List<IInitializeInScene>();
+            public readonly List<IFinalizeInScene> finalize = new List<IFinalizeInScene>();
+
+            public override void InstallBindings()
+            {
+                Container.Bind<ServiceHelper>().AsSingle();
+                Container.Bind<IInputService>().FromInstance(Fake<IInputService>.With(
+                    ("GetAxis", a => (int)a[0] == RewiredActions.Vehicle_Wheel ? 0.3f : 0f),
+                    ("GetButton", a => (int)a[0] == InputCatalog.HIGH_BEAM)));
+                Container.Bind<IVehicleService>().FromInstance(Fake<IVehicleService>.With(
+                    ("get_MainVehicle", a => truck), ("get_Trailers", a => new IUserVehicle[0])));
+                Container.Bind<IVehicleLightsController>().FromInstance(Fake<IVehicleLightsController>.With(
+                    ("GetLightStatus", a => a[0] == VehicleLightsController.LightID.LeftBlinker)));
+                Container.Bind<IVehicleWiperManager>().FromInstance(Fake<IVehicleWiperManager>.With(("GetWiperStatus", a => 2)));
+                Container.Bind<IInfractionService>().FromInstance(Fake<IInfractionService>.With());
+                Container.Bind<IBusPassengersController>().FromInstance(Fake<IBusPassengersController>.With());
+                Container.Bind<IOrchestrator>().FromInstance(Fake<IOrchestrator>.With(
+                    ("SubscribeInitializeInScene", a => { initialize.Add((IInitializeInScene)a[0]); return null; }),
+                    ("SubscribeFinalizeInScene", a => { finalize.Add((IFinalizeInScene)a[0]); return null; })));
+            }
+        }
+
+        /// <summary>
+        /// A ready truck (dynamics, driver's inputs and breakdowns on its root, its physics piece
+        /// below) and a scene object with the data bus writer, injected by the scene's context with
+        /// the data bus installer of the data folder; the bus and then the writer initialised.
+        /// </summary>
+        private static (IDataBusService bus, BaseUserVehicle truck, WriterBindings flow) WriterScene()
+        {
+            UnityPlayer.Reset();
+            Application.dataPath = DataPath();
+            IProductModel product = Fake<IProductModel>.With(("get_IsPI", a => false),
+                ("get_SceneInitializationOrder", a => new List<Type> { typeof(IDataBusService) }));
+            SMKMonoInstaller.Configuration = Fake<IConfiguration>.With(("get_ProductModel", a => product));
+            SMKMonoInstaller.SimMode = new SimulatorModes { Mode = Mode.Simulation };
+
+            var root = new GameObject("Truck");
+            BaseUserVehicle truck = root.AddComponent<BaseUserVehicle>();
+            root.AddComponent<MotorVehicle>();
+            root.AddComponent<VehicleInput>();
+            root.AddComponent<BaseBreakdownController>();
+            var physics = new GameObject("Physics");
+            physics.transform.SetParent(root.transform, false);
+            physics.AddComponent<Rigidbody>();
+            physics.AddComponent<VPVehicleController>();
+            bool ready = false;
+            truck.Initialize(() => ready = true);
+            for (int frame = 0; frame < 5 && !ready; frame++)
+            {
+                UnityPlayer.Frame();
+            }
+            Assert.True(ready);
+
+            new GameObject("DataBusWriter").AddComponent<DataBusWriter>();
+            var contextObject = new GameObject("SceneContext");
+            contextObject.SetActive(false);
+            var bindings = contextObject.AddComponent<WriterBindings>();
+            bindings.truck = truck;
+            var busInstaller = contextObject.AddComponent<DataBusInstaller>();
+            busInstaller.dataBusService = Resources.Load<GameObject>("DataBusService");
+            var context = contextObject.AddComponent<SceneContext>();
+            context.Installers = new MonoInstaller[] { bindings, busInstaller };
+            contextObject.SetActive(true);
+
+            IDataBusService bus = context.Container.Resolve<IDataBusService>();
+            UnityPlayer.Frame();
+            bus.InitializeInScene(null);
+            Assert.Single(bindings.initialize);
+            bindings.initialize[0].InitializeInScene();
+            return (bus, truck, bindings);
+        }
+
+        [Fact]
+        public void TheWriterPublishesTheTrucksMotionInputsAndLightsEveryFrame()
+        {
+            var (bus, truck, flow) = WriterScene();
+            VehicleBase physics = truck.Dynamics.VehicleBase;
+            physics.speed = 10f;
+            physics.transform.position = new Vector3(3f, 0f, 40f);
+            physics.data.Set(Channel.Input, 0, 2500);
+            physics.data.Set(Channel.Input, 2, 4000);
+            UnityPlayer.Frame();
+
+            Assert.Equal(36f, bus.Read<float>(DataBusKey.Velocity), 3);
+            Assert.Equal(new Vector3(3f, 0f, 40f), bus.Read<Vector3>(DataBusKey.UserPosition));
+            Assert.Equal(0.25f, bus.Read<float>(DataBusKey.Steering), 3);
+            Assert.Equal(0.3f, bus.Read<float>(DataBusKey.SteeringInput), 3);
+            Assert.Equal(0.4f, bus.Read<float>(DataBusKey.FullBrakePedal), 3);
+            Assert.Equal(0.6f, bus.Read<float>(DataBusKey.TotalBrakePedal), 3);
+            Assert.True(bus.Read<bool>(DataBusKey.HighBeamInput));
+            Assert.True(bus.Read<bool>(DataBusKey.LeftBlinkerLights));
+            Assert.False(bus.Read<bool>(DataBusKey.RightBlinkerLights));
+            Assert.Equal(2, bus.Read<int>(DataBusKey.WiperStatus));
+
+            physics.speed = 5f;
+            physics.data.Set(Channel.Input, 3, 10000);
+            UnityPlayer.Frame();
+
+            Assert.Equal(18f, bus.Read<float>(DataBusKey.Velocity), 3);
+            Assert.Equal(0f, bus.Read<float>(DataBusKey.TotalBrakePedal));
+        }
+
+        [Fact]
+        public void ABreakdownIsPublishedUntilTheSceneEndsAndThenTheWriterStops()
+        {
+            var (bus, truck, flow) = WriterScene();
+            UnityPlayer.Frame();
+            truck.BreakdownController.Break(Id.Puncture);
+            Assert.Equal(Id.Puncture, bus.Read<VehicleDynamics.Breakdown.Breakdown>(DataBusKey.Breakdown).Id);
+
+            Assert.Single(flow.finalize);
+            flow.finalize[0].FinalizeInScene();
+            truck.Dynamics.VehicleBase.speed = 10f;
+            truck.BreakdownController.Break(Id.BrakeFailure);
+            UnityPlayer.Frame();
+
+            Assert.Equal(0f, bus.Read<float>(DataBusKey.Velocity));
+            Assert.Equal(Id.Puncture, bus.Read<VehicleDynamics.Breakdown.Breakdown>(DataBusKey.Breakdown).Id);
+        }
+
+        #endregion
+
+        #region Perception (J14)
+
+        /// <summary>
+        /// A truck from the test data with its consciousness, its perception (priority and road
+        /// sensors on) and its traffic awareness, the user vehicle of the scene; a traffic detector
+        /// FSM watching it with the red-light and stop actions; the traffic service's signal events
+        /// kept so the test can raise them.
+        /// </summary>
+        private static (PlayMakerFSM detector, IVehiclePerceptionController perception, Dictionary<string, Delegate> traffic) PerceptionScene()
+        {
+            UnityPlayer.Reset();
+            Application.dataPath = Path.Combine(AppContext.BaseDirectory, "Data");
+            var traffic = new Dictionary<string, Delegate>();
+            Func<object[], object> Keep(string name) => a => { traffic[name] = (Delegate)a[0]; return null; };
+            BaseUserVehicle truck = null;
+            var container = new DiContainer();
+            container.Bind<IVehicleService>().FromInstance(Fake<IVehicleService>.With(("get_MainVehicle", a => truck),
+                ("get_IsServiceReady", a => true), ("SubscribeVehicleReady", a => { ((Action)a[0])(); return null; })));
+            container.Bind<ITrafficService>().FromInstance(Fake<ITrafficService>.With(
+                ("add_TrafficLightWatched", Keep("TrafficLightWatched")), ("add_TrafficLightCrossed", Keep("TrafficLightCrossed")),
+                ("add_StopWatched", Keep("StopWatched")), ("add_StopCrossed", Keep("StopCrossed"))));
+            container.Bind<IOrchestrator>().FromInstance(Fake<IOrchestrator>.With());
+
+            truck = container.InstantiatePrefabResource("PerceptionTruck").GetComponent<BaseUserVehicle>();
+            PlayMakerFSM detector = container.InstantiatePrefabResource("TrafficSignalDetector").GetComponent<PlayMakerFSM>();
+            UnityPlayer.Frame();
+            return (detector, truck.PerceptionController, traffic);
+        }
+
+        private static TSTrafficLight Light(TSTrafficLight.LightType lamp)
+        {
+            TSTrafficLight light = new GameObject("TrafficLight").AddComponent<TSTrafficLight>();
+            light.lights = new[] { new TSTrafficLight.TSLight { lightType = lamp } };
+            return light;
+        }
+
+        [Fact]
+        public void TheTrucksPerceptionReportsARedLightAheadAndCrossingItRunsTheRedLight()
+        {
+            var (detector, perception, traffic) = PerceptionScene();
+            TSTrafficLight light = Light(TSTrafficLight.LightType.Red);
+
+            traffic["TrafficLightWatched"].DynamicInvoke(light);
+            UnityPlayer.Run(2);
+            Assert.True(perception.HasTrafficLight);
+            Assert.Equal(TSTrafficLight.LightType.Red, perception.TrafficLightColor);
+            Assert.Equal("Watch", detector.ActiveStateName);
+
+            traffic["TrafficLightCrossed"].DynamicInvoke(light);
+            UnityPlayer.Run(2);
+            Assert.Equal("RanRedLight", detector.ActiveStateName);
+        }
+
+        [Fact]
+        public void CrossingAGreenLightSendsNothingAndEnteringAStopsIntersectionSendsTheStop()
+        {
+            var (detector, perception, traffic) = PerceptionScene();
+            TSTrafficLight light = Light(TSTrafficLight.LightType.Green);
+
+            traffic["TrafficLightWatched"].DynamicInvoke(light);
+            traffic["TrafficLightCrossed"].DynamicInvoke(light);
+            traffic["StopWatched"].DynamicInvoke(new TSPoints());
+            UnityPlayer.Run(2);
+            Assert.True(perception.HasStop);
+            Assert.Equal("Watch", detector.ActiveStateName);
+
+            traffic["StopCrossed"].DynamicInvoke(new TSPoints());
+            UnityPlayer.Run(2);
+            Assert.Equal("EnteredStop", detector.ActiveStateName);
+        }
+
+        #endregion
+    }
+}
