@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -53,7 +54,7 @@ public static class TransformUtils
     /// First descendant with that name, searched depth first through the whole hierarchy below
     /// the transform; null if there is none.
     /// </summary>
-    public static Transform FindChildByName(Transform transform, string name)
+    public static Transform FindChildByName(this Transform transform, string name)
     {
         for (int i = 0; i < transform.childCount; i++)
         {
@@ -66,6 +67,23 @@ public static class TransformUtils
                 return found;
         }
         return null;
+    }
+
+    /// <summary>
+    /// Every descendant whose name contains the text, in the same depth-first order.
+    /// </summary>
+    public static List<Transform> FindAllChildsByPartialName(this Transform transform, string partialName)
+    {
+        var found = new List<Transform>();
+        for (int i = 0; i < transform.childCount; i++)
+        {
+            Transform child = transform.GetChild(i);
+            if (child.name.Contains(partialName))
+                found.Add(child);
+
+            found.AddRange(FindAllChildsByPartialName(child, partialName));
+        }
+        return found;
     }
 
     /// <summary>
