@@ -1,0 +1,141 @@
+using System;
+using System.Linq;
+using Unity;
+using UnityEngine;
+using UnityEngine.Networking;
+
+/// <summary>
+/// Sends how broken and how muddy the windshield glass is (the glass material's shader values)
+/// from the copy with authority; the other copies set them on their glass. The remote calls are
+/// hand-woven; the glass state is written and read by GeneratedNetworkCode.
+/// </summary>
+public class VehicleGlassSync : NetAuthorityBehaviour
+{
+    public struct SyncGlass
+    {
+        public float glassValue;
+        public float mudValue;
+    }
+
+    /// <summary>
+    /// The glass material's shader and the values the windshield's states set on it (as the
+    /// windshield manager finds and sets them).
+    /// </summary>
+    private const string GlassShader = "SMK/Vehicles/GlassInterior";
+    private const string BrokenGlassProperty = "_BrokenGlass";
+    private const string MudGlassProperty = "_MudIntensity";
+
+    private static int kCmdCmdBroadcastGlass;
+    private static int kRpcRpcSetGlass;
+
+    public VehicleMeshDescriptor descriptor;
+    private Material glassMaterial;
+
+    /// <summary>
+    /// The model's interior glass material, found on first use; null on a model without one.
+    /// </summary>
+    private Material GlassMaterial
+    {
+        get
+        {
+            if (ObjectUtil.IsNull(glassMaterial))
+            {
+                glassMaterial = descriptor.mainSkinnedMesh.sharedMaterials
+                    .FirstOrDefault(m => m.shader.name.IndexOf(GlassShader, StringComparison.OrdinalIgnoreCase) >= 0);
+            }
+            return glassMaterial;
+        }
+    }
+
+    protected override void NetUpdate()
+    {
+        if (ObjectUtil.IsNull(GlassMaterial))
+        {
+            return;
+        }
+
+        CallCmdBroadcastGlass(new SyncGlass
+        {
+            glassValue = GlassMaterial.GetFloat(BrokenGlassProperty),
+            mudValue = GlassMaterial.GetFloat(MudGlassProperty)
+        });
+    }
+
+    [Command(channel = NetChannel.VehicleChannel)]
+    private void CmdBroadcastGlass(SyncGlass glass)
+    {
+        CallRpcSetGlass(glass);
+    }
+
+    [ClientRpc(channel = NetChannel.VehicleChannel)]
+    private void RpcSetGlass(SyncGlass glass)
+    {
+        if (hasAuthority || ObjectUtil.IsNull(GlassMaterial))
+        {
+            return;
+        }
+
+        GlassMaterial.SetFloat(BrokenGlassProperty, glass.glassValue);
+        GlassMaterial.SetFloat(MudGlassProperty, glass.mudValue);
+    }
+
+    protected override bool ShouldAddBehaviour()
+    {
+        return ObjectUtil.IsNotNull(GetComponent<GlassDescriptor>()) && ObjectUtil.IsNotNull(GetComponent<VehicleMeshDescriptor>());
+    }
+
+    protected override void AddBehaviourToGameObject()
+    {
+        descriptor = GetComponent<VehicleMeshDescriptor>();
+    }
+
+    protected override void DefaultConfiguration()
+    {
+        sendRate = 1;
+    }
+
+    #region Remote calls
+
+    public void CallCmdBroadcastGlass(SyncGlass glass)
+    {
+        // A host runs the command itself.
+        if (isServer)
+        {
+            CmdBroadcastGlass(glass);
+            return;
+        }
+
+        NetworkWriter writer = new NetworkWriter();
+        writer.Write((short)0);
+        writer.Write(MsgType.Command);
+        writer.WritePackedUInt32((uint)kCmdCmdBroadcastGlass);
+        writer.Write(netId);
+        GeneratedNetworkCode._WriteSyncGlass_VehicleGlassSync(writer, glass);
+        SendCommandInternal(writer, NetChannel.VehicleChannel, "CmdBroadcastGlass");
+    }
+
+    public void CallRpcSetGlass(SyncGlass glass)
+    {
+        NetworkWriter writer = new NetworkWriter();
+        writer.Write((short)0);
+        writer.Write(MsgType.Rpc);
+        writer.WritePackedUInt32((uint)kRpcRpcSetGlass);
+        writer.Write(netId);
+        GeneratedNetworkCode._WriteSyncGlass_VehicleGlassSync(writer, glass);
+        SendRPCInternal(writer, NetChannel.VehicleChannel, "RpcSetGlass");
+    }
+
+    static VehicleGlassSync()
+    {
+        // The same numbers on every machine: commands and RPCs are dispatched by them.
+        kCmdCmdBroadcastGlass = 1420275053;
+        RegisterCommandDelegate(typeof(VehicleGlassSync), kCmdCmdBroadcastGlass,
+            (obj, reader) => ((VehicleGlassSync)obj).CmdBroadcastGlass(GeneratedNetworkCode._ReadSyncGlass_VehicleGlassSync(reader)));
+
+        kRpcRpcSetGlass = 1807900171;
+        RegisterRpcDelegate(typeof(VehicleGlassSync), kRpcRpcSetGlass,
+            (obj, reader) => ((VehicleGlassSync)obj).RpcSetGlass(GeneratedNetworkCode._ReadSyncGlass_VehicleGlassSync(reader)));
+    }
+
+    #endregion
+}
