@@ -218,7 +218,7 @@ namespace Simulator.Tests
         /// <summary>
         /// The other machine: this class in the other load context, its static methods run there.
         /// </summary>
-        private sealed class OtherMachine : AssemblyLoadContext
+        internal sealed class OtherMachine : AssemblyLoadContext
         {
             private static OtherMachine instance;
             private readonly Type station;
@@ -246,6 +246,14 @@ namespace Simulator.Tests
                 return station.GetMethod(method).Invoke(null, null);
             }
 
+            /// <summary>
+            /// Runs a static method of another station class of this assembly there.
+            /// </summary>
+            public object Run(Type type, string method)
+            {
+                return station.Assembly.GetType(type.FullName).GetMethod(method).Invoke(null, null);
+            }
+
             public object Field(string name)
             {
                 return station.GetField(name).GetValue(null);
@@ -255,7 +263,7 @@ namespace Simulator.Tests
         /// <summary>
         /// Runs frames on both machines until the condition holds (bounded: about ten seconds).
         /// </summary>
-        private static void RunUntil(OtherMachine other, Func<bool> condition)
+        internal static void RunUntil(OtherMachine other, Func<bool> condition)
         {
             for (int i = 0; i < 2000 && !condition(); i++)
             {
@@ -269,7 +277,7 @@ namespace Simulator.Tests
         /// <summary>
         /// The host of the other machine and a client on this one, connected.
         /// </summary>
-        private static OtherMachine HostAndClient()
+        internal static OtherMachine HostAndClient()
         {
             OtherMachine host = OtherMachine.Get();
             host.Run(nameof(NetStation.StartHost));
