@@ -29,5 +29,12 @@ namespace TellaDor.Services
         /// The ground materials a vehicle may drive on here without being off road.
         /// </summary>
         public PhysicMaterial[] allowedGrounds;
+
+        /// <summary>
+        /// Centre of the scenery on the ground and half its width: the minimap drags within it.
+        /// </summary>
+        public Vector3 SceneryCentre;
+
+        public float SceneryRadius;
     }
 }
