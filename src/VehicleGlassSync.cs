@@ -1,8 +1,7 @@
-using System;
-using System.Linq;
 using Unity;
 using UnityEngine;
 using UnityEngine.Networking;
+using TellaDor.Vehicles;
 
 /// <summary>
 /// Sends how broken and how muddy the windshield glass is (the glass material's shader values)
@@ -16,14 +15,6 @@ public class VehicleGlassSync : NetAuthorityBehaviour
         public float glassValue;
         public float mudValue;
     }
-
-    /// <summary>
-    /// The glass material's shader and the values the windshield's states set on it (as the
-    /// windshield manager finds and sets them).
-    /// </summary>
-    private const string GlassShader = "SMK/Vehicles/GlassInterior";
-    private const string BrokenGlassProperty = "_BrokenGlass";
-    private const string MudGlassProperty = "_MudIntensity";
 
     private static int kCmdCmdBroadcastGlass;
     private static int kRpcRpcSetGlass;
@@ -40,8 +31,7 @@ public class VehicleGlassSync : NetAuthorityBehaviour
         {
             if (ObjectUtil.IsNull(glassMaterial))
             {
-                glassMaterial = descriptor.mainSkinnedMesh.sharedMaterials
-                    .FirstOrDefault(m => m.shader.name.IndexOf(GlassShader, StringComparison.OrdinalIgnoreCase) >= 0);
+                glassMaterial = WindshieldManager.GetGlassMaterial(descriptor.mainSkinnedMesh);
             }
             return glassMaterial;
         }
@@ -56,8 +46,8 @@ public class VehicleGlassSync : NetAuthorityBehaviour
 
         CallCmdBroadcastGlass(new SyncGlass
         {
-            glassValue = GlassMaterial.GetFloat(BrokenGlassProperty),
-            mudValue = GlassMaterial.GetFloat(MudGlassProperty)
+            glassValue = GlassMaterial.GetFloat(GlassHelper.BROKEN_GLASS_SHADER_PROPERTY),
+            mudValue = GlassMaterial.GetFloat(GlassHelper.MUD_GLASS_SHADER_PROPERTY)
         });
     }
 
@@ -75,8 +65,8 @@ public class VehicleGlassSync : NetAuthorityBehaviour
             return;
         }
 
-        GlassMaterial.SetFloat(BrokenGlassProperty, glass.glassValue);
-        GlassMaterial.SetFloat(MudGlassProperty, glass.mudValue);
+        GlassMaterial.SetFloat(GlassHelper.BROKEN_GLASS_SHADER_PROPERTY, glass.glassValue);
+        GlassMaterial.SetFloat(GlassHelper.MUD_GLASS_SHADER_PROPERTY, glass.mudValue);
     }
 
     protected override bool ShouldAddBehaviour()
