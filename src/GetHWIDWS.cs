@@ -3,66 +3,17 @@ using TellaDor.Exceptions;
 using TellaDor.Services;
 
 /// <summary>
-/// Asks the licence client for this machine's hardware id. Sent inline on the first poll; no canned
-/// request or response can stand in for the licence, and any code but 0 is an error.
+/// Asks the licence client for this machine's hardware id.
 /// </summary>
-public class GetHWIDWS : WS
+public class GetHWIDWS : CerberusWS
 {
-    protected ICerberus cerberus = null;
-
-    protected ErrorResolver errorresolver = null;
-
-    public GetHWIDWS(ICerberus cerberus, ErrorResolver errorresolver, IConfiguration configuration) : base ()
+    public GetHWIDWS(ICerberus cerberus, ErrorResolver errorresolver, IConfiguration configuration) : base (cerberus, errorresolver, configuration)
     {
-        this.cerberus = cerberus;
-        this.errorresolver = errorresolver;
-        Configuration = configuration;
-    }
-
-    protected override void Init()
-    {
-    }
-
-    protected override bool IsEnabled()
-    {
-        return true;
-    }
-
-    public override bool IsError(int errorCode)
-    {
-        return !cerberus.isOK(errorCode);
-    }
-
-    /// <summary>
-    /// The descriptor of the code in the web-service group gives the error's values.
-    /// </summary>
-    protected override void GetError(int internalErrorCode, string internalErrorMessage, out string groupErrorCode, out string errorCode, out string errorMessage, out bool hasToInterrupt)
-    {
-        ErrorDescriptor error = errorresolver.GetErrorDescriptor((int)GroupErrorCode.WebService, internalErrorCode, internalErrorMessage);
-        groupErrorCode = error.GroupCode.ToString();
-        errorCode = error.ErrorCode;
-        errorMessage = error.ErrorMessage;
-        hasToInterrupt = error.MustInterrupExecution;
-    }
-
-    protected override string GetFakeResponseKey()
-    {
-        return string.Empty;
-    }
-
-    protected override string GetFakeRequestKey()
-    {
-        return string.Empty;
     }
 
     protected override string WriteRequest()
     {
         return "<Empty/>";
-    }
-
-    protected override bool CallInThread()
-    {
-        return false;
     }
 
     protected override string Request(string request)
@@ -74,16 +25,6 @@ public class GetHWIDWS : WS
     {
         int returnCode = cerberus.ReadGetHWIDResponse(response);
         return new WSResult(returnCode, cerberus.GetReturnMessagefromHWID(), this);
-    }
-
-    protected override string RequestSummary()
-    {
-        return string.Empty;
-    }
-
-    protected override string ResponseSummary()
-    {
-        return string.Empty;
     }
 
     protected override int ErrorOffset()
