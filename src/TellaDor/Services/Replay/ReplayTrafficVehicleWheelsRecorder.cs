@@ -1,49 +1,18 @@
-using System.Collections.Generic;
-using TellaDor.Services.Replay.DataTypes;
-using UnityEngine;
-
 namespace TellaDor.Services.Replay
 {
     /// <summary>
     /// Records the positions and rotations of a traffic vehicle's wheels when one of them has moved.
     /// </summary>
-    public class ReplayTrafficVehicleWheelsRecorder : ReplayBaseRecorder
+    public class ReplayTrafficVehicleWheelsRecorder : ReplayPartsRecorder
     {
-        List<Transform> parts = new List<Transform>();
-        ReplayMultipleTransformData data;
-
         public override RecorderID ID
         {
             get { return RecorderID.TRAFFICVEHICLE_WHEELS; }
         }
 
-        /// <summary>
-        /// The order of the parts is the layout of every entry; the player takes them in the same
-        /// order.
-        /// </summary>
         protected override void Init()
         {
             parts = ReplayTrafficVehicleWheelsPlayer.Parts(gameObject);
-        }
-
-        protected override void WriteDefaultData()
-        {
-            Writer.Write((short)parts.Count);
-        }
-
-        protected override void DoRecord()
-        {
-            data.Write(Writer);
-        }
-
-        protected override bool HasToRecord()
-        {
-            ReplayMultipleTransformData current = new ReplayMultipleTransformData(parts);
-            if (ObjectUtil.IsNotNull(data) && current.Equals(data))
-                return false;
-
-            data = current;
-            return true;
         }
 
         public override bool ShouldAddRecorder()

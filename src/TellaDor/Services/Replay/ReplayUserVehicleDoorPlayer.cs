@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
-using TellaDor.Services.Replay.DataTypes;
 using UnityEngine;
 
 namespace TellaDor.Services.Replay
@@ -10,11 +8,8 @@ namespace TellaDor.Services.Replay
     /// animators are switched off, as the network sync does on the machines that do not drive the
     /// doors, so they do not move the leaves themselves.
     /// </summary>
-    public class ReplayUserVehicleDoorPlayer : ReplayBasePlayer<ReplayMultipleTransformData>
+    public class ReplayUserVehicleDoorPlayer : ReplayPartsPlayer
     {
-        List<Transform> parts = new List<Transform>();
-        int length;
-
         /// <summary>
         /// The door leaves: below each door's animator, the objects whose name contains "Door_0",
         /// in hierarchy order.
@@ -39,38 +34,6 @@ namespace TellaDor.Services.Replay
             foreach (DoorsHandler.DoorDescriptor door in GetComponent<DoorsHandler>().doorsDescritors)
             {
                 door.animator.enabled = false;
-            }
-        }
-
-        public override void LoadDefaultData(BinaryReader reader)
-        {
-            length = reader.ReadInt16();
-        }
-
-        public override void LoadData(BinaryReader reader, int lastIndex)
-        {
-            LoadDefaultData(reader);
-            for (int index = reader.ReadInt32(); index != (int)RecorderID.END_RECORDER; index = reader.ReadInt32())
-            {
-                ReplayMultipleTransformData data = new ReplayMultipleTransformData(length);
-                data.Read(reader);
-                RecordData.Add(index, data);
-            }
-            RecordData.FinishTimeline(lastIndex);
-        }
-
-        protected override void DoDestroy()
-        {
-            parts.Clear();
-        }
-
-        public override void Play(int index)
-        {
-            ReplayMultipleTransformData data = RecordData.Get(index);
-            for (int i = 0; i < length && i < parts.Count; i++)
-            {
-                parts[i].position = data.Transforms[i].Position;
-                parts[i].eulerAngles = data.Transforms[i].Rotation;
             }
         }
     }

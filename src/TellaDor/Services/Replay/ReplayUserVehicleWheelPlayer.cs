@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using TellaDor.Services.Replay.DataTypes;
 using UnityEngine;
 
 namespace TellaDor.Services.Replay
@@ -9,11 +7,8 @@ namespace TellaDor.Services.Replay
     /// <summary>
     /// Puts the vehicle's wheels at their recorded positions and rotations.
     /// </summary>
-    public class ReplayUserVehicleWheelPlayer : ReplayBasePlayer<ReplayMultipleTransformData>
+    public class ReplayUserVehicleWheelPlayer : ReplayPartsPlayer
     {
-        List<Transform> parts = new List<Transform>();
-        int length;
-
         /// <summary>
         /// The wheels by axle, as the wheels descriptor lists them.
         /// </summary>
@@ -25,38 +20,6 @@ namespace TellaDor.Services.Replay
         public override void InitPlayer()
         {
             parts = Parts(gameObject);
-        }
-
-        public override void LoadDefaultData(BinaryReader reader)
-        {
-            length = reader.ReadInt16();
-        }
-
-        public override void LoadData(BinaryReader reader, int lastIndex)
-        {
-            LoadDefaultData(reader);
-            for (int index = reader.ReadInt32(); index != (int)RecorderID.END_RECORDER; index = reader.ReadInt32())
-            {
-                ReplayMultipleTransformData data = new ReplayMultipleTransformData(length);
-                data.Read(reader);
-                RecordData.Add(index, data);
-            }
-            RecordData.FinishTimeline(lastIndex);
-        }
-
-        protected override void DoDestroy()
-        {
-            parts.Clear();
-        }
-
-        public override void Play(int index)
-        {
-            ReplayMultipleTransformData data = RecordData.Get(index);
-            for (int i = 0; i < length && i < parts.Count; i++)
-            {
-                parts[i].position = data.Transforms[i].Position;
-                parts[i].eulerAngles = data.Transforms[i].Rotation;
-            }
         }
     }
 }
