@@ -1,5 +1,3 @@
-using TellaDor.Services.Audio;
-using UnityEngine;
 using Zenject;
 
 namespace TellaDor.Services
@@ -9,33 +7,12 @@ namespace TellaDor.Services
 	/// vehicle audio service when injected and posts the motor's events and game parameters to the
 	/// sound engine on its own object.
 	/// </summary>
-	public class MotorAudio : MonoBehaviour
+	public class MotorAudio : VehicleAudioController
 	{
-		[Inject]
-		private IGlobalAudioService audioService;
-
 		[Inject]
 		private void Register(IVehicleAudioService vehicleAudioService)
 		{
 			vehicleAudioService.SetMotorAudio(this);
-		}
-
-		public PlayingAudioId Play(string audioEvent)
-		{
-			return audioService.PlayEvent(audioEvent, gameObject);
-		}
-
-		public void Stop(PlayingAudioId playingAudio)
-		{
-			if (ObjectUtil.IsNotNull(playingAudio))
-			{
-				audioService.StopEvent(playingAudio);
-			}
-		}
-
-		public void SetValue(string parameter, float value)
-		{
-			audioService.SetValue(parameter, value, gameObject);
 		}
 	}
 }
