@@ -22,9 +22,10 @@ public static class InputManagerData
         RewiredActions.Vehicle_Wheel, RewiredActions.Trailer_TrailerBrake
     };
 
-    private static readonly string[] BabelAxes = { "Brake", "TrailerBrake", "Throttle", "Clutch", "Wheel" };
+    /// <summary>The elements the truck cabin's controller sets on the controller tagged "Babel".</summary>
+    public static readonly string[] BabelAxes = { "Brake", "TrailerBrake", "Throttle", "Clutch", "Wheel" };
 
-    private static readonly string[] BabelButtons =
+    public static readonly string[] BabelButtons =
     {
         "LeftBlinker", "RightBlinker", "DPadDown", "DPadUp", "DPadRight", "DPadLeft", "DPadCenter", "Claxon",
         "PositionLights", "BeamLights", "FullBeamLights", "Escape", "FrontFogLights", "BackFogLights",

@@ -28,23 +28,6 @@ namespace Simulator.Tests
         private const string PlayerName = "Default";
 
         /// <summary>
-        /// The elements the truck cabin's controller sets on the Rewired controller tagged "Babel".
-        /// </summary>
-        private static readonly string[] BabelAxes = { "Brake", "TrailerBrake", "Throttle", "Clutch", "Wheel" };
-        private static readonly string[] BabelButtons =
-        {
-            "LeftBlinker", "RightBlinker", "DPadDown", "DPadUp", "DPadRight", "DPadLeft", "DPadCenter", "Claxon",
-            "PositionLights", "BeamLights", "FullBeamLights", "Escape", "FrontFogLights", "BackFogLights",
-            "Wiper1", "Wiper2", "Wiper3", "Water", "Key1", "Key2", "Warning", "HandBrake", "Belt", "MainDoor",
-            "SecondaryDoors", "DifferentialLock", "ABS", "ASR", "Retarder0", "Retarder1", "Retarder2", "Retarder3",
-            "Retarder4", "Retarder5", "FullGearUp", "FullGearDown", "MidGearUp", "MidGearDown", "SecuencialGearN",
-            "AutomaticModeUp", "AutomaticModeDown", "MultifunctionLeverBack", "MultifunctionLeverFront",
-            "MultifunctionLeverUp", "MultifunctionLeverButton", "MultifunctionLeverRotUp", "MultifunctionLeverRotDown",
-            "MultifunctionLeverRotButton", "SplitterUp", "SplitterDown", "GearR1", "GearN", "Gear1", "Gear2", "Gear3",
-            "Gear4", "Gear5", "Gear6", "Gear7", "Gear8"
-        };
-
-        /// <summary>
         /// The input manager's data as the editor would hold it: the action table, the player, the
         /// cabin's custom controller and its map (elements to actions).
         /// </summary>
@@ -53,7 +36,7 @@ namespace Simulator.Tests
             ReInput.mapping.AddActions(typeof(RewiredActions), RewiredActions.Vehicle_Brake, RewiredActions.Vehicle_Throttle,
                 RewiredActions.Vehicle_Clutch, RewiredActions.Vehicle_Wheel, RewiredActions.Vehicle_Handbrake);
             Player player = ReInput.players.AddPlayer(PlayerName);
-            CustomController babel = ReInput.controllers.CreateCustomController("Babel", BabelAxes, BabelButtons);
+            CustomController babel = ReInput.controllers.CreateCustomController("Babel", InputManagerData.BabelAxes, InputManagerData.BabelButtons);
             ControllerMap map = player.controllers.maps.AddMap(babel, "Default", "Default");
             foreach (var elementMap in elementMaps)
             {
@@ -267,7 +250,7 @@ namespace Simulator.Tests
             ReleaseCabin();
             ReInput.mapping.AddActions(typeof(RewiredActions), RewiredActions.Vehicle_Brake, RewiredActions.Motorcycle_FrontBrake);
             Player player = ReInput.players.AddPlayer(PlayerName);
-            CustomController babel = ReInput.controllers.CreateCustomController("Babel", BabelAxes, BabelButtons);
+            CustomController babel = ReInput.controllers.CreateCustomController("Babel", InputManagerData.BabelAxes, InputManagerData.BabelButtons);
             player.controllers.maps.AddMap(babel, "Default", "Truck").AddElementMap("Brake", RewiredActions.Vehicle_Brake);
             player.controllers.maps.AddMap(babel, "Default", "Motorcycle").AddElementMap("Brake", RewiredActions.Motorcycle_FrontBrake);
             var container = new DiContainer();
