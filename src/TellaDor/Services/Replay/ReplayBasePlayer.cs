@@ -19,12 +19,21 @@ namespace TellaDor.Services.Replay
 
         public abstract void LoadDefaultData(BinaryReader reader);
 
+        /// <summary>
+        /// An empty entry for LoadData to read into. A player whose entries hold a number of values
+        /// (fixed, or read in its default data) makes them with that count.
+        /// </summary>
+        protected virtual T NewData()
+        {
+            return new T();
+        }
+
         public virtual void LoadData(BinaryReader reader, int lastIndex)
         {
             LoadDefaultData(reader);
             for (int index = reader.ReadInt32(); index != (int)RecorderID.END_RECORDER; index = reader.ReadInt32())
             {
-                T data = new T();
+                T data = NewData();
                 data.Read(reader);
                 RecordData.Add(index, data);
             }

@@ -20,16 +20,9 @@ namespace TellaDor.Services.Replay
             length = reader.ReadInt16();
         }
 
-        public override void LoadData(BinaryReader reader, int lastIndex)
+        protected override ReplayMultipleTransformData NewData()
         {
-            LoadDefaultData(reader);
-            for (int index = reader.ReadInt32(); index != (int)RecorderID.END_RECORDER; index = reader.ReadInt32())
-            {
-                ReplayMultipleTransformData data = new ReplayMultipleTransformData(length);
-                data.Read(reader);
-                RecordData.Add(index, data);
-            }
-            RecordData.FinishTimeline(lastIndex);
+            return new ReplayMultipleTransformData(length);
         }
 
         protected override void DoDestroy()

@@ -37,16 +37,9 @@ namespace TellaDor.Services.Replay
 
         public override void LoadDefaultData(BinaryReader reader) { }
 
-        public override void LoadData(BinaryReader reader, int lastIndex)
+        protected override ReplayMultipleFloatData NewData()
         {
-            LoadDefaultData(reader);
-            for (int index = reader.ReadInt32(); index != (int)RecorderID.END_RECORDER; index = reader.ReadInt32())
-            {
-                ReplayMultipleFloatData data = new ReplayMultipleFloatData(Parameters.Length);
-                data.Read(reader);
-                RecordData.Add(index, data);
-            }
-            RecordData.FinishTimeline(lastIndex);
+            return new ReplayMultipleFloatData(Parameters.Length);
         }
 
         public override void Play(int index)

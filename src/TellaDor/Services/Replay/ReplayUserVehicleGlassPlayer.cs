@@ -52,16 +52,9 @@ namespace TellaDor.Services.Replay
 
         public override void LoadDefaultData(BinaryReader reader) { }
 
-        public override void LoadData(BinaryReader reader, int lastIndex)
+        protected override ReplayMultipleFloatData NewData()
         {
-            LoadDefaultData(reader);
-            for (int index = reader.ReadInt32(); index != (int)RecorderID.END_RECORDER; index = reader.ReadInt32())
-            {
-                ReplayMultipleFloatData data = new ReplayMultipleFloatData(Properties.Length);
-                data.Read(reader);
-                RecordData.Add(index, data);
-            }
-            RecordData.FinishTimeline(lastIndex);
+            return new ReplayMultipleFloatData(Properties.Length);
         }
 
         public override void Play(int index)

@@ -37,16 +37,9 @@ namespace TellaDor.Services.Replay
             length = reader.ReadInt16();
         }
 
-        public override void LoadData(BinaryReader reader, int lastIndex)
+        protected override ReplayMultipleBoolData NewData()
         {
-            LoadDefaultData(reader);
-            for (int index = reader.ReadInt32(); index != (int)RecorderID.END_RECORDER; index = reader.ReadInt32())
-            {
-                ReplayMultipleBoolData data = new ReplayMultipleBoolData(length);
-                data.Read(reader);
-                RecordData.Add(index, data);
-            }
-            RecordData.FinishTimeline(lastIndex);
+            return new ReplayMultipleBoolData(length);
         }
 
         public override void Play(int index)
