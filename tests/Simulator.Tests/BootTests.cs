@@ -9,6 +9,7 @@ using TellaDor.Services.Audio;
 using TellaDor.Services.Orchestrator.Plugins;
 using TellaDor.Services.VR;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 using Zenject;
@@ -78,6 +79,7 @@ namespace Simulator.Tests
 
             PopupPanel popup = ShownPopup(container);
             Assert.StartsWith("Licence refused", popup.message.text);
+            Assert.Same(popup.buttons[0].gameObject, EventSystem.current.currentSelectedGameObject);
 
             popup.buttons[0].ProcessOnClick();
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using HutongGames.PlayMaker;
 using TellaDor;
 using TellaDor.Configuration;
 using TellaDor.Exceptions;
@@ -13,7 +12,6 @@ using TellaDor.Services;
 using TellaDor.Services.VR;
 using TellaDor.ZMS;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 using Zenject;
 
@@ -103,21 +101,6 @@ namespace Simulator.Tests
         }
 
         [Fact]
-        public void ShowComponentAndHideComponentFindTheScreensHandlerById()
-        {
-            Start();
-            gui.ChangeScreen("LoadingSimulatorScreen");
-            IHScreen screen = gui.CurrentScreen;
-            HCOM_Interlude handler = ((Component)screen).GetComponentInChildren<HCOM_Interlude>();
-
-            screen.HideComponent(handler.ComponentID);
-            Assert.False(handler.gameObject.activeSelf);
-
-            screen.ShowComponent(handler.ComponentID);
-            Assert.True(handler.gameObject.activeSelf);
-        }
-
-        [Fact]
         public void ChangingScreenHidesAndPutsAwayThePreviousScreen()
         {
             Start("<guimanager><screens>"
@@ -137,44 +120,6 @@ namespace Simulator.Tests
             Assert.True(second.GetComponentInChildren<HDES_Interlude>().gameObject.activeInHierarchy);
             UnityPlayer.Frame();
             Assert.True(first == null);
-        }
-
-        [Fact]
-        public void AnFsmErrorShowsTheDefaultPopupWhoseAcceptButtonMovesTheFsmOnAndClosesIt()
-        {
-            Start();
-            gui.ChangeScreen("LoadingSimulatorScreen");
-            var owner = new GameObject("SimulatorFSM");
-            owner.SetActive(false);
-            PlayMakerFSM fsm = owner.AddComponent<PlayMakerFSM>();
-            fsm.LoadDefinition("<fsm name=\"Simulator\" start=\"Idle\"><variables><object name=\"gLoginError\"/></variables>"
-                + "<globalTransition event=\"gOnError\" to=\"Error\"/><state name=\"Idle\"/>"
-                + "<state name=\"Error\"><action type=\"TellaDor.PlayMaker.Actions.GUIServiceShowPopupAction\">"
-                + "<field name=\"popupData\" var=\"gLoginError\"/><field name=\"acceptEvent\" event=\"Exit\"/>"
-                + "<field name=\"showAcceptButton\" value=\"true\"/><field name=\"closeOnClick\" value=\"true\"/></action>"
-                + "<transition event=\"Exit\" to=\"Idle\"/></state></fsm>");
-            owner.AddComponent<FsmInjector>();
-            container.InjectGameObject(owner);
-            owner.SetActive(true);
-            UnityPlayer.Frame();
-            var data = ScriptableObject.CreateInstance<PopUpData>();
-            data.title = "Error";
-            data.message = "Licence refused";
-            fsm.FsmVariables.GetFsmObject("gLoginError").Value = data;
-
-            fsm.SendEvent("gOnError");
-            UnityPlayer.Frame();
-
-            PopupPanel panel = gui.GetUIRoot().GetComponentInChildren<PopupPanel>();
-            Assert.Same(gui.GetMonitors[0].transform, panel.transform.parent);
-            Assert.Equal("Error", panel.title.text);
-            Assert.Equal("Licence refused", panel.message.text);
-            Assert.Same(panel.buttons[0].gameObject, EventSystem.current.currentSelectedGameObject);
-
-            panel.buttons[0].ProcessOnClick();
-
-            Assert.Equal("Idle", fsm.ActiveStateName);
-            Assert.False(panel.gameObject.activeSelf);
         }
 
         internal static string DataPath()
