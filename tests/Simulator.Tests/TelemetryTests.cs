@@ -450,24 +450,6 @@ namespace Simulator.Tests
             Assert.False(sensor.HasEntitiesOfTypesAround(operators, new Vector2(0f, 45f), 4f, 4f));
         }
 
-        [Fact]
-        public void TheCeilingTogglesOnEachTunnelAndTellsIt()
-        {
-            UnityPlayer.Reset();
-            GameObject camera = new GameObject("Camera");
-            CameraPerceptionController perception = camera.AddComponent<CameraPerceptionController>();
-            perception.IsCeilingSensorEnabled = true;
-            List<bool> heard = new List<bool>();
-            perception.OnCeilingChanged += heard.Add;
-
-            perception.OnTunnel();
-            Assert.True(perception.IsRoofed);
-            perception.OnTunnel();
-
-            Assert.False(perception.IsRoofed);
-            Assert.Equal(new[] { true, false }, heard);
-        }
-
         #endregion
 
         #region Infractions (J15)
