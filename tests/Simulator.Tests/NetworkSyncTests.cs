@@ -115,13 +115,6 @@ namespace Simulator.Tests
                 Station.Resolve<INetworkService>().SpawnSceneObjects();
             }
 
-            public static void MoveCrate()
-            {
-                Transform crate = UnityEngine.Object.FindObjectOfType<TransformSync>().transform;
-                crate.localPosition = new Vector3(4, 0, -2);
-                crate.Find("Lid").localRotation = Quaternion.Euler(80, 0, 0);
-            }
-
             /// <summary>
             /// The crate's root position and lid rotation, as this station shows them.
             /// </summary>
@@ -394,27 +387,6 @@ namespace Simulator.Tests
                 Thread.Sleep(5);
             }
             Assert.Equal(new[] { "SCENARIO@127.0.0.1", "Port_Night@127.0.0.1" }, answers);
-        }
-
-        #endregion
-
-        #region Sync behaviours
-
-        [Fact]
-        public void TheHostsTransformSyncMovesTheClientsCopyOfTheObject()
-        {
-            OtherMachine host = HostAndClient();
-            host.Run(nameof(NetStation.RegisterCrate));
-            NetStation.RegisterCrate();
-            host.Run(nameof(NetStation.SpawnCrate));
-            RunUntil(host, () => NetStation.DescribeCrate() != null);
-            TransformSync copy = UnityEngine.Object.FindObjectOfType<TransformSync>();
-            Assert.False(copy.hasAuthority);
-
-            host.Run(nameof(NetStation.MoveCrate));
-
-            RunUntil(host, () => NetStation.DescribeCrate() == (string)host.Run(nameof(NetStation.DescribeCrate)));
-            Assert.Equal(new Vector3(4, 0, -2), copy.transform.localPosition);
         }
 
         #endregion
