@@ -29,23 +29,13 @@ namespace Simulator.Tests
         public ConfigurationTests()
         {
             UnityPlayer.Reset();
-            Application.dataPath = DataPath();
+            Application.dataPath = BootScene.FindDataPath();
             Directory.CreateDirectory(tempDir);
         }
 
         public void Dispose()
         {
             Directory.Delete(tempDir, true);
-        }
-
-        private static string DataPath()
-        {
-            DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "Simulator.sln")))
-            {
-                dir = dir.Parent;
-            }
-            return Path.Combine(dir.FullName, "data");
         }
 
         [Fact]

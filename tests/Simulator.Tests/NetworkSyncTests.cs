@@ -194,16 +194,6 @@ namespace Simulator.Tests
             {
                 return string.Join(" ", new[] { p.x, p.y, p.z, r.x, r.y, r.z, r.w }.Select(f => f.ToString("R")));
             }
-
-            private static string DataPath()
-            {
-                DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-                while (!File.Exists(Path.Combine(dir.FullName, "Simulator.sln")))
-                {
-                    dir = dir.Parent;
-                }
-                return Path.Combine(dir.FullName, "data");
-            }
         }
 
         /// <summary>

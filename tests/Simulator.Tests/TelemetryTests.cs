@@ -32,16 +32,6 @@ namespace Simulator.Tests
             SMKMonoInstaller.SimMode = null;
         }
 
-        private static string RepoPath(string folder)
-        {
-            DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "Simulator.sln")))
-            {
-                dir = dir.Parent;
-            }
-            return Path.Combine(dir.FullName, folder);
-        }
-
         #region Data bus and telemetry (J13)
 
         /// <summary>
@@ -51,7 +41,7 @@ namespace Simulator.Tests
         private static DiContainer InstallDataBus(string product, Mode mode)
         {
             UnityPlayer.Reset();
-            Application.dataPath = RepoPath("data");
+            Application.dataPath = BootScene.FindDataPath();
             // The product's own IsPI; the scene services it orders are the data bus alone.
             ProductModelFromFile model = ProductModelFromFile.Load(product, "ES");
             IProductModel productModel = GuiServiceTests.Fake<IProductModel>.With(("get_IsPI", a => model.IsPI),
@@ -460,7 +450,7 @@ namespace Simulator.Tests
             UnityPlayer.Reset();
             // No product's scene order: the services' instance counts start empty, whatever a test before left.
             SMKMonoInstaller.Configuration = null;
-            Application.dataPath = RepoPath("data");
+            Application.dataPath = BootScene.FindDataPath();
             ResultDB results = ResultDB.LoadConfigFile(Path.Combine(Application.dataPath, "configuration", "resultparamdb.xml"));
             VehicleDatabase.UserVehicleHelper truck = Truck();
             Application.dataPath = Path.Combine(AppContext.BaseDirectory, "Data");

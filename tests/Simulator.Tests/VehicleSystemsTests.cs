@@ -905,15 +905,5 @@ namespace Simulator.Tests
         }
 
         #endregion
-
-        private static string DataPath()
-        {
-            var dir = new System.IO.DirectoryInfo(AppContext.BaseDirectory);
-            while (!System.IO.File.Exists(System.IO.Path.Combine(dir.FullName, "Simulator.sln")))
-            {
-                dir = dir.Parent;
-            }
-            return System.IO.Path.Combine(dir.FullName, "data");
-        }
     }
 }

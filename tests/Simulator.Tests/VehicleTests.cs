@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using TellaDor.Services;
 using TellaDor.Services.Network.Messages;
@@ -401,15 +400,5 @@ namespace Simulator.Tests
         }
 
         #endregion
-
-        private static string DataPath()
-        {
-            DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "Simulator.sln")))
-            {
-                dir = dir.Parent;
-            }
-            return Path.Combine(dir.FullName, "data");
-        }
     }
 }
