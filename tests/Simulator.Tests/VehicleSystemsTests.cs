@@ -154,11 +154,6 @@ namespace Simulator.Tests
             field.SetValue(target, value);
         }
 
-        private static T GetField<T>(object target, string name)
-        {
-            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-        }
-
         #endregion
 
         #region Driving controls (J10)
