@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text;
 using TellaDor.Configuration;
 using TellaDor.Exceptions;
 using UnityEngine;
@@ -83,6 +84,28 @@ namespace Simulator.Tests
 
             Assert.Equal("ST", configuration.ProductModel.ProductKey);
             Assert.Throws<SMKException>(() => configuration.GetStrValue("Configuration_Undefined"));
+        }
+
+        [Fact]
+        public void AParameterDataBaseSavedOutsideTheEditorIsEncryptedAndLoadsBack()
+        {
+            string path = Path.Combine(tempDir, "productparamdb.xml");
+            ParamDB db = new ParamDB();
+            db.Parameters = new[]
+            {
+                new ExerciseParam("VEHICLE_TYPE", "RIGID_TRUCK", "param_vehicle_type", "param_vehicle_type_description")
+                {
+                    Values = new[] { new ExerciseParamValue { Title = "vehicle_rigid_truck", Value = "RIGID_TRUCK" } }
+                }
+            };
+
+            ParamDB.SaveConfigFile(db, path);
+
+            Assert.DoesNotContain("VEHICLE_TYPE", Encoding.UTF8.GetString(File.ReadAllBytes(path)));
+            ExerciseParam loaded = ParamDB.LoadConfigFile(path).GetParamByID("VEHICLE_TYPE");
+            Assert.Equal("RIGID_TRUCK", loaded.value);
+            Assert.Equal("param_vehicle_type_description", loaded.Description);
+            Assert.Equal("vehicle_rigid_truck", loaded.Values.Single(v => v.Value == "RIGID_TRUCK").Title);
         }
 
         [Fact]
