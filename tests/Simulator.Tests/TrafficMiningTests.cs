@@ -787,6 +787,23 @@ namespace Simulator.Tests
             Assert.Empty(Object.FindObjectsOfType<MiningOperationsService>());
         }
 
+        [Fact]
+        public void TheFakeMiningInstallerGivesEveryConsumerOneSharedServiceWithoutCargo()
+        {
+            UnityPlayer.Reset();
+            var contextObject = new GameObject("SceneContext");
+            contextObject.SetActive(false);
+            var context = contextObject.AddComponent<SceneContext>();
+            context.Installers = new MonoInstaller[] { contextObject.AddComponent<FakeMiningOperationInstaller>() };
+            contextObject.SetActive(true);
+
+            var mining = context.Container.Resolve<IMiningOperationsService>();
+            Assert.IsType<FakeMiningOperationService>(mining);
+            Assert.Same(mining, context.Container.Resolve<IMiningOperationsService>());
+            Assert.True(mining.IsServiceReady);
+            Assert.Null(mining.GetCargoManager());
+        }
+
         #endregion
     }
 }
