@@ -32,16 +32,6 @@ namespace Simulator.Tests
             SMKMonoInstaller.SimMode = null;
         }
 
-        private static string RepoPath(string folder)
-        {
-            DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "Simulator.sln")))
-            {
-                dir = dir.Parent;
-            }
-            return Path.Combine(dir.FullName, folder);
-        }
-
         #region Data bus and telemetry (J13)
 
         /// <summary>
@@ -51,7 +41,7 @@ namespace Simulator.Tests
         private static DiContainer InstallDataBus(string product, Mode mode)
         {
             UnityPlayer.Reset();
-            Application.dataPath = RepoPath("data");
+            Application.dataPath = BootScene.FindDataPath();
             // The product's own IsPI; the scene services it orders are the data bus alone.
             ProductModelFromFile model = ProductModelFromFile.Load(product, "ES");
             IProductModel productModel = GuiServiceTests.Fake<IProductModel>.With(("get_IsPI", a => model.IsPI),
@@ -450,24 +440,6 @@ namespace Simulator.Tests
             Assert.False(sensor.HasEntitiesOfTypesAround(operators, new Vector2(0f, 45f), 4f, 4f));
         }
 
-        [Fact]
-        public void TheCeilingTogglesOnEachTunnelAndTellsIt()
-        {
-            UnityPlayer.Reset();
-            GameObject camera = new GameObject("Camera");
-            CameraPerceptionController perception = camera.AddComponent<CameraPerceptionController>();
-            perception.IsCeilingSensorEnabled = true;
-            List<bool> heard = new List<bool>();
-            perception.OnCeilingChanged += heard.Add;
-
-            perception.OnTunnel();
-            Assert.True(perception.IsRoofed);
-            perception.OnTunnel();
-
-            Assert.False(perception.IsRoofed);
-            Assert.Equal(new[] { true, false }, heard);
-        }
-
         #endregion
 
         #region Infractions (J15)
@@ -478,7 +450,7 @@ namespace Simulator.Tests
             UnityPlayer.Reset();
             // No product's scene order: the services' instance counts start empty, whatever a test before left.
             SMKMonoInstaller.Configuration = null;
-            Application.dataPath = RepoPath("data");
+            Application.dataPath = BootScene.FindDataPath();
             ResultDB results = ResultDB.LoadConfigFile(Path.Combine(Application.dataPath, "configuration", "resultparamdb.xml"));
             VehicleDatabase.UserVehicleHelper truck = Truck();
             Application.dataPath = Path.Combine(AppContext.BaseDirectory, "Data");

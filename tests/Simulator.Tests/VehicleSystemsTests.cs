@@ -137,11 +137,6 @@ namespace Simulator.Tests
             field.SetValue(target, value);
         }
 
-        private static T GetField<T>(object target, string name)
-        {
-            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-        }
-
         #endregion
 
         #region Driving controls (J10)
@@ -888,15 +883,5 @@ namespace Simulator.Tests
         }
 
         #endregion
-
-        private static string DataPath()
-        {
-            var dir = new System.IO.DirectoryInfo(AppContext.BaseDirectory);
-            while (!System.IO.File.Exists(System.IO.Path.Combine(dir.FullName, "Simulator.sln")))
-            {
-                dir = dir.Parent;
-            }
-            return System.IO.Path.Combine(dir.FullName, "data");
-        }
     }
 }
