@@ -346,6 +346,28 @@ namespace Simulator.Tests
             Assert.Equal(TWeather.ICY, environment.EnvironmentConfig.CurrentWeather);
             Assert.Contains(environment.EnvironmentConfig.ModifiersApplied, m => m.ModifierType == TModifiers.OIL);
         }
+
+        [Fact]
+        public void TheDebugEnvironmentStepsThroughItsRainPresetsAndRefusesPastTheLast()
+        {
+            var environment = new DebugEnvironmentService();
+            var sent = new List<(TWeather, TIntensity)>();
+            int refused = 0;
+            environment.OnEnvConfiguration += (daytime, weather, ambient, intensity) => sent.Add((weather, intensity));
+            environment.OnValidateFail += () => refused++;
+            environment.InitializeInScene(null);
+
+            environment.NextWeather();
+            environment.UpIntensity();
+            environment.SetIntensity(TActionIntensity.UP);
+            environment.UpIntensity();
+            Assert.Equal(new[] { (TWeather.RAINY, TIntensity.NONE), (TWeather.RAINY, TIntensity.MODERATE), (TWeather.RAINY, TIntensity.HIGH) }, sent);
+            Assert.Equal(1, refused);
+
+            environment.NextWeather();
+            Assert.Equal(TWeather.SUNNY, environment.CurrentWeather);
+            Assert.Equal(TAmbient.SUNNY, environment.CurrentAmbient);
+        }
         #endregion
 
         #region Cameras (J18)

@@ -82,7 +82,7 @@ namespace Simulator.Tests
         /// A motor vehicle: its root (user vehicle, dynamics and what the test adds) and its physics
         /// piece (rigidbody, vehicle physics, two wheels resting on their suspension).
         /// </summary>
-        private static BaseUserVehicle BuildVehicle(Action<GameObject> addToRoot)
+        private static BaseUserVehicle BuildVehicle(Action<GameObject> addToRoot, Action<GameObject> addToPhysics = null)
         {
             var root = new GameObject("Truck");
             root.AddComponent<BaseUserVehicle>();
@@ -96,6 +96,7 @@ namespace Simulator.Tests
                 new GameObject("Wheel" + i).AddComponent<VPWheelCollider>().transform.SetParent(physics.transform, false);
             }
             var vehiclePhysics = physics.AddComponent<VPVehicleController>();
+            addToPhysics?.Invoke(physics);
             foreach (VehicleBase.WheelState wheel in vehiclePhysics.wheelState)
             {
                 wheel.grounded = true;
@@ -173,7 +174,7 @@ namespace Simulator.Tests
         /// <summary>
         /// A truck whose controls run only the given modules, ready, with the input installed.
         /// </summary>
-        private static VehicleBase BuildControlledTruck(DiContainer container, Func<EveryInputController, BaseInputModule[]> modules)
+        private static VehicleBase BuildControlledTruck(DiContainer container, Func<EveryInputController, BaseInputModule[]> modules, Action<GameObject> addToPhysics = null)
         {
             BaseUserVehicle truck = BuildVehicle(root =>
             {
@@ -184,9 +185,28 @@ namespace Simulator.Tests
                     module.enabled = enabled.Contains(module);
                 }
                 container.InjectGameObject(root);
-            });
+            }, addToPhysics);
             MakeReady(truck);
             return truck.Dynamics.VehicleBase;
+        }
+
+        [Fact]
+        public void TheRidersLeanSteersTheBikeLessTheFasterItGoes()
+        {
+            DiContainer container = InstallInput(("Wheel", RewiredActions.Motorcycle_Lean));
+            MotorcycleLeanWorkarround lean = null;
+            VehicleBase vehicle = BuildControlledTruck(container, controls => new BaseInputModule[] { controls.leanInput },
+                physics => lean = physics.AddComponent<MotorcycleLeanWorkarround>());
+
+            BabelInput.SetButtonValue(BabelSignal.Wheel, 0.75f);
+            Frames(3);
+            Assert.Equal(0.5f, lean.LeanInput, 3);
+            Assert.Equal(5000, vehicle.data.Get(Channel.Input, 0));
+
+            vehicle.speed = lean.maxSpeed / 2f;
+            Frames(2);
+            Assert.Equal(0.5f, lean.SpeedNorm, 3);
+            Assert.Equal(2500, vehicle.data.Get(Channel.Input, 0));
         }
 
         [Fact]
