@@ -607,8 +607,9 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The minimap of the test data (camera 100 above its root, looking down with a half
-        /// height of 80, a 200 x 200 map) over a scenery of radius 300 centred at (100, 0, 200);
-        /// the input, scenery, spawn and minimap services are the scene's.
+        /// height of 80) over a scenery of radius 300 centred at (100, 0, 200), its service bound
+        /// as a scene binds it; the in-game minimap panel's handler hands it the map (200 x 200),
+        /// hidden until shown. The input, scenery and spawn services are the scene's.
         /// </summary>
         private void StartMinimap()
         {
@@ -617,20 +618,25 @@ namespace Simulator.Tests
             scenery.SceneryCentre = new Vector3(100, 0, 200);
             scenery.SceneryRadius = 300;
             container = new DiContainer();
+            container.Bind<ServiceHelper>().AsSingle();
             container.Bind<IInputService>().FromInstance(Fake<IInputService>.With(
                 ("get_IsServiceReady", a => true),
                 ("SubscribeAxis", a => { zoomAxes[(int)a[1]] = (Action<InputEventData>)a[0]; return null; })));
             container.Bind<ISceneryService>().FromInstance(Fake<ISceneryService>.With(("get_SceneryData", a => scenery)));
             container.Bind<ISpawnService>().FromInstance(Fake<ISpawnService>.With(("Spawn", a => container.InstantiatePrefab((GameObject)a[0]))));
-            container.Bind<IMiniMapService>().FromInstance(Fake<IMiniMapService>.With(("get_MiniMap", a => minimap)));
-            minimap = container.InstantiatePrefabResource("Minimap").GetComponent<LogicMinimap>();
+            container.Bind<IMiniMapService>().To<MiniMapService>().FromComponentInNewPrefabResource("Minimap").AsSingle();
+            container.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With());
+            container.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With());
+            var service = container.Resolve<IMiniMapService>();
+            minimap = service.MiniMap;
             minimap.MinimapCamera.aspect = 1f;
-            GameObject map = minimap.transform.Find("Map").gameObject;
-            minimap.MapCanvas = map.GetComponent<Canvas>();
-            minimap.MMUIRoot = map.GetComponent<RectTransform>();
+
+            GameObject panel = container.InstantiatePrefabResource("MinimapPanel");
+            container.InstantiateComponent<HCOM_IG_MinimapPanel>(panel).InitializeComponent(null, panel.GetComponent<HDES_IG_MinimapPanel>());
+            Assert.True(service.IsServiceReady);
+            Assert.False(minimap.MinimapCamera.enabled);
+            service.EnableMiniMap(true);
             minimap.MMUIRoot.sizeDelta = new Vector2(200, 200);
-            minimap.DragArea = map.GetComponent<MinimapDragArea>();
-            minimap.Init();
         }
 
         [Fact]
