@@ -500,28 +500,7 @@ namespace Simulator.Tests
 
         #region Vehicle systems (J11)
 
-        /// <summary>
-        /// The engine, which the dynamics package's vehicle provides: only the fuel ratio it is
-        /// given is kept.
-        /// </summary>
-        private class EngineDouble : MonoBehaviour, IEngine
-        {
-            public float fuelRatio = -1f;
-            public void SetFuelRatio(float ratio) { fuelRatio = ratio; }
-            public void BlockFuelFlow(bool isBlocked) { }
-            public void SetVehiclePhysics(VehicleBase vehiclebase) { }
-            public void Initialize() { }
-            public void Deinitialize() { }
-            public float Rpm() { return 0f; }
-            public float IdleRpm { get { return 0f; } }
-            public float MinRpm { get { return 0f; } }
-            public float MaxRpm { get { return 0f; } }
-            public float Torque() { return 0f; }
-            public bool IsStalled() { return false; }
-            public bool IsWorking() { return true; }
-        }
-
-        private static FuelTank BuildFuelTank(out VehicleBase vehicle, out EngineDouble engine, float litres)
+        private static FuelTank BuildFuelTank(out VehicleBase vehicle, out Engine engine, float litres)
         {
             UnityPlayer.Reset();
             var fuel = ScriptableObject.CreateInstance<Fuel>();
@@ -529,10 +508,10 @@ namespace Simulator.Tests
             SetField(fuel, "airFuelRatio", 1f);
             SetField(fuel, "co2", 2.5f);
             FuelTank tank = null;
-            EngineDouble engineDouble = null;
+            Engine truckEngine = null;
             BaseUserVehicle truck = BuildVehicle(root =>
             {
-                engineDouble = root.AddComponent<EngineDouble>();
+                truckEngine = root.AddComponent<Engine>();
                 tank = root.AddComponent<FuelTank>();
                 SetField(tank, "fuel", fuel);
                 SetField(tank, "capacity", 100f);
@@ -540,14 +519,14 @@ namespace Simulator.Tests
             });
             MakeReady(truck);
             vehicle = truck.Dynamics.VehicleBase;
-            engine = engineDouble;
+            engine = truckEngine;
             return tank;
         }
 
         [Fact]
         public void FuelIsConsumedAtTheEnginesRateOverTimeAndItsCo2Accumulates()
         {
-            FuelTank tank = BuildFuelTank(out VehicleBase vehicle, out EngineDouble engine, 50f);
+            FuelTank tank = BuildFuelTank(out VehicleBase vehicle, out Engine engine, 50f);
             // The engine burns 36 g/s (10 g/s once corrected), the key is in contact, 20 m/s.
             vehicle.data.Set(Channel.Vehicle, 9, 36000);
             vehicle.data.Set(Channel.Vehicle, 0, 20000);
@@ -563,20 +542,23 @@ namespace Simulator.Tests
             Assert.Equal(litres * 2.5f, tank.AccumulateEmissionsCo2InKg, 4);
             Assert.Equal(45f, tank.ConsumptionInLitersPerHour, 3);
             Assert.True(tank.SufficientSpeed);
-            Assert.Equal(1f, engine.fuelRatio);
+            vehicle.data.Set(Channel.Vehicle, 3, 1);
+            Assert.True(engine.IsWorking());
         }
 
         [Fact]
         public void AnEmptyTankCutsTheEnginesFuelAndStaysEmpty()
         {
-            FuelTank tank = BuildFuelTank(out VehicleBase vehicle, out EngineDouble engine, 0.001f);
+            FuelTank tank = BuildFuelTank(out VehicleBase vehicle, out Engine engine, 0.001f);
             vehicle.data.Set(Channel.Vehicle, 9, 360000);
 
             Frames(30);
 
             Assert.True(tank.IsEmpty());
             Assert.Equal(0f, tank.Quantity);
-            Assert.Equal(0f, engine.fuelRatio);
+            vehicle.data.Set(Channel.Vehicle, 3, 1);
+            Assert.False(engine.IsWorking());
+            Assert.True(engine.IsStalled());
         }
 
         [Fact]
