@@ -32,7 +32,7 @@ public class GlobalServicesInstaller : MonoInstaller
 	/// and screens that ask it; the context before what reads the session (errors, fleet);
 	/// localisation before the texts shown; the coroutines before the remote replay files copied
 	/// with them; the scenery, which needs none of them (its scenes come from the project while no
-	/// bundle service is bound); the cameras before the GUI lays out its monitors; the
+	/// bundle service is bound), and the telemetry that the scenes' telemetry reports to; the cameras before the GUI lays out its monitors; the
 	/// GUI before the input it subscribes to once that is ready; the output (the platform started
 	/// with the coroutines, the force feedback on the cabin's box) after the cabin's input; the
 	/// network before the message service that listens to it; the vehicle catalogue (bound by
@@ -48,6 +48,7 @@ public class GlobalServicesInstaller : MonoInstaller
 		typeof(ICoroutineService),
 		typeof(IRemoteFileService),
 		typeof(ISceneryService),
+		typeof(IGlobalTelemetryService),
 		typeof(IGlobalAudioService),
 		typeof(IGlobalCameraService),
 		typeof(IGUIService),
@@ -101,6 +102,7 @@ public class GlobalServicesInstaller : MonoInstaller
 		Container.Bind(typeof(ICoroutineService), typeof(IGlobalService)).To<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
 		Container.Bind(typeof(IRemoteFileService), typeof(IGlobalService)).To<RemoteFileService>().AsSingle();
 		Container.Bind(typeof(ISceneryService), typeof(IGlobalService)).To<SceneryService>().AsSingle();
+		Container.Bind(typeof(IGlobalTelemetryService), typeof(IGlobalService)).To<GlobalTelemetryService>().AsSingle();
 		Container.Bind(typeof(IGlobalAudioService), typeof(IGlobalService)).To<GlobalAudioService>().FromNewComponentOnNewGameObject().AsSingle();
 		Container.Bind(typeof(IGlobalCameraService), typeof(IGlobalService)).To<GlobalCameraService>().AsSingle();
 		Container.Bind(typeof(IGUIService), typeof(IGlobalService)).To<SimulatorGUIService>().FromPrefabResource(GUI_SERVICE_PREFAB).AsSingle();

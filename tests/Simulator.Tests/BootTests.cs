@@ -68,7 +68,7 @@ namespace Simulator.Tests
             Assert.Equal(new[]
             {
                 typeof(GlobalVRService), typeof(ContextService), typeof(LocalizationService), typeof(CoroutineService),
-                typeof(TellaDor.Services.RemoteFile.RemoteFileService), typeof(SceneryService), typeof(GlobalAudioService), typeof(GlobalCameraService),
+                typeof(TellaDor.Services.RemoteFile.RemoteFileService), typeof(SceneryService), typeof(GlobalTelemetryService), typeof(GlobalAudioService), typeof(GlobalCameraService),
                 typeof(SimulatorGUIService), typeof(RewiredInputSystem), typeof(OutputService), typeof(NetworkService), typeof(NetworkMessageService),
                 typeof(VehicleDatabaseService), typeof(LegacyProInteropService), typeof(SimFleetService)
             }, ready);
