@@ -134,7 +134,8 @@ namespace Simulator.Tests
 
         /// <summary>
         /// An implementation of a service interface that another part of the program provides:
-        /// the members given answer, the others return their type's default.
+        /// the members given answer (a generic method's answer for one type argument as
+        /// "Name<Type>"), the others return their type's default.
         /// </summary>
         public class Fake<T> : DispatchProxy
         {
@@ -150,7 +151,8 @@ namespace Simulator.Tests
             protected override object Invoke(MethodInfo method, object[] args)
             {
                 Func<object[], object> answer;
-                if (members.TryGetValue(method.Name, out answer))
+                string typed = method.Name + "<" + string.Join(",", method.GetGenericArguments().Select(t => t.Name)) + ">";
+                if (members.TryGetValue(typed, out answer) || members.TryGetValue(method.Name, out answer))
                 {
                     return answer(args);
                 }

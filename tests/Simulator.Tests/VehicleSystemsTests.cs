@@ -127,7 +127,7 @@ namespace Simulator.Tests
             }
         }
 
-        private static void SetField(object target, string name, object value)
+        internal static void SetField(object target, string name, object value)
         {
             Type type = target.GetType();
             FieldInfo field = null;
