@@ -119,7 +119,7 @@ namespace Simulator.Tests
             Assert.True(ready);
         }
 
-        private static void Frames(int count)
+        internal static void Frames(int count)
         {
             for (int i = 0; i < count; i++)
             {
@@ -127,7 +127,7 @@ namespace Simulator.Tests
             }
         }
 
-        private static void SetField(object target, string name, object value)
+        internal static void SetField(object target, string name, object value)
         {
             Type type = target.GetType();
             FieldInfo field = null;
@@ -174,7 +174,7 @@ namespace Simulator.Tests
         /// <summary>
         /// A truck whose controls run only the given modules, ready, with the input installed.
         /// </summary>
-        private static VehicleBase BuildControlledTruck(DiContainer container, Func<EveryInputController, BaseInputModule[]> modules, Action<GameObject> addToPhysics = null)
+        internal static VehicleBase BuildControlledTruck(DiContainer container, Func<EveryInputController, BaseInputModule[]> modules, Action<GameObject> addToPhysics = null)
         {
             BaseUserVehicle truck = BuildVehicle(root =>
             {
@@ -311,7 +311,7 @@ namespace Simulator.Tests
             return InstallSource<TSource>(tag, axes, buttons, bind, out DiContainer container);
         }
 
-        private static IInputService InstallSource<TSource>(string tag, int[] axes, int[] buttons, Action<DiContainer> bind, out DiContainer container)
+        internal static IInputService InstallSource<TSource>(string tag, int[] axes, int[] buttons, Action<DiContainer> bind, out DiContainer container)
             where TSource : CustomControllerForRewired
         {
             UnityPlayer.Reset();
@@ -352,7 +352,7 @@ namespace Simulator.Tests
             return null;
         }
 
-        private static InputAction Action(int id)
+        internal static InputAction Action(int id)
         {
             foreach (InputAction action in ReInput.mapping.Actions)
             {

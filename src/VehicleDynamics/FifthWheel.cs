@@ -1,0 +1,28 @@
+using UnityEngine;
+
+namespace VehicleDynamics
+{
+    /// <summary>
+    /// The tractor's fifth wheel, coupled to its trailer or open, as last set; the trailer is
+    /// coupled when the vehicle is made.
+    /// </summary>
+    public class FifthWheel : MonoBehaviour, IFifthWheel
+    {
+        [SerializeField] private bool isCoupled = true;
+
+        public bool IsCoupled { get { return isCoupled; } }
+
+        public void Initialize()
+        {
+        }
+
+        public void Deinitialize()
+        {
+        }
+
+        public void SetState(bool isCoupled)
+        {
+            this.isCoupled = isCoupled;
+        }
+    }
+}
