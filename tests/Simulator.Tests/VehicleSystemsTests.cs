@@ -82,7 +82,7 @@ namespace Simulator.Tests
         /// A motor vehicle: its root (user vehicle, dynamics and what the test adds) and its physics
         /// piece (rigidbody, vehicle physics, two wheels resting on their suspension).
         /// </summary>
-        private static BaseUserVehicle BuildVehicle(Action<GameObject> addToRoot, Action<GameObject> addToPhysics = null)
+        internal static BaseUserVehicle BuildVehicle(Action<GameObject> addToRoot, Action<GameObject> addToPhysics = null)
         {
             var root = new GameObject("Truck");
             root.AddComponent<BaseUserVehicle>();
@@ -108,7 +108,7 @@ namespace Simulator.Tests
         /// <summary>
         /// Frames run until the vehicle is ready, its pieces handed the vehicle.
         /// </summary>
-        private static void MakeReady(BaseUserVehicle vehicle)
+        internal static void MakeReady(BaseUserVehicle vehicle)
         {
             bool ready = false;
             vehicle.Initialize(() => ready = true);
@@ -119,7 +119,7 @@ namespace Simulator.Tests
             Assert.True(ready);
         }
 
-        private static void Frames(int count)
+        internal static void Frames(int count)
         {
             for (int i = 0; i < count; i++)
             {
@@ -311,7 +311,7 @@ namespace Simulator.Tests
             return InstallSource<TSource>(tag, axes, buttons, bind, out DiContainer container);
         }
 
-        private static IInputService InstallSource<TSource>(string tag, int[] axes, int[] buttons, Action<DiContainer> bind, out DiContainer container)
+        internal static IInputService InstallSource<TSource>(string tag, int[] axes, int[] buttons, Action<DiContainer> bind, out DiContainer container)
             where TSource : CustomControllerForRewired
         {
             UnityPlayer.Reset();
@@ -352,7 +352,7 @@ namespace Simulator.Tests
             return null;
         }
 
-        private static InputAction Action(int id)
+        internal static InputAction Action(int id)
         {
             foreach (InputAction action in ReInput.mapping.Actions)
             {
@@ -670,48 +670,44 @@ namespace Simulator.Tests
             Assert.False(blinker.enabled);
         }
 
-        /// <summary>
-        /// The snow plough's salt spreader, which the plough provides: switched on and off, at a
-        /// spread rate.
-        /// </summary>
-        private class SaltSpreaderDouble : ISaltSpreader
-        {
-            public float Input { get; private set; }
-            public bool IsOn { get; private set; }
-            public float SpreadRate { get; set; }
-            public float SpreadAccumulated { get { return 0f; } }
-            public event Action OnChangeSaltSpreaderStatus;
-            public void SetOn(bool isOn)
-            {
-                IsOn = isOn;
-                OnChangeSaltSpreaderStatus();
-            }
-            public void SetSaltSpreaderInput(float input) { Input = input; }
-        }
-
         [Fact]
         public void TheSaltIsThrownWhileTheSpreaderIsOnAsThickAsItsSpreadRate()
         {
-            UnityPlayer.Reset();
-            var spreader = new SaltSpreaderDouble { SpreadRate = 0.4f };
-            var handler = new GameObject("SaltSpreader").AddComponent<SaltSpreaderHandler>();
-            var particles = new GameObject("Salt").AddComponent<ParticleSystem>();
-            particles.transform.SetParent(handler.transform, false);
-            var container = new DiContainer();
+            IInputService input = InstallSource<OnGUIControllerForRewired>("OnGUI",
+                new[] { RewiredActions.SnowPlow_Salt_Spreader_Level },
+                new[] { RewiredActions.SnowPlow_Salt_Control }, c => { }, out DiContainer container);
             container.Bind<ICoroutineService>().To<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
-            container.Inject(handler);
-            ((ISaltSpreaderHandler)handler).Init(Fake<ISnowPlow>.With(("get_SaltSpreader", a => spreader)));
+            ParticleSystem particles = null;
+            BaseUserVehicle truck = BuildVehicle(root =>
+            {
+                root.AddComponent<SnowPlow>();
+                root.AddComponent<SaltSpreader>();
+                var handler = new GameObject("SaltSpreader").AddComponent<SaltSpreaderHandler>();
+                handler.transform.SetParent(root.transform, false);
+                particles = new GameObject("Salt").AddComponent<ParticleSystem>();
+                particles.transform.SetParent(handler.transform, false);
+                var controls = root.AddComponent<EveryInputController>();
+                foreach (BaseInputModule module in ReflectionUtils.GetAllFields<BaseInputModule>(controls))
+                {
+                    module.enabled = module == controls.snowPlowInput;
+                }
+                container.InjectGameObject(root);
+            });
+            MakeReady(truck);
+            // The cabin's salt switch stays where it is put.
+            CustomController onScreen = ReInput.players.GetPlayer(PlayerName).controllers.GetControllerWithTag<CustomController>("OnGUI");
 
-            spreader.SetOn(true);
+            OnGUIControllerForRewired.Instance.SetAction(Action(RewiredActions.SnowPlow_Salt_Spreader_Level), 0.4f);
+            onScreen.SetButtonValue(ActionName(RewiredActions.SnowPlow_Salt_Control), true);
             Frames(3);
             Assert.True(particles.isPlaying);
             Assert.Equal(0.4f, particles.main.startColor.color.a, 3);
 
-            spreader.SpreadRate = 0.9f;
+            OnGUIControllerForRewired.Instance.SetAction(Action(RewiredActions.SnowPlow_Salt_Spreader_Level), 0.9f);
             Frames(2);
             Assert.Equal(0.9f, particles.main.startColor.color.a, 3);
 
-            spreader.SetOn(false);
+            onScreen.SetButtonValue(ActionName(RewiredActions.SnowPlow_Salt_Control), false);
             Frames(2);
             Assert.False(particles.isPlaying);
         }
