@@ -60,7 +60,7 @@ namespace Simulator.Tests
         /// The input service and the truck cabin's controller, bound and started as the global
         /// services are.
         /// </summary>
-        private static DiContainer InstallInput(params (string element, int action)[] elementMaps)
+        internal static DiContainer InstallInput(params (string element, int action)[] elementMaps)
         {
             UnityPlayer.Reset();
             Application.dataPath = DataPath();
@@ -119,7 +119,7 @@ namespace Simulator.Tests
             Assert.True(ready);
         }
 
-        private static void Frames(int count)
+        internal static void Frames(int count)
         {
             for (int i = 0; i < count; i++)
             {
@@ -174,7 +174,7 @@ namespace Simulator.Tests
         /// <summary>
         /// A truck whose controls run only the given modules, ready, with the input installed.
         /// </summary>
-        private static VehicleBase BuildControlledTruck(DiContainer container, Func<EveryInputController, BaseInputModule[]> modules, Action<GameObject> addToPhysics = null)
+        internal static VehicleBase BuildControlledTruck(DiContainer container, Func<EveryInputController, BaseInputModule[]> modules, Action<GameObject> addToPhysics = null)
         {
             BaseUserVehicle truck = BuildVehicle(root =>
             {
@@ -427,44 +427,15 @@ namespace Simulator.Tests
             Assert.Equal(1, exits);
         }
 
-        /// <summary>
-        /// The driver aids, which the dynamics package's vehicle provides: only what they are set
-        /// to is kept.
-        /// </summary>
-        private class AidsDouble : MonoBehaviour, IAids
-        {
-            public bool IsAbsActive { get; private set; } = true;
-            public bool IsAsrActive { get; private set; } = true;
-            public bool IsDifferentialLockActive { get; private set; }
-            public bool IsEspActive { get; private set; }
-            public bool IsAbsEnabled { get { return true; } }
-            public bool IsAbsEngaged { get { return false; } }
-            public bool IsEspEnabled { get { return true; } }
-            public bool IsEspEngaged { get { return false; } }
-            public bool IsAsrEnabled { get { return true; } }
-            public bool IsAsrEngaged { get { return false; } }
-            public void SetAbsActive(bool active) { IsAbsActive = active; }
-            public void SetAsrActive(bool active) { IsAsrActive = active; }
-            public void SetDifferentialLockActive(bool active) { IsDifferentialLockActive = active; }
-            public void SetEspActive(bool active) { IsEspActive = active; }
-            public void SetAbsEnabled(bool enabled) { }
-            public void SetEspEnabled(bool enabled) { }
-            public void SetAsrEnabled(bool enabled) { }
-            public bool ToggleAbs() { return IsAbsActive = !IsAbsActive; }
-            public bool ToggleDifferentialLock() { return IsDifferentialLockActive = !IsDifferentialLockActive; }
-            public bool ToggleEsp() { return IsEspActive = !IsEspActive; }
-            public bool ToggleAsr() { return IsAsrActive = !IsAsrActive; }
-        }
-
         [Fact]
         public void TheAbsSwitchHeldTurnsTheAbsOffAndTheDifferentialLockSwitchHeldLocksIt()
         {
             DiContainer container = InstallInput(("ABS", RewiredActions.Special_Systems_ABS), ("DifferentialLock", RewiredActions.Special_Systems_DifferentialLock));
             container.Bind<IVehicleService>().FromInstance(Fake<IVehicleService>.With());
-            AidsDouble aids = null;
+            Aids aids = null;
             BaseUserVehicle truck = BuildVehicle(root =>
             {
-                aids = root.AddComponent<AidsDouble>();
+                aids = root.AddComponent<Aids>();
                 var controls = root.AddComponent<EveryInputController>();
                 foreach (BaseInputModule module in ReflectionUtils.GetAllFields<BaseInputModule>(controls))
                 {
