@@ -95,6 +95,7 @@ public class DataBusWriter : MonoBehaviour, IInitializeInScene, IFinalizeInScene
     {
         writers = new List<IBusWriter>();
         AddWriter(ComponentWriter<VehicleDynamics.IEngine, EngineWriter>.Create(bus, vehicleQuery));
+        AddWriter(ComponentWriter<VehicleDynamics.IIgnitionController, IgnitionWriter>.Create(bus, vehicleQuery));
         AddWriter(ComponentWriter<VehicleDynamics.IGearbox,GearboxWriter>.Create(bus, vehicleQuery));
         AddWriter(ComponentWriter<VehicleDynamics.IKickstand, KickstandWriter>.Create(bus, vehicleQuery));
         AddWriter(ComponentWriter<VehicleDynamics.IFuelTank, FuelTankWriter>.Create(bus, vehicleQuery));
