@@ -191,17 +191,27 @@ namespace Simulator.Tests
         }
 
         [Fact]
-        public void TheRidersLeanSteersTheBikeLessTheFasterItGoes()
+        public void TheRidersLeanSteersTheBikeLessTheFasterItGoesAndTheModelsHandlebarAndRiderFollow()
         {
             DiContainer container = InstallInput(("Wheel", RewiredActions.Motorcycle_Lean));
             MotorcycleLeanWorkarround lean = null;
+            Transform handlebar = new GameObject("Handlebar").transform, rider = new GameObject("Rider").transform;
             VehicleBase vehicle = BuildControlledTruck(container, controls => new BaseInputModule[] { controls.leanInput },
-                physics => lean = physics.AddComponent<MotorcycleLeanWorkarround>());
+                physics =>
+                {
+                    lean = physics.AddComponent<MotorcycleLeanWorkarround>();
+                    physics.AddComponent<VehicleInput>();
+                    physics.AddComponent<MotorcycleFallOff>();
+                    physics.AddComponent<HandlebarDescriptor>().handlebar = handlebar;
+                    physics.AddComponent<BodyLeanDescriptor>().body = rider;
+                });
 
             BabelInput.SetButtonValue(BabelSignal.Wheel, 0.75f);
             Frames(3);
             Assert.Equal(0.5f, lean.LeanInput, 3);
             Assert.Equal(5000, vehicle.data.Get(Channel.Input, 0));
+            Assert.Equal(15f, handlebar.localEulerAngles.y, 2);
+            Assert.Equal(350f, rider.localEulerAngles.z, 2);
 
             vehicle.speed = lean.maxSpeed / 2f;
             Frames(2);

@@ -23,6 +23,7 @@ namespace TellaDor.Vehicles {
     private Rigidbody[] rigidbodies = new Rigidbody[0];
     private bool[] kinematicBeforeDisable;
     private Coroutine readyCoroutine;
+    private readonly List<IUserVehicleBehaviour> behaviours = new List<IUserVehicleBehaviour>();
 
     public int Id { get; private set; }
     public bool IsReady { get; private set; }
@@ -68,9 +69,45 @@ namespace TellaDor.Vehicles {
       yield return new WaitUntil(dynamics.IsReady);
       foreach (var reliant in GetComponentsInVehicle<IUserVehicleReliant>())
         reliant.SetUserVehicle(this);
+      CreateBehaviours(dynamics);
       IsReady = true;
       logger.Log(logTag, string.Format("Vehicle {0} ready", Id));
       onReady();
+    }
+
+    /// <summary>
+    /// The model's moving parts that the vehicle has, each driven every frame by its handler from
+    /// the dynamics: handlebar, rider's lean, motorbike wheels and suspension, dumper, excavator
+    /// and forklift.
+    /// </summary>
+    private void CreateBehaviours(D.IVehicle dynamics) {
+      var handlebar = GetComponentInVehicle<HandlebarDescriptor>();
+      if (handlebar != null)
+        behaviours.Add(new D.HandlebarHandler(dynamics.GetInteriorComponent<D.IVehicleInput>(), handlebar));
+      var bodyLean = GetComponentInVehicle<BodyLeanDescriptor>();
+      if (bodyLean != null)
+        behaviours.Add(new D.BodyLeanHandler(dynamics.GetInteriorComponent<D.IMotorcycleLean>(), bodyLean, dynamics.GetInteriorComponent<D.IFallOff>()));
+      var motorbikeWheels = GetComponentInVehicle<MotorbikeWheelDescriptor>();
+      if (motorbikeWheels != null)
+        behaviours.Add(new D.MotorcycleWheelHandler(dynamics.Wheels, motorbikeWheels));
+      var suspension = GetComponentInVehicle<AnimationSuspensionDescriptor>();
+      if (suspension != null && motorbikeWheels != null)
+        behaviours.Add(new D.AnimationSuspensionHandler(dynamics.Wheels, motorbikeWheels, suspension, BreakdownController));
+      var dumper = GetComponentInVehicle<DumperDescriptor>();
+      if (dumper != null)
+        behaviours.Add(new D.DumperAnimationHandler(dynamics.GetInteriorComponent<D.IDumper>(), dumper));
+      var excavator = GetComponentInVehicle<ExcavatorDescriptor>();
+      if (excavator != null)
+        behaviours.Add(new D.ExcavatorAnimationHandler(dynamics.GetInteriorComponent<D.IExcavator>(), excavator));
+      var forklift = GetComponentInVehicle<ForkliftDescriptor>();
+      if (forklift != null)
+        behaviours.Add(new D.ForkliftAnimationHandler(dynamics.GetInteriorComponent<D.IFork>(), forklift));
+    }
+
+    private void Update() {
+      if (IsReady)
+        foreach (var behaviour in behaviours)
+          behaviour.Update();
     }
 
     public void Dispose() {
