@@ -35,6 +35,9 @@ namespace VehicleDynamics
     [Inject]
     private IVehicleDatabaseService databaseService;
 
+    [Inject]
+    private TellaDor.ZMS.IEventHUB eventHub;
+
     private GameObject remoteMotorVehicle;
     private NetworkInstanceId currentRemoteMotorVehicle;
     private RemoteVehicleHelper remoteMotorVehicleHelper;
@@ -408,6 +411,7 @@ namespace VehicleDynamics
         vehicleReadyObservers.Clear();
         if(OnServiceReady != null)
           OnServiceReady(this);
+        eventHub.Publish<IVehicleService>(this);
         logger.Log(logTag, "User Vehicle loaded");
       }
     }

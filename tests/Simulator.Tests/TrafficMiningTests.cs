@@ -66,6 +66,7 @@ namespace Simulator.Tests
                 Container.Bind<IConfiguration>().FromInstance(configuration);
                 Container.Bind<ISimulatorModes>().FromInstance(modes);
                 Container.Bind<ServiceHelper>().AsSingle();
+                Container.Bind<TellaDor.ZMS.IEventHUB>().To<TellaDor.ZMS.EventHUB>().AsSingle();
                 Container.Bind<IContextService>().FromInstance(Fake<IContextService>.With(("get_CurrentExerciseParameteres", a => exerciseParameters)));
                 Container.Bind<IBundleService>().FromInstance(Fake<IBundleService>.With(
                     ("LoadAsset", a => { ((Action<Object>)a[a.Length - 1])(Resources.Load((string)a[0])); return null; })));

@@ -159,6 +159,7 @@ namespace Simulator.Tests
             public override void InstallBindings()
             {
                 Container.Bind<ServiceHelper>().AsSingle();
+                Container.Bind<TellaDor.ZMS.IEventHUB>().To<TellaDor.ZMS.EventHUB>().AsSingle();
                 Container.Bind<IContextService>().FromInstance(Fake<IContextService>.With(("get_CurrentExerciseParameteres", a => exerciseParameters)));
                 Container.Bind<ISpawnService>().FromInstance(Fake<ISpawnService>.With(
                     ("GetEntity", a => { ((Action<GameObject>)a[1])(Resources.Load<GameObject>((string)a[0])); return null; })));
@@ -285,9 +286,12 @@ namespace Simulator.Tests
         public void OnceReadyTheVehicleServiceTellsTheOtherStationsItsMotorVehicleAndItsSet()
         {
             DiContainer container = InstallVehicle(MenuKey.Truck_with_Trailer, "1");
+            var handedOn = new List<IVehicleService>();
+            container.Resolve<TellaDor.ZMS.IEventHUB>().Subscribe<IVehicleService>(handedOn.Add);
 
             IVehicleService vehicleService = StartScene(container);
 
+            Assert.Same(vehicleService, Assert.Single(handedOn));
             var vehicleInfo = (MotorVehicleInitNetMessage)lastBindings.sentToServer.Single(m => m.Item1 == NetMessageType.VEHICLE_INFO).Item2;
             Assert.Equal(MenuKey.Truck_with_Trailer, vehicleInfo.MenuKey);
             Assert.Equal(vehicleService.MainVehicle.GetComponentInVehicle<NetworkIdentity>().netId, vehicleInfo.InstanceId);
