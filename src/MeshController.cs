@@ -188,7 +188,7 @@ public class MeshController : MonoBehaviour
         {
             for (int j = 0; j < Num_X; j++)
             {
-                vertices[i * Num_X + j] = new Vector3(j * Length_X, VertexArray[ini_X + j, ini_Y + i], i * Width_Y);
+                vertices[i * Num_X + j] = new Vector3(j * Length_X, VertexArray[ini_X + i, ini_Y + j], i * Width_Y);
                 uv2[i * Num_X + j] = new Vector2((float)j / (float)(Num_X - 1), (float)i / (float)(Num_Y - 1));
                 uv[i * Num_X + j] = new Vector2(((float)j / (1.0f * (Num_X - 1))), ((float)i / (1.0f * (Num_Y - 1))));
                 // Alpha carries how much the vertex has been dug; RGB stays zero.

@@ -618,6 +618,23 @@ namespace Simulator.Tests
             Assert.Equal(foot, zone.VertexArray[10, 2]);
         }
 
+        [Fact]
+        public void ATileIsBuiltOnTheHeightsItsUpdateReads()
+        {
+            var heights = new float[3, 3];
+            var modified = new VextexModification[3, 3];
+            heights[1, 0] = 5f;
+            var zone = new GameObject("Zone").AddComponent<DeformableMeshZone>();
+            var tile = new GameObject("Tile").AddComponent<MeshController>();
+            tile.Num_X = tile.Num_Y = 3;
+            tile.Length_X = tile.Width_Y = 1f;
+
+            tile.Initialize(ref heights, ref modified, 0, 0, zone);
+
+            Assert.Equal(5f, tile.vertices[1 * 3 + 0].y);
+            Assert.Equal(0f, tile.vertices[0 * 3 + 1].y);
+        }
+
         /// <summary>
         /// The truck carries a sand box with an unload zone checker (on its physics piece); a call
         /// zone of the scenery calls dumpers on lane 1.
