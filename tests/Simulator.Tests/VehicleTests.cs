@@ -83,7 +83,7 @@ namespace Simulator.Tests
 
             Assert.Equal("UserVehicle0", prototype.key);
             Assert.Null(database.GetById(prototype.id));
-            Assert.Equal(2, database.UserVehicles.Count);
+            Assert.Equal(3, database.UserVehicles.Count);
             Assert.Equal("UserVehicle0", database.GetMenuKeyFromId(prototype.id));
         }
 
@@ -98,7 +98,7 @@ namespace Simulator.Tests
             Assert.False(data.userVehicles.Duplicate(5));
 
             UserVehicle copy = data.userVehicles[1];
-            Assert.Equal(new[] { 1, 0, 5 }, data.userVehicles.GetIds());
+            Assert.Equal(new[] { 1, 0, 3, 5 }, data.userVehicles.GetIds());
             Assert.Equal("Truck with trailer0", copy.name);
             Assert.Equal(MenuKey.Truck_with_Trailer, copy.key);
             Assert.Equal(new[] { AllVehiclesId.Cargo_Trailer }, copy.trailersId);
