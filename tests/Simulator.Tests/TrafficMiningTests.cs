@@ -206,9 +206,10 @@ namespace Simulator.Tests
         /// <summary>
         /// The scene's first frame (its objects start), then the scene services in their order: the
         /// user vehicle (until ready), the spawn service, the traffic vehicle factory, the traffic
-        /// service, and the mining service when the product has it.
+        /// service, and the mining service when the product has it; beforeTraffic runs just before
+        /// the traffic service starts.
         /// </summary>
-        private static void Start(Scene scene)
+        private static void Start(Scene scene, Action beforeTraffic = null)
         {
             DiContainer container = scene.container;
             UnityPlayer.Frame();
@@ -221,6 +222,7 @@ namespace Simulator.Tests
             Frames(10, () => scene.vehicleService.IsServiceReady);
             container.Resolve<ISpawnService>().InitializeInScene(null);
             container.Resolve<ITrafficVehicleFactoryService>().InitializeInScene(null);
+            beforeTraffic?.Invoke();
             scene.traffic = container.Resolve<ITrafficService>();
             scene.traffic.InitializeInScene(null);
             container.TryResolve<IMiningOperationsService>()?.InitializeInScene(null);
@@ -287,6 +289,23 @@ namespace Simulator.Tests
                 Assert.NotEmpty(held);
                 Assert.Contains(scene.road.lanes[0].points, p => p.point == car.transform.position);
             }
+        }
+
+        [Fact]
+        public void ATrailerTurnedAgainstTheCabinKeepsItsTurnWhenTheTrafficServiceFitsItsCollider()
+        {
+            Scene scene = Install();
+            Transform trailer = null;
+            Quaternion turned = Quaternion.identity;
+            Start(scene, () =>
+            {
+                Transform cabin = scene.vehicleService.MainVehicle.GetComponentInVehicle<VehiclePhysics.VehicleBase>().transform;
+                trailer = scene.vehicleService.Trailers[0].GetComponentInVehicle<VPVehicleController>().transform;
+                turned = cabin.rotation * Quaternion.Euler(0f, 30f, 0f);
+                trailer.rotation = turned;
+            });
+
+            Assert.True(Quaternion.Angle(turned, trailer.rotation) < 0.01f);
         }
 
         /// <summary>

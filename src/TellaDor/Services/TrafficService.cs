@@ -1035,9 +1035,7 @@ namespace TellaDor.Services
                 Quaternion _oldtrailerRot = trailer.transform.rotation;
                 trailer.transform.rotation = Quaternion.identity;
                 encapsuleTrailer.AddChildBoundsCollider(trailer.gameObject, true);
-                // The trailer ends up set to the cabin's rotation, not back to its own earlier
-                // rotation.
-                trailer.transform.rotation = cabin.transform.rotation;
+                trailer.transform.rotation = _oldtrailerRot;
                 encapsuleTrailer.gameObject.transform.rotation = trailer.transform.rotation;
             }
 
