@@ -13,10 +13,6 @@ namespace VehicleDynamics
     /// </summary>
     public class Aids : MonoBehaviour, IAids, IVehiclePhysicsReliant
     {
-        private const float AxisScale = 10000f;
-        private const int InputThrottle = 1;
-        private const int InputBrake = 2;
-
         [SerializeField] private bool absActive = true;
         [SerializeField] private bool absEnabled = true;
         [SerializeField] private bool espActive;
@@ -112,17 +108,12 @@ namespace VehicleDynamics
 
         private bool WheelsLock()
         {
-            return vehicle != null && Pedal(InputBrake) >= slipInput && Mathf.Abs(Utils.SpeedInMeterPerSecond(vehicle)) > lockingSpeed;
+            return vehicle != null && Utils.InputAxis(vehicle, Utils.InputBrake) >= slipInput && Mathf.Abs(Utils.SpeedInMeterPerSecond(vehicle)) > lockingSpeed;
         }
 
         private bool WheelsSpin()
         {
-            return vehicle != null && Pedal(InputThrottle) >= slipInput && Mathf.Abs(Utils.SpeedInMeterPerSecond(vehicle)) < spinningSpeed;
-        }
-
-        private float Pedal(int id)
-        {
-            return vehicle.data.Get(Channel.Input, id) / AxisScale;
+            return vehicle != null && Utils.InputAxis(vehicle, Utils.InputThrottle) >= slipInput && Mathf.Abs(Utils.SpeedInMeterPerSecond(vehicle)) < spinningSpeed;
         }
     }
 }

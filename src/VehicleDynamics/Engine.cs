@@ -12,9 +12,6 @@ namespace VehicleDynamics
     /// </summary>
     public class Engine : MonoBehaviour, IEngine
     {
-        private const float ThrottleScale = 10000f;
-        private const int InputThrottle = 1;
-
         [SerializeField] private float idleRpm = 600f;
         [SerializeField] private float minRpm = 400f;
         [SerializeField] private float maxRpm = 2500f;
@@ -63,7 +60,7 @@ namespace VehicleDynamics
         /// </summary>
         public float Torque()
         {
-            return IsWorking() ? maxTorque * fuelRatio * vehicle.data.Get(Channel.Input, InputThrottle) / ThrottleScale : 0f;
+            return IsWorking() ? maxTorque * fuelRatio * Utils.InputAxis(vehicle, Utils.InputThrottle) : 0f;
         }
 
         public bool IsStalled()

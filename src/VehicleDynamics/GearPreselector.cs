@@ -11,9 +11,6 @@ namespace VehicleDynamics
     /// </summary>
     public class GearPreselector : MonoBehaviour, IGearPreselector, IVehicleReliant
     {
-        private const int InputClutch = 4;
-        private const float AxisScale = 10000f;
-
         [SerializeField] private float engageClutch = 0.5f;
 
         private VehicleBase vehicle;
@@ -64,7 +61,7 @@ namespace VehicleDynamics
 
         private void Update()
         {
-            if (hasPreselectedGear && vehicle != null && vehicle.data.Get(Channel.Input, InputClutch) / AxisScale >= engageClutch
+            if (hasPreselectedGear && vehicle != null && Utils.InputAxis(vehicle, Utils.InputClutch) >= engageClutch
                 && gearbox.SetManualGear(preselectedGear))
             {
                 ResetPreseletedGear();

@@ -28,8 +28,6 @@ namespace VehicleDynamics
 			}
 		}
 
-		private const int SteerInput = 0;
-
 		public WheelTurn frontWheel = new WheelTurn();
 		public WheelTurn rearWheel = new WheelTurn();
 		/// <summary>Speed (m/s) at which the wheels no longer turn.</summary>
@@ -59,7 +57,7 @@ namespace VehicleDynamics
 
 			float turn = frontWheel.cachedValue * LeanInput;
 			float steer = frontWheel.maxAngle > 0f ? turn / frontWheel.maxAngle : 0f;
-			vehicle.data.Set(Channel.Input, SteerInput, Mathf.RoundToInt(steer * 10000f));
+			vehicle.data.Set(Channel.Input, Utils.InputSteer, Utils.Float2ODBII(steer, Utils.InputAxisScale));
 
 			Transform bike = vehicle.transform;
 			BankAngle = -Mathf.DeltaAngle(0f, bike.eulerAngles.z) * Mathf.Deg2Rad;

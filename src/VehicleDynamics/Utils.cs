@@ -12,6 +12,10 @@ namespace VehicleDynamics
     {
         #region Data bus ids
         // Input channel
+        public const int InputSteer = 0;
+        public const int InputThrottle = 1;
+        public const int InputBrake = 2;
+        public const int InputClutch = 4;
         private const int InputKey = 9;
         // Vehicle channel
         private const int VehicleSpeed = 0;
@@ -21,6 +25,16 @@ namespace VehicleDynamics
         #endregion
 
         private const float DataBusScale = 1000f;
+        public const float InputAxisScale = 10000f;
+
+        /// <summary>
+        /// An axis of the input channel (pedals and steering, stored scaled by InputAxisScale), e.g.
+        /// 2500 reads 0.25.
+        /// </summary>
+        public static float InputAxis(VehicleBase vehicle, int id)
+        {
+            return vehicle.data.Get(Channel.Input, id) / InputAxisScale;
+        }
 
         /// <summary>
         /// Fuel the engine takes now, in g/s.

@@ -11,8 +11,6 @@ namespace VehicleDynamics
     /// </summary>
     public class VehicleInput : MonoBehaviour, IVehicleInput, IVehiclePhysicsReliant
     {
-        private const float AxisScale = 10000f;
-
         private VehicleBase vehicle;
         private float trailerBrake;
 
@@ -86,7 +84,7 @@ namespace VehicleDynamics
 
         private float Axis(int id)
         {
-            return vehicle.data.Get(Channel.Input, id) / AxisScale;
+            return Utils.InputAxis(vehicle, id);
         }
     }
 }

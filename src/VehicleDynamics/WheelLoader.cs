@@ -10,9 +10,6 @@ namespace VehicleDynamics
     /// </summary>
     public class WheelLoader : MonoBehaviour, IWheelLoader, IVehiclePhysicsReliant
     {
-        private const float AxisScale = 10000f;
-        private const int InputSteering = 0;
-
         [SerializeField] private float maxSteeringAngle = 40f;
         [SerializeField] private MachineryJoint boom = new MachineryJoint { minAngle = 30f, maxAngle = -50f };
         [SerializeField] private MachineryJoint bucket = new MachineryJoint { speed = 0.4f, minAngle = -45f, maxAngle = 60f };
@@ -38,7 +35,7 @@ namespace VehicleDynamics
         {
             get
             {
-                float steer = vehicle != null ? vehicle.data.Get(Channel.Input, InputSteering) / AxisScale : 0f;
+                float steer = vehicle != null ? Utils.InputAxis(vehicle, Utils.InputSteer) : 0f;
                 return Quaternion.Euler(0f, steer * maxSteeringAngle, 0f);
             }
         }
