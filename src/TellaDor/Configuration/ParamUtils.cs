@@ -12,6 +12,26 @@ namespace TellaDor.Configuration
     public static class ParamUtils
     {
         /// <summary>
+        /// A data base file of type T: plain XML in the editor; in a build it is decrypted first.
+        /// </summary>
+        public static T LoadDBFile<T>(string path)
+        {
+            var readerSettings = new XmlReaderSettings { XmlResolver = null };
+            XmlSerializer ser = new XmlSerializer(typeof(T));
+            if (UnityEngine.Application.isEditor)
+            {
+                using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
+                {
+                    return (T)ser.Deserialize(XmlReader.Create(fs, readerSettings));
+                }
+            }
+            using (StringReader sr = new StringReader(Encryption.ReadEncryptedFile_ToString(path)))
+            {
+                return (T)ser.Deserialize(XmlReader.Create(sr, readerSettings));
+            }
+        }
+
+        /// <summary>
         /// Parameters of the file by key; when a key appears twice the later entry wins.
         /// </summary>
         public static Dictionary<string, Param> LoadParamFile(string path, string rootTag)

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Xml;
 using System.Xml.Serialization;
 using TellaDor.Configuration;
-using UnityEngine;
 
 namespace TellaDor.ParameterDB
 {
@@ -37,24 +34,9 @@ namespace TellaDor.ParameterDB
             set { _parametersDictionary = value.GroupBy(p => p.key).ToDictionary(g => g.Key, g => g.Last()); }
         }
 
-        /// <summary>
-        /// In the editor the file is plain XML; in a build it is decrypted first.
-        /// </summary>
         public static FoscamConfigDB LoadConfigFile(string configFilePath)
         {
-            var readerSettings = new XmlReaderSettings { XmlResolver = null };
-            XmlSerializer ser = new XmlSerializer(typeof(FoscamConfigDB));
-            if (Application.isEditor)
-            {
-                using (FileStream fs = new FileStream(configFilePath, FileMode.Open, FileAccess.Read))
-                {
-                    return (FoscamConfigDB)ser.Deserialize(XmlReader.Create(fs, readerSettings));
-                }
-            }
-            using (StringReader sr = new StringReader(Encryption.ReadEncryptedFile_ToString(configFilePath)))
-            {
-                return (FoscamConfigDB)ser.Deserialize(XmlReader.Create(sr, readerSettings));
-            }
+            return ParamUtils.LoadDBFile<FoscamConfigDB>(configFilePath);
         }
     }
 }

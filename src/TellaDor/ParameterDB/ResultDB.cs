@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Xml;
 using System.Xml.Serialization;
 using TellaDor.Configuration;
-using UnityEngine;
 
 namespace TellaDor.ParameterDB
 {
@@ -24,24 +21,9 @@ namespace TellaDor.ParameterDB
             set { _parameters = value; }
         }
 
-        /// <summary>
-        /// In the editor the file is plain XML; in a build it is decrypted first.
-        /// </summary>
         public static ResultDB LoadConfigFile(string configFilePath)
         {
-            var readerSettings = new XmlReaderSettings { XmlResolver = null };
-            XmlSerializer ser = new XmlSerializer(typeof(ResultDB));
-            if (Application.isEditor)
-            {
-                using (FileStream fs = new FileStream(configFilePath, FileMode.Open, FileAccess.Read))
-                {
-                    return (ResultDB)ser.Deserialize(XmlReader.Create(fs, readerSettings));
-                }
-            }
-            using (StringReader sr = new StringReader(Encryption.ReadEncryptedFile_ToString(configFilePath)))
-            {
-                return (ResultDB)ser.Deserialize(XmlReader.Create(sr, readerSettings));
-            }
+            return ParamUtils.LoadDBFile<ResultDB>(configFilePath);
         }
     }
 }
