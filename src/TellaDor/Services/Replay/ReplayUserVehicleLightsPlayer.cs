@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
-using TellaDor.Services.Replay.DataTypes;
 using UnityEngine;
 
 namespace TellaDor.Services.Replay
@@ -8,11 +6,8 @@ namespace TellaDor.Services.Replay
     /// <summary>
     /// Switches the vehicle's lights on and off as recorded.
     /// </summary>
-    public class ReplayUserVehicleLightsPlayer : ReplayBasePlayer<ReplayMultipleBoolData>
+    public class ReplayUserVehicleLightsPlayer : ReplayFlagsPlayer<Light>
     {
-        List<Light> lights = new List<Light>();
-        int length;
-
         /// <summary>
         /// The lights of every kind, in the order recorder and player both use.
         /// </summary>
@@ -31,26 +26,12 @@ namespace TellaDor.Services.Replay
 
         public override void InitPlayer()
         {
-            lights = Lights(GetComponent<VehicleLightsDescriptor>());
+            parts = Lights(GetComponent<VehicleLightsDescriptor>());
         }
 
-        public override void LoadDefaultData(BinaryReader reader)
+        protected override void Switch(Light part, bool on)
         {
-            length = reader.ReadInt16();
-        }
-
-        protected override ReplayMultipleBoolData NewData()
-        {
-            return new ReplayMultipleBoolData(length);
-        }
-
-        public override void Play(int index)
-        {
-            ReplayMultipleBoolData data = RecordData.Get(index);
-            for (int i = 0; i < length && i < lights.Count; i++)
-            {
-                lights[i].enabled = data.Status[i];
-            }
+            part.enabled = on;
         }
     }
 }

@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using TellaDor.Services.Replay.DataTypes;
 using UnityEngine;
 
 namespace TellaDor.Services.Replay
@@ -8,12 +6,8 @@ namespace TellaDor.Services.Replay
     /// Records which of the vehicle's lights are on, over all its kinds of lights in order, when
     /// one of them changes.
     /// </summary>
-    public class ReplayUserVehicleLightsRecorder : ReplayBaseRecorder
+    public class ReplayUserVehicleLightsRecorder : ReplayFlagsRecorder<Light>
     {
-        List<Light> lights = new List<Light>();
-        ReplayMultipleBoolData status;
-        ReplayMultipleBoolData currentStatus;
-
         public override RecorderID ID
         {
             get { return RecorderID.USERVEHICLE_LIGHTS; }
@@ -21,29 +15,12 @@ namespace TellaDor.Services.Replay
 
         protected override void Init()
         {
-            lights = ReplayUserVehicleLightsPlayer.Lights(GetComponent<VehicleLightsDescriptor>());
+            parts = ReplayUserVehicleLightsPlayer.Lights(GetComponent<VehicleLightsDescriptor>());
         }
 
-        protected override void WriteDefaultData()
+        protected override bool IsOn(Light part)
         {
-            Writer.Write((short)lights.Count);
-        }
-
-        protected override void DoRecord()
-        {
-            status = currentStatus;
-            status.Write(Writer);
-        }
-
-        protected override bool HasToRecord()
-        {
-            List<bool> on = new List<bool>(lights.Count);
-            foreach (Light light in lights)
-            {
-                on.Add(light.enabled);
-            }
-            currentStatus = new ReplayMultipleBoolData(on);
-            return ObjectUtil.IsNull(status) || !currentStatus.Equals(status);
+            return part.enabled;
         }
 
         public override bool ShouldAddRecorder()

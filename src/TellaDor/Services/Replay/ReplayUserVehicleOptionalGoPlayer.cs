@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
-using TellaDor.Services.Replay.DataTypes;
 using UnityEngine;
 
 namespace TellaDor.Services.Replay
@@ -8,11 +6,8 @@ namespace TellaDor.Services.Replay
     /// <summary>
     /// Shows and hides the vehicle's optional parts as recorded.
     /// </summary>
-    public class ReplayUserVehicleOptionalGoPlayer : ReplayBasePlayer<ReplayMultipleBoolData>
+    public class ReplayUserVehicleOptionalGoPlayer : ReplayFlagsPlayer<GameObject>
     {
-        List<GameObject> optionalGameObjects = new List<GameObject>();
-        int length;
-
         /// <summary>
         /// The optional parts of every descriptor on the object, in the order recorder and player
         /// both use.
@@ -29,26 +24,12 @@ namespace TellaDor.Services.Replay
 
         public override void InitPlayer()
         {
-            optionalGameObjects = OptionalGameObjects(gameObject);
+            parts = OptionalGameObjects(gameObject);
         }
 
-        public override void LoadDefaultData(BinaryReader reader)
+        protected override void Switch(GameObject part, bool on)
         {
-            length = reader.ReadInt16();
-        }
-
-        protected override ReplayMultipleBoolData NewData()
-        {
-            return new ReplayMultipleBoolData(length);
-        }
-
-        public override void Play(int index)
-        {
-            ReplayMultipleBoolData data = RecordData.Get(index);
-            for (int i = 0; i < length && i < optionalGameObjects.Count; i++)
-            {
-                optionalGameObjects[i].SetActive(data.Status[i]);
-            }
+            part.SetActive(on);
         }
     }
 }

@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using TellaDor.Services.Replay.DataTypes;
 using UnityEngine;
 
 namespace TellaDor.Services.Replay
@@ -8,12 +6,8 @@ namespace TellaDor.Services.Replay
     /// Records which optional parts of the vehicle are shown, over all its optional parts'
     /// descriptors in order, when one of them changes.
     /// </summary>
-    public class ReplayUserVehicleOptionalGoRecorder : ReplayBaseRecorder
+    public class ReplayUserVehicleOptionalGoRecorder : ReplayFlagsRecorder<GameObject>
     {
-        List<GameObject> optionalGameObjects = new List<GameObject>();
-        ReplayMultipleBoolData status;
-        ReplayMultipleBoolData currentStatus;
-
         public override RecorderID ID
         {
             get { return RecorderID.USERVEHICLE_OPTIONALGO; }
@@ -21,29 +15,12 @@ namespace TellaDor.Services.Replay
 
         protected override void Init()
         {
-            optionalGameObjects = ReplayUserVehicleOptionalGoPlayer.OptionalGameObjects(gameObject);
+            parts = ReplayUserVehicleOptionalGoPlayer.OptionalGameObjects(gameObject);
         }
 
-        protected override void WriteDefaultData()
+        protected override bool IsOn(GameObject part)
         {
-            Writer.Write((short)optionalGameObjects.Count);
-        }
-
-        protected override void DoRecord()
-        {
-            status = currentStatus;
-            status.Write(Writer);
-        }
-
-        protected override bool HasToRecord()
-        {
-            List<bool> active = new List<bool>(optionalGameObjects.Count);
-            foreach (GameObject go in optionalGameObjects)
-            {
-                active.Add(go.activeInHierarchy);
-            }
-            currentStatus = new ReplayMultipleBoolData(active);
-            return ObjectUtil.IsNull(status) || !currentStatus.Equals(status);
+            return part.activeInHierarchy;
         }
 
         public override bool ShouldAddRecorder()
