@@ -18,6 +18,10 @@ public class DataBusInstaller : SMKMonoInstaller
 		{
 			Container.Bind<IDataBusService>().To<LiveDataBusService>().FromPrefab(dataBusService).AsSingle();
             Container.Bind<ISceneService>().To<LiveDataBusService>().FromPrefab(dataBusService).AsSingle();
+			// The telemetry reads the live bus and writes its trace file through the persistent
+			// service, closed when the scene ends.
+			Container.Bind(typeof(IPersistentService), typeof(System.IDisposable)).To<BasicPersistentService>().AsSingle();
+			Container.Bind(typeof(TellaDor.Services.Telemetry.ITelemetryService), typeof(ISceneService), typeof(ITickable)).To<TellaDor.Services.Telemetry.TelemetryService>().AsSingle();
 		}
 	}
 }

@@ -82,6 +82,7 @@ public class GlobalServicesInstaller : MonoInstaller
 		Container.Bind<List<Type>>().WithId("globalInitializationOrder").FromInstance(new List<Type>(GlobalInitializationOrder));
 
 		Container.DeclareSignal<ErrorGUIControlSignal>();
+		Container.DeclareSignal<ExitGUIControlSignal>();
 		Container.Bind<ReplayFileManager>().AsSingle();
 		Container.Bind<ReplayRegisteredAssetsManager>().AsSingle();
 		Container.Bind<RemoteFileManager>().AsSingle();

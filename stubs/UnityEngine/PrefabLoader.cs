@@ -27,6 +27,7 @@
 // It is created with its fields set, then gets Awake and OnEnable.
 //
 // A material, "<name>.mat":  <Material shader="Particles/Additive"/>  (its shader by name, no properties)
+// A render texture, "<name>.renderTexture":  <RenderTexture width="512" height="256"/>
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -71,6 +72,13 @@ namespace UnityEngine
         {
             XmlElement def = ReadRoot(file, "Material");
             return new Material(Shader.Find(def.GetAttribute("shader"))) { name = name };
+        }
+
+        internal static RenderTexture LoadRenderTexture(string file, string name)
+        {
+            XmlElement def = ReadRoot(file, "RenderTexture");
+            return new RenderTexture(int.Parse(def.GetAttribute("width"), CultureInfo.InvariantCulture),
+                int.Parse(def.GetAttribute("height"), CultureInfo.InvariantCulture), 24, default, default) { name = name };
         }
 
         internal static ScriptableObject LoadScriptableObject(string file, string name)

@@ -27,11 +27,14 @@ namespace Simulator.Tests
         private LoadComplete loadComplete;
         private readonly Dictionary<string, object> contextVariables = new Dictionary<string, object>();
         private readonly List<GameObject> spawned = new List<GameObject>();
-        private readonly string replayPath = Path.Combine(Path.GetTempPath(), "replay_" + Guid.NewGuid().ToString("N") + ".rep");
+        private readonly string session = Guid.NewGuid().ToString("N");
+        private readonly string replayPath;
 
         public ReplayTests()
         {
             UnityPlayer.Reset();
+            replayPath = Path.Combine(Path.GetTempPath(), "replay_" + session + ".rep");
+            contextVariables["SessionID"] = session;
             Application.dataPath = Path.Combine(AppContext.BaseDirectory, "Data");
             UnityPlayer.FrameDeltaTime = Time.fixedDeltaTime;
             // No product's scene order: the services' instance counts start empty, whatever a test before left.
@@ -43,7 +46,8 @@ namespace Simulator.Tests
             container.Bind<ReplayFileManager>().AsSingle();
             container.Bind<ReplayRegisteredAssetsManager>().AsSingle();
             container.Bind<IConfiguration>().FromInstance(Fake<IConfiguration>.With(
-                ("get_ExerciseTemplatesDB", a => new Dictionary<string, ExerciseTemplate> { { "T1", template } })));
+                ("get_ExerciseTemplatesDB", a => new Dictionary<string, ExerciseTemplate> { { "T1", template } }),
+                ("GetStrValue", a => (string)a[0] == "Configuration_TelemetryPath" ? Path.GetTempPath() : null)));
             container.Bind<IContextService>().FromInstance(Fake<IContextService>.With(
                 ("get_CurrentExerciseParameteres", a => new Dictionary<string, string> { { "SCENARIO", "City" }, { "VEHICLE_TYPE", "Truck" } }),
                 ("GetVariableValue", a => contextVariables.TryGetValue((string)a[0], out object value) ? value : null)));
@@ -76,7 +80,8 @@ namespace Simulator.Tests
 
         /// <summary>
         /// Records the fixed steps 0 to frames - 1 with a car of the scene; before each step
-        /// <paramref name="step"/> moves it (or spawns and destroys objects), then the file is saved.
+        /// <paramref name="step"/> moves it (or spawns and destroys objects); the exercise's end saves the file
+        /// in the telemetry folder under the session's id.
         /// </summary>
         private void Record(int frames, Action<int, GameObject> step, Action beforeStart = null)
         {
@@ -93,7 +98,6 @@ namespace Simulator.Tests
                 UnityPlayer.Frame();
             }
             recordService.OnExerciseEndInScene();
-            recordService.SaveReplayFile(replayPath);
             recordService.FinalizeInScene();
             loadComplete = null;
             spawned.Clear();

@@ -7,9 +7,10 @@ namespace TellaDor.Services
     /// <summary>
     /// Binds the cameras of a simulation scene: the camera settings and behaviours, the logic
     /// camera and precipitation templates with their factories, the camera system, the pivots, the
-    /// weather effect handlers, the PI/PO camera service and the mirrors' frame-rate service.
+    /// weather effect handlers, the PI/PO camera service (the replay's in replay mode), the
+    /// mirrors' frame-rate service, the rear-view service and a camera of each mirror.
     /// </summary>
-    public class AWSCameraInstaller : MonoInstaller
+    public class AWSCameraInstaller : SMKMonoInstaller
     {
         public LogicCameraSetting[] cameraSettings;
         public AbstractCameraBehaviourData[] cameraBehaviours;
@@ -20,6 +21,7 @@ namespace TellaDor.Services
         public GameObject effectsCameraTemplate;
         public GameObject globalCameraTemplate;
         public EnvironmentEffectsRoot environmentEffectsRootTemplate;
+        public GameObject rearviewCameraTemplate;
         public string rainShader;
 
         public override void InstallBindings()
@@ -45,8 +47,11 @@ namespace TellaDor.Services
             Container.Bind<ICameraEffectHandler>().To<HailEffectHandler>().AsSingle();
             Container.Bind<ICameraEffectHandler>().To<SnowEffectHandler>().AsSingle();
 
-            Container.Bind(typeof(IAWSCameraService), typeof(IAWSPIPOCameraService), typeof(ISceneService)).To<AWSPIPOCameraService>().FromNewComponentOnNewGameObject().AsSingle();
+            System.Type cameraService = SimMode != null && SimMode.IsReplayMode() ? typeof(AWSReplayCameraService) : typeof(AWSPIPOCameraService);
+            Container.Bind(typeof(IAWSCameraService), typeof(IAWSPIPOCameraService), typeof(ISceneService)).To(cameraService).FromNewComponentOnNewGameObject().AsSingle();
             Container.Bind(typeof(IFrameRateService), typeof(ISceneService)).To<FrameRateService>().FromNewComponentOnNewGameObject().AsSingle();
+            Container.Bind(typeof(IRearviewService), typeof(ISceneService), typeof(ITickable), typeof(System.IDisposable)).To<RearviewService>().AsSingle();
+            Container.Bind<RearviewCameras>().FromComponentInNewPrefab(rearviewCameraTemplate).AsTransient();
         }
     }
 }

@@ -44,6 +44,9 @@ namespace TellaDor.Services {
         [Inject]
         private IVehicleWiperManager wiperManager;
 
+        [Inject]
+        private List<Audio.Managers.ISceneAudioManager> sceneAudioManagers;
+
 		private List<AudioDescriptor> Descriptors;
 		
 		private List<VehicleAudioManager> AudioManagers;
@@ -189,6 +192,11 @@ namespace TellaDor.Services {
 			foreach(var audiomanager in AudioManagers)
 			{
             }
+			// The scene's audio managers subscribe to what they sound once the scene is complete.
+			foreach (var sceneAudioManager in sceneAudioManagers)
+			{
+				sceneAudioManager.Init();
+			}
         }
 
 
@@ -208,6 +216,10 @@ namespace TellaDor.Services {
 			MotorManager.Release();
 			CabinManager.Release();
 			WheelManager.Release();
+			foreach (var sceneAudioManager in sceneAudioManagers)
+			{
+				sceneAudioManager.Finish();
+			}
 		}
 
         /// <inheritdoc />

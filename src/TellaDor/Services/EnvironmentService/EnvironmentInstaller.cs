@@ -7,7 +7,7 @@ namespace TellaDor.Services.EnvironmentService
     /// <summary>
     /// Binds the environment of a simulation scene: the prefabs of its components, the components,
     /// one modifier manager per TModifiers value in enum order (the service indexes the list by the
-    /// enum value) and the environment service from its prefab.
+    /// enum value), the environment service and the ground's service from their prefabs.
     /// </summary>
     public class EnvironmentInstaller : MonoInstaller
     {
@@ -29,6 +29,11 @@ namespace TellaDor.Services.EnvironmentService
 
         public GameObject environmentService;
 
+        /// <summary>
+        /// The ground's service with the scene's ground materials.
+        /// </summary>
+        public GameObject physicEnvironmentService;
+
         public override void InstallBindings()
         {
             Container.BindInstance(settings);
@@ -41,6 +46,7 @@ namespace TellaDor.Services.EnvironmentService
 
             Container.Bind<IEnvironmentService>().To<EnvironmentService>().FromPrefab(environmentService).AsSingle();
             Container.Bind<ISceneService>().To<EnvironmentService>().FromPrefab(environmentService).AsSingle();
+            Container.Bind(typeof(IPhysicEnvironmentService), typeof(ISceneService)).To<PhysicEnvironmentService>().FromPrefab(physicEnvironmentService).AsSingle();
         }
 
         /// <summary>

@@ -15,7 +15,9 @@ namespace TellaDor.Services.Replay
     /// SaveReplayFile writes the file: the top information, then the recording step as a float,
     /// the last index as an int, each object (its replay id and instance id, each recorder that
     /// recorded something as its id, its data's length and its data, then END_GAMEOBJECT), and the
-    /// "@EF" mark.
+    /// "@EF" mark. At the end of the exercise the recording is saved in the telemetry folder as
+    /// replay_&lt;session id&gt;.rep (the recording's start time when no session was opened), where
+    /// the remote replay list finds it.
     /// </summary>
     public class RecordSceneService : MonoService, IRecordService
     {
@@ -28,6 +30,8 @@ namespace TellaDor.Services.Replay
         [Inject] private IContextService context;
 
         [Inject] private ReplayFileManager replayFile;
+
+        [Inject] private Configuration.IConfiguration configuration;
 
         [Inject] private DiContainer container;
 
@@ -88,7 +92,14 @@ namespace TellaDor.Services.Replay
 
         public void OnExerciseEndInScene()
         {
-            StopRecord();
+            if (!isRecording)
+                return;
+
+            string session = context.GetVariableValue<string>(ContextParamKeys.PARAM_SOCRATES_SESSIONID);
+            if (string.IsNullOrEmpty(session))
+                session = recordStart.ToString("yyyyMMddHHmmssffff", CultureInfo.InvariantCulture);
+            SaveReplayFile(Path.Combine(configuration.GetStrValue("Configuration_TelemetryPath"),
+                RemoteFile.RemoteFileConstants.REPLAY_FILE_BASE + session + ".rep"));
         }
 
         public void FinalizeInScene()
