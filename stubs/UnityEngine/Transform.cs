@@ -21,25 +21,32 @@ namespace UnityEngine
 
         protected Transform() { }
 
+        /// <summary>Set by a change of this transform or of a parent, whose move moves it too.</summary>
         public bool hasChanged { get; set; } = true;
+
+        private void MarkChanged()
+        {
+            hasChanged = true;
+            foreach (Transform child in m_Children) child.MarkChanged();
+        }
 
         #region Local values
         public Vector3 localPosition
         {
             get => m_LocalPosition;
-            set { m_LocalPosition = value; hasChanged = true; }
+            set { m_LocalPosition = value; MarkChanged(); }
         }
 
         public Quaternion localRotation
         {
             get => m_LocalRotation;
-            set { m_LocalRotation = Quaternion.Normalize(value); hasChanged = true; }
+            set { m_LocalRotation = Quaternion.Normalize(value); MarkChanged(); }
         }
 
         public Vector3 localScale
         {
             get => m_LocalScale;
-            set { m_LocalScale = value; hasChanged = true; }
+            set { m_LocalScale = value; MarkChanged(); }
         }
 
         public Vector3 localEulerAngles
@@ -247,7 +254,7 @@ namespace UnityEngine
                 Vector3 ps = parent == null ? Vector3.one : parent.lossyScale;
                 localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             }
-            hasChanged = true;
+            MarkChanged();
             bool nowActive = gameObject.activeInHierarchy;
             if (wasActive != nowActive) Lifecycle.OnHierarchyActiveChanged(gameObject, nowActive);
         }

@@ -150,6 +150,52 @@ namespace Simulator.Tests
 
         #endregion
 
+        #region The simulation scene's cameras and mirrors (J18)
+
+        /// <summary>
+        /// The trainee's simulation scene: in the product's order the cameras start once the truck
+        /// is ready, then the environment, the mirrors and their frame rate. The truck's mirror
+        /// pivots hang from it in their order, each camera rendering into the truck's texture of its
+        /// name with the configuration's field of view; the frame-rate service renders a mirror while
+        /// the main camera sees its glass; a side's switch reaches that side's glass only.
+        /// </summary>
+        [Fact]
+        public void TheScenesMirrorsRenderIntoTheTrucksTexturesWhileTheMainCameraSeesThem()
+        {
+            SimulationScene scene = SimulationScene.Load();
+            DiContainer container = scene.container;
+            Assert.True(scene.loaded);
+            var truck = (TellaDor.Vehicles.BaseUserVehicle)container.Resolve<IVehicleService>().MainVehicle;
+            var rearview = (RearviewService)container.Resolve<IRearviewService>();
+            VehicleRearviewsDescriptor glass = truck.GetComponentInVehicle<VehicleRearviewsDescriptor>();
+
+            Assert.Equal(new[] { "RearviewLeft", "RearviewRight" }, rearview.Rearviews.Select(mirror => mirror.name));
+            List<Camera> mirrors = rearview.Rearviews.Select(mirror => mirror.RearviewCamera.GetComponent<Camera>()).ToList();
+            foreach (RearviewDescriptor mirror in rearview.Rearviews)
+            {
+                Camera camera = mirror.RearviewCamera.GetComponent<Camera>();
+                Assert.True(mirror.transform.IsChildOf(truck.transform));
+                Assert.Same(glass.rearviews.Single(texture => texture.name == mirror.name), camera.targetTexture);
+                Assert.Equal(25f, camera.fieldOfView);
+                Assert.Equal(mirror.name.Replace("Rearview", "Mirror"), mirror.rearviewRenderer.name);
+            }
+
+            Camera main = container.Resolve<IAWSCameraService>().MainLogicCamera.EnvironmentCameras[0];
+            main.transform.position = truck.transform.position - 20f * Vector3.forward;
+            main.transform.rotation = Quaternion.identity;
+            UnityPlayer.Frame();
+            Assert.All(mirrors, camera => Assert.True(camera.enabled));
+            main.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+            UnityPlayer.Frame();
+            Assert.All(mirrors, camera => Assert.False(camera.enabled));
+
+            rearview.SwitchLeftRearviews(false);
+            Assert.Equal(1f, glass.rearviewsRenderers[0].sharedMaterial.GetFloat("_State"));
+            Assert.Equal(0f, glass.rearviewsRenderers[1].sharedMaterial.GetFloat("_State"));
+        }
+
+        #endregion
+
         #region Environment (J17)
 
         /// <summary>

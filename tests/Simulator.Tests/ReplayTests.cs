@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using TellaDor;
 using TellaDor.Configuration;
 using TellaDor.HUD;
 using TellaDor.Services;
 using TellaDor.Services.Orchestrator.Plugins;
 using TellaDor.Services.Replay;
+using TellaDor.SimulatorModes;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -130,6 +132,59 @@ namespace Simulator.Tests
             replayService.InitializeInScene(exercise);
             UnityPlayer.Frame();
             return replayService;
+        }
+
+        /// <summary>
+        /// The trainee's simulation scene records while the exercise runs (its record service in the
+        /// product's order) and, at the exercise's end, saves the replay in the telemetry folder
+        /// under the session; the instructor's replay scene, in its product's replay order, opens
+        /// that file, spawns the recorded truck from its replay asset (registered as the bundle
+        /// manager registers a bundle's replay assets), puts the replay cameras on its driving pivot
+        /// and takes its mirrors, and plays the truck's way back.
+        /// </summary>
+        [Fact]
+        public void TheTraineesSceneRecordsTheExerciseAndTheInstructorsReplaySceneShowsIt()
+        {
+            SimulationScene trainee = SimulationScene.Load();
+            Assert.True(trainee.loaded);
+            trainee.contextVariables["SessionID"] = session;
+            var truck = (TellaDor.Vehicles.BaseUserVehicle)trainee.container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle;
+            Vector3 start = truck.transform.position;
+            Vector3 modelStart = truck.Model3D.transform.position;
+            for (int index = 0; index < 40; index++)
+            {
+                truck.transform.position = start + index * Vector3.forward;
+                UnityPlayer.Frame();
+            }
+            Vector3 modelEnd = truck.Model3D.transform.position;
+            UnityPlayer.Run(20);
+            trainee.EndExercise();
+            string replay = Path.Combine(trainee.telemetryFolder, "replay_" + session + ".rep");
+            Assert.True(File.Exists(replay));
+
+            SimulationScene instructor = SimulationScene.Load("STPI", Mode.Replay, scene =>
+            {
+                scene.contextVariables["ReplayFilePath"] = replay;
+                foreach (string asset in new[] { "Vehicles/TruckModel", "Vehicles/TruckRearviews", "Vehicles/CargoTrailerModel", "Replay/Car", "ReplayServices" })
+                    scene.container.Resolve<ReplayRegisteredAssetsManager>().RegisterRuntimeGameObject(Resources.Load<GameObject>(asset));
+            });
+            Assert.Empty(instructor.errors);
+            Assert.True(instructor.loaded);
+            var replayService = instructor.container.Resolve<ISceneReplayService>();
+            Assert.Equal("Cityland", replayService.CurrentReplayHeader.Scenery);
+            GameObject replayed = UnityEngine.Object.FindObjectsOfType<ReplayIdentity>().Single(identity => identity.ReplayId == "truck").gameObject;
+            var cameras = (AWSReplayCameraService)instructor.container.Resolve<IAWSPIPOCameraService>();
+            UnityPlayer.Frame();
+            Assert.Equal(replayed.transform.Find("Driving").position, cameras.PILogicCamera.CameraGameObject.transform.position);
+            Assert.Equal(2, ((RearviewService)instructor.container.Resolve<IRearviewService>()).Rearviews.Count);
+
+            replayService.StartReplay(0f);
+            UnityPlayer.Run(10);
+            Vector3 shown = replayed.transform.position;
+            Assert.Equal(modelStart.x, shown.x, 3);
+            Assert.InRange(shown.z, modelStart.z + 1f, modelEnd.z - 1f);
+            UnityPlayer.Run(80);
+            Assert.True(Vector3.Distance(modelEnd, replayed.transform.position) < 1e-3f, modelEnd + " " + replayed.transform.position);
         }
 
         [Fact]

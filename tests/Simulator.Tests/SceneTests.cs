@@ -304,6 +304,29 @@ namespace Simulator.Tests
             return EventNames.FirstOrDefault(n => AkSoundEngine.GetIDFromString(n) == id) ?? id.ToString();
         }
 
+        /// <summary>
+        /// The trainee's simulation scene: the vehicle audio service, in the product's order after
+        /// the environment and the ground, puts the bundles' audio pieces in the truck's sounds;
+        /// once the scene has loaded, the scene's audio managers listen (the blinkers' sound
+        /// follows the bus's indicator on the truck) until the scene ends, which stops their sounds.
+        /// </summary>
+        [Fact]
+        public void OnceTheSceneHasLoadedItsAudioManagersSoundUntilTheSceneEnds()
+        {
+            SimulationScene scene = SimulationScene.Load();
+            Assert.True(scene.loaded);
+            var truck = (TellaDor.Vehicles.BaseUserVehicle)scene.container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle;
+            Assert.True(scene.container.Resolve<IVehicleAudioService>().IsServiceReady);
+            Assert.NotNull(truck.GetComponentInChildren<MotorAudio>(true));
+            Assert.NotNull(truck.GetComponentInChildren<CabinAudio>(true));
+
+            scene.container.Resolve<IDataBusService>().Write(DataBusKey.LeftBlinkerLights, true);
+            Assert.Equal(new[] { "Indicadores_On" }, Playing(truck.Model3D));
+
+            scene.EndExercise();
+            Assert.Empty(Playing(truck.Model3D));
+        }
+
         [Fact]
         public void TheMotorsRunningSoundIsPostedWithTheRpmGameParameterOnItsAudioPiece()
         {

@@ -36,9 +36,11 @@ namespace Simulator.Tests
 
         /// <summary>
         /// A scene whose context runs the data bus installer with the data folder's prefab, for a
-        /// product of the data folder in a simulator mode.
+        /// product of the data folder in a simulator mode, over what the rest of the scene gives its
+        /// telemetry: the main vehicle's catalogue entry, the global telemetry service and a
+        /// telemetry folder of its own.
         /// </summary>
-        private static DiContainer InstallDataBus(string product, Mode mode)
+        private static DiContainer InstallDataBus(string product, Mode mode, VehicleDatabase.UserVehicleHelper vehicle = null)
         {
             UnityPlayer.Reset();
             Application.dataPath = BootScene.FindDataPath();
@@ -46,16 +48,25 @@ namespace Simulator.Tests
             ProductModelFromFile model = ProductModelFromFile.Load(product, "ES");
             IProductModel productModel = GuiServiceTests.Fake<IProductModel>.With(("get_IsPI", a => model.IsPI),
                 ("get_SceneInitializationOrder", a => new List<Type> { typeof(IDataBusService) }));
-            SMKMonoInstaller.Configuration = GuiServiceTests.Fake<IConfiguration>.With(("get_ProductModel", a => productModel));
+            string folder = Path.Combine(Path.GetTempPath(), "telemetry-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            SMKMonoInstaller.Configuration = GuiServiceTests.Fake<IConfiguration>.With(("get_ProductModel", a => productModel), ("GetStrValue", a => folder));
             SMKMonoInstaller.SimMode = new SimulatorModes { Mode = mode };
             ProjectContext.Instance.Container.Bind<ServiceHelper>().AsSingle();
 
             GameObject root = new GameObject("Scene");
             root.SetActive(false);
+            var start = root.AddComponent<SceneTests.StartInstaller>();
+            start.bind = c =>
+            {
+                c.Bind<IConfiguration>().FromInstance(SMKMonoInstaller.Configuration);
+                c.Bind<VehicleDynamics.IVehicleService>().FromInstance(GuiServiceTests.Fake<VehicleDynamics.IVehicleService>.With(("get_StaticInfo", a => vehicle)));
+                c.Bind<IGlobalTelemetryService>().To<GlobalTelemetryService>().AsSingle();
+            };
             DataBusInstaller installer = root.AddComponent<DataBusInstaller>();
             installer.dataBusService = Resources.Load<GameObject>("DataBusService");
             SceneContext context = root.AddComponent<SceneContext>();
-            context.Installers = new MonoInstaller[] { installer };
+            context.Installers = new MonoInstaller[] { start, installer };
             root.SetActive(true);
             return context.Container;
         }
@@ -76,7 +87,7 @@ namespace Simulator.Tests
 
             IDataBusService bus = container.Resolve<IDataBusService>();
             Assert.IsType<LiveDataBusService>(bus);
-            Assert.Same(bus, container.ResolveAll<ISceneService>().Single());
+            Assert.Same(bus, container.ResolveAll<ISceneService>().OfType<IDataBusService>().Single());
             UnityPlayer.Frame();
             Assert.Single(UnityEngine.Object.FindObjectsOfType<LiveDataBusService>());
             bus.InitializeInScene(null);
@@ -98,6 +109,7 @@ namespace Simulator.Tests
         /// </summary>
         private static VehicleDatabase.UserVehicleHelper Truck()
         {
+            Application.dataPath = BootScene.FindDataPath();
             DiContainer database = new DiContainer();
             database.Bind<IVehicleDatabaseService>().To<VehicleDatabaseService>().FromPrefabResource("VehicleDatabase").AsSingle();
             IVehicleDatabaseService vehicles = database.Resolve<IVehicleDatabaseService>();
@@ -106,60 +118,51 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The scene's telemetry service over the bus for the main vehicle, writing through the
-        /// persistent service into a folder of its own, read through the global telemetry service.
+        /// The trace file of the scene's persistent service, closed with the scene, read and its
+        /// folder removed.
         /// </summary>
-        private static (ITelemetryService telemetry, GlobalTelemetryService global, DiContainer container, string folder) Telemetry(IDataBusService bus, VehicleDatabase.UserVehicleHelper vehicle)
+        private static string[][] TelemetryFile(DiContainer container)
         {
-            string folder = Path.Combine(Path.GetTempPath(), "telemetry-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            DiContainer container = new DiContainer();
-            container.Bind<IDataBusService>().FromInstance(bus);
-            container.Bind<IConfiguration>().FromInstance(GuiServiceTests.Fake<IConfiguration>.With(("GetStrValue", a => folder)));
-            container.Bind<IPersistentService>().To<BasicPersistentService>().AsSingle();
-            container.Bind<VehicleDynamics.IVehicleService>().FromInstance(GuiServiceTests.Fake<VehicleDynamics.IVehicleService>.With(("get_StaticInfo", a => vehicle)));
-            GlobalTelemetryService global = new GlobalTelemetryService();
-            container.Bind<IGlobalTelemetryService>().FromInstance(global);
-            container.Bind(typeof(ITelemetryService), typeof(ITickable)).To<TelemetryService>().AsSingle();
-            return (container.Resolve<ITelemetryService>(), global, container, folder);
-        }
-
-        private static string[][] TelemetryFile(DiContainer container, string folder)
-        {
-            container.Resolve<IPersistentService>().Dispose();
+            string folder = container.Resolve<IConfiguration>().GetStrValue("Configuration_TelemetryPath");
+            UnityEngine.Object.Destroy(UnityEngine.Object.FindObjectOfType<SceneContext>().gameObject);
+            UnityPlayer.Frame();
             string[][] lines = File.ReadAllLines(Directory.GetFiles(folder, "Telemetry_*.txt").Single()).Select(line => line.Split(';')).ToArray();
             Directory.Delete(folder, true);
             return lines;
         }
 
+        /// <summary>
+        /// The trainee's simulation scene: its telemetry, started in the product's order after the
+        /// data bus and the user vehicle, writes the trace file's header and then a line each frame,
+        /// and is the global telemetry's scene service until the exercise ends.
+        /// </summary>
         [Fact]
         public void AValueOnTheLiveBusReachesTheTelemetryFileAndTheGlobalTelemetry()
         {
-            IDataBusService bus = LiveBus();
-            var (telemetry, global, container, folder) = Telemetry(bus, Truck());
+            SimulationScene scene = SimulationScene.Load();
+            IDataBusService bus = scene.container.Resolve<IDataBusService>();
+            Assert.True(scene.loaded);
+            Assert.True(scene.globalTelemetry.AmSubscribedToService());
 
-            telemetry.InitializeInScene(null);
             bus.Write(DataBusKey.Velocity, 42.5f);
             bus.Write(DataBusKey.HandBrake, true);
-            container.Resolve<ITickable>().Tick();
+            UnityPlayer.Frame();
 
-            Assert.Equal(42.5f, global.GetValue(TelemetryId.Velocity));
-            Assert.Equal(1f, global.GetValue(TelemetryId.HandBrake));
-            string[][] lines = TelemetryFile(container, folder);
+            Assert.Equal(42.5f, scene.globalTelemetry.GetValue(TelemetryId.Velocity));
+            Assert.Equal(1f, scene.globalTelemetry.GetValue(TelemetryId.HandBrake));
+            scene.EndExercise();
+            Assert.False(scene.globalTelemetry.AmSubscribedToService());
+            string[][] lines = TelemetryFile(scene.container);
             string[] header = lines[0];
-            Assert.Equal(2, lines.Length);
-            Assert.Equal(header.Length, lines[1].Length);
-            Assert.Equal("42,5", lines[1][Array.IndexOf(header, "Speed")]);
-            Assert.Equal("1", lines[1][Array.IndexOf(header, "HandBrake")]);
-
-            telemetry.OnExerciseEndInScene();
-            Assert.False(global.AmSubscribedToService());
+            string[] last = lines[lines.Length - 1];
+            Assert.Equal(header.Length, last.Length);
+            Assert.Equal("42,5", last[Array.IndexOf(header, "Speed")]);
+            Assert.Equal("1", last[Array.IndexOf(header, "HandBrake")]);
         }
 
         [Fact]
         public void TheVehiclesTelemetryFilterLeavesItsColumnsOutOfTheFileAndTheReads()
         {
-            IDataBusService bus = LiveBus();
             VehicleDatabase.UserVehicleHelper truck = Truck();
             TelemetryFilter filter = ScriptableObject.CreateInstance<TelemetryFilter>();
             filter.idsToAvoid = new List<int> { TelemetryId.Velocity.Id };
@@ -169,16 +172,20 @@ namespace Simulator.Tests
                 VarType = VehicleDatabase.DataModel.VariableDefinition.VariableType.Object
             };
             truck.UserVehicle.values.Write(telemetryFilter, filter);
-            var (telemetry, global, container, folder) = Telemetry(bus, truck);
+            DiContainer container = InstallDataBus("ST", Mode.Simulation, truck);
+            IDataBusService bus = container.Resolve<IDataBusService>();
+            IGlobalTelemetryService global = container.Resolve<IGlobalTelemetryService>();
+            UnityPlayer.Frame();
+            bus.InitializeInScene(null);
 
-            telemetry.InitializeInScene(null);
+            container.Resolve<ITelemetryService>().InitializeInScene(null);
             bus.Write(DataBusKey.Velocity, 42.5f);
-            container.Resolve<ITickable>().Tick();
+            UnityPlayer.Frame();
 
             float value;
             Assert.False(global.TryGetValue(TelemetryId.Velocity, out value));
             Assert.True(global.TryGetValue(TelemetryId.HandBrake, out value));
-            Assert.DoesNotContain("Speed", TelemetryFile(container, folder)[0]);
+            Assert.DoesNotContain("Speed", TelemetryFile(container)[0]);
         }
 
         [Fact]
