@@ -2,7 +2,8 @@
 // plain state, empty unless set through the stand-in setters below (a test or the start feeds it).
 // As in Unity, input is sampled once per frame: a key/button/mouse-button change made during frame N
 // (or before the first frame) is seen from frame N+1 on, and GetXDown/GetXUp are true during that one
-// frame only. Axis values and the mouse position are read back at once.
+// frame only; so is text typed during frame N (inputString in frame N+1). Axis values and the mouse position
+// are read back at once.
 using System;
 using System.Collections.Generic;
 
@@ -50,6 +51,8 @@ namespace UnityEngine
         private static readonly Dictionary<string, ButtonState> s_Buttons = new Dictionary<string, ButtonState>();
         private static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
         private static Vector3 s_MousePosition;
+        private static string s_Typed = "";
+        private static int s_TypedFrame = -1;
 
         static Input()
         {
@@ -77,6 +80,9 @@ namespace UnityEngine
 
         public static Vector3 mousePosition => s_MousePosition;
 
+        /// <summary>The characters typed this frame ('\b' a backspace, '\n' a return).</summary>
+        public static string inputString => Time.frameCount == s_TypedFrame ? s_Typed : "";
+
         #region Stand-in only (not Unity API): setting the input state
         /// <summary>Presses (true) or releases (false) a key; mouse buttons are KeyCode.Mouse0.. or SetMouseButton.</summary>
         public static void SetKey(KeyCode key, bool pressed) => Write(s_Keys, key, pressed);
@@ -84,6 +90,14 @@ namespace UnityEngine
         public static void SetMouseButton(int button, bool pressed) => SetKey(KeyCode.Mouse0 + button, pressed);
 
         public static void SetMousePosition(Vector3 position) => s_MousePosition = position;
+
+        /// <summary>Types text (read as inputString in the next frame; several calls in one frame add up).</summary>
+        public static void TypeText(string text)
+        {
+            if (s_TypedFrame != Time.frameCount + 1) s_Typed = "";
+            s_Typed += text;
+            s_TypedFrame = Time.frameCount + 1;
+        }
 
         /// <summary>Presses or releases a named virtual button (e.g. "Submit", "Cancel").</summary>
         public static void SetButton(string buttonName, bool pressed) => Write(s_Buttons, buttonName, pressed);
@@ -98,6 +112,8 @@ namespace UnityEngine
             s_Buttons.Clear();
             s_Axes.Clear();
             s_MousePosition = Vector3.zero;
+            s_Typed = "";
+            s_TypedFrame = -1;
         }
         #endregion
     }

@@ -13,9 +13,9 @@ namespace UnityEngine
         private const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         private static readonly Dictionary<Type, ScriptInfo> s_Cache = new Dictionary<Type, ScriptInfo>();
 
-        internal MethodInfo Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnDisable, OnDestroy, OnApplicationQuit;
+        internal MethodInfo Awake, OnEnable, Start, Update, FixedUpdate, LateUpdate, OnDisable, OnDestroy, OnApplicationQuit, OnGUI;
         internal int Order;
-        /// <summary>Takes part in the frame loop (Start, the updates or OnApplicationQuit).</summary>
+        /// <summary>Takes part in the frame loop (Start, the updates, OnGUI or OnApplicationQuit).</summary>
         internal bool IsScript;
 
         internal static ScriptInfo Get(Type type)
@@ -34,8 +34,9 @@ namespace UnityEngine
                     OnDisable = Find(type, "OnDisable"),
                     OnDestroy = Find(type, "OnDestroy"),
                     OnApplicationQuit = Find(type, "OnApplicationQuit"),
+                    OnGUI = Find(type, "OnGUI"),
                 };
-                info.IsScript = info.Start != null || info.Update != null || info.FixedUpdate != null || info.LateUpdate != null || info.OnApplicationQuit != null;
+                info.IsScript = info.Start != null || info.Update != null || info.FixedUpdate != null || info.LateUpdate != null || info.OnApplicationQuit != null || info.OnGUI != null;
                 var order = (DefaultExecutionOrder)Attribute.GetCustomAttribute(type, typeof(DefaultExecutionOrder), true);
                 info.Order = order?.order ?? 0;
                 s_Cache[type] = info;

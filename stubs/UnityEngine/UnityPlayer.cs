@@ -2,7 +2,8 @@
 // call. A frame: advance Time; pending scene loads; Start; fixed steps (FixedUpdate, then
 // WaitForFixedUpdate coroutines) while fixed time lags behind; Start for late-enabled scripts; BeforeUpdate
 // hook; Update;
-// Invoke calls; coroutines (null, WaitForSeconds, waits); LateUpdate; WaitForEndOfFrame coroutines;
+// Invoke calls; coroutines (null, WaitForSeconds, waits); LateUpdate; the GUI (OnGUI for each of the frame's
+// input events and Repaint, each after a Layout pass; IMGUI.cs); WaitForEndOfFrame coroutines;
 // OnApplicationQuit when Quit was called; pending Destroy calls.
 using System;
 
@@ -57,6 +58,7 @@ namespace UnityEngine
             Invoker.Run();
             CoroutineScheduler.RunFrame();
             Lifecycle.RunUpdate(i => i.LateUpdate);
+            GUIEngine.RunFrame();
             CoroutineScheduler.RunEndOfFrame();
             if (Application.s_QuitRequested && !s_QuitHandled)
             {
@@ -80,13 +82,14 @@ namespace UnityEngine
         }
 
         /// <summary>Destroys every object (OnDisable/OnDestroy run) and clears the engine's registries, Time,
-        /// scenes, resources, PlayerPrefs and the quit flag, so a test starts clean. Application.dataPath is kept.</summary>
+        /// the GUI's windows and focus, scenes, resources, PlayerPrefs and the quit flag, so a test starts clean. Application.dataPath is kept.</summary>
         public static void Reset()
         {
             Lifecycle.DestroyEverything();
             Lifecycle.Reset();
             CoroutineScheduler.Reset();
             Invoker.Reset();
+            GUIEngine.Reset();
             Object.ResetRegistry();
             s_FrameDeltaTime = 1f / 60f;
             Time.Reset();

@@ -5,8 +5,6 @@ using System.IO;
 using TellaDor.Services.AssetBundleSystem;
 using System.Linq;
 using TellaDor.Services.Audio;
-using FENVENIA.FileManager;
-using FENVENIA.PerformanceDebugger.Windows;
 using TellaDor.Services.Orchestrator;
 using TellaDor;
 using TellaDor.Configuration;
@@ -23,8 +21,7 @@ namespace Simulator.Tests
 {
     /// <summary>
     /// The simulation scene's orchestration (J7): the orchestrator installer in the scene's
-    /// context, started by OrchestratorHelper once the global services are ready; the performance
-    /// debugger's windows and their files (J27).
+    /// context, started by OrchestratorHelper once the global services are ready.
     /// </summary>
     [Collection("Unity")]
     public class SceneTests
@@ -537,64 +534,6 @@ namespace Simulator.Tests
             Assert.Equal(2111, failed);
             Assert.Equal(new[] { "21_11" }, errors);
             Assert.False(service.IsServiceReady);
-        }
-
-        #endregion
-
-        #region Performance debugger (J27)
-
-        /// <summary>
-        /// A debugger manager beside the data folder of a fresh directory, injected with an input
-        /// service whose debug button (247) it subscribes; the button shows it, so it starts.
-        /// </summary>
-        private PerformanceDebuggerManager StartDebugger()
-        {
-            Action<InputEventData> debugButton = null;
-            IInputService input = Fake<IInputService>.With(("get_IsServiceReady", a => true),
-                ("SubscribeButtonPressed", a => { if ((int)a[1] == 247) debugButton = (Action<InputEventData>)a[0]; return null; }));
-            var debugger = new GameObject("Debugger");
-            debugger.SetActive(false);
-            var manager = debugger.AddComponent<PerformanceDebuggerManager>();
-            manager.vrpd = new GameObject("VRPanel");
-            var container = new DiContainer();
-            container.Bind<IInputService>().FromInstance(input);
-            container.InjectGameObject(debugger);
-            debugger.SetActive(true);
-            debugButton(default(InputEventData));
-            UnityPlayer.Frame();
-            return manager;
-        }
-
-        [Fact]
-        public void TheDebuggerWritesItsWindowsLayoutToItsFileAndTheNextStartReopensThem()
-        {
-            UnityPlayer.Reset();
-            string root = Path.Combine(Path.GetTempPath(), "layout" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(root, "data"));
-            Application.dataPath = Path.Combine(root, "data");
-            FileWriterUtils.CreateFile("PQPerformanceLayout", "pdlt");
-            FileWriterUtils.Write((int)WindowsID.Id.FPS);
-            FileWriterUtils.Write(new Rect(10, 20, 120, 60));
-            FileWriterUtils.Write(Color.red);
-            FileWriterUtils.CloseFile();
-
-            PerformanceDebuggerManager manager = StartDebugger();
-            FPSWindow fps = manager.GetComponentInChildren<FPSWindow>();
-            Assert.True(manager.IsOpen(WindowsID.Id.FPS));
-            Assert.Equal(new Rect(10, 20, 120, 60), fps.windowPosition);
-            Assert.Equal(Color.red, fps.currentColor);
-            Assert.Equal((int)WindowsID.Id.FPS, fps.windowIndex);
-
-            fps.windowPosition = new Rect(300, 40, 120, 60);
-            manager.SaveLayout();
-            UnityEngine.Object.Destroy(manager.gameObject);
-            UnityPlayer.Frame();
-
-            manager = StartDebugger();
-            Assert.Equal(new Rect(300, 40, 120, 60), manager.GetComponentInChildren<FPSWindow>().windowPosition);
-            Assert.False(manager.IsOpen(WindowsID.Id.Shaders));
-            Assert.True(File.Exists(Path.Combine(root, "PQPerformanceLayout.pdlt")));
-            Directory.Delete(root, true);
         }
 
         #endregion

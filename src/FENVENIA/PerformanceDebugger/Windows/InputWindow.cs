@@ -199,44 +199,44 @@ namespace FENVENIA.PerformanceDebugger.Windows {
 
         /// <summary>
         /// The record is cleared before the file is opened, so it ends up empty if the file has no
-        /// entries.
+        /// entries or cannot be opened.
         /// </summary>
         private void LoadRecord() {
             record.Clear();
 
-            FENVENIA.FileManager.FileReaderUtils.OpenFile(fileName, "pdir");
+            if (!FENVENIA.FileManager.FileReaderUtils.OpenFile(fileName, "pdir")) {
+                return;
+            }
             while (!FENVENIA.FileManager.FileReaderUtils.EndOfFile()) {
                 float time = FENVENIA.FileManager.FileReaderUtils.ReadFloat();
                 string code = FENVENIA.FileManager.FileReaderUtils.ReadString();
 
-                // Contains tests whether the key name's string includes the text read from the
-                // file, not whether the two are equal. A read string that is a substring of
-                // several names adds one entry per match, and a string matching none is dropped.
-                if (VirtualKeyCode.ESCAPE.ToString().Contains(code)) {
+                // A key name that matches none of these is dropped.
+                if (code.Contains(VirtualKeyCode.ESCAPE.ToString())) {
                     AddToRecord(VirtualKeyCode.ESCAPE, time);
                 }
 
-                if (VirtualKeyCode.UP.ToString().Contains(code)) {
+                if (code.Contains(VirtualKeyCode.UP.ToString())) {
                     AddToRecord(VirtualKeyCode.UP, time);
                 }
 
-                if (VirtualKeyCode.DOWN.ToString().Contains(code)) {
+                if (code.Contains(VirtualKeyCode.DOWN.ToString())) {
                     AddToRecord(VirtualKeyCode.DOWN, time);
                 }
 
-                if (VirtualKeyCode.LEFT.ToString().Contains(code)) {
+                if (code.Contains(VirtualKeyCode.LEFT.ToString())) {
                     AddToRecord(VirtualKeyCode.LEFT, time);
                 }
 
-                if (VirtualKeyCode.RIGHT.ToString().Contains(code)) {
+                if (code.Contains(VirtualKeyCode.RIGHT.ToString())) {
                     AddToRecord(VirtualKeyCode.RIGHT, time);
                 }
 
-                if (VirtualKeyCode.NUMPAD5.ToString().Contains(code)) {
+                if (code.Contains(VirtualKeyCode.NUMPAD5.ToString())) {
                     AddToRecord(VirtualKeyCode.NUMPAD5, time);
                 }
 
-                if (VirtualKeyCode.RETURN.ToString().Contains(code)) {
+                if (code.Contains(VirtualKeyCode.RETURN.ToString())) {
                     AddToRecord(VirtualKeyCode.RETURN, time);
                 }
             }

@@ -125,9 +125,8 @@ namespace FENVENIA.PerformanceDebugger.Windows {
         }
 
         private bool CameraRendersLayer(int layer) {
-            // For example, layer 3 tests bit mask 8. Layer 31 sets the sign bit, so the mask is
-            // negative and "> 0" reports it as not rendered.
-            return (layerCamera.cullingMask & (1 << layer)) > 0;
+            // For example, layer 3 tests bit mask 8; layer 31's bit is the sign bit.
+            return (layerCamera.cullingMask & (1 << layer)) != 0;
         }
 
         private void SwapCameraLayer(int layer) {

@@ -1,0 +1,102 @@
+using System;
+using System.IO;
+using FENVENIA.PerformanceDebugger.Windows;
+using TellaDor.Services;
+using UnityEngine;
+using Xunit;
+using Zenject;
+using static Simulator.Tests.GuiServiceTests;
+
+namespace Simulator.Tests
+{
+    /// <summary>
+    /// The performance debugger's windows (J27), used through the mouse as a user would: the
+    /// player loop's GUI passes run their OnGUI and the controls answer the clicks.
+    /// </summary>
+    [Collection("Unity")]
+    public class PerformanceDebuggerTests
+    {
+        /// <summary>
+        /// A debugger manager beside the data folder of a fresh directory, injected with an input
+        /// service whose debug button (247) it subscribes; the button shows it, so it starts.
+        /// </summary>
+        private static PerformanceDebuggerManager StartDebugger()
+        {
+            Action<InputEventData> debugButton = null;
+            IInputService input = Fake<IInputService>.With(("get_IsServiceReady", a => true),
+                ("SubscribeButtonPressed", a => { if ((int)a[1] == 247) debugButton = (Action<InputEventData>)a[0]; return null; }));
+            var debugger = new GameObject("Debugger");
+            debugger.SetActive(false);
+            var manager = debugger.AddComponent<PerformanceDebuggerManager>();
+            manager.vrpd = new GameObject("VRPanel");
+            var container = new DiContainer();
+            container.Bind<IInputService>().FromInstance(input);
+            container.InjectGameObject(debugger);
+            debugger.SetActive(true);
+            debugButton(default(InputEventData));
+            UnityPlayer.Frame();
+            UnityPlayer.Frame();
+            return manager;
+        }
+
+        /// <summary>Presses the left button at a point of the screen's GUI coordinates (y from the top),
+        /// moves the mouse to another and releases it there, a frame each, then runs a frame more.</summary>
+        private static void Drag(Vector2 from, Vector2 to)
+        {
+            Input.SetMousePosition(new Vector3(from.x, Screen.height - from.y));
+            Input.SetMouseButton(0, true);
+            UnityPlayer.Frame();
+            Input.SetMousePosition(new Vector3(to.x, Screen.height - to.y));
+            UnityPlayer.Frame();
+            Input.SetMouseButton(0, false);
+            UnityPlayer.Frame();
+            UnityPlayer.Frame();
+        }
+
+        private static void Click(string control)
+        {
+            Rect drawn = GUI.DrawnRect(control);
+            Assert.NotEqual(Rect.zero, drawn);
+            Drag(drawn.center, drawn.center);
+        }
+
+        [Fact]
+        public void AWindowDraggedAwayIsSavedByTheSaveLayoutButtonAndTheNextStartReopensItThere()
+        {
+            UnityPlayer.Reset();
+            string dataPath = Application.dataPath;
+            string root = Path.Combine(Path.GetTempPath(), "layout" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(root, "data"));
+            Application.dataPath = Path.Combine(root, "data");
+            string errors = "";
+            Application.logMessageReceived += (message, stack, type) => errors += type == LogType.Log ? "" : message;
+            try
+            {
+                PerformanceDebuggerManager manager = StartDebugger();
+                Click("FPS");
+                FPSWindow fps = manager.GetComponentInChildren<FPSWindow>();
+                Assert.Equal(new Rect(20, 20, 120, 60), fps.windowPosition);
+
+                // Dragged by its title bar, in front of the manager's window.
+                Drag(new Vector2(80, 30), new Vector2(380, 130));
+                Assert.Equal(new Rect(320, 120, 120, 60), fps.windowPosition);
+
+                Click("Save");
+                Assert.True(manager.IsOpen(WindowsID.Id.Save));
+                Click("Save Layout");
+                UnityEngine.Object.Destroy(manager.gameObject);
+                UnityPlayer.Frame();
+
+                manager = StartDebugger();
+                Assert.Equal(new Rect(320, 120, 120, 60), manager.GetComponentInChildren<FPSWindow>().windowPosition);
+                Assert.False(manager.IsOpen(WindowsID.Id.Save));
+                Assert.Equal("", errors);
+            }
+            finally
+            {
+                Application.dataPath = dataPath;
+                Directory.Delete(root, true);
+            }
+        }
+    }
+}
