@@ -111,9 +111,10 @@ namespace UnityEngine
         internal void Measure()
         {
             float along = 0, across = 0;
+            int n = 0;
             foreach (GUILayoutEntry c in Flow())
             {
-                along += (along > 0 ? Spacing : 0) + (Horizontal ? c.MinWidth : c.MinHeight);
+                along += (n++ > 0 ? Spacing : 0) + (Horizontal ? c.MinWidth : c.MinHeight);
                 across = Math.Max(across, Horizontal ? c.MinHeight : c.MinWidth);
                 StretchHeight |= c.StretchHeight;
             }
@@ -222,8 +223,11 @@ namespace UnityEngine
                 .Append(new GUIEvent { type = GUIEventType.Repaint, mousePosition = mouse });
             foreach (GUIEvent e in queue)
             {
+                GUIEventType type = e.type;
                 Dispatch(new GUIEvent { type = GUIEventType.Layout, mousePosition = mouse });
                 Dispatch(e);
+                // A release frees the mouse even when the control that took it is gone.
+                if (type == GUIEventType.MouseUp) s_Hot = null;
             }
         }
 
