@@ -45,11 +45,27 @@ public class OrchestratorHelper : MonoBehaviour
 
 	/// <summary>
 	/// Hides every screen, including the loading screen, once the scene orchestrator has finished
-	/// loading.
+	/// loading; the simulation has begun.
 	/// </summary>
 	void OnLoadComplete() 
 	{
 		orchestrator.OnLoadComplete -= OnLoadComplete;
 		guiService.HideAllScreens();
+		inSimulation = true;
+		globalOrchestrator.OnGoToSimulation();
 	}
+
+	/// <summary>
+	/// The simulation scene ends: a simulation that had begun is over.
+	/// </summary>
+	void OnDestroy()
+	{
+		if (inSimulation)
+		{
+			inSimulation = false;
+			globalOrchestrator.OnBackFromSimulation();
+		}
+	}
+
+	bool inSimulation;
 }

@@ -13,6 +13,7 @@ namespace VehicleDynamics
         [SerializeField] private MachineryJoint boom = new MachineryJoint { minAngle = 20f, maxAngle = -40f };
         [SerializeField] private MachineryJoint stick = new MachineryJoint { minAngle = -30f, maxAngle = 80f };
         [SerializeField] private MachineryJoint bucket = new MachineryJoint { speed = 0.4f, minAngle = -40f, maxAngle = 120f };
+        private TContainerState bucketState = TContainerState.HOLD;
 
         private float swingInput;
         private float swingAngle;
@@ -35,6 +36,7 @@ namespace VehicleDynamics
         public void SetBucketInput(float input)
         {
             bucket.SetInput(input);
+            bucketState = MachineryBucket.Follow(this, input, bucketState);
         }
 
         public float BoomPosition

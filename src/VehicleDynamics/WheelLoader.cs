@@ -13,6 +13,7 @@ namespace VehicleDynamics
         [SerializeField] private float maxSteeringAngle = 40f;
         [SerializeField] private MachineryJoint boom = new MachineryJoint { minAngle = 30f, maxAngle = -50f };
         [SerializeField] private MachineryJoint bucket = new MachineryJoint { speed = 0.4f, minAngle = -45f, maxAngle = 60f };
+        private TContainerState bucketState = TContainerState.HOLD;
 
         private VehicleBase vehicle;
 
@@ -58,6 +59,7 @@ namespace VehicleDynamics
         public void SetBucketInput(float input)
         {
             bucket.SetInput(input);
+            bucketState = MachineryBucket.Follow(this, input, bucketState);
         }
 
         private void Update()

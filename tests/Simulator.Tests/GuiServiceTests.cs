@@ -12,6 +12,7 @@ using TellaDor.Services;
 using TellaDor.Services.VR;
 using TellaDor.ZMS;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 using Zenject;
 
@@ -27,7 +28,7 @@ namespace Simulator.Tests
         private DiContainer container;
         private IGUIService gui;
 
-        private void Bind(string guiManagerConfig)
+        private void Bind(string guiManagerConfig, IInputService input = null)
         {
             UnityPlayer.Reset();
             Application.dataPath = DataPath();
@@ -44,7 +45,7 @@ namespace Simulator.Tests
                 ("GetStrValue", a => product.ProductParameters[(string)a[0]].value)));
             container.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With(("Get", a => "<" + a[0] + ">")));
             container.Bind<IGlobalVRService>().FromInstance(Fake<IGlobalVRService>.With());
-            container.Bind<IInputService>().FromInstance(Fake<IInputService>.With());
+            container.Bind<IInputService>().FromInstance(input ?? Fake<IInputService>.With());
             container.Bind<IBundleService>().FromInstance(Fake<IBundleService>.With());
             container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
             container.Bind<IPOFactory>().To<POFactory>().AsSingle();
@@ -103,23 +104,69 @@ namespace Simulator.Tests
         [Fact]
         public void ChangingScreenHidesAndPutsAwayThePreviousScreen()
         {
-            Start("<guimanager><screens>"
-                + "<screen id=\"First\" prefabs=\"LoadingSimulatorScreen\"/>"
-                + "<screen id=\"Second\" prefabs=\"LoadingSimulatorScreen\"/>"
-                + "</screens><atlases/><popups/><anims/></guimanager>");
-            gui.ChangeScreen("First");
+            Start();
+            gui.ChangeScreen("SplashScreen");
             var first = (AbstractHScreen)gui.CurrentScreen;
-            HDES_Interlude firstDescriptor = first.GetComponentInChildren<HDES_Interlude>();
+            Assert.IsType<HSCR_BlackEmptyScreen>(first);
 
-            gui.ChangeScreen("Second");
+            gui.ChangeScreen("LoadingSimulatorScreen");
             var second = (AbstractHScreen)gui.CurrentScreen;
 
             Assert.NotSame(first, second);
-            Assert.False(firstDescriptor.gameObject.activeSelf);
             Assert.False(first.gameObject.activeSelf);
             Assert.True(second.GetComponentInChildren<HDES_Interlude>().gameObject.activeInHierarchy);
             UnityPlayer.Frame();
             Assert.True(first == null);
+        }
+
+        /// <summary>
+        /// The main menu selects its login button; the configuration entry shows only when the
+        /// product has configuration parameters (the data's products have none), the updater's
+        /// button only when an update is found.
+        /// </summary>
+        [Fact]
+        public void TheMainMenuSelectsLoginAndHidesTheEntriesItHasNoUseFor()
+        {
+            Start();
+
+            gui.ChangeScreen("MainMenuScreen");
+
+            HDES_MainMenu menu = ((Component)gui.CurrentScreen).GetComponentInChildren<HDES_MainMenu>();
+            Assert.NotNull(menu.GetComponent<HCOM_MainMenu>());
+            Assert.Same(menu.loginButton.gameObject, EventSystem.current.currentSelectedGameObject);
+            Assert.False(menu.configurationButton.gameObject.activeSelf);
+            Assert.False(menu.updateButton.gameObject.activeSelf);
+        }
+
+        /// <summary>
+        /// A network error's popup (the small block popup) shows its text without buttons; the
+        /// monitor settings key opens the monitor settings popup, with its accept button, in its
+        /// place.
+        /// </summary>
+        [Fact]
+        public void TheNetworkErrorAndMonitorSettingsPopupsShowFromTheConfiguration()
+        {
+            ServiceReady inputReady = null;
+            Action<InputEventData> monitorSettingsKey = null;
+            Bind(null, Fake<IInputService>.With(
+                ("add_OnServiceReady", a => { inputReady += (ServiceReady)a[0]; return null; }),
+                ("SubscribeButtonPressed", a => { monitorSettingsKey = (int)a[1] == 209 ? (Action<InputEventData>)a[0] : monitorSettingsKey; return null; })));
+            container.Resolve<IGlobalCameraService>().GlobalInitialization();
+            gui = container.Resolve<IGUIService>();
+            gui.GlobalInitialization();
+
+            var block = (PopupPanel)gui.ShowConfigurationNoAvailablePopup();
+
+            Assert.Equal("<hud_not_available_title>", block.title.text);
+            Assert.Equal("<hud_not_available>", block.message.text);
+            Assert.All(block.buttons, button => Assert.False(button.gameObject.activeSelf));
+
+            inputReady(null);
+            monitorSettingsKey(default);
+
+            PopupPanel settings = UnityEngine.Object.FindObjectsOfType<PopupPanel>().Single(p => p.title.text == "Monitor settings");
+            Assert.True(settings.buttons[0].gameObject.activeSelf);
+            Assert.False(block.gameObject.activeSelf);
         }
 
         internal static string DataPath()

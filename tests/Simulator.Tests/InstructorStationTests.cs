@@ -40,27 +40,38 @@ namespace Simulator.Tests
         private readonly Dictionary<string, string> exerciseParameters = new Dictionary<string, string>();
         private readonly Dictionary<string, string> contextVariables = new Dictionary<string, string>();
         private readonly List<bool> keyboardMap = new List<bool>();
+        private readonly List<string> cameraCalls = new List<string>();
+        private readonly Dictionary<int, Action<InputEventData>> zoomAxes = new Dictionary<int, Action<InputEventData>>();
+        private readonly GlobalTelemetryService globalTelemetry = new GlobalTelemetryService();
         private FoscamConfigDB foscamDB;
-        private readonly Sprite pressed;
-        private readonly Sprite released;
+        private bool cloneView = true;
+        private Action<GameObject> spawned;
 
-        /// <summary>
-        /// The GUI service of the instructor product, with the PI screen given registered as
-        /// "PIScreen"; the network message service and the spawn point service, other parts of
-        /// the program, record what they are asked.
-        /// </summary>
         public InstructorStationTests()
         {
             UnityPlayer.Reset();
             Application.dataPath = DataPath();
-            pressed = new Sprite();
-            released = new Sprite();
         }
 
-        private void StartPIScreen(GameObject screen, Action<DiContainer> bind = null)
+        /// <summary>
+        /// The GUI service of the instructor product showing the PI screen of the data folder (or
+        /// the screen given, registered as "PIScreen"), with the data's minimap service over a
+        /// scenery of radius 300 centred at (100, 0, 200). The scene's other parts (network message
+        /// service, spawn points and spawn, cameras, environment, vehicles, telemetry, input) record
+        /// what they are asked.
+        /// </summary>
+        private void StartPIScreen(GameObject screen = null, Action<DiContainer> bind = null)
         {
-            Resources.Register("GUIManagerConfig", new TextAsset("<guimanager><screens><screen id=\"PIScreen\" prefabs=\"PIScreen\"/></screens><atlases/><popups/><anims/></guimanager>"));
-            Resources.Register("PIScreen", screen);
+            string screenId = "InGamePIScreen";
+            if (screen != null)
+            {
+                screenId = "PIScreen";
+                Resources.Register("GUIManagerConfig", new TextAsset("<guimanager><screens><screen id=\"PIScreen\" prefabs=\"PIScreen\"/></screens><atlases/><popups/><anims/></guimanager>"));
+                Resources.Register("PIScreen", screen);
+            }
+            var scenery = new GameObject("Scenery").AddComponent<SceneryData>();
+            scenery.SceneryCentre = new Vector3(100, 0, 200);
+            scenery.SceneryRadius = 300;
 
             ProductModelFromFile product = ProductModelFromFile.Load("STPI", null);
             container = new DiContainer();
@@ -70,7 +81,9 @@ namespace Simulator.Tests
                 ("GetStrValue", a => product.ProductParameters[(string)a[0]].value)));
             container.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With(("Get", a => "<" + a[0] + ">")));
             container.Bind<IGlobalVRService>().FromInstance(Fake<IGlobalVRService>.With());
-            container.Bind<IInputService>().FromInstance(Fake<IInputService>.With());
+            container.Bind<IInputService>().FromInstance(Fake<IInputService>.With(
+                ("get_IsServiceReady", a => true),
+                ("SubscribeAxis", a => { zoomAxes[(int)a[1]] = (Action<InputEventData>)a[0]; return null; })));
             container.Bind<IInputMapService>().FromInstance(Fake<IInputMapService>.With(("SetKeyboardMapEnabled", a => { keyboardMap.Add((bool)a[0]); return null; })));
             container.Bind<IBundleService>().FromInstance(Fake<IBundleService>.With());
             container.Bind<IContextService>().FromInstance(Fake<IContextService>.With(
@@ -87,47 +100,43 @@ namespace Simulator.Tests
                 ("remove_onNetError", a => { onNetError -= (Action<NetError>)a[0]; return null; })));
             container.Bind<ISpawnPointService>().FromInstance(Fake<ISpawnPointService>.With(
                 ("SpawnAt", a => { spawnedAt.Add((int)a[0]); return null; })));
+            container.Bind<ISpawnService>().FromInstance(Fake<ISpawnService>.With(
+                ("Spawn", a => container.InstantiatePrefab((GameObject)a[0])),
+                ("add_OnGOSpawn", a => { spawned += (Action<GameObject>)a[0]; return null; })));
+            container.Bind<IAWSPIPOCameraService>().FromInstance(Fake<IAWSPIPOCameraService>.With(
+                ("get_CloneView", a => cloneView),
+                ("set_CloneView", a => { cloneView = (bool)a[0]; return null; }),
+                ("ActivateFreeCamera", a => { cameraCalls.Add("Free " + a[0]); return null; }),
+                ("ChangeToLocalDrivingCamera", a => { cameraCalls.Add("Driving " + a[0]); return null; }),
+                ("NextRemoteExternalCamera", a => { cameraCalls.Add("Student " + a[0]); return null; })));
+            container.Bind<IEnvironmentService>().FromInstance(Fake<IEnvironmentService>.With(
+                ("get_EnvironmentConfig", a => new TellaDor.Services.EnvironmentService.EnvironmentConfiguration())));
+            container.Bind<ISceneryService>().FromInstance(Fake<ISceneryService>.With(("get_SceneryData", a => scenery)));
+            container.Bind<IGlobalTelemetryService>().FromInstance(globalTelemetry);
+            container.Bind<IVehicleDatabaseService>().FromInstance(Fake<IVehicleDatabaseService>.With());
+            container.Bind<TellaDor.Services.Replay.ReplayFileManager>().AsSingle();
+            container.Bind<ServiceHelper>().AsSingle();
+            container.Bind<IMiniMapService>().To<MiniMapService>().FromComponentInNewPrefabResource("Minimap").AsSingle();
             container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
             container.Bind<IPOFactory>().To<POFactory>().AsSingle();
             container.Bind(typeof(IGlobalCameraService), typeof(IGlobalService)).To<GlobalCameraService>().AsSingle();
             DescriptorsToComponentsInstaller.Install(container);
             container.Bind(typeof(IGUIService), typeof(IGlobalService)).To<SimulatorGUIService>().FromPrefabResource("GUIService").AsSingle();
             bind?.Invoke(container);
+            if (!container.HasBinding<VehicleDynamics.IVehicleService>())
+            {
+                container.Bind<VehicleDynamics.IVehicleService>().FromInstance(Fake<VehicleDynamics.IVehicleService>.With());
+            }
 
             container.Resolve<IGlobalCameraService>().GlobalInitialization();
             gui = container.Resolve<IGUIService>();
             gui.GlobalInitialization();
-            gui.ChangeScreen("PIScreen");
-        }
-
-        private static GameObject Screen(params GameObject[] panels)
-        {
-            var screen = new GameObject("PIScreen", typeof(RectTransform), typeof(HSCR_InGamePIScreen));
-            foreach (GameObject panel in panels)
-            {
-                panel.transform.SetParent(screen.transform, false);
-            }
-            return screen;
-        }
-
-        /// <summary>
-        /// A panel button: a toggle whose image shows the pressed sprite while it is highlighted,
-        /// with the descriptor given.
-        /// </summary>
-        private Toggle Button<TDescriptor>(GameObject panel, string name, Action<TDescriptor> set = null) where TDescriptor : AbstractHComponentDescriptor
-        {
-            var button = new GameObject(name, typeof(RectTransform), typeof(Image));
-            button.transform.SetParent(panel.transform, false);
-            Toggle toggle = button.AddComponent<Toggle>();
-            toggle.spriteState = new SpriteState { pressedSprite = pressed, disabledSprite = released };
-            TDescriptor descriptor = button.AddComponent<TDescriptor>();
-            set?.Invoke(descriptor);
-            return toggle;
+            gui.ChangeScreen(screenId);
         }
 
         private static T Live<T>(string path) where T : Component
         {
-            return GameObject.Find(path).GetComponent<T>();
+            return GameObject.Find("InGamePIScreen/" + path).GetComponent<T>();
         }
 
         private static void Click(Component button)
@@ -141,55 +150,53 @@ namespace Simulator.Tests
 
         private static bool Highlighted(string path)
         {
-            return ((Image)Live<Toggle>(path).targetGraphic).sprite != null && Live<Toggle>(path).spriteState.pressedSprite == ((Image)Live<Toggle>(path).targetGraphic).sprite;
-        }
-
-        private GameObject ChargeLevelPanel()
-        {
-            var panel = new GameObject("ChargeLevel", typeof(RectTransform));
-            int[] actions = { RewiredActions.Cargo_Weight0, RewiredActions.Cargo_Weight25, RewiredActions.Cargo_Weight50, RewiredActions.Cargo_Weight75, RewiredActions.Cargo_Weight100 };
-            string[] names = { "Charge00", "Charge25", "Charge50", "Charge75", "Charge100" };
-            var buttons = new Toggle[5];
-            for (int i = 0; i < 5; i++)
-            {
-                int action = actions[i];
-                buttons[i] = Button<HDES_PI_Value>(panel, names[i], d => d.actionId = action);
-            }
-            HDES_PI_ChargeLevel level = panel.AddComponent<HDES_PI_ChargeLevel>();
-            level.Charge00Button = buttons[0];
-            level.Charge25Button = buttons[1];
-            level.Charge50Button = buttons[2];
-            level.Charge75Button = buttons[3];
-            level.Charge100Button = buttons[4];
-            return panel;
+            Toggle toggle = Live<Toggle>(path);
+            return ((Image)toggle.targetGraphic).sprite != null && toggle.spriteState.pressedSprite == ((Image)toggle.targetGraphic).sprite;
         }
 
         [Fact]
         public void APanelButtonSendsItsActionToTheSimulatorAndThePanelHighlightsIt()
         {
             exerciseParameters["WEIGHT_CHARGE"] = "0";
-            StartPIScreen(Screen(ChargeLevelPanel()));
+            StartPIScreen();
             var screen = (AbstractHScreen)gui.CurrentScreen;
             Assert.IsType<HSCR_InGamePIScreen>(screen);
             Assert.Same(gui.GetMonitors[1].transform, screen.transform.parent);
-            Assert.True(Highlighted("PIScreen/ChargeLevel/Charge00"));
+            Assert.True(Highlighted("ChargeLevel/Charge00"));
 
-            Click(Live<HCOM_PI_Value>("PIScreen/ChargeLevel/Charge50"));
+            Click(Live<HCOM_PI_Value>("ChargeLevel/Charge50"));
 
             var (type, message) = Assert.Single(sent);
             Assert.Equal(NetMessageType.PI_EVENT, type);
             Assert.Equal(RewiredActions.Cargo_Weight50, ((PIEventNetMessage)message).actionId);
-            Assert.True(Highlighted("PIScreen/ChargeLevel/Charge50"));
-            Assert.False(Highlighted("PIScreen/ChargeLevel/Charge00"));
+            Assert.True(Highlighted("ChargeLevel/Charge50"));
+            Assert.False(Highlighted("ChargeLevel/Charge00"));
+        }
+
+        /// <summary>
+        /// A panel button of a screen built here (a toggle whose image shows the pressed sprite
+        /// while it is highlighted), with the descriptor given.
+        /// </summary>
+        private static Toggle Button<TDescriptor>(GameObject panel, string name, Action<TDescriptor> set = null) where TDescriptor : AbstractHComponentDescriptor
+        {
+            var button = new GameObject(name, typeof(RectTransform), typeof(Image));
+            button.transform.SetParent(panel.transform, false);
+            Toggle toggle = button.AddComponent<Toggle>();
+            toggle.spriteState = new SpriteState { pressedSprite = new Sprite(), disabledSprite = new Sprite() };
+            TDescriptor descriptor = button.AddComponent<TDescriptor>();
+            set?.Invoke(descriptor);
+            return toggle;
         }
 
         [Fact]
         public void AHeldActionIsSentAgainWhenItsTimeIsUpUnlessAnotherClickEndsItFirst()
         {
+            var screen = new GameObject("PIScreen", typeof(RectTransform), typeof(HSCR_InGamePIScreen));
             var panel = new GameObject("Modifiers", typeof(RectTransform));
+            panel.transform.SetParent(screen.transform, false);
             Button<HDES_PI_Value>(panel, "Oil", d => { d.actionId = RewiredActions.Environment_Oil; d.pressedTime = 0.5f; });
-            StartPIScreen(Screen(panel));
-            HCOM_PI_Value oil = Live<HCOM_PI_Value>("PIScreen/Modifiers/Oil");
+            StartPIScreen(screen);
+            HCOM_PI_Value oil = GameObject.Find("PIScreen/Modifiers/Oil").GetComponent<HCOM_PI_Value>();
 
             Click(oil);
             UnityPlayer.Run(40);
@@ -228,7 +235,21 @@ namespace Simulator.Tests
         public void TheInstructorScreenBuildsTheTraineeVehiclesEventsPanelOnceThatVehicleArrives()
         {
             exerciseParameters["WEIGHT_CHARGE"] = "0";
-            VehicleDatabase.UserVehicleHelper truck = Truck(eventsPanel: Screen(ChargeLevelPanel()));
+            var eventsPanel = new GameObject("EventsPanel", typeof(RectTransform));
+            var buttons = new Toggle[5];
+            int[] actions = { RewiredActions.Cargo_Weight0, RewiredActions.Cargo_Weight25, RewiredActions.Cargo_Weight50, RewiredActions.Cargo_Weight75, RewiredActions.Cargo_Weight100 };
+            for (int i = 0; i < 5; i++)
+            {
+                int action = actions[i];
+                buttons[i] = Button<HDES_PI_Value>(eventsPanel, "Charge" + i, d => d.actionId = action);
+            }
+            HDES_PI_ChargeLevel level = eventsPanel.AddComponent<HDES_PI_ChargeLevel>();
+            level.Charge00Button = buttons[0];
+            level.Charge25Button = buttons[1];
+            level.Charge50Button = buttons[2];
+            level.Charge75Button = buttons[3];
+            level.Charge100Button = buttons[4];
+            VehicleDatabase.UserVehicleHelper truck = Truck(eventsPanel: eventsPanel);
             Action remoteVehicleArrives = null;
             TellaDor.Vehicles.IRemoteVehicleHelper remoteVehicle = null;
             var screen = new GameObject("PIScreen", typeof(RectTransform), typeof(HSCR_InstructorScreen));
@@ -248,7 +269,8 @@ namespace Simulator.Tests
             Assert.NotNull(instructorScreen.GetComponentInChildren<HCOM_PI_ChargeLevel>());
             Click(instructorScreen.GetComponentsInChildren<HCOM_PI_Value>()[4]);
             Assert.Equal(RewiredActions.Cargo_Weight100, ((PIEventNetMessage)Assert.Single(sent).message).actionId);
-            Assert.True(((Image)instructorScreen.GetComponentsInChildren<Toggle>()[4].targetGraphic).sprite == pressed);
+            Toggle last = instructorScreen.GetComponentsInChildren<Toggle>()[4];
+            Assert.True(((Image)last.targetGraphic).sprite == last.spriteState.pressedSprite);
         }
 
         [Fact]
@@ -257,21 +279,11 @@ namespace Simulator.Tests
             var telemetryPanel = new GameObject("TelemetryPanel", typeof(RectTransform));
             Button<HDES_PI_Value>(telemetryPanel, "Gear", d => d.actionId = RewiredActions.Cargo_Weight0);
             VehicleDatabase.UserVehicleHelper truck = Truck(telemetryPanel: telemetryPanel);
-            var panel = new GameObject("Telemetry", typeof(RectTransform));
-            HDES_PI_Telemetry telemetry = panel.AddComponent<HDES_PI_Telemetry>();
-            telemetry.TelemetryCanvasGroup = Child<CanvasGroup>(panel, "Group");
-            Child<RectTransform>(telemetry.TelemetryCanvasGroup.gameObject, "Sample");
-            var globalTelemetry = new GlobalTelemetryService();
             VehicleDynamics.IVehicleService vehicles = Fake<VehicleDynamics.IVehicleService>.With(
                 ("get_RemoteMotorVehicle", a => Fake<TellaDor.Vehicles.IRemoteVehicleHelper>.With()),
                 ("get_RemoteStaticInfo", a => truck));
-            StartPIScreen(Screen(panel), c =>
-            {
-                c.Bind<IGlobalTelemetryService>().FromInstance(globalTelemetry);
-                c.Bind<IVehicleDatabaseService>().FromInstance(Fake<IVehicleDatabaseService>.With());
-                c.Bind<TellaDor.Services.Replay.ReplayFileManager>().AsSingle();
-            });
-            Transform group = GameObject.Find("PIScreen/Telemetry/Group").transform;
+            StartPIScreen();
+            Transform group = GameObject.Find("InGamePIScreen/Socrates/TelemetryCam/Telemetry/Group").transform;
             Assert.Equal("Sample", group.GetChild(0).name);
 
             container.Resolve<IEventHUB>().Publish(vehicles);
@@ -288,26 +300,10 @@ namespace Simulator.Tests
         public void ASpawnPointRefusedBySimulatorPutsThePanelBackOnThePreviousPoint()
         {
             exerciseParameters["SPAWN_POINT"] = "3";
-            var panel = new GameObject("Spawn", typeof(RectTransform));
-            var buttons = new Toggle[8];
-            for (int i = 0; i < 8; i++)
-            {
-                int index = i + 1;
-                buttons[i] = Button<HDES_PI_SpawnValue>(panel, "Spawn" + index, d => d.SpawnPointIndex = index);
-            }
-            HDES_PI_Spawn spawn = panel.AddComponent<HDES_PI_Spawn>();
-            spawn.Spawn1Button = buttons[0];
-            spawn.Spawn2Button = buttons[1];
-            spawn.Spawn3Button = buttons[2];
-            spawn.Spawn4Button = buttons[3];
-            spawn.Spawn5Button = buttons[4];
-            spawn.Spawn6Button = buttons[5];
-            spawn.Spawn7Button = buttons[6];
-            spawn.Spawn8Button = buttons[7];
-            StartPIScreen(Screen(panel));
-            Toggle second = Live<Toggle>("PIScreen/Spawn/Spawn2");
-            Toggle fifth = Live<Toggle>("PIScreen/Spawn/Spawn5");
-            Assert.True(Live<Toggle>("PIScreen/Spawn/Spawn3").isOn);
+            StartPIScreen();
+            Toggle second = Live<Toggle>("Spawn/Spawn2");
+            Toggle fifth = Live<Toggle>("Spawn/Spawn5");
+            Assert.True(Live<Toggle>("Spawn/Spawn3").isOn);
 
             Click(second);
             second.isOn = false;
@@ -325,13 +321,9 @@ namespace Simulator.Tests
         [Fact]
         public void CollisionsTurnedOnAndRefusedBySimulatorShowOffAgain()
         {
-            var panel = new GameObject("Collision", typeof(RectTransform));
-            HDES_PI_InstructorCollision collision = panel.AddComponent<HDES_PI_InstructorCollision>();
-            collision.EnableButton = Button<HDES_PI_PhysicsButton>(panel, "Enable", d => d.activatePhysics = true);
-            collision.DisableButton = Button<HDES_PI_PhysicsButton>(panel, "Disable", d => d.activatePhysics = false);
-            StartPIScreen(Screen(panel));
-            Toggle enable = Live<Toggle>("PIScreen/Collision/Enable");
-            Toggle disable = Live<Toggle>("PIScreen/Collision/Disable");
+            StartPIScreen();
+            Toggle enable = Live<Toggle>("Collision/Enable");
+            Toggle disable = Live<Toggle>("Collision/Disable");
             Assert.True(disable.isOn);
             disable.isOn = false;
 
@@ -359,16 +351,9 @@ namespace Simulator.Tests
         {
             foscamDB = new FoscamConfigDB { Parameters = new[] { new FoscamConfigParam("SN-7", "cab", "secret", "127.0.0.1", "554") } };
             contextVariables["Remote_Serial_Number"] = "SN-7\0\0";
-            var panel = new GameObject("CamStreaming", typeof(RectTransform));
-            HDES_PI_CamStreaming streaming = panel.AddComponent<HDES_PI_CamStreaming>();
-            streaming.infoText = Child<Text>(panel, "Info");
-            streaming.infoGO = streaming.infoText.gameObject;
-            streaming.infoGO.SetActive(false);
-            streaming.PlayVlc = Child<PlayVLC>(panel, "Video");
-            streaming.PlayVlc.videoView = Child<Image>(streaming.PlayVlc.gameObject, "View").gameObject;
-            StartPIScreen(Screen(panel));
+            StartPIScreen();
             var orchestrator = container.Resolve<GlobalOrchestratorFromList>();
-            PlayVLC video = Live<PlayVLC>("PIScreen/CamStreaming/Video");
+            PlayVLC video = Live<PlayVLC>("Socrates/TelemetryCam/CamStreaming/Video");
 
             orchestrator.OnGoToSimulation();
 
@@ -379,41 +364,27 @@ namespace Simulator.Tests
 
             Assert.Null(video.Url);
             Assert.False(video.videoView.activeSelf);
-            Assert.Equal("<Locution_0860>", Live<Text>("PIScreen/CamStreaming/Info").text);
+            Assert.Equal("<Locution_0860>", Live<Text>("Socrates/TelemetryCam/CamStreaming/Info").text);
         }
 
         [Fact]
         public void TheWebPanelOpensTheTrainingServerPageAndSwitchesWithTheTelemetryView()
         {
-            var panel = new GameObject("Socrates", typeof(RectTransform));
-            HDES_PI_SocratesAndTelemetryPanel web = panel.AddComponent<HDES_PI_SocratesAndTelemetryPanel>();
-            web.SwitchButton = Child<Button>(panel, "Switch");
-            web.SwitchMenu = Child<RectTransform>(panel, "Menu").gameObject;
-            web.SocratesToggle = Child<MultiImageToggle>(web.SwitchMenu, "Web");
-            web.TelemetryAndCamToggle = Child<MultiImageToggle>(web.SwitchMenu, "Telemetry");
-            web.TitleText = Child<Text>(panel, "Title");
-            web.BackNavigationButton = Child<Button>(panel, "Back");
-            web.ForwardNavigationButton = Child<Button>(panel, "Forward");
-            web.NavigationSeparator = Child<RectTransform>(panel, "Separator").gameObject;
-            web.SocratesBrowserGroup = Child<CanvasGroup>(panel, "Browser");
-            web.SocratesBrowserGroup.gameObject.AddComponent<Browser>();
-            web.SocratesBrowserGroup.gameObject.AddComponent<SMKBrowserUI>();
-            web.TelemetryCamGroup = Child<CanvasGroup>(panel, "TelemetryCam");
-            StartPIScreen(Screen(panel));
+            StartPIScreen();
             UnityPlayer.Frame();
-            Assert.Equal("http://localhost:8080/socrates", Live<Browser>("PIScreen/Socrates/Browser").Url);
-            Assert.Equal("<Locution_0677>", Live<Text>("PIScreen/Socrates/Title").text);
-            Assert.Equal(0f, Live<CanvasGroup>("PIScreen/Socrates/Browser").alpha);
+            Assert.Equal("http://localhost:8080/socrates", Live<Browser>("Socrates/Browser").Url);
+            Assert.Equal("<Locution_0677>", Live<Text>("Socrates/Title").text);
+            Assert.Equal(0f, Live<CanvasGroup>("Socrates/Browser").alpha);
 
-            Live<Button>("PIScreen/Socrates/Switch").onClick.Invoke();
-            Live<MultiImageToggle>("PIScreen/Socrates/Menu/Web").isOn = true;
+            Live<Button>("Socrates/Switch").onClick.Invoke();
+            Live<MultiImageToggle>("Socrates/Menu/Web").isOn = true;
 
-            Assert.Equal("<Locution_0676>", Live<Text>("PIScreen/Socrates/Title").text);
-            Assert.Equal(1f, Live<CanvasGroup>("PIScreen/Socrates/Browser").alpha);
-            Assert.False(GameObject.Find("PIScreen/Socrates/TelemetryCam"));
-            Assert.False(GameObject.Find("PIScreen/Socrates/Menu"));
+            Assert.Equal("<Locution_0676>", Live<Text>("Socrates/Title").text);
+            Assert.Equal(1f, Live<CanvasGroup>("Socrates/Browser").alpha);
+            Assert.False(GameObject.Find("InGamePIScreen/Socrates/TelemetryCam"));
+            Assert.False(GameObject.Find("InGamePIScreen/Socrates/Menu"));
 
-            Live<SMKBrowserUI>("PIScreen/Socrates/Browser").OnPointerDown(new PointerEventData(EventSystem.current));
+            Live<SMKBrowserUI>("Socrates/Browser").OnPointerDown(new PointerEventData(EventSystem.current));
             UnityPlayer.Frame();
             Input.SetMouseButton(0, true);
             UnityPlayer.Frame();
@@ -424,55 +395,27 @@ namespace Simulator.Tests
         [Fact]
         public void ThePOCameraMirrorsThePIChoiceWhileCloneIsOnAndAPOChoiceEndsTheClone()
         {
-            bool cloneView = true;
-            var cameraCalls = new List<string>();
-            var panel = new GameObject("Cameras", typeof(RectTransform));
-            HDES_PI_GeneralCamera cameras = panel.AddComponent<HDES_PI_GeneralCamera>();
-            Toggle CameraButton(string name, CAMERA_TYPES type, APPLY_ON_CAMERA on, bool student = false, bool clone = false)
-            {
-                return Button<HDES_PI_CameraButton>(panel, name, d => { d.CameraButtonType = type; d.ApplyOnCamera = on; d.ShowStudentCamera = student; d.IsCloneButton = clone; });
-            }
-            cameras.NextStudentCameraPISelectable = CameraButton("StudentPI", CAMERA_TYPES.EXTERNAL_CAMERA, APPLY_ON_CAMERA.PI_CAMERA, true);
-            cameras.NextStudentCameraPOSelectable = CameraButton("StudentPO", CAMERA_TYPES.EXTERNAL_CAMERA, APPLY_ON_CAMERA.PO_CAMERA, true);
-            cameras.DrivingCameraPISelectable = CameraButton("DrivingPI", CAMERA_TYPES.DRIVING_CAMERA, APPLY_ON_CAMERA.PI_CAMERA);
-            cameras.DrivingCameraPOSelectable = CameraButton("DrivingPO", CAMERA_TYPES.DRIVING_CAMERA, APPLY_ON_CAMERA.PO_CAMERA);
-            cameras.FreeCameraPISelectable = CameraButton("FreePI", CAMERA_TYPES.FREE_CAMERA, APPLY_ON_CAMERA.PI_CAMERA);
-            cameras.FreeCameraPOSelectable = CameraButton("FreePO", CAMERA_TYPES.FREE_CAMERA, APPLY_ON_CAMERA.PO_CAMERA);
-            cameras.CloneCameraSelectable = CameraButton("Clone", CAMERA_TYPES.EXTERNAL_CAMERA, APPLY_ON_CAMERA.BOTH, clone: true);
-            Func<object[], object> Call(string name)
-            {
-                return a => { cameraCalls.Add(name + " " + a[0]); return null; };
-            }
-            StartPIScreen(Screen(panel), c =>
-            {
-                c.Bind<VehicleDynamics.IVehicleService>().FromInstance(Fake<VehicleDynamics.IVehicleService>.With());
-                c.Bind<IAWSPIPOCameraService>().FromInstance(Fake<IAWSPIPOCameraService>.With(
-                    ("get_CloneView", a => cloneView),
-                    ("set_CloneView", a => { cloneView = (bool)a[0]; return null; }),
-                    ("ActivateFreeCamera", Call("Free")),
-                    ("ChangeToLocalDrivingCamera", Call("Driving")),
-                    ("NextRemoteExternalCamera", Call("Student"))));
-            });
-            Assert.True(Live<Toggle>("PIScreen/Cameras/DrivingPO").isOn);
-            Assert.True(Highlighted("PIScreen/Cameras/Clone"));
+            StartPIScreen();
+            Assert.True(Live<Toggle>("Cameras/DrivingPO").isOn);
+            Assert.True(Highlighted("Cameras/Clone"));
 
-            Click(Live<Toggle>("PIScreen/Cameras/FreePI"));
+            Click(Live<Toggle>("Cameras/FreePI"));
 
             Assert.Equal(new[] { "Free BOTH" }, cameraCalls);
-            Assert.True(Live<Toggle>("PIScreen/Cameras/FreePO").isOn);
+            Assert.True(Live<Toggle>("Cameras/FreePO").isOn);
 
-            Click(Live<Toggle>("PIScreen/Cameras/DrivingPO"));
+            Click(Live<Toggle>("Cameras/DrivingPO"));
 
             Assert.Equal("Driving PO_CAMERA", cameraCalls[1]);
-            Assert.True(Live<Toggle>("PIScreen/Cameras/DrivingPO").isOn);
+            Assert.True(Live<Toggle>("Cameras/DrivingPO").isOn);
             Assert.False(cloneView);
-            Assert.False(Live<Toggle>("PIScreen/Cameras/Clone").isOn);
-            Assert.False(Highlighted("PIScreen/Cameras/Clone"));
+            Assert.False(Live<Toggle>("Cameras/Clone").isOn);
+            Assert.False(Highlighted("Cameras/Clone"));
 
-            Click(Live<Toggle>("PIScreen/Cameras/StudentPI"));
+            Click(Live<Toggle>("Cameras/StudentPI"));
 
             Assert.Equal("Student PI_CAMERA", cameraCalls[2]);
-            Assert.False(Live<Toggle>("PIScreen/Cameras/StudentPO").isOn);
+            Assert.False(Live<Toggle>("Cameras/StudentPO").isOn);
         }
 
         #region Instructor command proxies
@@ -602,63 +545,68 @@ namespace Simulator.Tests
 
         #region Minimap
 
-        private LogicMinimap minimap;
-        private readonly Dictionary<int, Action<InputEventData>> zoomAxes = new Dictionary<int, Action<InputEventData>>();
-
         /// <summary>
-        /// The minimap of the test data (camera 100 above its root, looking down with a half
-        /// height of 80) over a scenery of radius 300 centred at (100, 0, 200), its service bound
-        /// as a scene binds it; the in-game minimap panel's handler hands it the map (200 x 200),
-        /// hidden until shown. The input, scenery and spawn services are the scene's.
+        /// The PI screen's minimap (camera 100 above its root, looking down with a half height of
+        /// 80): its panel hands the map (200 x 200) to the minimap service, hidden until the
+        /// cameras panel's minimap toggle shows it.
         /// </summary>
-        private void StartMinimap()
+        private LogicMinimap StartMinimap()
         {
-            Application.dataPath = Path.Combine(AppContext.BaseDirectory, "Data");
-            var scenery = new GameObject("Scenery").AddComponent<SceneryData>();
-            scenery.SceneryCentre = new Vector3(100, 0, 200);
-            scenery.SceneryRadius = 300;
-            container = new DiContainer();
-            container.Bind<ServiceHelper>().AsSingle();
-            container.Bind<IInputService>().FromInstance(Fake<IInputService>.With(
-                ("get_IsServiceReady", a => true),
-                ("SubscribeAxis", a => { zoomAxes[(int)a[1]] = (Action<InputEventData>)a[0]; return null; })));
-            container.Bind<ISceneryService>().FromInstance(Fake<ISceneryService>.With(("get_SceneryData", a => scenery)));
-            container.Bind<ISpawnService>().FromInstance(Fake<ISpawnService>.With(("Spawn", a => container.InstantiatePrefab((GameObject)a[0]))));
-            container.Bind<IMiniMapService>().To<MiniMapService>().FromComponentInNewPrefabResource("Minimap").AsSingle();
-            container.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With());
-            container.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With());
+            StartPIScreen();
             var service = container.Resolve<IMiniMapService>();
-            minimap = service.MiniMap;
+            LogicMinimap minimap = service.MiniMap;
             minimap.MinimapCamera.aspect = 1f;
-
-            GameObject panel = container.InstantiatePrefabResource("MinimapPanel");
-            container.InstantiateComponent<HCOM_IG_MinimapPanel>(panel).InitializeComponent(null, panel.GetComponent<HDES_IG_MinimapPanel>());
             Assert.True(service.IsServiceReady);
             Assert.False(minimap.MinimapCamera.enabled);
-            service.EnableMiniMap(true);
+            Assert.False(minimap.MMUIRoot.gameObject.activeSelf);
+            Live<Toggle>("Cameras/Minimap").isOn = true;
+            Assert.True(minimap.MinimapCamera.enabled);
+            Assert.True(minimap.MMUIRoot.gameObject.activeSelf);
             minimap.MMUIRoot.sizeDelta = new Vector2(200, 200);
+            return minimap;
         }
 
+        /// <summary>
+        /// A point of interest of the scene gets its icon where the minimap camera sees it, and so
+        /// does an object spawned later that carries a minimap item; the screen shown again shows
+        /// them again.
+        /// </summary>
         [Fact]
-        public void AnItemIsPlacedOnTheMinimapWhereItsWorldPositionIsSeen()
+        public void ThePointsOfInterestAndTheSpawnedItemsArePlacedOnTheMinimapWhereTheyAreSeen()
         {
-            StartMinimap();
+            var point = new GameObject("Tower").AddComponent<PointOfInterestDescriptor>();
+            typeof(PointOfInterestDescriptor).GetField("_itemInfo", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(point, new bl_MMItemInfo { Position = new Vector3(130, 5, 180), Size = 20, Color = Color.white });
+            LogicMinimap minimap = StartMinimap();
 
-            minimap.CreateNewItem(new bl_MMItemInfo { Position = new Vector3(130, 5, 180), Size = 20, Color = Color.white });
-            UnityPlayer.Frame();
+            GameObject item = container.InstantiatePrefabResource("MinimapItem");
+            item.transform.position = new Vector3(100, 0, 240);
+            spawned(item);
+            UnityPlayer.Run(10);
 
+            Assert.Equal(2, minimap.MMUIRoot.childCount);
             RectTransform icon = (RectTransform)minimap.MMUIRoot.GetChild(0);
             Assert.NotNull(icon.GetComponent<Image>());
             // 30 right and 20 back of the centre, over a view 160 wide shown 200 wide.
             Assert.Equal(37.5f, icon.anchoredPosition.x, 3);
             Assert.Equal(-25f, icon.anchoredPosition.y, 3);
-        }
+            RectTransform spawnedIcon = (RectTransform)minimap.MMUIRoot.GetChild(1);
+            Assert.Equal(0f, spawnedIcon.anchoredPosition.x, 3);
+            Assert.Equal(50f, spawnedIcon.anchoredPosition.y, 3);
 
+            // The screen shown anew hands the map its new panel, which gets the same items.
+            gui.ChangeScreen("LoadingSimulatorScreen");
+            UnityPlayer.Frame();
+            gui.ChangeScreen("InGamePIScreen");
+            UnityPlayer.Frame();
+            Assert.Same(((Component)gui.CurrentScreen).transform.Find("Minimap/Map"), minimap.MMUIRoot);
+            Assert.Equal(2, minimap.MMUIRoot.childCount);
+        }
 
         [Fact]
         public void TheMapDragsWithinTheSceneryAndZoomsBetweenItsHeights()
         {
-            StartMinimap();
+            LogicMinimap minimap = StartMinimap();
             Camera camera = minimap.MinimapCamera;
 
             Input.SetMousePosition(new Vector3(0, 500, 0));

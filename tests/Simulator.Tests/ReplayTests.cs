@@ -7,6 +7,7 @@ using TellaDor.HUD;
 using TellaDor.Services;
 using TellaDor.Services.Orchestrator.Plugins;
 using TellaDor.Services.Replay;
+using TellaDor.Services.VR;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -221,6 +222,26 @@ namespace Simulator.Tests
         }
 
         /// <summary>
+        /// The replay screen of the data folder, shown as the GUI service shows a screen: its
+        /// descriptors get their handlers, which drive the scene's replay service.
+        /// </summary>
+        private GameObject ShowReplayScreen()
+        {
+            container.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With());
+            container.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With());
+            container.Bind<IGlobalVRService>().FromInstance(Fake<IGlobalVRService>.With());
+            container.DeclareSignal<ExitGUIControlSignal>();
+            DescriptorsToComponentsInstaller.Install(container);
+            string testData = Application.dataPath;
+            Application.dataPath = DataPath();
+            GameObject screen = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ReplayScreen"));
+            Application.dataPath = testData;
+            container.InjectGameObject(screen);
+            screen.GetComponent<AbstractHScreen>().ShowScreen(null);
+            return screen;
+        }
+
+        /// <summary>
         /// The replay panel's play and pause buttons start and stop the replay, a position picked
         /// on its slider while paused is shown, and the slider and time follow the replay.
         /// </summary>
@@ -230,16 +251,8 @@ namespace Simulator.Tests
             Record(60, MoveAlongLine);
             ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration);
             GameObject car = Assert.Single(spawned);
-            container.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With());
-            container.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With());
-
-            var descriptor = new GameObject("ReplayPanel").AddComponent<HDES_Replay>();
-            descriptor.playButton = new GameObject("Play").AddComponent<HEventButton>();
-            descriptor.pauseButton = new GameObject("Pause").AddComponent<HEventButton>();
-            descriptor.slider = new GameObject("Slider").AddComponent<HSlider>();
-            descriptor.slider.slider = descriptor.slider.gameObject.AddComponent<Slider>();
-            descriptor.replayTime = new GameObject("Time").AddComponent<Text>();
-            container.InstantiateComponent<HCOM_Replay>(descriptor.gameObject).InitializeComponent(null, descriptor);
+            var descriptor = ShowReplayScreen().GetComponentInChildren<HDES_Replay>();
+            Assert.NotNull(descriptor.GetComponent<HCOM_Replay>());
 
             descriptor.playButton.OnPointerClick(null);
             UnityPlayer.Run(10);
@@ -274,17 +287,9 @@ namespace Simulator.Tests
             ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration);
             contextVariables["Remote_Serial_Number"] = "SN-7";
             contextVariables["Remote_IP"] = "127.0.0.1";
-            container.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With());
-            container.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With());
-            container.DeclareSignal<ExitGUIControlSignal>();
+            var descriptor = ShowReplayScreen().GetComponentInChildren<HDES_Replay_GeneralPanel>();
             bool exited = false;
             container.Resolve<ExitGUIControlSignal>().Listen(() => exited = true);
-
-            var descriptor = new GameObject("GeneralPanel").AddComponent<HDES_Replay_GeneralPanel>();
-            foreach (string text in new[] { "SimulatorText", "IPText", "DateText", "HourText", "StudentNameText" })
-                typeof(HDES_Replay_GeneralPanel).GetField(text).SetValue(descriptor, new GameObject(text).AddComponent<Text>());
-            descriptor.ExitSession = new GameObject("Exit").AddComponent<Button>();
-            container.InstantiateComponent<HCOM_Replay_GeneralPanel>(descriptor.gameObject).InitializeComponent(null, descriptor);
 
             Assert.Equal("SN-7", descriptor.SimulatorText.text);
             Assert.Equal("IP 127.0.0.1", descriptor.IPText.text);

@@ -43,6 +43,7 @@ namespace Simulator.Tests
         private readonly ExerciseConfiguration exercise = new ExerciseConfiguration { Id = "E-1" };
         private IExerciseConfiguration exerciseInContext;
         private DiContainer container;
+        private Action sceneObjects;
 
         public SceneTests()
         {
@@ -126,6 +127,7 @@ namespace Simulator.Tests
                 context.Installers = new MonoInstaller[] { start, contextObject.AddComponent<OrchestratorInstaller>() };
                 new GameObject("Orchestrator").AddComponent<OrchestratorHelper>();
                 new GameObject("Subscriber").AddComponent<SceneSubscriber>().log = log;
+                sceneObjects?.Invoke();
             });
             SceneManager.LoadScene("SimulationScene");
             UnityPlayer.Run(20);
@@ -228,6 +230,38 @@ namespace Simulator.Tests
             Assert.Same(data, scenery.SceneryData);
             Assert.Equal(new[] { "Cityland" }, loaded);
             Assert.True(scenery.IsServiceReady);
+        }
+
+        /// <summary>
+        /// The simulation begins (for the instructor's camera stream and telemetry panels) when the
+        /// scene's load completes, and is over when the scene goes.
+        /// </summary>
+        [Fact]
+        public void TheSimulationBeginsWhenTheSceneHasLoadedAndEndsWhenTheSceneGoes()
+        {
+            sceneObjects = () => new GameObject("Panel").AddComponent<SimulationWatcher>().log = log;
+            LoadScene(Mode.Simulation, new List<Type> { typeof(ISpawnPointService) }, Service<ISpawnPointService>("spawn points"));
+
+            Assert.Equal(new[] { "global", "spawn points(E-1)", "initialize Subscriber", "screens hidden", "go to simulation" }, log);
+
+            SceneManager.RegisterScene("Menu", () => { });
+            SceneManager.LoadScene("Menu");
+            UnityPlayer.Run(2);
+
+            Assert.Equal("back from simulation", log.Last());
+        }
+
+        /// <summary>Follows the simulation's start and end, as the instructor's panels do.</summary>
+        public class SimulationWatcher : MonoBehaviour
+        {
+            public List<string> log;
+
+            [Inject]
+            private void Inject(GlobalOrchestratorFromList orchestrator)
+            {
+                orchestrator.OnGoToSimulationEvent += () => log.Add("go to simulation");
+                orchestrator.OnBackFromSimulationEvent += () => log.Add("back from simulation");
+            }
         }
 
         /// <summary>A scene object in the flow, like the scene's network and debug objects.</summary>

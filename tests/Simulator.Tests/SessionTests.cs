@@ -270,9 +270,10 @@ namespace Simulator.Tests
         {
             DiContainer container = ComposeServices();
 
-            // The value read into an FSM variable is written back under another name.
+            // The value read into an FSM variable is written back under another name; a string
+            // the context lacks reads as the configured authentication type.
             PlayMakerFSM fsm = Fsm(container,
-                "<fsm name='Context' start='Set'><variables><string name='Read'/></variables>"
+                "<fsm name='Context' start='Set'><variables><string name='Read'/><string name='Authentication'/></variables>"
                 + "<state name='Set'><action type='TellaDor.PlayMaker.Actions.SetContextStringVariableAction'>"
                 + "<field name='variableName' value='Session_Status'/><field name='variableValue' value='FINISHED'/></action>"
                 + "<transition event='FINISHED' to='Get'/></state>"
@@ -281,12 +282,19 @@ namespace Simulator.Tests
                 + "<transition event='FINISHED' to='Copy'/></state>"
                 + "<state name='Copy'><action type='TellaDor.PlayMaker.Actions.SetContextStringVariableAction'>"
                 + "<field name='variableName' value='Last_Status'/><field name='variableValue' var='Read'/></action>"
+                + "<transition event='FINISHED' to='Unset'/></state>"
+                + "<state name='Unset'><action type='TellaDor.PlayMaker.Actions.GetContextStringVariableAction'>"
+                + "<field name='variableName' value='Authentication_Mode'/><field name='variableValue' var='Authentication'/></action>"
+                + "<transition event='FINISHED' to='Keep'/></state>"
+                + "<state name='Keep'><action type='TellaDor.PlayMaker.Actions.SetContextStringVariableAction'>"
+                + "<field name='variableName' value='Authentication_Read'/><field name='variableValue' var='Authentication'/></action>"
                 + "<transition event='FINISHED' to='Done'/></state><state name='Done'/></fsm>");
 
             Assert.Equal("Done", fsm.ActiveStateName);
             var context = container.Resolve<IContextService>();
             Assert.Equal("FINISHED", context.GetVariableValue<string>("Session_Status"));
             Assert.Equal("FINISHED", context.GetVariableValue<string>("Last_Status"));
+            Assert.Equal("BIOMETRY_AND_ID", context.GetVariableValue<string>("Authentication_Read"));
         }
 
         [Fact]

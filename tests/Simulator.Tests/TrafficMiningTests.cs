@@ -606,10 +606,12 @@ namespace Simulator.Tests
         {
             DeformableMeshZone zone = null;
             SandManipulator digger = null;
+            VehicleDynamics.Excavator excavator = null;
             Scene scene = Install(sceneryObjects: () =>
             {
                 zone = Object.Instantiate(Resources.Load<GameObject>("Mining/SandZone")).GetComponent<DeformableMeshZone>();
-                digger = Object.Instantiate(Resources.Load<GameObject>("Mining/Bucket")).GetComponentInChildren<SandManipulator>();
+                excavator = new GameObject("Excavator").AddComponent<VehicleDynamics.Excavator>();
+                digger = Object.Instantiate(Resources.Load<GameObject>("Mining/Bucket"), excavator.transform).GetComponentInChildren<SandManipulator>();
             });
             Start(scene);
             // The tiles are built flat and rise to the loaded heights over the terrain's first
@@ -622,7 +624,8 @@ namespace Simulator.Tests
             digger.transform.parent.position = tile.transform.TransformPoint(top) + 0.5f * Vector3.down;
             var bucket = digger.GetComponentInParent<SandContainer>();
 
-            digger.SetContainerState(TContainerState.DIGG);
+            // The bucket lever curls the bucket in: it digs.
+            excavator.SetBucketInput(1f);
             digger.SendMessage("OnTriggerEnter", tile.GetComponent<Collider>());
             for (int frame = 0; frame < 30; frame++)
             {
@@ -635,6 +638,11 @@ namespace Simulator.Tests
             Assert.True(bucket.GetCargo() > 0f);
             Assert.Equal(TCargoType.Sand, bucket.CargoType);
             Assert.Equal(foot, zone.VertexArray[10, 2]);
+
+            excavator.SetBucketInput(0f);
+            Assert.Equal(TContainerState.HOLD, digger.GetContainerState());
+            excavator.SetBucketInput(-1f);
+            Assert.Equal(TContainerState.THROW, digger.GetContainerState());
         }
 
         [Fact]

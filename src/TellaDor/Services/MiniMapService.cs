@@ -1,16 +1,30 @@
+using System.Collections.Generic;
 using minimap;
 using TellaDor.HUD;
+using UnityEngine;
+using Zenject;
 
 namespace TellaDor.Services
 {
     /// <summary>
     /// Scene service on the minimap (with its LogicMinimap): ready once the in-game minimap panel
     /// has handed it the canvas, map root and drag area; the map starts hidden and EnableMiniMap
-    /// shows or hides the panel and the minimap camera.
+    /// shows or hides the panel and the minimap camera. Once ready it hands the map the scene's
+    /// items: the objects with a MinimapItem (in the scene, spawned later through the spawn service,
+    /// the user vehicles once spawned) and the points of interest (PointOfInterestDescriptor),
+    /// whose item the map makes.
     /// </summary>
     public class MiniMapService : MonoService, IMiniMapService
     {
         private HDES_IG_MinimapPanel panel;
+
+        [Inject] private ISpawnService spawnService;
+
+        [Inject] private VehicleDynamics.IVehicleService vehicleService;
+
+        private List<MinimapItem> shownItems;
+
+        private bool pointsOfInterestMade;
 
         public override event ServiceReady OnServiceReady;
 
@@ -30,8 +44,53 @@ namespace TellaDor.Services
             MiniMap.Init();
             EnableMiniMap(false);
             IsServiceReady = true;
+            ShowItems();
             if (ObjectUtil.IsNotNull(OnServiceReady))
                 OnServiceReady(this);
+        }
+
+        /// <summary>
+        /// A panel handed again (its screen shown anew) gets every item again, in its own map root;
+        /// the points of interest's items, made once, are among them.
+        /// </summary>
+        private void ShowItems()
+        {
+            shownItems = new List<MinimapItem>();
+            foreach (MinimapItem item in FindObjectsOfType<MinimapItem>())
+                Show(item);
+            if (!pointsOfInterestMade)
+            {
+                foreach (PointOfInterestDescriptor point in FindObjectsOfType<PointOfInterestDescriptor>())
+                    MiniMap.CreateNewItem(point.ItemInfo);
+                pointsOfInterestMade = true;
+            }
+            spawnService.OnGOSpawn -= ShowItemsIn;
+            spawnService.OnGOSpawn += ShowItemsIn;
+            vehicleService.OnCompletedSpawn -= ShowVehicles;
+            vehicleService.OnCompletedSpawn += ShowVehicles;
+        }
+
+        private void ShowVehicles()
+        {
+            foreach (TellaDor.Vehicles.IUserVehicle vehicle in vehicleService)
+                ShowItemsIn(((Component)vehicle).gameObject);
+        }
+
+        private void ShowItemsIn(GameObject owner)
+        {
+            foreach (MinimapItem item in owner.GetComponentsInChildren<MinimapItem>())
+                Show(item);
+        }
+
+        /// <summary>
+        /// An item is shown once, however often its object is spawned again from the pool.
+        /// </summary>
+        private void Show(MinimapItem item)
+        {
+            if (shownItems.Contains(item))
+                return;
+            shownItems.Add(item);
+            item.Create(MiniMap.MMUIRoot);
         }
 
         public void EnableMiniMap(bool enabled)
@@ -51,6 +110,8 @@ namespace TellaDor.Services
         public void FinalizeInScene()
         {
             EnableMiniMap(false);
+            spawnService.OnGOSpawn -= ShowItemsIn;
+            vehicleService.OnCompletedSpawn -= ShowVehicles;
         }
 
         public void OnExerciseEndInScene()
