@@ -31,14 +31,15 @@ public class GlobalServicesInstaller : MonoInstaller
 	/// Each service starts once the ones it needs are ready: the VR platform before the cameras
 	/// and screens that ask it; the context before what reads the session (errors, fleet);
 	/// localisation before the texts shown; the coroutines before the remote replay files copied
-	/// with them; the scenery, which needs none of them (its scenes come from the project while no
-	/// bundle service is bound), and the telemetry that the scenes' telemetry reports to; the cameras before the GUI lays out its monitors; the
+	/// with them; the scenery, which needs none of them (its scenes come from the bundles once
+	/// they are loaded), and the telemetry that the scenes' telemetry reports to; the cameras before the GUI lays out its monitors; the
 	/// GUI before the input it subscribes to once that is ready; the output (the platform started
 	/// with the coroutines, the force feedback on the cabin's box) after the cabin's input; the
 	/// network before the message service that listens to it; the vehicle catalogue (bound by
 	/// VehicleDatabaseInstaller); the interop service the product file binds (training server
-	/// sign-in and sessions); the fleet service (licence client) last, for the licence checks
-	/// that follow.
+	/// sign-in and sessions); the fleet service (licence client), for the licence checks that
+	/// follow; the bundles last: their pieces, sounds, sceneries and atlases are asked for once a
+	/// scene loads, and their networked prefabs register with the network service.
 	/// </summary>
 	private static readonly List<Type> GlobalInitializationOrder = new List<Type>
 	{
@@ -58,10 +59,13 @@ public class GlobalServicesInstaller : MonoInstaller
 		typeof(INetworkMessageService),
 		typeof(IVehicleDatabaseService),
 		typeof(IInteropService),
-		typeof(ISimFleetService)
+		typeof(ISimFleetService),
+		typeof(IBundleService)
 	};
 
 	private const string GUI_SERVICE_PREFAB = "GUIService";
+
+	private const string BUNDLE_SERVICE_PREFAB = "BundleService";
 
 	private const string PRODUCT_FILE = "/configuration/products/product_config_{0}.xml";
 
@@ -90,12 +94,6 @@ public class GlobalServicesInstaller : MonoInstaller
 		Container.Bind<IPOFactory>().To<POFactory>().AsSingle();
 		DescriptorsToComponentsInstaller.Install(Container);
 
-		// No bundle service: BundleFromAssetBundleService starts behind the installation check of
-		// the bundles' localisation (SystemCheck10WS), which this machine refuses, so binding it
-		// would stop the boot with its error (21_11). The GUI service asks it only for atlases kept
-		// in bundles, the scenery service only for scenes kept in bundles.
-		Container.Bind<IBundleService>().FromInstance(null);
-
 		Container.Bind(typeof(IGlobalVRService), typeof(IGlobalService)).To<GlobalVRService>().AsSingle();
 		Container.Bind(typeof(IContextService), typeof(IGlobalService)).To<ContextService>().AsSingle();
 		Container.Bind(typeof(ILocalizationService), typeof(IGlobalService)).To<LocalizationService>().AsSingle();
@@ -115,6 +113,8 @@ public class GlobalServicesInstaller : MonoInstaller
 		Container.Bind(typeof(INetworkService), typeof(IGlobalService)).To<NetworkService>().FromNewComponentOnNewGameObject().AsSingle();
 		Container.Bind(typeof(INetworkMessageService), typeof(IGlobalService)).To<NetworkMessageService>().FromNewComponentOnNewGameObject().AsSingle();
 		Container.Bind(typeof(ISimFleetService), typeof(IGlobalService)).To<SimFleetService>().AsSingle();
+		// The prefab holds the service and its BundleManager child, which the service looks up.
+		Container.Bind(typeof(IBundleService), typeof(IGlobalService)).To<BundleFromAssetBundleService>().FromComponentInNewPrefabResource(BUNDLE_SERVICE_PREFAB).AsSingle();
 
 		// The product file's own bindings: the implementations the product takes (its interop
 		// service among them).

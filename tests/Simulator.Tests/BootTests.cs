@@ -19,8 +19,8 @@ namespace Simulator.Tests
 {
     /// <summary>
     /// The boot scene as the start builds it (BootScene), run frame by frame: the global services
-    /// initialise in their order, the simulator and login FSMs are made, StartSimulator runs the
-    /// licence checks, the refusal shows the error popup, and accepting it ends the flow.
+    /// initialise in their order, the bundle service's installation check refuses, its error popup
+    /// shows, and accepting it ends the flow.
     /// </summary>
     [Collection("Unity")]
     public class BootTests
@@ -53,8 +53,13 @@ namespace Simulator.Tests
             return panel != null && panel.gameObject.activeInHierarchy ? panel : null;
         }
 
+        /// <summary>
+        /// The bundle service, last in the order, refuses at its installation check: its error
+        /// popup ends the boot. Behind that check (its following steps run), the orchestrator
+        /// completes, the FSMs are made and StartSimulator runs the licence checks, refused too.
+        /// </summary>
         [Fact]
-        public void TheBootStartsTheServicesInOrderAndTheLicenceRefusalEndsInTheErrorPopup()
+        public void TheBootStartsTheServicesInOrderTheBundlesAndTheLicenceRefusalsEndInTheErrorPopup()
         {
             var ready = new List<Type>();
             DiContainer container = Boot(c =>
@@ -72,16 +77,31 @@ namespace Simulator.Tests
                 typeof(SimulatorGUIService), typeof(RewiredInputSystem), typeof(OutputService), typeof(NetworkService), typeof(NetworkMessageService),
                 typeof(VehicleDatabaseService), typeof(LegacyProInteropService), typeof(SimFleetService)
             }, ready);
+            Assert.False(container.Resolve<IBundleService>().IsServiceReady);
+            PlayMakerFSM bundlesRefused = BootScene.SimulatorFsm;
+            Assert.Equal("Error", bundlesRefused.ActiveStateName);
+            Assert.Single(Object.FindObjectsOfType<PlayMakerFSM>());
+            PopupPanel popup = ShownPopup(container);
+            Assert.StartsWith("Código de error [21.11] \n There is not enough disk space for the contents", popup.message.text);
+            Assert.Same(popup.buttons[0].gameObject, EventSystem.current.currentSelectedGameObject);
+            popup.buttons[0].ProcessOnClick();
+            Assert.Equal("End", bundlesRefused.ActiveStateName);
+
+            // Behind the check the refusal's FSM was never made.
+            Object.DestroyImmediate(bundlesRefused.gameObject);
+            BundleCheck.BeginBehind(container);
+            for (int frame = 0; frame < 120 && !BootScene.FlowEnded; frame++)
+            {
+                UnityPlayer.Frame();
+            }
+
             PlayMakerFSM simulator = BootScene.SimulatorFsm;
             Assert.Equal("Error", simulator.ActiveStateName);
             PlayMakerFSM login = Object.FindObjectsOfType<PlayMakerFSM>().Single(f => f != simulator);
             Assert.Equal("Idle", login.ActiveStateName);
+            Assert.StartsWith("Licence refused", ShownPopup(container).message.text);
 
-            PopupPanel popup = ShownPopup(container);
-            Assert.StartsWith("Licence refused", popup.message.text);
-            Assert.Same(popup.buttons[0].gameObject, EventSystem.current.currentSelectedGameObject);
-
-            popup.buttons[0].ProcessOnClick();
+            ShownPopup(container).buttons[0].ProcessOnClick();
 
             Assert.Equal("End", simulator.ActiveStateName);
             Assert.Null(ShownPopup(container));
@@ -107,7 +127,7 @@ namespace Simulator.Tests
             Assert.Same(gui, next.Resolve<IGUIService>());
             Assert.Equal(services, next.ResolveAll<IGlobalService>());
             Assert.True(gui != null && services.OfType<MonoBehaviour>().All(service => service != null));
-            Assert.StartsWith("Licence refused", ShownPopup(next).message.text);
+            Assert.Contains("[21.11]", ShownPopup(next).message.text);
             Assert.Equal("Error", BootScene.SimulatorFsm.ActiveStateName);
         }
 

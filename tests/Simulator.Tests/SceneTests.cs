@@ -433,40 +433,35 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The data's manifest lists the bundles; the localisation of the running product (ES, es,
-        /// ST) approves the Spanish variant of the vehicle's sounds and not the English one; the
-        /// approved bundle loads and gives its audio piece; the scenery's bundle names its scene.
+        /// Behind its installation check the bundle service serves the data's manifest: its version,
+        /// the bundles the localisation of the running product (ES, es, ST) approves (the Spanish
+        /// variant of the vehicle's sounds, not the English one), an asset by its name from its
+        /// bundle, and the scenery's scene from its bundle once that is loaded.
         /// </summary>
         [Fact]
-        public void AnAssetLoadsFromTheBundleOfTheManifestWhoseVariantTheLocalisationApproves()
+        public void BehindItsCheckTheBundleServiceServesTheAssetsAndScenesOfTheBundlesTheLocalisationApproves()
         {
             UnityPlayer.Reset();
             Application.dataPath = DataPath();
-            IConfiguration configuration = Fake<IConfiguration>.With(("get_Country", a => "ES"), ("get_Language", a => "es"),
-                ("GetStrValue", a => "ST"), ("GetStrDomain", a => throw new SMKException(0, 0, "none")));
-            var localizator = new BundleLocalizator(configuration, null);
-            var manifest = new ManifestBundle(Path.Combine(Application.dataPath, "Resources/Bundles/bundles.xml"), false);
-            manifest.obtainversion();
-            Run(manifest.LoadBundle(false));
-            manifest.LoadManifest();
+            var container = new DiContainer();
+            container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
+            BundleCheck.Bind(container);
+            BundleFromAssetBundleService bundles = BundleCheck.BeginBehind(container);
+            BundleManager manager = bundles.GetComponentInChildren<BundleManager>();
+            UnityEngine.Object sounds = null;
+            bool sceneBundleLoaded = false;
 
-            Assert.Equal(20261213, manifest.manifestversion);
-            Assert.Equal(new[] { "vehiclesounds.xx_es_xx", "vehiclesounds.xx_en_xx", "cityland" }, manifest.bundlenames);
-            Assert.True(localizator.ApproveVariant("xx_es_xx", "vehiclesounds.xx_es_xx", manifest.bundlenames));
-            Assert.False(localizator.ApproveVariant("xx_en_xx", "vehiclesounds.xx_en_xx", manifest.bundlenames));
+            bundles.LoadAsset("CabinAudio", "prefab", asset => sounds = asset);
+            bundles.LoadSceneBundle("Cityland", () => sceneBundleLoaded = true);
+            for (int i = 0; i < 10 && !(sounds != null && sceneBundleLoaded); i++)
+                UnityPlayer.Frame();
 
-            var sounds = new Bundle("vehiclesounds", "xx_es_xx", manifest.path, manifest.bundleHashes["vehiclesounds.xx_es_xx"], false);
-            Assert.Null(sounds.LoadAsset("cabinaudio.prefab"));
-            Run(sounds.LoadBundle(false));
-            var piece = (GameObject)sounds.LoadAsset("cabinaudio.prefab");
-            Assert.NotNull(piece.GetComponent<CabinAudio>());
-            Assert.Equal(new[] { "assets/cabinaudio.prefab", "assets/motoraudio.prefab" }, sounds.assetnames);
-            Assert.Equal(2, sounds.LoadAllTheAssets().Length);
-
-            var scenery = new Bundle("cityland", null, manifest.path, "c1", false);
-            Run(scenery.LoadBundle(false));
-            Assert.Equal(new[] { "Assets/Cityland.unity" }, scenery.scenepaths);
-            Assert.Equal(new[] { "vehiclesounds.xx_es_xx" }, manifest.bundleDependencies["cityland"]);
+            Assert.Equal("20261213.1-ES_es", bundles.ReadManifestVersions()["bundles"]);
+            Assert.Equal(new[] { "vehiclesounds", "vehicles", "traffic", "mining", "cityland" }, manager.bundlesDict.Keys);
+            Assert.Equal("xx_es_xx", manager.bundlesDict["vehiclesounds"].variant);
+            Assert.NotNull(((GameObject)sounds).GetComponent<CabinAudio>());
+            Assert.True(sceneBundleLoaded);
+            Assert.Equal(new[] { "vehiclesounds.xx_es_xx" }, manager.Manifest[0].bundleDependencies["cityland"]);
         }
 
         /// <summary>
@@ -500,43 +495,6 @@ namespace Simulator.Tests
             });
 
             Assert.Equal(new[] { "root/ui.xx_xx_es", "root/map.pc_hd_xx", "root/cityland" }, best);
-        }
-
-        /// <summary>
-        /// The bundle service starts behind the installation check of the localisation: on a
-        /// machine whose bundles were not cached for this product the check runs and refuses, so the
-        /// service fails with the bundles' space error, as the licence stays in force.
-        /// </summary>
-        [Fact]
-        public void TheBundleServicesStartIsRefusedByTheInstallationCheck()
-        {
-            UnityPlayer.Reset();
-            Application.dataPath = DataPath();
-            var errors = new List<string>();
-            var container = new DiContainer();
-            container.Bind<IConfiguration>().FromInstance(Fake<IConfiguration>.With(("get_Country", a => "ES"), ("get_Language", a => "es"),
-                ("GetStrValue", a => "ST"), ("GetStrDomain", a => (string)a[0] == "Configuration_BundleManifest_Path" ? new[] { "bundles.xml" } : throw new SMKException(0, 0, "none"))));
-            container.Bind<IErrorHandler>().FromInstance(Fake<IErrorHandler>.With(("RaiseError", a => { errors.Add(a[0] + "_" + a[1]); return null; })));
-            container.Bind<ErrorResolver>().AsSingle();
-            container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
-            container.Bind<ReplayRegisteredAssetsManager>().AsSingle();
-            container.Bind<GlobalOrchestratorFromList>().FromInstance(null);
-            var serviceObject = new GameObject("BundleService");
-            serviceObject.SetActive(false);
-            var service = serviceObject.AddComponent<BundleFromAssetBundleService>();
-            new GameObject("BundleManager").AddComponent<BundleManager>().transform.SetParent(serviceObject.transform);
-            container.InjectGameObject(serviceObject);
-            serviceObject.SetActive(true);
-            int failed = 0;
-            service.OnServiceFailed += (s, group, code, reason) => failed = group * 100 + code;
-
-            service.GlobalInitialization();
-            for (int i = 0; i < 10 && failed == 0; i++)
-                UnityPlayer.Frame();
-
-            Assert.Equal(2111, failed);
-            Assert.Equal(new[] { "21_11" }, errors);
-            Assert.False(service.IsServiceReady);
         }
 
         #endregion

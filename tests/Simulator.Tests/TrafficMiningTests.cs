@@ -41,9 +41,9 @@ namespace Simulator.Tests
 
         /// <summary>
         /// What the rest of the program hands the traffic and mining services: the configuration,
-        /// the simulator mode, the session's exercise parameters, a bundle service that loads from
-        /// the resources, the network (not connected), the scenery, the environment (not ready),
-        /// the instructor's buttons and, with the user vehicle, its spawn points and the bus's
+        /// the simulator mode, the session's exercise parameters, the bundle service (begun behind its
+        /// check), the network (not connected), the scenery, the environment (not ready), the
+        /// instructor's buttons and, with the user vehicle, its spawn points and the bus's
         /// passengers (made with the scene, so they hear the bus stops registered later).
         /// </summary>
         private class SceneBindings : MonoInstaller
@@ -68,8 +68,7 @@ namespace Simulator.Tests
                 Container.Bind<ServiceHelper>().AsSingle();
                 Container.Bind<TellaDor.ZMS.IEventHUB>().To<TellaDor.ZMS.EventHUB>().AsSingle();
                 Container.Bind<IContextService>().FromInstance(Fake<IContextService>.With(("get_CurrentExerciseParameteres", a => exerciseParameters)));
-                Container.Bind<IBundleService>().FromInstance(Fake<IBundleService>.With(
-                    ("LoadAsset", a => { ((Action<Object>)a[a.Length - 1])(Resources.Load((string)a[0])); return null; })));
+                BundleCheck.Bind(Container);
                 Container.Bind<ISpawnService>().To<SpawnService>().AsSingle();
                 Container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
                 Container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
@@ -198,16 +197,17 @@ namespace Simulator.Tests
             context.Installers = userVehicle ? new MonoInstaller[] { bindings, databaseInstaller, vehicleInstaller, inputInstaller, miningInstaller }
                 : new MonoInstaller[] { bindings, miningInstaller };
             contextObject.SetActive(true);
+            BundleCheck.BeginBehind(context.Container);
             scene.container = context.Container;
             scene.bindings = bindings;
             return scene;
         }
 
         /// <summary>
-        /// The scene's first frame (its objects start), then the scene services in their order: the
-        /// user vehicle (until ready), the spawn service, the traffic vehicle factory, the traffic
-        /// service, and the mining service when the product has it; beforeTraffic runs just before
-        /// the traffic service starts.
+        /// The scene's first frame (its objects start), then the scene services in their order, each
+        /// once the one before is ready (frames run meanwhile): the user vehicle, the spawn service,
+        /// the traffic vehicle factory, the traffic service, and the mining service when the product
+        /// has it; beforeTraffic runs just before the traffic service starts.
         /// </summary>
         private static void Start(Scene scene, Action beforeTraffic = null)
         {
@@ -215,17 +215,24 @@ namespace Simulator.Tests
             UnityPlayer.Frame();
             container.Resolve<IVehicleDatabaseService>().GlobalInitialization();
             container.Resolve<IVehicleConfigurationParserService>().InitializeInScene(null);
-            container.Resolve<IVehicleFactoryService>().InitializeInScene(null);
+            var factory = container.Resolve<IVehicleFactoryService>();
+            factory.InitializeInScene(null);
+            Frames(10, () => factory.IsServiceReady);
             scene.vehicleService = container.Resolve<IVehicleService>();
             scene.vehicleService.InitializeInScene(null);
             container.Resolve<ISpawnPointService>().InitializeInScene(null);
             Frames(10, () => scene.vehicleService.IsServiceReady);
             container.Resolve<ISpawnService>().InitializeInScene(null);
-            container.Resolve<ITrafficVehicleFactoryService>().InitializeInScene(null);
+            var trafficFactory = container.Resolve<ITrafficVehicleFactoryService>();
+            trafficFactory.InitializeInScene(null);
+            Frames(10, () => trafficFactory.IsServiceReady);
             beforeTraffic?.Invoke();
             scene.traffic = container.Resolve<ITrafficService>();
             scene.traffic.InitializeInScene(null);
-            container.TryResolve<IMiningOperationsService>()?.InitializeInScene(null);
+            Frames(10, () => scene.traffic.IsServiceReady);
+            IMiningOperationsService mining = container.TryResolve<IMiningOperationsService>();
+            mining?.InitializeInScene(null);
+            Frames(10, () => mining == null || mining.IsServiceReady);
             UnityPlayer.Frame();
         }
 
@@ -380,29 +387,43 @@ namespace Simulator.Tests
             door.SetParent(stop.transform);
             door.SetPositionAndRotation(new Vector3(2.5f, 0.5f, 0f), Quaternion.Euler(0f, -90f, 0f));
             stop._BusDoors = new[] { door };
+            var bodies = new Collider[passengers];
             for (int i = 0; i < passengers; i++)
             {
                 var pedestrian = new GameObject("Pedestrian" + i);
-                var body = new GameObject("Body").AddComponent<SphereCollider>();
-                body.tag = "TrafficCar";
-                body.transform.SetParent(pedestrian.transform);
+                bodies[i] = new GameObject("Body").AddComponent<SphereCollider>();
+                bodies[i].tag = "TrafficCar";
+                bodies[i].transform.SetParent(pedestrian.transform);
             }
+            stop._passengerCatcher.gameObject.AddComponent<BodiesInTrigger>().bodies = bodies;
             return stop;
         }
 
         /// <summary>
-        /// The stop's pedestrians are picked and the stop registered; the instructor fills the
-        /// stop; the bus (the user's vehicle, its body on the user vehicle layer where given) pulls
+        /// The physics' part: the pedestrians' bodies stay in the trigger, reported each fixed step.
+        /// </summary>
+        private class BodiesInTrigger : MonoBehaviour
+        {
+            public Collider[] bodies;
+
+            private void FixedUpdate()
+            {
+                foreach (Collider body in bodies.Where(body => body != null))
+                {
+                    SendMessage("OnTriggerStay", body);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The stop's pedestrians (picked while the scene started, the stop registered); the
+        /// instructor fills the stop; the bus (the user's vehicle, its body on the user vehicle layer where given) pulls
         /// in: the stop trigger, then two of its colliders in the ready trigger.
         /// </summary>
         private static BusStop StopWithPassengersAndBusPullingIn(Scene scene, Vector3 busBody, out GameObject[] pedestrians)
         {
             BusStop stop = Object.FindObjectOfType<BusStop>();
-            pedestrians = Object.FindObjectsOfType<SphereCollider>().Select(body => body.transform.parent.gameObject).ToArray();
-            foreach (SphereCollider body in Object.FindObjectsOfType<SphereCollider>())
-            {
-                stop._passengerCatcher.SendMessage("OnTriggerStay", body);
-            }
+            pedestrians = Object.FindObjectsOfType<Transform>().Where(body => body.name.StartsWith("Pedestrian")).Select(body => body.gameObject).ToArray();
             Frames(10);
             Press(scene, RewiredActions.Traffic_BusStopWithTravelers);
             var bus = ((Component)scene.vehicleService.MainVehicle).gameObject.AddComponent<BoxCollider>();
@@ -578,23 +599,30 @@ namespace Simulator.Tests
         {
             Scene scene = Install();
             var spawn = scene.container.Resolve<ISpawnService>();
+            var logged = new List<string>();
+            Application.LogCallback log = (message, stack, type) => logged.Add(message);
+            Application.logMessageReceived += log;
 
-            var notLoaded = Assert.Throws<TellaDor.Exceptions.SMKException>(() => spawn.Spawn("Traffic/Crash"));
+            var notLoaded = Assert.Throws<TellaDor.Exceptions.SMKException>(() => spawn.Spawn("Crash.prefab"));
             GameObject first = null;
-            spawn.SafeSpawn("Traffic/Crash", instance => first = instance);
-            GameObject second = spawn.Spawn("Traffic/Crash");
+            spawn.SafeSpawn("Crash.prefab", instance => first = instance);
+            Frames(10, () => first != null);
+            GameObject second = spawn.Spawn("Crash.prefab");
             spawn.Release(first);
             bool releasedActive = first.activeSelf;
-            GameObject third = spawn.Spawn("Traffic/Crash");
-            var missing = Assert.Throws<TellaDor.Exceptions.SMKException>(() => spawn.GetEntity("Traffic/NoSuchEntity", prefab => { }));
+            GameObject third = spawn.Spawn("Crash.prefab");
+            spawn.GetEntity("NoSuchEntity.prefab", prefab => { });
+            Frames(10);
+            Application.logMessageReceived -= log;
 
             Assert.Equal(ErrorCodes.GROUP_SPAWN + "_" + ErrorCodes.CODE_SPAWN_GAMEOBJECT_NOT_AVAILABLE, notLoaded.FullErrorCode);
-            Assert.Equal("Traffic/Crash", first.name);
+            Assert.Equal("Crash.prefab", first.name);
             Assert.NotSame(first, second);
             Assert.False(releasedActive);
             Assert.Same(first, third);
             Assert.True(third.activeSelf);
-            Assert.Equal(ErrorCodes.GROUP_ENTITIES_FACTORY + "_" + ErrorCodes.CODE_ENTITYFACTORY_PREFAB_NOT_FOUND, missing.FullErrorCode);
+            Assert.False(spawn.IsEntityAvailable("NoSuchEntity.prefab"));
+            Assert.Contains(logged, message => message.Contains("Entity NoSuchEntity.prefab not found"));
         }
 
         #endregion
@@ -663,7 +691,7 @@ namespace Simulator.Tests
             RigidBodyObservable zone = null;
             Scene scene = Install(sceneryObjects: () =>
             {
-                GameObject truckPhysics = Resources.Load<GameObject>("Vehicles/TruckPhysics");
+                GameObject truckPhysics = Resources.Load<GameObject>("Bundles/vehicles/TruckPhysics");
                 truckPhysics.AddComponent<SandContainer>();
                 truckPhysics.AddComponent<BoxCollider>().isTrigger = true;
                 truckPhysics.AddComponent<UnloadZoneChecker>();

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using TellaDor.Services;
 using TellaDor.Services.Network.Messages;
+using TellaDor.SimulatorModes;
 using TellaDor.Vehicles;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -147,8 +148,8 @@ namespace Simulator.Tests
 
         /// <summary>
         /// What the rest of the program hands the vehicle's scene services: the session's exercise
-        /// parameters, a spawn service that loads entities from the resources, the network (not
-        /// connected), and the scene's spawn point service.
+        /// parameters, the bundle service (begun behind its check) and the spawn service, the network
+        /// (not connected), and the scene's spawn point service.
         /// </summary>
         private class SceneBindings : MonoInstaller
         {
@@ -161,8 +162,9 @@ namespace Simulator.Tests
                 Container.Bind<ServiceHelper>().AsSingle();
                 Container.Bind<TellaDor.ZMS.IEventHUB>().To<TellaDor.ZMS.EventHUB>().AsSingle();
                 Container.Bind<IContextService>().FromInstance(Fake<IContextService>.With(("get_CurrentExerciseParameteres", a => exerciseParameters)));
-                Container.Bind<ISpawnService>().FromInstance(Fake<ISpawnService>.With(
-                    ("GetEntity", a => { ((Action<GameObject>)a[1])(Resources.Load<GameObject>((string)a[0])); return null; })));
+                BundleCheck.Bind(Container);
+                Container.Bind<ISimulatorModes>().To<SimulatorModes>().AsSingle();
+                Container.Bind<ISpawnService>().To<SpawnService>().AsSingle();
                 Container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
                 Container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
                     ("ClientSendMessageToServer", a => { sentToServer.Add(((NetMessageType)a[0], (BaseNetMessage)a[1])); return null; })));
@@ -206,6 +208,7 @@ namespace Simulator.Tests
             };
             context.Installers = new MonoInstaller[] { bindings, databaseInstaller, vehicleInstaller };
             contextObject.SetActive(true);
+            BundleCheck.BeginBehind(context.Container);
             return context.Container;
         }
 
@@ -229,14 +232,20 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The scene services in their order: the parser, the factory (its pieces loaded), the
-        /// vehicle service and the spawn points; frames run until the vehicle is ready.
+        /// The scene services in their order, each once the one before is ready: the parser, the
+        /// factory (frames run until its pieces are loaded), the vehicle service and the spawn
+        /// points; frames run until the vehicle is ready.
         /// </summary>
         private static IVehicleService StartScene(DiContainer container)
         {
             container.Resolve<IVehicleDatabaseService>().GlobalInitialization();
             container.Resolve<IVehicleConfigurationParserService>().InitializeInScene(null);
-            container.Resolve<IVehicleFactoryService>().InitializeInScene(null);
+            var factory = container.Resolve<IVehicleFactoryService>();
+            factory.InitializeInScene(null);
+            for (int frame = 0; frame < 10 && !factory.IsServiceReady; frame++)
+            {
+                UnityPlayer.Frame();
+            }
             var vehicleService = container.Resolve<IVehicleService>();
             vehicleService.InitializeInScene(null);
             container.Resolve<ISpawnPointService>().InitializeInScene(null);
