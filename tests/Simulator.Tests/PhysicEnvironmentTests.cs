@@ -1,9 +1,9 @@
 using System;
-using System.Collections;
 using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.Audio;
 using TellaDor.Services.EnvironmentService;
+using TellaDor.SimulatorModes;
 using TellaDor.Vehicles;
 using UnityEngine;
 using VehicleDynamics;
@@ -21,21 +21,16 @@ namespace Simulator.Tests
     [Collection("Unity")]
     public class PhysicEnvironmentTests
     {
-        private static IEnumerator Loaded(Action<UnityEngine.Object> onLoad, GameObject asset)
-        {
-            yield return null;
-            onLoad(asset);
-        }
-
         /// <summary>
         /// The vehicle audio service puts the wheels' audio piece (loaded from the bundles) in the
-        /// vehicle's sounds piece, hands the wheel sounds the scene's ground materials and, each
+        /// truck's sounds piece (loaded by the spawn service from the bundles), hands the wheel sounds the scene's ground materials and, each
         /// frame, the ground under the wheels picks the rolling surface.
         /// </summary>
         [Fact]
         public void TheWheelsRollOnTheSurfaceOfTheScenesGroundMaterialUnderThem()
         {
             UnityPlayer.Reset();
+            Application.dataPath = DataPath();
             var container = new DiContainer();
             container.Bind<ServiceHelper>().AsSingle();
             container.Bind<IEnvironmentComponents>().FromInstance(Fake<IEnvironmentComponents>.With());
@@ -51,17 +46,19 @@ namespace Simulator.Tests
             container.Bind<IDataBusService>().FromInstance(Fake<IDataBusService>.With());
             container.Bind<IEnvironmentService>().FromInstance(Fake<IEnvironmentService>.With());
             container.Bind<IVehicleWiperManager>().FromInstance(Fake<IVehicleWiperManager>.With());
-            container.Bind<IConfiguration>().FromInstance(Fake<IConfiguration>.With(("GetStrValue", a => "ST")));
-            var wheelAudio = new GameObject("WheelAudioPiece");
-            wheelAudio.SetActive(false);
-            wheelAudio.AddComponent<WheelAudio>();
-            container.Bind<IBundleService>().FromInstance(Fake<IBundleService>.With(
-                ("get_IsServiceReady", a => true), ("LoadAssetAsync", a => Loaded((Action<UnityEngine.Object>)a[1], wheelAudio))));
-            var sounds = new GameObject("Sounds");
-            sounds.AddComponent<WheelAudioDescriptor>();
+            container.Bind<IConfiguration>().FromInstance(new ConfigurationFromFile("ST"));
+            container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
+            BundleCheck.Bind(container);
+            container.Bind<ISimulatorModes>().To<SimulatorModes>().AsSingle();
+            container.Bind<ISpawnService>().To<SpawnService>().AsSingle();
+            BundleCheck.BeginBehind(container);
             var piece = new VehicleFactory.VehiclePiece();
-            VehicleSystemsTests.SetField(piece, "_entityName", "Sounds");
-            piece.SetSpawnServiceAndLoad(Fake<ISpawnService>.With(("GetEntity", a => { ((Action<GameObject>)a[1])(sounds); return null; })), loaded => { });
+            VehicleSystemsTests.SetField(piece, "_entityName", "TruckSounds.prefab");
+            piece.SetSpawnServiceAndLoad(container.Resolve<ISpawnService>(), loaded => { });
+            for (int frame = 0; frame < 5 && !piece.IsLoaded; frame++)
+            {
+                UnityPlayer.Frame();
+            }
             var pieces = new VehicleFactory.VehiclePiecesCollection.Pieces();
             VehicleSystemsTests.SetField(pieces, "_soundsPrefab", piece);
             var factory = new VehicleFactory.VehicleFactory(pieces, container);
