@@ -139,9 +139,9 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// A network error's popup (the small block popup) shows its text without buttons; the
-        /// monitor settings key opens the monitor settings popup, with its accept button, in its
-        /// place.
+        /// A network error's popup (the small block popup) shows its text without buttons and
+        /// closes by itself after five seconds; the monitor settings key opens the monitor settings
+        /// popup, with its accept button.
         /// </summary>
         [Fact]
         public void TheNetworkErrorAndMonitorSettingsPopupsShowFromTheConfiguration()
@@ -160,13 +160,16 @@ namespace Simulator.Tests
             Assert.Equal("<hud_not_available_title>", block.title.text);
             Assert.Equal("<hud_not_available>", block.message.text);
             Assert.All(block.buttons, button => Assert.False(button.gameObject.activeSelf));
+            UnityPlayer.Run(290);
+            Assert.True(block.gameObject.activeSelf);
+            UnityPlayer.Run(20);
+            Assert.True(block == null);
 
             inputReady(null);
             monitorSettingsKey(default);
 
             PopupPanel settings = UnityEngine.Object.FindObjectsOfType<PopupPanel>().Single(p => p.title.text == "Monitor settings");
             Assert.True(settings.buttons[0].gameObject.activeSelf);
-            Assert.False(block.gameObject.activeSelf);
         }
 
         internal static string DataPath()

@@ -8,7 +8,8 @@ namespace TellaDor.HUD
     /// <summary>
     /// Popup with a title, a message and dialog buttons. Show copies what it needs from the data
     /// (the GUI service destroys the data right after) and shows the buttons whose flag is set in
-    /// data.buttons; a button's signal goes to the callback given to Show.
+    /// data.buttons; a button's signal goes to the callback given to Show. A popup whose data says
+    /// autoClose closes by itself closeAt seconds after it shows.
     /// </summary>
     public class PopupPanel : MonoBehaviour, IPopupPanel
     {
@@ -42,6 +43,12 @@ namespace TellaDor.HUD
                 {
                     firtSelectedObject = buttons[i].gameObject;
                 }
+            }
+
+            CancelInvoke("Close");
+            if (data.autoClose)
+            {
+                Invoke("Close", data.closeAt);
             }
         }
 
