@@ -62,8 +62,9 @@ namespace Simulator.Tests
                     ("SubscribeButtonPressed", a => { buttons[(int)a[1]] = (Action<InputEventData>)a[0]; return null; })));
                 Container.Bind<IOrchestrator>().FromInstance(Fake<IOrchestrator>.With(
                     ("SubscribeInitializeInScene", a => { sceneFlow.Add((IInitializeInScene)a[0]); return null; })));
-                Container.Bind<ISpawnService>().FromInstance(Fake<ISpawnService>.With(
-                    ("NetSpawn", a => { ((Action<GameObject>)a[1])(Object.Instantiate((GameObject)a[0])); return null; })));
+                Container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
+                BundleCheck.Bind(Container);
+                Container.Bind<ISpawnService>().To<SpawnService>().AsSingle();
                 Container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
                     ("ClientSendMessageToServer", a => { sentToServer.Add(((NetMessageType)a[0], (BaseNetMessage)a[1])); return null; }),
                     ("RegisterClientMessageHandler", a => { clientHandlers[(NetMessageType)a[0]] = (NetMessageDelegate<BaseNetMessage>)a[1]; return null; }),

@@ -45,7 +45,8 @@ namespace Simulator.Tests
             container.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With(("Get", a => "<" + a[0] + ">")));
             container.Bind<IGlobalVRService>().FromInstance(Fake<IGlobalVRService>.With());
             container.Bind<IInputService>().FromInstance(Fake<IInputService>.With());
-            container.Bind<IBundleService>().FromInstance(Fake<IBundleService>.With());
+            container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
+            BundleCheck.Bind(container);
             container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
             container.Bind<IPOFactory>().To<POFactory>().AsSingle();
             container.Bind(typeof(IGlobalCameraService), typeof(IGlobalService)).To<GlobalCameraService>().AsSingle();

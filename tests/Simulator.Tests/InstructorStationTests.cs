@@ -72,7 +72,6 @@ namespace Simulator.Tests
             container.Bind<IGlobalVRService>().FromInstance(Fake<IGlobalVRService>.With());
             container.Bind<IInputService>().FromInstance(Fake<IInputService>.With());
             container.Bind<IInputMapService>().FromInstance(Fake<IInputMapService>.With(("SetKeyboardMapEnabled", a => { keyboardMap.Add((bool)a[0]); return null; })));
-            container.Bind<IBundleService>().FromInstance(Fake<IBundleService>.With());
             container.Bind<IContextService>().FromInstance(Fake<IContextService>.With(
                 ("get_CurrentExerciseParameteres", a => exerciseParameters),
                 ("GetVariableValue", a => contextVariables[(string)a[0]])));
@@ -81,6 +80,8 @@ namespace Simulator.Tests
             container.Bind<ProductFsmFactory>().AsSingle();
             container.Bind<IErrorHandler>().FromInstance(Fake<IErrorHandler>.With());
             container.Bind<GlobalOrchestratorFromList>().AsSingle();
+            container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
+            BundleCheck.Bind(container);
             container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
                 ("ClientSendMessageToServer", a => { sent.Add(((NetMessageType)a[0], (BaseNetMessage)a[1])); return null; }),
                 ("add_onNetError", a => { onNetError += (Action<NetError>)a[0]; return null; }),
@@ -623,7 +624,10 @@ namespace Simulator.Tests
                 ("get_IsServiceReady", a => true),
                 ("SubscribeAxis", a => { zoomAxes[(int)a[1]] = (Action<InputEventData>)a[0]; return null; })));
             container.Bind<ISceneryService>().FromInstance(Fake<ISceneryService>.With(("get_SceneryData", a => scenery)));
-            container.Bind<ISpawnService>().FromInstance(Fake<ISpawnService>.With(("Spawn", a => container.InstantiatePrefab((GameObject)a[0]))));
+            container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
+            BundleCheck.Bind(container);
+            container.Bind<ISimulatorModes>().To<SimulatorModes>().AsSingle();
+            container.Bind<ISpawnService>().To<SpawnService>().AsSingle();
             container.Bind<IMiniMapService>().To<MiniMapService>().FromComponentInNewPrefabResource("Minimap").AsSingle();
             container.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With());
             container.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With());

@@ -7,6 +7,7 @@ using TellaDor.HUD;
 using TellaDor.Services;
 using TellaDor.Services.Orchestrator.Plugins;
 using TellaDor.Services.Replay;
+using TellaDor.SimulatorModes;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -50,17 +51,11 @@ namespace Simulator.Tests
             container.Bind<IOrchestrator>().FromInstance(Fake<IOrchestrator>.With(
                 ("add_OnLoadComplete", a => loadComplete += (LoadComplete)a[0]),
                 ("remove_OnLoadComplete", a => loadComplete -= (LoadComplete)a[0])));
-            Action<GameObject> onSpawn = null;
-            container.Bind<ISpawnService>().FromInstance(Fake<ISpawnService>.With(
-                ("add_OnGOSpawn", a => onSpawn += (Action<GameObject>)a[0]),
-                ("remove_OnGOSpawn", a => onSpawn -= (Action<GameObject>)a[0]),
-                ("Spawn", a =>
-                {
-                    GameObject go = UnityEngine.Object.Instantiate(a[0] is string name ? Resources.Load<GameObject>(name) : (GameObject)a[0]);
-                    spawned.Add(go);
-                    onSpawn?.Invoke(go);
-                    return go;
-                })));
+            container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
+            BundleCheck.Bind(container);
+            container.Bind<ISimulatorModes>().To<SimulatorModes>().AsSingle();
+            container.Bind<ISpawnService>().To<SpawnService>().AsSingle();
+            container.Resolve<ISpawnService>().OnGOSpawn += spawned.Add;
         }
 
         public void Dispose()
@@ -203,7 +198,7 @@ namespace Simulator.Tests
             {
                 MoveAlongLine(index, car);
                 if (index == 10)
-                    late = container.Resolve<ISpawnService>().Spawn("ReplayCar");
+                    late = container.Resolve<ISpawnService>().Spawn(Resources.Load<GameObject>("ReplayCar"));
                 if (late != null)
                     late.transform.position = new Vector3(-index, 0f, 0f);
                 if (index == 20)
@@ -471,7 +466,6 @@ namespace Simulator.Tests
         [Fact]
         public void APedestriansWalkIsBlendedAndACrossingEntityStopsFromWhereItWasHit()
         {
-            container.Bind<TellaDor.SimulatorModes.ISimulatorModes>().FromInstance(Fake<TellaDor.SimulatorModes.ISimulatorModes>.With());
             container.Bind<ISceneryService>().FromInstance(Fake<ISceneryService>.With());
             GameObject pedestrian = null;
             GameObject crossing = null;

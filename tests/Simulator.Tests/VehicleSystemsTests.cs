@@ -578,24 +578,21 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The truck's lights piece, as the vehicle database names it and the spawn service loads
-        /// it: side lights and left blinkers, lit on the model's "Lights" material.
+        /// The truck's lights piece (side lights and left blinkers, lit on the model's "Lights"
+        /// material), loaded by its name from the bundles through the spawn service.
         /// </summary>
         private static VehicleFactory.VehicleFactory LightsFactory(DiContainer container)
         {
-            var prefab = new GameObject("TruckLights");
-            var descriptor = prefab.AddComponent<VehicleLightsDescriptor>();
-            descriptor.materialNames = new[] { "Lights" };
-            descriptor.blinkTime = 0.25f;
-            var sideLight = new GameObject("SideLight").AddComponent<Light>();
-            sideLight.transform.SetParent(prefab.transform, false);
-            var blinker = new GameObject("LeftBlinker").AddComponent<Light>();
-            blinker.transform.SetParent(prefab.transform, false);
-            descriptor.positionLights = new[] { sideLight };
-            descriptor.leftBlinkerLights = new[] { blinker };
+            container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
+            BundleCheck.Bind(container);
+            container.Bind<ServiceHelper>().AsSingle();
+            container.Bind<TellaDor.SimulatorModes.ISimulatorModes>().To<TellaDor.SimulatorModes.SimulatorModes>().AsSingle();
+            container.Bind<ISpawnService>().To<SpawnService>().AsSingle();
+            BundleCheck.BeginBehind(container);
             var piece = new VehicleFactory.VehiclePiece();
-            SetField(piece, "_entityName", "TruckLights");
-            piece.SetSpawnServiceAndLoad(Fake<ISpawnService>.With(("GetEntity", a => { ((Action<GameObject>)a[1])(prefab); return null; })), loaded => { });
+            SetField(piece, "_entityName", "TruckLights.prefab");
+            piece.SetSpawnServiceAndLoad(container.Resolve<ISpawnService>(), loaded => { });
+            Frames(5);
             var pieces = new VehicleFactory.VehiclePiecesCollection.Pieces();
             SetField(pieces, "_lightsPrefab", piece);
             return new VehicleFactory.VehicleFactory(pieces, container);
