@@ -431,9 +431,9 @@ namespace Simulator.Tests
 
         /// <summary>
         /// Behind its installation check the bundle service serves the data's manifest: its version,
-        /// the bundles the localisation of the running product (ES, es, ST) approves (the Spanish
-        /// variant of the vehicle's sounds, not the English one), an asset by its name from its
-        /// bundle, and the scenery's scene from its bundle once that is loaded.
+        /// each bundle's best variant that the localisation of the running product (ES, es, ST)
+        /// approves (the Spanish sounds, listed first of two equal variants), an asset by its name
+        /// from its bundle, and the scenery's scene from its bundle once that is loaded.
         /// </summary>
         [Fact]
         public void BehindItsCheckTheBundleServiceServesTheAssetsAndScenesOfTheBundlesTheLocalisationApproves()
