@@ -85,7 +85,6 @@ namespace Simulator.Tests
                 ("get_IsServiceReady", a => true),
                 ("SubscribeAxis", a => { zoomAxes[(int)a[1]] = (Action<InputEventData>)a[0]; return null; })));
             container.Bind<IInputMapService>().FromInstance(Fake<IInputMapService>.With(("SetKeyboardMapEnabled", a => { keyboardMap.Add((bool)a[0]); return null; })));
-            container.Bind<IBundleService>().FromInstance(Fake<IBundleService>.With());
             container.Bind<IContextService>().FromInstance(Fake<IContextService>.With(
                 ("get_CurrentExerciseParameteres", a => exerciseParameters),
                 ("GetVariableValue", a => contextVariables[(string)a[0]])));
@@ -94,6 +93,8 @@ namespace Simulator.Tests
             container.Bind<ProductFsmFactory>().AsSingle();
             container.Bind<IErrorHandler>().FromInstance(Fake<IErrorHandler>.With());
             container.Bind<GlobalOrchestratorFromList>().AsSingle();
+            container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
+            BundleCheck.Bind(container);
             container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
                 ("ClientSendMessageToServer", a => { sent.Add(((NetMessageType)a[0], (BaseNetMessage)a[1])); return null; }),
                 ("add_onNetError", a => { onNetError += (Action<NetError>)a[0]; return null; }),
