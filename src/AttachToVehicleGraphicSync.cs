@@ -21,8 +21,8 @@ public class AttachToVehicleGraphicSync : NetAuthorityBehaviour
 		base.NetStart();
 		var nt = GetComponent<NetworkTransform>();
 		// Unless keepOn is set, NetworkTransform sync is turned off and the position comes from
-		// the parent.
-		if (!keepOn) {
+		// the parent; an object synced by TransformSync has none.
+		if (!keepOn && ObjectUtil.IsNotNull(nt)) {
 			nt.enabled = false;
 			nt.sendInterval = 0f;
 		}

@@ -35,7 +35,7 @@ public class GlobalServicesInstaller : MonoInstaller
 	/// bundle service is bound), and the telemetry that the scenes' telemetry reports to; the cameras before the GUI lays out its monitors; the
 	/// GUI before the input it subscribes to once that is ready; the output (the platform started
 	/// with the coroutines, the force feedback on the cabin's box) after the cabin's input; the
-	/// network before the message service that listens to it; the vehicle catalogue (bound by
+	/// message service before the network, whose start it listens to; the vehicle catalogue (bound by
 	/// VehicleDatabaseInstaller); the interop service the product file binds (training server
 	/// sign-in and sessions); the fleet service (licence client) last, for the licence checks
 	/// that follow.
@@ -54,8 +54,8 @@ public class GlobalServicesInstaller : MonoInstaller
 		typeof(IGUIService),
 		typeof(IInputService),
 		typeof(IOutputService),
-		typeof(INetworkService),
 		typeof(INetworkMessageService),
+		typeof(INetworkService),
 		typeof(IVehicleDatabaseService),
 		typeof(IInteropService),
 		typeof(ISimFleetService)

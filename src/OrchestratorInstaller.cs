@@ -6,7 +6,8 @@ using Zenject;
 /// <summary>
 /// Binds the simulation scene's orchestrator and its plugins: the exercise configuration plugin
 /// of the simulator mode (the context's exercise in simulation, the host's through the network
-/// at the instructor station, the replay file's in replay, the one bound for a test scene), the network start steps when the
+/// at the instructor station, the replay file's in replay, the one bound for a test scene), the network start steps, the
+/// session close notices (NetworkSessionManager and its signals) and the UDP scenario query (UDPListener) when the
 /// product is networked, the scene services loader; and the scene's own services: the service
 /// helper and the scene GUI service.
 /// </summary>
@@ -25,6 +26,11 @@ public class OrchestratorInstaller : SMKMonoInstaller
 			Container.Bind<INetInitializeFirstStepPlugin>().To<NetInitializeFirstStepPlugin>().AsSingle();
 			Container.Bind<INetInitializeSecondStepPlugin>().To<NetInitializeSecondStepPlugin>().AsSingle();
 			Container.Bind<INetInitializeThirdStepPlugin>().To<NetInitializeThirdStepPlugin>().AsSingle();
+			Container.DeclareSignal<SimClosingNetSessionSignal>();
+			Container.DeclareSignal<PILeavingNetSessionSignal>();
+			Container.DeclareSignal<PIClosedNetSessionSignal>();
+			Container.Bind<NetworkSessionManager>().AsSingle().NonLazy();
+			Container.Bind<UDPListener>().AsSingle().NonLazy();
 		}
 
 		Container.Bind<ISceneGUIService>().To<SceneGUIService>().AsSingle();

@@ -45,7 +45,7 @@ namespace UnityEngine.Networking
                 Debug.LogError("A connection has already been set as ready. There can only be one.");
                 return false;
             }
-            if (conn == null || !conn.isConnected)
+            if (conn == null || !conn.m_Connected)
             {
                 Debug.LogError("Ready() called with invalid connection object: conn=null");
                 return false;

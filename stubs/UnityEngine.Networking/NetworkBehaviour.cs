@@ -57,7 +57,7 @@ namespace UnityEngine.Networking
         protected void SendCommandInternal(NetworkWriter writer, int channelId, string cmdName)
         {
             NetworkConnection conn = ClientScene.readyConnection ?? connectionToServer;
-            if (conn == null || !conn.isConnected)
+            if (conn == null || !conn.m_Connected)
             {
                 Debug.LogError("Send command attempted with no client running [client=" + conn + "].");
                 return;

@@ -29,7 +29,7 @@ namespace UnityEngine.Networking
 
         public NetworkConnection connection => m_Connection;
 
-        public bool isConnected => m_Connection != null && m_Connection.isConnected;
+        public bool isConnected => m_Connection != null && m_Connection.m_Connected;
 
         private void RegisterDefaultHandlers()
         {

@@ -16,7 +16,9 @@ namespace UnityEngine.Networking
         internal Dictionary<short, NetworkMessageDelegate> m_Handlers = new Dictionary<short, NetworkMessageDelegate>();
         internal bool m_Connected;
 
-        public bool isConnected => m_Connected;
+        /// <summary>As UNet: a connection of a transport host; the host's own in-process client
+        /// connections keep hostId -1 and never report connected (the link itself works).</summary>
+        public bool isConnected => m_Connected && hostId != -1;
 
         public virtual bool Send(short msgType, MessageBase msg) => SendByChannel(msgType, msg, 0);
 

@@ -32,10 +32,18 @@ namespace Simulator.Tests
         /// </summary>
         internal static DiContainer Boot(Action<DiContainer> onSceneBuilt = null)
         {
+            return Boot(null, TestPorts.Udp, onSceneBuilt);
+        }
+
+        /// <summary>
+        /// Boots the given product (null: the one the configuration names) with its station's UDP port.
+        /// </summary>
+        internal static DiContainer Boot(string productKey, int udpPort, Action<DiContainer> onSceneBuilt = null)
+        {
             UnityPlayer.Reset();
             Application.dataPath = BootScene.FindDataPath();
-            TestPorts.SetOnNetworkManager(TestPorts.Udp);
-            BootScene.Register(null);
+            TestPorts.SetOnNetworkManager(udpPort);
+            BootScene.Register(productKey);
             SceneManager.LoadScene(BootScene.Name);
             UnityPlayer.Frame();
             DiContainer container = Object.FindObjectOfType<SceneContext>().Container;
@@ -69,7 +77,7 @@ namespace Simulator.Tests
             {
                 typeof(GlobalVRService), typeof(ContextService), typeof(LocalizationService), typeof(CoroutineService),
                 typeof(TellaDor.Services.RemoteFile.RemoteFileService), typeof(SceneryService), typeof(GlobalTelemetryService), typeof(GlobalAudioService), typeof(GlobalCameraService),
-                typeof(SimulatorGUIService), typeof(RewiredInputSystem), typeof(OutputService), typeof(NetworkService), typeof(NetworkMessageService),
+                typeof(SimulatorGUIService), typeof(RewiredInputSystem), typeof(OutputService), typeof(NetworkMessageService), typeof(NetworkService),
                 typeof(VehicleDatabaseService), typeof(LegacyProInteropService), typeof(SimFleetService)
             }, ready);
             PlayMakerFSM simulator = BootScene.SimulatorFsm;

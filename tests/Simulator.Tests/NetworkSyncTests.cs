@@ -173,6 +173,41 @@ namespace Simulator.Tests
                 UnityPlayer.Frame();
             }
 
+            /// <summary>
+            /// Stops what the station ran (its network among it).
+            /// </summary>
+            public static void Shutdown()
+            {
+                UnityPlayer.Reset();
+            }
+
+            /// <summary>
+            /// The instructor station as its product boots it (the licence refusal ends its flow).
+            /// </summary>
+            public static void BootInstructor()
+            {
+                BootTests.Boot("STPI", TestPorts.OtherUdp);
+                Station = ProjectContext.Instance.Container;
+                Received = null;
+            }
+
+            /// <summary>
+            /// Asks the host for its exercise through the net exercise configuration plugin, as the
+            /// instructor's scene does; the template of the exercise received is written down.
+            /// </summary>
+            public static void RequestExercise()
+            {
+                var plugin = new NetExerciseConfigurationPlugin();
+                Station.Inject(plugin);
+                plugin.OnPluginInitialized += p => Received = plugin.ExerciseConfiguration.ExerciseTemplate.Id;
+                plugin.Initialize(null);
+            }
+
+            public static void SendEnvironmentError()
+            {
+                Station.Resolve<INetworkMessageService>().ClientSendErrorMessage(NetError.ENVIRONMENT);
+            }
+
             public static bool IsConnected()
             {
                 return Station.Resolve<INetworkService>().IsConnected();
@@ -210,15 +245,20 @@ namespace Simulator.Tests
                 station = tests.GetType(typeof(NetStation).FullName);
             }
 
+            /// <summary>
+            /// The other machine; this one stops what it ran, so no station of an earlier test (a
+            /// booted trainee hosts) holds the port that the other machine's host takes.
+            /// </summary>
             public static OtherMachine Get()
             {
+                UnityPlayer.Reset();
                 return instance ?? (instance = new OtherMachine());
             }
 
             protected override Assembly Load(AssemblyName name)
             {
                 string path = Path.Combine(AppContext.BaseDirectory, name.Name + ".dll");
-                bool ours = name.Name == "Stubs" || name.Name == "Simulator";
+                bool ours = name.Name == "Stubs" || name.Name == "Simulator" || name.Name == "Runner";
                 return ours ? LoadFromAssemblyPath(path) : null;
             }
 
@@ -430,6 +470,43 @@ namespace Simulator.Tests
 
             RunUntil(host, () => (string)host.Field(nameof(NetStation.Received)) == "PI closed");
             Assert.Null(NetStation.Received);
+        }
+
+        #endregion
+
+        #region Stations booted by their products
+
+        /// <summary>
+        /// The trainee (ST, the network host) and the instructor station (STPI, its client), each
+        /// started by its product's boot: the instructor gets the exercise the trainee logged in
+        /// with, and an error it sends is relayed by the host to the trainee's own client.
+        /// </summary>
+        [Fact]
+        public void TheInstructorStationGetsTheTraineesExerciseAndItsErrorIsRelayedToTheTrainee()
+        {
+            OtherMachine instructor = OtherMachine.Get();
+            instructor.Run(nameof(NetStation.Shutdown));
+            DiContainer trainee = BootTests.Boot();
+            PlayMakerFSM login = SessionTests.Fsm(trainee,
+                "<fsm name='Login' start='Login'><variables><object name='LoginResponse'/></variables>"
+                + "<state name='Login'><action type='TellaDor.PlayMaker.Actions.EditorLoginAction'>"
+                + "<field name='SuccessEvent' event='LoggedIn'/><field name='LoginResponse' var='LoginResponse'/></action>"
+                + "<transition event='LoggedIn' to='LoggedIn'/></state><state name='LoggedIn'/></fsm>");
+            UnityPlayer.Frame();
+            trainee.Resolve<IContextService>().CurrentExerciseConfiguration =
+                ((FreePracticeScreenData)login.FsmVariables.GetFsmObject("LoginResponse").Value).ExerciseConfiguration;
+            NetStation.Station = trainee;
+            NetStation.ListenForErrors();
+
+            instructor.Run(nameof(NetStation.BootInstructor));
+            RunUntil(instructor, () => (bool)instructor.Run(nameof(NetStation.IsConnected)));
+            instructor.Run(nameof(NetStation.RequestExercise));
+            RunUntil(instructor, () => instructor.Field(nameof(NetStation.Received)) != null);
+            Assert.Equal("FREE_TRUCK", instructor.Field(nameof(NetStation.Received)));
+
+            instructor.Run(nameof(NetStation.SendEnvironmentError));
+            RunUntil(instructor, () => NetStation.Received != "");
+            Assert.Equal("ENVIRONMENT;", NetStation.Received);
         }
 
         #endregion

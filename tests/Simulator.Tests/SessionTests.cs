@@ -42,7 +42,7 @@ namespace Simulator.Tests
         /// An FSM of the given definition on a new object whose actions the container injects
         /// (FsmInjector, as on the product's FSM prefabs), started.
         /// </summary>
-        private static PlayMakerFSM Fsm(DiContainer container, string definitionXml)
+        internal static PlayMakerFSM Fsm(DiContainer container, string definitionXml)
         {
             var owner = new GameObject("Fsm");
             owner.AddComponent<PlayMakerFSM>().LoadDefinition(definitionXml);

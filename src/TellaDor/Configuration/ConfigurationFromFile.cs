@@ -187,14 +187,18 @@ namespace TellaDor.Configuration
         }
 
         /// <summary>
-        /// Configuration_NetworkMode when set, else NONE.
+        /// Configuration_NetworkMode of the configuration data base, else of the product (the
+        /// trainee hosts, the instructor station joins), else NONE.
         /// </summary>
         public NETWORK_MODE NetworkMode
         {
             get
             {
                 ConfigurationParam param = _configurationParametersDB.GetParamByID(KEY_NETWORK_MODE);
-                return param != null ? (NETWORK_MODE)Enum.Parse(typeof(NETWORK_MODE), param.value) : NETWORK_MODE.NONE;
+                Param productParam;
+                string mode = param != null ? param.value
+                    : _productModel.ProductParameters.TryGetValue(KEY_NETWORK_MODE, out productParam) ? productParam.value : null;
+                return mode != null ? (NETWORK_MODE)Enum.Parse(typeof(NETWORK_MODE), mode) : NETWORK_MODE.NONE;
             }
         }
 

@@ -152,9 +152,11 @@ namespace TellaDor.Services
 
         private void ApplyUnregisteredMessages()
         {
-            // The queue is never cleared here, so every later connect replays the same entries
-            // again.
-            foreach (var message in unregisteredMessages)
+            // Walks a copy and clears the queue, so a registration queued again is kept and no
+            // later connect replays the same entries.
+            List<UnregisterMessage> messages = unregisteredMessages;
+            unregisteredMessages = new List<UnregisterMessage>();
+            foreach (var message in messages)
             {
                 if (message.Mode.Equals(NETWORK_MODE.CLIENT))
                 {

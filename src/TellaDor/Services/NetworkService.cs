@@ -140,9 +140,12 @@ namespace TellaDor.Services
             NetworkMode = NETWORK_MODE.NONE;
         }
 
+        /// <summary>
+        /// Asks the client: a host's own connection to its server never reports connected in UNet.
+        /// </summary>
         public bool IsConnected()
         {
-            return Connection != null && Connection.isConnected;
+            return Client != null && Client.isConnected;
         }
 
         public bool IsClient()

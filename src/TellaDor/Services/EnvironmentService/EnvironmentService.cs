@@ -804,6 +804,10 @@ namespace TellaDor.Services.EnvironmentService
         [Inject]
         private ISimulatorModes simMode;
         private NetworkMessageID networkMessageId;
+        /// <summary>
+        /// True while a change received from the network is applied, which is not sent back.
+        /// </summary>
+        private bool applyingNetChange;
 
         /// <summary>
         /// Server side: it answers initial-state requests and relays preset and configuration
@@ -846,6 +850,10 @@ namespace TellaDor.Services.EnvironmentService
 
         private void OnPresetChanged(IModifierEnvironment preset)
         {
+            if (applyingNetChange)
+            {
+                return;
+            }
             // Enable and disable both send the same message with only the type. The receiver calls
             // SetModifier(TModifiers), which relies on the toggle in SetEnvironment to enable or
             // revert.
@@ -854,6 +862,10 @@ namespace TellaDor.Services.EnvironmentService
 
         private void OnConfigChanged(TDaytime daytime, TWeather weather, TAmbient ambient, TIntensity intensity)
         {
+            if (applyingNetChange)
+            {
+                return;
+            }
             netService.ClientSendMessageToServer(NetMessageType.ENVIRONMENT_DAYTIME_WEATHER, new EnvironmentConfigurationNetMessage(daytime, weather, ambient, intensity));
         }
 
@@ -874,7 +886,9 @@ namespace TellaDor.Services.EnvironmentService
         private void NetChangePreset(MessageBase message)
         {
             ChangeEnvironmentPresetNetMessage environmentMessage = message as ChangeEnvironmentPresetNetMessage;
+            applyingNetChange = true;
             SetModifier(environmentMessage.modifierType);
+            applyingNetChange = false;
         }
 
         private void NetDaytimeWeather(MessageBase message)
@@ -882,7 +896,9 @@ namespace TellaDor.Services.EnvironmentService
             // Assumes the message really is an EnvironmentConfigurationNetMessage; with the as
             // cast, any other type gives null and the field access throws.
             EnvironmentConfigurationNetMessage daytimeWeatherMessage = message as EnvironmentConfigurationNetMessage;
+            applyingNetChange = true;
             SetEnvironmentConfiguration(daytimeWeatherMessage.daytime, daytimeWeatherMessage.weather, daytimeWeatherMessage.ambient, daytimeWeatherMessage.intensity);
+            applyingNetChange = false;
         }
 
         private void NetModifierNotAvailable()
