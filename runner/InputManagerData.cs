@@ -7,14 +7,19 @@ using Rewired;
 /// the action table (the pedals, the wheel and the trailer brake are axes), the products' input
 /// player, the cabin's custom controller "Babel" with the elements the truck cabin's controller
 /// sets (the controller every product file takes), and the player's map of it: each element to
-/// the action of its name, the others to the actions listed below. The project's own code does
-/// the rest: the cabin's controller finds the controller by the player and tag and sets its
-/// elements each input update, RewiredInputSystem reads the player's actions.
+/// the action of its name, the others to the actions listed below; the on-screen controls'
+/// controller "OnGUI" (an element for every action, which they set by its name) and the relayed
+/// actions' controller "Net" (a button for every button action), each element named after its
+/// action and mapped to it. The project's own code does the rest: the cabin's, on-screen and
+/// relayed sources find their controller by the player and tag and set its elements each input
+/// update, RewiredInputSystem reads the player's actions.
 /// </summary>
 public static class InputManagerData
 {
     public const string PlayerName = "Default";
     public const string BabelTag = "Babel";
+    public const string OnGUITag = "OnGUI";
+    public const string NetTag = "Net";
 
     private static readonly int[] Axes =
     {
@@ -83,6 +88,23 @@ public static class InputManagerData
             {
                 map.AddElementMap(element, actionId);
             }
+        }
+
+        InputAction[] axes = ReInput.mapping.Actions.Where(a => a.type == InputActionType.Axis).ToArray();
+        InputAction[] buttons = ReInput.mapping.Actions.Where(a => a.type == InputActionType.Button).ToArray();
+        AddActionsController(player, OnGUITag, axes, buttons);
+        AddActionsController(player, NetTag, new InputAction[0], buttons);
+    }
+
+    /// <summary>A custom controller of the player whose elements are the actions they are named after.</summary>
+    private static void AddActionsController(Player player, string tag, InputAction[] axes, InputAction[] buttons)
+    {
+        CustomController controller = ReInput.controllers.CreateCustomController(tag,
+            axes.Select(a => a.name).ToArray(), buttons.Select(a => a.name).ToArray());
+        ControllerMap map = player.controllers.maps.AddMap(controller, "Default", "Default");
+        foreach (InputAction action in axes.Concat(buttons))
+        {
+            map.AddElementMap(action.name, action.id);
         }
     }
 }

@@ -17,8 +17,8 @@ using Zenject;
 /// <summary>
 /// Binds the start's services: the configuration of the product, the simulator mode, the error
 /// handling, the FSM factory, the global orchestrator with the order in which it initialises the
-/// global services, the global services themselves and the cabin's controls (its controller into
-/// the input, the input maps, the force feedback and the platform under the output).
+/// global services, the global services themselves and the controls (the cabin's, on-screen and relayed sources into
+/// the filtered input, the input maps, the force feedback and the platform under the output).
 /// </summary>
 public class GlobalServicesInstaller : MonoInstaller
 {
@@ -106,8 +106,16 @@ public class GlobalServicesInstaller : MonoInstaller
 		Container.Bind(typeof(IGlobalAudioService), typeof(IGlobalService)).To<GlobalAudioService>().FromNewComponentOnNewGameObject().AsSingle();
 		Container.Bind(typeof(IGlobalCameraService), typeof(IGlobalService)).To<GlobalCameraService>().AsSingle();
 		Container.Bind(typeof(IGUIService), typeof(IGlobalService)).To<SimulatorGUIService>().FromPrefabResource(GUI_SERVICE_PREFAB).AsSingle();
-		Container.Bind(typeof(IInputService), typeof(IGlobalService)).To<RewiredInputSystem>().FromNewComponentOnNewGameObject().AsSingle();
+		// The input service is Rewired's behind the filters, each decorating the next: PIFilter over
+		// InvertFilter over FlankFilter (whose latches read the live presses) over RewiredInputSystem.
+		Container.Bind(typeof(IInputService), typeof(IGlobalService)).To<PIFilter>().AsSingle();
+		Container.Bind<IInputService>().To<InvertFilter>().AsSingle().WhenInjectedInto<PIFilter>();
+		Container.Bind<IInputService>().To<FlankFilter>().AsSingle().WhenInjectedInto<InvertFilter>();
+		Container.Bind<IInputService>().To<RewiredInputSystem>().FromNewComponentOnNewGameObject().AsSingle().WhenInjectedInto<FlankFilter>();
+		Container.Bind(typeof(ITickable), typeof(IInitializable), typeof(IDisposable)).To(typeof(FlankFilter), typeof(InvertFilter), typeof(PIFilter)).AsSingle();
 		Container.Bind(typeof(IInitializable), typeof(IDisposable)).To(configuration.ProductModel.BabelController).AsSingle();
+		Container.Bind(typeof(IInitializable), typeof(IDisposable)).To<OnGUIControllerForRewired>().AsSingle();
+		Container.Bind(typeof(IInitializable), typeof(IDisposable)).To<NetControllerForRewired>().AsSingle();
 		Container.Bind(typeof(IInputMapService), typeof(IInitializable)).To<InputMapSystem>().FromNewComponentOnNewGameObject().AsSingle();
 		Container.Bind<IPlatformService>().To(configuration.ProductModel.PlatformController).AsSingle();
 		Container.Bind<IForceFeedbackService>().To<ForceFeedbackService>().FromNewComponentOnNewGameObject().AsSingle();

@@ -71,7 +71,7 @@ public class InputRuntimeDebug : MonoBehaviour
             return buttons.Find(ia => ia.id == id);
     }
 
-    void OnDisabled()
+    void OnDisable()
 	{
 		player.RemoveInputEventDelegate(ShowWindow);
 	}

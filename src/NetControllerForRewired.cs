@@ -107,10 +107,12 @@ public class NetControllerForRewired : CustomControllerForRewired
         {
             int actionId = entry.Key;
             bool actionValue = entry.Value;
-            // Throws KeyNotFoundException for an action that has no button in the map.
-            int elementId = actionIdToButtonElementIdDict[actionId];
-
-            NetCustomController.SetButtonValueById(elementId, actionValue);
+            // An action with no button in the map is not pressed.
+            int elementId;
+            if (actionIdToButtonElementIdDict.TryGetValue(actionId, out elementId))
+            {
+                NetCustomController.SetButtonValueById(elementId, actionValue);
+            }
         }
 
         // Keeps the keys but resets them to false. A relayed press lasts one update, and later

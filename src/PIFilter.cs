@@ -135,15 +135,14 @@ public class PIFilter : InputServiceDecorator
 
     private void FlankHandbrake()
     {
-        // GetAxis(36) reads the latched value through the override, not the raw axis, so this
-        // tests the latch and not the lever.
-        if (GetAxis(36) > 0.5f && canChange)
+        // The lever's live value (the override answers the latch).
+        if (base.GetAxis(36) > 0.5f && canChange)
         {
             flankedDict[36] = true;
             canChange = false;
         }
 
-        if (GetAxis(36) < 0.5f)
+        if (base.GetAxis(36) < 0.5f)
         {
             canChange = true;
         }

@@ -77,7 +77,7 @@ namespace Simulator.Tests
             {
                 typeof(GlobalVRService), typeof(ContextService), typeof(LocalizationService), typeof(CoroutineService),
                 typeof(TellaDor.Services.RemoteFile.RemoteFileService), typeof(SceneryService), typeof(GlobalTelemetryService), typeof(GlobalAudioService), typeof(GlobalCameraService),
-                typeof(SimulatorGUIService), typeof(RewiredInputSystem), typeof(OutputService), typeof(NetworkMessageService), typeof(NetworkService),
+                typeof(SimulatorGUIService), typeof(PIFilter), typeof(OutputService), typeof(NetworkMessageService), typeof(NetworkService),
                 typeof(VehicleDatabaseService), typeof(LegacyProInteropService), typeof(SimFleetService)
             }, ready);
             PlayMakerFSM simulator = BootScene.SimulatorFsm;

@@ -203,6 +203,21 @@ namespace Simulator.Tests
                 plugin.Initialize(null);
             }
 
+            /// <summary>
+            /// Instructor side: the load panel's 75 % button (its descriptor and handler, as the PI
+            /// screen gives them) clicked.
+            /// </summary>
+            public static void ClickLoad75()
+            {
+                var button = new GameObject("Charge75", typeof(RectTransform));
+                var descriptor = button.AddComponent<TellaDor.HUD.HDES_PI_Value>();
+                descriptor.actionId = RewiredActions.Cargo_Weight75;
+                var handler = button.AddComponent<TellaDor.HUD.HCOM_PI_Value>();
+                Station.InjectGameObject(button);
+                handler.InitializeComponent(null, descriptor);
+                handler.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+            }
+
             public static void SendEnvironmentError()
             {
                 Station.Resolve<INetworkMessageService>().ClientSendErrorMessage(NetError.ENVIRONMENT);
@@ -477,16 +492,15 @@ namespace Simulator.Tests
         #region Stations booted by their products
 
         /// <summary>
-        /// The trainee (ST, the network host) and the instructor station (STPI, its client), each
-        /// started by its product's boot: the instructor gets the exercise the trainee logged in
-        /// with, and an error it sends is relayed by the host to the trainee's own client.
+        /// The trainee (ST, the network host) on this machine and the instructor station (STPI,
+        /// its client) on the other, each started by its product's boot, connected; the trainee
+        /// logged in through the login's action (its exercise put into the context).
         /// </summary>
-        [Fact]
-        public void TheInstructorStationGetsTheTraineesExerciseAndItsErrorIsRelayedToTheTrainee()
+        private static OtherMachine BootTraineeAndInstructor(out DiContainer trainee)
         {
             OtherMachine instructor = OtherMachine.Get();
             instructor.Run(nameof(NetStation.Shutdown));
-            DiContainer trainee = BootTests.Boot();
+            trainee = BootTests.Boot();
             PlayMakerFSM login = SessionTests.Fsm(trainee,
                 "<fsm name='Login' start='Login'><variables><object name='LoginResponse'/></variables>"
                 + "<state name='Login'><action type='TellaDor.PlayMaker.Actions.EditorLoginAction'>"
@@ -496,10 +510,22 @@ namespace Simulator.Tests
             trainee.Resolve<IContextService>().CurrentExerciseConfiguration =
                 ((FreePracticeScreenData)login.FsmVariables.GetFsmObject("LoginResponse").Value).ExerciseConfiguration;
             NetStation.Station = trainee;
-            NetStation.ListenForErrors();
 
             instructor.Run(nameof(NetStation.BootInstructor));
             RunUntil(instructor, () => (bool)instructor.Run(nameof(NetStation.IsConnected)));
+            return instructor;
+        }
+
+        /// <summary>
+        /// The instructor gets the exercise the trainee logged in with, and an error it sends is
+        /// relayed by the host to the trainee's own client.
+        /// </summary>
+        [Fact]
+        public void TheInstructorStationGetsTheTraineesExerciseAndItsErrorIsRelayedToTheTrainee()
+        {
+            OtherMachine instructor = BootTraineeAndInstructor(out DiContainer trainee);
+            NetStation.ListenForErrors();
+
             instructor.Run(nameof(NetStation.RequestExercise));
             RunUntil(instructor, () => instructor.Field(nameof(NetStation.Received)) != null);
             Assert.Equal("FREE_TRUCK", instructor.Field(nameof(NetStation.Received)));
@@ -507,6 +533,27 @@ namespace Simulator.Tests
             instructor.Run(nameof(NetStation.SendEnvironmentError));
             RunUntil(instructor, () => NetStation.Received != "");
             Assert.Equal("ENVIRONMENT;", NetStation.Received);
+        }
+
+        /// <summary>
+        /// A click on the instructor's 75 % load button crosses the network as PI_EVENT and the
+        /// trainee's relayed source presses that action on its input service for one update.
+        /// </summary>
+        [Fact]
+        public void AnInstructorsPanelClickPressesItsActionOnTheTraineeForOneUpdate()
+        {
+            OtherMachine instructor = BootTraineeAndInstructor(out DiContainer trainee);
+            var input = trainee.Resolve<IInputService>();
+            int presses = 0;
+            input.SubscribeButtonPressed(e => presses++, RewiredActions.Cargo_Weight75);
+
+            instructor.Run(nameof(NetStation.ClickLoad75));
+            RunUntil(instructor, () => presses > 0);
+            Assert.True(input.GetButtonDown(RewiredActions.Cargo_Weight75));
+
+            UnityPlayer.Frame();
+            Assert.False(input.GetButton(RewiredActions.Cargo_Weight75));
+            Assert.Equal(1, presses);
         }
 
         #endregion

@@ -371,11 +371,13 @@ namespace Simulator.Tests
             return null;
         }
 
+        /// <summary>
+        /// The on-screen controls' source that the start joins to the (filtered) input service.
+        /// </summary>
         [Fact]
         public void AnOnScreenButtonIsPressedForOneUpdateWhileAnOnScreenAxisKeepsItsValue()
         {
-            IInputService input = InstallSource<OnGUIControllerForRewired>("OnGUI",
-                new[] { RewiredActions.Vehicle_Throttle }, new[] { RewiredActions.Vehicle_Horn }, container => { });
+            IInputService input = BootTests.Boot().Resolve<IInputService>();
             var onScreen = OnGUIControllerForRewired.Instance;
 
             onScreen.SetAction(Action(RewiredActions.Vehicle_Horn), true);
@@ -387,28 +389,6 @@ namespace Simulator.Tests
             Frames(1);
             Assert.True(input.GetButtonUp(RewiredActions.Vehicle_Horn));
             Assert.Equal(0.4f, input.GetAxis(RewiredActions.Vehicle_Throttle), 3);
-        }
-
-        [Fact]
-        public void AnActionRelayedFromAnotherStationIsPressedForOneUpdate()
-        {
-            Delegate receive = null;
-            IInputService input = InstallSource<NetControllerForRewired>("Net", new int[0], new[] { RewiredActions.Vehicle_Horn, RewiredActions.Vehicle_Belt },
-                container =>
-                {
-                    container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With(("IsConnected", a => true)));
-                    container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
-                        ("RegisterClientMessageHandler", a => { receive = (Delegate)a[1]; return null; })));
-                });
-            Assert.NotNull(receive);
-
-            receive.DynamicInvoke(new TellaDor.Services.Network.Messages.PIEventNetMessage(RewiredActions.Vehicle_Belt));
-            Frames(1);
-            Assert.True(input.GetButtonDown(RewiredActions.Vehicle_Belt));
-            Assert.False(input.GetButton(RewiredActions.Vehicle_Horn));
-
-            Frames(1);
-            Assert.False(input.GetButton(RewiredActions.Vehicle_Belt));
         }
 
         [Fact]
