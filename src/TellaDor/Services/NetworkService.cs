@@ -141,11 +141,12 @@ namespace TellaDor.Services
         }
 
         /// <summary>
-        /// Asks the client: a host's own connection to its server never reports connected in UNet.
+        /// Asks the client once it has a connection: a host's own connection to its server never
+        /// reports connected in UNet.
         /// </summary>
         public bool IsConnected()
         {
-            return Client != null && Client.isConnected;
+            return Connection != null && Client != null && Client.isConnected;
         }
 
         public bool IsClient()
