@@ -8,7 +8,7 @@ using Zenject;
 /// of the simulator mode (the context's exercise in simulation, the host's through the network
 /// at the instructor station, the replay file's in replay, the one bound for a test scene), the network start steps, the
 /// session close notices (NetworkSessionManager and its signals) and the UDP scenario query (UDPListener) when the
-/// product is networked, the scene services loader; and the scene's own services: the service
+/// product is networked (not in replay), the scene services loader; and the scene's own services: the service
 /// helper and the scene GUI service.
 /// </summary>
 public class OrchestratorInstaller : SMKMonoInstaller
@@ -21,7 +21,8 @@ public class OrchestratorInstaller : SMKMonoInstaller
 
 		InstallExerciseConfigurationPlugin();
 
-		if (SimMode.IsInstructorMode() || Configuration.NetworkMode != NETWORK_MODE.NONE)
+		// A replay plays a file on this station alone: no network start steps.
+		if (!SimMode.IsReplayMode() && (SimMode.IsInstructorMode() || Configuration.NetworkMode != NETWORK_MODE.NONE))
 		{
 			Container.Bind<INetInitializeFirstStepPlugin>().To<NetInitializeFirstStepPlugin>().AsSingle();
 			Container.Bind<INetInitializeSecondStepPlugin>().To<NetInitializeSecondStepPlugin>().AsSingle();

@@ -22,6 +22,12 @@ namespace Simulator.Tests
         /// <summary>The port a host serves (and its clients connect to).</summary>
         public static int Network => Get("Network");
 
+        /// <summary>
+        /// The port a simulation scene's host serves alone, apart from the other machine's, which
+        /// stays up between the network tests.
+        /// </summary>
+        public static int SceneNetwork => Get("SceneNetwork");
+
         private static int Discovery => Get("Discovery");
 
         private static int Get(string name)
@@ -31,7 +37,7 @@ namespace Simulator.Tests
             {
                 return port;
             }
-            port = name == "Network" ? FreeTcpPort() : FreeUdpPort();
+            port = name.EndsWith("Network") ? FreeTcpPort() : FreeUdpPort();
             AppContext.SetData(key, port);
             return port;
         }
