@@ -157,12 +157,10 @@ public class OutputService : MonoBehaviour, IOutputService {
     }
 
     /// <summary>
-    /// Starts the stall rumble at full intensity and then calls PlayRumble with 0. That second call
-    /// goes to StopRumbling.
+    /// Starts the stall rumble at full intensity.
     /// </summary>
     public void RumbleOnStallSituation() {
         platform.PlayRumble(RumbleType.StallEffect, 1);
-        PlayRumble(RumbleType.StallEffect, 0);
     }
 
     public void RumbleOnIgnitionSituation(float intensity) {

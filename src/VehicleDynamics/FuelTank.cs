@@ -13,6 +13,8 @@ namespace VehicleDynamics
 
         protected override void Init()
         {
+            // Off until SetVehicle, since vehicle and engine are null until then.
+            enabled = false;
         }
 
         protected override float GetMinSpeed()
@@ -22,7 +24,6 @@ namespace VehicleDynamics
 
         protected override float GetFuelRateFromVehicle()
         {
-            // Requires SetVehicle first, since vehicle and engine are null until then.
             return Utils.GetEngineFuelRate(vehicle);
         }
 
@@ -47,6 +48,7 @@ namespace VehicleDynamics
         {
             vehicle = v.VehicleBase;
             engine = v.GetInteriorComponent<IEngine>();
+            enabled = true;
         }
     }
 }

@@ -98,7 +98,7 @@ namespace Simulator.Tests
             Assert.False(data.userVehicles.Duplicate(5));
 
             UserVehicle copy = data.userVehicles[1];
-            Assert.Equal(new[] { 1, 0, 3, 5 }, data.userVehicles.GetIds());
+            Assert.Equal(new[] { 1, 2, 3, 5 }, data.userVehicles.GetIds());
             Assert.Equal("Truck with trailer0", copy.name);
             Assert.Equal(MenuKey.Truck_with_Trailer, copy.key);
             Assert.Equal(new[] { AllVehiclesId.Cargo_Trailer }, copy.trailersId);

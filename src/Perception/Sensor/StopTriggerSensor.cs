@@ -17,8 +17,6 @@ namespace Perception.Sensor
         bool isInDictionary;
         Dictionary<GameObject, RigidBodyObservable> _stopTriggersObservables;
 
-        SightStimulus _stimulusDetected;
-
         GameObject stimulusGO;
         float range = 20;
 
@@ -42,11 +40,8 @@ namespace Perception.Sensor
 
 		private void CheckEntities()
 		{
-			// Every stimulus is visited each frame, and the last one visited stays in the shared
-			// fields that the exit handler reads.
 			foreach (var stim in EntitiesDetected)
             {
-                _stimulusDetected = stim;
                 // Assumes Source is a Transform, which holds for SightStimulus.
                 stimulusGO = (stim.Source as Transform).gameObject;
 
@@ -81,14 +76,12 @@ namespace Perception.Sensor
 		{
 			if(col.CompareTag("Player"))
 			{
-                // Uses the stimulus from the latest frame's loop, not necessarily the trigger that
-                // was exited.
-                var isAcute = _stimulusDetected.YAngleDiff() <= 18;
+                var isAcute = EntitiesDetected.First(stim => stim.IsSameSource(self.transform)).YAngleDiff() <= 18;
                 if (isAcute)
                     onStopTriggerExit();
 
                 // Removes the entry so that the trigger can be picked up again on a later pass.
-                RemoveObservable(stimulusGO, _stopTriggersObservables[stimulusGO]);
+                RemoveObservable(self, _stopTriggersObservables[self]);
 			}
 		}
 

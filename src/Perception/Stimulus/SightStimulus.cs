@@ -88,6 +88,7 @@ namespace Perception.Stimulus
 		private void CalculateIsVisibleAndMinDistance()
 		{
 			isVisible = true;
+			minDistance = distance;
 
 			RaycastHit hit;
 
@@ -104,7 +105,6 @@ namespace Perception.Stimulus
 				QueryTriggerInteraction.Ignore))
 			{
 				isVisible = hit.collider.transform == t;
-				// minDistance keeps its old value when the ray hits nothing.
 				minDistance = isVisible ? hit.distance : distance;
 			}
 		}

@@ -119,7 +119,6 @@ namespace TellaDor.HUD
 				string type = descriptor.GetType().ToString();
 				string componentsTypes;
 				if(DescriptorToComponent.TryGetValue(type, out componentsTypes)){
-					bool isAlreadyInitiated = false;
 					foreach(string component in componentsTypes.Split(','))
 					{
 						// Type.GetType returns null if the name is not assembly-qualified and the
@@ -129,7 +128,6 @@ namespace TellaDor.HUD
 						// handler is already present is not rebuilt.
 						if(StaticScreen && ObjectUtil.IsNotNull(GetComponentInChildren(componentType)))
 						{
-							isAlreadyInitiated = true;
 							break;
 						}
                         AbstractHComponent subcomponent = (AbstractHComponent)container.InstantiateComponent(componentType, descriptor.gameObject);
@@ -137,10 +135,6 @@ namespace TellaDor.HUD
                         componentsToShow.Add(subcomponent);
                         RegisterComponent(subcomponent);
 					}
-					// This runs injection on the descriptor's object, after its handlers have been
-					// added.
-					if(!isAlreadyInitiated)
-						container.InjectGameObject(descriptor.gameObject, true);
 				}else{
 					logger.LogError(logTag, "Handler doesn't exists for descriptor [" + type + "]");
 				}

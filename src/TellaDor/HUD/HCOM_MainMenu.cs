@@ -124,7 +124,7 @@ namespace TellaDor.HUD
 					// Quits only when the variable holds exactly the text of true.ToString().
 					// UserAuthorization is written before quitting so it is set when the process
 					// exits.
-					if (Environment.GetEnvironmentVariable("restartWhenReady", EnvironmentVariableTarget.User).Equals(true.ToString()))
+					if (true.ToString().Equals(Environment.GetEnvironmentVariable("restartWhenReady", EnvironmentVariableTarget.User)))
 					{
 						Environment.SetEnvironmentVariable("UserAuthorization", true.ToString(), EnvironmentVariableTarget.User);
 						Application.Quit();

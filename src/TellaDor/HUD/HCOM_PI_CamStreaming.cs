@@ -125,6 +125,7 @@ namespace TellaDor.HUD
                     if(ObjectUtil.IsNotNull(url))
                     {
                         camStreamingDescriptor.PlayVlc.PlayFoscam(url);
+                        camStreamingDescriptor.infoGO.SetActive(false);
                     }
                     else
                     {

@@ -23,8 +23,8 @@ namespace TellaDor.HUD
         {
             base.ShowComponent(screenData);
 
-            // ShowComponent adds these handlers and OnDisable removes them. Each show after a hide
-            // therefore leaves a single subscription.
+            // ShowComponent adds these handlers and OnDestroy removes them, so closing and opening
+            // the panel's category keeps them.
             chargeLevelDescriptor.Charge00Button.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
             chargeLevelDescriptor.Charge25Button.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
             chargeLevelDescriptor.Charge50Button.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
@@ -41,7 +41,7 @@ namespace TellaDor.HUD
             string chargeWeight = string.Empty;
             if(_contextService.CurrentExerciseParameteres.TryGetValue("WEIGHT_CHARGE", out chargeWeight))
             {
-                if(float.Parse(chargeWeight) == 0f)
+                if(float.Parse(chargeWeight, System.Globalization.CultureInfo.InvariantCulture) == 0f)
                 {
                     ToggleVisualActivation(chargeLevelDescriptor.Charge00Button, true);
                     ToggleVisualActivation(chargeLevelDescriptor.Charge25Button, false);
@@ -49,7 +49,7 @@ namespace TellaDor.HUD
                     ToggleVisualActivation(chargeLevelDescriptor.Charge75Button, false);
                     ToggleVisualActivation(chargeLevelDescriptor.Charge100Button, false);
                 }
-                else if (float.Parse(chargeWeight) == 0.25f)
+                else if (float.Parse(chargeWeight, System.Globalization.CultureInfo.InvariantCulture) == 0.25f)
                 {
                     ToggleVisualActivation(chargeLevelDescriptor.Charge00Button, false);
                     ToggleVisualActivation(chargeLevelDescriptor.Charge25Button, true);
@@ -57,7 +57,7 @@ namespace TellaDor.HUD
                     ToggleVisualActivation(chargeLevelDescriptor.Charge75Button, false);
                     ToggleVisualActivation(chargeLevelDescriptor.Charge100Button, false);
                 }
-                else if (float.Parse(chargeWeight) == 0.50f)
+                else if (float.Parse(chargeWeight, System.Globalization.CultureInfo.InvariantCulture) == 0.50f)
                 {
                     ToggleVisualActivation(chargeLevelDescriptor.Charge00Button, false);
                     ToggleVisualActivation(chargeLevelDescriptor.Charge25Button, false);
@@ -65,7 +65,7 @@ namespace TellaDor.HUD
                     ToggleVisualActivation(chargeLevelDescriptor.Charge75Button, false);
                     ToggleVisualActivation(chargeLevelDescriptor.Charge100Button, false);
                 }
-                else if (float.Parse(chargeWeight) == 0.75f)
+                else if (float.Parse(chargeWeight, System.Globalization.CultureInfo.InvariantCulture) == 0.75f)
                 {
                     ToggleVisualActivation(chargeLevelDescriptor.Charge00Button, false);
                     ToggleVisualActivation(chargeLevelDescriptor.Charge25Button, false);
@@ -73,7 +73,7 @@ namespace TellaDor.HUD
                     ToggleVisualActivation(chargeLevelDescriptor.Charge75Button, true);
                     ToggleVisualActivation(chargeLevelDescriptor.Charge100Button, false);
                 }
-                else if (float.Parse(chargeWeight) == 1.0f)
+                else if (float.Parse(chargeWeight, System.Globalization.CultureInfo.InvariantCulture) == 1.0f)
                 {
                     ToggleVisualActivation(chargeLevelDescriptor.Charge00Button, false);
                     ToggleVisualActivation(chargeLevelDescriptor.Charge25Button, false);
@@ -142,7 +142,7 @@ namespace TellaDor.HUD
         /// Assumes InitializeComponent has run, since the descriptor is dereferenced without a
         /// check.
         /// </summary>
-        private void OnDisable()
+        private void OnDestroy()
         {
             chargeLevelDescriptor.Charge00Button.GetComponent<HCOM_PI_Value>().OnClickPIButton -= OnClickPIButton;
             chargeLevelDescriptor.Charge25Button.GetComponent<HCOM_PI_Value>().OnClickPIButton -= OnClickPIButton;

@@ -181,6 +181,7 @@ namespace TellaDor.HUD
         void OnDisable()
         {
             environmentService.OnEnvConfiguration -= OnEnvironmentConfigurationChange;
+            networkMessageService.onNetError -= RestoreCurrentState;
         }
     }
 }

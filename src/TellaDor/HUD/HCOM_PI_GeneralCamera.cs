@@ -160,11 +160,13 @@ namespace TellaDor.HUD {
 
         /// <summary>
         /// Flips local state instead of reading the toggle value, so it stays in sync only if every
-        /// toggle change reaches here. It assumes the service is present.
+        /// toggle change reaches here. The service is optional.
         /// </summary>
         private void ShowMiniMap() {
             minimapViewable = !minimapViewable;
-            _minimapService.EnableMiniMap(minimapViewable);
+            if (ObjectUtil.IsNotNull(_minimapService)) {
+                _minimapService.EnableMiniMap(minimapViewable);
+            }
         }
         #endregion
     }

@@ -114,12 +114,13 @@ namespace TellaDor.HUD
         private void LoadVehicleTelemetryPanel()
         {
 
-            // Bails out when a replay has no telemetry file, when the panel is already loaded,
+            // Bails out before injection (no telemetry service yet), when a replay has no
+            // telemetry file, when the panel is already loaded,
             // when there is no data source yet, or when the component is disabled. A later
             // callback retries.
-            if((_simulatorModes.Mode == Mode.Replay && !ReplayFileManager.Exists(_contextService.GetVariableValue<string>("TelemetryFilePath"))) ||
+            if(ObjectUtil.IsNull(_globaGlobalTelemetryService) || (_simulatorModes.Mode == Mode.Replay && !ReplayFileManager.Exists(_contextService.GetVariableValue<string>("TelemetryFilePath"))) ||
                 _loaded || (ObjectUtil.IsNull(_vehicleService) && ObjectUtil.IsNull(_hudVehicleData)) || 
-                ObjectUtil.IsNull(_globaGlobalTelemetryService) || !this.enabled)
+                !this.enabled)
                 return;
 
             _loaded = true;

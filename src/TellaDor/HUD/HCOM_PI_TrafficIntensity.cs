@@ -89,6 +89,7 @@ namespace TellaDor.HUD
         private void OnDisable()
         {
             trafficService.OnTrafficIntensityChanged -= OnTrafficIntensityChanged;
+            networkMessageService.onNetError -= RestoreCurrentState;
         }
     }
 }

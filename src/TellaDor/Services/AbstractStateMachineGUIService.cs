@@ -656,10 +656,6 @@ namespace TellaDor.Services
                 currentPopup = popup;
             }
 
-            // The data object is destroyed right after Show, so a popup must copy what it needs
-            // during Show and callers must not reuse the data.
-            Destroy(data as ScriptableObject);
-
             return popup.popupPanel;
         }
 

@@ -133,9 +133,9 @@ namespace VehicleDatabase.DataModel
 		/// </summary>
 		public int GetUniqueId(IEnumerable<int> othersId)
 		{
-			// Returns the smallest non-negative id not used here or in othersId. Example: ids {0,
-			// 1, 3} give 2; ids {0, 1, 2} leave the loop and give 3. An empty set gives 0.
-			var ids = GetIds().Concat(othersId).ToArray();
+			// Returns the smallest id above 0 (the error id, UserVehicleId.Error) not used here or
+			// in othersId. Example: ids {1, 3} give 2; ids {1, 2} leave the loop and give 3.
+			var ids = GetIds().Concat(othersId).Append(0).ToArray();
 			if (!ids.Any())
 			{
 				return 0;

@@ -19,7 +19,7 @@ namespace TellaDor.PlayMaker.Actions
 
 		public FsmObject ExerciseResult;
 
-		private readonly string logTag = typeof (EndExerciseAction).ToString();
+		private readonly string logTag = typeof (CancelExerciseAction).ToString();
 
 		public override void OnUpdate()
 	    {
@@ -35,10 +35,8 @@ namespace TellaDor.PlayMaker.Actions
 	        InteropService.EndExercise((IExerciseResult)(object)ExerciseResult);
 	    }
 
-		/// <summary>
-		/// The handler is not unsubscribed here, unlike the other interop actions.
-		/// </summary>
 		void HandleOnInteropResult(IInterOpResult result){
+			InteropService.OnInteropResult -= HandleOnInteropResult;
 	        nextEvent = EventContinue;
 	    }
 	}

@@ -45,14 +45,17 @@ namespace TellaDor.Services.Audio
         }
 
         /// <summary>
-        /// Stops everything before unloading. Only the default bank is unloaded, not the bank
-        /// loaded from configuration.
+        /// Stops everything before unloading the default bank and the bank loaded from
+        /// configuration.
         /// </summary>
         public void Dispose()
         {
 
             AkSoundEngine.StopAll();
             UnloadBank(defaultBank);
+            if (ObjectUtil.IsNotNull(_configuration.ProductModel.Audiobank)) {
+                UnloadBank(_configuration.ProductModel.Audiobank);
+            }
         }
 
         public void LoadBank(AudioBankId bank)

@@ -338,9 +338,6 @@ namespace TellaDor.Services.Replay {
 
             replayControllers.Clear();
 
-            // The dictionary is set to null, so no play, pause or lookup may run after finalizing.
-            replayControllers = null;
-
             replayFile.CloseFile();
 
             orchestrator.OnLoadComplete -= OnOrchestratorLoaded;
@@ -637,6 +634,7 @@ namespace TellaDor.Services.Replay {
             currentTime += Time.fixedDeltaTime;
 
             CurrentReplayIndex = RealTimeToIndex(currentTime);
+            if (OnReplayProgress != null) OnReplayProgress((float)CurrentReplayIndex / LastReplayIndex);
 
             // Reaching the last index stops playback and leaves the final frame shown.
             if (CurrentReplayIndex >= LastReplayIndex) {

@@ -30,7 +30,7 @@ namespace TellaDor.Services.Audio.Managers
         protected override void FinalizeManager() {
 
             // Posted directly through the service, not tracked, so Finish does not stop it.
-            globalAudioService.PlayEvent(AudioConstants.Event.Weather_Off, gameObject);
+            globalAudioService.PlayEvent(AudioConstants.Event.Weather_Off.Name, gameObject);
             environmentService.OnModifierEnabled -= OnModifierEnabled;           
             environmentSwitchs.Clear();
             environmentSwitchs = null;
@@ -46,14 +46,15 @@ namespace TellaDor.Services.Audio.Managers
             if (newNvironment == AudioConstants.Switch.None_) {
                 currentGroup = null;
 
-                globalAudioService.PlayEvent(AudioConstants.Event.Weather_Off, gameObject);
+                globalAudioService.PlayEvent(AudioConstants.Event.Weather_Off.Name, gameObject);
 
             } else {
                 currentGroup = newNvironment;
 
-                // The switch is set before Weather_On so the event starts on the right variant.
-                globalAudioService.SetSwitch(newNvironment, gameObject);
-                globalAudioService.PlayEvent(AudioConstants.Event.Weather_On, gameObject);
+                // The switch (group "Weather", state e.g. "Rain_Low") is set before Weather_On so
+                // the event starts on the right variant.
+                globalAudioService.SetSwitch("Weather", newNvironment.Name.Substring("Weather_".Length), gameObject);
+                globalAudioService.PlayEvent(AudioConstants.Event.Weather_On.Name, gameObject);
             }
         }
 
