@@ -43,6 +43,7 @@ namespace Simulator.Tests
         private FoscamConfigDB foscamDB;
         private readonly Sprite pressed;
         private readonly Sprite released;
+        private readonly List<string> exceptions = new List<string>();
 
         /// <summary>
         /// The GUI service of the instructor product, with the PI screen given registered as
@@ -55,6 +56,7 @@ namespace Simulator.Tests
             Application.dataPath = DataPath();
             pressed = new Sprite();
             released = new Sprite();
+            Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message); };
         }
 
         private void StartPIScreen(GameObject screen, Action<DiContainer> bind = null)
@@ -184,6 +186,61 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void AChargeLevelClickedAfterItsCategoryIsClosedAndOpenedAgainIsTheOnlyOneLit()
+        {
+            exerciseParameters["WEIGHT_CHARGE"] = "0.75";
+            GameObject panel = ChargeLevelPanel();
+            var category = new GameObject("Cargo", typeof(RectTransform)).AddComponent<Button>();
+            panel.GetComponent<HDES_PI_ChargeLevel>().categoryComponent = new AbstractHComponentDescriptor.InstructorCategoryComponent { CategoryButton = category, CategoryOptions = new[] { panel } };
+            StartPIScreen(Screen(panel, category.gameObject));
+            Button cargo = Live<Button>("PIScreen/Cargo");
+
+            cargo.onClick.Invoke();
+            cargo.onClick.Invoke();
+            cargo.onClick.Invoke();
+            Click(Live<HCOM_PI_Value>("PIScreen/ChargeLevel/Charge100"));
+
+            Assert.True(Highlighted("PIScreen/ChargeLevel/Charge100"));
+            Assert.False(Highlighted("PIScreen/ChargeLevel/Charge75"));
+        }
+
+        [Fact]
+        public void TheExercisesChargeLevelIsLitWhateverTheMachinesCulture()
+        {
+            exerciseParameters["WEIGHT_CHARGE"] = "0.25";
+            System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("es-ES");
+            try
+            {
+                StartPIScreen(Screen(ChargeLevelPanel()));
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
+
+            Assert.True(Highlighted("PIScreen/ChargeLevel/Charge25"));
+        }
+
+        [Fact]
+        public void TheTrafficPanelStopsListeningForNetworkErrorsOnceThePIScreenIsLeft()
+        {
+            var panel = new GameObject("Traffic", typeof(RectTransform));
+            HDES_PI_TrafficIntensity traffic = panel.AddComponent<HDES_PI_TrafficIntensity>();
+            traffic.noneTrafficButton = Child<Toggle>(panel, "None");
+            traffic.fewTrafficButton = Child<Toggle>(panel, "Few");
+            traffic.mediumTrafficButton = Child<Toggle>(panel, "Medium");
+            traffic.manyTrafficButton = Child<Toggle>(panel, "Many");
+            StartPIScreen(Screen(panel), c => c.Bind<ITrafficService>().FromInstance(Fake<ITrafficService>.With()));
+            Assert.NotNull(onNetError);
+
+            UnityEngine.Object.Destroy(((AbstractHScreen)gui.CurrentScreen).gameObject);
+            UnityPlayer.Frame();
+
+            Assert.Null(onNetError);
+        }
+
+        [Fact]
         public void AHeldActionIsSentAgainWhenItsTimeIsUpUnlessAnotherClickEndsItFirst()
         {
             var panel = new GameObject("Modifiers", typeof(RectTransform));
@@ -273,6 +330,7 @@ namespace Simulator.Tests
             });
             Transform group = GameObject.Find("PIScreen/Telemetry/Group").transform;
             Assert.Equal("Sample", group.GetChild(0).name);
+            Assert.Empty(exceptions);
 
             container.Resolve<IEventHUB>().Publish(vehicles);
 
@@ -380,6 +438,13 @@ namespace Simulator.Tests
             Assert.Null(video.Url);
             Assert.False(video.videoView.activeSelf);
             Assert.Equal("<Locution_0860>", Live<Text>("PIScreen/CamStreaming/Info").text);
+
+            // Back in the simulation the stream plays without the message, and the panel listens once.
+            orchestrator.OnGoToSimulation();
+
+            Assert.False(video.transform.parent.Find("Info").gameObject.activeSelf);
+            var listeners = (Delegate)typeof(GlobalOrchestratorFromList).GetField("OnGoToSimulationEvent", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(orchestrator);
+            Assert.Single(listeners.GetInvocationList());
         }
 
         [Fact]
@@ -439,6 +504,7 @@ namespace Simulator.Tests
             cameras.FreeCameraPISelectable = CameraButton("FreePI", CAMERA_TYPES.FREE_CAMERA, APPLY_ON_CAMERA.PI_CAMERA);
             cameras.FreeCameraPOSelectable = CameraButton("FreePO", CAMERA_TYPES.FREE_CAMERA, APPLY_ON_CAMERA.PO_CAMERA);
             cameras.CloneCameraSelectable = CameraButton("Clone", CAMERA_TYPES.EXTERNAL_CAMERA, APPLY_ON_CAMERA.BOTH, clone: true);
+            cameras.MinimapSelectable = Child<Toggle>(panel, "Minimap");
             Func<object[], object> Call(string name)
             {
                 return a => { cameraCalls.Add(name + " " + a[0]); return null; };
@@ -473,6 +539,10 @@ namespace Simulator.Tests
 
             Assert.Equal("Student PI_CAMERA", cameraCalls[2]);
             Assert.False(Live<Toggle>("PIScreen/Cameras/StudentPO").isOn);
+
+            // No minimap is bound in this scene: its toggle changes nothing else.
+            Live<Toggle>("PIScreen/Cameras/Minimap").isOn = true;
+            Assert.Empty(exceptions);
         }
 
         #region Instructor command proxies
