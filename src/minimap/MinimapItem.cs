@@ -148,8 +148,8 @@ namespace minimap {
         {
             if (position.x >= RectRoot.sizeDelta.x * 0.5f - _borderOffScreen
                 || position.y >= RectRoot.sizeDelta.y * 0.5f - _borderOffScreen
-                || position.x <= -(RectRoot.sizeDelta.x*0.5f) - _borderOffScreen
-                || position.y <= -(RectRoot.sizeDelta.y * 0.5f) - _borderOffScreen)
+                || position.x <= -(RectRoot.sizeDelta.x*0.5f - _borderOffScreen)
+                || position.y <= -(RectRoot.sizeDelta.y * 0.5f - _borderOffScreen))
                 return true;
             else
                 return false;

@@ -726,6 +726,22 @@ namespace Simulator.Tests
 
 
         [Fact]
+        public void ItemsOnTheLeftAndOnTheRightEdgeOfTheMapAreBothOffIt()
+        {
+            StartMinimap();
+
+            minimap.CreateNewItem(new bl_MMItemInfo { Position = new Vector3(20, 5, 200), Size = 20, Color = Color.white });
+            minimap.CreateNewItem(new bl_MMItemInfo { Position = new Vector3(180, 5, 200), Size = 20, Color = Color.white });
+            UnityPlayer.Frame();
+
+            RectTransform left = (RectTransform)minimap.MMUIRoot.GetChild(0);
+            RectTransform right = (RectTransform)minimap.MMUIRoot.GetChild(1);
+            Assert.Equal(-100f, left.anchoredPosition.x, 3);
+            Assert.Equal(100f, right.anchoredPosition.x, 3);
+            Assert.Equal(right.sizeDelta, left.sizeDelta);
+        }
+
+        [Fact]
         public void TheMapDragsWithinTheSceneryAndZoomsBetweenItsHeights()
         {
             StartMinimap();
