@@ -240,6 +240,26 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void ACancelledExerciseContinuesUnderItsOwnNameAndLetsGoOfTheInteropResults()
+        {
+            DiContainer container = ComposeServices();
+            container.Bind<IInteropService>().To<FakeInteropService>().AsSingle();
+            var interop = container.Resolve<IInteropService>();
+            interop.GlobalInitialization();
+            var log = new List<string>();
+            Application.logMessageReceived += (message, stack, type) => log.Add(message);
+
+            PlayMakerFSM cancel = Fsm(container,
+                "<fsm name='Cancel' start='Driving'><state name='Driving'><action type='TellaDor.PlayMaker.Actions.CancelExerciseAction'>"
+                + "<field name='EventContinue' event='Cancelled'/></action><transition event='Cancelled' to='Menu'/></state><state name='Menu'/></fsm>");
+            UnityPlayer.Frame();
+
+            Assert.Equal("Menu", cancel.ActiveStateName);
+            Assert.Null(typeof(FakeInteropService).GetField("OnInteropResult", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(interop));
+            Assert.Contains(log, line => line.Contains(typeof(TellaDor.PlayMaker.Actions.CancelExerciseAction).ToString()));
+        }
+
+        [Fact]
         public void AnAsynchronousCallIsPolledThroughTheInteropServiceUntilItsResultIsDeliveredOnce()
         {
             DiContainer container = BootTests.Boot();
