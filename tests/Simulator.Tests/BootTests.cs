@@ -85,6 +85,11 @@ namespace Simulator.Tests
 
             Assert.Equal("End", simulator.ActiveStateName);
             Assert.Null(ShownPopup(container));
+
+            // Entering the error state again shows the same popup.
+            simulator.SendEvent("gOnError");
+            UnityPlayer.Frame();
+            Assert.StartsWith("Licence refused", ShownPopup(container).message.text);
         }
 
         /// <summary>
