@@ -12,6 +12,7 @@ using TellaDor.Services;
 using TellaDor.Services.VR;
 using TellaDor.ZMS;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using Zenject;
 
@@ -120,6 +121,37 @@ namespace Simulator.Tests
             Assert.True(second.GetComponentInChildren<HDES_Interlude>().gameObject.activeInHierarchy);
             UnityPlayer.Frame();
             Assert.True(first == null);
+        }
+
+        [Fact]
+        public void TheMainMenuPollsTheUpdaterWithoutErrorsWhereNoRestartWasAsked()
+        {
+            Start("<guimanager><screens><screen id=\"MainMenu\" prefabs=\"MainMenu\"/></screens><atlases/><popups/><anims/></guimanager>");
+            var menu = new GameObject("MainMenu", typeof(RectTransform), typeof(HSCR_ChooseLoginOrDemo));
+            var panel = new GameObject("Menu", typeof(RectTransform));
+            panel.transform.SetParent(menu.transform, false);
+            HDES_MainMenu descriptor = panel.AddComponent<HDES_MainMenu>();
+            T Child<T>(string name) where T : Component
+            {
+                var child = new GameObject(name, typeof(RectTransform));
+                child.transform.SetParent(panel.transform, false);
+                return child.AddComponent<T>();
+            }
+            descriptor.warningTitle = Child<Text>("Warning");
+            descriptor.statusInfoDownload = Child<Text>("Status");
+            descriptor.loginButton = Child<Button>("Login");
+            descriptor.configurationButton = Child<Button>("Configuration");
+            descriptor.updateButton = Child<Button>("Update");
+            Resources.Register("MainMenu", menu);
+            var errors = new List<string>();
+            Application.logMessageReceived += (message, stack, type) => { if (type != LogType.Log) errors.Add(message); };
+
+            gui.ChangeScreen("MainMenu");
+            UnityPlayer.Frame();
+
+            Assert.NotNull(gui.CurrentScreen);
+            Assert.NotNull(((Component)gui.CurrentScreen).GetComponentInChildren<HCOM_MainMenu>());
+            Assert.Empty(errors);
         }
 
         internal static string DataPath()
