@@ -164,6 +164,37 @@ namespace Simulator.Tests
             Assert.False(container.Resolve<ReplayFileManager>().IsOpen);
         }
 
+        [Fact]
+        public void APlayingReplayReportsItsProgress()
+        {
+            Record(40, MoveAlongLine);
+            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration);
+            var progress = new List<float>();
+            replayService.OnReplayProgress += progress.Add;
+
+            replayService.StartReplay(0f);
+            UnityPlayer.Run(5);
+
+            Assert.Equal(5, progress.Count);
+            Assert.Equal((float)replayService.CurrentReplayIndex / replayService.LastReplayIndex, progress[4]);
+        }
+
+        [Fact]
+        public void TheReplaySceneEndsWhileItsReplayPlays()
+        {
+            Record(40, MoveAlongLine);
+            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration);
+            replayService.StartReplay(0f);
+            UnityPlayer.Frame();
+            var exceptions = new List<string>();
+            Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+
+            replayService.FinalizeInScene();
+            UnityPlayer.Run(3);
+
+            Assert.Empty(exceptions);
+        }
+
         /// <summary>
         /// Nothing is recorded while the car stands still, and a jump of more than ten units is
         /// shown as a jump, not blended across.
