@@ -328,8 +328,8 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The resolver adds the recorders where they find what they record: a cyclist's turning
-        /// and its particles are recorded and replayed, a car gets neither recorder.
+        /// The resolver adds the recorders where they find what they record: a cyclist's turning,
+        /// particles and dust are recorded and replayed, a car gets none of these recorders.
         /// </summary>
         [Fact]
         public void RecordersAreAddedWhereTheyFindWhatTheyRecord()
@@ -344,6 +344,7 @@ namespace Simulator.Tests
                     Assert.Null(car.GetComponent<ReplayParticleSystemRecorder>());
                     Assert.NotNull(cyclist.GetComponent<ReplayCyclistAnimationRecorder>());
                     Assert.NotNull(cyclist.GetComponent<ReplayParticleSystemRecorder>());
+                    Assert.NotNull(cyclist.GetComponent<ReplayTrafficVehicleParticlesRecorder>());
                 }
                 animator.SetFloat(ReplayCyclistAnimationRecorder.TurningCoefId, index * 0.1f);
                 if (index == 20)

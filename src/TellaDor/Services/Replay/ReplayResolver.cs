@@ -34,6 +34,7 @@ namespace TellaDor.Services.Replay {
             ReplayBaseRecorder.AddRecorder<ReplayTrafficVehicleBaseInfoRecorder>(go, container);
             ReplayBaseRecorder.AddRecorder<ReplayTrafficVehicleLightsRecorder>(go, container);
             ReplayBaseRecorder.AddRecorder<ReplayTrafficVehicleWheelsRecorder>(go, container);
+            ReplayBaseRecorder.AddRecorder<ReplayTrafficVehicleParticlesRecorder>(go, container);
             ReplayBaseRecorder.AddRecorder<ReplayTrafficCrashRecorder>(go, container);
             ReplayBaseRecorder.AddRecorder<ReplayTrafficBusStopsRecorder>(go, container);
             ReplayBaseRecorder.AddRecorder<ReplayTrafficLightRecorder>(go, container);
