@@ -528,6 +528,25 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void TheFuelTankWaitsForItsVehicleToBeReady()
+        {
+            UnityPlayer.Reset();
+            var exceptions = new List<string>();
+            Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+            BaseUserVehicle truck = BuildVehicle(root =>
+            {
+                root.AddComponent<Engine>();
+                SetField(root.AddComponent<FuelTank>(), "fuel", ScriptableObject.CreateInstance<Fuel>());
+            });
+
+            Frames(3);
+            MakeReady(truck);
+            Frames(3);
+
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
         public void AnEmptyTankCutsTheEnginesFuelAndStaysEmpty()
         {
             FuelTank tank = BuildFuelTank(out VehicleBase vehicle, out Engine engine, 0.001f);
