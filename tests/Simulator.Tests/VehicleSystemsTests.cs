@@ -880,6 +880,16 @@ namespace Simulator.Tests
             Assert.Equal(1f, SMK3DOFHandler.GetRumbleIntensity3DOF(0), 3);
         }
 
+        [Fact]
+        public void AStallShakesThePlatformAtFullIntensity()
+        {
+            InstallOutput(root => { }, out IOutputService output);
+
+            output.RumbleOnStallSituation();
+
+            Assert.Equal(1f, SMK3DOFHandler.GetRumbleIntensity3DOF(0), 3);
+        }
+
         #endregion
     }
 }
