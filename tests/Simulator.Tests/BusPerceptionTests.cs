@@ -172,7 +172,7 @@ namespace Simulator.Tests
         /// FSM watching it with the red-light and stop actions; the traffic service's signal events
         /// kept so the test can raise them.
         /// </summary>
-        private static (PlayMakerFSM detector, IVehiclePerceptionController perception, Dictionary<string, Delegate> traffic) PerceptionScene()
+        private static (PlayMakerFSM detector, IVehiclePerceptionController perception, Dictionary<string, Delegate> traffic) PerceptionScene(string truckPrefab = "PerceptionTruck")
         {
             UnityPlayer.Reset();
             Application.dataPath = Path.Combine(AppContext.BaseDirectory, "Data");
@@ -187,7 +187,7 @@ namespace Simulator.Tests
                 ("add_StopWatched", Keep("StopWatched")), ("add_StopCrossed", Keep("StopCrossed"))));
             container.Bind<IOrchestrator>().FromInstance(Fake<IOrchestrator>.With());
 
-            truck = container.InstantiatePrefabResource("PerceptionTruck").GetComponent<BaseUserVehicle>();
+            truck = container.InstantiatePrefabResource(truckPrefab).GetComponent<BaseUserVehicle>();
             PlayMakerFSM detector = container.InstantiatePrefabResource("TrafficSignalDetector").GetComponent<PlayMakerFSM>();
             UnityPlayer.Frame();
             return (detector, truck.PerceptionController, traffic);
@@ -233,6 +233,55 @@ namespace Simulator.Tests
             traffic["StopCrossed"].DynamicInvoke(new TSPoints());
             UnityPlayer.Run(2);
             Assert.Equal("EnteredStop", detector.ActiveStateName);
+        }
+
+        /// <summary>
+        /// What the truck's collider awareness (all layers) sees: an object at a position with a
+        /// trigger box and the components given.
+        /// </summary>
+        private static GameObject SeenTrigger(IVehiclePerceptionController perception, Vector3 position, Action<GameObject> build = null)
+        {
+            var seen = new GameObject("Seen");
+            seen.transform.position = position;
+            seen.AddComponent<BoxCollider>().isTrigger = true;
+            build?.Invoke(seen);
+            ((Component)perception).GetComponentInChildren<Perception.Awareness.ColliderAwareness>().OnTriggerEnter(seen.GetComponent<Collider>());
+            return seen;
+        }
+
+        [Fact]
+        public void AnObjectSeenOnlyByItsTriggerStandsAtItsDistanceOutsideTheBlindSpot()
+        {
+            var (detector, perception, traffic) = PerceptionScene("SightTruck");
+
+            SeenTrigger(perception, new Vector3(17f, 0f, 0f));
+            UnityPlayer.Run(2);
+
+            Assert.False(perception.IsEntityInBlindSpot);
+        }
+
+        [Fact]
+        public void LeavingOneStopTriggerKeepsAnotherInSightCounted()
+        {
+            var (detector, perception, traffic) = PerceptionScene("SightTruck");
+            void StopTrigger(GameObject trigger)
+            {
+                trigger.AddComponent<MultiTag>().Tags.Add(Tags.StopTrigger);
+                trigger.AddComponent<RigidBodyObservable>();
+            }
+            GameObject first = SeenTrigger(perception, new Vector3(0f, 0f, 5f), StopTrigger);
+            GameObject second = SeenTrigger(perception, new Vector3(0f, 0f, 10f), StopTrigger);
+            var player = new GameObject("Player") { tag = "Player" }.AddComponent<BoxCollider>();
+            int entered = 0, left = 0;
+            perception.OnStopTriggerEnterFromRightAngle += () => entered++;
+            perception.OnStopTriggerExit += () => left++;
+            UnityPlayer.Run(2);
+
+            first.SendMessage("OnTriggerExit", player);
+            second.SendMessage("OnTriggerEnter", player);
+
+            Assert.Equal(1, left);
+            Assert.Equal(1, entered);
         }
 
         #endregion
