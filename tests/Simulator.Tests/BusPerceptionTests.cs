@@ -218,6 +218,19 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void TheNextLightWatchedGivesItsOwnColour()
+        {
+            var (detector, perception, traffic) = PerceptionScene();
+
+            traffic["TrafficLightWatched"].DynamicInvoke(Light(TSTrafficLight.LightType.Green));
+            UnityPlayer.Run(2);
+            traffic["TrafficLightWatched"].DynamicInvoke(Light(TSTrafficLight.LightType.Red));
+            UnityPlayer.Run(2);
+
+            Assert.Equal(TSTrafficLight.LightType.Red, perception.TrafficLightColor);
+        }
+
+        [Fact]
         public void CrossingAGreenLightSendsNothingAndEnteringAStopsIntersectionSendsTheStop()
         {
             var (detector, perception, traffic) = PerceptionScene();

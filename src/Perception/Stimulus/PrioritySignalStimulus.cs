@@ -74,6 +74,7 @@ namespace Perception.Stimulus
 			// the forget timer.
 			finishedTimeStamp = s.finishedTimeStamp;
 			signalType = s.signalType;
+			trafficLight = s.trafficLight;
 			Status = s.Status;
 		}
 
