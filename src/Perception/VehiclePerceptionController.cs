@@ -114,8 +114,7 @@ namespace Perception
 
         public bool IsPerceptionEnabled
 		{
-			// The stop-trigger sensor is left out, so it alone cannot keep perception on.
-			get { return IsBlindSpotSensorEnabled || IsParkingSensorEnabled || IsPrioritySensorEnabled || IsRoadSensorEnabled || IsProximitySensorEnabled || IsExpansionJointSensorEnabled || IsPowerLineSensorEnabled; }
+			get { return IsBlindSpotSensorEnabled || IsParkingSensorEnabled || IsPrioritySensorEnabled || IsRoadSensorEnabled || IsProximitySensorEnabled || IsExpansionJointSensorEnabled || IsPowerLineSensorEnabled || IsStopTriggerSensorEnabled; }
         }
 
         public bool IsExpansionJointSensorEnabled

@@ -262,6 +262,12 @@ namespace Simulator.Tests
             return seen;
         }
 
+        private static void StopTrigger(GameObject trigger)
+        {
+            trigger.AddComponent<MultiTag>().Tags.Add(Tags.StopTrigger);
+            trigger.AddComponent<RigidBodyObservable>();
+        }
+
         [Fact]
         public void AnObjectSeenOnlyByItsTriggerStandsAtItsDistanceOutsideTheBlindSpot()
         {
@@ -277,11 +283,6 @@ namespace Simulator.Tests
         public void LeavingOneStopTriggerKeepsAnotherInSightCounted()
         {
             var (detector, perception, traffic) = PerceptionScene("SightTruck");
-            void StopTrigger(GameObject trigger)
-            {
-                trigger.AddComponent<MultiTag>().Tags.Add(Tags.StopTrigger);
-                trigger.AddComponent<RigidBodyObservable>();
-            }
             GameObject first = SeenTrigger(perception, new Vector3(0f, 0f, 5f), StopTrigger);
             GameObject second = SeenTrigger(perception, new Vector3(0f, 0f, 10f), StopTrigger);
             var player = new GameObject("Player") { tag = "Player" }.AddComponent<BoxCollider>();
@@ -294,6 +295,21 @@ namespace Simulator.Tests
             second.SendMessage("OnTriggerEnter", player);
 
             Assert.Equal(1, left);
+            Assert.Equal(1, entered);
+        }
+
+        [Fact]
+        public void ATruckWhoseOnlySensorIsItsStopTriggerSensorCountsTheStopTriggers()
+        {
+            var (detector, perception, traffic) = PerceptionScene("StopTriggerTruck");
+            GameObject trigger = SeenTrigger(perception, new Vector3(0f, 0f, 5f), StopTrigger);
+            int entered = 0;
+            perception.OnStopTriggerEnterFromRightAngle += () => entered++;
+            UnityPlayer.Run(2);
+
+            trigger.SendMessage("OnTriggerEnter", new GameObject("Player") { tag = "Player" }.AddComponent<BoxCollider>());
+
+            Assert.True(perception.IsPerceptionEnabled);
             Assert.Equal(1, entered);
         }
 
