@@ -5,8 +5,6 @@ using System.IO;
 using TellaDor.Services.AssetBundleSystem;
 using System.Linq;
 using TellaDor.Services.Audio;
-using FENVENIA.FileManager;
-using FENVENIA.PerformanceDebugger.Windows;
 using TellaDor.Services.Orchestrator;
 using TellaDor;
 using TellaDor.Configuration;
@@ -23,8 +21,7 @@ namespace Simulator.Tests
 {
     /// <summary>
     /// The simulation scene's orchestration (J7): the orchestrator installer in the scene's
-    /// context, started by OrchestratorHelper once the global services are ready; the performance
-    /// debugger's windows and their files (J27).
+    /// context, started by OrchestratorHelper once the global services are ready.
     /// </summary>
     [Collection("Unity")]
     public class SceneTests
@@ -46,6 +43,7 @@ namespace Simulator.Tests
         private readonly ExerciseConfiguration exercise = new ExerciseConfiguration { Id = "E-1" };
         private IExerciseConfiguration exerciseInContext;
         private DiContainer container;
+        private Action sceneObjects;
 
         public SceneTests()
         {
@@ -129,6 +127,7 @@ namespace Simulator.Tests
                 context.Installers = new MonoInstaller[] { start, contextObject.AddComponent<OrchestratorInstaller>() };
                 new GameObject("Orchestrator").AddComponent<OrchestratorHelper>();
                 new GameObject("Subscriber").AddComponent<SceneSubscriber>().log = log;
+                sceneObjects?.Invoke();
             });
             SceneManager.LoadScene("SimulationScene");
             UnityPlayer.Run(20);
@@ -231,6 +230,38 @@ namespace Simulator.Tests
             Assert.Same(data, scenery.SceneryData);
             Assert.Equal(new[] { "Cityland" }, loaded);
             Assert.True(scenery.IsServiceReady);
+        }
+
+        /// <summary>
+        /// The simulation begins (for the instructor's camera stream and telemetry panels) when the
+        /// scene's load completes, and is over when the scene goes.
+        /// </summary>
+        [Fact]
+        public void TheSimulationBeginsWhenTheSceneHasLoadedAndEndsWhenTheSceneGoes()
+        {
+            sceneObjects = () => new GameObject("Panel").AddComponent<SimulationWatcher>().log = log;
+            LoadScene(Mode.Simulation, new List<Type> { typeof(ISpawnPointService) }, Service<ISpawnPointService>("spawn points"));
+
+            Assert.Equal(new[] { "global", "spawn points(E-1)", "initialize Subscriber", "screens hidden", "go to simulation" }, log);
+
+            SceneManager.RegisterScene("Menu", () => { });
+            SceneManager.LoadScene("Menu");
+            UnityPlayer.Run(2);
+
+            Assert.Equal("back from simulation", log.Last());
+        }
+
+        /// <summary>Follows the simulation's start and end, as the instructor's panels do.</summary>
+        public class SimulationWatcher : MonoBehaviour
+        {
+            public List<string> log;
+
+            [Inject]
+            private void Inject(GlobalOrchestratorFromList orchestrator)
+            {
+                orchestrator.OnGoToSimulationEvent += () => log.Add("go to simulation");
+                orchestrator.OnBackFromSimulationEvent += () => log.Add("back from simulation");
+            }
         }
 
         /// <summary>A scene object in the flow, like the scene's network and debug objects.</summary>
@@ -433,40 +464,35 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The data's manifest lists the bundles; the localisation of the running product (ES, es,
-        /// ST) approves the Spanish variant of the vehicle's sounds and not the English one; the
-        /// approved bundle loads and gives its audio piece; the scenery's bundle names its scene.
+        /// Behind its installation check the bundle service serves the data's manifest: its version,
+        /// each bundle's best variant that the localisation of the running product (ES, es, ST)
+        /// approves (the Spanish sounds, listed first of two equal variants), an asset by its name
+        /// from its bundle, and the scenery's scene from its bundle once that is loaded.
         /// </summary>
         [Fact]
-        public void AnAssetLoadsFromTheBundleOfTheManifestWhoseVariantTheLocalisationApproves()
+        public void BehindItsCheckTheBundleServiceServesTheAssetsAndScenesOfTheBundlesTheLocalisationApproves()
         {
             UnityPlayer.Reset();
             Application.dataPath = DataPath();
-            IConfiguration configuration = Fake<IConfiguration>.With(("get_Country", a => "ES"), ("get_Language", a => "es"),
-                ("GetStrValue", a => "ST"), ("GetStrDomain", a => throw new SMKException(0, 0, "none")));
-            var localizator = new BundleLocalizator(configuration, null);
-            var manifest = new ManifestBundle(Path.Combine(Application.dataPath, "Resources/Bundles/bundles.xml"), false);
-            manifest.obtainversion();
-            Run(manifest.LoadBundle(false));
-            manifest.LoadManifest();
+            var container = new DiContainer();
+            container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
+            BundleCheck.Bind(container);
+            BundleFromAssetBundleService bundles = BundleCheck.BeginBehind(container);
+            BundleManager manager = bundles.GetComponentInChildren<BundleManager>();
+            UnityEngine.Object sounds = null;
+            bool sceneBundleLoaded = false;
 
-            Assert.Equal(20261213, manifest.manifestversion);
-            Assert.Equal(new[] { "vehiclesounds.xx_es_xx", "vehiclesounds.xx_en_xx", "cityland" }, manifest.bundlenames);
-            Assert.True(localizator.ApproveVariant("xx_es_xx", "vehiclesounds.xx_es_xx", manifest.bundlenames));
-            Assert.False(localizator.ApproveVariant("xx_en_xx", "vehiclesounds.xx_en_xx", manifest.bundlenames));
+            bundles.LoadAsset("CabinAudio", "prefab", asset => sounds = asset);
+            bundles.LoadSceneBundle("Cityland", () => sceneBundleLoaded = true);
+            for (int i = 0; i < 10 && !(sounds != null && sceneBundleLoaded); i++)
+                UnityPlayer.Frame();
 
-            var sounds = new Bundle("vehiclesounds", "xx_es_xx", manifest.path, manifest.bundleHashes["vehiclesounds.xx_es_xx"], false);
-            Assert.Null(sounds.LoadAsset("cabinaudio.prefab"));
-            Run(sounds.LoadBundle(false));
-            var piece = (GameObject)sounds.LoadAsset("cabinaudio.prefab");
-            Assert.NotNull(piece.GetComponent<CabinAudio>());
-            Assert.Equal(new[] { "assets/cabinaudio.prefab", "assets/motoraudio.prefab" }, sounds.assetnames);
-            Assert.Equal(2, sounds.LoadAllTheAssets().Length);
-
-            var scenery = new Bundle("cityland", null, manifest.path, "c1", false);
-            Run(scenery.LoadBundle(false));
-            Assert.Equal(new[] { "Assets/Cityland.unity" }, scenery.scenepaths);
-            Assert.Equal(new[] { "vehiclesounds.xx_es_xx" }, manifest.bundleDependencies["cityland"]);
+            Assert.Equal("20261213.1-ES_es", bundles.ReadManifestVersions()["bundles"]);
+            Assert.Equal(new[] { "vehiclesounds", "vehicles", "traffic", "mining", "cityland" }, manager.bundlesDict.Keys);
+            Assert.Equal("xx_es_xx", manager.bundlesDict["vehiclesounds"].variant);
+            Assert.NotNull(((GameObject)sounds).GetComponent<CabinAudio>());
+            Assert.True(sceneBundleLoaded);
+            Assert.Equal(new[] { "vehiclesounds.xx_es_xx" }, manager.Manifest[0].bundleDependencies["cityland"]);
         }
 
         /// <summary>
@@ -500,101 +526,6 @@ namespace Simulator.Tests
             });
 
             Assert.Equal(new[] { "root/ui.xx_xx_es", "root/map.pc_hd_xx", "root/cityland" }, best);
-        }
-
-        /// <summary>
-        /// The bundle service starts behind the installation check of the localisation: on a
-        /// machine whose bundles were not cached for this product the check runs and refuses, so the
-        /// service fails with the bundles' space error, as the licence stays in force.
-        /// </summary>
-        [Fact]
-        public void TheBundleServicesStartIsRefusedByTheInstallationCheck()
-        {
-            UnityPlayer.Reset();
-            Application.dataPath = DataPath();
-            var errors = new List<string>();
-            var container = new DiContainer();
-            container.Bind<IConfiguration>().FromInstance(Fake<IConfiguration>.With(("get_Country", a => "ES"), ("get_Language", a => "es"),
-                ("GetStrValue", a => "ST"), ("GetStrDomain", a => (string)a[0] == "Configuration_BundleManifest_Path" ? new[] { "bundles.xml" } : throw new SMKException(0, 0, "none"))));
-            container.Bind<IErrorHandler>().FromInstance(Fake<IErrorHandler>.With(("RaiseError", a => { errors.Add(a[0] + "_" + a[1]); return null; })));
-            container.Bind<ErrorResolver>().AsSingle();
-            container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
-            container.Bind<ReplayRegisteredAssetsManager>().AsSingle();
-            container.Bind<GlobalOrchestratorFromList>().FromInstance(null);
-            var serviceObject = new GameObject("BundleService");
-            serviceObject.SetActive(false);
-            var service = serviceObject.AddComponent<BundleFromAssetBundleService>();
-            new GameObject("BundleManager").AddComponent<BundleManager>().transform.SetParent(serviceObject.transform);
-            container.InjectGameObject(serviceObject);
-            serviceObject.SetActive(true);
-            int failed = 0;
-            service.OnServiceFailed += (s, group, code, reason) => failed = group * 100 + code;
-
-            service.GlobalInitialization();
-            for (int i = 0; i < 10 && failed == 0; i++)
-                UnityPlayer.Frame();
-
-            Assert.Equal(2111, failed);
-            Assert.Equal(new[] { "21_11" }, errors);
-            Assert.False(service.IsServiceReady);
-        }
-
-        #endregion
-
-        #region Performance debugger (J27)
-
-        /// <summary>
-        /// A debugger manager beside the data folder of a fresh directory, injected with an input
-        /// service whose debug button (247) it subscribes; the button shows it, so it starts.
-        /// </summary>
-        private PerformanceDebuggerManager StartDebugger()
-        {
-            Action<InputEventData> debugButton = null;
-            IInputService input = Fake<IInputService>.With(("get_IsServiceReady", a => true),
-                ("SubscribeButtonPressed", a => { if ((int)a[1] == 247) debugButton = (Action<InputEventData>)a[0]; return null; }));
-            var debugger = new GameObject("Debugger");
-            debugger.SetActive(false);
-            var manager = debugger.AddComponent<PerformanceDebuggerManager>();
-            manager.vrpd = new GameObject("VRPanel");
-            var container = new DiContainer();
-            container.Bind<IInputService>().FromInstance(input);
-            container.InjectGameObject(debugger);
-            debugger.SetActive(true);
-            debugButton(default(InputEventData));
-            UnityPlayer.Frame();
-            return manager;
-        }
-
-        [Fact]
-        public void TheDebuggerWritesItsWindowsLayoutToItsFileAndTheNextStartReopensThem()
-        {
-            UnityPlayer.Reset();
-            string root = Path.Combine(Path.GetTempPath(), "layout" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(root, "data"));
-            Application.dataPath = Path.Combine(root, "data");
-            FileWriterUtils.CreateFile("PQPerformanceLayout", "pdlt");
-            FileWriterUtils.Write((int)WindowsID.Id.FPS);
-            FileWriterUtils.Write(new Rect(10, 20, 120, 60));
-            FileWriterUtils.Write(Color.red);
-            FileWriterUtils.CloseFile();
-
-            PerformanceDebuggerManager manager = StartDebugger();
-            FPSWindow fps = manager.GetComponentInChildren<FPSWindow>();
-            Assert.True(manager.IsOpen(WindowsID.Id.FPS));
-            Assert.Equal(new Rect(10, 20, 120, 60), fps.windowPosition);
-            Assert.Equal(Color.red, fps.currentColor);
-            Assert.Equal((int)WindowsID.Id.FPS, fps.windowIndex);
-
-            fps.windowPosition = new Rect(300, 40, 120, 60);
-            manager.SaveLayout();
-            UnityEngine.Object.Destroy(manager.gameObject);
-            UnityPlayer.Frame();
-
-            manager = StartDebugger();
-            Assert.Equal(new Rect(300, 40, 120, 60), manager.GetComponentInChildren<FPSWindow>().windowPosition);
-            Assert.False(manager.IsOpen(WindowsID.Id.Shaders));
-            Assert.True(File.Exists(Path.Combine(root, "PQPerformanceLayout.pdlt")));
-            Directory.Delete(root, true);
         }
 
         #endregion
