@@ -471,6 +471,20 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void AListenerThatSubscribesAfterTheStopsRegisteredHearsThem()
+        {
+            Scene scene = Install(sceneryObjects: () => AddBusStop(3));
+            Start(scene);
+            Frames(10);
+            var events = new List<TBusStopEventType>();
+            scene.container.Resolve<ITrafficService>().OnBusStopEvent += (e, busStop) => events.Add(e);
+
+            StopWithPassengersAndBusPullingIn(scene, Vector3.zero, out GameObject[] pedestrians);
+
+            Assert.Contains(TBusStopEventType.OnStopEnter, events);
+        }
+
+        [Fact]
         public void ABusWhoseDoorDoesNotFaceTheStopEndsThePassengerFlowWrongAndNobodyBoards()
         {
             Scene scene = Install(sceneryObjects: () => AddBusStop(3));

@@ -437,9 +437,9 @@ namespace TellaDor.Services
 
         public void RegisterBusStop(IBusStop busStop)
         {
-            // This adds whatever handlers the service's own event has at this moment. Subscribers
-            // added to the service later do not reach stops that were registered earlier.
-            busStop.OnBusStopEvent += OnBusStopEvent;
+            // Each stop event goes to the service's subscribers of that moment, so subscribers
+            // added later also hear stops registered earlier.
+            busStop.OnBusStopEvent += (eventType, stop) => { if (OnBusStopEvent != null) OnBusStopEvent(eventType, stop); };
         }
 
         /// <summary>
