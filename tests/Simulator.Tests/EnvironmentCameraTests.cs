@@ -42,6 +42,7 @@ namespace Simulator.Tests
             public bool instructor;
             public List<(NetMessageType type, BaseNetMessage message)> sentToServer = new List<(NetMessageType, BaseNetMessage)>();
             public Dictionary<NetMessageType, NetMessageDelegate<BaseNetMessage>> clientHandlers = new Dictionary<NetMessageType, NetMessageDelegate<BaseNetMessage>>();
+            private readonly Dictionary<NetworkMessageID, NetMessageType> handlerTypes = new Dictionary<NetworkMessageID, NetMessageType>();
             public List<IInitializeInScene> sceneFlow = new List<IInitializeInScene>();
             public Dictionary<int, Action<InputEventData>> buttons = new Dictionary<int, Action<InputEventData>>();
             public List<NetError> errorsSent = new List<NetError>();
@@ -67,7 +68,14 @@ namespace Simulator.Tests
                 Container.Bind<ISpawnService>().To<SpawnService>().AsSingle();
                 Container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
                     ("ClientSendMessageToServer", a => { sentToServer.Add(((NetMessageType)a[0], (BaseNetMessage)a[1])); return null; }),
-                    ("RegisterClientMessageHandler", a => { clientHandlers[(NetMessageType)a[0]] = (NetMessageDelegate<BaseNetMessage>)a[1]; return null; }),
+                    ("RegisterClientMessageHandler", a =>
+                    {
+                        clientHandlers[(NetMessageType)a[0]] = (NetMessageDelegate<BaseNetMessage>)a[1];
+                        NetworkMessageID id = NetworkMessageID.Create();
+                        handlerTypes[id] = (NetMessageType)a[0];
+                        return id;
+                    }),
+                    ("UnRegisterClientMessageHandler", a => { clientHandlers.Remove(handlerTypes[(NetworkMessageID)a[0]]); return null; }),
                     ("ClientSendErrorMessage", a => { errorsSent.Add((NetError)a[0]); return null; })));
                 SceneryData sceneryData = new GameObject("Scenery").AddComponent<SceneryData>();
                 Container.Bind<ISceneryService>().FromInstance(Fake<ISceneryService>.With(("get_SceneryData", a => sceneryData)));
@@ -292,6 +300,18 @@ namespace Simulator.Tests
             Assert.Equal(TWeather.HAIL, environment.EnvironmentConfig.CurrentWeather);
             Assert.Equal(TIntensity.HIGH, environment.EnvironmentConfig.CurrentIntensity);
             Assert.Contains(environment.EnvironmentConfig.ModifiersApplied, m => m.ModifierType == TModifiers.FOG);
+        }
+
+        [Fact]
+        public void TheInstructorStationsEnvironmentStopsApplyingWhatItReceivesOnceTheSceneEnds()
+        {
+            DiContainer container = InstallScene(new Dictionary<string, string>(), instructor: true);
+            StartScene(container);
+
+            container.Resolve<IEnvironmentService>().FinalizeInScene();
+
+            Assert.False(bindings.clientHandlers.ContainsKey(NetMessageType.ENVIRONMENT_CHANGEPRESET));
+            Assert.False(bindings.clientHandlers.ContainsKey(NetMessageType.ENVIRONMENT_DAYTIME_WEATHER));
         }
 
         [Fact]

@@ -803,7 +803,7 @@ namespace TellaDor.Services.EnvironmentService
         private INetworkMessageService netService;
         [Inject]
         private ISimulatorModes simMode;
-        private NetworkMessageID networkMessageId;
+        private NetworkMessageID networkMessageId, presetMessageId;
 
         /// <summary>
         /// Server side: it answers initial-state requests and relays preset and configuration
@@ -818,7 +818,7 @@ namespace TellaDor.Services.EnvironmentService
 
             if (simMode.IsInstructorMode())
             {
-                networkMessageId = netService.RegisterClientMessageHandler<ChangeEnvironmentPresetNetMessage>(NetMessageType.ENVIRONMENT_CHANGEPRESET, NetChangePreset);
+                presetMessageId = netService.RegisterClientMessageHandler<ChangeEnvironmentPresetNetMessage>(NetMessageType.ENVIRONMENT_CHANGEPRESET, NetChangePreset);
                 networkMessageId = netService.RegisterClientMessageHandler<EnvironmentConfigurationNetMessage>(NetMessageType.ENVIRONMENT_DAYTIME_WEATHER, NetDaytimeWeather);
             }
 
@@ -842,6 +842,7 @@ namespace TellaDor.Services.EnvironmentService
             OnEnvConfiguration -= OnConfigChanged;
 
             netService.UnRegisterClientMessageHandler(networkMessageId);
+            netService.UnRegisterClientMessageHandler(presetMessageId);
         }
 
         private void OnPresetChanged(IModifierEnvironment preset)
