@@ -109,7 +109,7 @@ namespace Simulator.Tests
             container.Bind<IAWSPIPOCameraService>().FromInstance(Fake<IAWSPIPOCameraService>.With(
                 ("get_CloneView", a => cloneView),
                 ("set_CloneView", a => { cloneView = (bool)a[0]; return null; }),
-                ("ActivateFreeCamera", a => { cameraCalls.Add("Free " + a[0]); return null; }),
+                ("ActivateFreeCamera", a => { cameraCalls.Add("Free " + a[0] + (a[1] == null ? "" : " " + ((GameObject)a[1]).name)); return null; }),
                 ("ChangeToLocalDrivingCamera", a => { cameraCalls.Add("Driving " + a[0]); return null; }),
                 ("NextRemoteExternalCamera", a => { cameraCalls.Add("Student " + a[0]); return null; })));
             container.Bind<IEnvironmentService>().FromInstance(Fake<IEnvironmentService>.With(
@@ -441,6 +441,25 @@ namespace Simulator.Tests
 
             Assert.Equal("Student PI_CAMERA", cameraCalls[2]);
             Assert.False(Live<Toggle>("Cameras/StudentPO").isOn);
+        }
+
+        [Fact]
+        public void TheFreeCameraFollowsTheTraineeVehicleThatArrivedAfterThePIScreenWasShown()
+        {
+            bool ready = false;
+            ServiceReady vehiclesReady = null;
+            var trainee = new GameObject("Trainee");
+            StartPIScreen(bind: c => c.Bind<VehicleDynamics.IVehicleService>().FromInstance(Fake<VehicleDynamics.IVehicleService>.With(
+                ("get_IsServiceReady", a => ready),
+                ("add_OnServiceReady", a => { vehiclesReady += (ServiceReady)a[0]; return null; }),
+                ("remove_OnServiceReady", a => { vehiclesReady -= (ServiceReady)a[0]; return null; }),
+                ("get_RemoteMotorVehicle", a => ready ? Fake<TellaDor.Vehicles.IRemoteVehicleHelper>.With(("get_Transform", b => trainee.transform)) : null))));
+
+            ready = true;
+            vehiclesReady(null);
+            Click(Live<Toggle>("Cameras/FreePI"));
+
+            Assert.Equal(new[] { "Free BOTH Trainee" }, cameraCalls);
         }
 
         [Fact]

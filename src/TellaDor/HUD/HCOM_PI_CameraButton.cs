@@ -29,9 +29,8 @@ namespace TellaDor.HUD
             _poCameraService = cameraService;
 
             _vehicleService = vehicleService;
-            // Captures the remote vehicle in one of three ways: immediately, when OnRemoteVehicle
-            // fires, or never. In the last case the service was not ready, and
-            // HandleOnServiceReady only unsubscribes.
+            // Captures the remote vehicle immediately or when OnRemoteVehicle fires; a service not
+            // ready yet is asked again once it is (HandleOnServiceReady).
             if (_vehicleService.IsServiceReady)
             {
                 if (_vehicleService.RemoteMotorVehicle != null)
@@ -77,6 +76,7 @@ namespace TellaDor.HUD
         private void HandleOnServiceReady(IService service)
         {
             _vehicleService.OnServiceReady -= this.HandleOnServiceReady;
+            ResolveDependencies(_poCameraService, _vehicleService);
         }
 
         private void HandleOnRemoteVehicle()
