@@ -184,7 +184,7 @@ namespace Simulator.Tests
                 ("get_IsServiceReady", a => true), ("SubscribeVehicleReady", a => { ((Action)a[0])(); return null; })));
             container.Bind<ITrafficService>().FromInstance(Fake<ITrafficService>.With(
                 ("add_TrafficLightWatched", Keep("TrafficLightWatched")), ("add_TrafficLightCrossed", Keep("TrafficLightCrossed")),
-                ("add_StopWatched", Keep("StopWatched")), ("add_StopCrossed", Keep("StopCrossed"))));
+                ("add_StopWatched", Keep("StopWatched")), ("add_StopCrossed", Keep("StopCrossed")), ("add_VehicleBehind", Keep("VehicleBehind"))));
             container.Bind<IOrchestrator>().FromInstance(Fake<IOrchestrator>.With());
 
             truck = container.InstantiatePrefabResource(truckPrefab).GetComponent<BaseUserVehicle>();
@@ -228,6 +228,22 @@ namespace Simulator.Tests
             UnityPlayer.Run(2);
 
             Assert.Equal(TSTrafficLight.LightType.Red, perception.TrafficLightColor);
+        }
+
+        [Fact]
+        public void AnEmergencyVehicleBehindAfterAnotherCarIsPerceivedAtItsDistance()
+        {
+            var (detector, perception, traffic) = PerceptionScene();
+            VehicleAroundEventsArg Behind(float distance, bool emergency) =>
+                new VehicleAroundEventsArg(new TrafficVehicleData(TSLaneInfo.VehicleType.Car, 10f, 4f, 1.5f), distance, null, emergency);
+
+            traffic["VehicleBehind"].DynamicInvoke(Behind(8f, false));
+            UnityPlayer.Run(2);
+            traffic["VehicleBehind"].DynamicInvoke(Behind(6f, true));
+            UnityPlayer.Run(2);
+
+            Assert.True(perception.HasEmergencyVehicleBehind);
+            Assert.Equal(6f, perception.EmergencyVehicleDistance);
         }
 
         [Fact]

@@ -43,6 +43,15 @@ namespace Perception.Stimulus
             return aux.TrafficVehicleData.VehicleType == this.vehicle.TrafficVehicleData.VehicleType;
         }
 
+		/// <summary>
+		/// The vehicle of the incoming stimulus replaces this one's, with its distance and kind.
+		/// </summary>
+		public override void Refresh(StimulusBase stimulus)
+		{
+			base.Refresh(stimulus);
+			vehicle = ((TrafficVehicleStimulus)stimulus).vehicle;
+		}
+
 		public override bool ShouldBeForgotten()
 		{
             return CurrentTime - detectedTimeStamp > LifeTime;
