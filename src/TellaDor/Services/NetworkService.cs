@@ -140,9 +140,13 @@ namespace TellaDor.Services
             NetworkMode = NETWORK_MODE.NONE;
         }
 
+        /// <summary>
+        /// Asks the client once it has a connection: a host's own connection to its server never
+        /// reports connected in UNet.
+        /// </summary>
         public bool IsConnected()
         {
-            return Connection != null && Connection.isConnected;
+            return Connection != null && Client != null && Client.isConnected;
         }
 
         public bool IsClient()
