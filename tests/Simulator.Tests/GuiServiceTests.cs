@@ -173,6 +173,20 @@ namespace Simulator.Tests
             Assert.True(settings.buttons[0].gameObject.activeSelf);
         }
 
+        [Fact]
+        public void TheMainMenuPollsTheUpdaterWithoutErrorsWhereNoRestartWasAsked()
+        {
+            Start();
+            var errors = new List<string>();
+            Application.logMessageReceived += (message, stack, type) => { if (type != LogType.Log) errors.Add(message); };
+
+            gui.ChangeScreen("MainMenuScreen");
+            UnityPlayer.Frame();
+
+            Assert.NotNull(((Component)gui.CurrentScreen).GetComponentInChildren<HCOM_MainMenu>());
+            Assert.Empty(errors);
+        }
+
         internal static string DataPath()
         {
             DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
