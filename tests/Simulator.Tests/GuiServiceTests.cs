@@ -20,63 +20,26 @@ namespace Simulator.Tests
 {
     /// <summary>
     /// The GUI service as the start binds it (from its prefab, with the camera service, the
-    /// descriptor map and the data folder's screens and popups).
+    /// descriptor map and the data folder's screens and popups), started with the global services
+    /// before it in their order.
     /// </summary>
     [Collection("Unity")]
     public class GuiServiceTests
     {
-        private DiContainer container;
         private IGUIService gui;
 
-        private void Bind(string guiManagerConfig, IInputService input = null)
+        private void Start()
         {
-            UnityPlayer.Reset();
-            Application.dataPath = DataPath();
-            if (guiManagerConfig != null)
-            {
-                Resources.Register("GUIManagerConfig", new TextAsset(guiManagerConfig));
-            }
-
-            // The trainee product of the data folder; its values stand for the configuration's.
-            ProductModelFromFile product = ProductModelFromFile.Load("ST", "ES");
-            container = new DiContainer();
-            container.Bind<IConfiguration>().FromInstance(Fake<IConfiguration>.With(
-                ("get_ProductModel", a => product),
-                ("GetStrValue", a => product.ProductParameters[(string)a[0]].value)));
-            container.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With(("Get", a => "<" + a[0] + ">")));
-            container.Bind<IGlobalVRService>().FromInstance(Fake<IGlobalVRService>.With());
-            container.Bind<IInputService>().FromInstance(input ?? Fake<IInputService>.With());
-            container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
-            BundleCheck.Bind(container);
-            container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
-            container.Bind<IPOFactory>().To<POFactory>().AsSingle();
-            container.Bind(typeof(IGlobalCameraService), typeof(IGlobalService)).To<GlobalCameraService>().AsSingle();
-            DescriptorsToComponentsInstaller.Install(container);
-            container.Bind(typeof(IGUIService), typeof(IGlobalService)).To<SimulatorGUIService>().FromPrefabResource("GUIService").AsSingle();
-        }
-
-        private void Start(string guiManagerConfig = null)
-        {
-            Bind(guiManagerConfig);
-            container.Resolve<IGlobalCameraService>().GlobalInitialization();
-            gui = container.Resolve<IGUIService>();
-            gui.GlobalInitialization();
-            Assert.True(gui.IsServiceReady);
+            gui = ProjectServices.StartUpTo(typeof(IGUIService)).Resolve<IGUIService>();
         }
 
         [Fact]
         public void TheLoadingScreenShowsOnceTheGuiServiceIsReadyWhileTheGlobalServicesInitialise()
         {
-            Bind(null);
-            container.Bind<List<Type>>().WithId("globalInitializationOrder").FromInstance(new List<Type> { typeof(IGlobalCameraService), typeof(IGUIService) });
-            container.Bind<ProductFsmFactory>().AsSingle();
-            container.Bind<IErrorHandler>().FromInstance(Fake<IErrorHandler>.With());
-            var orchestrator = container.Instantiate<GlobalOrchestratorFromList>();
+            object shown = null;
+            BootTests.Boot(c => c.Resolve<IInputService>().OnServiceReady += s => shown = c.Resolve<IGUIService>().CurrentScreen);
 
-            orchestrator.Initialize();
-
-            Assert.True(orchestrator.AreServiceInitialized);
-            var screen = (HSCR_InterludeScreen)container.Resolve<IGUIService>().CurrentScreen;
+            var screen = (HSCR_InterludeScreen)shown;
             Assert.NotNull(screen.GetComponentInChildren<HCOM_Interlude>());
         }
 
@@ -94,7 +57,7 @@ namespace Simulator.Tests
             Assert.NotNull(handler);
             Assert.Same(descriptor, handler.InterludeDescriptor);
             Assert.Same(gui.GetMonitors[0].transform, screen.transform.parent);
-            Assert.Equal("<loading>", descriptor.messageLabel.text);
+            Assert.Equal("loading", descriptor.messageLabel.text);
             Assert.True(descriptor.gameObject.activeInHierarchy);
 
             gui.HideAllScreens();
@@ -147,27 +110,20 @@ namespace Simulator.Tests
         [Fact]
         public void TheNetworkErrorAndMonitorSettingsPopupsShowFromTheConfiguration()
         {
-            ServiceReady inputReady = null;
-            Action<InputEventData> monitorSettingsKey = null;
-            Bind(null, Fake<IInputService>.With(
-                ("add_OnServiceReady", a => { inputReady += (ServiceReady)a[0]; return null; }),
-                ("SubscribeButtonPressed", a => { monitorSettingsKey = (int)a[1] == 209 ? (Action<InputEventData>)a[0] : monitorSettingsKey; return null; })));
-            container.Resolve<IGlobalCameraService>().GlobalInitialization();
-            gui = container.Resolve<IGUIService>();
-            gui.GlobalInitialization();
+            gui = ProjectServices.StartUpTo(typeof(IInputService)).Resolve<IGUIService>();
 
             var block = (PopupPanel)gui.ShowConfigurationNoAvailablePopup();
 
-            Assert.Equal("<hud_not_available_title>", block.title.text);
-            Assert.Equal("<hud_not_available>", block.message.text);
+            Assert.Equal("No disponible", block.title.text);
+            Assert.Equal("Esta pantalla no está disponible", block.message.text);
             Assert.All(block.buttons, button => Assert.False(button.gameObject.activeSelf));
             UnityPlayer.Run(290);
             Assert.True(block.gameObject.activeSelf);
             UnityPlayer.Run(20);
             Assert.True(block == null);
 
-            inputReady(null);
-            monitorSettingsKey(default);
+            OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.Debug_MonitorSettings), true);
+            UnityPlayer.Frame();
 
             PopupPanel settings = UnityEngine.Object.FindObjectsOfType<PopupPanel>().Single(p => p.title.text == "Monitor settings");
             Assert.True(settings.buttons[0].gameObject.activeSelf);
