@@ -5,7 +5,6 @@ using TellaDor.Services;
 using UnityEngine;
 using Xunit;
 using Zenject;
-using static Simulator.Tests.GuiServiceTests;
 
 namespace Simulator.Tests
 {
@@ -17,23 +16,19 @@ namespace Simulator.Tests
     public class PerformanceDebuggerTests
     {
         /// <summary>
-        /// A debugger manager beside the data folder of a fresh directory, injected with an input
-        /// service whose debug button (247) it subscribes; the button shows it, so it starts.
+        /// A debugger manager injected by the project's container (its input service started as
+        /// the start does, whose debug button, 247, the manager subscribes); the button, pressed
+        /// through the on-screen controls' source, shows it, so it starts.
         /// </summary>
-        private static PerformanceDebuggerManager StartDebugger()
+        private static PerformanceDebuggerManager StartDebugger(DiContainer container)
         {
-            Action<InputEventData> debugButton = null;
-            IInputService input = Fake<IInputService>.With(("get_IsServiceReady", a => true),
-                ("SubscribeButtonPressed", a => { if ((int)a[1] == 247) debugButton = (Action<InputEventData>)a[0]; return null; }));
             var debugger = new GameObject("Debugger");
             debugger.SetActive(false);
             var manager = debugger.AddComponent<PerformanceDebuggerManager>();
             manager.vrpd = new GameObject("VRPanel");
-            var container = new DiContainer();
-            container.Bind<IInputService>().FromInstance(input);
             container.InjectGameObject(debugger);
             debugger.SetActive(true);
-            debugButton(default(InputEventData));
+            OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.Debug_ProfilingWindow), true);
             UnityPlayer.Frame();
             UnityPlayer.Frame();
             return manager;
@@ -63,8 +58,9 @@ namespace Simulator.Tests
         [Fact]
         public void AWindowDraggedAwayIsSavedByTheSaveLayoutButtonAndTheNextStartReopensItThere()
         {
-            UnityPlayer.Reset();
+            DiContainer container = ProjectServices.StartUpTo(typeof(IInputService));
             string dataPath = Application.dataPath;
+            // The layout goes beside the data folder: a fresh one.
             string root = Path.Combine(Path.GetTempPath(), "layout" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(root, "data"));
             Application.dataPath = Path.Combine(root, "data");
@@ -72,7 +68,7 @@ namespace Simulator.Tests
             Application.logMessageReceived += (message, stack, type) => errors += type == LogType.Log ? "" : message;
             try
             {
-                PerformanceDebuggerManager manager = StartDebugger();
+                PerformanceDebuggerManager manager = StartDebugger(container);
                 Click("FPS");
                 FPSWindow fps = manager.GetComponentInChildren<FPSWindow>();
                 Assert.Equal(new Rect(20, 20, 120, 60), fps.windowPosition);
@@ -87,7 +83,7 @@ namespace Simulator.Tests
                 UnityEngine.Object.Destroy(manager.gameObject);
                 UnityPlayer.Frame();
 
-                manager = StartDebugger();
+                manager = StartDebugger(container);
                 Assert.Equal(new Rect(320, 120, 120, 60), manager.GetComponentInChildren<FPSWindow>().windowPosition);
                 Assert.False(manager.IsOpen(WindowsID.Id.Save));
                 Assert.Equal("", errors);

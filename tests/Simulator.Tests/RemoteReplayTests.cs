@@ -10,7 +10,6 @@ using TellaDor.Services.Replay;
 using UnityEngine;
 using Xunit;
 using Zenject;
-using static Simulator.Tests.GuiServiceTests;
 
 namespace Simulator.Tests
 {
@@ -27,31 +26,15 @@ namespace Simulator.Tests
         private DiContainer container;
         private readonly List<string> errors = new List<string>();
 
+        /// <summary>
+        /// The global services up to the remote file service, started as the instructor's (STPI)
+        /// or the trainee's (ST) start does; its errors are written down.
+        /// </summary>
         private IRemoteFileService Start(bool isPI = true)
         {
-            UnityPlayer.Reset();
-            Application.dataPath = Path.Combine(AppContext.BaseDirectory, "Data");
-
-            container = new DiContainer();
-            container.Bind<IConfiguration>().FromInstance(Fake<IConfiguration>.With(
-                ("get_ProductModel", a => Fake<IProductModel>.With(("get_IsPI", b => isPI)))));
-            container.Bind<IContextService>().FromInstance(Fake<IContextService>.With());
-            container.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With());
-            container.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With());
-            container.Bind<ICoroutineService>().To<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
-            container.DeclareSignal<ErrorGUIControlSignal>();
+            container = ProjectServices.StartUpTo(typeof(IRemoteFileService), isPI ? "STPI" : "ST");
             container.Resolve<ErrorGUIControlSignal>().Listen(errors.Add);
-            container.Bind<ReplayFileManager>().AsSingle();
-            container.Bind<RemoteFileManager>().AsSingle();
-            container.Bind<IRemoteFileService>().To<RemoteFileService>().AsSingle();
-
-            bool ready = false;
-            IRemoteFileService service = container.Resolve<IRemoteFileService>();
-            service.OnServiceReady += s => ready = true;
-            service.GlobalInitialization();
-            UnityPlayer.Run(5);
-            Assert.True(ready);
-            return service;
+            return container.Resolve<IRemoteFileService>();
         }
 
         /// <summary>
