@@ -13,9 +13,9 @@ using TellaDor.Services.Orchestrator.Plugins;
 using TellaDor.SimulatorModes;
 using UnityEngine;
 using UnityEngine.Networking;
+using UnityEngine.SceneManagement;
 using Xunit;
 using Zenject;
-using static Simulator.Tests.GuiServiceTests;
 
 namespace Simulator.Tests
 {
@@ -46,34 +46,42 @@ namespace Simulator.Tests
             public static string Received;
 
             /// <summary>
-            /// Composes and starts a station: the data folder, the services the network services ask
-            /// for (stand-ins of other parts), the message and network services initialised in order.
+            /// Composes and starts a station: the global services as the start binds them (the
+            /// project context), started in their order up to the network service; the network
+            /// mode and the white list are the configuration's settings, the exercise parameters
+            /// the context's.
             /// </summary>
-            public static void StartStation(int udpPort, IConfiguration configuration, IContextService context)
-            {
-                UnityPlayer.Reset();
-                Application.dataPath = DataPath();
-                TestPorts.SetOnNetworkManager(udpPort);
-                Received = null;
-                Station = new DiContainer();
-                Station.Bind<IConfiguration>().FromInstance(configuration);
-                Station.Bind<IContextService>().FromInstance(context);
-                Station.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With(("Get", a => "Guest")));
-                Station.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With());
-                Station.Bind(typeof(INetworkService), typeof(IGlobalService)).To<NetworkService>().FromNewComponentOnNewGameObject().AsSingle();
-                Station.Bind(typeof(INetworkMessageService), typeof(IGlobalService)).To<NetworkMessageService>().FromNewComponentOnNewGameObject().AsSingle();
-                // The message service follows the network service's events from the start.
-                Station.Resolve<INetworkMessageService>().GlobalInitialization();
-                Station.Resolve<INetworkService>().GlobalInitialization();
-            }
-
             public static void StartStation(string mode, int udpPort, Dictionary<string, string> exerciseParameters,
                 string[] whiteList = null)
             {
-                var networkMode = (NETWORK_MODE)Enum.Parse(typeof(NETWORK_MODE), mode);
-                StartStation(udpPort,
-                    Fake<IConfiguration>.With(("get_NetworkMode", a => networkMode), ("GetStrDomain", a => whiteList)),
-                    Fake<IContextService>.With(("get_CurrentExerciseParameteres", a => exerciseParameters)));
+                Received = null;
+                Station = ProjectServices.Make(null, udpPort);
+                var configuration = Station.Resolve<IConfiguration>();
+                configuration.SetStrValue("Configuration_NetworkMode", mode);
+                if (whiteList != null)
+                {
+                    configuration.SetStrValue("Debug_NetworkWhiteList", "");
+                    configuration.ConfigurationParametersDB.GetParamByID("Debug_NetworkWhiteList").Values =
+                        whiteList.Select(ip => new ConfigurationParamValue { Value = ip }).ToArray();
+                }
+                Station.Resolve<IContextService>().ValidateParameters(exerciseParameters);
+                ProjectServices.StartUpTo(Station, typeof(INetworkService));
+            }
+
+            /// <summary>
+            /// The station's simulation scene, added as the scenery's scene adds it: its context
+            /// with the given installers (made on its object).
+            /// </summary>
+            public static DiContainer LoadScene(Func<GameObject, MonoInstaller[]> installers)
+            {
+                SceneManager.RegisterScene("SimulationScene", () =>
+                {
+                    var contextObject = new GameObject("SceneContext");
+                    contextObject.AddComponent<SceneContext>().Installers = installers(contextObject);
+                });
+                SceneManager.LoadScene("SimulationScene", LoadSceneMode.Additive);
+                UnityPlayer.Frame();
+                return UnityEngine.Object.FindObjectOfType<SceneContext>().Container;
             }
 
             public static void StartHost()
@@ -125,19 +133,15 @@ namespace Simulator.Tests
             }
 
             /// <summary>
-            /// The session manager of the station's scene in the given simulator mode, initialised
-            /// in the scene; a PI closed notice is written down.
+            /// The session manager of the station's simulation scene (the orchestrator installer's)
+            /// in the given simulator mode, initialised in the scene; a PI closed notice is written down.
             /// </summary>
             public static NetworkSessionManager StartSessionManager(bool instructor)
             {
-                Station.Bind<ISimulatorModes>().FromInstance(Fake<ISimulatorModes>.With(
-                    ("IsInstructorMode", a => instructor), ("IsSimulationMode", a => !instructor)));
-                Station.Bind<IOrchestrator>().FromInstance(Fake<IOrchestrator>.With());
-                Station.DeclareSignal<SimClosingNetSessionSignal>();
-                Station.DeclareSignal<PILeavingNetSessionSignal>();
-                Station.DeclareSignal<PIClosedNetSessionSignal>();
-                Station.Resolve<PIClosedNetSessionSignal>().Listen(() => Received = "PI closed");
-                var manager = Station.Instantiate<NetworkSessionManager>();
+                Station.Resolve<ISimulatorModes>().Mode = instructor ? Mode.Instructor : Mode.Simulation;
+                DiContainer scene = LoadScene(o => new MonoInstaller[] { o.AddComponent<OrchestratorInstaller>() });
+                scene.Resolve<PIClosedNetSessionSignal>().Listen(() => Received = "PI closed");
+                var manager = scene.Resolve<NetworkSessionManager>();
                 manager.InitializeInScene();
                 return manager;
             }
@@ -148,15 +152,14 @@ namespace Simulator.Tests
             }
 
             /// <summary>
-            /// Host whose context holds the exercise chosen on it.
+            /// Host whose context holds the exercise chosen on it (of the data's free truck template).
             /// </summary>
             public static void StartHostWithExercise()
             {
-                var template = new ExerciseTemplate { Id = "T-7" };
-                var exercise = new ExerciseConfiguration(template) { Id = "E-3", Title = "Night port", Description = "Docks" };
-                StartStation(TestPorts.OtherUdp, Fake<IConfiguration>.With(("get_NetworkMode", a => NETWORK_MODE.HOST)),
-                    Fake<IContextService>.With(("get_CurrentExerciseConfiguration", a => exercise),
-                        ("get_CurrentExerciseParameteres", a => new Dictionary<string, string> { { "SCENARIO", "Port" }, { "WEATHER", "Rain" } })));
+                StartStation("HOST", TestPorts.OtherUdp, new Dictionary<string, string> { { "SCENARIO", "Port" }, { "WEATHER", "Rain" } });
+                ExerciseTemplate template = Station.Resolve<IConfiguration>().ExerciseTemplatesDB["FREE_TRUCK"];
+                Station.Resolve<IContextService>().CurrentExerciseConfiguration =
+                    new ExerciseConfiguration(template) { Id = "E-3", Title = "Night port", Description = "Docks" };
             }
 
             /// <summary>
@@ -414,12 +417,9 @@ namespace Simulator.Tests
         [Fact]
         public void AStationAskedForItsScenarioByUdpAnswersWithTheExercisesScenario()
         {
-            NetStation.StartStation("NONE", TestPorts.Udp, new Dictionary<string, string> { { "SCENARIO", "Port_Night" } });
-            var subscribed = new List<IInitializeInScene>();
-            NetStation.Station.Bind<IOrchestrator>().FromInstance(Fake<IOrchestrator>.With(
-                ("SubscribeInitializeInScene", a => { subscribed.Add((IInitializeInScene)a[0]); return null; })));
-            NetStation.Station.Instantiate<UDPListener>();
-            subscribed.Single().InitializeInScene();
+            OtherMachine.Get().Run(nameof(NetStation.Shutdown));
+            NetStation.StartStation("HOST", TestPorts.Udp, new Dictionary<string, string> { { "SCENARIO", "Port_Night" } });
+            NetStation.LoadScene(o => new MonoInstaller[] { o.AddComponent<OrchestratorInstaller>() }).Resolve<UDPListener>().InitializeInScene();
             INetworkService netService = NetStation.Station.Resolve<INetworkService>();
             var answers = new List<string>();
             netService.OnUdpMessageReceived += (message, ip) => answers.Add(message + "@" + ip);
@@ -451,7 +451,6 @@ namespace Simulator.Tests
         public void AClientGetsTheObjectsTheHostSpawnsOnlyOnceItsStartStepsMarkItReady()
         {
             OtherMachine host = HostAndClient();
-            NetStation.Station.Bind<ICoroutineService>().To<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
             host.Run(nameof(NetStation.RegisterCrate));
             NetStation.RegisterCrate();
 
@@ -565,11 +564,8 @@ namespace Simulator.Tests
         {
             OtherMachine host = OtherMachine.Get();
             host.Run(nameof(NetStation.StartHostWithExercise));
-            var localTemplate = new ExerciseTemplate { Id = "T-7" };
-            var validated = new List<Dictionary<string, string>>();
-            NetStation.StartStation(TestPorts.Udp, Fake<IConfiguration>.With(("get_NetworkMode", a => NETWORK_MODE.CLIENT),
-                    ("get_ExerciseTemplatesDB", a => new Dictionary<string, ExerciseTemplate> { { "T-7", localTemplate } })),
-                Fake<IContextService>.With(("ValidateParameters", a => { validated.Add((Dictionary<string, string>)a[0]); return null; })));
+            NetStation.StartStation("CLIENT", TestPorts.Udp, new Dictionary<string, string>());
+            ExerciseTemplate localTemplate = NetStation.Station.Resolve<IConfiguration>().ExerciseTemplatesDB["FREE_TRUCK"];
             var plugin = new NetExerciseConfigurationPlugin();
 
             Run(host, plugin);
@@ -578,7 +574,7 @@ namespace Simulator.Tests
             Assert.Equal("Night port", plugin.ExerciseConfiguration.Title);
             Assert.Same(localTemplate, plugin.ExerciseConfiguration.ExerciseTemplate);
             Assert.Equal(new Dictionary<string, string> { { "SCENARIO", "Port" }, { "WEATHER", "Rain" } }, plugin.ExerciseParams);
-            Assert.Same(plugin.ExerciseParams, validated.Single());
+            Assert.Same(plugin.ExerciseParams, NetStation.Station.Resolve<IContextService>().CurrentExerciseParameteres);
         }
 
         #endregion

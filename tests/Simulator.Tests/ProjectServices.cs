@@ -34,9 +34,13 @@ namespace Simulator.Tests
         /// The project's container with its global services initialised in the installer's order
         /// (globalInitializationOrder) up to the given one.
         /// </summary>
-        internal static DiContainer StartUpTo(Type last, string productKey = null, int udpPort = 0)
+        internal static DiContainer StartUpTo(Type last, string productKey = null)
         {
-            DiContainer container = Make(productKey, udpPort);
+            return StartUpTo(Make(productKey), last);
+        }
+
+        internal static DiContainer StartUpTo(DiContainer container, Type last)
+        {
             foreach (Type service in container.ResolveId<List<Type>>("globalInitializationOrder"))
             {
                 Start(container, service);
