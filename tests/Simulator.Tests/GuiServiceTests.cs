@@ -4,17 +4,11 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using TellaDor;
-using TellaDor.Configuration;
-using TellaDor.Exceptions;
-using TellaDor.Factories;
 using TellaDor.HUD;
 using TellaDor.Services;
-using TellaDor.Services.VR;
-using TellaDor.ZMS;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
-using Zenject;
 
 namespace Simulator.Tests
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using TellaDor.Configuration;
-using TellaDor.HUD;
 using TellaDor.Services;
 using TellaDor.Services.RemoteFile;
 using TellaDor.Services.Replay;
