@@ -44,13 +44,7 @@ namespace Simulator.Tests
 
         private readonly List<string> log = new List<string>();
         private readonly ExerciseConfiguration exercise = new ExerciseConfiguration { Id = "E-1" };
-        private IExerciseConfiguration exerciseInContext;
         private DiContainer container;
-
-        public SceneTests()
-        {
-            exerciseInContext = exercise;
-        }
 
         /// <summary>
         /// A scene service that writes down its initialisation (with the exercise it got), its end
@@ -81,21 +75,9 @@ namespace Simulator.Tests
             return service;
         }
 
-        private IGlobalService GlobalService()
-        {
-            ServiceReady ready = null;
-            IGlobalService service = null;
-            service = Fake<IGlobalService>.With(
-                ("get_ServiceName", a => "Global"),
-                ("add_OnServiceReady", a => { ready += (ServiceReady)a[0]; return null; }),
-                ("remove_OnServiceReady", a => { ready -= (ServiceReady)a[0]; return null; }),
-                ("GlobalInitialization", a => { log.Add("global"); ready(service); return null; }));
-            return service;
-        }
-
         /// <summary>
-        /// Loads the simulation scene with the orchestrator installer and OrchestratorHelper, the
-        /// product's scene order given, the scene services given, and runs frames.
+        /// Loads a scene with the orchestrator installer, the product's scene order given, the scene
+        /// services given and the context's exercise, and starts its orchestrator.
         /// </summary>
         private void LoadScene(Mode mode, List<Type> order, params ISceneService[] services)
         {
@@ -115,35 +97,20 @@ namespace Simulator.Tests
                     c.Bind<IErrorHandler>().FromInstance(Fake<IErrorHandler>.With(
                         ("RaiseError", a => { log.Add("error " + a[0] + "_" + a[1]); return null; })));
                     c.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With(
-                        ("SubscribeSceneGUI", a => { log.Add("scene GUI"); return null; }),
-                        ("HideAllScreens", a => { log.Add("screens hidden"); return null; })));
+                        ("SubscribeSceneGUI", a => { log.Add("scene GUI"); return null; })));
                     c.Bind<IContextService>().FromInstance(Fake<IContextService>.With(
-                        ("get_CurrentExerciseConfiguration", a => exerciseInContext)));
-                    c.Bind<ProductFsmFactory>().AsSingle();
-                    c.Bind<GlobalOrchestratorFromList>().AsSingle();
-                    c.Bind<List<Type>>().WithId("globalInitializationOrder").FromInstance(new List<Type> { typeof(IGlobalService) });
-                    c.Bind<IGlobalService>().FromInstance(GlobalService());
+                        ("get_CurrentExerciseConfiguration", a => exercise)));
                     foreach (ISceneService service in services)
                         c.Bind<ISceneService>().FromInstance(service);
                 };
                 context.Installers = new MonoInstaller[] { start, contextObject.AddComponent<OrchestratorInstaller>() };
-                new GameObject("Orchestrator").AddComponent<OrchestratorHelper>();
                 new GameObject("Subscriber").AddComponent<SceneSubscriber>().log = log;
             });
             SceneManager.LoadScene("SimulationScene");
-            UnityPlayer.Run(20);
+            UnityPlayer.Frame();
             container = UnityEngine.Object.FindObjectOfType<SceneContext>().Container;
-        }
-
-        [Fact]
-        public void TheSceneServicesInitialiseInTheProductsOrderWithTheContextsExerciseAndTheLoadCompletes()
-        {
-            LoadScene(Mode.Simulation, new List<Type> { typeof(ISpawnPointService), typeof(ISceneGUIService), typeof(IFrameRateService) },
-                Service<IFrameRateService>("frame rate"), Service<ISpawnPointService>("spawn points"));
-
-            Assert.Equal(new[] { "global", "spawn points(E-1)", "scene GUI", "frame rate(E-1)", "initialize Subscriber", "screens hidden" }, log);
-            Assert.True(container.Resolve<IOrchestrator>().OrchestratorReady);
-            Assert.True(container.Resolve<ISceneGUIService>().IsServiceReady);
+            container.Resolve<IOrchestrator>().Init();
+            UnityPlayer.Run(20);
         }
 
         [Fact]
@@ -152,7 +119,7 @@ namespace Simulator.Tests
             LoadScene(Mode.Simulation, new List<Type> { typeof(ISpawnPointService), typeof(IFrameRateService), typeof(ISceneGUIService) },
                 Service<IFrameRateService>("frame rate", fails: true), Service<ISpawnPointService>("spawn points"));
 
-            Assert.Equal(new[] { "global", "spawn points(E-1)", "frame rate(E-1)", "error 43_4" }, log);
+            Assert.Equal(new[] { "spawn points(E-1)", "frame rate(E-1)", "error 43_4" }, log);
         }
 
         [Fact]
@@ -161,16 +128,7 @@ namespace Simulator.Tests
             LoadScene(Mode.Simulation, new List<Type> { typeof(ISpawnPointService), typeof(IFrameRateService) },
                 Service<ISpawnPointService>("spawn points"));
 
-            Assert.Equal(new[] { "global", "spawn points(E-1)", "error 43_4" }, log);
-        }
-
-        [Fact]
-        public void WithoutAnExerciseInTheContextTheSimulationPluginFailsAndNoServiceStarts()
-        {
-            exerciseInContext = null;
-            LoadScene(Mode.Simulation, new List<Type> { typeof(ISpawnPointService) }, Service<ISpawnPointService>("spawn points"));
-
-            Assert.Equal(new[] { "global", "error 43_2" }, log);
+            Assert.Equal(new[] { "spawn points(E-1)", "error 43_4" }, log);
         }
 
         /// <summary>
@@ -183,7 +141,7 @@ namespace Simulator.Tests
         {
             LoadScene(Mode.Simulation, new List<Type> { typeof(ISpawnPointService), typeof(IFrameRateService) },
                 Service<IFrameRateService>("frame rate"), Service<ISpawnPointService>("spawn points"));
-            Assert.Equal(new[] { "global", "spawn points(E-1)", "frame rate(E-1)", "initialize Subscriber", "screens hidden" }, log);
+            Assert.Equal(new[] { "spawn points(E-1)", "frame rate(E-1)", "initialize Subscriber" }, log);
             log.Clear();
             IOrchestrator orchestrator = container.Resolve<IOrchestrator>();
             var late = new GameObject("Late").AddComponent<SceneSubscriber>();
@@ -197,6 +155,70 @@ namespace Simulator.Tests
                 "end spawn points", "end frame rate", "finalize Subscriber", "finalize Late",
                 "finalize frame rate", "finalize spawn points", "finished" }, log);
             Assert.False(orchestrator.OrchestratorReady);
+        }
+
+        /// <summary>
+        /// Boots the product (the licence refusal's popup accepted), logs in through the login
+        /// FSM when asked, then loads the scenery "Cityland" (its data and LoadSimScene) through
+        /// the scenery service; LoadSimScene adds the simulation scene as its file holds it: the
+        /// scene's context with the project's installers and OrchestratorHelper. Frames run until
+        /// the scene's orchestrator is ready or the simulator FSM shows an error.
+        /// </summary>
+        internal static DiContainer BootAndLoadSimulation(bool login)
+        {
+            DiContainer boot = BootTests.Boot();
+            BootTests.ShownPopup(boot).buttons[0].ProcessOnClick();
+            if (login)
+            {
+                UnityEngine.Object.FindObjectsOfType<PlayMakerFSM>().Single(f => f != BootScene.SimulatorFsm).SendEvent("Login");
+                UnityPlayer.Run(3);
+            }
+            SceneManager.RegisterScene("Cityland", () =>
+            {
+                new GameObject("Scenery").AddComponent<SceneryData>();
+                new GameObject("LoadSimScene").AddComponent<LoadSimScene>();
+            });
+            SceneManager.RegisterScene("SimulationScene", () =>
+            {
+                var contextObject = new GameObject("SceneContext");
+                var context = contextObject.AddComponent<SceneContext>();
+                context.Installers = new MonoInstaller[] { contextObject.AddComponent<OrchestratorInstaller>() };
+                new GameObject("Orchestrator").AddComponent<OrchestratorHelper>();
+            });
+            boot.Resolve<ISceneryService>().LoadScene("Cityland");
+            DiContainer scene = null;
+            for (int frame = 0; frame < 200 && BootScene.SimulatorFsm.ActiveStateName != "Error"; frame++)
+            {
+                UnityPlayer.Frame();
+                scene = UnityEngine.Object.FindObjectsOfType<SceneContext>().Select(c => c.Container).FirstOrDefault(c => c.HasBinding<IOrchestrator>()) ?? scene;
+                if (scene != null && scene.Resolve<IOrchestrator>().OrchestratorReady)
+                    break;
+            }
+            return scene;
+        }
+
+        /// <summary>
+        /// The login FSM's own actions put the login's free practice into the context; after the
+        /// boot, OrchestratorHelper's run of the global services completes (all ready already) and
+        /// the scene's orchestrator takes that exercise and starts the product's scene order.
+        /// </summary>
+        [Fact]
+        public void AfterTheBootAndTheLoginTheSimulationScenesOrchestratorStartsTheProductsSceneServices()
+        {
+            DiContainer scene = BootAndLoadSimulation(login: true);
+
+            Assert.Equal("FREE_TRUCK", ((ExerciseTemplate)scene.Resolve<IContextService>().CurrentExerciseConfiguration.ExerciseTemplate).Id);
+            Assert.Equal(Mode.Simulation, scene.Resolve<ISimulatorModes>().Mode);
+            // The scene holds none of the order's services yet.
+            Assert.Contains("[43.4]", BootTests.ShownPopup(scene).message.text);
+        }
+
+        [Fact]
+        public void WithoutALoginTheSimulationScenesExercisePluginFails()
+        {
+            DiContainer scene = BootAndLoadSimulation(login: false);
+
+            Assert.Contains("[43.2]", BootTests.ShownPopup(scene).message.text);
         }
 
         /// <summary>

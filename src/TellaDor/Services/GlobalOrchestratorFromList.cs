@@ -111,11 +111,22 @@ namespace TellaDor.Services
 			IGlobalService service;
 			if( map.TryGetValue(initializationOrder[serviceIndex],out service))
 			{
-				service.OnServiceReady += HandleOnGlobalServiceInitialized;
-				service.OnServiceFailed += HandleOnGlobalServiceInitializationFailed;
 				logger.Log(logTag, "Trying to initialize " + service.ServiceName.RemoveNamespaceFromClassName());
-				service.GlobalInitialization();
+				StartService(service);
 			}
+		}
+
+		/// <summary>
+		/// A service already ready (a run after the boot's) reports at once; the others initialise.
+		/// </summary>
+		private void StartService(IGlobalService service)
+		{
+			service.OnServiceReady += HandleOnGlobalServiceInitialized;
+			service.OnServiceFailed += HandleOnGlobalServiceInitializationFailed;
+			if (service.IsServiceReady)
+				HandleOnGlobalServiceInitialized(service);
+			else
+				service.GlobalInitialization();
 		}
 
 		private void HandleOnGlobalServiceInitialized(IService service) 
@@ -150,9 +161,7 @@ namespace TellaDor.Services
 					// (1+1)/4 = 0.5.
 					OnLoadProgress(service.ServiceName, (float)(serviceIndex +1) / (float) initializationOrder.Count);
 				}
-				nextService.OnServiceReady += HandleOnGlobalServiceInitialized;
-				nextService.OnServiceFailed += HandleOnGlobalServiceInitializationFailed;
-				nextService.GlobalInitialization ();
+				StartService(nextService);
 			}
 			else
 			{
@@ -182,9 +191,10 @@ namespace TellaDor.Services
 			logger.Log(logTag, "---- Starting Simulation");
 
 			AreServiceInitialized = true;
-			// Resetting the index allows Initialize to run the sequence again from the first
-			// entry.
+			// Resetting the index and the services seen ready allows Initialize to run the
+			// sequence again from the first entry.
 			serviceIndex = 0;
+			alreadyInitializedServices.Clear();
 
 			if (OnInitializationComplete != null) 
 			{

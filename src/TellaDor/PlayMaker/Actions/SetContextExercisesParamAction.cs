@@ -19,12 +19,12 @@ namespace TellaDor.PlayMaker.Actions
 
         #region Protected memmbers
         /// <summary>
-        /// Always writes under the key "Exercise_Configuration"; a value that is not an
-        /// IExerciseConfiguration is stored as null.
+        /// The exercise the login handed on (its free practice's) becomes the context's current
+        /// exercise, which the simulation scene's exercise plugin reads.
         /// </summary>
         public override void ExecuteContextOperation()
         {
-            this.ContextService.SetVariableValue<IExerciseConfiguration>("Exercise_Configuration", ExerciseParameterToStoreIn.Value as IExerciseConfiguration);
+            this.ContextService.CurrentExerciseConfiguration = ((FreePracticeScreenData)ExerciseParameterToStoreIn.Value).ExerciseConfiguration;
             Finish();
         }
 
