@@ -5,10 +5,27 @@ using UnityEngine;
 namespace Perception
 {
     /// <summary>
-    /// Forwards tunnel entry by the main camera's collider to its perception controller.
+    /// Forwards tunnel entry by the main camera's collider to its perception controller. A scene
+    /// object: it joins the scene's flow and initialises with the scene's camera service.
     /// </summary>
-    public class TunnelTrigger : MonoBehaviour
+    public class TunnelTrigger : MonoBehaviour, IInitializeInScene
     {
+        [Zenject.Inject]
+        private void Inject(IOrchestrator orchestrator, IAWSCameraService cameraService)
+        {
+            _cameraService = cameraService;
+            SubscribeToFlow(orchestrator);
+        }
+
+        public void SubscribeToFlow(IOrchestrator orchestrator)
+        {
+            orchestrator.SubscribeInitializeInScene(this);
+        }
+
+        public void InitializeInScene()
+        {
+            InitializeInScene(_cameraService);
+        }
 
         IAWSCameraService _cameraService;
         /// <summary>

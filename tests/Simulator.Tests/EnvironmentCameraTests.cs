@@ -111,6 +111,7 @@ namespace Simulator.Tests
             // No product's scene order: the services' instance counts start empty, whatever a test before left.
             SMKMonoInstaller.Configuration = null;
             Application.dataPath = DataPath();
+            new GameObject("Tunnel").AddComponent<Perception.TunnelTrigger>();
             var contextObject = new GameObject("SceneContext");
             contextObject.SetActive(false);
             var context = contextObject.AddComponent<SceneContext>();
@@ -193,17 +194,18 @@ namespace Simulator.Tests
             Assert.Equal(TIntensity.LOW, environment.EnvironmentConfig.CurrentIntensity);
             Assert.Equal(0.3f, Shader.GetGlobalFloat("_SnowIntensity"));
 
-            // Under a ceiling the main camera sees no snow and none can be chosen; out of it the
-            // snow comes back as it was.
-            var perception = ((LogicCamera)container.Resolve<IAWSPIPOCameraService>().PILogicCamera).PerceptionController;
-            perception.OnTunnel();
+            // Under a ceiling (the main camera enters the scenery's tunnel) it sees no snow and
+            // none can be chosen; out of it the snow comes back as it was.
+            bindings.sceneFlow.ForEach(o => o.InitializeInScene());
+            Collider mainCamera = container.Resolve<IAWSCameraService>().MainCamera.GetComponent<LogicCamera>().CameraCollider;
+            Object.FindObjectOfType<Perception.TunnelTrigger>().SendMessage("OnTriggerEnter", mainCamera);
             Assert.Equal(TWeather.CLOUDY, environment.EnvironmentConfig.CurrentWeather);
             Assert.Equal(0f, Shader.GetGlobalFloat("_SnowIntensity"));
             environment.SetModifier(TWeather.SNOW);
             Assert.Equal(2, refused);
             Assert.Equal(TWeather.CLOUDY, environment.EnvironmentConfig.CurrentWeather);
 
-            perception.OnTunnel();
+            Object.FindObjectOfType<Perception.TunnelTrigger>().SendMessage("OnTriggerEnter", mainCamera);
             Assert.Equal(TWeather.SNOW, environment.EnvironmentConfig.CurrentWeather);
             Assert.Equal(TIntensity.LOW, environment.EnvironmentConfig.CurrentIntensity);
             Assert.Equal(0.3f, Shader.GetGlobalFloat("_SnowIntensity"));

@@ -613,7 +613,7 @@ namespace Simulator.Tests
         /// </summary>
         private void StartMinimap()
         {
-            Application.dataPath = Path.Combine(AppContext.BaseDirectory, "Data");
+            Application.dataPath = DataPath();
             var scenery = new GameObject("Scenery").AddComponent<SceneryData>();
             scenery.SceneryCentre = new Vector3(100, 0, 200);
             scenery.SceneryRadius = 300;

@@ -172,17 +172,28 @@ namespace Simulator.Tests
             {
                 UnityEngine.Object.FindObjectsOfType<PlayMakerFSM>().Single(f => f != BootScene.SimulatorFsm).SendEvent("Login");
                 UnityPlayer.Run(3);
+                // The practice's choices, as the menu's screen fills the context's parameters.
+                Dictionary<string, string> choices = boot.Resolve<IContextService>().CurrentExerciseParameteres;
+                choices[ExerciseParamKeys.PARAM_VEHICLE_TYPE] = VehicleDatabase.MenuKey.Truck_with_Trailer;
+                choices[ExerciseParamKeys.PARAM_SPAWN_POINT] = "1";
             }
             SceneManager.RegisterScene("Cityland", () =>
             {
                 new GameObject("Scenery").AddComponent<SceneryData>();
+                VehicleTests.AddSpawnZone(1, Vector3.zero);
                 new GameObject("LoadSimScene").AddComponent<LoadSimScene>();
             });
             SceneManager.RegisterScene("SimulationScene", () =>
             {
                 var contextObject = new GameObject("SceneContext");
                 var context = contextObject.AddComponent<SceneContext>();
-                context.Installers = new MonoInstaller[] { contextObject.AddComponent<OrchestratorInstaller>() };
+                var vehicleInstaller = contextObject.AddComponent<VehicleInstaller>();
+                vehicleInstaller.vehicleSettings = new VehicleInstaller.Settings { userVehicleManagerPrefab = Resources.Load<GameObject>("UserVehicleManager") };
+                var dataBusInstaller = contextObject.AddComponent<DataBusInstaller>();
+                dataBusInstaller.dataBusService = Resources.Load<GameObject>("DataBusService");
+                context.Installers = new MonoInstaller[] { contextObject.AddComponent<OrchestratorInstaller>(), vehicleInstaller, dataBusInstaller,
+                    Installer<TellaDor.Services.AWSCameraInstaller>("CameraInstaller"), Installer<TellaDor.Services.EnvironmentService.EnvironmentInstaller>("EnvironmentInstaller"),
+                    Installer<SimulationSceneInstaller>("SimulationSceneInstaller") };
                 new GameObject("Orchestrator").AddComponent<OrchestratorHelper>();
             });
             boot.Resolve<ISceneryService>().LoadScene("Cityland");
@@ -202,6 +213,11 @@ namespace Simulator.Tests
         /// boot, OrchestratorHelper's run of the global services completes (all ready already) and
         /// the scene's orchestrator takes that exercise and starts the product's scene order.
         /// </summary>
+        private static T Installer<T>(string prefab) where T : MonoInstaller
+        {
+            return UnityEngine.Object.Instantiate(Resources.Load<GameObject>(prefab)).GetComponent<T>();
+        }
+
         [Fact]
         public void AfterTheBootAndTheLoginTheSimulationScenesOrchestratorStartsTheProductsSceneServices()
         {
@@ -209,8 +225,9 @@ namespace Simulator.Tests
 
             Assert.Equal("FREE_TRUCK", ((ExerciseTemplate)scene.Resolve<IContextService>().CurrentExerciseConfiguration.ExerciseTemplate).Id);
             Assert.Equal(Mode.Simulation, scene.Resolve<ISimulatorModes>().Mode);
-            // The scene holds none of the order's services yet.
-            Assert.Contains("[43.4]", BootTests.ShownPopup(scene).message.text);
+            // The spawn service and the parser start; the factory's pieces need the bundle service.
+            Assert.True(scene.Resolve<ISpawnService>().IsServiceReady);
+            Assert.True(scene.Resolve<VehicleFactory.IVehicleConfigurationParserService>().IsServiceReady);
         }
 
         [Fact]

@@ -213,7 +213,7 @@ namespace Simulator.Tests
         /// A zone of spawn points with the given index over a ground collider; its point stands 5 m
         /// above the ground, facing east.
         /// </summary>
-        private static SpawnPointDescriptor AddSpawnZone(int index, Vector3 position)
+        internal static SpawnPointDescriptor AddSpawnZone(int index, Vector3 position)
         {
             var ground = new GameObject("Ground").AddComponent<BoxCollider>();
             ground.transform.position = position + Vector3.down;
