@@ -606,27 +606,23 @@ namespace Simulator.Tests
         private readonly Dictionary<int, Action<InputEventData>> zoomAxes = new Dictionary<int, Action<InputEventData>>();
 
         /// <summary>
-        /// The minimap of the test data (camera 100 above its root, looking down with a half
-        /// height of 80) over a scenery of radius 300 centred at (100, 0, 200), its service bound
-        /// as a scene binds it; the in-game minimap panel's handler hands it the map (200 x 200),
-        /// hidden until shown. The input, scenery and spawn services are the scene's.
+        /// The minimap of the data (camera 100 above its root, looking down with a half height of
+        /// 80) in a simulation after the boot, over a scenery of radius 300 centred at (100, 0,
+        /// 200), its service bound by the scene's installer; the in-game minimap panel's handler
+        /// hands it the map (200 x 200), hidden until shown. The cabin's input hands the zoom axes.
         /// </summary>
         private void StartMinimap()
         {
-            Application.dataPath = DataPath();
-            var scenery = new GameObject("Scenery").AddComponent<SceneryData>();
-            scenery.SceneryCentre = new Vector3(100, 0, 200);
-            scenery.SceneryRadius = 300;
-            container = new DiContainer();
-            container.Bind<ServiceHelper>().AsSingle();
-            container.Bind<IInputService>().FromInstance(Fake<IInputService>.With(
+            DiContainer boot = SimulationScene.Boot();
+            SimulationScene.Login(boot);
+            container = SimulationScene.Load(boot, scenery =>
+            {
+                VehicleTests.AddSpawnZone(1, Vector3.zero);
+                scenery.SceneryCentre = new Vector3(100, 0, 200);
+                scenery.SceneryRadius = 300;
+            }, c => c.Bind<IInputService>().FromInstance(Fake<IInputService>.With(
                 ("get_IsServiceReady", a => true),
-                ("SubscribeAxis", a => { zoomAxes[(int)a[1]] = (Action<InputEventData>)a[0]; return null; })));
-            container.Bind<ISceneryService>().FromInstance(Fake<ISceneryService>.With(("get_SceneryData", a => scenery)));
-            container.Bind<ISpawnService>().FromInstance(Fake<ISpawnService>.With(("Spawn", a => container.InstantiatePrefab((GameObject)a[0]))));
-            container.Bind<IMiniMapService>().To<MiniMapService>().FromComponentInNewPrefabResource("Minimap").AsSingle();
-            container.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With());
-            container.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With());
+                ("SubscribeAxis", a => { zoomAxes[(int)a[1]] = (Action<InputEventData>)a[0]; return null; }))));
             var service = container.Resolve<IMiniMapService>();
             minimap = service.MiniMap;
             minimap.MinimapCamera.aspect = 1f;

@@ -158,70 +158,16 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// Boots the product (the licence refusal's popup accepted), logs in through the login
-        /// FSM when asked, then loads the scenery "Cityland" (its data and LoadSimScene) through
-        /// the scenery service; LoadSimScene adds the simulation scene as its file holds it: the
-        /// scene's context with the project's installers and OrchestratorHelper. Frames run until
-        /// the scene's orchestrator is ready or the simulator FSM shows an error.
-        /// </summary>
-        internal static DiContainer BootAndLoadSimulation(bool login)
-        {
-            DiContainer boot = BootTests.Boot();
-            BootTests.ShownPopup(boot).buttons[0].ProcessOnClick();
-            if (login)
-            {
-                UnityEngine.Object.FindObjectsOfType<PlayMakerFSM>().Single(f => f != BootScene.SimulatorFsm).SendEvent("Login");
-                UnityPlayer.Run(3);
-                // The practice's choices, as the menu's screen fills the context's parameters.
-                Dictionary<string, string> choices = boot.Resolve<IContextService>().CurrentExerciseParameteres;
-                choices[ExerciseParamKeys.PARAM_VEHICLE_TYPE] = VehicleDatabase.MenuKey.Truck_with_Trailer;
-                choices[ExerciseParamKeys.PARAM_SPAWN_POINT] = "1";
-            }
-            SceneManager.RegisterScene("Cityland", () =>
-            {
-                new GameObject("Scenery").AddComponent<SceneryData>();
-                VehicleTests.AddSpawnZone(1, Vector3.zero);
-                new GameObject("LoadSimScene").AddComponent<LoadSimScene>();
-            });
-            SceneManager.RegisterScene("SimulationScene", () =>
-            {
-                var contextObject = new GameObject("SceneContext");
-                var context = contextObject.AddComponent<SceneContext>();
-                var vehicleInstaller = contextObject.AddComponent<VehicleInstaller>();
-                vehicleInstaller.vehicleSettings = new VehicleInstaller.Settings { userVehicleManagerPrefab = Resources.Load<GameObject>("UserVehicleManager") };
-                var dataBusInstaller = contextObject.AddComponent<DataBusInstaller>();
-                dataBusInstaller.dataBusService = Resources.Load<GameObject>("DataBusService");
-                context.Installers = new MonoInstaller[] { contextObject.AddComponent<OrchestratorInstaller>(), vehicleInstaller, dataBusInstaller,
-                    Installer<TellaDor.Services.AWSCameraInstaller>("CameraInstaller"), Installer<TellaDor.Services.EnvironmentService.EnvironmentInstaller>("EnvironmentInstaller"),
-                    Installer<SimulationSceneInstaller>("SimulationSceneInstaller") };
-                new GameObject("Orchestrator").AddComponent<OrchestratorHelper>();
-            });
-            boot.Resolve<ISceneryService>().LoadScene("Cityland");
-            DiContainer scene = null;
-            for (int frame = 0; frame < 200 && BootScene.SimulatorFsm.ActiveStateName != "Error"; frame++)
-            {
-                UnityPlayer.Frame();
-                scene = UnityEngine.Object.FindObjectsOfType<SceneContext>().Select(c => c.Container).FirstOrDefault(c => c.HasBinding<IOrchestrator>()) ?? scene;
-                if (scene != null && scene.Resolve<IOrchestrator>().OrchestratorReady)
-                    break;
-            }
-            return scene;
-        }
-
-        /// <summary>
         /// The login FSM's own actions put the login's free practice into the context; after the
         /// boot, OrchestratorHelper's run of the global services completes (all ready already) and
         /// the scene's orchestrator takes that exercise and starts the product's scene order.
         /// </summary>
-        private static T Installer<T>(string prefab) where T : MonoInstaller
-        {
-            return UnityEngine.Object.Instantiate(Resources.Load<GameObject>(prefab)).GetComponent<T>();
-        }
-
         [Fact]
         public void AfterTheBootAndTheLoginTheSimulationScenesOrchestratorStartsTheProductsSceneServices()
         {
-            DiContainer scene = BootAndLoadSimulation(login: true);
+            DiContainer boot = SimulationScene.Boot();
+            SimulationScene.Login(boot);
+            DiContainer scene = SimulationScene.Load(boot);
 
             Assert.Equal("FREE_TRUCK", ((ExerciseTemplate)scene.Resolve<IContextService>().CurrentExerciseConfiguration.ExerciseTemplate).Id);
             Assert.Equal(Mode.Simulation, scene.Resolve<ISimulatorModes>().Mode);
@@ -233,7 +179,7 @@ namespace Simulator.Tests
         [Fact]
         public void WithoutALoginTheSimulationScenesExercisePluginFails()
         {
-            DiContainer scene = BootAndLoadSimulation(login: false);
+            DiContainer scene = SimulationScene.Load(SimulationScene.Boot());
 
             Assert.Contains("[43.2]", BootTests.ShownPopup(scene).message.text);
         }
