@@ -27,6 +27,8 @@
 // It is created with its fields set, then gets Awake and OnEnable.
 //
 // A material, "<name>.mat":  <Material shader="Particles/Additive"/>  (its shader by name, no properties)
+//
+// A texture, "<name>.tex":  <Texture2D width="21" height="21"/>  (blank art: every pixel clear)
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -71,6 +73,14 @@ namespace UnityEngine
         {
             XmlElement def = ReadRoot(file, "Material");
             return new Material(Shader.Find(def.GetAttribute("shader"))) { name = name };
+        }
+
+        internal static Texture2D LoadTexture(string file, string name)
+        {
+            XmlElement def = ReadRoot(file, "Texture2D");
+            int width = int.Parse(def.GetAttribute("width"), CultureInfo.InvariantCulture);
+            int height = int.Parse(def.GetAttribute("height"), CultureInfo.InvariantCulture);
+            return new Texture2D(width, height, TextureFormat.ARGB32, false) { name = name };
         }
 
         internal static ScriptableObject LoadScriptableObject(string file, string name)

@@ -1,7 +1,7 @@
 // Stand-in for Unity's UnityEngine.Resources: assets by path. A path finds, in order, an asset registered
 // in code with Resources.Register (stand-in member), then a file under Application.dataPath + "/Resources/"
 // whose name without its last extension is the path's last part: "*.prefab" is a prefab definition (a
-// GameObject template), "*.asset" a ScriptableObject definition, "*.mat" a material (all: see PrefabLoader), any other file
+// GameObject template), "*.asset" a ScriptableObject definition, "*.mat" a material, "*.tex" a blank texture (all: see PrefabLoader), any other file
 // a TextAsset. Loaded files are cached per file. Load<T> of a component type on a GameObject asset
 // returns that component of the asset's root.
 using System;
@@ -97,7 +97,7 @@ namespace UnityEngine
         private static int Rank(string file)
         {
             string ext = Path.GetExtension(file).ToLowerInvariant();
-            return ext == ".prefab" ? 0 : ext == ".asset" || ext == ".mat" ? 1 : 2;
+            return ext == ".prefab" ? 0 : ext == ".asset" || ext == ".mat" || ext == ".tex" ? 1 : 2;
         }
 
         private static Object LoadFile(string file)
@@ -111,6 +111,7 @@ namespace UnityEngine
                 if (ext == ".prefab") asset = PrefabLoader.LoadPrefab(file, name);
                 else if (ext == ".asset") asset = PrefabLoader.LoadScriptableObject(file, name);
                 else if (ext == ".mat") asset = PrefabLoader.LoadMaterial(file, name);
+                else if (ext == ".tex") asset = PrefabLoader.LoadTexture(file, name);
                 else asset = new TextAsset(File.ReadAllBytes(file)) { name = name };
             }
             catch (Exception e)

@@ -83,7 +83,7 @@ namespace Simulator.Tests
 
             Assert.Equal("UserVehicle0", prototype.key);
             Assert.Null(database.GetById(prototype.id));
-            Assert.Equal(3, database.UserVehicles.Count);
+            Assert.Equal(9, database.UserVehicles.Count);
             Assert.Equal("UserVehicle0", database.GetMenuKeyFromId(prototype.id));
         }
 
@@ -95,10 +95,10 @@ namespace Simulator.Tests
             VariableDefinition isBus = data.variables.GetById(VariableId.IsBus);
 
             Assert.True(data.userVehicles.Duplicate(0));
-            Assert.False(data.userVehicles.Duplicate(5));
+            Assert.False(data.userVehicles.Duplicate(10));
 
             UserVehicle copy = data.userVehicles[1];
-            Assert.Equal(new[] { 1, 0, 3, 5 }, data.userVehicles.GetIds());
+            Assert.Equal(new[] { 1, 0, 3, 19, 23, 17, 22, 21, 20, 5 }, data.userVehicles.GetIds());
             Assert.Equal("Truck with trailer0", copy.name);
             Assert.Equal(MenuKey.Truck_with_Trailer, copy.key);
             Assert.Equal(new[] { AllVehiclesId.Cargo_Trailer }, copy.trailersId);
@@ -168,6 +168,8 @@ namespace Simulator.Tests
                     ("ClientSendMessageToServer", a => { sentToServer.Add(((NetMessageType)a[0], (BaseNetMessage)a[1])); return null; })));
                 Container.Bind<ICoroutineService>().FromInstance(Fake<ICoroutineService>.With());
                 Container.Bind<ISpawnPointService>().FromInstance(spawnPointService);
+                Container.Bind<string>().WithId("InputPlayerName").FromInstance("Default");
+                Container.Bind<TellaDor.Services.IInputService>().To<RewiredInputSystem>().FromNewComponentOnNewGameObject().AsSingle();
             }
         }
 
@@ -234,6 +236,8 @@ namespace Simulator.Tests
         /// </summary>
         private static IVehicleService StartScene(DiContainer container)
         {
+            InputManagerData.SetUp();
+            container.Resolve<TellaDor.Services.IInputService>().GlobalInitialization();
             container.Resolve<IVehicleDatabaseService>().GlobalInitialization();
             container.Resolve<IVehicleConfigurationParserService>().InitializeInScene(null);
             container.Resolve<IVehicleFactoryService>().InitializeInScene(null);
