@@ -207,13 +207,12 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The rigid truck of the test data, whose HUD data names the panels registered here
-        /// (dashboard, instructor events panel, telemetry panel) by name.
+        /// (instructor events panel, telemetry panel) by name.
         /// </summary>
-        private static VehicleDatabase.UserVehicleHelper Truck(GameObject dashboard = null, GameObject eventsPanel = null, GameObject telemetryPanel = null)
+        private static VehicleDatabase.UserVehicleHelper Truck(GameObject eventsPanel = null, GameObject telemetryPanel = null)
         {
             string dataPath = Application.dataPath;
             Application.dataPath = Path.Combine(AppContext.BaseDirectory, "Data");
-            Resources.Register("TruckDashboard", dashboard ?? new GameObject("Dashboard", typeof(RectTransform)));
             Resources.Register("TruckEventsPanel", eventsPanel ?? new GameObject("EventsPanel", typeof(RectTransform)));
             Resources.Register("TruckTelemetryPanel", telemetryPanel ?? new GameObject("TelemetryPanel", typeof(RectTransform)));
             var userData = Resources.Load<GameObject>("TruckVehicles").GetComponent<VehicleDatabase.DataModel.DataModelManager>().userData;
@@ -695,13 +694,14 @@ namespace Simulator.Tests
         private IDataBusService bus;
 
         /// <summary>
-        /// The lift dashboard screen of a rigid truck whose HUD data (test data) names the
-        /// dashboard given: the screen spawns it and gives its descriptors their handlers, which
-        /// read the scene's data bus.
+        /// The lift dashboard screen of the catalogue's rigid truck: the screen spawns the dashboard
+        /// its HUD data names and gives its descriptors their handlers, which read the scene's data
+        /// bus.
         /// </summary>
-        private GameObject ShowTruckDashboard(GameObject dashboard)
+        private GameObject ShowTruckDashboard()
         {
-            VehicleDatabase.UserVehicleHelper truck = Truck(dashboard: dashboard);
+            var truck = new VehicleDatabase.UserVehicleHelper();
+            truck.Init(Resources.Load<GameObject>("VehicleDatabase").GetComponent<VehicleDatabase.DataModel.DataModelManager>().userData, VehicleDatabase.UserVehicleId.Rigid_Truck);
             var vehicleRoot = new GameObject("Truck");
 
             container = new DiContainer();
@@ -737,15 +737,8 @@ namespace Simulator.Tests
         [Fact]
         public void TheSpeedNeedleFollowsTheVehicleSpeed()
         {
-            var dashboard = new GameObject("Dashboard", typeof(RectTransform));
-            var needle = new GameObject("Needle");
-            needle.transform.SetParent(dashboard.transform, false);
-            dashboard.AddComponent<HDES_TP_Velocity>().VelocityNeedle = new AbstractHComponentDescriptor.Needle
-            {
-                Pivot = needle.transform, MinValue = 0, MaxValue = 120, MinValueRotation = 0, MaxValueRotation = -240
-            };
-            GameObject shown = ShowTruckDashboard(dashboard);
-            Transform pivot = shown.transform.Find("Needle");
+            GameObject shown = ShowTruckDashboard();
+            Transform pivot = shown.transform.Find("VelocityNeedle");
             Assert.NotNull(shown.GetComponent<TPVelocityHandler>());
 
             bus.Write(DataBusKey.Velocity, 60f);
@@ -763,17 +756,7 @@ namespace Simulator.Tests
         [Fact]
         public void TheHandbrakeTelltaleLightsOnItsSignalWhileTheEngineRuns()
         {
-            var dashboard = new GameObject("Dashboard", typeof(RectTransform));
-            HDES_TP_RetarderAbsAsrOthers lamps = dashboard.AddComponent<HDES_TP_RetarderAbsAsrOthers>();
-            foreach (System.Reflection.FieldInfo field in typeof(HDES_TP_RetarderAbsAsrOthers).GetFields())
-            {
-                if (field.FieldType == typeof(Image))
-                {
-                    field.SetValue(lamps, Child<Image>(dashboard, field.Name));
-                }
-            }
-            lamps.RetarderLevels = new Image[0];
-            GameObject shown = ShowTruckDashboard(dashboard);
+            GameObject shown = ShowTruckDashboard();
             Image handBrake = shown.transform.Find("HandBrake").GetComponent<Image>();
 
             bus.Write(DataBusKey.HandBrake, true);
