@@ -57,8 +57,8 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The input service and the truck cabin's controller, bound and started as the global
-        /// services are.
+        /// The input service and the truck cabin's controller, bound in the project context and
+        /// started as the global services are.
         /// </summary>
         internal static DiContainer InstallInput(params (string element, int action)[] elementMaps)
         {
@@ -66,7 +66,7 @@ namespace Simulator.Tests
             Application.dataPath = DataPath();
             ReleaseCabin();
             SetUpInputManager(elementMaps);
-            var container = new DiContainer();
+            DiContainer container = ProjectContext.Instance.Container;
             container.Bind<string>().WithId("InputPlayerName").FromInstance(PlayerName);
             container.Bind<IInputService>().To<RewiredInputSystem>().FromNewComponentOnNewGameObject().AsSingle();
             container.Bind(typeof(IInitializable), typeof(IDisposable)).To<ObrirexTruckBabelControllerForRewired>().AsSingle();
@@ -339,7 +339,7 @@ namespace Simulator.Tests
             {
                 map.AddElementMap(ActionName(id), id);
             }
-            container = new DiContainer();
+            container = ProjectContext.Instance.Container;
             container.Bind<string>().WithId("InputPlayerName").FromInstance(PlayerName);
             container.Bind<IInputService>().To<RewiredInputSystem>().FromNewComponentOnNewGameObject().AsSingle();
             bind(container);

@@ -168,23 +168,24 @@ namespace Simulator.Tests
                     ("ClientSendMessageToServer", a => { sentToServer.Add(((NetMessageType)a[0], (BaseNetMessage)a[1])); return null; })));
                 Container.Bind<ICoroutineService>().FromInstance(Fake<ICoroutineService>.With());
                 Container.Bind<ISpawnPointService>().FromInstance(spawnPointService);
-                Container.Bind<string>().WithId("InputPlayerName").FromInstance("Default");
-                Container.Bind<TellaDor.Services.IInputService>().To<RewiredInputSystem>().FromNewComponentOnNewGameObject().AsSingle();
             }
         }
 
         /// <summary>
         /// A scene context with the vehicle installers and the scene's bindings for an exercise with
-        /// the given vehicle type and spawn point.
+        /// the given vehicle type and spawn point, below the project context's input service (the
+        /// cabin's, without maps, unless the caller installed one).
         /// </summary>
         private static SceneBindings lastBindings;
 
-        private static DiContainer InstallVehicle(string vehicleType, string spawnPoint)
+        internal static DiContainer InstallVehicle(string vehicleType, string spawnPoint, bool inputInstalled = false)
         {
-            UnityPlayer.Reset();
+            if (!inputInstalled)
+            {
+                VehicleSystemsTests.InstallInput();
+            }
             // No product's scene order: the services' instance counts start empty, whatever a test before left.
             SMKMonoInstaller.Configuration = null;
-            Application.dataPath = DataPath();
             var contextObject = new GameObject("SceneContext");
             contextObject.SetActive(false);
             var context = contextObject.AddComponent<SceneContext>();
@@ -234,10 +235,8 @@ namespace Simulator.Tests
         /// The scene services in their order: the parser, the factory (its pieces loaded), the
         /// vehicle service and the spawn points; frames run until the vehicle is ready.
         /// </summary>
-        private static IVehicleService StartScene(DiContainer container)
+        internal static IVehicleService StartScene(DiContainer container)
         {
-            InputManagerData.SetUp();
-            container.Resolve<TellaDor.Services.IInputService>().GlobalInitialization();
             container.Resolve<IVehicleDatabaseService>().GlobalInitialization();
             container.Resolve<IVehicleConfigurationParserService>().InitializeInScene(null);
             container.Resolve<IVehicleFactoryService>().InitializeInScene(null);
