@@ -3,7 +3,7 @@ using TellaDor.Services.Infraction;
 using TellaDor.Vehicles;
 using UnityEngine;
 using VehicleDynamics;
-using VehicleDynamics.Input;
+using VehicleDatabase;
 using Xunit;
 using Zenject;
 using static Simulator.Tests.GuiServiceTests;
@@ -22,23 +22,11 @@ namespace Simulator.Tests
         public void ParkingWithTheDumpersBodyRaisedByItsLeverIsAnInfraction()
         {
             InstallSource<OnGUIControllerForRewired>("OnGUI",
-                new[] { RewiredActions.Machinery_Dump, RewiredActions.Vehicle_Handbrake }, new int[0], c => { }, out DiContainer container);
-            Dumper dumper = null;
-            BaseUserVehicle dumperTruck = BuildVehicle(root =>
-            {
-                root.AddComponent<VehicleInput>();
-                dumper = root.AddComponent<Dumper>();
-                var controls = root.AddComponent<EveryInputController>();
-                foreach (BaseInputModule module in ReflectionUtils.GetAllFields<BaseInputModule>(controls))
-                {
-                    module.enabled = module == controls.dumperInput || module == controls.brakesInput;
-                }
-                container.InjectGameObject(root);
-            });
-            MakeReady(dumperTruck);
+                new[] { RewiredActions.Machinery_Dump, RewiredActions.Vehicle_Handbrake }, new int[0], c => { });
+            BaseUserVehicle dumperTruck = CatalogueVehicle(MenuKey.KomatsuHD985, out DiContainer scene);
+            var dumper = dumperTruck.GetComponentInVehicle<Dumper>();
             var infraction = new GameObject("Infraction").AddComponent<ParkWithBucketRaisedInfraction>();
-            container.Bind<IVehicleService>().FromInstance(Fake<IVehicleService>.With(("get_MainVehicle", a => dumperTruck)));
-            container.Inject(infraction);
+            scene.Inject(infraction);
             infraction.Init();
             int infractions = 0;
             infraction.OnInfraction += i => infractions++;

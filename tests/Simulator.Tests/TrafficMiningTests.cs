@@ -153,7 +153,7 @@ namespace Simulator.Tests
         /// bindings and the mining installer alone), for the given product; the scenery objects
         /// are made first.
         /// </summary>
-        private static Scene Install(string productKey = "MQ", Mode mode = Mode.Simulation, Action sceneryObjects = null, bool userVehicle = true)
+        private static Scene Install(string productKey = "MQ", Mode mode = Mode.Simulation, Action sceneryObjects = null, bool userVehicle = true, string vehicleType = MenuKey.Truck_with_Trailer)
         {
             UnityPlayer.Reset();
             Application.dataPath = GuiServiceTests.DataPath();
@@ -174,7 +174,7 @@ namespace Simulator.Tests
             bindings.modes = new SimulatorModes { Mode = mode };
             bindings.exerciseParameters = new Dictionary<string, string>
             {
-                { ExerciseParamKeys.PARAM_VEHICLE_TYPE, MenuKey.Truck_with_Trailer },
+                { ExerciseParamKeys.PARAM_VEHICLE_TYPE, vehicleType },
                 { ExerciseParamKeys.PARAM_SPAWN_POINT, "1" },
                 { "SCENARIO", "Mineland" },
                 { "TRAFFIC_INTENSITY", "1" }
@@ -655,18 +655,14 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The truck carries a sand box with an unload zone checker (on its physics piece); a call
-        /// zone of the scenery calls dumpers on lane 1.
+        /// The user drives the catalogue's mining dumper, whose physics piece carries a sand box with
+        /// an unload zone checker; a call zone of the scenery calls dumpers on lane 1.
         /// </summary>
         private static Scene StartMiningScene(out SandContainer truckBox, out UnloadZoneChecker checker, out RigidBodyObservable callZone)
         {
             RigidBodyObservable zone = null;
-            Scene scene = Install(sceneryObjects: () =>
+            Scene scene = Install(vehicleType: MenuKey.KomatsuHD985, sceneryObjects: () =>
             {
-                GameObject truckPhysics = Resources.Load<GameObject>("Vehicles/TruckPhysics");
-                truckPhysics.AddComponent<SandContainer>();
-                truckPhysics.AddComponent<BoxCollider>().isTrigger = true;
-                truckPhysics.AddComponent<UnloadZoneChecker>();
                 zone = new GameObject("DumperCallZone").AddComponent<RigidBodyObservable>();
                 zone.gameObject.AddComponent<BoxCollider>().isTrigger = true;
                 zone.gameObject.AddComponent<DumperCallZoneDescriptor>().LaneID = 1;

@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Rewired;
 using TellaDor.Services;
 using TellaDor.Vehicles;
 using UnityEngine;
+using VehicleDatabase;
 using VehicleDynamics;
 using VehicleDynamics.Input;
 using VehicleDynamics.Sensor;
@@ -69,6 +71,7 @@ namespace Simulator.Tests
             DiContainer container = ProjectContext.Instance.Container;
             container.Bind<string>().WithId("InputPlayerName").FromInstance(PlayerName);
             container.Bind<IInputService>().To<RewiredInputSystem>().FromNewComponentOnNewGameObject().AsSingle();
+            container.Bind<ICoroutineService>().To<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
             container.Bind(typeof(IInitializable), typeof(IDisposable)).To<ObrirexTruckBabelControllerForRewired>().AsSingle();
             container.Resolve<IInputService>().GlobalInitialization();
             foreach (IInitializable initializable in container.ResolveAll<IInitializable>())
@@ -193,18 +196,12 @@ namespace Simulator.Tests
         [Fact]
         public void TheRidersLeanSteersTheBikeLessTheFasterItGoesAndTheModelsHandlebarAndRiderFollow()
         {
-            DiContainer container = InstallInput(("Wheel", RewiredActions.Motorcycle_Lean));
-            MotorcycleLeanWorkarround lean = null;
-            Transform handlebar = new GameObject("Handlebar").transform, rider = new GameObject("Rider").transform;
-            VehicleBase vehicle = BuildControlledTruck(container, controls => new BaseInputModule[] { controls.leanInput },
-                physics =>
-                {
-                    lean = physics.AddComponent<MotorcycleLeanWorkarround>();
-                    physics.AddComponent<VehicleInput>();
-                    physics.AddComponent<MotorcycleFallOff>();
-                    physics.AddComponent<HandlebarDescriptor>().handlebar = handlebar;
-                    physics.AddComponent<BodyLeanDescriptor>().body = rider;
-                });
+            InstallInput(("Wheel", RewiredActions.Motorcycle_Lean));
+            BaseUserVehicle bike = CatalogueVehicle(MenuKey.Yamaha_YBR_125, out DiContainer scene);
+            VehicleBase vehicle = bike.Dynamics.VehicleBase;
+            var lean = bike.GetComponentInVehicle<MotorcycleLeanWorkarround>();
+            Transform handlebar = bike.GetComponentInVehicle<HandlebarDescriptor>().handlebar;
+            Transform rider = bike.GetComponentInVehicle<BodyLeanDescriptor>().body;
 
             BabelInput.SetButtonValue(BabelSignal.Wheel, 0.75f);
             Frames(3);
@@ -315,7 +312,7 @@ namespace Simulator.Tests
         /// The input service with one more custom controller of the player (its elements named
         /// after the actions they map to) and the source that feeds it.
         /// </summary>
-        private static IInputService InstallSource<TSource>(string tag, int[] axes, int[] buttons, Action<DiContainer> bind)
+        internal static IInputService InstallSource<TSource>(string tag, int[] axes, int[] buttons, Action<DiContainer> bind)
             where TSource : CustomControllerForRewired
         {
             return InstallSource<TSource>(tag, axes, buttons, bind, out DiContainer container);
@@ -342,6 +339,7 @@ namespace Simulator.Tests
             container = ProjectContext.Instance.Container;
             container.Bind<string>().WithId("InputPlayerName").FromInstance(PlayerName);
             container.Bind<IInputService>().To<RewiredInputSystem>().FromNewComponentOnNewGameObject().AsSingle();
+            container.Bind<ICoroutineService>().To<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
             bind(container);
             container.Bind(typeof(IInitializable), typeof(IDisposable)).To<TSource>().AsSingle();
             var input = container.Resolve<IInputService>();
@@ -481,47 +479,51 @@ namespace Simulator.Tests
 
         #region Vehicle systems (J11)
 
-        private static FuelTank BuildFuelTank(out VehicleBase vehicle, out Engine engine, float litres)
+        /// <summary>
+        /// The catalogue's vehicle of the given set-up, built from its pieces by the vehicle
+        /// factory in a scene below the global services installed before, ready.
+        /// </summary>
+        internal static BaseUserVehicle CatalogueVehicle(string menuKey, out DiContainer scene)
         {
-            UnityPlayer.Reset();
-            var fuel = ScriptableObject.CreateInstance<Fuel>();
-            SetField(fuel, "density", 0.8f);
-            SetField(fuel, "airFuelRatio", 1f);
-            SetField(fuel, "co2", 2.5f);
-            FuelTank tank = null;
-            Engine truckEngine = null;
-            BaseUserVehicle truck = BuildVehicle(root =>
-            {
-                truckEngine = root.AddComponent<Engine>();
-                tank = root.AddComponent<FuelTank>();
-                SetField(tank, "fuel", fuel);
-                SetField(tank, "capacity", 100f);
-                tank.SetFillRate(litres / 100f);
-            });
-            MakeReady(truck);
+            scene = VehicleTests.InstallVehicle(menuKey, "1", true);
+            var vehicle = (BaseUserVehicle)VehicleTests.StartScene(scene).MainVehicle;
+            Assert.True(vehicle.IsReady);
+            return vehicle;
+        }
+
+        /// <summary>
+        /// The rigid truck with the given litres in its tank and its key in contact.
+        /// </summary>
+        private static FuelTank CatalogueFuelTank(out VehicleBase vehicle, out Engine engine, float litres)
+        {
+            InstallInput(("Key1", RewiredActions.Vehicle_Key1));
+            BaseUserVehicle truck = CatalogueVehicle(MenuKey.Rigid_Truck, out DiContainer scene);
+            BabelInput.SetButtonValue(BabelSignal.Key1, 1f);
             vehicle = truck.Dynamics.VehicleBase;
-            engine = truckEngine;
+            engine = truck.GetComponentInVehicle<Engine>();
+            var tank = truck.GetComponentInVehicle<FuelTank>();
+            tank.SetFillRate(litres / tank.Capacity);
             return tank;
         }
 
         [Fact]
         public void FuelIsConsumedAtTheEnginesRateOverTimeAndItsCo2Accumulates()
         {
-            FuelTank tank = BuildFuelTank(out VehicleBase vehicle, out Engine engine, 50f);
-            // The engine burns 36 g/s (10 g/s once corrected), the key is in contact, 20 m/s.
-            vehicle.data.Set(Channel.Vehicle, 9, 36000);
+            FuelTank tank = CatalogueFuelTank(out VehicleBase vehicle, out Engine engine, 50f);
+            // The diesel (0.832 kg/l, air/fuel 14.5, 2.64 kg CO2/l): the engine's 434.304 g/s are
+            // 8.32 g/s once corrected, 0.01 l/s; 20 m/s.
+            vehicle.data.Set(Channel.Vehicle, 9, 434304);
             vehicle.data.Set(Channel.Vehicle, 0, 20000);
-            vehicle.data.Set(Channel.Input, 9, 0);
-            float start = Time.fixedTime;
+            Frames(1);
+            float start = Time.fixedTime, before = tank.AccumulatedConsumption;
 
             Frames(60);
 
-            float seconds = Time.fixedTime - start;
-            float litres = 10f * seconds / 800f;
-            Assert.Equal(litres, tank.AccumulatedConsumption, 4);
-            Assert.Equal(50f - litres, tank.Quantity, 3);
-            Assert.Equal(litres * 2.5f, tank.AccumulateEmissionsCo2InKg, 4);
-            Assert.Equal(45f, tank.ConsumptionInLitersPerHour, 3);
+            float litres = 0.01f * (Time.fixedTime - start);
+            Assert.Equal(litres, tank.AccumulatedConsumption - before, 4);
+            Assert.Equal(50f - tank.AccumulatedConsumption, tank.Quantity, 3);
+            Assert.Equal(tank.AccumulatedConsumption * 2.64f, tank.AccumulateEmissionsCo2InKg, 4);
+            Assert.Equal(36f, tank.ConsumptionInLitersPerHour, 3);
             Assert.True(tank.SufficientSpeed);
             vehicle.data.Set(Channel.Vehicle, 3, 1);
             Assert.True(engine.IsWorking());
@@ -530,8 +532,8 @@ namespace Simulator.Tests
         [Fact]
         public void AnEmptyTankCutsTheEnginesFuelAndStaysEmpty()
         {
-            FuelTank tank = BuildFuelTank(out VehicleBase vehicle, out Engine engine, 0.001f);
-            vehicle.data.Set(Channel.Vehicle, 9, 360000);
+            FuelTank tank = CatalogueFuelTank(out VehicleBase vehicle, out Engine engine, 0.001f);
+            vehicle.data.Set(Channel.Vehicle, 9, 3600000);
 
             Frames(30);
 
@@ -545,17 +547,10 @@ namespace Simulator.Tests
         [Fact]
         public void TheWipersRunAtTheSpeedOfTheFastestWiperSwitchOfTheCabin()
         {
-            DiContainer container = InstallInput(("Wiper1", RewiredActions.Vehicle_WiperSlow), ("Wiper3", RewiredActions.Vehicle_WiperFast));
-            BaseUserVehicle truck = BuildVehicle(root =>
-            {
-                root.AddComponent<WiperDescriptor>();
-                root.AddComponent<Animator>();
-            });
-            MakeReady(truck);
-            container.Bind<IVehicleService>().FromInstance(Fake<IVehicleService>.With(
-                ("get_IsServiceReady", a => true), ("get_MainVehicle", a => truck)));
+            InstallInput(("Wiper1", RewiredActions.Vehicle_WiperSlow), ("Wiper3", RewiredActions.Vehicle_WiperFast));
+            BaseUserVehicle truck = CatalogueVehicle(MenuKey.Rigid_Truck, out DiContainer scene);
             var wipers = new GameObject("Wipers").AddComponent<VehicleWiperManager>();
-            container.Inject(wipers);
+            scene.Inject(wipers);
             wipers.Initialize();
             Animator animator = truck.GetComponentInVehicle<Animator>();
 
@@ -577,76 +572,37 @@ namespace Simulator.Tests
             Assert.False(animator.GetBool("Animate"));
         }
 
-        /// <summary>
-        /// The truck's lights piece, as the vehicle database names it and the spawn service loads
-        /// it: side lights and left blinkers, lit on the model's "Lights" material.
-        /// </summary>
-        private static VehicleFactory.VehicleFactory LightsFactory(DiContainer container)
-        {
-            var prefab = new GameObject("TruckLights");
-            var descriptor = prefab.AddComponent<VehicleLightsDescriptor>();
-            descriptor.materialNames = new[] { "Lights" };
-            descriptor.blinkTime = 0.25f;
-            var sideLight = new GameObject("SideLight").AddComponent<Light>();
-            sideLight.transform.SetParent(prefab.transform, false);
-            var blinker = new GameObject("LeftBlinker").AddComponent<Light>();
-            blinker.transform.SetParent(prefab.transform, false);
-            descriptor.positionLights = new[] { sideLight };
-            descriptor.leftBlinkerLights = new[] { blinker };
-            var piece = new VehicleFactory.VehiclePiece();
-            SetField(piece, "_entityName", "TruckLights");
-            piece.SetSpawnServiceAndLoad(Fake<ISpawnService>.With(("GetEntity", a => { ((Action<GameObject>)a[1])(prefab); return null; })), loaded => { });
-            var pieces = new VehicleFactory.VehiclePiecesCollection.Pieces();
-            SetField(pieces, "_lightsPrefab", piece);
-            return new VehicleFactory.VehicleFactory(pieces, container);
-        }
-
         [Fact]
         public void TheSideLightsFollowTheirCabinSwitchAndABlinkerBlinksWhileItsSwitchIsOn()
         {
-            DiContainer container = InstallInput(("PositionLights", RewiredActions.Lights_Sidelight), ("LeftBlinker", RewiredActions.Lights_Turn_Left_Signal));
-            Material lightsMaterial = null;
-            BaseUserVehicle truck = BuildVehicle(root =>
-            {
-                root.AddComponent<VehicleInput>();
-                var model = new GameObject("Model");
-                model.transform.SetParent(root.transform, false);
-                var skin = model.AddComponent<SkinnedMeshRenderer>();
-                lightsMaterial = new Material(Shader.Find("Standard")) { name = "Lights" };
-                skin.sharedMaterials = new[] { lightsMaterial };
-                model.AddComponent<VehicleMeshDescriptor>().mainSkinnedMesh = skin;
-            });
-            MakeReady(truck);
-            VehicleFactory.VehicleFactory factory = LightsFactory(container);
-            container.Bind<ICoroutineService>().To<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
-            container.Bind<VehicleFactory.IVehicleFactoryService>().FromInstance(Fake<VehicleFactory.IVehicleFactoryService>.With(("get_MotorVehicleFactory", a => factory)));
-            container.Bind<IVehicleService>().FromInstance(Fake<IVehicleService>.With(
-                ("get_IsServiceReady", a => true), ("get_MainVehicle", a => truck), ("get_Trailers", a => new IUserVehicle[0])));
+            InstallInput(("PositionLights", RewiredActions.Lights_Sidelight), ("LeftBlinker", RewiredActions.Lights_Turn_Left_Signal));
+            BaseUserVehicle truck = CatalogueVehicle(MenuKey.Rigid_Truck, out DiContainer scene);
             var lights = new GameObject("Lights").AddComponent<VehicleLightsController>();
-            container.Inject(lights);
+            scene.Inject(lights);
             lights.Initialize();
             Assert.True(lights.IsReady);
             var descriptor = truck.GetComponentInVehicle<VehicleLightsDescriptor>();
             Light sideLight = descriptor.positionLights[0];
             Light blinker = descriptor.leftBlinkerLights[0];
+            Material lamps = descriptor.LightsMaterial.Single();
 
             BabelInput.SetButtonValue(BabelSignal.PositionLights, 1f);
             Frames(2);
             Assert.True(lights.GetLightStatus(VehicleLightsController.LightID.SideLight));
             Assert.True(sideLight.enabled);
-            Assert.Equal(1f, lightsMaterial.GetFloat("_Position"));
+            Assert.Equal(1f, lamps.GetFloat("_Position"));
 
             BabelInput.SetButtonValue(BabelSignal.PositionLights, 0f);
             BabelInput.SetButtonValue(BabelSignal.LeftBlinker, 1f);
             Frames(2);
             Assert.False(sideLight.enabled);
-            Assert.Equal(0f, lightsMaterial.GetFloat("_Position"));
+            Assert.Equal(0f, lamps.GetFloat("_Position"));
             Assert.True(blinker.enabled);
-            Frames(20);
+            Frames(40);
             Assert.False(blinker.enabled);
 
             BabelInput.SetButtonValue(BabelSignal.LeftBlinker, 0f);
-            Frames(20);
+            Frames(40);
             Assert.False(lights.GetLightStatus(VehicleLightsController.LightID.LeftBlinker));
             Assert.False(blinker.enabled);
         }
@@ -654,27 +610,11 @@ namespace Simulator.Tests
         [Fact]
         public void TheSaltIsThrownWhileTheSpreaderIsOnAsThickAsItsSpreadRate()
         {
-            IInputService input = InstallSource<OnGUIControllerForRewired>("OnGUI",
+            InstallSource<OnGUIControllerForRewired>("OnGUI",
                 new[] { RewiredActions.SnowPlow_Salt_Spreader_Level },
-                new[] { RewiredActions.SnowPlow_Salt_Control }, c => { }, out DiContainer container);
-            container.Bind<ICoroutineService>().To<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
-            ParticleSystem particles = null;
-            BaseUserVehicle truck = BuildVehicle(root =>
-            {
-                root.AddComponent<SnowPlow>();
-                root.AddComponent<SaltSpreader>();
-                var handler = new GameObject("SaltSpreader").AddComponent<SaltSpreaderHandler>();
-                handler.transform.SetParent(root.transform, false);
-                particles = new GameObject("Salt").AddComponent<ParticleSystem>();
-                particles.transform.SetParent(handler.transform, false);
-                var controls = root.AddComponent<EveryInputController>();
-                foreach (BaseInputModule module in ReflectionUtils.GetAllFields<BaseInputModule>(controls))
-                {
-                    module.enabled = module == controls.snowPlowInput;
-                }
-                container.InjectGameObject(root);
-            });
-            MakeReady(truck);
+                new[] { RewiredActions.SnowPlow_Salt_Control }, c => { });
+            BaseUserVehicle plough = CatalogueVehicle(MenuKey.Snow_Plough, out DiContainer scene);
+            ParticleSystem particles = plough.GetComponentInVehicle<SaltSpreaderHandler>().GetComponentInChildren<ParticleSystem>();
             // The cabin's salt switch stays where it is put.
             CustomController onScreen = ReInput.players.GetPlayer(PlayerName).controllers.GetControllerWithTag<CustomController>("OnGUI");
 
@@ -696,44 +636,23 @@ namespace Simulator.Tests
         [Fact]
         public void TheForkRisesWithItsLeverUpToItsLiftLimit()
         {
-            Action spawned = null;
-            var model = new GameObject("ForkliftModel");
-            IInputService input = InstallSource<OnGUIControllerForRewired>("OnGUI",
+            InstallSource<OnGUIControllerForRewired>("OnGUI",
                 new[] { RewiredActions.Forklift_Forklift, RewiredActions.Forklift_Tilt, RewiredActions.Forklift_SideShift, RewiredActions.Forklift_ForwardShift },
-                new[] { RewiredActions.Forklift_TinesPoints }, c => { }, out DiContainer container);
-            RetractableFork fork = null;
-            BaseUserVehicle forklift = BuildVehicle(root =>
-            {
-                var mast = new GameObject("Mast");
-                mast.transform.SetParent(root.transform, false);
-                var carriage = new GameObject("Carriage");
-                carriage.transform.SetParent(mast.transform, false);
-                carriage.AddComponent<Rigidbody>();
-                carriage.AddComponent<ForkPalletController>();
-                fork = mast.AddComponent<RetractableFork>();
-                SetField(fork, "liftSpeed", 0.5f);
-                SetField(fork, "maxLiftLimit", 1f);
-                SetField(fork, "minLiftLimit", -0.1f);
-                SetField(fork, "maxTiltLimit", 5f);
-                SetField(fork, "minTiltLimit", -5f);
-                root.AddComponent<ForkliftInput>();
-                container.Bind<IVehicleService>().FromInstance(Fake<IVehicleService>.With(
-                    ("add_OnCompletedSpawn", a => { spawned += (Action)a[0]; return null; }),
-                    ("get_MainVehicle", a => Fake<IUserVehicle>.With(("get_Model3D", b => model), ("get_Dynamics", b => root.GetComponent<MotorVehicle>())))));
-                container.Bind<TellaDor.Services.Audio.IGlobalAudioService>().FromInstance(null);
-                container.InjectGameObject(root);
-            });
-            MakeReady(forklift);
-            spawned();
+                new[] { RewiredActions.Forklift_TinesPoints }, c => c.Bind<TellaDor.Services.Audio.IGlobalAudioService>().FromInstance(null));
+            BaseUserVehicle forklift = CatalogueVehicle(MenuKey.Toyota_8FG, out DiContainer scene);
+            var vehicleService = scene.Resolve<IVehicleService>();
+            vehicleService.Spawn(Vector3.zero, Quaternion.identity);
+            Frames(10);
+            var fork = forklift.GetComponentInVehicle<RetractableFork>();
 
             OnGUIControllerForRewired.Instance.SetAction(Action(RewiredActions.Forklift_Forklift), 1f);
             Frames(60);
             Assert.InRange(fork.Lift, 0.45f, 0.55f);
             Assert.True(fork.IsLifting);
-            Assert.Equal(fork.Lift, fork.GetFork().position.y - model.transform.position.y, 3);
+            Assert.Equal(fork.Lift, fork.GetFork().position.y - forklift.Model3D.transform.position.y, 3);
 
-            Frames(120);
-            Assert.InRange(fork.Lift, 0.97f, 1f);
+            Frames(360);
+            Assert.InRange(fork.Lift, 2.97f, 3f);
             Assert.False(fork.IsLifting);
         }
 

@@ -166,7 +166,6 @@ namespace Simulator.Tests
                 Container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
                 Container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
                     ("ClientSendMessageToServer", a => { sentToServer.Add(((NetMessageType)a[0], (BaseNetMessage)a[1])); return null; })));
-                Container.Bind<ICoroutineService>().FromInstance(Fake<ICoroutineService>.With());
                 Container.Bind<ISpawnPointService>().FromInstance(spawnPointService);
             }
         }
