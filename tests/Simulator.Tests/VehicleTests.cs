@@ -84,7 +84,7 @@ namespace Simulator.Tests
 
             Assert.Equal("UserVehicle0", prototype.key);
             Assert.Null(database.GetById(prototype.id));
-            Assert.Equal(3, database.UserVehicles.Count);
+            Assert.Equal(9, database.UserVehicles.Count);
             Assert.Equal("UserVehicle0", database.GetMenuKeyFromId(prototype.id));
         }
 
@@ -96,10 +96,10 @@ namespace Simulator.Tests
             VariableDefinition isBus = data.variables.GetById(VariableId.IsBus);
 
             Assert.True(data.userVehicles.Duplicate(0));
-            Assert.False(data.userVehicles.Duplicate(5));
+            Assert.False(data.userVehicles.Duplicate(10));
 
             UserVehicle copy = data.userVehicles[1];
-            Assert.Equal(new[] { 1, 0, 3, 5 }, data.userVehicles.GetIds());
+            Assert.Equal(new[] { 1, 0, 3, 19, 23, 17, 22, 21, 20, 5 }, data.userVehicles.GetIds());
             Assert.Equal("Truck with trailer0", copy.name);
             Assert.Equal(MenuKey.Truck_with_Trailer, copy.key);
             Assert.Equal(new[] { AllVehiclesId.Cargo_Trailer }, copy.trailersId);
@@ -168,23 +168,25 @@ namespace Simulator.Tests
                 Container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
                 Container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
                     ("ClientSendMessageToServer", a => { sentToServer.Add(((NetMessageType)a[0], (BaseNetMessage)a[1])); return null; })));
-                Container.Bind<ICoroutineService>().FromInstance(Fake<ICoroutineService>.With());
                 Container.Bind<ISpawnPointService>().FromInstance(spawnPointService);
             }
         }
 
         /// <summary>
         /// A scene context with the vehicle installers and the scene's bindings for an exercise with
-        /// the given vehicle type and spawn point.
+        /// the given vehicle type and spawn point, below the project context's input service (the
+        /// cabin's, without maps, unless the caller installed one).
         /// </summary>
         private static SceneBindings lastBindings;
 
-        private static DiContainer InstallVehicle(string vehicleType, string spawnPoint)
+        internal static DiContainer InstallVehicle(string vehicleType, string spawnPoint, bool inputInstalled = false)
         {
-            UnityPlayer.Reset();
+            if (!inputInstalled)
+            {
+                VehicleSystemsTests.InstallInput();
+            }
             // No product's scene order: the services' instance counts start empty, whatever a test before left.
             SMKMonoInstaller.Configuration = null;
-            Application.dataPath = DataPath();
             var contextObject = new GameObject("SceneContext");
             contextObject.SetActive(false);
             var context = contextObject.AddComponent<SceneContext>();
@@ -236,7 +238,7 @@ namespace Simulator.Tests
         /// factory (frames run until its pieces are loaded), the vehicle service and the spawn
         /// points; frames run until the vehicle is ready.
         /// </summary>
-        private static IVehicleService StartScene(DiContainer container)
+        internal static IVehicleService StartScene(DiContainer container)
         {
             container.Resolve<IVehicleDatabaseService>().GlobalInitialization();
             container.Resolve<IVehicleConfigurationParserService>().InitializeInScene(null);
