@@ -612,11 +612,11 @@ namespace Simulator.Tests
         /// </summary>
         private void StartMinimap()
         {
-            DiContainer boot = SimulationScene.Boot();
-            SimulationScene.Login(boot);
-            container = SimulationScene.Load(boot, scenery =>
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.Login(boot);
+            container = BootedSimulation.Load(boot, scenery =>
             {
-                VehicleTests.AddSpawnZone(1, Vector3.zero);
+                BootedSimulation.Objects(scenery);
                 scenery.SceneryCentre = new Vector3(100, 0, 200);
                 scenery.SceneryRadius = 300;
             }, c => c.Bind<IInputService>().FromInstance(Fake<IInputService>.With(

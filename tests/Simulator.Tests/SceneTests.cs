@@ -162,21 +162,22 @@ namespace Simulator.Tests
         [Fact]
         public void AfterTheBootAndTheLoginTheSimulationScenesOrchestratorStartsTheProductsSceneServices()
         {
-            DiContainer boot = SimulationScene.Boot();
-            SimulationScene.Login(boot);
-            DiContainer scene = SimulationScene.Load(boot);
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.Login(boot);
+            DiContainer scene = BootedSimulation.Load(boot);
 
             Assert.Equal("FREE_TRUCK", ((ExerciseTemplate)scene.Resolve<IContextService>().CurrentExerciseConfiguration.ExerciseTemplate).Id);
             Assert.Equal(Mode.Simulation, scene.Resolve<ISimulatorModes>().Mode);
-            // The spawn service and the parser start; the factory's pieces need the bundle service.
-            Assert.True(scene.Resolve<ISpawnService>().IsServiceReady);
-            Assert.True(scene.Resolve<VehicleFactory.IVehicleConfigurationParserService>().IsServiceReady);
+            var order = new[] { typeof(ISpawnService), typeof(VehicleFactory.IVehicleConfigurationParserService), typeof(VehicleFactory.IVehicleFactoryService),
+                typeof(VehicleDynamics.IVehicleService), typeof(ISpawnPointService), typeof(VehicleFactory.ITrafficVehicleFactoryService), typeof(ITrafficService) };
+            Assert.Equal(order.Select(t => t.Name), order.Where(t => ((IService)scene.Resolve(t)).IsServiceReady).Select(t => t.Name));
+            Assert.NotNull(scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle);
         }
 
         [Fact]
         public void WithoutALoginTheSimulationScenesExercisePluginFails()
         {
-            DiContainer scene = SimulationScene.Load(SimulationScene.Boot());
+            DiContainer scene = BootedSimulation.Load(BootedSimulation.Boot());
 
             Assert.Contains("[43.2]", BootTests.ShownPopup(scene).message.text);
         }

@@ -113,7 +113,7 @@ namespace Simulator.Tests
         /// The scenery's lane network: lane 0 and lane 1 run north side by side, 20 points 5 m apart;
         /// lane 1 ends with no connector (a dead end).
         /// </summary>
-        private static TSMainManager BuildRoad()
+        internal static TSMainManager BuildRoad()
         {
             var road = new GameObject("Road").AddComponent<TSMainManager>();
             road.lanes = new[] { Lane(0, 0f), Lane(1, 10f) };
