@@ -444,8 +444,38 @@ namespace Simulator.Tests
 
         #region Infractions (J15)
 
+        /// <summary>
+        /// The vehicle event log of the simulation scene, asked for once the scene has its vehicles,
+        /// logs the user vehicle's spawn with its position.
+        /// </summary>
         [Fact]
-        public void AnInfractionDetectedIsRecordedByTheServiceCountedInTheStatisticsAndLogged()
+        public void TheVehicleEventLogOfTheSceneLogsTheUserVehiclesSpawn()
+        {
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.Login(boot);
+            DiContainer scene = BootedSimulation.Load(boot);
+            var vehicleService = scene.Resolve<VehicleDynamics.IVehicleService>();
+            var logged = new List<EventHistoryLog>();
+            scene.Resolve<TellaDor.EventLog.IEventFactory>().OnEvent += logged.Add;
+
+            vehicleService.Spawn();
+            for (int frame = 0; frame < 10 && vehicleService.IsSpawning; frame++)
+            {
+                UnityPlayer.Frame();
+            }
+
+            EventHistoryLog spawn = Assert.Single(logged);
+            Assert.Equal("100", spawn.Id);
+            Assert.EndsWith(vehicleService.MainVehicle.Dynamics.VehicleTransform.Position.ToString(), spawn.Body);
+        }
+
+        /// <summary>
+        /// The infraction service as the scene's infraction installer binds it, its detectors from
+        /// the data's infractions prefab: the main vehicle's collision is recorded as one infraction,
+        /// counted in the statistics and logged with its description.
+        /// </summary>
+        [Fact]
+        public void ACollisionDetectedIsRecordedByTheServiceCountedInTheStatisticsAndLogged()
         {
             UnityPlayer.Reset();
             // No product's scene order: the services' instance counts start empty, whatever a test before left.
@@ -453,19 +483,22 @@ namespace Simulator.Tests
             Application.dataPath = BootScene.FindDataPath();
             ResultDB results = ResultDB.LoadConfigFile(Path.Combine(Application.dataPath, "configuration", "resultparamdb.xml"));
             VehicleDatabase.UserVehicleHelper truck = Truck();
-            Application.dataPath = Path.Combine(AppContext.BaseDirectory, "Data");
             LoadComplete loadComplete = null;
-
-            DiContainer container = new DiContainer();
-            container.Bind<ServiceHelper>().AsSingle();
-            container.Bind<VehicleDynamics.IVehicleService>().FromInstance(GuiServiceTests.Fake<VehicleDynamics.IVehicleService>.With(("get_StaticInfo", a => truck)));
-            container.Bind<ISceneryService>().FromInstance(GuiServiceTests.Fake<ISceneryService>.With(("get_SceneryData", a => new GameObject("Scenery").AddComponent<SceneryData>())));
-            container.Bind<IOrchestrator>().FromInstance(GuiServiceTests.Fake<IOrchestrator>.With(("add_OnLoadComplete", a => loadComplete = (LoadComplete)a[0])));
-            container.Bind<IConfiguration>().FromInstance(GuiServiceTests.Fake<IConfiguration>.With(("get_ResultsParametersDB", a => results)));
-            container.Bind<Infractions>().WithId("infractions").FromInstance(Resources.Load<GameObject>("Infractions").GetComponent<Infractions>());
-            container.Bind<IFactory<Infractions>>().To<InfractionFactory>().AsSingle();
-            container.Bind<IInfractionService>().To<InfractionService>().AsSingle();
-            IInfractionService service = container.Resolve<IInfractionService>();
+            var contextObject = new GameObject("SceneContext");
+            contextObject.SetActive(false);
+            var context = contextObject.AddComponent<SceneContext>();
+            var bindings = contextObject.AddComponent<SceneTests.StartInstaller>();
+            bindings.bind = container =>
+            {
+                container.Bind<ServiceHelper>().AsSingle();
+                container.Bind<VehicleDynamics.IVehicleService>().FromInstance(GuiServiceTests.Fake<VehicleDynamics.IVehicleService>.With(("get_StaticInfo", a => truck)));
+                container.Bind<ISceneryService>().FromInstance(GuiServiceTests.Fake<ISceneryService>.With(("get_SceneryData", a => new GameObject("Scenery").AddComponent<SceneryData>())));
+                container.Bind<IOrchestrator>().FromInstance(GuiServiceTests.Fake<IOrchestrator>.With(("add_OnLoadComplete", a => loadComplete = (LoadComplete)a[0])));
+                container.Bind<IConfiguration>().FromInstance(GuiServiceTests.Fake<IConfiguration>.With(("get_ResultsParametersDB", a => results)));
+            };
+            context.Installers = new MonoInstaller[] { bindings, UnityEngine.Object.Instantiate(Resources.Load<GameObject>("InfractionInstaller")).GetComponent<InfractionInstaller>() };
+            contextObject.SetActive(true);
+            IInfractionService service = context.Container.Resolve<IInfractionService>();
             StatistInfractionCounter collisions = new StatistInfractionCounter("Collisions", InfractionId.Collision, service);
             collisions.SubscribeBus(null);
             List<InfractionHistoryLog> log = new List<InfractionHistoryLog>();
@@ -474,16 +507,14 @@ namespace Simulator.Tests
             service.InitializeInScene(null);
             loadComplete();
             UnityPlayer.Run(2);
-            PlayMakerFSM detector = UnityEngine.Object.FindObjectOfType<PlayMakerFSM>();
-            detector.FsmVariables.GetFsmBool("Infringing").Value = true;
-            UnityPlayer.Run(2);
-            detector.FsmVariables.GetFsmBool("Infringing").Value = false;
-            UnityPlayer.Run(2);
+            // The collision detector's OnCollision action sets its variable when the vehicle collides.
+            UnityEngine.Object.FindObjectOfType<PlayMakerFSM>().FsmVariables.GetFsmBool("Collision").Value = true;
+            UnityPlayer.Run(20);
 
             Assert.True(service.IsServiceReady);
-            Assert.Equal(2, service.Count(Category.Infraction));
-            Assert.Equal(2, collisions.GetResponse());
-            Assert.Equal(new[] { "032", "032" }, log.Select(entry => entry.InfractionErrorId));
+            Assert.Equal(1, service.Count(Category.Infraction));
+            Assert.Equal(1, collisions.GetResponse());
+            Assert.Equal(new[] { "032" }, log.Select(entry => entry.InfractionErrorId));
             Assert.Equal(results.Parameters.Find(x => x.key.Equals("RESULTS_INFRACTIONS")).GetDescriptionById("032"), log[0].InfractionBody);
             Assert.False(string.IsNullOrEmpty(log[0].InfractionBody));
         }

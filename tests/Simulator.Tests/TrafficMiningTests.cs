@@ -42,9 +42,8 @@ namespace Simulator.Tests
         /// <summary>
         /// What the rest of the program hands the traffic and mining services: the configuration,
         /// the simulator mode, the session's exercise parameters, the bundle service (begun behind its
-        /// check), the network (not connected), the scenery, the environment (not ready), the
-        /// instructor's buttons and, with the user vehicle, its spawn points and the bus's
-        /// passengers (made with the scene, so they hear the bus stops registered later).
+        /// check), the network (not connected), the scenery, the environment (not ready) and the
+        /// instructor's buttons.
         /// </summary>
         private class SceneBindings : MonoInstaller
         {
@@ -52,8 +51,6 @@ namespace Simulator.Tests
             public SimulatorModes modes;
             public Dictionary<string, string> exerciseParameters;
             public SceneryData scenery;
-            public bool userVehicle;
-            public SpawnPointService spawnPointService;
             public Transform camera;
             public readonly HashSet<int> buttonsDown = new HashSet<int>();
             public readonly Dictionary<int, Action<InputEventData>> buttonPressedHandlers = new Dictionary<int, Action<InputEventData>>();
@@ -69,33 +66,18 @@ namespace Simulator.Tests
                 Container.Bind<TellaDor.ZMS.IEventHUB>().To<TellaDor.ZMS.EventHUB>().AsSingle();
                 Container.Bind<IContextService>().FromInstance(Fake<IContextService>.With(("get_CurrentExerciseParameteres", a => exerciseParameters)));
                 BundleCheck.Bind(Container);
-                Container.Bind<ISpawnService>().To<SpawnService>().AsSingle();
                 Container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
                 Container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
                     ("ClientSendMessageToServer", a => { sentToServer.Add(((NetMessageType)a[0], a.Length > 1 ? (BaseNetMessage)a[1] : null)); return null; }),
                     ("ClientSendErrorMessage", a => { errorsSent.Add((NetError)a[0]); return null; }),
                     ("RegisterClientMessageHandler", a => { clientHandlers[(NetMessageType)a[0]] = (Delegate)a[1]; return null; })));
                 Container.Bind<ICoroutineService>().To<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
-                if (userVehicle)
-                {
-                    Container.Bind<ISpawnPointService>().FromInstance(spawnPointService);
-                }
                 Container.Bind<ISceneryService>().FromInstance(Fake<ISceneryService>.With(("get_SceneryData", a => scenery)));
                 Container.Bind<IEnvironmentService>().FromInstance(Fake<IEnvironmentService>.With());
                 Container.Bind<IEnvironmentComponents>().FromInstance(Fake<IEnvironmentComponents>.With());
                 Container.Bind<IAWSCameraService>().FromInstance(Fake<IAWSCameraService>.With(("get_MainCamera", a => camera)));
                 Container.Bind<IInputService>().FromInstance(Fake<IInputService>.With(("GetButtonDown", a => buttonsDown.Contains((int)a[0])),
                     ("SubscribeButtonPressed", a => { buttonPressedHandlers[(int)a[1]] = (Action<InputEventData>)a[0]; return null; })));
-                Container.BindFactory<EncapsulateColliderUtility, TrafficService.ColliderFactory>()
-                    .FromMethod(c => new GameObject("TrafficCollider").AddComponent<EncapsulateColliderUtility>());
-                Container.BindFactory<SMKTrafficPlayerFinder, TrafficService.PlayerFinderFactory>()
-                    .FromMethod(c => c.InstantiatePrefabResource("Traffic/PlayerFinder").GetComponent<SMKTrafficPlayerFinder>());
-                Container.Bind<ITrafficVehicleFactoryService>().FromComponentInNewPrefabResource("Traffic/TrafficVehicleFactory").AsSingle();
-                Container.Bind<ITrafficService>().To<TrafficService>().FromNewComponentOnNewGameObject().AsSingle();
-                if (userVehicle)
-                {
-                    Container.Bind<IBusPassengersController>().To<BusPassengersController>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
-                }
             }
         }
 
@@ -148,8 +130,8 @@ namespace Simulator.Tests
 
         /// <summary>
         /// A scene context with the scene bindings, the vehicle installers (the truck with trailer
-        /// as user vehicle), the instructor's input proxies and the mining installer (or the
-        /// bindings and the mining installer alone), for the given product; the scenery objects
+        /// as user vehicle), the instructor's input proxies, the mining installer and the spawn and
+        /// traffic installers (or the bindings and the mining installer alone), for the given product; the scenery objects
         /// are made first.
         /// </summary>
         private static Scene Install(string productKey = "MQ", Mode mode = Mode.Simulation, Action sceneryObjects = null, bool userVehicle = true, string vehicleType = MenuKey.Truck_with_Trailer)
@@ -179,8 +161,6 @@ namespace Simulator.Tests
                 { "TRAFFIC_INTENSITY", "1" }
             };
             bindings.scenery = scenery;
-            bindings.userVehicle = userVehicle;
-            bindings.spawnPointService = userVehicle ? new GameObject("SpawnPoints").AddComponent<SpawnPointService>() : null;
             bindings.camera = new GameObject("MainCamera").transform;
             var databaseInstaller = contextObject.AddComponent<VehicleDatabaseInstaller>();
             databaseInstaller.settings = new VehicleDatabaseInstaller.Settings
@@ -194,7 +174,9 @@ namespace Simulator.Tests
             };
             var inputInstaller = contextObject.AddComponent<PIInputProxyInstaller>();
             var miningInstaller = Object.Instantiate(Resources.Load<GameObject>("Mining/MiningInstaller")).GetComponent<MiningOperationsServiceInstaller>();
-            context.Installers = userVehicle ? new MonoInstaller[] { bindings, databaseInstaller, vehicleInstaller, inputInstaller, miningInstaller }
+            var trafficInstaller = Object.Instantiate(Resources.Load<GameObject>("TrafficInstaller")).GetComponent<TrafficInstaller>();
+            context.Installers = userVehicle ? new MonoInstaller[] { bindings, databaseInstaller, vehicleInstaller, inputInstaller, miningInstaller,
+                    contextObject.AddComponent<SpawnInstaller>(), trafficInstaller }
                 : new MonoInstaller[] { bindings, miningInstaller };
             contextObject.SetActive(true);
             BundleCheck.BeginBehind(context.Container);

@@ -148,13 +148,11 @@ namespace Simulator.Tests
 
         /// <summary>
         /// What the rest of the program hands the vehicle's scene services: the session's exercise
-        /// parameters, the bundle service (begun behind its check) and the spawn service, the network
-        /// (not connected), and the scene's spawn point service.
+        /// parameters, the bundle service (begun behind its check), the network (not connected).
         /// </summary>
         private class SceneBindings : MonoInstaller
         {
             public Dictionary<string, string> exerciseParameters;
-            public SpawnPointService spawnPointService;
             public List<(NetMessageType, BaseNetMessage)> sentToServer = new List<(NetMessageType, BaseNetMessage)>();
 
             public override void InstallBindings()
@@ -164,11 +162,9 @@ namespace Simulator.Tests
                 Container.Bind<IContextService>().FromInstance(Fake<IContextService>.With(("get_CurrentExerciseParameteres", a => exerciseParameters)));
                 BundleCheck.Bind(Container);
                 Container.Bind<ISimulatorModes>().To<SimulatorModes>().AsSingle();
-                Container.Bind<ISpawnService>().To<SpawnService>().AsSingle();
                 Container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
                 Container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
                     ("ClientSendMessageToServer", a => { sentToServer.Add(((NetMessageType)a[0], (BaseNetMessage)a[1])); return null; })));
-                Container.Bind<ISpawnPointService>().FromInstance(spawnPointService);
             }
         }
 
@@ -196,7 +192,6 @@ namespace Simulator.Tests
                 { ExerciseParamKeys.PARAM_VEHICLE_TYPE, vehicleType },
                 { ExerciseParamKeys.PARAM_SPAWN_POINT, spawnPoint }
             };
-            bindings.spawnPointService = new GameObject("SpawnPoints").AddComponent<SpawnPointService>();
             lastBindings = bindings;
             var databaseInstaller = contextObject.AddComponent<VehicleDatabaseInstaller>();
             databaseInstaller.settings = new VehicleDatabaseInstaller.Settings
@@ -208,7 +203,7 @@ namespace Simulator.Tests
             {
                 userVehicleManagerPrefab = Resources.Load<GameObject>("UserVehicleManager")
             };
-            context.Installers = new MonoInstaller[] { bindings, databaseInstaller, vehicleInstaller };
+            context.Installers = new MonoInstaller[] { bindings, databaseInstaller, vehicleInstaller, contextObject.AddComponent<SpawnInstaller>() };
             contextObject.SetActive(true);
             BundleCheck.BeginBehind(context.Container);
             return context.Container;
@@ -316,7 +311,9 @@ namespace Simulator.Tests
 
             List<ISceneService> sceneServices = container.Resolve<List<ISceneService>>();
 
-            Assert.Equal(3, sceneServices.Count);
+            // The vehicle's three and the spawn installer's two.
+            Assert.Equal(5, sceneServices.Count);
+            Assert.Contains(container.Resolve<ISpawnPointService>(), sceneServices);
             Assert.Contains(container.Resolve<IVehicleService>(), sceneServices);
             Assert.Contains(container.Resolve<IVehicleConfigurationParserService>(), sceneServices);
             Assert.Contains(container.Resolve<IVehicleFactoryService>(), sceneServices);
