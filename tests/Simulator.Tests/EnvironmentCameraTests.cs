@@ -62,8 +62,8 @@ namespace Simulator.Tests
                     ("SubscribeButtonPressed", a => { buttons[(int)a[1]] = (Action<InputEventData>)a[0]; return null; })));
                 Container.Bind<IOrchestrator>().FromInstance(Fake<IOrchestrator>.With(
                     ("SubscribeInitializeInScene", a => { sceneFlow.Add((IInitializeInScene)a[0]); return null; })));
-                Container.Bind<ISpawnService>().FromInstance(Fake<ISpawnService>.With(
-                    ("NetSpawn", a => { ((Action<GameObject>)a[1])(Object.Instantiate((GameObject)a[0])); return null; })));
+                BundleCheck.Bind(Container);
+                Container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
                 Container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
                     ("ClientSendMessageToServer", a => { sentToServer.Add(((NetMessageType)a[0], (BaseNetMessage)a[1])); return null; }),
                     ("RegisterClientMessageHandler", a => { clientHandlers[(NetMessageType)a[0]] = (NetMessageDelegate<BaseNetMessage>)a[1]; return null; }),
@@ -126,7 +126,7 @@ namespace Simulator.Tests
                 environmentInstaller.settings.hasDeformableSurface = true;
                 environmentInstaller.settings._deformableSurface = Resources.Load<GameObject>("Environment/DeformableSurface");
             }
-            context.Installers = new MonoInstaller[] { bindings, cameraInstaller, environmentInstaller };
+            context.Installers = new MonoInstaller[] { bindings, cameraInstaller, environmentInstaller, contextObject.AddComponent<SpawnInstaller>() };
             contextObject.SetActive(true);
             context.Container.Resolve<IGlobalCameraService>().GlobalInitialization();
             return context.Container;
