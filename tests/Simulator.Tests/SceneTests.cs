@@ -172,6 +172,7 @@ namespace Simulator.Tests
                 typeof(VehicleDynamics.IVehicleService), typeof(ISpawnPointService), typeof(VehicleFactory.ITrafficVehicleFactoryService), typeof(ITrafficService) };
             Assert.Equal(order.Select(t => t.Name), order.Where(t => ((IService)scene.Resolve(t)).IsServiceReady).Select(t => t.Name));
             Assert.NotNull(scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle);
+            Assert.True(BootedSimulation.Loaded);
         }
 
         [Fact]
@@ -214,6 +215,29 @@ namespace Simulator.Tests
             Assert.Same(data, scenery.SceneryData);
             Assert.Equal(new[] { "Cityland" }, loaded);
             Assert.True(scenery.IsServiceReady);
+        }
+
+        /// <summary>
+        /// The simulation begins (for the instructor's camera stream and telemetry panels) when the
+        /// scene's load completes, and is over when the scene goes.
+        /// </summary>
+        [Fact]
+        public void TheSimulationBeginsWhenTheSceneHasLoadedAndEndsWhenTheSceneGoes()
+        {
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.Login(boot);
+            var orchestrator = boot.Resolve<GlobalOrchestratorFromList>();
+            orchestrator.OnGoToSimulationEvent += () => log.Add("go to simulation");
+            orchestrator.OnBackFromSimulationEvent += () => log.Add("back from simulation");
+            BootedSimulation.Load(boot);
+
+            Assert.Equal(new[] { "go to simulation" }, log);
+
+            SceneManager.RegisterScene("Menu", () => { });
+            SceneManager.LoadScene("Menu");
+            UnityPlayer.Run(2);
+
+            Assert.Equal("back from simulation", log.Last());
         }
 
         /// <summary>A scene object in the flow, like the scene's network and debug objects.</summary>
@@ -417,9 +441,9 @@ namespace Simulator.Tests
 
         /// <summary>
         /// Behind its installation check the bundle service serves the data's manifest: its version,
-        /// the bundles the localisation of the running product (ES, es, ST) approves (the Spanish
-        /// variant of the vehicle's sounds, not the English one), an asset by its name from its
-        /// bundle, and the scenery's scene from its bundle once that is loaded.
+        /// each bundle's best variant that the localisation of the running product (ES, es, ST)
+        /// approves (the Spanish sounds, listed first of two equal variants), an asset by its name
+        /// from its bundle, and the scenery's scene from its bundle once that is loaded.
         /// </summary>
         [Fact]
         public void BehindItsCheckTheBundleServiceServesTheAssetsAndScenesOfTheBundlesTheLocalisationApproves()
