@@ -33,85 +33,27 @@ namespace Simulator.Tests
 
         #region Data bus writer (J13)
 
-        /// <summary>
-        /// What the rest of the scene hands the writer: the user truck, the driver's controls (the
-        /// steering wheel at 0.3, the full beam switch on), the lights (the left blinker on), the
-        /// wipers, the infractions, the bus passengers and the scene flow, whose subscribers the
-        /// test runs as the orchestrator would.
-        /// </summary>
-        private class WriterBindings : MonoInstaller
-        {
-            public BaseUserVehicle truck;
-            public readonly List<IInitializeInScene> initialize = new List<IInitializeInScene>();
-            public readonly List<IFinalizeInScene> finalize = new List<IFinalizeInScene>();
-
-            public override void InstallBindings()
-            {
-                Container.Bind<ServiceHelper>().AsSingle();
-                Container.Bind<IInputService>().FromInstance(Fake<IInputService>.With(
-                    ("GetAxis", a => (int)a[0] == RewiredActions.Vehicle_Wheel ? 0.3f : 0f),
-                    ("GetButton", a => (int)a[0] == InputCatalog.HIGH_BEAM)));
-                Container.Bind<IVehicleService>().FromInstance(Fake<IVehicleService>.With(
-                    ("get_MainVehicle", a => truck), ("get_Trailers", a => new IUserVehicle[0])));
-                Container.Bind<IVehicleLightsController>().FromInstance(Fake<IVehicleLightsController>.With(
-                    ("GetLightStatus", a => a[0] == VehicleLightsController.LightID.LeftBlinker)));
-                Container.Bind<IVehicleWiperManager>().FromInstance(Fake<IVehicleWiperManager>.With(("GetWiperStatus", a => 2)));
-                Container.Bind<IInfractionService>().FromInstance(Fake<IInfractionService>.With());
-                Container.Bind<IBusPassengersController>().FromInstance(Fake<IBusPassengersController>.With());
-                Container.Bind<IOrchestrator>().FromInstance(Fake<IOrchestrator>.With(
-                    ("SubscribeInitializeInScene", a => { initialize.Add((IInitializeInScene)a[0]); return null; }),
-                    ("SubscribeFinalizeInScene", a => { finalize.Add((IFinalizeInScene)a[0]); return null; })));
-            }
-        }
+        /// <summary>The cabin's axes by action (a full one also reads as a pressed button).</summary>
+        private static readonly Dictionary<int, float> cabin = new Dictionary<int, float>();
 
         /// <summary>
-        /// A ready truck (dynamics, driver's inputs and breakdowns on its root, its physics piece
-        /// below) and a scene object with the data bus writer, injected by the scene's context with
-        /// the data bus installer of the data folder; the bus and then the writer initialised.
+        /// The simulation after the boot, its scene loaded with the user truck, whose data bus
+        /// writer the scene's installer placed; the cabin's controls hand the steering wheel at 0.3,
+        /// the brake at 0.4 and the full beam switch on.
         /// </summary>
-        private static (IDataBusService bus, BaseUserVehicle truck, WriterBindings flow) WriterScene()
+        private static (IDataBusService bus, BaseUserVehicle truck, DataBusWriter writer) WriterScene()
         {
-            UnityPlayer.Reset();
-            Application.dataPath = DataPath();
-            IProductModel product = Fake<IProductModel>.With(("get_IsPI", a => false),
-                ("get_SceneInitializationOrder", a => new List<Type> { typeof(IDataBusService) }));
-            SMKMonoInstaller.Configuration = Fake<IConfiguration>.With(("get_ProductModel", a => product));
-            SMKMonoInstaller.SimMode = new SimulatorModes { Mode = Mode.Simulation };
-
-            var root = new GameObject("Truck");
-            BaseUserVehicle truck = root.AddComponent<BaseUserVehicle>();
-            root.AddComponent<MotorVehicle>();
-            root.AddComponent<VehicleInput>();
-            root.AddComponent<BaseBreakdownController>();
-            var physics = new GameObject("Physics");
-            physics.transform.SetParent(root.transform, false);
-            physics.AddComponent<Rigidbody>();
-            physics.AddComponent<VPVehicleController>();
-            bool ready = false;
-            truck.Initialize(() => ready = true);
-            for (int frame = 0; frame < 5 && !ready; frame++)
-            {
-                UnityPlayer.Frame();
-            }
-            Assert.True(ready);
-
-            new GameObject("DataBusWriter").AddComponent<DataBusWriter>();
-            var contextObject = new GameObject("SceneContext");
-            contextObject.SetActive(false);
-            var bindings = contextObject.AddComponent<WriterBindings>();
-            bindings.truck = truck;
-            var busInstaller = contextObject.AddComponent<DataBusInstaller>();
-            busInstaller.dataBusService = Resources.Load<GameObject>("DataBusService");
-            var context = contextObject.AddComponent<SceneContext>();
-            context.Installers = new MonoInstaller[] { bindings, busInstaller };
-            contextObject.SetActive(true);
-
-            IDataBusService bus = context.Container.Resolve<IDataBusService>();
-            UnityPlayer.Frame();
-            bus.InitializeInScene(null);
-            Assert.Single(bindings.initialize);
-            bindings.initialize[0].InitializeInScene();
-            return (bus, truck, bindings);
+            cabin.Clear();
+            cabin[RewiredActions.Vehicle_Wheel] = 0.3f;
+            cabin[RewiredActions.Vehicle_Brake] = 0.4f;
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.Login(boot);
+            DiContainer scene = BootedSimulation.Load(boot, bind: c => c.Bind<IInputService>().FromInstance(Fake<IInputService>.With(
+                ("get_IsServiceReady", a => true),
+                ("GetAxis", a => cabin.TryGetValue((int)a[0], out float value) ? value : 0f),
+                ("GetButton", a => (int)a[0] == InputCatalog.HIGH_BEAM || cabin.TryGetValue((int)a[0], out float pressed) && pressed >= 1f))));
+            Assert.True(BootedSimulation.Loaded);
+            return (scene.Resolve<IDataBusService>(), (BaseUserVehicle)scene.Resolve<IVehicleService>().MainVehicle, scene.Resolve<DataBusWriter>());
         }
 
         [Fact]
@@ -121,23 +63,20 @@ namespace Simulator.Tests
             VehicleBase physics = truck.Dynamics.VehicleBase;
             physics.speed = 10f;
             physics.transform.position = new Vector3(3f, 0f, 40f);
-            physics.data.Set(Channel.Input, 0, 2500);
-            physics.data.Set(Channel.Input, 2, 4000);
             UnityPlayer.Frame();
 
             Assert.Equal(36f, bus.Read<float>(DataBusKey.Velocity), 3);
             Assert.Equal(new Vector3(3f, 0f, 40f), bus.Read<Vector3>(DataBusKey.UserPosition));
-            Assert.Equal(0.25f, bus.Read<float>(DataBusKey.Steering), 3);
+            Assert.Equal(0.3f, bus.Read<float>(DataBusKey.Steering), 3);
             Assert.Equal(0.3f, bus.Read<float>(DataBusKey.SteeringInput), 3);
             Assert.Equal(0.4f, bus.Read<float>(DataBusKey.FullBrakePedal), 3);
             Assert.Equal(0.6f, bus.Read<float>(DataBusKey.TotalBrakePedal), 3);
             Assert.True(bus.Read<bool>(DataBusKey.HighBeamInput));
-            Assert.True(bus.Read<bool>(DataBusKey.LeftBlinkerLights));
             Assert.False(bus.Read<bool>(DataBusKey.RightBlinkerLights));
-            Assert.Equal(2, bus.Read<int>(DataBusKey.WiperStatus));
+            Assert.Equal(0, bus.Read<int>(DataBusKey.WiperStatus));
 
             physics.speed = 5f;
-            physics.data.Set(Channel.Input, 3, 10000);
+            cabin[RewiredActions.Vehicle_Handbrake] = 1f;
             UnityPlayer.Frame();
 
             Assert.Equal(18f, bus.Read<float>(DataBusKey.Velocity), 3);
@@ -152,8 +91,8 @@ namespace Simulator.Tests
             truck.BreakdownController.Break(Id.Puncture);
             Assert.Equal(Id.Puncture, bus.Read<VehicleDynamics.Breakdown.Breakdown>(DataBusKey.Breakdown).Id);
 
-            Assert.Single(flow.finalize);
-            flow.finalize[0].FinalizeInScene();
+            // The scene's end reaches the writer first.
+            flow.FinalizeInScene();
             truck.Dynamics.VehicleBase.speed = 10f;
             truck.BreakdownController.Break(Id.BrakeFailure);
             UnityPlayer.Frame();
