@@ -168,7 +168,7 @@ namespace Simulator.Tests
 
             Assert.Equal("FREE_TRUCK", ((ExerciseTemplate)scene.Resolve<IContextService>().CurrentExerciseConfiguration.ExerciseTemplate).Id);
             Assert.Equal(Mode.Simulation, scene.Resolve<ISimulatorModes>().Mode);
-            var order = new[] { typeof(ISpawnService), typeof(VehicleFactory.IVehicleConfigurationParserService), typeof(VehicleFactory.IVehicleFactoryService),
+            var order = new[] { typeof(IDataBusService), typeof(ISpawnService), typeof(VehicleFactory.IVehicleConfigurationParserService), typeof(VehicleFactory.IVehicleFactoryService),
                 typeof(VehicleDynamics.IVehicleService), typeof(ISpawnPointService), typeof(VehicleFactory.ITrafficVehicleFactoryService), typeof(ITrafficService) };
             Assert.Equal(order.Select(t => t.Name), order.Where(t => ((IService)scene.Resolve(t)).IsServiceReady).Select(t => t.Name));
             Assert.NotNull(scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle);
