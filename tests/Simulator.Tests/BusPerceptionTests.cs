@@ -52,7 +52,7 @@ namespace Simulator.Tests
                 ("get_IsServiceReady", a => true),
                 ("GetAxis", a => cabin.TryGetValue((int)a[0], out float value) ? value : 0f),
                 ("GetButton", a => (int)a[0] == InputCatalog.HIGH_BEAM || cabin.TryGetValue((int)a[0], out float pressed) && pressed >= 1f))));
-            Assert.True(BootedSimulation.Loaded);
+            Assert.True(BootedSimulation.Loaded, BootTests.ShownPopup(boot)?.message.text);
             return (scene.Resolve<IDataBusService>(), (BaseUserVehicle)scene.Resolve<IVehicleService>().MainVehicle, scene.Resolve<DataBusWriter>());
         }
 
@@ -111,7 +111,7 @@ namespace Simulator.Tests
         /// FSM watching it with the red-light and stop actions; the traffic service's signal events
         /// kept so the test can raise them.
         /// </summary>
-        private static (PlayMakerFSM detector, IVehiclePerceptionController perception, Dictionary<string, Delegate> traffic) PerceptionScene()
+        private static (PlayMakerFSM detector, IVehiclePerceptionController perception, Dictionary<string, Delegate> traffic) PerceptionScene(string truckPrefab = "PerceptionTruck")
         {
             UnityPlayer.Reset();
             Application.dataPath = Path.Combine(AppContext.BaseDirectory, "Data");
@@ -123,10 +123,10 @@ namespace Simulator.Tests
                 ("get_IsServiceReady", a => true), ("SubscribeVehicleReady", a => { ((Action)a[0])(); return null; })));
             container.Bind<ITrafficService>().FromInstance(Fake<ITrafficService>.With(
                 ("add_TrafficLightWatched", Keep("TrafficLightWatched")), ("add_TrafficLightCrossed", Keep("TrafficLightCrossed")),
-                ("add_StopWatched", Keep("StopWatched")), ("add_StopCrossed", Keep("StopCrossed"))));
+                ("add_StopWatched", Keep("StopWatched")), ("add_StopCrossed", Keep("StopCrossed")), ("add_VehicleBehind", Keep("VehicleBehind"))));
             container.Bind<IOrchestrator>().FromInstance(Fake<IOrchestrator>.With());
 
-            truck = container.InstantiatePrefabResource("PerceptionTruck").GetComponent<BaseUserVehicle>();
+            truck = container.InstantiatePrefabResource(truckPrefab).GetComponent<BaseUserVehicle>();
             PlayMakerFSM detector = container.InstantiatePrefabResource("TrafficSignalDetector").GetComponent<PlayMakerFSM>();
             UnityPlayer.Frame();
             return (detector, truck.PerceptionController, traffic);
@@ -157,6 +157,35 @@ namespace Simulator.Tests
         }
 
         [Fact]
+        public void TheNextLightWatchedGivesItsOwnColour()
+        {
+            var (detector, perception, traffic) = PerceptionScene();
+
+            traffic["TrafficLightWatched"].DynamicInvoke(Light(TSTrafficLight.LightType.Green));
+            UnityPlayer.Run(2);
+            traffic["TrafficLightWatched"].DynamicInvoke(Light(TSTrafficLight.LightType.Red));
+            UnityPlayer.Run(2);
+
+            Assert.Equal(TSTrafficLight.LightType.Red, perception.TrafficLightColor);
+        }
+
+        [Fact]
+        public void AnEmergencyVehicleBehindAfterAnotherCarIsPerceivedAtItsDistance()
+        {
+            var (detector, perception, traffic) = PerceptionScene();
+            VehicleAroundEventsArg Behind(float distance, bool emergency) =>
+                new VehicleAroundEventsArg(new TrafficVehicleData(TSLaneInfo.VehicleType.Car, 10f, 4f, 1.5f), distance, null, emergency);
+
+            traffic["VehicleBehind"].DynamicInvoke(Behind(8f, false));
+            UnityPlayer.Run(2);
+            traffic["VehicleBehind"].DynamicInvoke(Behind(6f, true));
+            UnityPlayer.Run(2);
+
+            Assert.True(perception.HasEmergencyVehicleBehind);
+            Assert.Equal(6f, perception.EmergencyVehicleDistance);
+        }
+
+        [Fact]
         public void CrossingAGreenLightSendsNothingAndEnteringAStopsIntersectionSendsTheStop()
         {
             var (detector, perception, traffic) = PerceptionScene();
@@ -172,6 +201,71 @@ namespace Simulator.Tests
             traffic["StopCrossed"].DynamicInvoke(new TSPoints());
             UnityPlayer.Run(2);
             Assert.Equal("EnteredStop", detector.ActiveStateName);
+        }
+
+        /// <summary>
+        /// What the truck's collider awareness (all layers) sees: an object at a position with a
+        /// trigger box and the components given.
+        /// </summary>
+        private static GameObject SeenTrigger(IVehiclePerceptionController perception, Vector3 position, Action<GameObject> build = null)
+        {
+            var seen = new GameObject("Seen");
+            seen.transform.position = position;
+            seen.AddComponent<BoxCollider>().isTrigger = true;
+            build?.Invoke(seen);
+            ((Component)perception).GetComponentInChildren<Perception.Awareness.ColliderAwareness>().OnTriggerEnter(seen.GetComponent<Collider>());
+            return seen;
+        }
+
+        private static void StopTrigger(GameObject trigger)
+        {
+            trigger.AddComponent<MultiTag>().Tags.Add(Tags.StopTrigger);
+            trigger.AddComponent<RigidBodyObservable>();
+        }
+
+        [Fact]
+        public void AnObjectSeenOnlyByItsTriggerStandsAtItsDistanceOutsideTheBlindSpot()
+        {
+            var (detector, perception, traffic) = PerceptionScene("SightTruck");
+
+            SeenTrigger(perception, new Vector3(17f, 0f, 0f));
+            UnityPlayer.Run(2);
+
+            Assert.False(perception.IsEntityInBlindSpot);
+        }
+
+        [Fact]
+        public void LeavingOneStopTriggerKeepsAnotherInSightCounted()
+        {
+            var (detector, perception, traffic) = PerceptionScene("SightTruck");
+            GameObject first = SeenTrigger(perception, new Vector3(0f, 0f, 5f), StopTrigger);
+            GameObject second = SeenTrigger(perception, new Vector3(0f, 0f, 10f), StopTrigger);
+            var player = new GameObject("Player") { tag = "Player" }.AddComponent<BoxCollider>();
+            int entered = 0, left = 0;
+            perception.OnStopTriggerEnterFromRightAngle += () => entered++;
+            perception.OnStopTriggerExit += () => left++;
+            UnityPlayer.Run(2);
+
+            first.SendMessage("OnTriggerExit", player);
+            second.SendMessage("OnTriggerEnter", player);
+
+            Assert.Equal(1, left);
+            Assert.Equal(1, entered);
+        }
+
+        [Fact]
+        public void ATruckWhoseOnlySensorIsItsStopTriggerSensorCountsTheStopTriggers()
+        {
+            var (detector, perception, traffic) = PerceptionScene("StopTriggerTruck");
+            GameObject trigger = SeenTrigger(perception, new Vector3(0f, 0f, 5f), StopTrigger);
+            int entered = 0;
+            perception.OnStopTriggerEnterFromRightAngle += () => entered++;
+            UnityPlayer.Run(2);
+
+            trigger.SendMessage("OnTriggerEnter", new GameObject("Player") { tag = "Player" }.AddComponent<BoxCollider>());
+
+            Assert.True(perception.IsPerceptionEnabled);
+            Assert.Equal(1, entered);
         }
 
         #endregion

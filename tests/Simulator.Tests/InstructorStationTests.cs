@@ -46,11 +46,13 @@ namespace Simulator.Tests
         private FoscamConfigDB foscamDB;
         private bool cloneView = true;
         private Action<GameObject> spawned;
+        private readonly List<string> exceptions = new List<string>();
 
         public InstructorStationTests()
         {
             UnityPlayer.Reset();
             Application.dataPath = DataPath();
+            Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message); };
         }
 
         /// <summary>
@@ -60,7 +62,7 @@ namespace Simulator.Tests
         /// service, spawn points and spawn, cameras, environment, vehicles, telemetry, input) record
         /// what they are asked.
         /// </summary>
-        private void StartPIScreen(GameObject screen = null, Action<DiContainer> bind = null)
+        private void StartPIScreen(GameObject screen = null, Action<DiContainer> bind = null, bool minimap = true)
         {
             string screenId = "InGamePIScreen";
             if (screen != null)
@@ -107,7 +109,7 @@ namespace Simulator.Tests
             container.Bind<IAWSPIPOCameraService>().FromInstance(Fake<IAWSPIPOCameraService>.With(
                 ("get_CloneView", a => cloneView),
                 ("set_CloneView", a => { cloneView = (bool)a[0]; return null; }),
-                ("ActivateFreeCamera", a => { cameraCalls.Add("Free " + a[0]); return null; }),
+                ("ActivateFreeCamera", a => { cameraCalls.Add("Free " + a[0] + (a[1] == null ? "" : " " + ((GameObject)a[1]).name)); return null; }),
                 ("ChangeToLocalDrivingCamera", a => { cameraCalls.Add("Driving " + a[0]); return null; }),
                 ("NextRemoteExternalCamera", a => { cameraCalls.Add("Student " + a[0]); return null; })));
             container.Bind<IEnvironmentService>().FromInstance(Fake<IEnvironmentService>.With(
@@ -117,10 +119,13 @@ namespace Simulator.Tests
             container.Bind<IVehicleDatabaseService>().FromInstance(Fake<IVehicleDatabaseService>.With());
             container.Bind<TellaDor.Services.Replay.ReplayFileManager>().AsSingle();
             container.Bind<ServiceHelper>().AsSingle();
-            // The minimap installer of the scene, installed as its context would.
-            var minimapInstaller = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("MinimapInstaller")).GetComponent<MinimapInstaller>();
-            container.Inject(minimapInstaller);
-            minimapInstaller.InstallBindings();
+            if (minimap)
+            {
+                // The minimap installer of the scene, installed as its context would.
+                var minimapInstaller = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("MinimapInstaller")).GetComponent<MinimapInstaller>();
+                container.Inject(minimapInstaller);
+                minimapInstaller.InstallBindings();
+            }
             container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
             container.Bind<IPOFactory>().To<POFactory>().AsSingle();
             container.Bind(typeof(IGlobalCameraService), typeof(IGlobalService)).To<GlobalCameraService>().AsSingle();
@@ -234,24 +239,35 @@ namespace Simulator.Tests
             return truck;
         }
 
-        [Fact]
-        public void TheInstructorScreenBuildsTheTraineeVehiclesEventsPanelOnceThatVehicleArrives()
+        /// <summary>
+        /// A charge level panel (its five buttons and their actions) under the parent given.
+        /// </summary>
+        private static HDES_PI_ChargeLevel ChargeLevelPanel(GameObject parent)
         {
-            exerciseParameters["WEIGHT_CHARGE"] = "0";
-            var eventsPanel = new GameObject("EventsPanel", typeof(RectTransform));
+            var panel = new GameObject("ChargeLevel", typeof(RectTransform));
+            panel.transform.SetParent(parent.transform, false);
             var buttons = new Toggle[5];
             int[] actions = { RewiredActions.Cargo_Weight0, RewiredActions.Cargo_Weight25, RewiredActions.Cargo_Weight50, RewiredActions.Cargo_Weight75, RewiredActions.Cargo_Weight100 };
             for (int i = 0; i < 5; i++)
             {
                 int action = actions[i];
-                buttons[i] = Button<HDES_PI_Value>(eventsPanel, "Charge" + i, d => d.actionId = action);
+                buttons[i] = Button<HDES_PI_Value>(panel, "Charge" + i, d => d.actionId = action);
             }
-            HDES_PI_ChargeLevel level = eventsPanel.AddComponent<HDES_PI_ChargeLevel>();
+            HDES_PI_ChargeLevel level = panel.AddComponent<HDES_PI_ChargeLevel>();
             level.Charge00Button = buttons[0];
             level.Charge25Button = buttons[1];
             level.Charge50Button = buttons[2];
             level.Charge75Button = buttons[3];
             level.Charge100Button = buttons[4];
+            return level;
+        }
+
+        [Fact]
+        public void TheInstructorScreenBuildsTheTraineeVehiclesEventsPanelOnceThatVehicleArrives()
+        {
+            exerciseParameters["WEIGHT_CHARGE"] = "0";
+            var eventsPanel = new GameObject("EventsPanel", typeof(RectTransform));
+            ChargeLevelPanel(eventsPanel);
             VehicleDatabase.UserVehicleHelper truck = Truck(eventsPanel: eventsPanel);
             Action remoteVehicleArrives = null;
             TellaDor.Vehicles.IRemoteVehicleHelper remoteVehicle = null;
@@ -288,6 +304,7 @@ namespace Simulator.Tests
             StartPIScreen();
             Transform group = GameObject.Find("InGamePIScreen/Socrates/TelemetryCam/Telemetry/Group").transform;
             Assert.Equal("Sample", group.GetChild(0).name);
+            Assert.Empty(exceptions);
 
             container.Resolve<IEventHUB>().Publish(vehicles);
 
@@ -368,6 +385,13 @@ namespace Simulator.Tests
             Assert.Null(video.Url);
             Assert.False(video.videoView.activeSelf);
             Assert.Equal("<Locution_0860>", Live<Text>("Socrates/TelemetryCam/CamStreaming/Info").text);
+
+            // Back in the simulation the stream plays without the message, and the panel listens once.
+            orchestrator.OnGoToSimulation();
+
+            Assert.False(video.transform.parent.Find("Info").gameObject.activeSelf);
+            var listeners = (Delegate)typeof(GlobalOrchestratorFromList).GetField("OnGoToSimulationEvent", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(orchestrator);
+            Assert.Single(listeners.GetInvocationList(), listener => listener.Target is HCOM_PI_CamStreaming);
         }
 
         [Fact]
@@ -419,6 +443,88 @@ namespace Simulator.Tests
 
             Assert.Equal("Student PI_CAMERA", cameraCalls[2]);
             Assert.False(Live<Toggle>("Cameras/StudentPO").isOn);
+        }
+
+        [Fact]
+        public void TheFreeCameraFollowsTheTraineeVehicleThatArrivedAfterThePIScreenWasShown()
+        {
+            bool ready = false;
+            ServiceReady vehiclesReady = null;
+            var trainee = new GameObject("Trainee");
+            StartPIScreen(bind: c => c.Bind<VehicleDynamics.IVehicleService>().FromInstance(Fake<VehicleDynamics.IVehicleService>.With(
+                ("get_IsServiceReady", a => ready),
+                ("add_OnServiceReady", a => { vehiclesReady += (ServiceReady)a[0]; return null; }),
+                ("remove_OnServiceReady", a => { vehiclesReady -= (ServiceReady)a[0]; return null; }),
+                ("get_RemoteMotorVehicle", a => ready ? Fake<TellaDor.Vehicles.IRemoteVehicleHelper>.With(("get_Transform", b => trainee.transform)) : null))));
+
+            ready = true;
+            vehiclesReady(null);
+            Click(Live<Toggle>("Cameras/FreePI"));
+
+            Assert.Equal(new[] { "Free BOTH Trainee" }, cameraCalls);
+        }
+
+        [Fact]
+        public void WithoutAMinimapItsToggleOnTheCamerasPanelDoesNothing()
+        {
+            GameObject screen = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("InGamePIScreen"));
+            UnityEngine.Object.DestroyImmediate(screen.transform.Find("Minimap").gameObject);
+            StartPIScreen(screen, minimap: false);
+
+            ((Component)gui.CurrentScreen).transform.Find("Cameras/Minimap").GetComponent<Toggle>().isOn = true;
+
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void TheExercisesChargeLevelIsLitWhateverTheMachinesCulture()
+        {
+            exerciseParameters["WEIGHT_CHARGE"] = "0.25";
+            System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("es-ES");
+            try
+            {
+                StartPIScreen();
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
+
+            Assert.True(Highlighted("ChargeLevel/Charge25"));
+        }
+
+        [Fact]
+        public void AChargeLevelClickedAfterItsCategoryIsClosedAndOpenedAgainIsTheOnlyOneLit()
+        {
+            exerciseParameters["WEIGHT_CHARGE"] = "0.75";
+            var screen = new GameObject("PIScreen", typeof(RectTransform), typeof(HSCR_InGamePIScreen));
+            HDES_PI_ChargeLevel level = ChargeLevelPanel(screen);
+            Button category = Child<Button>(screen, "Cargo");
+            level.categoryComponent = new AbstractHComponentDescriptor.InstructorCategoryComponent { CategoryButton = category, CategoryOptions = new[] { level.gameObject } };
+            StartPIScreen(screen);
+            Button cargo = GameObject.Find("PIScreen/Cargo").GetComponent<Button>();
+            HDES_PI_ChargeLevel live = ((Component)gui.CurrentScreen).GetComponentInChildren<HDES_PI_ChargeLevel>(true);
+
+            cargo.onClick.Invoke();
+            cargo.onClick.Invoke();
+            cargo.onClick.Invoke();
+            Click(live.Charge100Button);
+
+            Assert.Same(live.Charge100Button.spriteState.pressedSprite, ((Image)live.Charge100Button.targetGraphic).sprite);
+            Assert.NotSame(live.Charge75Button.spriteState.pressedSprite, ((Image)live.Charge75Button.targetGraphic).sprite);
+        }
+
+        [Fact]
+        public void ThePanelsStopListeningForNetworkErrorsOnceThePIScreenIsLeft()
+        {
+            StartPIScreen();
+            Assert.NotNull(onNetError);
+
+            gui.ChangeScreen("LoadingSimulatorScreen");
+            UnityPlayer.Frame();
+
+            Assert.Null(onNetError);
         }
 
         #region Instructor command proxies
@@ -604,6 +710,22 @@ namespace Simulator.Tests
             UnityPlayer.Frame();
             Assert.Same(((Component)gui.CurrentScreen).transform.Find("Minimap/Map"), minimap.MMUIRoot);
             Assert.Equal(2, minimap.MMUIRoot.childCount);
+        }
+
+        [Fact]
+        public void ItemsOnTheLeftAndOnTheRightEdgeOfTheMapAreBothOffIt()
+        {
+            LogicMinimap minimap = StartMinimap();
+
+            minimap.CreateNewItem(new bl_MMItemInfo { Position = new Vector3(20, 5, 200), Size = 20, Color = Color.white });
+            minimap.CreateNewItem(new bl_MMItemInfo { Position = new Vector3(180, 5, 200), Size = 20, Color = Color.white });
+            UnityPlayer.Frame();
+
+            RectTransform left = (RectTransform)minimap.MMUIRoot.GetChild(0);
+            RectTransform right = (RectTransform)minimap.MMUIRoot.GetChild(1);
+            Assert.Equal(-100f, left.anchoredPosition.x, 3);
+            Assert.Equal(100f, right.anchoredPosition.x, 3);
+            Assert.Equal(right.sizeDelta, left.sizeDelta);
         }
 
         [Fact]

@@ -160,6 +160,37 @@ namespace Simulator.Tests
             Assert.False(container.Resolve<ReplayFileManager>().IsOpen);
         }
 
+        [Fact]
+        public void APlayingReplayReportsItsProgress()
+        {
+            Record(40, MoveAlongLine);
+            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration);
+            var progress = new List<float>();
+            replayService.OnReplayProgress += progress.Add;
+
+            replayService.StartReplay(0f);
+            UnityPlayer.Run(5);
+
+            Assert.Equal(5, progress.Count);
+            Assert.Equal((float)replayService.CurrentReplayIndex / replayService.LastReplayIndex, progress[4]);
+        }
+
+        [Fact]
+        public void TheReplaySceneEndsWhileItsReplayPlays()
+        {
+            Record(40, MoveAlongLine);
+            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration);
+            replayService.StartReplay(0f);
+            UnityPlayer.Frame();
+            var exceptions = new List<string>();
+            Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+
+            replayService.FinalizeInScene();
+            UnityPlayer.Run(3);
+
+            Assert.Empty(exceptions);
+        }
+
         /// <summary>
         /// Nothing is recorded while the car stands still, and a jump of more than ten units is
         /// shown as a jump, not blended across.
@@ -297,8 +328,8 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The resolver adds the recorders where they find what they record: a cyclist's turning
-        /// and its particles are recorded and replayed, a car gets neither recorder.
+        /// The resolver adds the recorders where they find what they record: a cyclist's turning,
+        /// particles and dust are recorded and replayed, a car gets none of these recorders.
         /// </summary>
         [Fact]
         public void RecordersAreAddedWhereTheyFindWhatTheyRecord()
@@ -313,6 +344,7 @@ namespace Simulator.Tests
                     Assert.Null(car.GetComponent<ReplayParticleSystemRecorder>());
                     Assert.NotNull(cyclist.GetComponent<ReplayCyclistAnimationRecorder>());
                     Assert.NotNull(cyclist.GetComponent<ReplayParticleSystemRecorder>());
+                    Assert.NotNull(cyclist.GetComponent<ReplayTrafficVehicleParticlesRecorder>());
                 }
                 animator.SetFloat(ReplayCyclistAnimationRecorder.TurningCoefId, index * 0.1f);
                 if (index == 20)

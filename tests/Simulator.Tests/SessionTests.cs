@@ -42,7 +42,7 @@ namespace Simulator.Tests
         /// An FSM of the given definition on a new object whose actions the container injects
         /// (FsmInjector, as on the product's FSM prefabs), started.
         /// </summary>
-        private static PlayMakerFSM Fsm(DiContainer container, string definitionXml)
+        internal static PlayMakerFSM Fsm(DiContainer container, string definitionXml)
         {
             var owner = new GameObject("Fsm");
             owner.AddComponent<PlayMakerFSM>().LoadDefinition(definitionXml);
@@ -237,6 +237,26 @@ namespace Simulator.Tests
             Assert.Equal("Menu", editor.ActiveStateName);
             practice = (FreePracticeScreenData)editor.FsmVariables.GetFsmObject("LoginResponse").Value;
             Assert.Equal("FREE_TRUCK", ((ExerciseTemplate)practice.ExerciseConfiguration.ExerciseTemplate).Id);
+        }
+
+        [Fact]
+        public void ACancelledExerciseContinuesUnderItsOwnNameAndLetsGoOfTheInteropResults()
+        {
+            DiContainer container = ComposeServices();
+            container.Bind<IInteropService>().To<FakeInteropService>().AsSingle();
+            var interop = container.Resolve<IInteropService>();
+            interop.GlobalInitialization();
+            var log = new List<string>();
+            Application.logMessageReceived += (message, stack, type) => log.Add(message);
+
+            PlayMakerFSM cancel = Fsm(container,
+                "<fsm name='Cancel' start='Driving'><state name='Driving'><action type='TellaDor.PlayMaker.Actions.CancelExerciseAction'>"
+                + "<field name='EventContinue' event='Cancelled'/></action><transition event='Cancelled' to='Menu'/></state><state name='Menu'/></fsm>");
+            UnityPlayer.Frame();
+
+            Assert.Equal("Menu", cancel.ActiveStateName);
+            Assert.Null(typeof(FakeInteropService).GetField("OnInteropResult", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(interop));
+            Assert.Contains(log, line => line.Contains(typeof(TellaDor.PlayMaker.Actions.CancelExerciseAction).ToString()));
         }
 
         [Fact]
