@@ -28,6 +28,8 @@
 //
 // A material, "<name>.mat":  <Material shader="Particles/Additive"/>  (its shader by name, no properties)
 // A render texture, "<name>.renderTexture":  <RenderTexture width="512" height="256"/>
+//
+// A texture, "<name>.tex":  <Texture2D width="21" height="21"/>  (blank art: every pixel clear)
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -79,6 +81,14 @@ namespace UnityEngine
             XmlElement def = ReadRoot(file, "RenderTexture");
             return new RenderTexture(int.Parse(def.GetAttribute("width"), CultureInfo.InvariantCulture),
                 int.Parse(def.GetAttribute("height"), CultureInfo.InvariantCulture), 24, default, default) { name = name };
+        }
+
+        internal static Texture2D LoadTexture(string file, string name)
+        {
+            XmlElement def = ReadRoot(file, "Texture2D");
+            int width = int.Parse(def.GetAttribute("width"), CultureInfo.InvariantCulture);
+            int height = int.Parse(def.GetAttribute("height"), CultureInfo.InvariantCulture);
+            return new Texture2D(width, height, TextureFormat.ARGB32, false) { name = name };
         }
 
         internal static ScriptableObject LoadScriptableObject(string file, string name)

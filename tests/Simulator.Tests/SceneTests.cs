@@ -41,14 +41,7 @@ namespace Simulator.Tests
 
         private readonly List<string> log = new List<string>();
         private readonly ExerciseConfiguration exercise = new ExerciseConfiguration { Id = "E-1" };
-        private IExerciseConfiguration exerciseInContext;
         private DiContainer container;
-        private Action sceneObjects;
-
-        public SceneTests()
-        {
-            exerciseInContext = exercise;
-        }
 
         /// <summary>
         /// A scene service that writes down its initialisation (with the exercise it got), its end
@@ -79,21 +72,9 @@ namespace Simulator.Tests
             return service;
         }
 
-        private IGlobalService GlobalService()
-        {
-            ServiceReady ready = null;
-            IGlobalService service = null;
-            service = Fake<IGlobalService>.With(
-                ("get_ServiceName", a => "Global"),
-                ("add_OnServiceReady", a => { ready += (ServiceReady)a[0]; return null; }),
-                ("remove_OnServiceReady", a => { ready -= (ServiceReady)a[0]; return null; }),
-                ("GlobalInitialization", a => { log.Add("global"); ready(service); return null; }));
-            return service;
-        }
-
         /// <summary>
-        /// Loads the simulation scene with the orchestrator installer and OrchestratorHelper, the
-        /// product's scene order given, the scene services given, and runs frames.
+        /// Loads a scene with the orchestrator installer, the product's scene order given, the scene
+        /// services given and the context's exercise, and starts its orchestrator.
         /// </summary>
         private void LoadScene(Mode mode, List<Type> order, params ISceneService[] services)
         {
@@ -113,36 +94,20 @@ namespace Simulator.Tests
                     c.Bind<IErrorHandler>().FromInstance(Fake<IErrorHandler>.With(
                         ("RaiseError", a => { log.Add("error " + a[0] + "_" + a[1]); return null; })));
                     c.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With(
-                        ("SubscribeSceneGUI", a => { log.Add("scene GUI"); return null; }),
-                        ("HideAllScreens", a => { log.Add("screens hidden"); return null; })));
+                        ("SubscribeSceneGUI", a => { log.Add("scene GUI"); return null; })));
                     c.Bind<IContextService>().FromInstance(Fake<IContextService>.With(
-                        ("get_CurrentExerciseConfiguration", a => exerciseInContext)));
-                    c.Bind<ProductFsmFactory>().AsSingle();
-                    c.Bind<GlobalOrchestratorFromList>().AsSingle();
-                    c.Bind<List<Type>>().WithId("globalInitializationOrder").FromInstance(new List<Type> { typeof(IGlobalService) });
-                    c.Bind<IGlobalService>().FromInstance(GlobalService());
+                        ("get_CurrentExerciseConfiguration", a => exercise)));
                     foreach (ISceneService service in services)
                         c.Bind<ISceneService>().FromInstance(service);
                 };
                 context.Installers = new MonoInstaller[] { start, contextObject.AddComponent<OrchestratorInstaller>() };
-                new GameObject("Orchestrator").AddComponent<OrchestratorHelper>();
                 new GameObject("Subscriber").AddComponent<SceneSubscriber>().log = log;
-                sceneObjects?.Invoke();
             });
             SceneManager.LoadScene("SimulationScene");
-            UnityPlayer.Run(20);
+            UnityPlayer.Frame();
             container = UnityEngine.Object.FindObjectOfType<SceneContext>().Container;
-        }
-
-        [Fact]
-        public void TheSceneServicesInitialiseInTheProductsOrderWithTheContextsExerciseAndTheLoadCompletes()
-        {
-            LoadScene(Mode.Simulation, new List<Type> { typeof(ISpawnPointService), typeof(ISceneGUIService), typeof(IFrameRateService) },
-                Service<IFrameRateService>("frame rate"), Service<ISpawnPointService>("spawn points"));
-
-            Assert.Equal(new[] { "global", "spawn points(E-1)", "scene GUI", "frame rate(E-1)", "initialize Subscriber", "screens hidden" }, log);
-            Assert.True(container.Resolve<IOrchestrator>().OrchestratorReady);
-            Assert.True(container.Resolve<ISceneGUIService>().IsServiceReady);
+            container.Resolve<IOrchestrator>().Init();
+            UnityPlayer.Run(20);
         }
 
         [Fact]
@@ -151,7 +116,7 @@ namespace Simulator.Tests
             LoadScene(Mode.Simulation, new List<Type> { typeof(ISpawnPointService), typeof(IFrameRateService), typeof(ISceneGUIService) },
                 Service<IFrameRateService>("frame rate", fails: true), Service<ISpawnPointService>("spawn points"));
 
-            Assert.Equal(new[] { "global", "spawn points(E-1)", "frame rate(E-1)", "error 43_4" }, log);
+            Assert.Equal(new[] { "spawn points(E-1)", "frame rate(E-1)", "error 43_4" }, log);
         }
 
         [Fact]
@@ -160,16 +125,7 @@ namespace Simulator.Tests
             LoadScene(Mode.Simulation, new List<Type> { typeof(ISpawnPointService), typeof(IFrameRateService) },
                 Service<ISpawnPointService>("spawn points"));
 
-            Assert.Equal(new[] { "global", "spawn points(E-1)", "error 43_4" }, log);
-        }
-
-        [Fact]
-        public void WithoutAnExerciseInTheContextTheSimulationPluginFailsAndNoServiceStarts()
-        {
-            exerciseInContext = null;
-            LoadScene(Mode.Simulation, new List<Type> { typeof(ISpawnPointService) }, Service<ISpawnPointService>("spawn points"));
-
-            Assert.Equal(new[] { "global", "error 43_2" }, log);
+            Assert.Equal(new[] { "spawn points(E-1)", "error 43_4" }, log);
         }
 
         /// <summary>
@@ -182,7 +138,7 @@ namespace Simulator.Tests
         {
             LoadScene(Mode.Simulation, new List<Type> { typeof(ISpawnPointService), typeof(IFrameRateService) },
                 Service<IFrameRateService>("frame rate"), Service<ISpawnPointService>("spawn points"));
-            Assert.Equal(new[] { "global", "spawn points(E-1)", "frame rate(E-1)", "initialize Subscriber", "screens hidden" }, log);
+            Assert.Equal(new[] { "spawn points(E-1)", "frame rate(E-1)", "initialize Subscriber" }, log);
             log.Clear();
             IOrchestrator orchestrator = container.Resolve<IOrchestrator>();
             var late = new GameObject("Late").AddComponent<SceneSubscriber>();
@@ -196,6 +152,35 @@ namespace Simulator.Tests
                 "end spawn points", "end frame rate", "finalize Subscriber", "finalize Late",
                 "finalize frame rate", "finalize spawn points", "finished" }, log);
             Assert.False(orchestrator.OrchestratorReady);
+        }
+
+        /// <summary>
+        /// The login FSM's own actions put the login's free practice into the context; after the
+        /// boot, OrchestratorHelper's run of the global services completes (all ready already) and
+        /// the scene's orchestrator takes that exercise and starts the product's scene order.
+        /// </summary>
+        [Fact]
+        public void AfterTheBootAndTheLoginTheSimulationScenesOrchestratorStartsTheProductsSceneServices()
+        {
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.Login(boot);
+            DiContainer scene = BootedSimulation.Load(boot);
+
+            Assert.Equal("FREE_TRUCK", ((ExerciseTemplate)scene.Resolve<IContextService>().CurrentExerciseConfiguration.ExerciseTemplate).Id);
+            Assert.Equal(Mode.Simulation, scene.Resolve<ISimulatorModes>().Mode);
+            var order = new[] { typeof(IDataBusService), typeof(ISpawnService), typeof(VehicleFactory.IVehicleConfigurationParserService), typeof(VehicleFactory.IVehicleFactoryService),
+                typeof(VehicleDynamics.IVehicleService), typeof(ISpawnPointService), typeof(VehicleFactory.ITrafficVehicleFactoryService), typeof(ITrafficService) };
+            Assert.Equal(order.Select(t => t.Name), order.Where(t => ((IService)scene.Resolve(t)).IsServiceReady).Select(t => t.Name));
+            Assert.NotNull(scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle);
+            Assert.True(BootedSimulation.Loaded);
+        }
+
+        [Fact]
+        public void WithoutALoginTheSimulationScenesExercisePluginFails()
+        {
+            DiContainer scene = BootedSimulation.Load(BootedSimulation.Boot());
+
+            Assert.Contains("[43.2]", BootTests.ShownPopup(scene).message.text);
         }
 
         /// <summary>
@@ -239,29 +224,20 @@ namespace Simulator.Tests
         [Fact]
         public void TheSimulationBeginsWhenTheSceneHasLoadedAndEndsWhenTheSceneGoes()
         {
-            sceneObjects = () => new GameObject("Panel").AddComponent<SimulationWatcher>().log = log;
-            LoadScene(Mode.Simulation, new List<Type> { typeof(ISpawnPointService) }, Service<ISpawnPointService>("spawn points"));
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.Login(boot);
+            var orchestrator = boot.Resolve<GlobalOrchestratorFromList>();
+            orchestrator.OnGoToSimulationEvent += () => log.Add("go to simulation");
+            orchestrator.OnBackFromSimulationEvent += () => log.Add("back from simulation");
+            BootedSimulation.Load(boot);
 
-            Assert.Equal(new[] { "global", "spawn points(E-1)", "initialize Subscriber", "screens hidden", "go to simulation" }, log);
+            Assert.Equal(new[] { "go to simulation" }, log);
 
             SceneManager.RegisterScene("Menu", () => { });
             SceneManager.LoadScene("Menu");
             UnityPlayer.Run(2);
 
             Assert.Equal("back from simulation", log.Last());
-        }
-
-        /// <summary>Follows the simulation's start and end, as the instructor's panels do.</summary>
-        public class SimulationWatcher : MonoBehaviour
-        {
-            public List<string> log;
-
-            [Inject]
-            private void Inject(GlobalOrchestratorFromList orchestrator)
-            {
-                orchestrator.OnGoToSimulationEvent += () => log.Add("go to simulation");
-                orchestrator.OnBackFromSimulationEvent += () => log.Add("back from simulation");
-            }
         }
 
         /// <summary>A scene object in the flow, like the scene's network and debug objects.</summary>

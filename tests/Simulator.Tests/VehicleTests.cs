@@ -84,7 +84,7 @@ namespace Simulator.Tests
 
             Assert.Equal("UserVehicle0", prototype.key);
             Assert.Null(database.GetById(prototype.id));
-            Assert.Equal(3, database.UserVehicles.Count);
+            Assert.Equal(9, database.UserVehicles.Count);
             Assert.Equal("UserVehicle0", database.GetMenuKeyFromId(prototype.id));
         }
 
@@ -96,10 +96,10 @@ namespace Simulator.Tests
             VariableDefinition isBus = data.variables.GetById(VariableId.IsBus);
 
             Assert.True(data.userVehicles.Duplicate(0));
-            Assert.False(data.userVehicles.Duplicate(5));
+            Assert.False(data.userVehicles.Duplicate(10));
 
             UserVehicle copy = data.userVehicles[1];
-            Assert.Equal(new[] { 1, 2, 3, 5 }, data.userVehicles.GetIds());
+            Assert.Equal(new[] { 1, 2, 3, 19, 23, 17, 22, 21, 20, 5 }, data.userVehicles.GetIds());
             Assert.Equal("Truck with trailer0", copy.name);
             Assert.Equal(MenuKey.Truck_with_Trailer, copy.key);
             Assert.Equal(new[] { AllVehiclesId.Cargo_Trailer }, copy.trailersId);
@@ -148,13 +148,11 @@ namespace Simulator.Tests
 
         /// <summary>
         /// What the rest of the program hands the vehicle's scene services: the session's exercise
-        /// parameters, the bundle service (begun behind its check) and the spawn service, the network
-        /// (not connected), and the scene's spawn point service.
+        /// parameters, the bundle service (begun behind its check), the network (not connected).
         /// </summary>
         private class SceneBindings : MonoInstaller
         {
             public Dictionary<string, string> exerciseParameters;
-            public SpawnPointService spawnPointService;
             public List<(NetMessageType, BaseNetMessage)> sentToServer = new List<(NetMessageType, BaseNetMessage)>();
 
             public override void InstallBindings()
@@ -164,27 +162,27 @@ namespace Simulator.Tests
                 Container.Bind<IContextService>().FromInstance(Fake<IContextService>.With(("get_CurrentExerciseParameteres", a => exerciseParameters)));
                 BundleCheck.Bind(Container);
                 Container.Bind<ISimulatorModes>().To<SimulatorModes>().AsSingle();
-                Container.Bind<ISpawnService>().To<SpawnService>().AsSingle();
                 Container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
                 Container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
                     ("ClientSendMessageToServer", a => { sentToServer.Add(((NetMessageType)a[0], (BaseNetMessage)a[1])); return null; })));
-                Container.Bind<ICoroutineService>().FromInstance(Fake<ICoroutineService>.With());
-                Container.Bind<ISpawnPointService>().FromInstance(spawnPointService);
             }
         }
 
         /// <summary>
         /// A scene context with the vehicle installers and the scene's bindings for an exercise with
-        /// the given vehicle type and spawn point.
+        /// the given vehicle type and spawn point, below the project context's input service (the
+        /// cabin's, without maps, unless the caller installed one).
         /// </summary>
         private static SceneBindings lastBindings;
 
-        private static DiContainer InstallVehicle(string vehicleType, string spawnPoint)
+        internal static DiContainer InstallVehicle(string vehicleType, string spawnPoint, bool inputInstalled = false)
         {
-            UnityPlayer.Reset();
+            if (!inputInstalled)
+            {
+                VehicleSystemsTests.InstallInput();
+            }
             // No product's scene order: the services' instance counts start empty, whatever a test before left.
             SMKMonoInstaller.Configuration = null;
-            Application.dataPath = DataPath();
             var contextObject = new GameObject("SceneContext");
             contextObject.SetActive(false);
             var context = contextObject.AddComponent<SceneContext>();
@@ -194,7 +192,6 @@ namespace Simulator.Tests
                 { ExerciseParamKeys.PARAM_VEHICLE_TYPE, vehicleType },
                 { ExerciseParamKeys.PARAM_SPAWN_POINT, spawnPoint }
             };
-            bindings.spawnPointService = new GameObject("SpawnPoints").AddComponent<SpawnPointService>();
             lastBindings = bindings;
             var databaseInstaller = contextObject.AddComponent<VehicleDatabaseInstaller>();
             databaseInstaller.settings = new VehicleDatabaseInstaller.Settings
@@ -206,7 +203,7 @@ namespace Simulator.Tests
             {
                 userVehicleManagerPrefab = Resources.Load<GameObject>("UserVehicleManager")
             };
-            context.Installers = new MonoInstaller[] { bindings, databaseInstaller, vehicleInstaller };
+            context.Installers = new MonoInstaller[] { bindings, databaseInstaller, vehicleInstaller, contextObject.AddComponent<SpawnInstaller>() };
             contextObject.SetActive(true);
             BundleCheck.BeginBehind(context.Container);
             return context.Container;
@@ -216,7 +213,7 @@ namespace Simulator.Tests
         /// A zone of spawn points with the given index over a ground collider; its point stands 5 m
         /// above the ground, facing east.
         /// </summary>
-        private static SpawnPointDescriptor AddSpawnZone(int index, Vector3 position)
+        internal static SpawnPointDescriptor AddSpawnZone(int index, Vector3 position)
         {
             var ground = new GameObject("Ground").AddComponent<BoxCollider>();
             ground.transform.position = position + Vector3.down;
@@ -236,7 +233,7 @@ namespace Simulator.Tests
         /// factory (frames run until its pieces are loaded), the vehicle service and the spawn
         /// points; frames run until the vehicle is ready.
         /// </summary>
-        private static IVehicleService StartScene(DiContainer container)
+        internal static IVehicleService StartScene(DiContainer container)
         {
             container.Resolve<IVehicleDatabaseService>().GlobalInitialization();
             container.Resolve<IVehicleConfigurationParserService>().InitializeInScene(null);
@@ -314,7 +311,9 @@ namespace Simulator.Tests
 
             List<ISceneService> sceneServices = container.Resolve<List<ISceneService>>();
 
-            Assert.Equal(3, sceneServices.Count);
+            // The vehicle's three and the spawn installer's two.
+            Assert.Equal(5, sceneServices.Count);
+            Assert.Contains(container.Resolve<ISpawnPointService>(), sceneServices);
             Assert.Contains(container.Resolve<IVehicleService>(), sceneServices);
             Assert.Contains(container.Resolve<IVehicleConfigurationParserService>(), sceneServices);
             Assert.Contains(container.Resolve<IVehicleFactoryService>(), sceneServices);
