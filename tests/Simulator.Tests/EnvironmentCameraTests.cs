@@ -162,8 +162,8 @@ namespace Simulator.Tests
         #region The simulation scene's cameras and mirrors (J18)
 
         /// <summary>
-        /// The trainee's simulation scene: in the product's order the cameras start once the truck
-        /// is ready, then the environment, the mirrors and their frame rate. The truck's mirror
+        /// The trainee's simulation after the boot: in the product's order the cameras start once
+        /// the truck is ready, then the environment, the mirrors and their frame rate. The truck's mirror
         /// pivots hang from it in their order, each camera rendering into the truck's texture of its
         /// name with the configuration's field of view; the frame-rate service renders a mirror while
         /// the main camera sees its glass; a side's switch reaches that side's glass only.
@@ -171,9 +171,10 @@ namespace Simulator.Tests
         [Fact]
         public void TheScenesMirrorsRenderIntoTheTrucksTexturesWhileTheMainCameraSeesThem()
         {
-            SimulationScene scene = SimulationScene.Load();
-            DiContainer container = scene.container;
-            Assert.True(scene.loaded);
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.Login(boot);
+            DiContainer container = BootedSimulation.Load(boot);
+            Assert.True(BootedSimulation.Loaded);
             var truck = (TellaDor.Vehicles.BaseUserVehicle)container.Resolve<IVehicleService>().MainVehicle;
             var rearview = (RearviewService)container.Resolve<IRearviewService>();
             VehicleRearviewsDescriptor glass = truck.GetComponentInVehicle<VehicleRearviewsDescriptor>();

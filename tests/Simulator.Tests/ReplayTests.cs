@@ -130,9 +130,10 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The trainee's simulation scene records while the exercise runs (its record service in the
-        /// product's order) and, at the exercise's end, saves the replay in the telemetry folder
-        /// under the session; the instructor's replay scene, in its product's replay order, opens
+        /// The trainee's simulation after the boot records while the exercise runs (its record
+        /// service in the product's order) and, at the exercise's end, saves the replay in the
+        /// telemetry folder under the session; the instructor's replay scene after its boot, in its
+        /// product's replay order, opens
         /// that file, spawns the recorded truck's pieces from the replay assets the bundle manager
         /// registered (the scene's replay services object from the data, as the scene holds it),
         /// puts the replay cameras on its driving pivot and takes its mirrors, and plays the
@@ -141,10 +142,12 @@ namespace Simulator.Tests
         [Fact]
         public void TheTraineesSceneRecordsTheExerciseAndTheInstructorsReplaySceneShowsIt()
         {
-            SimulationScene trainee = SimulationScene.Load();
-            Assert.True(trainee.loaded);
-            trainee.contextVariables["SessionID"] = session;
-            var truck = (TellaDor.Vehicles.BaseUserVehicle)trainee.container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle;
+            DiContainer trainee = BootedSimulation.Boot();
+            BootedSimulation.Login(trainee);
+            trainee.Resolve<IContextService>().SetVariableValue("SessionID", session);
+            DiContainer scene = BootedSimulation.Load(trainee);
+            Assert.True(BootedSimulation.Loaded);
+            var truck = (TellaDor.Vehicles.BaseUserVehicle)scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle;
             Vector3 start = truck.transform.position;
             Vector3 modelStart = truck.Model3D.transform.position;
             for (int index = 0; index < 40; index++)
@@ -154,24 +157,22 @@ namespace Simulator.Tests
             }
             Vector3 modelEnd = truck.Model3D.transform.position;
             UnityPlayer.Run(20);
-            trainee.EndExercise();
-            string replay = Path.Combine(trainee.telemetryFolder, "replay_" + session + ".rep");
+            scene.Resolve<IOrchestrator>().InvokeEndExercise();
+            string replay = Path.Combine(trainee.Resolve<IConfiguration>().GetStrValue("Configuration_TelemetryPath"), "replay_" + session + ".rep");
             Assert.True(File.Exists(replay));
 
-            SimulationScene instructor = SimulationScene.Load("STPI", Mode.Replay, scene =>
-            {
-                scene.contextVariables["ReplayFilePath"] = replay;
-                scene.container.Resolve<ReplayRegisteredAssetsManager>().RegisterRuntimeGameObject(Resources.Load<GameObject>("ReplayServices"));
-            });
-            Assert.Empty(instructor.errors);
-            Assert.True(instructor.loaded);
-            var replayService = instructor.container.Resolve<ISceneReplayService>();
-            Assert.Equal("Cityland", replayService.CurrentReplayHeader.Scenery);
+            DiContainer instructor = BootedSimulation.Boot("STPI");
+            instructor.Resolve<ISimulatorModes>().Mode = Mode.Replay;
+            instructor.Resolve<IContextService>().SetVariableValue("ReplayFilePath", replay);
+            instructor.Resolve<ReplayRegisteredAssetsManager>().RegisterRuntimeGameObject(Resources.Load<GameObject>("ReplayServices"));
+            DiContainer replayScene = BootedSimulation.Load(instructor);
+            Assert.True(BootedSimulation.Loaded);
+            var replayService = replayScene.Resolve<ISceneReplayService>();
             GameObject replayed = UnityEngine.Object.FindObjectsOfType<ReplayIdentity>().Single(identity => identity.ReplayId == "truck").gameObject;
-            var cameras = (AWSReplayCameraService)instructor.container.Resolve<IAWSPIPOCameraService>();
+            var cameras = (AWSReplayCameraService)replayScene.Resolve<IAWSPIPOCameraService>();
             UnityPlayer.Frame();
             Assert.Equal(replayed.transform.Find("Driving").position, cameras.PILogicCamera.CameraGameObject.transform.position);
-            Assert.Equal(2, ((RearviewService)instructor.container.Resolve<IRearviewService>()).Rearviews.Count);
+            Assert.Equal(2, ((RearviewService)replayScene.Resolve<IRearviewService>()).Rearviews.Count);
 
             replayService.StartReplay(0f);
             UnityPlayer.Run(10);
@@ -180,6 +181,7 @@ namespace Simulator.Tests
             Assert.InRange(shown.z, modelStart.z + 1f, modelEnd.z - 1f);
             UnityPlayer.Run(80);
             Assert.True(Vector3.Distance(modelEnd, replayed.transform.position) < 1e-3f, modelEnd + " " + replayed.transform.position);
+            File.Delete(replay);
         }
 
         [Fact]

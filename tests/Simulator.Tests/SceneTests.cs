@@ -312,7 +312,7 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The trainee's simulation scene: the vehicle audio service, in the product's order after
+        /// The trainee's simulation after the boot: the vehicle audio service, in the product's order after
         /// the environment and the ground, puts the bundles' audio pieces in the truck's sounds;
         /// once the scene has loaded, the scene's audio managers listen (the blinkers' sound
         /// follows the bus's indicator on the truck) until the scene ends, which stops their sounds.
@@ -320,17 +320,20 @@ namespace Simulator.Tests
         [Fact]
         public void OnceTheSceneHasLoadedItsAudioManagersSoundUntilTheSceneEnds()
         {
-            SimulationScene scene = SimulationScene.Load();
-            Assert.True(scene.loaded);
-            var truck = (TellaDor.Vehicles.BaseUserVehicle)scene.container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle;
-            Assert.True(scene.container.Resolve<IVehicleAudioService>().IsServiceReady);
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.Login(boot);
+            DiContainer scene = BootedSimulation.Load(boot);
+            Assert.True(BootedSimulation.Loaded);
+            var truck = (TellaDor.Vehicles.BaseUserVehicle)scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle;
+            Assert.True(scene.Resolve<IVehicleAudioService>().IsServiceReady);
             Assert.NotNull(truck.GetComponentInChildren<MotorAudio>(true));
             Assert.NotNull(truck.GetComponentInChildren<CabinAudio>(true));
 
-            scene.container.Resolve<IDataBusService>().Write(DataBusKey.LeftBlinkerLights, true);
+            scene.Resolve<IDataBusService>().Write(DataBusKey.LeftBlinkerLights, true);
             Assert.Equal(new[] { "Indicadores_On" }, Playing(truck.Model3D));
 
-            scene.EndExercise();
+            scene.Resolve<IOrchestrator>().InvokeEndExercise();
+            scene.Resolve<IOrchestrator>().InvokeFinalizeInScene(() => { });
             Assert.Empty(Playing(truck.Model3D));
         }
 

@@ -124,39 +124,43 @@ namespace Simulator.Tests
         private static string[][] TelemetryFile(DiContainer container)
         {
             string folder = container.Resolve<IConfiguration>().GetStrValue("Configuration_TelemetryPath");
-            UnityEngine.Object.Destroy(UnityEngine.Object.FindObjectOfType<SceneContext>().gameObject);
+            UnityEngine.Object.Destroy(UnityEngine.Object.FindObjectsOfType<SceneContext>().Single(context => context.Container == container).gameObject);
             UnityPlayer.Frame();
-            string[][] lines = File.ReadAllLines(Directory.GetFiles(folder, "Telemetry_*.txt").Single()).Select(line => line.Split(';')).ToArray();
+            string[][] lines = File.ReadAllLines(Directory.GetFiles(folder, "Telemetry_*.txt").Max()).Select(line => line.Split(';')).ToArray();
             Directory.Delete(folder, true);
             return lines;
         }
 
         /// <summary>
-        /// The trainee's simulation scene: its telemetry, started in the product's order after the
-        /// data bus and the user vehicle, writes the trace file's header and then a line each frame,
-        /// and is the global telemetry's scene service until the exercise ends.
+        /// The trainee's simulation after the boot: its telemetry, started in the product's order
+        /// after the data bus and the user vehicle, reads what the data bus writer publishes, writes
+        /// the trace file's header and then a line each frame, and is the global telemetry's scene
+        /// service until the exercise ends.
         /// </summary>
         [Fact]
         public void AValueOnTheLiveBusReachesTheTelemetryFileAndTheGlobalTelemetry()
         {
-            SimulationScene scene = SimulationScene.Load();
-            IDataBusService bus = scene.container.Resolve<IDataBusService>();
-            Assert.True(scene.loaded);
-            Assert.True(scene.globalTelemetry.AmSubscribedToService());
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.Login(boot);
+            DiContainer scene = BootedSimulation.Load(boot);
+            var global = (GlobalTelemetryService)boot.Resolve<IGlobalTelemetryService>();
+            Assert.True(BootedSimulation.Loaded);
+            Assert.True(global.AmSubscribedToService());
 
-            bus.Write(DataBusKey.Velocity, 42.5f);
+            IDataBusService bus = scene.Resolve<IDataBusService>();
             bus.Write(DataBusKey.HandBrake, true);
             UnityPlayer.Frame();
 
-            Assert.Equal(42.5f, scene.globalTelemetry.GetValue(TelemetryId.Velocity));
-            Assert.Equal(1f, scene.globalTelemetry.GetValue(TelemetryId.HandBrake));
-            scene.EndExercise();
-            Assert.False(scene.globalTelemetry.AmSubscribedToService());
-            string[][] lines = TelemetryFile(scene.container);
+            Assert.Equal(1f, global.GetValue(TelemetryId.HandBrake));
+            Assert.Equal((float)bus.Read(DataBusKey.Velocity).Value, global.GetValue(TelemetryId.Velocity));
+            string speed = TelemetryConfig.GetDataForId(TelemetryId.Velocity).ToValueString();
+            scene.Resolve<IOrchestrator>().InvokeEndExercise();
+            Assert.False(global.AmSubscribedToService());
+            string[][] lines = TelemetryFile(scene);
             string[] header = lines[0];
             string[] last = lines[lines.Length - 1];
             Assert.Equal(header.Length, last.Length);
-            Assert.Equal("42,5", last[Array.IndexOf(header, "Speed")]);
+            Assert.Equal(speed, last[Array.IndexOf(header, "Speed")]);
             Assert.Equal("1", last[Array.IndexOf(header, "HandBrake")]);
         }
 

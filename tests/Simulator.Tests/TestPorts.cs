@@ -22,12 +22,6 @@ namespace Simulator.Tests
         /// <summary>The port a host serves (and its clients connect to).</summary>
         public static int Network => Get("Network");
 
-        /// <summary>
-        /// The port a simulation scene's host serves alone, apart from the other machine's, which
-        /// stays up between the network tests.
-        /// </summary>
-        public static int SceneNetwork => Get("SceneNetwork");
-
         private static int Discovery => Get("Discovery");
 
         private static int Get(string name)
@@ -37,7 +31,7 @@ namespace Simulator.Tests
             {
                 return port;
             }
-            port = name.EndsWith("Network") ? FreeTcpPort() : FreeUdpPort();
+            port = name == "Network" ? FreeTcpPort() : FreeUdpPort();
             AppContext.SetData(key, port);
             return port;
         }
