@@ -171,10 +171,7 @@ namespace Simulator.Tests
         [Fact]
         public void TheScenesMirrorsRenderIntoTheTrucksTexturesWhileTheMainCameraSeesThem()
         {
-            DiContainer boot = BootedSimulation.Boot();
-            BootedSimulation.Login(boot);
-            DiContainer container = BootedSimulation.Load(boot);
-            Assert.True(BootedSimulation.Loaded);
+            DiContainer container = BootedSimulation.Start();
             var truck = (TellaDor.Vehicles.BaseUserVehicle)container.Resolve<IVehicleService>().MainVehicle;
             var rearview = (RearviewService)container.Resolve<IRearviewService>();
             VehicleRearviewsDescriptor glass = truck.GetComponentInVehicle<VehicleRearviewsDescriptor>();

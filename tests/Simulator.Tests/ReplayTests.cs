@@ -142,11 +142,8 @@ namespace Simulator.Tests
         [Fact]
         public void TheTraineesSceneRecordsTheExerciseAndTheInstructorsReplaySceneShowsIt()
         {
-            DiContainer trainee = BootedSimulation.Boot();
-            BootedSimulation.Login(trainee);
-            trainee.Resolve<IContextService>().SetVariableValue("SessionID", session);
-            DiContainer scene = BootedSimulation.Load(trainee);
-            Assert.True(BootedSimulation.Loaded);
+            DiContainer scene = BootedSimulation.Start();
+            scene.Resolve<IContextService>().SetVariableValue("SessionID", session);
             var truck = (TellaDor.Vehicles.BaseUserVehicle)scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle;
             Vector3 start = truck.transform.position;
             Vector3 modelStart = truck.Model3D.transform.position;
@@ -158,7 +155,7 @@ namespace Simulator.Tests
             Vector3 modelEnd = truck.Model3D.transform.position;
             UnityPlayer.Run(20);
             scene.Resolve<IOrchestrator>().InvokeEndExercise();
-            string replay = Path.Combine(trainee.Resolve<IConfiguration>().GetStrValue("Configuration_TelemetryPath"), "replay_" + session + ".rep");
+            string replay = Path.Combine(scene.Resolve<IConfiguration>().GetStrValue("Configuration_TelemetryPath"), "replay_" + session + ".rep");
             Assert.True(File.Exists(replay));
 
             DiContainer instructor = BootedSimulation.Boot("STPI");

@@ -320,10 +320,7 @@ namespace Simulator.Tests
         [Fact]
         public void OnceTheSceneHasLoadedItsAudioManagersSoundUntilTheSceneEnds()
         {
-            DiContainer boot = BootedSimulation.Boot();
-            BootedSimulation.Login(boot);
-            DiContainer scene = BootedSimulation.Load(boot);
-            Assert.True(BootedSimulation.Loaded);
+            DiContainer scene = BootedSimulation.Start();
             var truck = (TellaDor.Vehicles.BaseUserVehicle)scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle;
             Assert.True(scene.Resolve<IVehicleAudioService>().IsServiceReady);
             Assert.NotNull(truck.GetComponentInChildren<MotorAudio>(true));

@@ -140,11 +140,8 @@ namespace Simulator.Tests
         [Fact]
         public void AValueOnTheLiveBusReachesTheTelemetryFileAndTheGlobalTelemetry()
         {
-            DiContainer boot = BootedSimulation.Boot();
-            BootedSimulation.Login(boot);
-            DiContainer scene = BootedSimulation.Load(boot);
-            var global = (GlobalTelemetryService)boot.Resolve<IGlobalTelemetryService>();
-            Assert.True(BootedSimulation.Loaded);
+            DiContainer scene = BootedSimulation.Start();
+            var global = (GlobalTelemetryService)scene.Resolve<IGlobalTelemetryService>();
             Assert.True(global.AmSubscribedToService());
 
             IDataBusService bus = scene.Resolve<IDataBusService>();
