@@ -173,6 +173,56 @@ namespace Simulator.Tests
                 UnityPlayer.Frame();
             }
 
+            /// <summary>
+            /// Stops what the station ran (its network among it).
+            /// </summary>
+            public static void Shutdown()
+            {
+                UnityPlayer.Reset();
+            }
+
+            /// <summary>
+            /// The instructor station as its product boots it (the licence refusal ends its flow).
+            /// </summary>
+            public static void BootInstructor()
+            {
+                BootTests.Boot("STPI", TestPorts.OtherUdp);
+                Station = ProjectContext.Instance.Container;
+                Received = null;
+            }
+
+            /// <summary>
+            /// Asks the host for its exercise through the net exercise configuration plugin, as the
+            /// instructor's scene does; the template of the exercise received is written down.
+            /// </summary>
+            public static void RequestExercise()
+            {
+                var plugin = new NetExerciseConfigurationPlugin();
+                Station.Inject(plugin);
+                plugin.OnPluginInitialized += p => Received = plugin.ExerciseConfiguration.ExerciseTemplate.Id;
+                plugin.Initialize(null);
+            }
+
+            /// <summary>
+            /// Instructor side: the load panel's 75 % button (its descriptor and handler, as the PI
+            /// screen gives them) clicked.
+            /// </summary>
+            public static void ClickLoad75()
+            {
+                var button = new GameObject("Charge75", typeof(RectTransform));
+                var descriptor = button.AddComponent<TellaDor.HUD.HDES_PI_Value>();
+                descriptor.actionId = RewiredActions.Cargo_Weight75;
+                var handler = button.AddComponent<TellaDor.HUD.HCOM_PI_Value>();
+                Station.InjectGameObject(button);
+                handler.InitializeComponent(null, descriptor);
+                handler.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
+            }
+
+            public static void SendEnvironmentError()
+            {
+                Station.Resolve<INetworkMessageService>().ClientSendErrorMessage(NetError.ENVIRONMENT);
+            }
+
             public static bool IsConnected()
             {
                 return Station.Resolve<INetworkService>().IsConnected();
@@ -210,15 +260,20 @@ namespace Simulator.Tests
                 station = tests.GetType(typeof(NetStation).FullName);
             }
 
+            /// <summary>
+            /// The other machine; this one stops what it ran, so no station of an earlier test (a
+            /// booted trainee hosts) holds the port that the other machine's host takes.
+            /// </summary>
             public static OtherMachine Get()
             {
+                UnityPlayer.Reset();
                 return instance ?? (instance = new OtherMachine());
             }
 
             protected override Assembly Load(AssemblyName name)
             {
                 string path = Path.Combine(AppContext.BaseDirectory, name.Name + ".dll");
-                bool ours = name.Name == "Stubs" || name.Name == "Simulator";
+                bool ours = name.Name == "Stubs" || name.Name == "Simulator" || name.Name == "Runner";
                 return ours ? LoadFromAssemblyPath(path) : null;
             }
 
@@ -430,6 +485,75 @@ namespace Simulator.Tests
 
             RunUntil(host, () => (string)host.Field(nameof(NetStation.Received)) == "PI closed");
             Assert.Null(NetStation.Received);
+        }
+
+        #endregion
+
+        #region Stations booted by their products
+
+        /// <summary>
+        /// The trainee (ST, the network host) on this machine and the instructor station (STPI,
+        /// its client) on the other, each started by its product's boot, connected; the trainee
+        /// logged in through the login's action (its exercise put into the context).
+        /// </summary>
+        private static OtherMachine BootTraineeAndInstructor(out DiContainer trainee)
+        {
+            OtherMachine instructor = OtherMachine.Get();
+            instructor.Run(nameof(NetStation.Shutdown));
+            trainee = BootTests.Boot();
+            PlayMakerFSM login = SessionTests.Fsm(trainee,
+                "<fsm name='Login' start='Login'><variables><object name='LoginResponse'/></variables>"
+                + "<state name='Login'><action type='TellaDor.PlayMaker.Actions.EditorLoginAction'>"
+                + "<field name='SuccessEvent' event='LoggedIn'/><field name='LoginResponse' var='LoginResponse'/></action>"
+                + "<transition event='LoggedIn' to='LoggedIn'/></state><state name='LoggedIn'/></fsm>");
+            UnityPlayer.Frame();
+            trainee.Resolve<IContextService>().CurrentExerciseConfiguration =
+                ((FreePracticeScreenData)login.FsmVariables.GetFsmObject("LoginResponse").Value).ExerciseConfiguration;
+            NetStation.Station = trainee;
+
+            instructor.Run(nameof(NetStation.BootInstructor));
+            RunUntil(instructor, () => (bool)instructor.Run(nameof(NetStation.IsConnected)));
+            return instructor;
+        }
+
+        /// <summary>
+        /// The instructor gets the exercise the trainee logged in with, and an error it sends is
+        /// relayed by the host to the trainee's own client.
+        /// </summary>
+        [Fact]
+        public void TheInstructorStationGetsTheTraineesExerciseAndItsErrorIsRelayedToTheTrainee()
+        {
+            OtherMachine instructor = BootTraineeAndInstructor(out DiContainer trainee);
+            NetStation.ListenForErrors();
+
+            instructor.Run(nameof(NetStation.RequestExercise));
+            RunUntil(instructor, () => instructor.Field(nameof(NetStation.Received)) != null);
+            Assert.Equal("FREE_TRUCK", instructor.Field(nameof(NetStation.Received)));
+
+            instructor.Run(nameof(NetStation.SendEnvironmentError));
+            RunUntil(instructor, () => NetStation.Received != "");
+            Assert.Equal("ENVIRONMENT;", NetStation.Received);
+        }
+
+        /// <summary>
+        /// A click on the instructor's 75 % load button crosses the network as PI_EVENT and the
+        /// trainee's relayed source presses that action on its input service for one update.
+        /// </summary>
+        [Fact]
+        public void AnInstructorsPanelClickPressesItsActionOnTheTraineeForOneUpdate()
+        {
+            OtherMachine instructor = BootTraineeAndInstructor(out DiContainer trainee);
+            var input = trainee.Resolve<IInputService>();
+            int presses = 0;
+            input.SubscribeButtonPressed(e => presses++, RewiredActions.Cargo_Weight75);
+
+            instructor.Run(nameof(NetStation.ClickLoad75));
+            RunUntil(instructor, () => presses > 0);
+            Assert.True(input.GetButtonDown(RewiredActions.Cargo_Weight75));
+
+            UnityPlayer.Frame();
+            Assert.False(input.GetButton(RewiredActions.Cargo_Weight75));
+            Assert.Equal(1, presses);
         }
 
         #endregion
