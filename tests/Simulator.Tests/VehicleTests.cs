@@ -99,7 +99,7 @@ namespace Simulator.Tests
             Assert.False(data.userVehicles.Duplicate(10));
 
             UserVehicle copy = data.userVehicles[1];
-            Assert.Equal(new[] { 1, 0, 3, 19, 23, 17, 22, 21, 20, 5 }, data.userVehicles.GetIds());
+            Assert.Equal(new[] { 1, 2, 3, 19, 23, 17, 22, 21, 20, 5 }, data.userVehicles.GetIds());
             Assert.Equal("Truck with trailer0", copy.name);
             Assert.Equal(MenuKey.Truck_with_Trailer, copy.key);
             Assert.Equal(new[] { AllVehiclesId.Cargo_Trailer }, copy.trailersId);
