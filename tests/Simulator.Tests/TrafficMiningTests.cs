@@ -56,6 +56,7 @@ namespace Simulator.Tests
             public SpawnPointService spawnPointService;
             public Transform camera;
             public readonly HashSet<int> buttonsDown = new HashSet<int>();
+            public readonly Dictionary<int, float> axes = new Dictionary<int, float>();
             public readonly Dictionary<int, Action<InputEventData>> buttonPressedHandlers = new Dictionary<int, Action<InputEventData>>();
             public readonly List<(NetMessageType, BaseNetMessage)> sentToServer = new List<(NetMessageType, BaseNetMessage)>();
             public readonly List<NetError> errorsSent = new List<NetError>();
@@ -85,6 +86,7 @@ namespace Simulator.Tests
                 Container.Bind<IEnvironmentComponents>().FromInstance(Fake<IEnvironmentComponents>.With());
                 Container.Bind<IAWSCameraService>().FromInstance(Fake<IAWSCameraService>.With(("get_MainCamera", a => camera)));
                 Container.Bind<IInputService>().FromInstance(Fake<IInputService>.With(("GetButtonDown", a => buttonsDown.Contains((int)a[0])),
+                    ("GetAxis", a => axes.TryGetValue((int)a[0], out float value) ? value : 0f),
                     ("SubscribeButtonPressed", a => { buttonPressedHandlers[(int)a[1]] = (Action<InputEventData>)a[0]; return null; })));
                 Container.BindFactory<EncapsulateColliderUtility, TrafficService.ColliderFactory>()
                     .FromMethod(c => new GameObject("TrafficCollider").AddComponent<EncapsulateColliderUtility>());
@@ -647,13 +649,9 @@ namespace Simulator.Tests
         public void DiggingLowersTheDeformableTerrainAndTheBucketsLoadGrows()
         {
             DeformableMeshZone zone = null;
-            SandManipulator digger = null;
-            VehicleDynamics.Excavator excavator = null;
-            Scene scene = Install(sceneryObjects: () =>
+            Scene scene = Install(vehicleType: MenuKey.KomatsuPC3000, sceneryObjects: () =>
             {
                 zone = Object.Instantiate(Resources.Load<GameObject>("Mining/SandZone")).GetComponent<DeformableMeshZone>();
-                excavator = new GameObject("Excavator").AddComponent<VehicleDynamics.Excavator>();
-                digger = Object.Instantiate(Resources.Load<GameObject>("Mining/Bucket"), excavator.transform).GetComponentInChildren<SandManipulator>();
             });
             Start(scene);
             // The tiles are built flat and rise to the loaded heights over the terrain's first
@@ -663,11 +661,13 @@ namespace Simulator.Tests
             Vector3 top = tile.HighResMesh.vertices[10 * 21 + 10];
             float foot = zone.VertexArray[10, 2];
             Assert.Equal(3f, top.y, 3);
+            var digger = scene.vehicleService.MainVehicle.GetComponentInVehicle<SandManipulator>();
             digger.transform.parent.position = tile.transform.TransformPoint(top) + 0.5f * Vector3.down;
             var bucket = digger.GetComponentInParent<SandContainer>();
 
-            // The bucket lever curls the bucket in: it digs.
-            excavator.SetBucketInput(1f);
+            // The excavator's bucket lever curls the bucket in: it digs.
+            scene.bindings.axes[RewiredActions.Machinery_Bucket] = 1f;
+            UnityPlayer.Frame();
             digger.SendMessage("OnTriggerEnter", tile.GetComponent<Collider>());
             for (int frame = 0; frame < 30; frame++)
             {
@@ -681,9 +681,11 @@ namespace Simulator.Tests
             Assert.Equal(TCargoType.Sand, bucket.CargoType);
             Assert.Equal(foot, zone.VertexArray[10, 2]);
 
-            excavator.SetBucketInput(0f);
+            scene.bindings.axes[RewiredActions.Machinery_Bucket] = 0f;
+            UnityPlayer.Frame();
             Assert.Equal(TContainerState.HOLD, digger.GetContainerState());
-            excavator.SetBucketInput(-1f);
+            scene.bindings.axes[RewiredActions.Machinery_Bucket] = -1f;
+            UnityPlayer.Frame();
             Assert.Equal(TContainerState.THROW, digger.GetContainerState());
         }
 
