@@ -63,9 +63,8 @@ namespace Simulator.Tests
                     ("SubscribeButtonPressed", a => { buttons[(int)a[1]] = (Action<InputEventData>)a[0]; return null; })));
                 Container.Bind<IOrchestrator>().FromInstance(Fake<IOrchestrator>.With(
                     ("SubscribeInitializeInScene", a => { sceneFlow.Add((IInitializeInScene)a[0]); return null; })));
-                Container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
                 BundleCheck.Bind(Container);
-                Container.Bind<ISpawnService>().To<SpawnService>().AsSingle();
+                Container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
                 Container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
                     ("ClientSendMessageToServer", a => { sentToServer.Add(((NetMessageType)a[0], (BaseNetMessage)a[1])); return null; }),
                     ("RegisterClientMessageHandler", a =>
@@ -120,6 +119,7 @@ namespace Simulator.Tests
             // No product's scene order: the services' instance counts start empty, whatever a test before left.
             SMKMonoInstaller.Configuration = null;
             Application.dataPath = DataPath();
+            new GameObject("Tunnel").AddComponent<Perception.TunnelTrigger>();
             var contextObject = new GameObject("SceneContext");
             contextObject.SetActive(false);
             var context = contextObject.AddComponent<SceneContext>();
@@ -134,7 +134,7 @@ namespace Simulator.Tests
                 environmentInstaller.settings.hasDeformableSurface = true;
                 environmentInstaller.settings._deformableSurface = Resources.Load<GameObject>("Environment/DeformableSurface");
             }
-            context.Installers = new MonoInstaller[] { bindings, cameraInstaller, environmentInstaller };
+            context.Installers = new MonoInstaller[] { bindings, cameraInstaller, environmentInstaller, contextObject.AddComponent<SpawnInstaller>() };
             contextObject.SetActive(true);
             context.Container.Resolve<IGlobalCameraService>().GlobalInitialization();
             return context.Container;
@@ -202,17 +202,18 @@ namespace Simulator.Tests
             Assert.Equal(TIntensity.LOW, environment.EnvironmentConfig.CurrentIntensity);
             Assert.Equal(0.3f, Shader.GetGlobalFloat("_SnowIntensity"));
 
-            // Under a ceiling the main camera sees no snow and none can be chosen; out of it the
-            // snow comes back as it was.
-            var perception = ((LogicCamera)container.Resolve<IAWSPIPOCameraService>().PILogicCamera).PerceptionController;
-            perception.OnTunnel();
+            // Under a ceiling (the main camera enters the scenery's tunnel) it sees no snow and
+            // none can be chosen; out of it the snow comes back as it was.
+            bindings.sceneFlow.ForEach(o => o.InitializeInScene());
+            Collider mainCamera = container.Resolve<IAWSCameraService>().MainCamera.GetComponent<LogicCamera>().CameraCollider;
+            Object.FindObjectOfType<Perception.TunnelTrigger>().SendMessage("OnTriggerEnter", mainCamera);
             Assert.Equal(TWeather.CLOUDY, environment.EnvironmentConfig.CurrentWeather);
             Assert.Equal(0f, Shader.GetGlobalFloat("_SnowIntensity"));
             environment.SetModifier(TWeather.SNOW);
             Assert.Equal(2, refused);
             Assert.Equal(TWeather.CLOUDY, environment.EnvironmentConfig.CurrentWeather);
 
-            perception.OnTunnel();
+            Object.FindObjectOfType<Perception.TunnelTrigger>().SendMessage("OnTriggerEnter", mainCamera);
             Assert.Equal(TWeather.SNOW, environment.EnvironmentConfig.CurrentWeather);
             Assert.Equal(TIntensity.LOW, environment.EnvironmentConfig.CurrentIntensity);
             Assert.Equal(0.3f, Shader.GetGlobalFloat("_SnowIntensity"));

@@ -121,7 +121,10 @@ namespace Simulator.Tests
             container.Bind<ServiceHelper>().AsSingle();
             if (minimap)
             {
-                container.Bind<IMiniMapService>().To<MiniMapService>().FromComponentInNewPrefabResource("Minimap").AsSingle();
+                // The minimap installer of the scene, installed as its context would.
+                var minimapInstaller = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("MinimapInstaller")).GetComponent<MinimapInstaller>();
+                container.Inject(minimapInstaller);
+                minimapInstaller.InstallBindings();
             }
             container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
             container.Bind<IPOFactory>().To<POFactory>().AsSingle();
