@@ -543,14 +543,24 @@ namespace Simulator.Tests
             Assert.True(engine.IsStalled());
         }
 
+        /// <summary>
+        /// The simulation after the boot with the catalogue's rigid truck (the cabin's controls are
+        /// the start's): the user vehicle's scene objects come from the scene's installers.
+        /// </summary>
+        private static DiContainer SimulatedRigidTruck(out BaseUserVehicle truck)
+        {
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.Login(boot, MenuKey.Rigid_Truck);
+            DiContainer scene = BootedSimulation.Load(boot);
+            Assert.True(BootedSimulation.Loaded);
+            truck = (BaseUserVehicle)scene.Resolve<IVehicleService>().MainVehicle;
+            return scene;
+        }
+
         [Fact]
         public void TheWipersRunAtTheSpeedOfTheFastestWiperSwitchOfTheCabin()
         {
-            InstallInput(("Wiper1", RewiredActions.Vehicle_WiperSlow), ("Wiper3", RewiredActions.Vehicle_WiperFast));
-            BaseUserVehicle truck = CatalogueVehicle(MenuKey.Rigid_Truck, out DiContainer scene);
-            var wipers = new GameObject("Wipers").AddComponent<VehicleWiperManager>();
-            scene.Inject(wipers);
-            wipers.Initialize();
+            var wipers = (VehicleWiperManager)SimulatedRigidTruck(out BaseUserVehicle truck).Resolve<IVehicleWiperManager>();
             Animator animator = truck.GetComponentInVehicle<Animator>();
 
             BabelInput.SetButtonValue(BabelSignal.Wiper1, 1f);
@@ -572,26 +582,23 @@ namespace Simulator.Tests
         }
 
         [Fact]
-        public void TheSideLightsFollowTheirCabinSwitchAndABlinkerBlinksWhileItsSwitchIsOn()
+        public void TheLightSwitchStepsTheSideLightsOnAndOffAndABlinkerBlinksUntilItsCabinSwitchIsPressedAgain()
         {
-            InstallInput(("PositionLights", RewiredActions.Lights_Sidelight), ("LeftBlinker", RewiredActions.Lights_Turn_Left_Signal));
-            BaseUserVehicle truck = CatalogueVehicle(MenuKey.Rigid_Truck, out DiContainer scene);
-            var lights = new GameObject("Lights").AddComponent<VehicleLightsController>();
-            scene.Inject(lights);
-            lights.Initialize();
+            var lights = (VehicleLightsController)SimulatedRigidTruck(out BaseUserVehicle truck).Resolve<IVehicleLightsController>();
             Assert.True(lights.IsReady);
             var descriptor = truck.GetComponentInVehicle<VehicleLightsDescriptor>();
             Light sideLight = descriptor.positionLights[0];
             Light blinker = descriptor.leftBlinkerLights[0];
             Material lamps = descriptor.LightsMaterial.Single();
 
-            BabelInput.SetButtonValue(BabelSignal.PositionLights, 1f);
+            // The product's input filter steps the lights: the next light is the side lights.
+            OnGUIControllerForRewired.Instance.SetAction(Action(RewiredActions.Lights_NextLight), true);
             Frames(2);
             Assert.True(lights.GetLightStatus(VehicleLightsController.LightID.SideLight));
             Assert.True(sideLight.enabled);
             Assert.Equal(1f, lamps.GetFloat("_Position"));
 
-            BabelInput.SetButtonValue(BabelSignal.PositionLights, 0f);
+            OnGUIControllerForRewired.Instance.SetAction(Action(RewiredActions.Lights_PreviousLight), true);
             BabelInput.SetButtonValue(BabelSignal.LeftBlinker, 1f);
             Frames(2);
             Assert.False(sideLight.enabled);
@@ -600,10 +607,14 @@ namespace Simulator.Tests
             Frames(40);
             Assert.False(blinker.enabled);
 
+            // The filter latches the blinker switch: a second press switches it off.
             BabelInput.SetButtonValue(BabelSignal.LeftBlinker, 0f);
+            Frames(1);
+            BabelInput.SetButtonValue(BabelSignal.LeftBlinker, 1f);
             Frames(40);
             Assert.False(lights.GetLightStatus(VehicleLightsController.LightID.LeftBlinker));
             Assert.False(blinker.enabled);
+            BabelInput.SetButtonValue(BabelSignal.LeftBlinker, 0f);
         }
 
         [Fact]
