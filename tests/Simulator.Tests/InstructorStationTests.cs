@@ -768,42 +768,22 @@ namespace Simulator.Tests
         private IDataBusService bus;
 
         /// <summary>
-        /// The lift dashboard screen of the catalogue's rigid truck: the screen spawns the dashboard
-        /// its HUD data names and gives its descriptors their handlers, which read the scene's data
-        /// bus.
+        /// The lift dashboard screen in the simulation after the boot with the catalogue's rigid
+        /// truck: the screen spawns the dashboard the truck's HUD data names and gives its
+        /// descriptors their handlers, which read the scene's data bus (fed by the scene's data bus
+        /// writer).
         /// </summary>
-        private GameObject ShowTruckDashboard()
+        private GameObject ShowTruckDashboard(out VehiclePhysics.VehicleBase truck)
         {
-            var truck = new VehicleDatabase.UserVehicleHelper();
-            truck.Init(Resources.Load<GameObject>("VehicleDatabase").GetComponent<VehicleDatabase.DataModel.DataModelManager>().userData, VehicleDatabase.UserVehicleId.Rigid_Truck);
-            var vehicleRoot = new GameObject("Truck");
-
-            container = new DiContainer();
-            container.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With());
-            container.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With());
-            container.Bind<IGlobalVRService>().FromInstance(Fake<IGlobalVRService>.With());
-            container.Bind<IInputService>().FromInstance(Fake<IInputService>.With(("get_IsServiceReady", a => true)));
-            container.Bind<IVehicleWiperManager>().FromInstance(Fake<IVehicleWiperManager>.With());
-            container.Bind<IVehicleDatabaseService>().FromInstance(Fake<IVehicleDatabaseService>.With());
-            container.Bind<VehicleDynamics.IVehicleService>().FromInstance(Fake<VehicleDynamics.IVehicleService>.With(
-                ("get_StaticInfo", a => truck),
-                ("get_MainVehicle", a => Fake<TellaDor.Vehicles.IUserVehicle>.With(("AddChild", a2 => { ((Transform)a2[0]).SetParent(vehicleRoot.transform, false); return null; })))));
-            var coroutines = new GameObject("Coroutines").AddComponent<CoroutineService>();
-            coroutines.OnServiceReady += service => { };
-            coroutines.GlobalInitialization();
-            container.Bind<ICoroutineService>().FromInstance(coroutines);
-            // No product here: the services' instance counts start from an empty order.
-            SMKMonoInstaller.Configuration = null;
-            container.Bind<ServiceHelper>().AsSingle();
-            container.Bind<IDataBusService>().To<LiveDataBusService>().FromNewComponentOnNewGameObject().AsSingle();
-            bus = container.Resolve<IDataBusService>();
-            UnityPlayer.Frame();
-            bus.InitializeInScene(null);
-            DescriptorsToComponentsInstaller.Install(container);
-
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.Login(boot, VehicleDatabase.MenuKey.Rigid_Truck);
+            DiContainer scene = BootedSimulation.Load(boot);
+            Assert.True(BootedSimulation.Loaded);
+            truck = scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.VehicleBase;
+            bus = scene.Resolve<IDataBusService>();
             var screen = new GameObject("LiftDashboard", typeof(RectTransform));
             screen.AddComponent<HSCR_LiftDashboard>();
-            container.InjectGameObject(screen);
+            scene.InjectGameObject(screen);
             screen.GetComponent<HSCR_LiftDashboard>().ShowScreen(null);
             return screen.transform.GetChild(0).gameObject;
         }
@@ -811,17 +791,17 @@ namespace Simulator.Tests
         [Fact]
         public void TheSpeedNeedleFollowsTheVehicleSpeed()
         {
-            GameObject shown = ShowTruckDashboard();
+            GameObject shown = ShowTruckDashboard(out VehiclePhysics.VehicleBase truck);
             Transform pivot = shown.transform.Find("VelocityNeedle");
             Assert.NotNull(shown.GetComponent<TPVelocityHandler>());
 
-            bus.Write(DataBusKey.Velocity, 60f);
+            truck.speed = 60f / 3.6f;
             UnityPlayer.Run(500);
 
             Assert.Equal(240f, pivot.eulerAngles.z, 1);
 
             // Reversing reads as the same speed; past the dial's end the needle stays at it.
-            bus.Write(DataBusKey.Velocity, -150f);
+            truck.speed = -150f / 3.6f;
             UnityPlayer.Run(500);
 
             Assert.Equal(120f, pivot.eulerAngles.z, 1);
@@ -830,13 +810,15 @@ namespace Simulator.Tests
         [Fact]
         public void TheHandbrakeTelltaleLightsOnItsSignalWhileTheEngineRuns()
         {
-            GameObject shown = ShowTruckDashboard();
+            GameObject shown = ShowTruckDashboard(out VehiclePhysics.VehicleBase truck);
             Image handBrake = shown.transform.Find("HandBrake").GetComponent<Image>();
 
             bus.Write(DataBusKey.HandBrake, true);
             Assert.Equal(0f, handBrake.color.a);
 
-            bus.Write(DataBusKey.EngineRunning, true);
+            // The engine starts: the writer publishes it running.
+            truck.data.Set(VehiclePhysics.Channel.Vehicle, 3, 1);
+            UnityPlayer.Run(2);
             Assert.Equal(1f, handBrake.color.a);
 
             bus.Write(DataBusKey.HandBrake, false);
