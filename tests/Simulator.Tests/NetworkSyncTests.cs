@@ -152,17 +152,6 @@ namespace Simulator.Tests
             }
 
             /// <summary>
-            /// Host whose context holds the exercise chosen on it (of the data's free truck template).
-            /// </summary>
-            public static void StartHostWithExercise()
-            {
-                StartStation("HOST", TestPorts.OtherUdp, new Dictionary<string, string> { { "SCENARIO", "Port" }, { "WEATHER", "Rain" } });
-                ExerciseTemplate template = Station.Resolve<IConfiguration>().ExerciseTemplatesDB["FREE_TRUCK"];
-                Station.Resolve<IContextService>().CurrentExerciseConfiguration =
-                    new ExerciseConfiguration(template) { Id = "E-3", Title = "Night port", Description = "Docks" };
-            }
-
-            /// <summary>
             /// Writes down each network error this station is told of.
             /// </summary>
             public static void ListenForErrors()
@@ -196,14 +185,22 @@ namespace Simulator.Tests
 
             /// <summary>
             /// Asks the host for its exercise through the net exercise configuration plugin, as the
-            /// instructor's scene does; the template of the exercise received is written down.
+            /// instructor's scene does; the exercise received is written down (its id, title, template,
+            /// whether that is this station's own template, its parameters, whether they became the context's).
             /// </summary>
             public static void RequestExercise()
             {
                 var plugin = new NetExerciseConfigurationPlugin();
                 Station.Inject(plugin);
-                plugin.OnPluginInitialized += p => Received = plugin.ExerciseConfiguration.ExerciseTemplate.Id;
+                plugin.OnPluginInitialized += p => Received = Describe(plugin.ExerciseConfiguration, plugin.ExerciseParams) + " "
+                    + (plugin.ExerciseConfiguration.ExerciseTemplate == Station.Resolve<IConfiguration>().ExerciseTemplatesDB[plugin.ExerciseConfiguration.ExerciseTemplate.Id])
+                    + " " + (plugin.ExerciseParams == Station.Resolve<IContextService>().CurrentExerciseParameteres);
                 plugin.Initialize(null);
+            }
+
+            public static string Describe(IExerciseConfiguration exercise, Dictionary<string, string> parameters)
+            {
+                return exercise.Id + "|" + exercise.Title + "|" + exercise.ExerciseTemplate.Id + "|" + string.Join(",", parameters.OrderBy(p => p.Key));
             }
 
             /// <summary>
@@ -493,21 +490,14 @@ namespace Simulator.Tests
         /// <summary>
         /// The trainee (ST, the network host) on this machine and the instructor station (STPI,
         /// its client) on the other, each started by its product's boot, connected; the trainee
-        /// logged in through the login's action (its exercise put into the context).
+        /// logged in through its boot's login FSM (its exercise put into the context).
         /// </summary>
         private static OtherMachine BootTraineeAndInstructor(out DiContainer trainee)
         {
             OtherMachine instructor = OtherMachine.Get();
             instructor.Run(nameof(NetStation.Shutdown));
-            trainee = BootTests.Boot();
-            PlayMakerFSM login = SessionTests.Fsm(trainee,
-                "<fsm name='Login' start='Login'><variables><object name='LoginResponse'/></variables>"
-                + "<state name='Login'><action type='TellaDor.PlayMaker.Actions.EditorLoginAction'>"
-                + "<field name='SuccessEvent' event='LoggedIn'/><field name='LoginResponse' var='LoginResponse'/></action>"
-                + "<transition event='LoggedIn' to='LoggedIn'/></state><state name='LoggedIn'/></fsm>");
-            UnityPlayer.Frame();
-            trainee.Resolve<IContextService>().CurrentExerciseConfiguration =
-                ((FreePracticeScreenData)login.FsmVariables.GetFsmObject("LoginResponse").Value).ExerciseConfiguration;
+            trainee = BootedSimulation.Boot(sharedPort: true);
+            BootedSimulation.Login(trainee);
             NetStation.Station = trainee;
 
             instructor.Run(nameof(NetStation.BootInstructor));
@@ -516,8 +506,9 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The instructor gets the exercise the trainee logged in with, and an error it sends is
-        /// relayed by the host to the trainee's own client.
+        /// The instructor gets the exercise the trainee logged in with (through the net exercise
+        /// configuration plugin: with the instructor's own template, its parameters becoming the
+        /// instructor's context's), and an error it sends is relayed by the host to the trainee's own client.
         /// </summary>
         [Fact]
         public void TheInstructorStationGetsTheTraineesExerciseAndItsErrorIsRelayedToTheTrainee()
@@ -527,7 +518,10 @@ namespace Simulator.Tests
 
             instructor.Run(nameof(NetStation.RequestExercise));
             RunUntil(instructor, () => instructor.Field(nameof(NetStation.Received)) != null);
-            Assert.Equal("FREE_TRUCK", instructor.Field(nameof(NetStation.Received)));
+            var context = trainee.Resolve<IContextService>();
+            Assert.Equal("FREE_TRUCK", context.CurrentExerciseConfiguration.ExerciseTemplate.Id);
+            Assert.Equal(NetStation.Describe(context.CurrentExerciseConfiguration, context.CurrentExerciseParameteres) + " True True",
+                instructor.Field(nameof(NetStation.Received)));
 
             instructor.Run(nameof(NetStation.SendEnvironmentError));
             RunUntil(instructor, () => NetStation.Received != "");
@@ -553,28 +547,6 @@ namespace Simulator.Tests
             UnityPlayer.Frame();
             Assert.False(input.GetButton(RewiredActions.Cargo_Weight75));
             Assert.Equal(1, presses);
-        }
-
-        #endregion
-
-        #region Exercise configuration
-
-        [Fact]
-        public void AClientGetsTheHostsExerciseThroughTheNetExerciseConfigurationPlugin()
-        {
-            OtherMachine host = OtherMachine.Get();
-            host.Run(nameof(NetStation.StartHostWithExercise));
-            NetStation.StartStation("CLIENT", TestPorts.Udp, new Dictionary<string, string>());
-            ExerciseTemplate localTemplate = NetStation.Station.Resolve<IConfiguration>().ExerciseTemplatesDB["FREE_TRUCK"];
-            var plugin = new NetExerciseConfigurationPlugin();
-
-            Run(host, plugin);
-
-            Assert.Equal("E-3", plugin.ExerciseConfiguration.Id);
-            Assert.Equal("Night port", plugin.ExerciseConfiguration.Title);
-            Assert.Same(localTemplate, plugin.ExerciseConfiguration.ExerciseTemplate);
-            Assert.Equal(new Dictionary<string, string> { { "SCENARIO", "Port" }, { "WEATHER", "Rain" } }, plugin.ExerciseParams);
-            Assert.Same(plugin.ExerciseParams, NetStation.Station.Resolve<IContextService>().CurrentExerciseParameteres);
         }
 
         #endregion
