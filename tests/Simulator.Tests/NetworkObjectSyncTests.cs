@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using VehicleDynamics;
 using Xunit;
-using static Simulator.Tests.GuiServiceTests;
+using Zenject;
 using static Simulator.Tests.NetworkSyncTests;
 
 namespace Simulator.Tests
@@ -82,14 +82,20 @@ namespace Simulator.Tests
             }
 
             /// <summary>
-            /// Host side: the parts made in the scene (through the station's container, as the
-            /// spawn service does) and spawned by the network service.
+            /// Host side: the parts made in the simulation scene (through its container, with the
+            /// orchestrator's, vehicle's and spawn installers, as the spawn service does) and spawned by the
+            /// network service.
             /// </summary>
             public static void SpawnParts()
             {
-                NetStation.Station.Bind<IVehicleService>().FromInstance(Fake<IVehicleService>.With());
-                NetStation.Station.InstantiatePrefab(Resources.Load<GameObject>("TruckLights"));
-                NetStation.Station.InstantiatePrefab(Resources.Load<GameObject>("Truck"));
+                DiContainer scene = NetStation.LoadScene(o =>
+                {
+                    var vehicleInstaller = o.AddComponent<VehicleInstaller>();
+                    vehicleInstaller.vehicleSettings = new VehicleInstaller.Settings { userVehicleManagerPrefab = Resources.Load<GameObject>("UserVehicleManager") };
+                    return new MonoInstaller[] { o.AddComponent<OrchestratorInstaller>(), vehicleInstaller, o.AddComponent<SpawnInstaller>() };
+                });
+                scene.InstantiatePrefab(Resources.Load<GameObject>("TruckLights"));
+                scene.InstantiatePrefab(Resources.Load<GameObject>("Truck"));
                 NetStation.Station.Resolve<INetworkService>().SpawnSceneObjects();
             }
 
