@@ -32,35 +32,32 @@ namespace Simulator.Tests
     [Collection("Unity")]
     public class InstructorStationTests
     {
+        private readonly DiContainer project;
         private DiContainer container;
         private IGUIService gui;
         private readonly List<(NetMessageType type, BaseNetMessage message)> sent = new List<(NetMessageType, BaseNetMessage)>();
         private Action<NetError> onNetError;
         private readonly List<int> spawnedAt = new List<int>();
         private readonly Dictionary<string, string> exerciseParameters = new Dictionary<string, string>();
-        private readonly Dictionary<string, string> contextVariables = new Dictionary<string, string>();
-        private readonly List<bool> keyboardMap = new List<bool>();
         private readonly List<string> cameraCalls = new List<string>();
-        private readonly Dictionary<int, Action<InputEventData>> zoomAxes = new Dictionary<int, Action<InputEventData>>();
-        private readonly GlobalTelemetryService globalTelemetry = new GlobalTelemetryService();
-        private FoscamConfigDB foscamDB;
         private bool cloneView = true;
         private Action<GameObject> spawned;
         private readonly List<string> exceptions = new List<string>();
 
         public InstructorStationTests()
         {
-            UnityPlayer.Reset();
-            Application.dataPath = DataPath();
+            project = ProjectServices.Make("STPI");
             Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message); };
         }
 
         /// <summary>
-        /// The GUI service of the instructor product showing the PI screen of the data folder (or
-        /// the screen given, registered as "PIScreen"), with the data's minimap service over a
-        /// scenery of radius 300 centred at (100, 0, 200). The scene's other parts (network message
-        /// service, spawn points and spawn, cameras, environment, vehicles, telemetry, input) record
-        /// what they are asked.
+        /// The instructor product's global services started in their order up to the network (in
+        /// the instructor mode, with the test's exercise parameters), and its GUI service showing the
+        /// PI screen of the data folder (or the screen given, registered as "PIScreen") through the
+        /// scene GUI service of a simulation scene: its orchestrator's installer and the data's
+        /// minimap installer, over a scenery of radius 300 centred at (100, 0, 200). The scene's other
+        /// parts (network message service, spawn points and spawn, cameras, environment, vehicles)
+        /// record what they are asked.
         /// </summary>
         private void StartPIScreen(GameObject screen = null, Action<DiContainer> bind = null, bool minimap = true)
         {
@@ -71,75 +68,57 @@ namespace Simulator.Tests
                 Resources.Register("GUIManagerConfig", new TextAsset("<guimanager><screens><screen id=\"PIScreen\" prefabs=\"PIScreen\"/></screens><atlases/><popups/><anims/></guimanager>"));
                 Resources.Register("PIScreen", screen);
             }
-            var scenery = new GameObject("Scenery").AddComponent<SceneryData>();
-            scenery.SceneryCentre = new Vector3(100, 0, 200);
-            scenery.SceneryRadius = 300;
+            UnityEngine.SceneManagement.SceneManager.RegisterScene("Scenery", () =>
+            {
+                var scenery = new GameObject("Scenery").AddComponent<SceneryData>();
+                scenery.SceneryCentre = new Vector3(100, 0, 200);
+                scenery.SceneryRadius = 300;
+            });
+            project.Resolve<IContextService>().ValidateParameters(exerciseParameters);
+            project.Resolve<ISimulatorModes>().Mode = Mode.Instructor;
+            ProjectServices.StartUpTo(project, typeof(INetworkService));
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Scenery", UnityEngine.SceneManagement.LoadSceneMode.Additive);
+            UnityPlayer.Frame();
 
-            ProductModelFromFile product = ProductModelFromFile.Load("STPI", null);
-            container = new DiContainer();
-            container.Bind<IConfiguration>().FromInstance(Fake<IConfiguration>.With(
-                ("get_ProductModel", a => product),
-                ("get_FoscamConfigurationDB", a => foscamDB),
-                ("GetStrValue", a => product.ProductParameters[(string)a[0]].value)));
-            container.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With(("Get", a => "<" + a[0] + ">")));
-            container.Bind<IGlobalVRService>().FromInstance(Fake<IGlobalVRService>.With());
-            container.Bind<IInputService>().FromInstance(Fake<IInputService>.With(
-                ("get_IsServiceReady", a => true),
-                ("SubscribeAxis", a => { zoomAxes[(int)a[1]] = (Action<InputEventData>)a[0]; return null; })));
-            container.Bind<IInputMapService>().FromInstance(Fake<IInputMapService>.With(("SetKeyboardMapEnabled", a => { keyboardMap.Add((bool)a[0]); return null; })));
-            container.Bind<IContextService>().FromInstance(Fake<IContextService>.With(
-                ("get_CurrentExerciseParameteres", a => exerciseParameters),
-                ("GetVariableValue", a => contextVariables[(string)a[0]])));
-            container.Bind<ISimulatorModes>().FromInstance(Fake<ISimulatorModes>.With(("get_Mode", a => Mode.Instructor)));
-            container.Bind<List<Type>>().WithId("globalInitializationOrder").FromInstance(new List<Type>());
-            container.Bind<ProductFsmFactory>().AsSingle();
-            container.Bind<IErrorHandler>().FromInstance(Fake<IErrorHandler>.With());
-            container.Bind<GlobalOrchestratorFromList>().AsSingle();
-            container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
-            BundleCheck.Bind(container);
-            container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
-                ("ClientSendMessageToServer", a => { sent.Add(((NetMessageType)a[0], (BaseNetMessage)a[1])); return null; }),
-                ("add_onNetError", a => { onNetError += (Action<NetError>)a[0]; return null; }),
-                ("remove_onNetError", a => { onNetError -= (Action<NetError>)a[0]; return null; })));
-            container.Bind<ISpawnPointService>().FromInstance(Fake<ISpawnPointService>.With(
-                ("SpawnAt", a => { spawnedAt.Add((int)a[0]); return null; })));
-            container.Bind<ISpawnService>().FromInstance(Fake<ISpawnService>.With(
-                ("Spawn", a => container.InstantiatePrefab((GameObject)a[0])),
-                ("add_OnGOSpawn", a => { spawned += (Action<GameObject>)a[0]; return null; })));
-            container.Bind<IAWSPIPOCameraService>().FromInstance(Fake<IAWSPIPOCameraService>.With(
-                ("get_CloneView", a => cloneView),
-                ("set_CloneView", a => { cloneView = (bool)a[0]; return null; }),
-                ("ActivateFreeCamera", a => { cameraCalls.Add("Free " + a[0] + (a[1] == null ? "" : " " + ((GameObject)a[1]).name)); return null; }),
-                ("ChangeToLocalDrivingCamera", a => { cameraCalls.Add("Driving " + a[0]); return null; }),
-                ("NextRemoteExternalCamera", a => { cameraCalls.Add("Student " + a[0]); return null; })));
-            container.Bind<IEnvironmentService>().FromInstance(Fake<IEnvironmentService>.With(
-                ("get_EnvironmentConfig", a => new TellaDor.Services.EnvironmentService.EnvironmentConfiguration())));
-            container.Bind<ISceneryService>().FromInstance(Fake<ISceneryService>.With(("get_SceneryData", a => scenery)));
-            container.Bind<IGlobalTelemetryService>().FromInstance(globalTelemetry);
-            container.Bind<IVehicleDatabaseService>().FromInstance(Fake<IVehicleDatabaseService>.With());
-            container.Bind<TellaDor.Services.Replay.ReplayFileManager>().AsSingle();
-            container.Bind<ServiceHelper>().AsSingle();
+            var contextObject = new GameObject("SceneContext");
+            contextObject.SetActive(false);
+            var context = contextObject.AddComponent<SceneContext>();
+            var sceneParts = contextObject.AddComponent<SceneTests.StartInstaller>();
+            sceneParts.bind = c =>
+            {
+                c.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
+                    ("ClientSendMessageToServer", a => { sent.Add(((NetMessageType)a[0], (BaseNetMessage)a[1])); return null; }),
+                    ("add_onNetError", a => { onNetError += (Action<NetError>)a[0]; return null; }),
+                    ("remove_onNetError", a => { onNetError -= (Action<NetError>)a[0]; return null; })));
+                c.Bind<ISpawnPointService>().FromInstance(Fake<ISpawnPointService>.With(
+                    ("SpawnAt", a => { spawnedAt.Add((int)a[0]); return null; })));
+                c.Bind<ISpawnService>().FromInstance(Fake<ISpawnService>.With(
+                    ("Spawn", a => container.InstantiatePrefab((GameObject)a[0])),
+                    ("add_OnGOSpawn", a => { spawned += (Action<GameObject>)a[0]; return null; })));
+                c.Bind<IAWSPIPOCameraService>().FromInstance(Fake<IAWSPIPOCameraService>.With(
+                    ("get_CloneView", a => cloneView),
+                    ("set_CloneView", a => { cloneView = (bool)a[0]; return null; }),
+                    ("ActivateFreeCamera", a => { cameraCalls.Add("Free " + a[0] + (a[1] == null ? "" : " " + ((GameObject)a[1]).name)); return null; }),
+                    ("ChangeToLocalDrivingCamera", a => { cameraCalls.Add("Driving " + a[0]); return null; }),
+                    ("NextRemoteExternalCamera", a => { cameraCalls.Add("Student " + a[0]); return null; })));
+                c.Bind<IEnvironmentService>().FromInstance(Fake<IEnvironmentService>.With(
+                    ("get_EnvironmentConfig", a => new TellaDor.Services.EnvironmentService.EnvironmentConfiguration())));
+                bind?.Invoke(c);
+                if (!c.HasBinding<VehicleDynamics.IVehicleService>())
+                {
+                    c.Bind<VehicleDynamics.IVehicleService>().FromInstance(Fake<VehicleDynamics.IVehicleService>.With());
+                }
+            };
+            var installers = new List<MonoInstaller> { sceneParts, contextObject.AddComponent<OrchestratorInstaller>() };
             if (minimap)
             {
-                // The minimap installer of the scene, installed as its context would.
-                var minimapInstaller = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("MinimapInstaller")).GetComponent<MinimapInstaller>();
-                container.Inject(minimapInstaller);
-                minimapInstaller.InstallBindings();
+                installers.Add(UnityEngine.Object.Instantiate(Resources.Load<GameObject>("MinimapInstaller")).GetComponent<MinimapInstaller>());
             }
-            container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
-            container.Bind<IPOFactory>().To<POFactory>().AsSingle();
-            container.Bind(typeof(IGlobalCameraService), typeof(IGlobalService)).To<GlobalCameraService>().AsSingle();
-            DescriptorsToComponentsInstaller.Install(container);
-            container.Bind(typeof(IGUIService), typeof(IGlobalService)).To<SimulatorGUIService>().FromPrefabResource("GUIService").AsSingle();
-            bind?.Invoke(container);
-            if (!container.HasBinding<VehicleDynamics.IVehicleService>())
-            {
-                container.Bind<VehicleDynamics.IVehicleService>().FromInstance(Fake<VehicleDynamics.IVehicleService>.With());
-            }
-
-            container.Resolve<IGlobalCameraService>().GlobalInitialization();
+            context.Installers = installers.ToArray();
+            contextObject.SetActive(true);
+            container = context.Container;
+            container.Resolve<ISceneGUIService>().InitializeInScene(null);
             gui = container.Resolve<IGUIService>();
-            gui.GlobalInitialization();
             gui.ChangeScreen(screenId);
         }
 
@@ -308,7 +287,7 @@ namespace Simulator.Tests
 
             container.Resolve<IEventHUB>().Publish(vehicles);
 
-            Assert.Same(truck.HudData, globalTelemetry.VehicleInfo);
+            Assert.Same(truck.HudData, project.Resolve<IGlobalTelemetryService>().VehicleInfo);
             Assert.Equal(1, group.childCount);
             HCOM_PI_Value gear = group.GetComponentInChildren<HCOM_PI_Value>();
             Assert.Same(gui.CurrentScreen, gear.ParentScreen);
@@ -369,22 +348,23 @@ namespace Simulator.Tests
         [Fact]
         public void TheCabCameraStreamPlaysWhileTheSimulationRunsAndStopsAfterIt()
         {
-            foscamDB = new FoscamConfigDB { Parameters = new[] { new FoscamConfigParam("SN-7", "cab", "secret", "127.0.0.1", "554") } };
-            contextVariables["Remote_Serial_Number"] = "SN-7\0\0";
+            // The data's network camera of a simulator serial, the trainee's serial padded as it arrives.
+            FoscamConfigParam camera = project.Resolve<IConfiguration>().FoscamConfigurationDB.Parameters[0];
+            project.Resolve<IContextService>().SetVariableValue(ContextParamKeys.PARAM_REMOTE_SERIAL_NUMBER, camera.key + "\0\0");
             StartPIScreen();
             var orchestrator = container.Resolve<GlobalOrchestratorFromList>();
             PlayVLC video = Live<PlayVLC>("Socrates/TelemetryCam/CamStreaming/Video");
 
             orchestrator.OnGoToSimulation();
 
-            Assert.Equal("rtsp://cab:secret@127.0.0.1:554/videoSub", video.Url);
+            Assert.Equal("rtsp://" + camera.User + ":" + camera.Password + "@127.0.0.1:" + camera.Port + "/videoSub", video.Url);
             Assert.True(video.videoView.activeSelf);
 
             orchestrator.OnBackFromSimulation();
 
             Assert.Null(video.Url);
             Assert.False(video.videoView.activeSelf);
-            Assert.Equal("<Locution_0860>", Live<Text>("Socrates/TelemetryCam/CamStreaming/Info").text);
+            Assert.Equal("Locution_0860", Live<Text>("Socrates/TelemetryCam/CamStreaming/Info").text);
 
             // Back in the simulation the stream plays without the message, and the panel listens once.
             orchestrator.OnGoToSimulation();
@@ -397,16 +377,18 @@ namespace Simulator.Tests
         [Fact]
         public void TheWebPanelOpensTheTrainingServerPageAndSwitchesWithTheTelemetryView()
         {
-            StartPIScreen();
+            // The input manager's data has no keyboard, so the map service's switches are recorded.
+            var keyboardMap = new List<bool>();
+            StartPIScreen(bind: c => c.Bind<IInputMapService>().FromInstance(Fake<IInputMapService>.With(("SetKeyboardMapEnabled", a => { keyboardMap.Add((bool)a[0]); return null; }))));
             UnityPlayer.Frame();
             Assert.Equal("http://localhost:8080/socrates", Live<Browser>("Socrates/Browser").Url);
-            Assert.Equal("<Locution_0677>", Live<Text>("Socrates/Title").text);
+            Assert.Equal("Locution_0677", Live<Text>("Socrates/Title").text);
             Assert.Equal(0f, Live<CanvasGroup>("Socrates/Browser").alpha);
 
             Live<Button>("Socrates/Switch").onClick.Invoke();
             Live<MultiImageToggle>("Socrates/Menu/Web").isOn = true;
 
-            Assert.Equal("<Locution_0676>", Live<Text>("Socrates/Title").text);
+            Assert.Equal("Locution_0676", Live<Text>("Socrates/Title").text);
             Assert.Equal(1f, Live<CanvasGroup>("Socrates/Browser").alpha);
             Assert.False(GameObject.Find("InGamePIScreen/Socrates/TelemetryCam"));
             Assert.False(GameObject.Find("InGamePIScreen/Socrates/Menu"));
@@ -580,8 +562,8 @@ namespace Simulator.Tests
             DiContainer scene = context.Container;
             UnityPlayer.Frame();
 
-            List<ITickable> ticked = scene.ResolveAll<ITickable>();
-            List<IInitializable> initialised = scene.ResolveAll<IInitializable>();
+            List<ITickable> ticked = scene.ResolveAll<ITickable>().Except(project.ResolveAll<ITickable>()).ToList();
+            List<IInitializable> initialised = scene.ResolveAll<IInitializable>().Except(project.ResolveAll<IInitializable>()).ToList();
             Assert.Equal(3, ticked.Count);
             Assert.Equal(3, initialised.Count);
             Assert.Same(scene.Resolve<TrafficInput>(), Assert.Single(ticked.OfType<TrafficInput>()));
@@ -616,31 +598,17 @@ namespace Simulator.Tests
         [Fact]
         public void TheExitEntryOfTheConfigurationMenuTellsTheSimulatorFsmAndQuitsTheApplication()
         {
-            ProductModelFromFile product = ProductModelFromFile.Load("ST", "ES");
-            var fsmOwner = new GameObject("SimulatorFSM");
-            fsmOwner.AddComponent<PlayMakerFSM>().LoadDefinition("<fsm name=\"Simulator\" start=\"Menu\"><state name=\"Menu\"><transition event=\"Exit\" to=\"End\"/></state><state name=\"End\"/></fsm>");
-            Resources.Register("SimulatorFSM", fsmOwner);
-            container = new DiContainer();
-            container.Bind<IConfiguration>().FromInstance(Fake<IConfiguration>.With(("get_ProductModel", a => product)));
-            container.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With(("Get", a => "<" + a[0] + ">")));
-            container.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With());
-            container.Bind<IContextService>().FromInstance(Fake<IContextService>.With());
-            container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
-            container.Bind<ProductFsmFactory>().AsSingle();
-            var coroutines = new GameObject("Coroutines").AddComponent<CoroutineService>();
-            coroutines.OnServiceReady += service => { };
-            coroutines.GlobalInitialization();
-            container.Bind<ICoroutineService>().FromInstance(coroutines);
+            // The trainee's boot, its simulator FSM showing the bundles' refusal.
+            DiContainer boot = BootTests.Boot();
+            PlayMakerFSM fsm = boot.Resolve<ProductFsmFactory>().CreateSimulatorFsm().GetComponent<PlayMakerFSM>();
+            Assert.Equal("Error", fsm.ActiveStateName);
             var entry = new GameObject("Exit", typeof(RectTransform));
             HWID_ConfigurationParameterHSelectionButton exit = entry.AddComponent<HWID_ConfigurationParameterHSelectionButton>();
             exit.ButtonTitle = Child<Text>(entry, "Title");
             exit.SelectionValueLabel = Child<Text>(entry, "Value");
-            container.InjectGameObject(entry);
-            PlayMakerFSM fsm = container.Resolve<ProductFsmFactory>().CreateSimulatorFsm().GetComponent<PlayMakerFSM>();
-            UnityPlayer.Frame();
-            Assert.Equal("Menu", fsm.ActiveStateName);
+            boot.InjectGameObject(entry);
             exit.ApplyData(new ConfigurationParam("EXIT", string.Empty, "Locution_Exit", string.Empty) { ButtonAction = "0" });
-            Assert.Equal("<Locution_Exit>", exit.ButtonTitle.text);
+            Assert.Equal("Locution_Exit", exit.ButtonTitle.text);
 
             exit.OnPointerClick(new PointerEventData(EventSystem.current));
 
@@ -744,9 +712,11 @@ namespace Simulator.Tests
                 UnityPlayer.Frame();
             }
             Input.SetMouseButton(0, false);
-            for (int i = 0; i < 30; i++)
+            // The on-screen zoom buttons: a press steps the height twice (its update and the one it ends in).
+            for (int i = 0; i < 15; i++)
             {
-                zoomAxes[RewiredActions.Camera_MinimapZoomIn](default);
+                OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.Camera_MinimapZoomIn), true);
+                UnityPlayer.Run(2);
             }
             UnityPlayer.Run(200);
 
@@ -755,10 +725,10 @@ namespace Simulator.Tests
             Assert.Equal(200f, minimap.transform.position.z, 2);
             Assert.Equal(5f, camera.orthographicSize, 2);
 
-            zoomAxes[RewiredActions.Camera_MinimapZoomOut](default);
+            OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.Camera_MinimapZoomOut), true);
             UnityPlayer.Run(200);
 
-            Assert.Equal(8f, camera.orthographicSize, 2);
+            Assert.Equal(11f, camera.orthographicSize, 2);
         }
 
         #endregion
