@@ -29,30 +29,30 @@ namespace Simulator.Tests
         {
             SMKMonoInstaller.Configuration = null;
             SMKMonoInstaller.SimMode = null;
+            VehicleSystemsTests.ReleaseCabin();
         }
 
         #region Data bus writer (J13)
 
-        /// <summary>The cabin's axes by action (a full one also reads as a pressed button).</summary>
-        private static readonly Dictionary<int, float> cabin = new Dictionary<int, float>();
-
         /// <summary>
         /// The simulation after the boot, its scene loaded with the user truck, whose data bus
-        /// writer the scene's installer placed; the cabin's controls hand the steering wheel at 0.3,
-        /// the brake at 0.4 and the full beam switch on.
+        /// writer the scene's installer placed; the cabin hands the steering wheel at 0.3 (its
+        /// signal 0.65) and the brake at 0.4; the on-screen next light button, pressed three times,
+        /// steps the product's filter's lights up to the full beam.
         /// </summary>
         private static (IDataBusService bus, BaseUserVehicle truck, DataBusWriter writer) WriterScene()
         {
-            cabin.Clear();
-            cabin[RewiredActions.Vehicle_Wheel] = 0.3f;
-            cabin[RewiredActions.Vehicle_Brake] = 0.4f;
             DiContainer boot = BootedSimulation.Boot();
             BootedSimulation.Login(boot);
-            DiContainer scene = BootedSimulation.Load(boot, bind: c => c.Bind<IInputService>().FromInstance(Fake<IInputService>.With(
-                ("get_IsServiceReady", a => true),
-                ("GetAxis", a => cabin.TryGetValue((int)a[0], out float value) ? value : 0f),
-                ("GetButton", a => (int)a[0] == InputCatalog.HIGH_BEAM || cabin.TryGetValue((int)a[0], out float pressed) && pressed >= 1f))));
+            DiContainer scene = BootedSimulation.Load(boot);
             Assert.True(BootedSimulation.Loaded, BootTests.ShownPopup(boot)?.message.text);
+            BabelInput.SetButtonValue(BabelSignal.Wheel, 0.65f);
+            BabelInput.SetButtonValue(BabelSignal.Brake, 0.4f);
+            for (int light = 0; light < 3; light++)
+            {
+                OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.Lights_NextLight), true);
+                UnityPlayer.Run(2);
+            }
             return (scene.Resolve<IDataBusService>(), (BaseUserVehicle)scene.Resolve<IVehicleService>().MainVehicle, scene.Resolve<DataBusWriter>());
         }
 
@@ -76,8 +76,8 @@ namespace Simulator.Tests
             Assert.Equal(0, bus.Read<int>(DataBusKey.WiperStatus));
 
             physics.speed = 5f;
-            cabin[RewiredActions.Vehicle_Handbrake] = 1f;
-            UnityPlayer.Frame();
+            BabelInput.SetButtonValue(BabelSignal.HandBrake, 1f);
+            UnityPlayer.Run(2);
 
             Assert.Equal(18f, bus.Read<float>(DataBusKey.Velocity), 3);
             Assert.Equal(0f, bus.Read<float>(DataBusKey.TotalBrakePedal));

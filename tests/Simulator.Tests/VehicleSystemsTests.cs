@@ -49,7 +49,7 @@ namespace Simulator.Tests
         /// <summary>
         /// The cabin's signals at rest (the driver keeps them between tests).
         /// </summary>
-        private static void ReleaseCabin()
+        internal static void ReleaseCabin()
         {
             foreach (BabelSignal signal in BabelSignal.GetAllSignals())
             {
