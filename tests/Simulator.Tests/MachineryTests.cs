@@ -1,3 +1,6 @@
+using System.Linq;
+using TellaDor;
+using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.Infraction;
 using TellaDor.Vehicles;
@@ -18,6 +21,30 @@ namespace Simulator.Tests
     [Collection("Unity")]
     public class MachineryTests
     {
+        /// <summary>
+        /// Each exercise of the trainee's and the mining product (a vehicle kind each): its
+        /// vehicle is built and ready in the simulation after the boot, whose load runs through
+        /// the product's whole scene order (lights, audio, mirrors among them).
+        /// </summary>
+        [Theory]
+        [InlineData("ST")]
+        [InlineData("MQ")]
+        public void EachExercisesVehicleIsBuiltAndReadyInTheSimulationAfterTheBoot(string product)
+        {
+            Application.dataPath = BootScene.FindDataPath();
+            foreach (ExerciseTemplate exercise in new ConfigurationFromFile(product).ExerciseTemplatesDB.Values)
+            {
+                DiContainer boot = BootedSimulation.Boot(product);
+                string vehicleType = exercise.Parameters.Single(p => p.key == ExerciseParamKeys.PARAM_VEHICLE_TYPE).value;
+                BootedSimulation.Login(boot, vehicleType);
+                DiContainer scene = BootedSimulation.Load(boot);
+                Assert.True(BootedSimulation.Loaded, exercise.Id + ": " + BootTests.ShownPopup(boot)?.message.text);
+                var vehicles = scene.Resolve<IVehicleService>();
+                Assert.Equal(vehicleType, vehicles.StaticInfo.MenuKey);
+                Assert.True(vehicles.MainVehicle.IsReady, exercise.Id);
+            }
+        }
+
         [Fact]
         public void ParkingWithTheDumpersBodyRaisedByItsLeverIsAnInfraction()
         {
