@@ -463,7 +463,8 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// Behind its installation check the bundle service serves the data's manifest: its version,
+        /// Behind its installation check the project's bundle service (the global services before it
+        /// started, the network among them, to which it hands the networked pieces) serves the data's manifest: its version,
         /// each bundle's best variant that the localisation of the running product (ES, es, ST)
         /// approves (the Spanish sounds, listed first of two equal variants), an asset by its name
         /// from its bundle, and the scenery's scene from its bundle once that is loaded.
@@ -471,12 +472,7 @@ namespace Simulator.Tests
         [Fact]
         public void BehindItsCheckTheBundleServiceServesTheAssetsAndScenesOfTheBundlesTheLocalisationApproves()
         {
-            UnityPlayer.Reset();
-            Application.dataPath = DataPath();
-            var container = new DiContainer();
-            container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
-            BundleCheck.Bind(container);
-            BundleFromAssetBundleService bundles = BundleCheck.BeginBehind(container);
+            BundleFromAssetBundleService bundles = BundleCheck.BeginBehind(ProjectServices.StartUpTo(typeof(INetworkService)));
             BundleManager manager = bundles.GetComponentInChildren<BundleManager>();
             UnityEngine.Object sounds = null;
             bool sceneBundleLoaded = false;
