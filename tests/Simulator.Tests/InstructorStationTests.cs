@@ -36,7 +36,7 @@ namespace Simulator.Tests
         private DiContainer container;
         private IGUIService gui;
         private readonly List<(NetMessageType type, BaseNetMessage message)> sent = new List<(NetMessageType, BaseNetMessage)>();
-        private Action<NetError> onNetError;
+        private INetworkMessageService messages;
         private readonly List<int> spawnedAt = new List<int>();
         private readonly Dictionary<string, string> exerciseParameters = new Dictionary<string, string>();
         private readonly List<string> cameraCalls = new List<string>();
@@ -55,9 +55,9 @@ namespace Simulator.Tests
         /// the instructor mode, with the test's exercise parameters), and its GUI service showing the
         /// PI screen of the data folder (or the screen given, registered as "PIScreen") through the
         /// scene GUI service of a simulation scene: its orchestrator's installer and the data's
-        /// minimap installer, over a scenery of radius 300 centred at (100, 0, 200). The scene's other
-        /// parts (network message service, spawn points and spawn, cameras, environment, vehicles)
-        /// record what they are asked.
+        /// minimap installer, over a scenery of radius 300 centred at (100, 0, 200). The station hosts
+        /// the session, its server writes down the panels' messages. The scene's other parts (spawn
+        /// points and spawn, cameras, environment, vehicles) record what they are asked.
         /// </summary>
         private void StartPIScreen(GameObject screen = null, Action<DiContainer> bind = null, bool minimap = true)
         {
@@ -76,7 +76,12 @@ namespace Simulator.Tests
             });
             project.Resolve<IContextService>().ValidateParameters(exerciseParameters);
             project.Resolve<ISimulatorModes>().Mode = Mode.Instructor;
+            // The station hosts the session itself, so what its panels send reaches its own server.
+            project.Resolve<IConfiguration>().SetStrValue("Configuration_NetworkMode", "HOST");
             ProjectServices.StartUpTo(project, typeof(INetworkService));
+            messages = project.Resolve<INetworkMessageService>();
+            messages.RegisterServerMessageHandler(NetMessageType.PI_EVENT, m => sent.Add((NetMessageType.PI_EVENT, m.ReadMessage<PIEventNetMessage>())));
+            messages.RegisterServerMessageHandler(NetMessageType.PI_PHYSICS_CHANGE, m => sent.Add((NetMessageType.PI_PHYSICS_CHANGE, m.ReadMessage<PIPhysicsChangeNetMessage>())));
             UnityEngine.SceneManagement.SceneManager.LoadScene("Scenery", UnityEngine.SceneManagement.LoadSceneMode.Additive);
             UnityPlayer.Frame();
 
@@ -86,10 +91,6 @@ namespace Simulator.Tests
             var sceneParts = contextObject.AddComponent<SceneTests.StartInstaller>();
             sceneParts.bind = c =>
             {
-                c.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
-                    ("ClientSendMessageToServer", a => { sent.Add(((NetMessageType)a[0], (BaseNetMessage)a[1])); return null; }),
-                    ("add_onNetError", a => { onNetError += (Action<NetError>)a[0]; return null; }),
-                    ("remove_onNetError", a => { onNetError -= (Action<NetError>)a[0]; return null; })));
                 c.Bind<ISpawnPointService>().FromInstance(Fake<ISpawnPointService>.With(
                     ("SpawnAt", a => { spawnedAt.Add((int)a[0]); return null; })));
                 c.Bind<ISpawnService>().FromInstance(Fake<ISpawnService>.With(
@@ -120,6 +121,20 @@ namespace Simulator.Tests
             container.Resolve<ISceneGUIService>().InitializeInScene(null);
             gui = container.Resolve<IGUIService>();
             gui.ChangeScreen(screenId);
+        }
+
+        /// <summary>What the station's server got (a frame for it to arrive).</summary>
+        private List<(NetMessageType type, BaseNetMessage message)> Sent()
+        {
+            UnityPlayer.Frame();
+            return sent;
+        }
+
+        /// <summary>The simulator's refusal of the given kind, sent by the session's host to its stations.</summary>
+        private void Refused(NetError error)
+        {
+            messages.ServerSendMessageToAll(NetMessageType.PI_ERROR, new ErrorNetMessage(error));
+            UnityPlayer.Frame();
         }
 
         private static T Live<T>(string path) where T : Component
@@ -154,7 +169,7 @@ namespace Simulator.Tests
 
             Click(Live<HCOM_PI_Value>("ChargeLevel/Charge50"));
 
-            var (type, message) = Assert.Single(sent);
+            var (type, message) = Assert.Single(Sent());
             Assert.Equal(NetMessageType.PI_EVENT, type);
             Assert.Equal(RewiredActions.Cargo_Weight50, ((PIEventNetMessage)message).actionId);
             Assert.True(Highlighted("ChargeLevel/Charge50"));
@@ -266,7 +281,7 @@ namespace Simulator.Tests
             Assert.Null(remoteVehicleArrives);
             Assert.NotNull(instructorScreen.GetComponentInChildren<HCOM_PI_ChargeLevel>());
             Click(instructorScreen.GetComponentsInChildren<HCOM_PI_Value>()[4]);
-            Assert.Equal(RewiredActions.Cargo_Weight100, ((PIEventNetMessage)Assert.Single(sent).message).actionId);
+            Assert.Equal(RewiredActions.Cargo_Weight100, ((PIEventNetMessage)Assert.Single(Sent()).message).actionId);
             Toggle last = instructorScreen.GetComponentsInChildren<Toggle>()[4];
             Assert.True(((Image)last.targetGraphic).sprite == last.spriteState.pressedSprite);
         }
@@ -292,7 +307,7 @@ namespace Simulator.Tests
             HCOM_PI_Value gear = group.GetComponentInChildren<HCOM_PI_Value>();
             Assert.Same(gui.CurrentScreen, gear.ParentScreen);
             Click(gear);
-            Assert.Equal(NetMessageType.PI_EVENT, Assert.Single(sent).type);
+            Assert.Equal(NetMessageType.PI_EVENT, Assert.Single(Sent()).type);
         }
 
         [Fact]
@@ -307,12 +322,12 @@ namespace Simulator.Tests
             Click(second);
             second.isOn = false;
             Click(fifth);
-            onNetError(NetError.TRAFFIC);
+            Refused(NetError.TRAFFIC);
 
             Assert.Equal(new[] { 2, 5 }, spawnedAt);
             Assert.False(second.isOn);
 
-            onNetError(NetError.SPAWN);
+            Refused(NetError.SPAWN);
 
             Assert.True(second.isOn);
         }
@@ -328,12 +343,12 @@ namespace Simulator.Tests
 
             Click(enable);
 
-            var (type, message) = Assert.Single(sent);
+            var (type, message) = Assert.Single(Sent());
             Assert.Equal(NetMessageType.PI_PHYSICS_CHANGE, type);
             Assert.True(((PIPhysicsChangeNetMessage)message).nextStatus);
             Assert.True(enable.isOn);
 
-            onNetError(NetError.NETPHYSICS);
+            Refused(NetError.NETPHYSICS);
 
             Assert.True(disable.isOn);
         }
@@ -501,12 +516,13 @@ namespace Simulator.Tests
         public void ThePanelsStopListeningForNetworkErrorsOnceThePIScreenIsLeft()
         {
             StartPIScreen();
-            Assert.NotNull(onNetError);
+            Delegate Listeners() => (Delegate)typeof(NetworkMessageService).GetField("onNetError", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(messages);
+            Assert.NotNull(Listeners());
 
             gui.ChangeScreen("LoadingSimulatorScreen");
             UnityPlayer.Frame();
 
-            Assert.Null(onNetError);
+            Assert.Null(Listeners());
         }
 
         #region Instructor command proxies
