@@ -555,7 +555,6 @@ namespace Simulator.Tests
                 Container.Bind<ITrafficService>().FromInstance(Fake<ITrafficService>.With(("get_IsServiceReady", a => true), ("ClearTraffic", Record("ClearTraffic"))));
                 Container.Bind<IEnvironmentService>().FromInstance(Fake<IEnvironmentService>.With(("get_IsServiceReady", a => true), ("NextDaytime", Record("NextDaytime"))));
                 Container.Bind<ISpawnPointService>().FromInstance(Fake<ISpawnPointService>.With(("get_IsServiceReady", a => true), ("SpawnAt", Record("SpawnAt"))));
-                Container.Bind<ISimulatorModes>().FromInstance(Fake<ISimulatorModes>.With());
                 Container.Bind<VehicleDynamics.IVehicleService>().FromInstance(Fake<VehicleDynamics.IVehicleService>.With());
                 Container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
                     ("RegisterServerBroadcastOthers", Record("Broadcast")),
@@ -567,8 +566,6 @@ namespace Simulator.Tests
         [Fact]
         public void TheInstructorsInputProxiesAreOneEachInitialisedOnceTickedEachFrameAndTheSpawnProxyLetsGoAtTheSceneEnd()
         {
-            ProductModelFromFile product = ProductModelFromFile.Load("ST", "ES");
-            SMKMonoInstaller.Configuration = Fake<IConfiguration>.With(("get_ProductModel", a => product));
             var root = new GameObject("Scene");
             root.SetActive(false);
             ProxyServices services = root.AddComponent<ProxyServices>();
