@@ -76,8 +76,10 @@ namespace Simulator.Tests
             });
             project.Resolve<IContextService>().ValidateParameters(exerciseParameters);
             project.Resolve<ISimulatorModes>().Mode = Mode.Instructor;
-            // The station hosts the session itself, so what its panels send reaches its own server.
+            // The station hosts the session itself (on a free port: an earlier network test's other
+            // machine keeps the shared one), so what its panels send reaches its own server.
             project.Resolve<IConfiguration>().SetStrValue("Configuration_NetworkMode", "HOST");
+            Resources.Load<GameObject>("NetworkManager").GetComponent<SimNetworkManager>().networkPort = BootedSimulation.FreeTcpPort();
             ProjectServices.StartUpTo(project, typeof(INetworkService));
             messages = project.Resolve<INetworkMessageService>();
             messages.RegisterServerMessageHandler(NetMessageType.PI_EVENT, m => sent.Add((NetMessageType.PI_EVENT, m.ReadMessage<PIEventNetMessage>())));
