@@ -147,13 +147,13 @@ namespace Simulator.Tests
         #region User vehicle (J9)
 
         /// <summary>
-        /// What the rest of the program hands the vehicle's scene services: the session's exercise
-        /// parameters, the bundle service (begun behind its check), the network (not connected).
+        /// What the rest of the program hands the vehicle's scene services where a test composed
+        /// the cabin's input alone: the session's exercise parameters, the bundle service (begun
+        /// behind its check), the network (not connected).
         /// </summary>
         private class SceneBindings : MonoInstaller
         {
             public Dictionary<string, string> exerciseParameters;
-            public List<(NetMessageType, BaseNetMessage)> sentToServer = new List<(NetMessageType, BaseNetMessage)>();
 
             public override void InstallBindings()
             {
@@ -163,50 +163,89 @@ namespace Simulator.Tests
                 BundleCheck.Bind(Container);
                 Container.Bind<ISimulatorModes>().To<SimulatorModes>().AsSingle();
                 Container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
-                Container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
-                    ("ClientSendMessageToServer", a => { sentToServer.Add(((NetMessageType)a[0], (BaseNetMessage)a[1])); return null; })));
+                Container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With());
             }
         }
 
         /// <summary>
-        /// A scene context with the vehicle installers and the scene's bindings for an exercise with
-        /// the given vehicle type and spawn point, below the project context's input service (the
-        /// cabin's, without maps, unless the caller installed one).
+        /// A scene context with the vehicle installers for an exercise with the given vehicle type
+        /// and spawn point (put into the context service's parameters), below the global services
+        /// as the start binds them (those given, else made and started up to the network's),
+        /// or, where the caller installed the cabin's input alone, below that.
         /// </summary>
-        private static SceneBindings lastBindings;
-
-        internal static DiContainer InstallVehicle(string vehicleType, string spawnPoint, bool inputInstalled = false)
+        internal static DiContainer InstallVehicle(string vehicleType, string spawnPoint, bool inputInstalled = false, DiContainer project = null)
         {
+            var exerciseParameters = new Dictionary<string, string>
+            {
+                { ExerciseParamKeys.PARAM_VEHICLE_TYPE, vehicleType },
+                { ExerciseParamKeys.PARAM_SPAWN_POINT, spawnPoint }
+            };
             if (!inputInstalled)
             {
-                VehicleSystemsTests.InstallInput();
+                if (project == null)
+                {
+                    // The station hosts its session on a free port of its own.
+                    project = ProjectServices.Make();
+                    Resources.Load<GameObject>("NetworkManager").GetComponent<SimNetworkManager>().networkPort = BootedSimulation.FreeTcpPort();
+                    ProjectServices.StartUpTo(project, typeof(INetworkService));
+                }
+                VehicleSystemsTests.ReleaseCabin();
+                project.Resolve<IContextService>().ValidateParameters(exerciseParameters);
             }
             // No product's scene order: the services' instance counts start empty, whatever a test before left.
             SMKMonoInstaller.Configuration = null;
             var contextObject = new GameObject("SceneContext");
             contextObject.SetActive(false);
             var context = contextObject.AddComponent<SceneContext>();
-            var bindings = contextObject.AddComponent<SceneBindings>();
-            bindings.exerciseParameters = new Dictionary<string, string>
+            var installers = new List<MonoInstaller>();
+            if (inputInstalled)
             {
-                { ExerciseParamKeys.PARAM_VEHICLE_TYPE, vehicleType },
-                { ExerciseParamKeys.PARAM_SPAWN_POINT, spawnPoint }
-            };
-            lastBindings = bindings;
-            var databaseInstaller = contextObject.AddComponent<VehicleDatabaseInstaller>();
-            databaseInstaller.settings = new VehicleDatabaseInstaller.Settings
+                var bindings = contextObject.AddComponent<SceneBindings>();
+                bindings.exerciseParameters = exerciseParameters;
+                installers.Add(bindings);
+            }
+            else
             {
-                databaseService = Resources.Load<GameObject>("VehicleDatabase").GetComponent<VehicleDatabaseService>()
-            };
+                var serviceHelper = contextObject.AddComponent<SceneTests.StartInstaller>();
+                serviceHelper.bind = c => c.Bind<ServiceHelper>().AsSingle();
+                installers.Add(serviceHelper);
+            }
+            if (inputInstalled)
+            {
+                var databaseInstaller = contextObject.AddComponent<VehicleDatabaseInstaller>();
+                databaseInstaller.settings = new VehicleDatabaseInstaller.Settings
+                {
+                    databaseService = Resources.Load<GameObject>("VehicleDatabase").GetComponent<VehicleDatabaseService>()
+                };
+                installers.Add(databaseInstaller);
+            }
             var vehicleInstaller = contextObject.AddComponent<VehicleInstaller>();
             vehicleInstaller.vehicleSettings = new VehicleInstaller.Settings
             {
                 userVehicleManagerPrefab = Resources.Load<GameObject>("UserVehicleManager")
             };
-            context.Installers = new MonoInstaller[] { bindings, databaseInstaller, vehicleInstaller, contextObject.AddComponent<SpawnInstaller>() };
+            installers.AddRange(new MonoInstaller[] { vehicleInstaller, contextObject.AddComponent<SpawnInstaller>() });
+            context.Installers = installers.ToArray();
             contextObject.SetActive(true);
             BundleCheck.BeginBehind(context.Container);
             return context.Container;
+        }
+
+        /// <summary>
+        /// The other station: its server's handlers write down the vehicle messages it gets.
+        /// </summary>
+        public static class OtherStation
+        {
+            public static void ListenForVehicles()
+            {
+                var messages = NetworkSyncTests.NetStation.Station.Resolve<INetworkMessageService>();
+                messages.RegisterServerMessageHandler(NetMessageType.VEHICLE_INFO, msg =>
+                {
+                    var info = msg.ReadMessage<MotorVehicleInitNetMessage>();
+                    NetworkSyncTests.NetStation.Received += "VEHICLE_INFO " + info.MenuKey + " " + info.InstanceId + ";";
+                });
+                messages.RegisterServerMessageHandler(NetMessageType.VEHICLE_TRANSFORM_SYNCS, msg => NetworkSyncTests.NetStation.Received += "VEHICLE_TRANSFORM_SYNCS;");
+            }
         }
 
         /// <summary>
@@ -291,17 +330,19 @@ namespace Simulator.Tests
         [Fact]
         public void OnceReadyTheVehicleServiceTellsTheOtherStationsItsMotorVehicleAndItsSet()
         {
-            DiContainer container = InstallVehicle(MenuKey.Truck_with_Trailer, "1");
+            // The other machine hosts the session, this station is its client.
+            NetworkSyncTests.OtherMachine host = NetworkSyncTests.HostAndClient();
+            host.Run(typeof(OtherStation), nameof(OtherStation.ListenForVehicles));
+            DiContainer container = InstallVehicle(MenuKey.Truck_with_Trailer, "1", false, NetworkSyncTests.NetStation.Station);
             var handedOn = new List<IVehicleService>();
             container.Resolve<TellaDor.ZMS.IEventHUB>().Subscribe<IVehicleService>(handedOn.Add);
 
             IVehicleService vehicleService = StartScene(container);
 
             Assert.Same(vehicleService, Assert.Single(handedOn));
-            var vehicleInfo = (MotorVehicleInitNetMessage)lastBindings.sentToServer.Single(m => m.Item1 == NetMessageType.VEHICLE_INFO).Item2;
-            Assert.Equal(MenuKey.Truck_with_Trailer, vehicleInfo.MenuKey);
-            Assert.Equal(vehicleService.MainVehicle.GetComponentInVehicle<NetworkIdentity>().netId, vehicleInfo.InstanceId);
-            Assert.Contains(lastBindings.sentToServer, m => m.Item1 == NetMessageType.VEHICLE_TRANSFORM_SYNCS);
+            NetworkInstanceId netId = vehicleService.MainVehicle.GetComponentInVehicle<NetworkIdentity>().netId;
+            NetworkSyncTests.RunUntil(host, () => ((string)host.Field(nameof(NetworkSyncTests.NetStation.Received)) ?? "").Contains("VEHICLE_TRANSFORM_SYNCS"));
+            Assert.Contains("VEHICLE_INFO " + MenuKey.Truck_with_Trailer + " " + netId + ";", (string)host.Field(nameof(NetworkSyncTests.NetStation.Received)));
         }
 
         [Fact]
@@ -318,7 +359,7 @@ namespace Simulator.Tests
             Assert.Contains(container.Resolve<IVehicleConfigurationParserService>(), sceneServices);
             Assert.Contains(container.Resolve<IVehicleFactoryService>(), sceneServices);
             Assert.Single(UnityEngine.Object.FindObjectsOfType<VehicleService>());
-            Assert.Same(container.Resolve<IVehicleDatabaseService>(), container.Resolve<IGlobalService>());
+            Assert.Contains(container.Resolve<IVehicleDatabaseService>(), container.Resolve<List<IGlobalService>>());
             Assert.Single(UnityEngine.Object.FindObjectsOfType<VehicleDatabaseService>());
         }
 
