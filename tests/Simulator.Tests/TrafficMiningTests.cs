@@ -40,16 +40,12 @@ namespace Simulator.Tests
         #region Scene
 
         /// <summary>
-        /// What the rest of the program hands the traffic and mining services: the configuration,
-        /// the simulator mode, the session's exercise parameters, the bundle service (begun behind its
-        /// check), the network (not connected), the scenery, the environment (not ready) and the
+        /// What the rest of the scene hands the traffic and mining services beside the global
+        /// services: the bundle service (begun behind its check), the network (not connected), the scenery, the environment (not ready) and the
         /// instructor's buttons.
         /// </summary>
         private class SceneBindings : MonoInstaller
         {
-            public IConfiguration configuration;
-            public SimulatorModes modes;
-            public Dictionary<string, string> exerciseParameters;
             public SceneryData scenery;
             public Transform camera;
             public readonly HashSet<int> buttonsDown = new HashSet<int>();
@@ -61,18 +57,13 @@ namespace Simulator.Tests
 
             public override void InstallBindings()
             {
-                Container.Bind<IConfiguration>().FromInstance(configuration);
-                Container.Bind<ISimulatorModes>().FromInstance(modes);
                 Container.Bind<ServiceHelper>().AsSingle();
-                Container.Bind<TellaDor.ZMS.IEventHUB>().To<TellaDor.ZMS.EventHUB>().AsSingle();
-                Container.Bind<IContextService>().FromInstance(Fake<IContextService>.With(("get_CurrentExerciseParameteres", a => exerciseParameters)));
                 BundleCheck.Bind(Container);
                 Container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
                 Container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
                     ("ClientSendMessageToServer", a => { sentToServer.Add(((NetMessageType)a[0], a.Length > 1 ? (BaseNetMessage)a[1] : null)); return null; }),
                     ("ClientSendErrorMessage", a => { errorsSent.Add((NetError)a[0]); return null; }),
                     ("RegisterClientMessageHandler", a => { clientHandlers[(NetMessageType)a[0]] = (Delegate)a[1]; return null; })));
-                Container.Bind<ICoroutineService>().To<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
                 Container.Bind<ISceneryService>().FromInstance(Fake<ISceneryService>.With(("get_SceneryData", a => scenery)));
                 Container.Bind<IEnvironmentService>().FromInstance(Fake<IEnvironmentService>.With());
                 Container.Bind<IEnvironmentComponents>().FromInstance(Fake<IEnvironmentComponents>.With());
@@ -138,8 +129,16 @@ namespace Simulator.Tests
         /// </summary>
         private static Scene Install(string productKey = "MQ", Mode mode = Mode.Simulation, Action sceneryObjects = null, bool userVehicle = true, string vehicleType = MenuKey.Truck_with_Trailer)
         {
-            UnityPlayer.Reset();
-            Application.dataPath = GuiServiceTests.DataPath();
+            // The product's global services as the start binds them, its mode and the exercise's parameters.
+            DiContainer project = ProjectServices.Make(productKey);
+            project.Resolve<ISimulatorModes>().Mode = mode;
+            project.Resolve<IContextService>().ValidateParameters(new Dictionary<string, string>
+            {
+                { ExerciseParamKeys.PARAM_VEHICLE_TYPE, vehicleType },
+                { ExerciseParamKeys.PARAM_SPAWN_POINT, "1" },
+                { "SCENARIO", "Mineland" },
+                { "TRAFFIC_INTENSITY", "1" }
+            });
             Resources.Register("Mining/SandPileHeightMap", SandPileHeightMap());
             var scene = new Scene { road = BuildRoad() };
             scene.spawner = Object.Instantiate(Resources.Load<GameObject>("Traffic/TrafficSpawner")).GetComponent<SMKTrafficSpawner>();
@@ -153,15 +152,6 @@ namespace Simulator.Tests
             contextObject.SetActive(false);
             var context = contextObject.AddComponent<SceneContext>();
             var bindings = contextObject.AddComponent<SceneBindings>();
-            bindings.configuration = new ConfigurationFromFile(productKey);
-            bindings.modes = new SimulatorModes { Mode = mode };
-            bindings.exerciseParameters = new Dictionary<string, string>
-            {
-                { ExerciseParamKeys.PARAM_VEHICLE_TYPE, vehicleType },
-                { ExerciseParamKeys.PARAM_SPAWN_POINT, "1" },
-                { "SCENARIO", "Mineland" },
-                { "TRAFFIC_INTENSITY", "1" }
-            };
             bindings.scenery = scenery;
             bindings.camera = new GameObject("MainCamera").transform;
             var databaseInstaller = contextObject.AddComponent<VehicleDatabaseInstaller>();
