@@ -41,12 +41,11 @@ namespace Simulator.Tests
 
         /// <summary>
         /// What the rest of the scene hands the traffic and mining services beside the global
-        /// services: the bundle service (begun behind its check), the network (not connected), the scenery, the environment (not ready) and the
+        /// services: the bundle service (begun behind its check), the network (not connected), the environment (not ready) and the
         /// instructor's buttons.
         /// </summary>
         private class SceneBindings : MonoInstaller
         {
-            public SceneryData scenery;
             public Transform camera;
             public readonly HashSet<int> buttonsDown = new HashSet<int>();
             public readonly Dictionary<int, float> axes = new Dictionary<int, float>();
@@ -64,7 +63,6 @@ namespace Simulator.Tests
                     ("ClientSendMessageToServer", a => { sentToServer.Add(((NetMessageType)a[0], a.Length > 1 ? (BaseNetMessage)a[1] : null)); return null; }),
                     ("ClientSendErrorMessage", a => { errorsSent.Add((NetError)a[0]); return null; }),
                     ("RegisterClientMessageHandler", a => { clientHandlers[(NetMessageType)a[0]] = (Delegate)a[1]; return null; })));
-                Container.Bind<ISceneryService>().FromInstance(Fake<ISceneryService>.With(("get_SceneryData", a => scenery)));
                 Container.Bind<IEnvironmentService>().FromInstance(Fake<IEnvironmentService>.With());
                 Container.Bind<IEnvironmentComponents>().FromInstance(Fake<IEnvironmentComponents>.With());
                 Container.Bind<IAWSCameraService>().FromInstance(Fake<IAWSCameraService>.With(("get_MainCamera", a => camera)));
@@ -140,19 +138,26 @@ namespace Simulator.Tests
                 { "TRAFFIC_INTENSITY", "1" }
             });
             Resources.Register("Mining/SandPileHeightMap", SandPileHeightMap());
-            var scene = new Scene { road = BuildRoad() };
-            scene.spawner = Object.Instantiate(Resources.Load<GameObject>("Traffic/TrafficSpawner")).GetComponent<SMKTrafficSpawner>();
-            scene.spawner.manager = scene.road;
-            var scenery = new GameObject("Scenery").AddComponent<SceneryData>();
-            scenery.trafficSpawner = scene.spawner;
-            scenery.unusedAssetsPosition = new Vector3(0f, -500f, 0f);
-            sceneryObjects?.Invoke();
+            var scene = new Scene();
+            // The scenery's scene, whose data the scenery service takes when it loads.
+            ProjectServices.Start(project, typeof(ISceneryService));
+            UnityEngine.SceneManagement.SceneManager.RegisterScene("Mineland", () =>
+            {
+                scene.road = BuildRoad();
+                scene.spawner = Object.Instantiate(Resources.Load<GameObject>("Traffic/TrafficSpawner")).GetComponent<SMKTrafficSpawner>();
+                scene.spawner.manager = scene.road;
+                var scenery = new GameObject("Scenery").AddComponent<SceneryData>();
+                scenery.trafficSpawner = scene.spawner;
+                scenery.unusedAssetsPosition = new Vector3(0f, -500f, 0f);
+                sceneryObjects?.Invoke();
+            });
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Mineland", UnityEngine.SceneManagement.LoadSceneMode.Additive);
+            UnityPlayer.Frame();
 
             var contextObject = new GameObject("SceneContext");
             contextObject.SetActive(false);
             var context = contextObject.AddComponent<SceneContext>();
             var bindings = contextObject.AddComponent<SceneBindings>();
-            bindings.scenery = scenery;
             bindings.camera = new GameObject("MainCamera").transform;
             var databaseInstaller = contextObject.AddComponent<VehicleDatabaseInstaller>();
             databaseInstaller.settings = new VehicleDatabaseInstaller.Settings
