@@ -41,8 +41,8 @@ namespace Simulator.Tests
 
         /// <summary>
         /// What the rest of the scene hands the traffic and mining services beside the global
-        /// services: the bundle service (begun behind its check), the network (not connected), the environment (not ready) and the
-        /// instructor's buttons.
+        /// services: the bundle service (begun behind its check), the network (not connected), the
+        /// environment (not ready) and the instructor's buttons.
         /// </summary>
         private class SceneBindings : MonoInstaller
         {
