@@ -35,62 +35,35 @@ namespace Simulator.Tests
         #region Data bus and telemetry (J13)
 
         /// <summary>
-        /// A scene whose context runs the data bus installer with the data folder's prefab, for a
-        /// product of the data folder in a simulator mode, over what the rest of the scene gives its
-        /// telemetry: the main vehicle's catalogue entry, the global telemetry service and a
-        /// telemetry folder of its own.
+        /// The live data bus of the trainee's simulation after the boot.
         /// </summary>
-        private static DiContainer InstallDataBus(string product, Mode mode, VehicleDatabase.UserVehicleHelper vehicle = null)
-        {
-            UnityPlayer.Reset();
-            Application.dataPath = BootScene.FindDataPath();
-            // The product's own IsPI; the scene services it orders are the data bus alone.
-            ProductModelFromFile model = ProductModelFromFile.Load(product, "ES");
-            IProductModel productModel = GuiServiceTests.Fake<IProductModel>.With(("get_IsPI", a => model.IsPI),
-                ("get_SceneInitializationOrder", a => new List<Type> { typeof(IDataBusService) }));
-            string folder = Path.Combine(Path.GetTempPath(), "telemetry-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            SMKMonoInstaller.Configuration = GuiServiceTests.Fake<IConfiguration>.With(("get_ProductModel", a => productModel), ("GetStrValue", a => folder));
-            SMKMonoInstaller.SimMode = new SimulatorModes { Mode = mode };
-            ProjectContext.Instance.Container.Bind<ServiceHelper>().AsSingle();
-
-            GameObject root = new GameObject("Scene");
-            root.SetActive(false);
-            var start = root.AddComponent<SceneTests.StartInstaller>();
-            start.bind = c =>
-            {
-                c.Bind<IConfiguration>().FromInstance(SMKMonoInstaller.Configuration);
-                c.Bind<VehicleDynamics.IVehicleService>().FromInstance(GuiServiceTests.Fake<VehicleDynamics.IVehicleService>.With(("get_StaticInfo", a => vehicle)));
-                c.Bind<IGlobalTelemetryService>().To<GlobalTelemetryService>().AsSingle();
-            };
-            DataBusInstaller installer = root.AddComponent<DataBusInstaller>();
-            installer.dataBusService = Resources.Load<GameObject>("DataBusService");
-            SceneContext context = root.AddComponent<SceneContext>();
-            context.Installers = new MonoInstaller[] { start, installer };
-            root.SetActive(true);
-            return context.Container;
-        }
-
         private static IDataBusService LiveBus()
         {
-            DiContainer container = InstallDataBus("ST", Mode.Simulation);
-            IDataBusService bus = container.Resolve<IDataBusService>();
-            UnityPlayer.Frame();
-            bus.InitializeInScene(null);
-            return bus;
+            return BootedSimulation.Start().Resolve<IDataBusService>();
+        }
+
+        /// <summary>
+        /// The product's simulation scene after its boot in the given simulator mode (set as the
+        /// login FSM's action sets it); in replay mode, with no replay file, its load stops at the
+        /// replay plugin after its context is installed.
+        /// </summary>
+        private static DiContainer SceneInMode(string product, Mode mode)
+        {
+            DiContainer boot = BootedSimulation.Boot(product);
+            BootedSimulation.Login(boot);
+            boot.Resolve<ISimulatorModes>().Mode = mode;
+            return BootedSimulation.Load(boot);
         }
 
         [Fact]
         public void TheLiveBusFromItsPrefabCarriesAWrittenValueToItsTelemetryColumns()
         {
-            DiContainer container = InstallDataBus("ST", Mode.Simulation);
+            DiContainer container = BootedSimulation.Start();
 
             IDataBusService bus = container.Resolve<IDataBusService>();
             Assert.IsType<LiveDataBusService>(bus);
             Assert.Same(bus, container.ResolveAll<ISceneService>().OfType<IDataBusService>().Single());
-            UnityPlayer.Frame();
             Assert.Single(UnityEngine.Object.FindObjectsOfType<LiveDataBusService>());
-            bus.InitializeInScene(null);
             Assert.True(bus.IsServiceReady);
 
             List<TelemetryData> columns = TelemetryConfig.GetConfig(bus, null).ToList();
@@ -105,29 +78,17 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The truck of the data folder's vehicle catalogue, read from the data folder.
-        /// </summary>
-        private static VehicleDatabase.UserVehicleHelper Truck()
-        {
-            Application.dataPath = BootScene.FindDataPath();
-            DiContainer database = new DiContainer();
-            database.Bind<IVehicleDatabaseService>().To<VehicleDatabaseService>().FromPrefabResource("VehicleDatabase").AsSingle();
-            IVehicleDatabaseService vehicles = database.Resolve<IVehicleDatabaseService>();
-            vehicles.GlobalInitialization();
-            return vehicles.GetByMenuKey(VehicleDatabase.MenuKey.Truck_with_Trailer);
-        }
-
-        /// <summary>
-        /// The trace file of the scene's persistent service, closed with the scene, read and its
-        /// folder removed.
+        /// The trace file of the scene's persistent service, closed with the scene, read and
+        /// removed.
         /// </summary>
         private static string[][] TelemetryFile(DiContainer container)
         {
             string folder = container.Resolve<IConfiguration>().GetStrValue("Configuration_TelemetryPath");
             UnityEngine.Object.Destroy(UnityEngine.Object.FindObjectsOfType<SceneContext>().Single(context => context.Container == container).gameObject);
             UnityPlayer.Frame();
-            string[][] lines = File.ReadAllLines(Directory.GetFiles(folder, "Telemetry_*.txt").Max()).Select(line => line.Split(';')).ToArray();
-            Directory.Delete(folder, true);
+            string file = Directory.GetFiles(folder, "Telemetry_*.txt").Max();
+            string[][] lines = File.ReadAllLines(file).Select(line => line.Split(';')).ToArray();
+            File.Delete(file);
             return lines;
         }
 
@@ -161,10 +122,15 @@ namespace Simulator.Tests
             Assert.Equal("1", last[Array.IndexOf(header, "HandBrake")]);
         }
 
+        /// <summary>
+        /// The catalogue's truck with a telemetry filter (its variable written as the catalogue's
+        /// data holds it) is the simulation's vehicle: its filtered column is left out.
+        /// </summary>
         [Fact]
         public void TheVehiclesTelemetryFilterLeavesItsColumnsOutOfTheFileAndTheReads()
         {
-            VehicleDatabase.UserVehicleHelper truck = Truck();
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.Login(boot);
             TelemetryFilter filter = ScriptableObject.CreateInstance<TelemetryFilter>();
             filter.idsToAvoid = new List<int> { TelemetryId.Velocity.Id };
             VehicleDatabase.DataModel.VariableDefinition telemetryFilter = new VehicleDatabase.DataModel.VariableDefinition
@@ -172,14 +138,11 @@ namespace Simulator.Tests
                 id = VehicleDatabase.VariableId.Telemetry,
                 VarType = VehicleDatabase.DataModel.VariableDefinition.VariableType.Object
             };
-            truck.UserVehicle.values.Write(telemetryFilter, filter);
-            DiContainer container = InstallDataBus("ST", Mode.Simulation, truck);
+            boot.Resolve<IVehicleDatabaseService>().GetByMenuKey(VehicleDatabase.MenuKey.Truck_with_Trailer).UserVehicle.values.Write(telemetryFilter, filter);
+            DiContainer container = BootedSimulation.Load(boot);
             IDataBusService bus = container.Resolve<IDataBusService>();
             IGlobalTelemetryService global = container.Resolve<IGlobalTelemetryService>();
-            UnityPlayer.Frame();
-            bus.InitializeInScene(null);
 
-            container.Resolve<ITelemetryService>().InitializeInScene(null);
             bus.Write(DataBusKey.Velocity, 42.5f);
             UnityPlayer.Frame();
 
@@ -192,16 +155,17 @@ namespace Simulator.Tests
         [Fact]
         public void TheInstructorReplayingBindsTheReplayBusAndNoSceneService()
         {
-            DiContainer container = InstallDataBus("STPI", Mode.Replay);
+            DiContainer container = SceneInMode("STPI", Mode.Replay);
 
             Assert.IsType<ReplayDataBusService>(container.Resolve<IDataBusService>());
-            Assert.Empty(container.ResolveAll<ISceneService>());
+            Assert.Empty(container.ResolveAll<ISceneService>().OfType<IDataBusService>());
+            Assert.Empty(container.ResolveAll<ISceneService>().OfType<ITelemetryService>());
         }
 
         [Fact]
         public void TheTraineeReplayingKeepsTheLiveBus()
         {
-            DiContainer container = InstallDataBus("ST", Mode.Replay);
+            DiContainer container = SceneInMode("ST", Mode.Replay);
 
             Assert.IsType<LiveDataBusService>(container.Resolve<IDataBusService>());
         }
@@ -224,9 +188,9 @@ namespace Simulator.Tests
         [Fact]
         public void ASecondLiveBusReportsItselfInstancedTwiceAndIsNotReady()
         {
-            IDataBusService first = LiveBus();
-            ServiceHelper helper = ProjectContext.Instance.Container.Resolve<ServiceHelper>();
-            LiveDataBusService second = ProjectContext.Instance.Container.InstantiatePrefab(Resources.Load<GameObject>("DataBusService")).GetComponent<LiveDataBusService>();
+            DiContainer scene = BootedSimulation.Start();
+            ServiceHelper helper = scene.Resolve<ServiceHelper>();
+            LiveDataBusService second = scene.InstantiatePrefab(Resources.Load<GameObject>("DataBusService")).GetComponent<LiveDataBusService>();
             UnityPlayer.Frame();
             List<int> failure = new List<int>();
             second.OnServiceFailed += (service, group, code, reason) => failure.AddRange(new[] { group, code });
@@ -477,46 +441,41 @@ namespace Simulator.Tests
             Assert.EndsWith(vehicleService.MainVehicle.Dynamics.VehicleTransform.Position.ToString(), spawn.Body);
         }
 
+        /// <summary>Starts with its scene's kernel.</summary>
+        private class OnSceneStart : IInitializable
+        {
+            public Action start;
+
+            public void Initialize()
+            {
+                start();
+            }
+        }
+
         /// <summary>
-        /// The infraction service as the scene's infraction installer binds it, its detectors from
-        /// the data's infractions prefab: the main vehicle's collision is recorded as one infraction,
+        /// The infraction service of the simulation after the boot, its detectors from the data's
+        /// infractions prefab (the products' orders do not list it: initialised once the vehicle
+        /// service is ready, as the orchestrator would): the main vehicle's collision is recorded as one infraction,
         /// counted in the statistics and logged with its description.
         /// </summary>
         [Fact]
         public void ACollisionDetectedIsRecordedByTheServiceCountedInTheStatisticsAndLogged()
         {
-            UnityPlayer.Reset();
-            // No product's scene order: the services' instance counts start empty, whatever a test before left.
-            SMKMonoInstaller.Configuration = null;
-            Application.dataPath = BootScene.FindDataPath();
-            ResultDB results = ResultDB.LoadConfigFile(Path.Combine(Application.dataPath, "configuration", "resultparamdb.xml"));
-            VehicleDatabase.UserVehicleHelper truck = Truck();
-            LoadComplete loadComplete = null;
-            var contextObject = new GameObject("SceneContext");
-            contextObject.SetActive(false);
-            var context = contextObject.AddComponent<SceneContext>();
-            var bindings = contextObject.AddComponent<SceneTests.StartInstaller>();
-            bindings.bind = container =>
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.Login(boot);
+            DiContainer scene = BootedSimulation.Load(boot, bind: c => c.Bind<IInitializable>().FromInstance(new OnSceneStart
             {
-                container.Bind<ServiceHelper>().AsSingle();
-                container.Bind<VehicleDynamics.IVehicleService>().FromInstance(GuiServiceTests.Fake<VehicleDynamics.IVehicleService>.With(("get_StaticInfo", a => truck)));
-                container.Bind<ISceneryService>().FromInstance(GuiServiceTests.Fake<ISceneryService>.With(("get_SceneryData", a => new GameObject("Scenery").AddComponent<SceneryData>())));
-                container.Bind<IOrchestrator>().FromInstance(GuiServiceTests.Fake<IOrchestrator>.With(("add_OnLoadComplete", a => loadComplete = (LoadComplete)a[0])));
-                container.Bind<IConfiguration>().FromInstance(GuiServiceTests.Fake<IConfiguration>.With(("get_ResultsParametersDB", a => results)));
-            };
-            context.Installers = new MonoInstaller[] { bindings, UnityEngine.Object.Instantiate(Resources.Load<GameObject>("InfractionInstaller")).GetComponent<InfractionInstaller>() };
-            contextObject.SetActive(true);
-            IInfractionService service = context.Container.Resolve<IInfractionService>();
+                start = () => c.Resolve<VehicleDynamics.IVehicleService>().OnServiceReady += vehicles => c.Resolve<IInfractionService>().InitializeInScene(null)
+            }));
+            ResultDB results = scene.Resolve<IConfiguration>().ResultsParametersDB;
+            IInfractionService service = scene.Resolve<IInfractionService>();
             StatistInfractionCounter collisions = new StatistInfractionCounter("Collisions", InfractionId.Collision, service);
             collisions.SubscribeBus(null);
             List<InfractionHistoryLog> log = new List<InfractionHistoryLog>();
             service.SubscribeAnyInfraction(infraction => log.Add(new DrivingErrorHistoryLog(infraction)));
 
-            service.InitializeInScene(null);
-            loadComplete();
-            UnityPlayer.Run(2);
             // The collision detector's OnCollision action sets its variable when the vehicle collides.
-            UnityEngine.Object.FindObjectOfType<PlayMakerFSM>().FsmVariables.GetFsmBool("Collision").Value = true;
+            UnityEngine.Object.FindObjectsOfType<PlayMakerFSM>().Single(fsm => fsm.GetComponent<InfractionFSM>() != null).FsmVariables.GetFsmBool("Collision").Value = true;
             UnityPlayer.Run(20);
 
             Assert.True(service.IsServiceReady);
@@ -601,8 +560,7 @@ namespace Simulator.Tests
             message.FreeExerciseResults = new TellaDor.FreeExerciseResults();
             message.FreeExerciseResults.infractions = new List<InfractionHistoryLog>
             {
-                new DrivingErrorHistoryLog(new InfractionEventData(InfractionId.Collision, Category.Infraction, 2, "collision"),
-                    GuiServiceTests.Fake<ILocalizationService>.With(("Get", a => "<" + a[0] + ">")))
+                new DrivingErrorHistoryLog(new InfractionEventData(InfractionId.Collision, Category.Infraction, 2, "<collision>"))
             };
             message.FreeExerciseResults.events = new List<EventHistory> { new EventHistoryLog(107) { Body = "bus stop" } };
             Type[] customTypes = { typeof(DrivingErrorHistoryLog), typeof(EventHistoryLog), typeof(BreakdownHistoryLog), typeof(EnvironmentHistoryLog) };
