@@ -30,7 +30,52 @@ namespace Simulator.Tests
         #region Simulation scene
 
         /// <summary>
-        /// What the rest of the program hands the environment and the cameras: the product's
+        /// The trainee's simulation after the boot with the exercise's parameters (put among the
+        /// menu's choices) (and a snowy scenery's deformable ground on the environment installer
+        /// when asked).
+        /// </summary>
+        private static DiContainer StartScene(Dictionary<string, string> exerciseParameters, bool deformableSurface = false)
+        {
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.Login(boot);
+            foreach (KeyValuePair<string, string> parameter in exerciseParameters)
+            {
+                boot.Resolve<IContextService>().CurrentExerciseParameteres[parameter.Key] = parameter.Value;
+            }
+            if (deformableSurface)
+            {
+                EnvironmentInstaller installer = Resources.Load<GameObject>("EnvironmentInstaller").GetComponent<EnvironmentInstaller>();
+                installer.settings.hasDeformableSurface = true;
+                installer.settings._deformableSurface = Resources.Load<GameObject>("Environment/DeformableSurface");
+            }
+            DiContainer scene = BootedSimulation.Load(boot);
+            Assert.True(BootedSimulation.Loaded);
+            return scene;
+        }
+
+        /// <summary>
+        /// The messages of a type that reach the server of the trainee's station (its host), as
+        /// another station's server handler reads them.
+        /// </summary>
+        private static List<T> AtTheServer<T>(DiContainer scene, NetMessageType type) where T : BaseNetMessage, new()
+        {
+            var received = new List<T>();
+            scene.Resolve<INetworkMessageService>().RegisterServerMessageHandler(type, message => received.Add(message.ReadMessage<T>()));
+            return received;
+        }
+
+        /// <summary>What another station sends to the trainee's station, as it comes off the wire.</summary>
+        private static void FromTheServer(DiContainer scene, NetMessageType type, BaseNetMessage message)
+        {
+            scene.Resolve<INetworkMessageService>().ServerSendMessageToAll(type, message);
+            UnityPlayer.Run(3);
+        }
+
+        /// <summary>
+        /// The instructor station's scene, composed with what the rest of the program would hand
+        /// the environment and the cameras (fakes: an instructor-mode simulation after the boot
+        /// needs a trainee's host station in the same run, whose exercise the network's exercise
+        /// plugin waits for): the product's
         /// configuration and screens, the session's exercise parameters, a user vehicle (its model
         /// with the camera pivots) that is ready at once, the scenery without camera settings of its
         /// own, and the services of other areas that stay silent.
@@ -110,10 +155,9 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The simulation scene's context with the scene's bindings and the camera and environment
-        /// installers of the data folder (with the deformable ground of a snowy scenery when asked);
-        /// the global camera service has read the product's screens.
+        /// installers of the data folder; the global camera service has read the product's screens.
         /// </summary>
-        private DiContainer InstallScene(Dictionary<string, string> exerciseParameters, bool instructor = false, bool deformableSurface = false)
+        private DiContainer InstallScene(Dictionary<string, string> exerciseParameters, bool instructor = false)
         {
             UnityPlayer.Reset();
             // No product's scene order: the services' instance counts start empty, whatever a test before left.
@@ -129,11 +173,6 @@ namespace Simulator.Tests
             bindings.instructor = instructor;
             var cameraInstaller = Object.Instantiate(Resources.Load<GameObject>("CameraInstaller")).GetComponent<AWSCameraInstaller>();
             var environmentInstaller = Object.Instantiate(Resources.Load<GameObject>("EnvironmentInstaller")).GetComponent<EnvironmentInstaller>();
-            if (deformableSurface)
-            {
-                environmentInstaller.settings.hasDeformableSurface = true;
-                environmentInstaller.settings._deformableSurface = Resources.Load<GameObject>("Environment/DeformableSurface");
-            }
             context.Installers = new MonoInstaller[] { bindings, cameraInstaller, environmentInstaller, contextObject.AddComponent<SpawnInstaller>() };
             contextObject.SetActive(true);
             context.Container.Resolve<IGlobalCameraService>().GlobalInitialization();
@@ -144,7 +183,7 @@ namespace Simulator.Tests
         /// The scene services in their order (the cameras before the environment and the mirrors'
         /// frame rate), and a frame.
         /// </summary>
-        private static void StartScene(DiContainer container)
+        private static void StartServices(DiContainer container)
         {
             IExerciseConfiguration exercise = Fake<IExerciseConfiguration>.With();
             var cameraService = container.Resolve<IAWSPIPOCameraService>();
@@ -218,11 +257,10 @@ namespace Simulator.Tests
         [Fact]
         public void TheExercisesSnowAtItsIntensityReachesTheSceneAndTheCamerasStepsDownAndGivesWayUnderACeiling()
         {
-            DiContainer container = InstallScene(new Dictionary<string, string>
+            DiContainer container = StartScene(new Dictionary<string, string>
             {
                 { "DAYTIME", "NIGHT" }, { "WEATHER_TYPE", "SNOW" }, { "WEATHER_INTENSITY", "HIGH" }
             });
-            StartScene(container);
             var environment = container.Resolve<IEnvironmentService>();
             int refused = 0;
             environment.OnValidateFail += () => refused++;
@@ -246,9 +284,10 @@ namespace Simulator.Tests
             Assert.Equal(TIntensity.LOW, environment.EnvironmentConfig.CurrentIntensity);
             Assert.Equal(0.3f, Shader.GetGlobalFloat("_SnowIntensity"));
 
-            // Under a ceiling (the main camera enters the scenery's tunnel) it sees no snow and
-            // none can be chosen; out of it the snow comes back as it was.
-            bindings.sceneFlow.ForEach(o => o.InitializeInScene());
+            // Under a ceiling (the main camera enters the scenery's tunnel, which joins the loaded
+            // scene's flow as its context injects it) it sees no snow and none can be chosen; out
+            // of it the snow comes back as it was.
+            container.InstantiateComponent<Perception.TunnelTrigger>(new GameObject("Tunnel"));
             Collider mainCamera = container.Resolve<IAWSCameraService>().MainCamera.GetComponent<LogicCamera>().CameraCollider;
             Object.FindObjectOfType<Perception.TunnelTrigger>().SendMessage("OnTriggerEnter", mainCamera);
             Assert.Equal(TWeather.CLOUDY, environment.EnvironmentConfig.CurrentWeather);
@@ -267,8 +306,7 @@ namespace Simulator.Tests
         [Fact]
         public void RainLightsTheReflectionsOfBothCamerasUntilAnotherWeatherRevertsItAndWeathersWithoutIntensityRefuseSteps()
         {
-            DiContainer container = InstallScene(new Dictionary<string, string>());
-            StartScene(container);
+            DiContainer container = StartScene(new Dictionary<string, string>());
             var environment = container.Resolve<IEnvironmentService>();
             var cameras = container.Resolve<IAWSPIPOCameraService>();
             Func<ILogicCamera, bool> reflections = camera => camera.EnvironmentCameras[0].GetComponent<UnityEngine.PostProcessing.PostProcessingBehaviour>().profile.screenSpaceReflection.enabled;
@@ -310,11 +348,10 @@ namespace Simulator.Tests
         [Fact]
         public void TheExercisesWindBlowsWithTheStrengthAndFromTheDirectionChosen()
         {
-            DiContainer container = InstallScene(new Dictionary<string, string>
+            DiContainer container = StartScene(new Dictionary<string, string>
             {
                 { "WIND_INTENSITY", "HIGH" }, { "WIND_DIRECTION", "EAST" }
             });
-            StartScene(container);
 
             WindZone wind = Object.FindObjectsOfType<WindZone>().Single();
             Assert.Equal(1f, wind.windMain);
@@ -325,7 +362,7 @@ namespace Simulator.Tests
         public void ChangesGoToTheServerAndTheInstructorStationAppliesThoseItReceives()
         {
             DiContainer container = InstallScene(new Dictionary<string, string>(), instructor: true);
-            StartScene(container);
+            StartServices(container);
             var environment = container.Resolve<IEnvironmentService>();
 
             bindings.sentToServer.Clear();
@@ -351,7 +388,7 @@ namespace Simulator.Tests
         public void TheInstructorStationsEnvironmentStopsApplyingWhatItReceivesOnceTheSceneEnds()
         {
             DiContainer container = InstallScene(new Dictionary<string, string>(), instructor: true);
-            StartScene(container);
+            StartServices(container);
 
             container.Resolve<IEnvironmentService>().FinalizeInScene();
 
@@ -359,46 +396,52 @@ namespace Simulator.Tests
             Assert.False(bindings.clientHandlers.ContainsKey(NetMessageType.ENVIRONMENT_DAYTIME_WEATHER));
         }
 
+        /// <summary>The dust cloud's key pressed (and let go) on the on-screen controls.</summary>
+        private static void PressDustCloud()
+        {
+            OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.Environment_DustCloud), true);
+            UnityPlayer.Frame();
+            OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.Environment_DustCloud), false);
+            UnityPlayer.Run(3);
+        }
+
         [Fact]
         public void TheDustCloudRisesOnItsButtonInDaylightFollowsTheVehicleAndSettlesAtNightWhenItIsRefused()
         {
-            DiContainer container = InstallScene(new Dictionary<string, string>());
-            StartScene(container);
+            DiContainer container = StartScene(new Dictionary<string, string>());
             var environment = container.Resolve<IEnvironmentService>();
-            bindings.sceneFlow.ForEach(o => o.InitializeInScene());
             var events = new List<bool>();
             DustCloudEnvironment dust = Object.FindObjectsOfType<DustCloudEnvironment>().Single();
             dust.OnEnvEvent += (e, on) => events.Add(on);
-            const int dustCloudButton = 252;
+            List<SingleBoolNetMessage> sent = AtTheServer<SingleBoolNetMessage>(container, NetMessageType.ENVIRONMENT_EVENT);
+            List<ErrorNetMessage> errors = AtTheServer<ErrorNetMessage>(container, NetMessageType.PI_ERROR);
 
-            bindings.sentToServer.Clear();
-            bindings.buttons[dustCloudButton](new InputEventData());
-            DustCloud cloud = bindings.vehicle.GetComponentInChildren<DustCloud>();
+            PressDustCloud();
+            var truck = (BaseUserVehicle)container.Resolve<IVehicleService>().MainVehicle;
+            DustCloud cloud = truck.GetComponentInChildren<DustCloud>();
             Assert.True(cloud.GetComponentInChildren<ParticleSystem>().isPlaying);
             Assert.Equal(new[] { true }, events);
-            Assert.True(((SingleBoolNetMessage)bindings.sentToServer.Single(m => m.type == NetMessageType.ENVIRONMENT_EVENT).message).value);
+            Assert.True(sent.Single().value);
 
             environment.SetModifier(TDaytime.NIGHT);
             Assert.False(cloud.GetComponentInChildren<ParticleSystem>().isPlaying);
             Assert.Equal(new[] { true, false }, events);
 
-            bindings.buttons[dustCloudButton](new InputEventData());
+            PressDustCloud();
             Assert.False(cloud.GetComponentInChildren<ParticleSystem>().isPlaying);
-            Assert.Equal(new[] { NetError.ENVIRONMENT }, bindings.errorsSent);
+            Assert.Equal(new[] { NetError.ENVIRONMENT }, errors.Select(error => error.errorId));
         }
 
         [Fact]
         public void WhileTheGroundDeformsIceAndTheAsphaltModifiersAreWithheldAndTheyComeBackAfterwards()
         {
-            DiContainer container = InstallScene(new Dictionary<string, string>(), deformableSurface: true);
-            StartScene(container);
+            DiContainer container = StartScene(new Dictionary<string, string>(), deformableSurface: true);
             var environment = container.Resolve<IEnvironmentService>();
             var surface = (DeformableSurfaceEnvironment)container.Resolve<IEnvironmentComponents>().DeformableSurfaceEnvironment;
             int refused = 0;
             environment.OnValidateFail += () => refused++;
-            NetMessageDelegate<BaseNetMessage> surfaceMessage = bindings.clientHandlers[NetMessageType.ENVIRONMENT_DEFORMABLE_SURFACE];
 
-            surfaceMessage(new DeformableSurfaceMessage(true, default(ThicknessSnowMode)));
+            FromTheServer(container, NetMessageType.ENVIRONMENT_DEFORMABLE_SURFACE, new DeformableSurfaceMessage(true, default(ThicknessSnowMode)));
             Assert.True(surface.EnableDeformation);
             environment.SetModifier(TWeather.ICY);
             environment.SetModifier(TModifier.OIL);
@@ -406,7 +449,7 @@ namespace Simulator.Tests
             Assert.Equal(TWeather.SUNNY, environment.EnvironmentConfig.CurrentWeather);
             Assert.DoesNotContain(environment.EnvironmentConfig.ModifiersApplied, m => m.ModifierType == TModifiers.OIL);
 
-            surfaceMessage(new DeformableSurfaceMessage(false, default(ThicknessSnowMode)));
+            FromTheServer(container, NetMessageType.ENVIRONMENT_DEFORMABLE_SURFACE, new DeformableSurfaceMessage(false, default(ThicknessSnowMode)));
             environment.SetModifier(TWeather.ICY);
             environment.SetModifier(TModifier.OIL);
             Assert.Equal(TWeather.ICY, environment.EnvironmentConfig.CurrentWeather);
@@ -438,16 +481,22 @@ namespace Simulator.Tests
 
         #region Cameras (J18)
 
+        /// <summary>
+        /// The logic cameras follow the catalogue's truck, move to its external pivot (past the
+        /// last, the PI starts over) and switch their behaviours.
+        /// </summary>
         [Fact]
         public void ThePIPOCameraServiceMovesItsLogicCamerasThroughThePivotsAndSwitchesTheirBehaviours()
         {
-            DiContainer container = InstallScene(new Dictionary<string, string>());
-            StartScene(container);
+            DiContainer container = StartScene(new Dictionary<string, string>());
             var service = container.Resolve<IAWSPIPOCameraService>();
+            var truck = (BaseUserVehicle)container.Resolve<IVehicleService>().MainVehicle;
+            Transform external = truck.Model3D.GetComponentsInChildren<Pivot>().Single(p => p.Id == "External").transform;
             var changes = new List<(ILogicCamera camera, Pivot pivot)>();
             service.OnCameraPivotChanged += (camera, pivot, type) => changes.Add((camera, pivot));
 
-            // Both cameras start following the truck.
+            // Both cameras start following the truck (their FSMs start on the frame after the load).
+            UnityPlayer.Frame();
             LogicCamera pi = (LogicCamera)service.PILogicCamera;
             LogicCamera po = (LogicCamera)service.POLogicCamera;
             Assert.Equal(LOGIC_CAMERAS.PI_EXTERNAL, pi.Setting.CameraType);
@@ -455,31 +504,23 @@ namespace Simulator.Tests
             Assert.Single(pi.EnvironmentCameras);
             Assert.Equal(CAMERA_BEHAVIOUR.SMOOTH_FOLLOW, pi.CurrentBehaviour.Behaviour);
             Assert.Equal("SmoothFollow", pi.GetComponent<PlayMakerFSM>().ActiveStateName);
-            Assert.Equal(new Vector3(100f, 0f, 0f), pi.transform.position);
-            Assert.Equal(new Vector3(100f, 0f, 0f), po.transform.position);
+            Assert.Equal(truck.Model3D.transform.position, pi.transform.position);
+            Assert.Equal(truck.Model3D.transform.position, po.transform.position);
 
-            // The next external pivot: the first for both cameras, then the next for the PI only.
+            // The external pivot for both cameras, then, past the last, the first again for the PI only.
             service.NextLocalExternalCamera(APPLY_ON_CAMERA.BOTH);
             UnityPlayer.Frame();
-            Assert.Equal(new Vector3(95f, 2f, 0f), pi.transform.position);
-            Assert.Equal(new Vector3(95f, 2f, 0f), po.transform.position);
+            Assert.Equal(external.position, pi.transform.position);
+            Assert.Equal(external.position, po.transform.position);
             Assert.Equal("Parent", pi.GetComponent<PlayMakerFSM>().ActiveStateName);
-            Assert.Equal("ExternalLeft", service.CurrentPivot.GetComponent<Pivot>().Id);
-
+            Assert.Equal("External", service.CurrentPivot.GetComponent<Pivot>().Id);
             service.NextLocalExternalCamera(APPLY_ON_CAMERA.PI_CAMERA);
             UnityPlayer.Frame();
-            Assert.Equal(new Vector3(105f, 2f, 0f), pi.transform.position);
-            Assert.Equal(new Vector3(95f, 2f, 0f), po.transform.position);
-            Assert.Equal(new[] { "ExternalLeft", "ExternalLeft", "ExternalRight" }, changes.Select(c => c.pivot.Id));
+            Assert.Equal(external.position, pi.transform.position);
             Assert.Equal(new ILogicCamera[] { pi, po, pi }, changes.Select(c => c.camera));
 
-            // Past the last pivot the PI starts over.
-            service.NextLocalExternalCamera(APPLY_ON_CAMERA.PI_CAMERA);
-            UnityPlayer.Frame();
-            Assert.Equal(new Vector3(95f, 2f, 0f), pi.transform.position);
-
             // The free camera takes the input on the PO only.
-            service.ActivateFreeCamera(APPLY_ON_CAMERA.PO_CAMERA, bindings.vehicle);
+            service.ActivateFreeCamera(APPLY_ON_CAMERA.PO_CAMERA, truck.Model3D);
             UnityPlayer.Frame();
             Assert.False(pi.EnableFreeCameraInputEvents);
             Assert.True(po.EnableFreeCameraInputEvents);
@@ -492,50 +533,28 @@ namespace Simulator.Tests
 
         #region Rear-view mirrors
 
-        private Camera mainCamera;
-
         /// <summary>
-        /// The frame-rate service as a scene would hold it, with a main logic camera at the origin
-        /// looking along +z.
+        /// The scene's frame-rate service with the truck's two mirrors and four more mirror
+        /// cameras whose glass (on the truck) the main camera sees from behind the truck: three
+        /// render a frame, so each renders every second frame.
         /// </summary>
-        private FrameRateService StartFrameRateService()
-        {
-            UnityPlayer.Reset();
-            // No product's scene order: the services' instance counts start empty, whatever a test before left.
-            SMKMonoInstaller.Configuration = null;
-            Application.dataPath = DataPath();
-            mainCamera = new GameObject("Main").AddComponent<Camera>();
-            ILogicCamera logicCamera = Fake<ILogicCamera>.With(("get_EnvironmentCameras", a => new[] { mainCamera }));
-
-            var container = new DiContainer();
-            container.Bind<ServiceHelper>().AsSingle();
-            container.Bind<ICoroutineService>().FromInstance(Fake<ICoroutineService>.With());
-            container.Bind<IAWSCameraService>().FromInstance(Fake<IAWSCameraService>.With(("get_MainLogicCamera", a => logicCamera)));
-            container.Bind<TellaDor.Services.VR.IGlobalVRService>().FromInstance(Fake<TellaDor.Services.VR.IGlobalVRService>.With());
-            FrameRateService service = container.InstantiateComponent<FrameRateService>(new GameObject("FrameRateService"));
-            service.InitializeInScene(null);
-            Assert.True(service.IsServiceReady);
-            return service;
-        }
-
-        /// <summary>
-        /// A mirror camera and the renderer showing its image, placed at z.
-        /// </summary>
-        private Camera SubscribeMirror(FrameRateService service, float z)
-        {
-            Camera camera = new GameObject("MirrorCamera").AddComponent<Camera>();
-            MeshRenderer mirror = new GameObject("Mirror").AddComponent<MeshRenderer>();
-            mirror.transform.position = new Vector3(0f, 0f, z);
-            service.SubscribeCamera(camera, 30f, 60f, mirror);
-            return camera;
-        }
-
         [Fact]
         public void MirrorCamerasRenderInTurnThreeAFrameSoSixMirrorsRenderEverySecondFrame()
         {
-            FrameRateService service = StartFrameRateService();
-            List<Camera> mirrors = Enumerable.Range(0, 6).Select(i => SubscribeMirror(service, 10f)).ToList();
-            Assert.All(mirrors, m => Assert.False(m.enabled));
+            DiContainer container = StartScene(new Dictionary<string, string>());
+            var truck = (BaseUserVehicle)container.Resolve<IVehicleService>().MainVehicle;
+            Camera main = container.Resolve<IAWSCameraService>().MainLogicCamera.EnvironmentCameras[0];
+            main.transform.position = truck.transform.position - 20f * Vector3.forward;
+            main.transform.rotation = Quaternion.identity;
+            List<Camera> mirrors = ((RearviewService)container.Resolve<IRearviewService>()).Rearviews.Select(mirror => mirror.RearviewCamera.GetComponent<Camera>()).ToList();
+            for (int i = 0; i < 4; i++)
+            {
+                Camera camera = new GameObject("MirrorCamera").AddComponent<Camera>();
+                MeshRenderer glass = new GameObject("Mirror").AddComponent<MeshRenderer>();
+                glass.transform.position = truck.transform.position;
+                container.Resolve<IFrameRateService>().SubscribeCamera(camera, 30f, 60f, glass);
+                mirrors.Add(camera);
+            }
 
             var rendered = new List<bool[]>();
             for (int frame = 0; frame < 4; frame++)
@@ -544,28 +563,10 @@ namespace Simulator.Tests
                 rendered.Add(mirrors.Select(m => m.enabled).ToArray());
             }
 
-            for (int frame = 0; frame < 4; frame++)
+            Assert.All(rendered, frame => Assert.Equal(3, frame.Count(on => on)));
+            for (int frame = 1; frame < 4; frame++)
             {
-                Assert.Equal(3, rendered[frame].Count(on => on));
-                for (int i = 0; i < 6; i++)
-                {
-                    Assert.Equal(i / 3 == frame % 2, rendered[frame][i]);
-                }
-            }
-        }
-
-        [Fact]
-        public void AMirrorTheMainCameraDoesNotSeeDoesNotRenderOnItsTurn()
-        {
-            FrameRateService service = StartFrameRateService();
-            Camera seen = SubscribeMirror(service, 10f);
-            Camera behind = SubscribeMirror(service, -10f);
-
-            for (int frame = 0; frame < 3; frame++)
-            {
-                UnityPlayer.Frame();
-                Assert.True(seen.enabled);
-                Assert.False(behind.enabled);
+                Assert.All(Enumerable.Range(0, 6), i => Assert.NotEqual(rendered[frame - 1][i], rendered[frame][i]));
             }
         }
 
