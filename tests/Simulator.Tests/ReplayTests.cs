@@ -28,38 +28,40 @@ namespace Simulator.Tests
     {
         private DiContainer container;
         private LoadComplete loadComplete;
-        private readonly Dictionary<string, object> contextVariables = new Dictionary<string, object>();
         private readonly List<GameObject> spawned = new List<GameObject>();
         private readonly string session = Guid.NewGuid().ToString("N");
         private readonly string replayPath;
+        private readonly IContextService context;
+        private readonly ExerciseTemplate template;
 
+        /// <summary>
+        /// A scene's container under the project's global services (the configuration's exercise
+        /// templates and telemetry folder, the context with the session and the exercise's
+        /// parameters, the replay's file and assets); the objects recorded are the test data's.
+        /// The orchestrator's load completion is raised by the test: it comes only from the scene
+        /// orchestrator's load of a whole scene, which the first test runs.
+        /// </summary>
         public ReplayTests()
         {
-            UnityPlayer.Reset();
-            replayPath = Path.Combine(Path.GetTempPath(), "replay_" + session + ".rep");
-            contextVariables["SessionID"] = session;
+            container = ProjectServices.Make().CreateSubContainer();
+            IConfiguration configuration = container.Resolve<IConfiguration>();
+            template = configuration.ExerciseTemplatesDB["FREE_TRUCK"];
+            Directory.CreateDirectory(configuration.GetStrValue("Configuration_TelemetryPath"));
+            replayPath = Path.Combine(configuration.GetStrValue("Configuration_TelemetryPath"), "replay_" + session + ".rep");
+            context = container.Resolve<IContextService>();
+            context.SetVariableValue("SessionID", session);
+            context.CurrentExerciseParameteres["SCENARIO"] = "City";
+            context.CurrentExerciseParameteres["VEHICLE_TYPE"] = "Truck";
             Application.dataPath = Path.Combine(AppContext.BaseDirectory, "Data");
             UnityPlayer.FrameDeltaTime = Time.fixedDeltaTime;
             // No product's scene order: the services' instance counts start empty, whatever a test before left.
             SMKMonoInstaller.Configuration = null;
 
-            var template = new ExerciseTemplate("T1", "Template", "Template description");
-            container = new DiContainer();
             container.Bind<ServiceHelper>().AsSingle();
-            container.Bind<ReplayFileManager>().AsSingle();
-            container.Bind<ReplayRegisteredAssetsManager>().AsSingle();
-            container.Bind<IConfiguration>().FromInstance(Fake<IConfiguration>.With(
-                ("get_ExerciseTemplatesDB", a => new Dictionary<string, ExerciseTemplate> { { "T1", template } }),
-                ("GetStrValue", a => (string)a[0] == "Configuration_TelemetryPath" ? Path.GetTempPath() : null)));
-            container.Bind<IContextService>().FromInstance(Fake<IContextService>.With(
-                ("get_CurrentExerciseParameteres", a => new Dictionary<string, string> { { "SCENARIO", "City" }, { "VEHICLE_TYPE", "Truck" } }),
-                ("GetVariableValue", a => contextVariables.TryGetValue((string)a[0], out object value) ? value : null)));
             container.Bind<IOrchestrator>().FromInstance(Fake<IOrchestrator>.With(
                 ("add_OnLoadComplete", a => loadComplete += (LoadComplete)a[0]),
                 ("remove_OnLoadComplete", a => loadComplete -= (LoadComplete)a[0])));
-            container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
             BundleCheck.Bind(container);
-            container.Bind<ISimulatorModes>().To<SimulatorModes>().AsSingle();
             container.Bind<ISpawnService>().To<SpawnService>().AsSingle();
             container.Resolve<ISpawnService>().OnGOSpawn += spawned.Add;
         }
@@ -84,7 +86,7 @@ namespace Simulator.Tests
         {
             GameObject car = container.InstantiatePrefabResource("ReplayCar");
             var recordService = container.InstantiateComponent<RecordSceneService>(new GameObject("RecordService"));
-            var exercise = new ExerciseConfiguration(container.Resolve<IConfiguration>().ExerciseTemplatesDB["T1"]) { Id = "E1", Title = "Exercise", Description = "Exercise description", Scenery = "City" };
+            var exercise = new ExerciseConfiguration(template) { Id = "E1", Title = "Exercise", Description = "Exercise description", Scenery = "City" };
             recordService.InitializeInScene(exercise);
             beforeStart?.Invoke();
             loadComplete();
@@ -108,7 +110,7 @@ namespace Simulator.Tests
 
         private ReplayExerciseConfigurationPlugin OpenReplay(string path)
         {
-            contextVariables["ReplayFilePath"] = path;
+            context.SetVariableValue("ReplayFilePath", path);
             var plugin = container.Instantiate<ReplayExerciseConfigurationPlugin>();
             plugin.Initialize(null);
             return plugin;
@@ -188,7 +190,7 @@ namespace Simulator.Tests
 
             ReplayExerciseConfigurationPlugin plugin = OpenReplay(replayPath);
             Assert.Equal("E1", plugin.ExerciseConfiguration.Id);
-            Assert.Equal("Template", plugin.ExerciseConfiguration.ExerciseTemplate.Title);
+            Assert.Equal(template.Title, plugin.ExerciseConfiguration.ExerciseTemplate.Title);
             Assert.Equal("Truck", plugin.ExerciseParams["VEHICLE_TYPE"]);
 
             ReplaySceneService replayService = StartReplayScene(plugin.ExerciseConfiguration);
@@ -310,16 +312,13 @@ namespace Simulator.Tests
         /// </summary>
         private GameObject ShowReplayScreen()
         {
-            container.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With());
-            container.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With());
-            container.Bind<IGlobalVRService>().FromInstance(Fake<IGlobalVRService>.With());
             container.DeclareSignal<ExitGUIControlSignal>();
             DescriptorsToComponentsInstaller.Install(container);
             string testData = Application.dataPath;
             Application.dataPath = DataPath();
             GameObject screen = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ReplayScreen"));
-            Application.dataPath = testData;
             container.InjectGameObject(screen);
+            Application.dataPath = testData;
             screen.GetComponent<AbstractHScreen>().ShowScreen(null);
             return screen;
         }
@@ -368,8 +367,8 @@ namespace Simulator.Tests
         {
             Record(20, MoveAlongLine);
             ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration);
-            contextVariables["Remote_Serial_Number"] = "SN-7";
-            contextVariables["Remote_IP"] = "127.0.0.1";
+            context.SetVariableValue("Remote_Serial_Number", "SN-7");
+            context.SetVariableValue("Remote_IP", "127.0.0.1");
             var descriptor = ShowReplayScreen().GetComponentInChildren<HDES_Replay_GeneralPanel>();
             bool exited = false;
             container.Resolve<ExitGUIControlSignal>().Listen(() => exited = true);
@@ -473,7 +472,7 @@ namespace Simulator.Tests
         {
             var scenery = new GameObject("Scenery").AddComponent<SceneryData>();
             scenery.unusedAssetsPosition = new Vector3(0f, -100f, 0f);
-            container.Bind<ISceneryService>().FromInstance(Fake<ISceneryService>.With(("get_SceneryData", a => scenery)));
+            container.Resolve<ISceneryService>().SceneryData = scenery;
             GameObject crash = null;
             Record(80, (index, car) =>
             {
@@ -560,7 +559,6 @@ namespace Simulator.Tests
         [Fact]
         public void APedestriansWalkIsBlendedAndACrossingEntityStopsFromWhereItWasHit()
         {
-            container.Bind<ISceneryService>().FromInstance(Fake<ISceneryService>.With());
             GameObject pedestrian = null;
             GameObject crossing = null;
             var userVehicle = new GameObject("UserVehicle") { layer = LayerMask.NameToLayer("P_UserVehicle") }.AddComponent<BoxCollider>();
@@ -686,7 +684,7 @@ namespace Simulator.Tests
         {
             if (foreignFile)
                 File.WriteAllText(replayPath, "telemetry;1;2;3");
-            contextVariables["ReplayFilePath"] = replayPath;
+            context.SetVariableValue("ReplayFilePath", replayPath);
             var plugin = container.Instantiate<ReplayExerciseConfigurationPlugin>();
             var errors = new List<(int, int)>();
             plugin.OnPluginError += (group, code, reason) => errors.Add((group, code));
