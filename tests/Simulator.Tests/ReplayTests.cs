@@ -12,6 +12,7 @@ using TellaDor.Services.VR;
 using TellaDor.SimulatorModes;
 using UnityEngine;
 using UnityEngine.UI;
+using VehiclePhysics;
 using Xunit;
 using Zenject;
 using static Simulator.Tests.GuiServiceTests;
@@ -509,7 +510,7 @@ namespace Simulator.Tests
             GameObject bus = null;
             GameObject motorbike = null;
             Material glass = null;
-            float steer = 0f;
+            VehicleBase physics = new GameObject("Physics").AddComponent<VPVehicleController>();
             Func<int, float> steerAt = index => index < 30 ? index * 0.03f : (30 - index) * 0.03f;
             VehicleDynamics.HandlebarHandler handlebar = null;
             Record(60, (index, car) =>
@@ -520,15 +521,17 @@ namespace Simulator.Tests
                     new GlassHelper(bus).SetInteriorGlassState(glass, TellaDor.Vehicles.GLASS_STATE.BROKEN);
                 if (index == 50)
                     new GlassHelper(bus).SetInteriorGlassState(glass, TellaDor.Vehicles.GLASS_STATE.MUD);
-                steer = steerAt(index);
+                // The steering as the input modules write it on the vehicle's bus.
+                physics.data.Set(Channel.Input, 0, (int)(steerAt(index) * VehicleDynamics.Utils.InputAxisScale));
                 handlebar.Update();
             }, () =>
             {
                 bus = container.InstantiatePrefabResource("ReplayBus");
                 glass = bus.GetComponent<VehicleMeshDescriptor>().mainSkinnedMesh.sharedMaterial;
                 motorbike = container.InstantiatePrefabResource("ReplayMotorbike");
-                handlebar = new VehicleDynamics.HandlebarHandler(Fake<VehicleDynamics.IVehicleInput>.With(("Steer", a => steer)),
-                    motorbike.GetComponent<HandlebarDescriptor>());
+                var input = motorbike.AddComponent<VehicleDynamics.VehicleInput>();
+                input.SetVehiclePhysics(physics);
+                handlebar = new VehicleDynamics.HandlebarHandler(input, motorbike.GetComponent<HandlebarDescriptor>());
             });
 
             ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration, "ReplayCar", "ReplayBus", "ReplayMotorbike");
