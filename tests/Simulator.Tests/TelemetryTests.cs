@@ -441,32 +441,15 @@ namespace Simulator.Tests
             Assert.EndsWith(vehicleService.MainVehicle.Dynamics.VehicleTransform.Position.ToString(), spawn.Body);
         }
 
-        /// <summary>Starts with its scene's kernel.</summary>
-        private class OnSceneStart : IInitializable
-        {
-            public Action start;
-
-            public void Initialize()
-            {
-                start();
-            }
-        }
-
         /// <summary>
         /// The infraction service of the simulation after the boot, its detectors from the data's
-        /// infractions prefab (the products' orders do not list it: initialised once the vehicle
-        /// service is ready, as the orchestrator would): the main vehicle's collision is recorded as one infraction,
-        /// counted in the statistics and logged with its description.
+        /// infractions prefab: the main vehicle's collision is recorded as one infraction, counted
+        /// in the statistics and logged with its description.
         /// </summary>
         [Fact]
         public void ACollisionDetectedIsRecordedByTheServiceCountedInTheStatisticsAndLogged()
         {
-            DiContainer boot = BootedSimulation.Boot();
-            BootedSimulation.Login(boot);
-            DiContainer scene = BootedSimulation.Load(boot, bind: c => c.Bind<IInitializable>().FromInstance(new OnSceneStart
-            {
-                start = () => c.Resolve<VehicleDynamics.IVehicleService>().OnServiceReady += vehicles => c.Resolve<IInfractionService>().InitializeInScene(null)
-            }));
+            DiContainer scene = BootedSimulation.Start();
             ResultDB results = scene.Resolve<IConfiguration>().ResultsParametersDB;
             IInfractionService service = scene.Resolve<IInfractionService>();
             StatistInfractionCounter collisions = new StatistInfractionCounter("Collisions", InfractionId.Collision, service);
