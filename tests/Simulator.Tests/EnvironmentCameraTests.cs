@@ -72,44 +72,30 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The instructor station's scene, composed with what the rest of the program would hand
-        /// the environment and the cameras (fakes: an instructor-mode simulation after the boot
-        /// needs a trainee's host station in the same run, whose exercise the network's exercise
-        /// plugin waits for): the product's
-        /// configuration and screens, the session's exercise parameters, a user vehicle (its model
-        /// with the camera pivots) that is ready at once, the scenery without camera settings of its
-        /// own, and the services of other areas that stay silent.
+        /// The instructor station's scene on the project's global services (the station in
+        /// instructor mode), its other parts composed: an instructor-mode simulation after the
+        /// boot needs a trainee's host station in the same run, whose exercise the network's
+        /// exercise plugin waits for, so the user vehicle (its model with the camera pivots, ready
+        /// at once), the scene's flow, the network's messages (the wire, as the other station sees
+        /// it) and the data bus stay fakes here.
         /// </summary>
         private class SceneBindings : MonoInstaller
         {
-            public Dictionary<string, string> exerciseParameters = new Dictionary<string, string>();
             public GameObject vehicle;
-            public bool instructor;
             public List<(NetMessageType type, BaseNetMessage message)> sentToServer = new List<(NetMessageType, BaseNetMessage)>();
             public Dictionary<NetMessageType, NetMessageDelegate<BaseNetMessage>> clientHandlers = new Dictionary<NetMessageType, NetMessageDelegate<BaseNetMessage>>();
             private readonly Dictionary<NetworkMessageID, NetMessageType> handlerTypes = new Dictionary<NetworkMessageID, NetMessageType>();
-            public List<IInitializeInScene> sceneFlow = new List<IInitializeInScene>();
-            public Dictionary<int, Action<InputEventData>> buttons = new Dictionary<int, Action<InputEventData>>();
-            public List<NetError> errorsSent = new List<NetError>();
 
             public override void InstallBindings()
             {
-                Container.Bind<ServiceHelper>().AsSingle();
-                Container.Bind<IConfiguration>().FromInstance(new ConfigurationFromFile("ST"));
-                Container.Bind<IGlobalVRService>().FromInstance(Fake<IGlobalVRService>.With());
-                Container.Bind<IGlobalCameraService>().To<GlobalCameraService>().AsSingle();
-                Container.Bind<IContextService>().FromInstance(Fake<IContextService>.With(("get_CurrentExerciseParameteres", a => exerciseParameters)));
                 IUserVehicle userVehicle = Fake<IUserVehicle>.With(("get_Model3D", a => vehicle),
                     ("AddChild", a => { ((Transform)a[0]).SetParent(vehicle.transform, false); return null; }));
                 Container.Bind<IVehicleService>().FromInstance(Fake<IVehicleService>.With(
                     ("SubscribeVehicleReady", a => { ((Action)a[0])(); return null; }),
                     ("get_MainVehicle", a => userVehicle)));
-                Container.Bind<IInputService>().FromInstance(Fake<IInputService>.With(
-                    ("SubscribeButtonPressed", a => { buttons[(int)a[1]] = (Action<InputEventData>)a[0]; return null; })));
-                Container.Bind<IOrchestrator>().FromInstance(Fake<IOrchestrator>.With(
-                    ("SubscribeInitializeInScene", a => { sceneFlow.Add((IInitializeInScene)a[0]); return null; })));
+                Container.Bind<IOrchestrator>().FromInstance(Fake<IOrchestrator>.With());
+                Container.Bind<ServiceHelper>().AsSingle();
                 BundleCheck.Bind(Container);
-                Container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
                 Container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
                     ("ClientSendMessageToServer", a => { sentToServer.Add(((NetMessageType)a[0], (BaseNetMessage)a[1])); return null; }),
                     ("RegisterClientMessageHandler", a =>
@@ -119,12 +105,7 @@ namespace Simulator.Tests
                         handlerTypes[id] = (NetMessageType)a[0];
                         return id;
                     }),
-                    ("UnRegisterClientMessageHandler", a => { clientHandlers.Remove(handlerTypes[(NetworkMessageID)a[0]]); return null; }),
-                    ("ClientSendErrorMessage", a => { errorsSent.Add((NetError)a[0]); return null; })));
-                SceneryData sceneryData = new GameObject("Scenery").AddComponent<SceneryData>();
-                Container.Bind<ISceneryService>().FromInstance(Fake<ISceneryService>.With(("get_SceneryData", a => sceneryData)));
-                Container.Bind<ISimulatorModes>().FromInstance(Fake<ISimulatorModes>.With(("IsInstructorMode", a => instructor)));
-                Container.Bind<ICoroutineService>().FromInstance(Fake<ICoroutineService>.With());
+                    ("UnRegisterClientMessageHandler", a => { clientHandlers.Remove(handlerTypes[(NetworkMessageID)a[0]]); return null; })));
                 Container.Bind<IDataBusService>().FromInstance(Fake<IDataBusService>.With());
             }
         }
@@ -157,20 +138,18 @@ namespace Simulator.Tests
         /// The simulation scene's context with the scene's bindings and the camera and environment
         /// installers of the data folder; the global camera service has read the product's screens.
         /// </summary>
-        private DiContainer InstallScene(Dictionary<string, string> exerciseParameters, bool instructor = false)
+        private DiContainer InstallScene()
         {
-            UnityPlayer.Reset();
+            DiContainer project = ProjectServices.Make();
+            project.Resolve<ISimulatorModes>().Mode = Mode.Instructor;
+            project.Resolve<ISceneryService>().SceneryData = new GameObject("Scenery").AddComponent<SceneryData>();
             // No product's scene order: the services' instance counts start empty, whatever a test before left.
             SMKMonoInstaller.Configuration = null;
-            Application.dataPath = DataPath();
-            new GameObject("Tunnel").AddComponent<Perception.TunnelTrigger>();
             var contextObject = new GameObject("SceneContext");
             contextObject.SetActive(false);
             var context = contextObject.AddComponent<SceneContext>();
             bindings = contextObject.AddComponent<SceneBindings>();
             bindings.vehicle = Truck();
-            bindings.exerciseParameters = exerciseParameters;
-            bindings.instructor = instructor;
             var cameraInstaller = Object.Instantiate(Resources.Load<GameObject>("CameraInstaller")).GetComponent<AWSCameraInstaller>();
             var environmentInstaller = Object.Instantiate(Resources.Load<GameObject>("EnvironmentInstaller")).GetComponent<EnvironmentInstaller>();
             context.Installers = new MonoInstaller[] { bindings, cameraInstaller, environmentInstaller, contextObject.AddComponent<SpawnInstaller>() };
@@ -185,7 +164,7 @@ namespace Simulator.Tests
         /// </summary>
         private static void StartServices(DiContainer container)
         {
-            IExerciseConfiguration exercise = Fake<IExerciseConfiguration>.With();
+            IExerciseConfiguration exercise = new ExerciseConfiguration();
             var cameraService = container.Resolve<IAWSPIPOCameraService>();
             cameraService.InitializeInScene(exercise);
             container.Resolve<IEnvironmentService>().InitializeInScene(exercise);
@@ -361,7 +340,7 @@ namespace Simulator.Tests
         [Fact]
         public void ChangesGoToTheServerAndTheInstructorStationAppliesThoseItReceives()
         {
-            DiContainer container = InstallScene(new Dictionary<string, string>(), instructor: true);
+            DiContainer container = InstallScene();
             StartServices(container);
             var environment = container.Resolve<IEnvironmentService>();
 
@@ -387,7 +366,7 @@ namespace Simulator.Tests
         [Fact]
         public void TheInstructorStationsEnvironmentStopsApplyingWhatItReceivesOnceTheSceneEnds()
         {
-            DiContainer container = InstallScene(new Dictionary<string, string>(), instructor: true);
+            DiContainer container = InstallScene();
             StartServices(container);
 
             container.Resolve<IEnvironmentService>().FinalizeInScene();
