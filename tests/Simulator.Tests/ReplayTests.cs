@@ -133,6 +133,30 @@ namespace Simulator.Tests
         }
 
         /// <summary>
+        /// Ends the trainee's exercise, which saves the replay in the telemetry folder under the
+        /// session; returns the file.
+        /// </summary>
+        private string EndExercise(DiContainer scene)
+        {
+            scene.Resolve<IOrchestrator>().InvokeEndExercise();
+            string replay = Path.Combine(scene.Resolve<IConfiguration>().GetStrValue("Configuration_TelemetryPath"), "replay_" + session + ".rep");
+            Assert.True(File.Exists(replay));
+            return replay;
+        }
+
+        /// <summary>The instructor's replay scene after its boot, playing the file.</summary>
+        private static DiContainer InstructorsReplay(string replay)
+        {
+            DiContainer instructor = BootedSimulation.Boot("STPI");
+            instructor.Resolve<ISimulatorModes>().Mode = Mode.Replay;
+            instructor.Resolve<IContextService>().SetVariableValue("ReplayFilePath", replay);
+            instructor.Resolve<ReplayRegisteredAssetsManager>().RegisterRuntimeGameObject(Resources.Load<GameObject>("ReplayServices"));
+            DiContainer replayScene = BootedSimulation.Load(instructor);
+            Assert.True(BootedSimulation.Loaded);
+            return replayScene;
+        }
+
+        /// <summary>
         /// The trainee's simulation after the boot records while the exercise runs (its record
         /// service in the product's order) and, at the exercise's end, saves the replay in the
         /// telemetry folder under the session; the instructor's replay scene after its boot, in its
@@ -157,16 +181,8 @@ namespace Simulator.Tests
             }
             Vector3 modelEnd = truck.Model3D.transform.position;
             UnityPlayer.Run(20);
-            scene.Resolve<IOrchestrator>().InvokeEndExercise();
-            string replay = Path.Combine(scene.Resolve<IConfiguration>().GetStrValue("Configuration_TelemetryPath"), "replay_" + session + ".rep");
-            Assert.True(File.Exists(replay));
-
-            DiContainer instructor = BootedSimulation.Boot("STPI");
-            instructor.Resolve<ISimulatorModes>().Mode = Mode.Replay;
-            instructor.Resolve<IContextService>().SetVariableValue("ReplayFilePath", replay);
-            instructor.Resolve<ReplayRegisteredAssetsManager>().RegisterRuntimeGameObject(Resources.Load<GameObject>("ReplayServices"));
-            DiContainer replayScene = BootedSimulation.Load(instructor);
-            Assert.True(BootedSimulation.Loaded);
+            string replay = EndExercise(scene);
+            DiContainer replayScene = InstructorsReplay(replay);
             var replayService = replayScene.Resolve<ISceneReplayService>();
             GameObject replayed = UnityEngine.Object.FindObjectsOfType<ReplayIdentity>().Single(identity => identity.ReplayId == "truck").gameObject;
             var cameras = (AWSReplayCameraService)replayScene.Resolve<IAWSPIPOCameraService>();
@@ -596,60 +612,49 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The environment, recorded on the scene's replay services object once per second, is
-        /// handed back to the environment service only where it changed: the daytime, the weather
-        /// with its intensity, a modifier switched on and then off again.
+        /// The environment of the trainee's scene, recorded on its replay services object once per
+        /// second, is handed back to the instructor's replay scene's environment service only
+        /// where it changed: the daytime, the weather with its intensity, a modifier switched on
+        /// and then off again.
         /// </summary>
         [Fact]
         public void TheEnvironmentIsHandedBackToTheEnvironmentServiceWhereItChanged()
         {
-            var recorded = new TellaDor.Services.EnvironmentService.EnvironmentConfiguration();
-            var current = recorded;
-            var calls = new List<string>();
-            ReplaySceneService replayService = null;
-            TellaDor.Services.EnvironmentService.IModifierEnvironment Modifier(TModifiers type) =>
-                Fake<TellaDor.Services.EnvironmentService.IModifierEnvironment>.With(("get_ModifierType", a => type));
-            container.Bind<IRearviewService>().FromInstance(Fake<IRearviewService>.With());
-            container.Bind<ITrafficService>().FromInstance(Fake<ITrafficService>.With());
-            container.Bind<IEnvironmentService>().FromInstance(Fake<IEnvironmentService>.With(
-                ("get_EnvironmentConfig", a => current),
-                ("SetModifier", a =>
-                {
-                    calls.Add(replayService.CurrentReplayIndex + " " + a[0]);
-                    if (a[0] is TDaytime daytime)
-                        current.CurrentDaytime = daytime;
-                    else if (current.ModifiersApplied.RemoveAll(m => m.ModifierType == (TModifiers)a[0]) == 0)
-                        current.ModifiersApplied.Add(Modifier((TModifiers)a[0]));
-                    return null;
-                }),
-                ("OverrideModifier", a =>
-                {
-                    calls.Add(replayService.CurrentReplayIndex + " " + a[0] + " " + a[1]);
-                    current.CurrentWeather = (TWeather)a[0];
-                    current.CurrentIntensity = (TIntensity)a[1];
-                    return null;
-                })));
-            Record(160, (index, car) =>
+            DiContainer scene = BootedSimulation.Start();
+            scene.Resolve<IContextService>().SetVariableValue("SessionID", session);
+            var environment = scene.Resolve<IEnvironmentService>();
+            for (int index = 0; index < 250; index++)
             {
                 if (index == 25)
-                    recorded.CurrentDaytime = TDaytime.NIGHT;
+                    environment.SetModifier(TDaytime.NIGHT);
                 if (index == 75)
                 {
-                    recorded.CurrentWeather = TWeather.RAINY;
-                    recorded.CurrentIntensity = TIntensity.HIGH;
-                    recorded.ModifiersApplied.Add(Modifier(TModifiers.FOG));
+                    environment.SetModifier(TWeather.RAINY);
+                    environment.UpIntensity();
+                    environment.UpIntensity();
+                    environment.SetModifier(TModifier.FOG);
                 }
                 if (index == 125)
-                    recorded.ModifiersApplied.Clear();
-            }, () => container.InstantiatePrefabResource("ReplayServices"));
+                    environment.SetModifier(TModifier.FOG);
+                UnityPlayer.Frame();
+            }
+            string replay = EndExercise(scene);
 
-            current = new TellaDor.Services.EnvironmentService.EnvironmentConfiguration();
-            replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration, "ReplayCar", "ReplayServices");
-            replayService.StartReplay(0f);
-            UnityPlayer.Run(160);
+            DiContainer replayScene = InstructorsReplay(replay);
+            var replayed = replayScene.Resolve<IEnvironmentService>();
+            var changes = new List<string>();
+            replayed.OnModifierEnabled += modifier => changes.Add("+" + modifier.ModifierType);
+            replayed.OnModifierDisabled += modifier => changes.Add("-" + modifier.ModifierType);
+            replayScene.Resolve<ISceneReplayService>().StartReplay(0f);
+            UnityPlayer.Run(300);
 
-            Assert.Equal(new[] { "50 NIGHT", "100 RAINY HIGH", "100 FOG", "150 FOG" }, calls);
-            Assert.Empty(current.ModifiersApplied);
+            Assert.Equal(TDaytime.NIGHT, replayed.EnvironmentConfig.CurrentDaytime);
+            Assert.Equal(TWeather.RAINY, replayed.EnvironmentConfig.CurrentWeather);
+            Assert.Equal(TIntensity.HIGH, replayed.EnvironmentConfig.CurrentIntensity);
+            Assert.Equal(1, changes.Count(change => change == "+FOG"));
+            Assert.Equal(1, changes.Count(change => change == "-FOG"));
+            Assert.DoesNotContain(replayed.EnvironmentConfig.ModifiersApplied, m => m.ModifierType == TModifiers.FOG);
+            File.Delete(replay);
         }
 
         [Fact]
