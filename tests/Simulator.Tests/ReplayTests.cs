@@ -12,6 +12,7 @@ using TellaDor.Services.VR;
 using TellaDor.SimulatorModes;
 using UnityEngine;
 using UnityEngine.UI;
+using VehiclePhysics;
 using Xunit;
 using Zenject;
 using static Simulator.Tests.GuiServiceTests;
@@ -28,38 +29,40 @@ namespace Simulator.Tests
     {
         private DiContainer container;
         private LoadComplete loadComplete;
-        private readonly Dictionary<string, object> contextVariables = new Dictionary<string, object>();
         private readonly List<GameObject> spawned = new List<GameObject>();
         private readonly string session = Guid.NewGuid().ToString("N");
         private readonly string replayPath;
+        private readonly IContextService context;
+        private readonly ExerciseTemplate template;
 
+        /// <summary>
+        /// A scene's container under the project's global services (the configuration's exercise
+        /// templates and telemetry folder, the context with the session and the exercise's
+        /// parameters, the replay's file and assets); the objects recorded are the test data's.
+        /// The orchestrator's load completion is raised by the test: it comes only from the scene
+        /// orchestrator's load of a whole scene, which the first test runs.
+        /// </summary>
         public ReplayTests()
         {
-            UnityPlayer.Reset();
-            replayPath = Path.Combine(Path.GetTempPath(), "replay_" + session + ".rep");
-            contextVariables["SessionID"] = session;
+            container = ProjectServices.Make().CreateSubContainer();
+            IConfiguration configuration = container.Resolve<IConfiguration>();
+            template = configuration.ExerciseTemplatesDB["FREE_TRUCK"];
+            Directory.CreateDirectory(configuration.GetStrValue("Configuration_TelemetryPath"));
+            replayPath = Path.Combine(configuration.GetStrValue("Configuration_TelemetryPath"), "replay_" + session + ".rep");
+            context = container.Resolve<IContextService>();
+            context.SetVariableValue("SessionID", session);
+            context.CurrentExerciseParameteres["SCENARIO"] = "City";
+            context.CurrentExerciseParameteres["VEHICLE_TYPE"] = "Truck";
             Application.dataPath = Path.Combine(AppContext.BaseDirectory, "Data");
             UnityPlayer.FrameDeltaTime = Time.fixedDeltaTime;
             // No product's scene order: the services' instance counts start empty, whatever a test before left.
             SMKMonoInstaller.Configuration = null;
 
-            var template = new ExerciseTemplate("T1", "Template", "Template description");
-            container = new DiContainer();
             container.Bind<ServiceHelper>().AsSingle();
-            container.Bind<ReplayFileManager>().AsSingle();
-            container.Bind<ReplayRegisteredAssetsManager>().AsSingle();
-            container.Bind<IConfiguration>().FromInstance(Fake<IConfiguration>.With(
-                ("get_ExerciseTemplatesDB", a => new Dictionary<string, ExerciseTemplate> { { "T1", template } }),
-                ("GetStrValue", a => (string)a[0] == "Configuration_TelemetryPath" ? Path.GetTempPath() : null)));
-            container.Bind<IContextService>().FromInstance(Fake<IContextService>.With(
-                ("get_CurrentExerciseParameteres", a => new Dictionary<string, string> { { "SCENARIO", "City" }, { "VEHICLE_TYPE", "Truck" } }),
-                ("GetVariableValue", a => contextVariables.TryGetValue((string)a[0], out object value) ? value : null)));
             container.Bind<IOrchestrator>().FromInstance(Fake<IOrchestrator>.With(
                 ("add_OnLoadComplete", a => loadComplete += (LoadComplete)a[0]),
                 ("remove_OnLoadComplete", a => loadComplete -= (LoadComplete)a[0])));
-            container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
             BundleCheck.Bind(container);
-            container.Bind<ISimulatorModes>().To<SimulatorModes>().AsSingle();
             container.Bind<ISpawnService>().To<SpawnService>().AsSingle();
             container.Resolve<ISpawnService>().OnGOSpawn += spawned.Add;
         }
@@ -84,7 +87,7 @@ namespace Simulator.Tests
         {
             GameObject car = container.InstantiatePrefabResource("ReplayCar");
             var recordService = container.InstantiateComponent<RecordSceneService>(new GameObject("RecordService"));
-            var exercise = new ExerciseConfiguration(container.Resolve<IConfiguration>().ExerciseTemplatesDB["T1"]) { Id = "E1", Title = "Exercise", Description = "Exercise description", Scenery = "City" };
+            var exercise = new ExerciseConfiguration(template) { Id = "E1", Title = "Exercise", Description = "Exercise description", Scenery = "City" };
             recordService.InitializeInScene(exercise);
             beforeStart?.Invoke();
             loadComplete();
@@ -108,7 +111,7 @@ namespace Simulator.Tests
 
         private ReplayExerciseConfigurationPlugin OpenReplay(string path)
         {
-            contextVariables["ReplayFilePath"] = path;
+            context.SetVariableValue("ReplayFilePath", path);
             var plugin = container.Instantiate<ReplayExerciseConfigurationPlugin>();
             plugin.Initialize(null);
             return plugin;
@@ -127,6 +130,30 @@ namespace Simulator.Tests
             replayService.InitializeInScene(exercise);
             UnityPlayer.Frame();
             return replayService;
+        }
+
+        /// <summary>
+        /// Ends the trainee's exercise, which saves the replay in the telemetry folder under the
+        /// session; returns the file.
+        /// </summary>
+        private string EndExercise(DiContainer scene)
+        {
+            scene.Resolve<IOrchestrator>().InvokeEndExercise();
+            string replay = Path.Combine(scene.Resolve<IConfiguration>().GetStrValue("Configuration_TelemetryPath"), "replay_" + session + ".rep");
+            Assert.True(File.Exists(replay));
+            return replay;
+        }
+
+        /// <summary>The instructor's replay scene after its boot, playing the file.</summary>
+        private static DiContainer InstructorsReplay(string replay)
+        {
+            DiContainer instructor = BootedSimulation.Boot("STPI");
+            instructor.Resolve<ISimulatorModes>().Mode = Mode.Replay;
+            instructor.Resolve<IContextService>().SetVariableValue("ReplayFilePath", replay);
+            instructor.Resolve<ReplayRegisteredAssetsManager>().RegisterRuntimeGameObject(Resources.Load<GameObject>("ReplayServices"));
+            DiContainer replayScene = BootedSimulation.Load(instructor);
+            Assert.True(BootedSimulation.Loaded);
+            return replayScene;
         }
 
         /// <summary>
@@ -154,16 +181,8 @@ namespace Simulator.Tests
             }
             Vector3 modelEnd = truck.Model3D.transform.position;
             UnityPlayer.Run(20);
-            scene.Resolve<IOrchestrator>().InvokeEndExercise();
-            string replay = Path.Combine(scene.Resolve<IConfiguration>().GetStrValue("Configuration_TelemetryPath"), "replay_" + session + ".rep");
-            Assert.True(File.Exists(replay));
-
-            DiContainer instructor = BootedSimulation.Boot("STPI");
-            instructor.Resolve<ISimulatorModes>().Mode = Mode.Replay;
-            instructor.Resolve<IContextService>().SetVariableValue("ReplayFilePath", replay);
-            instructor.Resolve<ReplayRegisteredAssetsManager>().RegisterRuntimeGameObject(Resources.Load<GameObject>("ReplayServices"));
-            DiContainer replayScene = BootedSimulation.Load(instructor);
-            Assert.True(BootedSimulation.Loaded);
+            string replay = EndExercise(scene);
+            DiContainer replayScene = InstructorsReplay(replay);
             var replayService = replayScene.Resolve<ISceneReplayService>();
             GameObject replayed = UnityEngine.Object.FindObjectsOfType<ReplayIdentity>().Single(identity => identity.ReplayId == "truck").gameObject;
             var cameras = (AWSReplayCameraService)replayScene.Resolve<IAWSPIPOCameraService>();
@@ -188,7 +207,7 @@ namespace Simulator.Tests
 
             ReplayExerciseConfigurationPlugin plugin = OpenReplay(replayPath);
             Assert.Equal("E1", plugin.ExerciseConfiguration.Id);
-            Assert.Equal("Template", plugin.ExerciseConfiguration.ExerciseTemplate.Title);
+            Assert.Equal(template.Title, plugin.ExerciseConfiguration.ExerciseTemplate.Title);
             Assert.Equal("Truck", plugin.ExerciseParams["VEHICLE_TYPE"]);
 
             ReplaySceneService replayService = StartReplayScene(plugin.ExerciseConfiguration);
@@ -310,16 +329,13 @@ namespace Simulator.Tests
         /// </summary>
         private GameObject ShowReplayScreen()
         {
-            container.Bind<ILocalizationService>().FromInstance(Fake<ILocalizationService>.With());
-            container.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With());
-            container.Bind<IGlobalVRService>().FromInstance(Fake<IGlobalVRService>.With());
             container.DeclareSignal<ExitGUIControlSignal>();
             DescriptorsToComponentsInstaller.Install(container);
             string testData = Application.dataPath;
             Application.dataPath = DataPath();
             GameObject screen = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ReplayScreen"));
-            Application.dataPath = testData;
             container.InjectGameObject(screen);
+            Application.dataPath = testData;
             screen.GetComponent<AbstractHScreen>().ShowScreen(null);
             return screen;
         }
@@ -368,8 +384,8 @@ namespace Simulator.Tests
         {
             Record(20, MoveAlongLine);
             ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration);
-            contextVariables["Remote_Serial_Number"] = "SN-7";
-            contextVariables["Remote_IP"] = "127.0.0.1";
+            context.SetVariableValue("Remote_Serial_Number", "SN-7");
+            context.SetVariableValue("Remote_IP", "127.0.0.1");
             var descriptor = ShowReplayScreen().GetComponentInChildren<HDES_Replay_GeneralPanel>();
             bool exited = false;
             container.Resolve<ExitGUIControlSignal>().Listen(() => exited = true);
@@ -473,7 +489,7 @@ namespace Simulator.Tests
         {
             var scenery = new GameObject("Scenery").AddComponent<SceneryData>();
             scenery.unusedAssetsPosition = new Vector3(0f, -100f, 0f);
-            container.Bind<ISceneryService>().FromInstance(Fake<ISceneryService>.With(("get_SceneryData", a => scenery)));
+            container.Resolve<ISceneryService>().SceneryData = scenery;
             GameObject crash = null;
             Record(80, (index, car) =>
             {
@@ -510,7 +526,7 @@ namespace Simulator.Tests
             GameObject bus = null;
             GameObject motorbike = null;
             Material glass = null;
-            float steer = 0f;
+            VehicleBase physics = new GameObject("Physics").AddComponent<VPVehicleController>();
             Func<int, float> steerAt = index => index < 30 ? index * 0.03f : (30 - index) * 0.03f;
             VehicleDynamics.HandlebarHandler handlebar = null;
             Record(60, (index, car) =>
@@ -521,15 +537,17 @@ namespace Simulator.Tests
                     new GlassHelper(bus).SetInteriorGlassState(glass, TellaDor.Vehicles.GLASS_STATE.BROKEN);
                 if (index == 50)
                     new GlassHelper(bus).SetInteriorGlassState(glass, TellaDor.Vehicles.GLASS_STATE.MUD);
-                steer = steerAt(index);
+                // The steering as the input modules write it on the vehicle's bus.
+                physics.data.Set(Channel.Input, 0, (int)(steerAt(index) * VehicleDynamics.Utils.InputAxisScale));
                 handlebar.Update();
             }, () =>
             {
                 bus = container.InstantiatePrefabResource("ReplayBus");
                 glass = bus.GetComponent<VehicleMeshDescriptor>().mainSkinnedMesh.sharedMaterial;
                 motorbike = container.InstantiatePrefabResource("ReplayMotorbike");
-                handlebar = new VehicleDynamics.HandlebarHandler(Fake<VehicleDynamics.IVehicleInput>.With(("Steer", a => steer)),
-                    motorbike.GetComponent<HandlebarDescriptor>());
+                var input = motorbike.AddComponent<VehicleDynamics.VehicleInput>();
+                input.SetVehiclePhysics(physics);
+                handlebar = new VehicleDynamics.HandlebarHandler(input, motorbike.GetComponent<HandlebarDescriptor>());
             });
 
             ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration, "ReplayCar", "ReplayBus", "ReplayMotorbike");
@@ -560,7 +578,6 @@ namespace Simulator.Tests
         [Fact]
         public void APedestriansWalkIsBlendedAndACrossingEntityStopsFromWhereItWasHit()
         {
-            container.Bind<ISceneryService>().FromInstance(Fake<ISceneryService>.With());
             GameObject pedestrian = null;
             GameObject crossing = null;
             var userVehicle = new GameObject("UserVehicle") { layer = LayerMask.NameToLayer("P_UserVehicle") }.AddComponent<BoxCollider>();
@@ -595,60 +612,49 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The environment, recorded on the scene's replay services object once per second, is
-        /// handed back to the environment service only where it changed: the daytime, the weather
-        /// with its intensity, a modifier switched on and then off again.
+        /// The environment of the trainee's scene, recorded on its replay services object once per
+        /// second, is handed back to the instructor's replay scene's environment service only
+        /// where it changed: the daytime, the weather with its intensity, a modifier switched on
+        /// and then off again.
         /// </summary>
         [Fact]
         public void TheEnvironmentIsHandedBackToTheEnvironmentServiceWhereItChanged()
         {
-            var recorded = new TellaDor.Services.EnvironmentService.EnvironmentConfiguration();
-            var current = recorded;
-            var calls = new List<string>();
-            ReplaySceneService replayService = null;
-            TellaDor.Services.EnvironmentService.IModifierEnvironment Modifier(TModifiers type) =>
-                Fake<TellaDor.Services.EnvironmentService.IModifierEnvironment>.With(("get_ModifierType", a => type));
-            container.Bind<IRearviewService>().FromInstance(Fake<IRearviewService>.With());
-            container.Bind<ITrafficService>().FromInstance(Fake<ITrafficService>.With());
-            container.Bind<IEnvironmentService>().FromInstance(Fake<IEnvironmentService>.With(
-                ("get_EnvironmentConfig", a => current),
-                ("SetModifier", a =>
-                {
-                    calls.Add(replayService.CurrentReplayIndex + " " + a[0]);
-                    if (a[0] is TDaytime daytime)
-                        current.CurrentDaytime = daytime;
-                    else if (current.ModifiersApplied.RemoveAll(m => m.ModifierType == (TModifiers)a[0]) == 0)
-                        current.ModifiersApplied.Add(Modifier((TModifiers)a[0]));
-                    return null;
-                }),
-                ("OverrideModifier", a =>
-                {
-                    calls.Add(replayService.CurrentReplayIndex + " " + a[0] + " " + a[1]);
-                    current.CurrentWeather = (TWeather)a[0];
-                    current.CurrentIntensity = (TIntensity)a[1];
-                    return null;
-                })));
-            Record(160, (index, car) =>
+            DiContainer scene = BootedSimulation.Start();
+            scene.Resolve<IContextService>().SetVariableValue("SessionID", session);
+            var environment = scene.Resolve<IEnvironmentService>();
+            for (int index = 0; index < 250; index++)
             {
                 if (index == 25)
-                    recorded.CurrentDaytime = TDaytime.NIGHT;
+                    environment.SetModifier(TDaytime.NIGHT);
                 if (index == 75)
                 {
-                    recorded.CurrentWeather = TWeather.RAINY;
-                    recorded.CurrentIntensity = TIntensity.HIGH;
-                    recorded.ModifiersApplied.Add(Modifier(TModifiers.FOG));
+                    environment.SetModifier(TWeather.RAINY);
+                    environment.UpIntensity();
+                    environment.UpIntensity();
+                    environment.SetModifier(TModifier.FOG);
                 }
                 if (index == 125)
-                    recorded.ModifiersApplied.Clear();
-            }, () => container.InstantiatePrefabResource("ReplayServices"));
+                    environment.SetModifier(TModifier.FOG);
+                UnityPlayer.Frame();
+            }
+            string replay = EndExercise(scene);
 
-            current = new TellaDor.Services.EnvironmentService.EnvironmentConfiguration();
-            replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration, "ReplayCar", "ReplayServices");
-            replayService.StartReplay(0f);
-            UnityPlayer.Run(160);
+            DiContainer replayScene = InstructorsReplay(replay);
+            var replayed = replayScene.Resolve<IEnvironmentService>();
+            var changes = new List<string>();
+            replayed.OnModifierEnabled += modifier => changes.Add("+" + modifier.ModifierType);
+            replayed.OnModifierDisabled += modifier => changes.Add("-" + modifier.ModifierType);
+            replayScene.Resolve<ISceneReplayService>().StartReplay(0f);
+            UnityPlayer.Run(300);
 
-            Assert.Equal(new[] { "50 NIGHT", "100 RAINY HIGH", "100 FOG", "150 FOG" }, calls);
-            Assert.Empty(current.ModifiersApplied);
+            Assert.Equal(TDaytime.NIGHT, replayed.EnvironmentConfig.CurrentDaytime);
+            Assert.Equal(TWeather.RAINY, replayed.EnvironmentConfig.CurrentWeather);
+            Assert.Equal(TIntensity.HIGH, replayed.EnvironmentConfig.CurrentIntensity);
+            Assert.Equal(1, changes.Count(change => change == "+FOG"));
+            Assert.Equal(1, changes.Count(change => change == "-FOG"));
+            Assert.DoesNotContain(replayed.EnvironmentConfig.ModifiersApplied, m => m.ModifierType == TModifiers.FOG);
+            File.Delete(replay);
         }
 
         [Fact]
@@ -686,7 +692,7 @@ namespace Simulator.Tests
         {
             if (foreignFile)
                 File.WriteAllText(replayPath, "telemetry;1;2;3");
-            contextVariables["ReplayFilePath"] = replayPath;
+            context.SetVariableValue("ReplayFilePath", replayPath);
             var plugin = container.Instantiate<ReplayExerciseConfigurationPlugin>();
             var errors = new List<(int, int)>();
             plugin.OnPluginError += (group, code, reason) => errors.Add((group, code));
