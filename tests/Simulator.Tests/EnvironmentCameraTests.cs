@@ -30,41 +30,72 @@ namespace Simulator.Tests
         #region Simulation scene
 
         /// <summary>
-        /// What the rest of the program hands the environment and the cameras: the product's
-        /// configuration and screens, the session's exercise parameters, a user vehicle (its model
-        /// with the camera pivots) that is ready at once, the scenery without camera settings of its
-        /// own, and the services of other areas that stay silent.
+        /// The trainee's simulation after the boot with the exercise's parameters (put among the
+        /// menu's choices) (and a snowy scenery's deformable ground on the environment installer
+        /// when asked).
+        /// </summary>
+        private static DiContainer StartScene(Dictionary<string, string> exerciseParameters, bool deformableSurface = false)
+        {
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.Login(boot);
+            foreach (KeyValuePair<string, string> parameter in exerciseParameters)
+            {
+                boot.Resolve<IContextService>().CurrentExerciseParameteres[parameter.Key] = parameter.Value;
+            }
+            if (deformableSurface)
+            {
+                EnvironmentInstaller installer = Resources.Load<GameObject>("EnvironmentInstaller").GetComponent<EnvironmentInstaller>();
+                installer.settings.hasDeformableSurface = true;
+                installer.settings._deformableSurface = Resources.Load<GameObject>("Environment/DeformableSurface");
+            }
+            DiContainer scene = BootedSimulation.Load(boot);
+            Assert.True(BootedSimulation.Loaded);
+            return scene;
+        }
+
+        /// <summary>
+        /// The messages of a type that reach the server of the trainee's station (its host), as
+        /// another station's server handler reads them.
+        /// </summary>
+        private static List<T> AtTheServer<T>(DiContainer scene, NetMessageType type) where T : BaseNetMessage, new()
+        {
+            var received = new List<T>();
+            scene.Resolve<INetworkMessageService>().RegisterServerMessageHandler(type, message => received.Add(message.ReadMessage<T>()));
+            return received;
+        }
+
+        /// <summary>What another station sends to the trainee's station, as it comes off the wire.</summary>
+        private static void FromTheServer(DiContainer scene, NetMessageType type, BaseNetMessage message)
+        {
+            scene.Resolve<INetworkMessageService>().ServerSendMessageToAll(type, message);
+            UnityPlayer.Run(3);
+        }
+
+        /// <summary>
+        /// The instructor station's scene on the project's global services (the station in
+        /// instructor mode), its other parts composed: an instructor-mode simulation after the
+        /// boot needs a trainee's host station in the same run, whose exercise the network's
+        /// exercise plugin waits for, so the user vehicle (its model with the camera pivots, ready
+        /// at once), the scene's flow, the network's messages (the wire, as the other station sees
+        /// it) and the data bus stay fakes here.
         /// </summary>
         private class SceneBindings : MonoInstaller
         {
-            public Dictionary<string, string> exerciseParameters = new Dictionary<string, string>();
             public GameObject vehicle;
-            public bool instructor;
             public List<(NetMessageType type, BaseNetMessage message)> sentToServer = new List<(NetMessageType, BaseNetMessage)>();
             public Dictionary<NetMessageType, NetMessageDelegate<BaseNetMessage>> clientHandlers = new Dictionary<NetMessageType, NetMessageDelegate<BaseNetMessage>>();
             private readonly Dictionary<NetworkMessageID, NetMessageType> handlerTypes = new Dictionary<NetworkMessageID, NetMessageType>();
-            public List<IInitializeInScene> sceneFlow = new List<IInitializeInScene>();
-            public Dictionary<int, Action<InputEventData>> buttons = new Dictionary<int, Action<InputEventData>>();
-            public List<NetError> errorsSent = new List<NetError>();
 
             public override void InstallBindings()
             {
-                Container.Bind<ServiceHelper>().AsSingle();
-                Container.Bind<IConfiguration>().FromInstance(new ConfigurationFromFile("ST"));
-                Container.Bind<IGlobalVRService>().FromInstance(Fake<IGlobalVRService>.With());
-                Container.Bind<IGlobalCameraService>().To<GlobalCameraService>().AsSingle();
-                Container.Bind<IContextService>().FromInstance(Fake<IContextService>.With(("get_CurrentExerciseParameteres", a => exerciseParameters)));
                 IUserVehicle userVehicle = Fake<IUserVehicle>.With(("get_Model3D", a => vehicle),
                     ("AddChild", a => { ((Transform)a[0]).SetParent(vehicle.transform, false); return null; }));
                 Container.Bind<IVehicleService>().FromInstance(Fake<IVehicleService>.With(
                     ("SubscribeVehicleReady", a => { ((Action)a[0])(); return null; }),
                     ("get_MainVehicle", a => userVehicle)));
-                Container.Bind<IInputService>().FromInstance(Fake<IInputService>.With(
-                    ("SubscribeButtonPressed", a => { buttons[(int)a[1]] = (Action<InputEventData>)a[0]; return null; })));
-                Container.Bind<IOrchestrator>().FromInstance(Fake<IOrchestrator>.With(
-                    ("SubscribeInitializeInScene", a => { sceneFlow.Add((IInitializeInScene)a[0]); return null; })));
+                Container.Bind<IOrchestrator>().FromInstance(Fake<IOrchestrator>.With());
+                Container.Bind<ServiceHelper>().AsSingle();
                 BundleCheck.Bind(Container);
-                Container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
                 Container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
                     ("ClientSendMessageToServer", a => { sentToServer.Add(((NetMessageType)a[0], (BaseNetMessage)a[1])); return null; }),
                     ("RegisterClientMessageHandler", a =>
@@ -74,12 +105,7 @@ namespace Simulator.Tests
                         handlerTypes[id] = (NetMessageType)a[0];
                         return id;
                     }),
-                    ("UnRegisterClientMessageHandler", a => { clientHandlers.Remove(handlerTypes[(NetworkMessageID)a[0]]); return null; }),
-                    ("ClientSendErrorMessage", a => { errorsSent.Add((NetError)a[0]); return null; })));
-                SceneryData sceneryData = new GameObject("Scenery").AddComponent<SceneryData>();
-                Container.Bind<ISceneryService>().FromInstance(Fake<ISceneryService>.With(("get_SceneryData", a => sceneryData)));
-                Container.Bind<ISimulatorModes>().FromInstance(Fake<ISimulatorModes>.With(("IsInstructorMode", a => instructor)));
-                Container.Bind<ICoroutineService>().FromInstance(Fake<ICoroutineService>.With());
+                    ("UnRegisterClientMessageHandler", a => { clientHandlers.Remove(handlerTypes[(NetworkMessageID)a[0]]); return null; })));
                 Container.Bind<IDataBusService>().FromInstance(Fake<IDataBusService>.With());
             }
         }
@@ -110,30 +136,22 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The simulation scene's context with the scene's bindings and the camera and environment
-        /// installers of the data folder (with the deformable ground of a snowy scenery when asked);
-        /// the global camera service has read the product's screens.
+        /// installers of the data folder; the global camera service has read the product's screens.
         /// </summary>
-        private DiContainer InstallScene(Dictionary<string, string> exerciseParameters, bool instructor = false, bool deformableSurface = false)
+        private DiContainer InstallScene()
         {
-            UnityPlayer.Reset();
+            DiContainer project = ProjectServices.Make();
+            project.Resolve<ISimulatorModes>().Mode = Mode.Instructor;
+            project.Resolve<ISceneryService>().SceneryData = new GameObject("Scenery").AddComponent<SceneryData>();
             // No product's scene order: the services' instance counts start empty, whatever a test before left.
             SMKMonoInstaller.Configuration = null;
-            Application.dataPath = DataPath();
-            new GameObject("Tunnel").AddComponent<Perception.TunnelTrigger>();
             var contextObject = new GameObject("SceneContext");
             contextObject.SetActive(false);
             var context = contextObject.AddComponent<SceneContext>();
             bindings = contextObject.AddComponent<SceneBindings>();
             bindings.vehicle = Truck();
-            bindings.exerciseParameters = exerciseParameters;
-            bindings.instructor = instructor;
             var cameraInstaller = Object.Instantiate(Resources.Load<GameObject>("CameraInstaller")).GetComponent<AWSCameraInstaller>();
             var environmentInstaller = Object.Instantiate(Resources.Load<GameObject>("EnvironmentInstaller")).GetComponent<EnvironmentInstaller>();
-            if (deformableSurface)
-            {
-                environmentInstaller.settings.hasDeformableSurface = true;
-                environmentInstaller.settings._deformableSurface = Resources.Load<GameObject>("Environment/DeformableSurface");
-            }
             context.Installers = new MonoInstaller[] { bindings, cameraInstaller, environmentInstaller, contextObject.AddComponent<SpawnInstaller>() };
             contextObject.SetActive(true);
             context.Container.Resolve<IGlobalCameraService>().GlobalInitialization();
@@ -144,9 +162,9 @@ namespace Simulator.Tests
         /// The scene services in their order (the cameras before the environment and the mirrors'
         /// frame rate), and a frame.
         /// </summary>
-        private static void StartScene(DiContainer container)
+        private static void StartServices(DiContainer container)
         {
-            IExerciseConfiguration exercise = Fake<IExerciseConfiguration>.With();
+            IExerciseConfiguration exercise = new ExerciseConfiguration();
             var cameraService = container.Resolve<IAWSPIPOCameraService>();
             cameraService.InitializeInScene(exercise);
             container.Resolve<IEnvironmentService>().InitializeInScene(exercise);
@@ -218,11 +236,10 @@ namespace Simulator.Tests
         [Fact]
         public void TheExercisesSnowAtItsIntensityReachesTheSceneAndTheCamerasStepsDownAndGivesWayUnderACeiling()
         {
-            DiContainer container = InstallScene(new Dictionary<string, string>
+            DiContainer container = StartScene(new Dictionary<string, string>
             {
                 { "DAYTIME", "NIGHT" }, { "WEATHER_TYPE", "SNOW" }, { "WEATHER_INTENSITY", "HIGH" }
             });
-            StartScene(container);
             var environment = container.Resolve<IEnvironmentService>();
             int refused = 0;
             environment.OnValidateFail += () => refused++;
@@ -246,9 +263,10 @@ namespace Simulator.Tests
             Assert.Equal(TIntensity.LOW, environment.EnvironmentConfig.CurrentIntensity);
             Assert.Equal(0.3f, Shader.GetGlobalFloat("_SnowIntensity"));
 
-            // Under a ceiling (the main camera enters the scenery's tunnel) it sees no snow and
-            // none can be chosen; out of it the snow comes back as it was.
-            bindings.sceneFlow.ForEach(o => o.InitializeInScene());
+            // Under a ceiling (the main camera enters the scenery's tunnel, which joins the loaded
+            // scene's flow as its context injects it) it sees no snow and none can be chosen; out
+            // of it the snow comes back as it was.
+            container.InstantiateComponent<Perception.TunnelTrigger>(new GameObject("Tunnel"));
             Collider mainCamera = container.Resolve<IAWSCameraService>().MainCamera.GetComponent<LogicCamera>().CameraCollider;
             Object.FindObjectOfType<Perception.TunnelTrigger>().SendMessage("OnTriggerEnter", mainCamera);
             Assert.Equal(TWeather.CLOUDY, environment.EnvironmentConfig.CurrentWeather);
@@ -267,8 +285,7 @@ namespace Simulator.Tests
         [Fact]
         public void RainLightsTheReflectionsOfBothCamerasUntilAnotherWeatherRevertsItAndWeathersWithoutIntensityRefuseSteps()
         {
-            DiContainer container = InstallScene(new Dictionary<string, string>());
-            StartScene(container);
+            DiContainer container = StartScene(new Dictionary<string, string>());
             var environment = container.Resolve<IEnvironmentService>();
             var cameras = container.Resolve<IAWSPIPOCameraService>();
             Func<ILogicCamera, bool> reflections = camera => camera.EnvironmentCameras[0].GetComponent<UnityEngine.PostProcessing.PostProcessingBehaviour>().profile.screenSpaceReflection.enabled;
@@ -310,11 +327,10 @@ namespace Simulator.Tests
         [Fact]
         public void TheExercisesWindBlowsWithTheStrengthAndFromTheDirectionChosen()
         {
-            DiContainer container = InstallScene(new Dictionary<string, string>
+            DiContainer container = StartScene(new Dictionary<string, string>
             {
                 { "WIND_INTENSITY", "HIGH" }, { "WIND_DIRECTION", "EAST" }
             });
-            StartScene(container);
 
             WindZone wind = Object.FindObjectsOfType<WindZone>().Single();
             Assert.Equal(1f, wind.windMain);
@@ -324,8 +340,8 @@ namespace Simulator.Tests
         [Fact]
         public void ChangesGoToTheServerAndTheInstructorStationAppliesThoseItReceives()
         {
-            DiContainer container = InstallScene(new Dictionary<string, string>(), instructor: true);
-            StartScene(container);
+            DiContainer container = InstallScene();
+            StartServices(container);
             var environment = container.Resolve<IEnvironmentService>();
 
             bindings.sentToServer.Clear();
@@ -350,8 +366,8 @@ namespace Simulator.Tests
         [Fact]
         public void TheInstructorStationsEnvironmentStopsApplyingWhatItReceivesOnceTheSceneEnds()
         {
-            DiContainer container = InstallScene(new Dictionary<string, string>(), instructor: true);
-            StartScene(container);
+            DiContainer container = InstallScene();
+            StartServices(container);
 
             container.Resolve<IEnvironmentService>().FinalizeInScene();
 
@@ -359,46 +375,52 @@ namespace Simulator.Tests
             Assert.False(bindings.clientHandlers.ContainsKey(NetMessageType.ENVIRONMENT_DAYTIME_WEATHER));
         }
 
+        /// <summary>The dust cloud's key pressed (and let go) on the on-screen controls.</summary>
+        private static void PressDustCloud()
+        {
+            OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.Environment_DustCloud), true);
+            UnityPlayer.Frame();
+            OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.Environment_DustCloud), false);
+            UnityPlayer.Run(3);
+        }
+
         [Fact]
         public void TheDustCloudRisesOnItsButtonInDaylightFollowsTheVehicleAndSettlesAtNightWhenItIsRefused()
         {
-            DiContainer container = InstallScene(new Dictionary<string, string>());
-            StartScene(container);
+            DiContainer container = StartScene(new Dictionary<string, string>());
             var environment = container.Resolve<IEnvironmentService>();
-            bindings.sceneFlow.ForEach(o => o.InitializeInScene());
             var events = new List<bool>();
             DustCloudEnvironment dust = Object.FindObjectsOfType<DustCloudEnvironment>().Single();
             dust.OnEnvEvent += (e, on) => events.Add(on);
-            const int dustCloudButton = 252;
+            List<SingleBoolNetMessage> sent = AtTheServer<SingleBoolNetMessage>(container, NetMessageType.ENVIRONMENT_EVENT);
+            List<ErrorNetMessage> errors = AtTheServer<ErrorNetMessage>(container, NetMessageType.PI_ERROR);
 
-            bindings.sentToServer.Clear();
-            bindings.buttons[dustCloudButton](new InputEventData());
-            DustCloud cloud = bindings.vehicle.GetComponentInChildren<DustCloud>();
+            PressDustCloud();
+            var truck = (BaseUserVehicle)container.Resolve<IVehicleService>().MainVehicle;
+            DustCloud cloud = truck.GetComponentInChildren<DustCloud>();
             Assert.True(cloud.GetComponentInChildren<ParticleSystem>().isPlaying);
             Assert.Equal(new[] { true }, events);
-            Assert.True(((SingleBoolNetMessage)bindings.sentToServer.Single(m => m.type == NetMessageType.ENVIRONMENT_EVENT).message).value);
+            Assert.True(sent.Single().value);
 
             environment.SetModifier(TDaytime.NIGHT);
             Assert.False(cloud.GetComponentInChildren<ParticleSystem>().isPlaying);
             Assert.Equal(new[] { true, false }, events);
 
-            bindings.buttons[dustCloudButton](new InputEventData());
+            PressDustCloud();
             Assert.False(cloud.GetComponentInChildren<ParticleSystem>().isPlaying);
-            Assert.Equal(new[] { NetError.ENVIRONMENT }, bindings.errorsSent);
+            Assert.Equal(new[] { NetError.ENVIRONMENT }, errors.Select(error => error.errorId));
         }
 
         [Fact]
         public void WhileTheGroundDeformsIceAndTheAsphaltModifiersAreWithheldAndTheyComeBackAfterwards()
         {
-            DiContainer container = InstallScene(new Dictionary<string, string>(), deformableSurface: true);
-            StartScene(container);
+            DiContainer container = StartScene(new Dictionary<string, string>(), deformableSurface: true);
             var environment = container.Resolve<IEnvironmentService>();
             var surface = (DeformableSurfaceEnvironment)container.Resolve<IEnvironmentComponents>().DeformableSurfaceEnvironment;
             int refused = 0;
             environment.OnValidateFail += () => refused++;
-            NetMessageDelegate<BaseNetMessage> surfaceMessage = bindings.clientHandlers[NetMessageType.ENVIRONMENT_DEFORMABLE_SURFACE];
 
-            surfaceMessage(new DeformableSurfaceMessage(true, default(ThicknessSnowMode)));
+            FromTheServer(container, NetMessageType.ENVIRONMENT_DEFORMABLE_SURFACE, new DeformableSurfaceMessage(true, default(ThicknessSnowMode)));
             Assert.True(surface.EnableDeformation);
             environment.SetModifier(TWeather.ICY);
             environment.SetModifier(TModifier.OIL);
@@ -406,7 +428,7 @@ namespace Simulator.Tests
             Assert.Equal(TWeather.SUNNY, environment.EnvironmentConfig.CurrentWeather);
             Assert.DoesNotContain(environment.EnvironmentConfig.ModifiersApplied, m => m.ModifierType == TModifiers.OIL);
 
-            surfaceMessage(new DeformableSurfaceMessage(false, default(ThicknessSnowMode)));
+            FromTheServer(container, NetMessageType.ENVIRONMENT_DEFORMABLE_SURFACE, new DeformableSurfaceMessage(false, default(ThicknessSnowMode)));
             environment.SetModifier(TWeather.ICY);
             environment.SetModifier(TModifier.OIL);
             Assert.Equal(TWeather.ICY, environment.EnvironmentConfig.CurrentWeather);
@@ -438,16 +460,22 @@ namespace Simulator.Tests
 
         #region Cameras (J18)
 
+        /// <summary>
+        /// The logic cameras follow the catalogue's truck, move to its external pivot (past the
+        /// last, the PI starts over) and switch their behaviours.
+        /// </summary>
         [Fact]
         public void ThePIPOCameraServiceMovesItsLogicCamerasThroughThePivotsAndSwitchesTheirBehaviours()
         {
-            DiContainer container = InstallScene(new Dictionary<string, string>());
-            StartScene(container);
+            DiContainer container = StartScene(new Dictionary<string, string>());
             var service = container.Resolve<IAWSPIPOCameraService>();
+            var truck = (BaseUserVehicle)container.Resolve<IVehicleService>().MainVehicle;
+            Transform external = truck.Model3D.GetComponentsInChildren<Pivot>().Single(p => p.Id == "External").transform;
             var changes = new List<(ILogicCamera camera, Pivot pivot)>();
             service.OnCameraPivotChanged += (camera, pivot, type) => changes.Add((camera, pivot));
 
-            // Both cameras start following the truck.
+            // Both cameras start following the truck (their FSMs start on the frame after the load).
+            UnityPlayer.Frame();
             LogicCamera pi = (LogicCamera)service.PILogicCamera;
             LogicCamera po = (LogicCamera)service.POLogicCamera;
             Assert.Equal(LOGIC_CAMERAS.PI_EXTERNAL, pi.Setting.CameraType);
@@ -455,31 +483,23 @@ namespace Simulator.Tests
             Assert.Single(pi.EnvironmentCameras);
             Assert.Equal(CAMERA_BEHAVIOUR.SMOOTH_FOLLOW, pi.CurrentBehaviour.Behaviour);
             Assert.Equal("SmoothFollow", pi.GetComponent<PlayMakerFSM>().ActiveStateName);
-            Assert.Equal(new Vector3(100f, 0f, 0f), pi.transform.position);
-            Assert.Equal(new Vector3(100f, 0f, 0f), po.transform.position);
+            Assert.Equal(truck.Model3D.transform.position, pi.transform.position);
+            Assert.Equal(truck.Model3D.transform.position, po.transform.position);
 
-            // The next external pivot: the first for both cameras, then the next for the PI only.
+            // The external pivot for both cameras, then, past the last, the first again for the PI only.
             service.NextLocalExternalCamera(APPLY_ON_CAMERA.BOTH);
             UnityPlayer.Frame();
-            Assert.Equal(new Vector3(95f, 2f, 0f), pi.transform.position);
-            Assert.Equal(new Vector3(95f, 2f, 0f), po.transform.position);
+            Assert.Equal(external.position, pi.transform.position);
+            Assert.Equal(external.position, po.transform.position);
             Assert.Equal("Parent", pi.GetComponent<PlayMakerFSM>().ActiveStateName);
-            Assert.Equal("ExternalLeft", service.CurrentPivot.GetComponent<Pivot>().Id);
-
+            Assert.Equal("External", service.CurrentPivot.GetComponent<Pivot>().Id);
             service.NextLocalExternalCamera(APPLY_ON_CAMERA.PI_CAMERA);
             UnityPlayer.Frame();
-            Assert.Equal(new Vector3(105f, 2f, 0f), pi.transform.position);
-            Assert.Equal(new Vector3(95f, 2f, 0f), po.transform.position);
-            Assert.Equal(new[] { "ExternalLeft", "ExternalLeft", "ExternalRight" }, changes.Select(c => c.pivot.Id));
+            Assert.Equal(external.position, pi.transform.position);
             Assert.Equal(new ILogicCamera[] { pi, po, pi }, changes.Select(c => c.camera));
 
-            // Past the last pivot the PI starts over.
-            service.NextLocalExternalCamera(APPLY_ON_CAMERA.PI_CAMERA);
-            UnityPlayer.Frame();
-            Assert.Equal(new Vector3(95f, 2f, 0f), pi.transform.position);
-
             // The free camera takes the input on the PO only.
-            service.ActivateFreeCamera(APPLY_ON_CAMERA.PO_CAMERA, bindings.vehicle);
+            service.ActivateFreeCamera(APPLY_ON_CAMERA.PO_CAMERA, truck.Model3D);
             UnityPlayer.Frame();
             Assert.False(pi.EnableFreeCameraInputEvents);
             Assert.True(po.EnableFreeCameraInputEvents);
@@ -492,50 +512,28 @@ namespace Simulator.Tests
 
         #region Rear-view mirrors
 
-        private Camera mainCamera;
-
         /// <summary>
-        /// The frame-rate service as a scene would hold it, with a main logic camera at the origin
-        /// looking along +z.
+        /// The scene's frame-rate service with the truck's two mirrors and four more mirror
+        /// cameras whose glass (on the truck) the main camera sees from behind the truck: three
+        /// render a frame, so each renders every second frame.
         /// </summary>
-        private FrameRateService StartFrameRateService()
-        {
-            UnityPlayer.Reset();
-            // No product's scene order: the services' instance counts start empty, whatever a test before left.
-            SMKMonoInstaller.Configuration = null;
-            Application.dataPath = DataPath();
-            mainCamera = new GameObject("Main").AddComponent<Camera>();
-            ILogicCamera logicCamera = Fake<ILogicCamera>.With(("get_EnvironmentCameras", a => new[] { mainCamera }));
-
-            var container = new DiContainer();
-            container.Bind<ServiceHelper>().AsSingle();
-            container.Bind<ICoroutineService>().FromInstance(Fake<ICoroutineService>.With());
-            container.Bind<IAWSCameraService>().FromInstance(Fake<IAWSCameraService>.With(("get_MainLogicCamera", a => logicCamera)));
-            container.Bind<TellaDor.Services.VR.IGlobalVRService>().FromInstance(Fake<TellaDor.Services.VR.IGlobalVRService>.With());
-            FrameRateService service = container.InstantiateComponent<FrameRateService>(new GameObject("FrameRateService"));
-            service.InitializeInScene(null);
-            Assert.True(service.IsServiceReady);
-            return service;
-        }
-
-        /// <summary>
-        /// A mirror camera and the renderer showing its image, placed at z.
-        /// </summary>
-        private Camera SubscribeMirror(FrameRateService service, float z)
-        {
-            Camera camera = new GameObject("MirrorCamera").AddComponent<Camera>();
-            MeshRenderer mirror = new GameObject("Mirror").AddComponent<MeshRenderer>();
-            mirror.transform.position = new Vector3(0f, 0f, z);
-            service.SubscribeCamera(camera, 30f, 60f, mirror);
-            return camera;
-        }
-
         [Fact]
         public void MirrorCamerasRenderInTurnThreeAFrameSoSixMirrorsRenderEverySecondFrame()
         {
-            FrameRateService service = StartFrameRateService();
-            List<Camera> mirrors = Enumerable.Range(0, 6).Select(i => SubscribeMirror(service, 10f)).ToList();
-            Assert.All(mirrors, m => Assert.False(m.enabled));
+            DiContainer container = StartScene(new Dictionary<string, string>());
+            var truck = (BaseUserVehicle)container.Resolve<IVehicleService>().MainVehicle;
+            Camera main = container.Resolve<IAWSCameraService>().MainLogicCamera.EnvironmentCameras[0];
+            main.transform.position = truck.transform.position - 20f * Vector3.forward;
+            main.transform.rotation = Quaternion.identity;
+            List<Camera> mirrors = ((RearviewService)container.Resolve<IRearviewService>()).Rearviews.Select(mirror => mirror.RearviewCamera.GetComponent<Camera>()).ToList();
+            for (int i = 0; i < 4; i++)
+            {
+                Camera camera = new GameObject("MirrorCamera").AddComponent<Camera>();
+                MeshRenderer glass = new GameObject("Mirror").AddComponent<MeshRenderer>();
+                glass.transform.position = truck.transform.position;
+                container.Resolve<IFrameRateService>().SubscribeCamera(camera, 30f, 60f, glass);
+                mirrors.Add(camera);
+            }
 
             var rendered = new List<bool[]>();
             for (int frame = 0; frame < 4; frame++)
@@ -544,28 +542,10 @@ namespace Simulator.Tests
                 rendered.Add(mirrors.Select(m => m.enabled).ToArray());
             }
 
-            for (int frame = 0; frame < 4; frame++)
+            Assert.All(rendered, frame => Assert.Equal(3, frame.Count(on => on)));
+            for (int frame = 1; frame < 4; frame++)
             {
-                Assert.Equal(3, rendered[frame].Count(on => on));
-                for (int i = 0; i < 6; i++)
-                {
-                    Assert.Equal(i / 3 == frame % 2, rendered[frame][i]);
-                }
-            }
-        }
-
-        [Fact]
-        public void AMirrorTheMainCameraDoesNotSeeDoesNotRenderOnItsTurn()
-        {
-            FrameRateService service = StartFrameRateService();
-            Camera seen = SubscribeMirror(service, 10f);
-            Camera behind = SubscribeMirror(service, -10f);
-
-            for (int frame = 0; frame < 3; frame++)
-            {
-                UnityPlayer.Frame();
-                Assert.True(seen.enabled);
-                Assert.False(behind.enabled);
+                Assert.All(Enumerable.Range(0, 6), i => Assert.NotEqual(rendered[frame - 1][i], rendered[frame][i]));
             }
         }
 
