@@ -4,7 +4,8 @@ using Rewired;
 
 /// <summary>
 /// What the input manager's editor data holds, given to the Rewired stand-in by the boot scene:
-/// the action table (the pedals, the wheel and the trailer brake are axes), the products' input
+/// the action table (the pedals, the wheel, the trailer brake and the levers the vehicles' input
+/// modules read as axes: lean, manoeuvre, plough, salt level, machinery arms and tracks, fork), the products' input
 /// player, the cabin's custom controller "Babel" with the elements the truck cabin's controller
 /// sets (the controller every product file takes), and the player's map of it: each element to
 /// the action of its name, the others to the actions listed below; the on-screen controls'
@@ -24,7 +25,15 @@ public static class InputManagerData
     private static readonly int[] Axes =
     {
         RewiredActions.Vehicle_Brake, RewiredActions.Vehicle_Throttle, RewiredActions.Vehicle_Clutch,
-        RewiredActions.Vehicle_Wheel, RewiredActions.Trailer_TrailerBrake
+        RewiredActions.Vehicle_Wheel, RewiredActions.Trailer_TrailerBrake,
+        RewiredActions.Motorcycle_Lean, RewiredActions.Motorcycle_Maneuver,
+        RewiredActions.SnowPlow_Lift, RewiredActions.SnowPlow_Turn_Left, RewiredActions.SnowPlow_Turn_Right,
+        RewiredActions.SnowPlow_Salt_Spreader_Level,
+        RewiredActions.Machinery_Swing, RewiredActions.Machinery_Boom, RewiredActions.Machinery_Stick,
+        RewiredActions.Machinery_Bucket, RewiredActions.Machinery_Dump, RewiredActions.Machinery_TracksForwards,
+        RewiredActions.Machinery_TracksSideways,
+        RewiredActions.Forklift_Forklift, RewiredActions.Forklift_Tilt, RewiredActions.Forklift_SideShift,
+        RewiredActions.Forklift_ForwardShift
     };
 
     /// <summary>The elements the truck cabin's controller sets on the controller tagged "Babel".</summary>

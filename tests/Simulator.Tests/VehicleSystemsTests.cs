@@ -646,12 +646,14 @@ namespace Simulator.Tests
         [Fact]
         public void TheForkRisesWithItsLeverUpToItsLiftLimit()
         {
-            InstallSource<OnGUIControllerForRewired>("OnGUI",
-                new[] { RewiredActions.Forklift_Forklift, RewiredActions.Forklift_Tilt, RewiredActions.Forklift_SideShift, RewiredActions.Forklift_ForwardShift },
-                new[] { RewiredActions.Forklift_TinesPoints }, c => c.Bind<TellaDor.Services.Audio.IGlobalAudioService>().FromInstance(null));
-            BaseUserVehicle forklift = CatalogueVehicle(MenuKey.Toyota_8FG, out DiContainer scene);
-            var vehicleService = scene.Resolve<IVehicleService>();
-            vehicleService.Spawn(Vector3.zero, Quaternion.identity);
+            // The forklift exercise in the simulation after the boot, the forklift put at its spawn
+            // point as the PI's spawn button does; the lift lever is an axis of the input
+            // manager's data, set on the on-screen source.
+            DiContainer boot = BootedSimulation.Boot("ST");
+            BootedSimulation.Login(boot, MenuKey.Toyota_8FG);
+            DiContainer scene = BootedSimulation.Load(boot);
+            var forklift = (BaseUserVehicle)scene.Resolve<IVehicleService>().MainVehicle;
+            scene.Resolve<ISpawnPointService>().SpawnAt(1);
             Frames(10);
             var fork = forklift.GetComponentInVehicle<RetractableFork>();
 
