@@ -79,7 +79,7 @@ namespace Simulator.Tests
             // The station hosts the session itself (on a free port: an earlier network test's other
             // machine keeps the shared one), so what its panels send reaches its own server.
             project.Resolve<IConfiguration>().SetStrValue("Configuration_NetworkMode", "HOST");
-            Resources.Load<GameObject>("NetworkManager").GetComponent<SimNetworkManager>().networkPort = BootedSimulation.FreeTcpPort();
+            Resources.Load<GameObject>("NetworkManager").GetComponent<SimNetworkManager>().networkPort = TestPorts.FreeTcpPort();
             ProjectServices.StartUpTo(project, typeof(INetworkService));
             messages = project.Resolve<INetworkMessageService>();
             messages.RegisterServerMessageHandler(NetMessageType.PI_EVENT, m => sent.Add((NetMessageType.PI_EVENT, m.ReadMessage<PIEventNetMessage>())));

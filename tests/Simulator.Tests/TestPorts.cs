@@ -49,7 +49,7 @@ namespace Simulator.Tests
             prefab.GetComponent<SimNetworkDiscovery>().broadcastPort = Discovery;
         }
 
-        private static int FreeTcpPort()
+        internal static int FreeTcpPort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();

@@ -186,7 +186,7 @@ namespace Simulator.Tests
                 {
                     // The station hosts its session on a free port of its own.
                     project = ProjectServices.Make();
-                    Resources.Load<GameObject>("NetworkManager").GetComponent<SimNetworkManager>().networkPort = BootedSimulation.FreeTcpPort();
+                    Resources.Load<GameObject>("NetworkManager").GetComponent<SimNetworkManager>().networkPort = TestPorts.FreeTcpPort();
                     ProjectServices.StartUpTo(project, typeof(INetworkService));
                 }
                 VehicleSystemsTests.ReleaseCabin();
