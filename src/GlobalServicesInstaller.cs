@@ -18,7 +18,7 @@ using Zenject;
 /// Binds the start's services: the configuration of the product, the simulator mode, the error
 /// handling, the FSM factory, the global orchestrator with the order in which it initialises the
 /// global services, the global services themselves and the controls (the cabin's, on-screen and relayed sources into
-/// the filtered input, the input maps, the force feedback and the platform under the output).
+/// the input, filtered at the PI set-up, the input maps, the force feedback and the platform under the output).
 /// </summary>
 public class GlobalServicesInstaller : MonoInstaller
 {
@@ -105,13 +105,23 @@ public class GlobalServicesInstaller : MonoInstaller
 		Container.Bind(typeof(IGlobalAudioService), typeof(IGlobalService)).To<GlobalAudioService>().FromNewComponentOnNewGameObject().AsSingle();
 		Container.Bind(typeof(IGlobalCameraService), typeof(IGlobalService)).To<GlobalCameraService>().AsSingle();
 		Container.Bind(typeof(IGUIService), typeof(IGlobalService)).To<SimulatorGUIService>().FromPrefabResource(GUI_SERVICE_PREFAB).AsSingle();
-		// The input service is Rewired's behind the filters, each decorating the next: PIFilter over
-		// InvertFilter over FlankFilter (whose latches read the live presses) over RewiredInputSystem.
-		Container.Bind(typeof(IInputService), typeof(IGlobalService)).To<PIFilter>().AsSingle();
-		Container.Bind<IInputService>().To<InvertFilter>().AsSingle().WhenInjectedInto<PIFilter>();
-		Container.Bind<IInputService>().To<FlankFilter>().AsSingle().WhenInjectedInto<InvertFilter>();
-		Container.Bind<IInputService>().To<RewiredInputSystem>().FromNewComponentOnNewGameObject().AsSingle().WhenInjectedInto<FlankFilter>();
-		Container.Bind(typeof(ITickable), typeof(IInitializable), typeof(IDisposable)).To(typeof(FlankFilter), typeof(InvertFilter), typeof(PIFilter)).AsSingle();
+		// The input service is Rewired's. The trainee's cabin holds its switches (key, lights,
+		// handbrake, belt) where they are put and reads them as they are; the PI set-up (the
+		// instructor's station, whose screens the keyboard and mouse drive) has keys and buttons
+		// that spring back, so its input is behind the filters, each decorating the next: PIFilter
+		// over InvertFilter over FlankFilter (whose latches read the live presses) over RewiredInputSystem.
+		if (configuration.ProductModel.IsPI)
+		{
+			Container.Bind(typeof(IInputService), typeof(IGlobalService)).To<PIFilter>().AsSingle();
+			Container.Bind<IInputService>().To<InvertFilter>().AsSingle().WhenInjectedInto<PIFilter>();
+			Container.Bind<IInputService>().To<FlankFilter>().AsSingle().WhenInjectedInto<InvertFilter>();
+			Container.Bind<IInputService>().To<RewiredInputSystem>().FromNewComponentOnNewGameObject().AsSingle().WhenInjectedInto<FlankFilter>();
+			Container.Bind(typeof(ITickable), typeof(IInitializable), typeof(IDisposable)).To(typeof(FlankFilter), typeof(InvertFilter), typeof(PIFilter)).AsSingle();
+		}
+		else
+		{
+			Container.Bind(typeof(IInputService), typeof(IGlobalService)).To<RewiredInputSystem>().FromNewComponentOnNewGameObject().AsSingle();
+		}
 		Container.Bind(typeof(IInitializable), typeof(IDisposable)).To(configuration.ProductModel.BabelController).AsSingle();
 		Container.Bind(typeof(IInitializable), typeof(IDisposable)).To<OnGUIControllerForRewired>().AsSingle();
 		Container.Bind(typeof(IInitializable), typeof(IDisposable)).To<NetControllerForRewired>().AsSingle();

@@ -46,8 +46,8 @@ public class PIFilter : InputServiceDecorator
             return;
         }
 
-        // Toggles are applied before the lights and the handbrake, so a handbrake press can flip
-        // 36 and then be forced back to true in the same tick.
+        // Toggles are applied before the lights and the handbrake: a handbrake press flips 36, and
+        // the handbrake check then reads the flipped latch, so a second press releases it.
         foreach (var flankedSignal in flankedSignals)
         {
             if (IsFlankDetectedInSignal(flankedSignal))
@@ -135,14 +135,16 @@ public class PIFilter : InputServiceDecorator
 
     private void FlankHandbrake()
     {
-        // The lever's live value (the override answers the latch).
-        if (base.GetAxis(36) > 0.5f && canChange)
+        // GetAxis(36) reads the latched value through the override, not the raw axis, so this
+        // tests the latch and not the lever (the lever's value would set the latch again on the
+        // press that released it).
+        if (GetAxis(36) > 0.5f && canChange)
         {
             flankedDict[36] = true;
             canChange = false;
         }
 
-        if (base.GetAxis(36) < 0.5f)
+        if (GetAxis(36) < 0.5f)
         {
             canChange = true;
         }

@@ -82,7 +82,7 @@ namespace Simulator.Tests
             {
                 typeof(GlobalVRService), typeof(ContextService), typeof(LocalizationService), typeof(CoroutineService),
                 typeof(TellaDor.Services.RemoteFile.RemoteFileService), typeof(SceneryService), typeof(GlobalTelemetryService), typeof(GlobalAudioService), typeof(GlobalCameraService),
-                typeof(SimulatorGUIService), typeof(PIFilter), typeof(OutputService), typeof(NetworkMessageService), typeof(NetworkService),
+                typeof(SimulatorGUIService), typeof(RewiredInputSystem), typeof(OutputService), typeof(NetworkMessageService), typeof(NetworkService),
                 typeof(VehicleDatabaseService), typeof(LegacyProInteropService), typeof(SimFleetService)
             }, ready);
             Assert.False(container.Resolve<IBundleService>().IsServiceReady);
@@ -198,6 +198,34 @@ namespace Simulator.Tests
             {
                 BabelInput.SetButtonValue(BabelSignal.Throttle, 0f);
                 BabelInput.SetButtonValue(BabelSignal.Wheel, 0.5f);
+                BabelInput.SetButtonValue(BabelSignal.HandBrake, 0f);
+            }
+        }
+
+        /// <summary>
+        /// The PI set-up (the instructor's product) reads its keys and buttons through its filters:
+        /// the key, which springs back, reads contact at rest, and the handbrake latches, one press
+        /// pulling it and the next releasing it (as the vehicle's brakes read it, an axis).
+        /// </summary>
+        [Fact]
+        public void ThePISetUpsFiltersLatchTheHandbrakeOnePressPullingItAndTheNextReleasingIt()
+        {
+            var input = Boot("STPI", TestPorts.Udp).Resolve<IInputService>();
+            var handbrake = new List<float>();
+            try
+            {
+                foreach (float lever in new[] { 1f, 0f, 1f, 0f })
+                {
+                    BabelInput.SetButtonValue(BabelSignal.HandBrake, lever);
+                    UnityPlayer.Frame();
+                    handbrake.Add(input.GetAxis(RewiredActions.Vehicle_Handbrake));
+                }
+
+                Assert.True(input.GetButton(RewiredActions.Vehicle_Key1));
+                Assert.Equal(new[] { 1f, 1f, 0f, 0f }, handbrake);
+            }
+            finally
+            {
                 BabelInput.SetButtonValue(BabelSignal.HandBrake, 0f);
             }
         }

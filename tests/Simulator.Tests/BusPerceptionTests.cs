@@ -37,8 +37,7 @@ namespace Simulator.Tests
         /// <summary>
         /// The simulation after the boot, its scene loaded with the user truck, whose data bus
         /// writer the scene's installer placed; the cabin hands the steering wheel at 0.3 (its
-        /// signal 0.65) and the brake at 0.4; the on-screen next light button, pressed three times,
-        /// steps the product's filter's lights up to the full beam.
+        /// signal 0.65), the brake at 0.4 and the full beam switch on.
         /// </summary>
         private static (IDataBusService bus, BaseUserVehicle truck, DataBusWriter writer) WriterScene()
         {
@@ -48,11 +47,8 @@ namespace Simulator.Tests
             Assert.True(BootedSimulation.Loaded, BootTests.ShownPopup(boot)?.message.text);
             BabelInput.SetButtonValue(BabelSignal.Wheel, 0.65f);
             BabelInput.SetButtonValue(BabelSignal.Brake, 0.4f);
-            for (int light = 0; light < 3; light++)
-            {
-                OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.Lights_NextLight), true);
-                UnityPlayer.Run(2);
-            }
+            BabelInput.SetButtonValue(BabelSignal.FullBeamLights, 1f);
+            UnityPlayer.Run(2);
             return (scene.Resolve<IDataBusService>(), (BaseUserVehicle)scene.Resolve<IVehicleService>().MainVehicle, scene.Resolve<DataBusWriter>());
         }
 
@@ -67,9 +63,9 @@ namespace Simulator.Tests
 
             Assert.Equal(36f, bus.Read<float>(DataBusKey.Velocity), 3);
             Assert.Equal(new Vector3(3f, 0f, 40f), bus.Read<Vector3>(DataBusKey.UserPosition));
-            Assert.Equal(0.3f, bus.Read<float>(DataBusKey.Steering), 3);
+            Assert.Equal(0.3f, bus.Read<float>(DataBusKey.SteerPosition), 3);
             Assert.Equal(0.3f, bus.Read<float>(DataBusKey.SteeringInput), 3);
-            Assert.Equal(0.4f, bus.Read<float>(DataBusKey.FullBrakePedal), 3);
+            Assert.Equal(0.4f, bus.Read<float>(DataBusKey.BrakePedal), 3);
             Assert.Equal(0.6f, bus.Read<float>(DataBusKey.TotalBrakePedal), 3);
             Assert.True(bus.Read<bool>(DataBusKey.HighBeamInput));
             Assert.False(bus.Read<bool>(DataBusKey.RightBlinkerLights));

@@ -750,8 +750,6 @@ namespace Simulator.Tests
 
         #region Vehicle dashboards
 
-        private IDataBusService bus;
-
         /// <summary>
         /// The lift dashboard screen in the simulation after the boot with the catalogue's rigid
         /// truck: the screen spawns the dashboard the truck's HUD data names and gives its
@@ -765,7 +763,6 @@ namespace Simulator.Tests
             DiContainer scene = BootedSimulation.Load(boot);
             Assert.True(BootedSimulation.Loaded);
             truck = scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.VehicleBase;
-            bus = scene.Resolve<IDataBusService>();
             var screen = new GameObject("LiftDashboard", typeof(RectTransform));
             screen.AddComponent<HSCR_LiftDashboard>();
             scene.InjectGameObject(screen);
@@ -792,22 +789,38 @@ namespace Simulator.Tests
             Assert.Equal(120f, pivot.eulerAngles.z, 1);
         }
 
+        /// <summary>
+        /// The cabin's handbrake pulled and its retarder lever at 2 (its first two switches on)
+        /// light their telltales once the engine runs; the handbrake released puts its own out.
+        /// </summary>
         [Fact]
-        public void TheHandbrakeTelltaleLightsOnItsSignalWhileTheEngineRuns()
+        public void TheHandbrakeAndRetarderTelltalesLightOnTheCabinsLeversWhileTheEngineRuns()
         {
             GameObject shown = ShowTruckDashboard(out VehiclePhysics.VehicleBase truck);
             Image handBrake = shown.transform.Find("HandBrake").GetComponent<Image>();
+            Image[] retarder = new[] { "RetarderLogo", "Retarder1", "Retarder2", "Retarder3" }.Select(level => shown.transform.Find(level).GetComponent<Image>()).ToArray();
+            try
+            {
+                BabelInput.SetButtonValue(BabelSignal.HandBrake, 1f);
+                BabelInput.SetButtonValue(BabelSignal.Retarder1, 1f);
+                BabelInput.SetButtonValue(BabelSignal.Retarder2, 1f);
+                UnityPlayer.Run(2);
+                Assert.Equal(0f, handBrake.color.a);
 
-            bus.Write(DataBusKey.HandBrake, true);
-            Assert.Equal(0f, handBrake.color.a);
+                // The engine starts: the writer publishes it running.
+                truck.data.Set(VehiclePhysics.Channel.Vehicle, 3, 1);
+                UnityPlayer.Run(2);
+                Assert.Equal(1f, handBrake.color.a);
+                Assert.Equal(new[] { 1f, 1f, 1f, 0f }, retarder.Select(level => level.color.a));
 
-            // The engine starts: the writer publishes it running.
-            truck.data.Set(VehiclePhysics.Channel.Vehicle, 3, 1);
-            UnityPlayer.Run(2);
-            Assert.Equal(1f, handBrake.color.a);
-
-            bus.Write(DataBusKey.HandBrake, false);
-            Assert.Equal(0f, handBrake.color.a);
+                BabelInput.SetButtonValue(BabelSignal.HandBrake, 0f);
+                UnityPlayer.Run(2);
+                Assert.Equal(0f, handBrake.color.a);
+            }
+            finally
+            {
+                VehicleSystemsTests.ReleaseCabin();
+            }
         }
 
         #endregion

@@ -94,32 +94,48 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The trainee's simulation after the boot: its telemetry, started in the product's order
-        /// after the data bus and the user vehicle, reads what the data bus writer publishes, writes
-        /// the trace file's header and then a line each frame, and is the global telemetry's scene
-        /// service until the exercise ends.
+        /// after the data bus and the user vehicle, reads what the data bus writer publishes (the
+        /// driver's controls as the cabin puts them), writes the trace file's header and then a line
+        /// each frame, and is the global telemetry's scene service until the exercise ends.
         /// </summary>
         [Fact]
-        public void AValueOnTheLiveBusReachesTheTelemetryFileAndTheGlobalTelemetry()
+        public void TheCabinsControlsReachTheTelemetryFileAndTheGlobalTelemetry()
         {
             DiContainer scene = BootedSimulation.Start();
             var global = (GlobalTelemetryService)scene.Resolve<IGlobalTelemetryService>();
             Assert.True(global.AmSubscribedToService());
 
             IDataBusService bus = scene.Resolve<IDataBusService>();
-            bus.Write(DataBusKey.HandBrake, true);
-            UnityPlayer.Frame();
+            var cabin = new (BabelSignal signal, float value)[]
+            {
+                (BabelSignal.Wheel, 0.65f), (BabelSignal.Throttle, 0.5f), (BabelSignal.Brake, 0.4f), (BabelSignal.Clutch, 0.75f),
+                (BabelSignal.Belt, 1f), (BabelSignal.HandBrake, 1f), (BabelSignal.TrailerBrake, 0.6f)
+            };
+            try
+            {
+                foreach (var control in cabin)
+                {
+                    BabelInput.SetButtonValue(control.signal, control.value);
+                }
+                UnityPlayer.Run(3);
 
-            Assert.Equal(1f, global.GetValue(TelemetryId.HandBrake));
-            Assert.Equal((float)bus.Read(DataBusKey.Velocity).Value, global.GetValue(TelemetryId.Velocity));
-            string speed = TelemetryConfig.GetDataForId(TelemetryId.Velocity).ToValueString();
-            scene.Resolve<IOrchestrator>().InvokeEndExercise();
-            Assert.False(global.AmSubscribedToService());
-            string[][] lines = TelemetryFile(scene);
-            string[] header = lines[0];
-            string[] last = lines[lines.Length - 1];
-            Assert.Equal(header.Length, last.Length);
-            Assert.Equal(speed, last[Array.IndexOf(header, "Speed")]);
-            Assert.Equal("1", last[Array.IndexOf(header, "HandBrake")]);
+                Assert.Equal(1f, global.GetValue(TelemetryId.HandBrake));
+                Assert.Equal((float)bus.Read(DataBusKey.Velocity).Value, global.GetValue(TelemetryId.Velocity));
+                string speed = TelemetryConfig.GetDataForId(TelemetryId.Velocity).ToValueString();
+                scene.Resolve<IOrchestrator>().InvokeEndExercise();
+                Assert.False(global.AmSubscribedToService());
+                string[][] lines = TelemetryFile(scene);
+                string[] header = lines[0];
+                string[] last = lines[lines.Length - 1];
+                Assert.Equal(header.Length, last.Length);
+                Assert.Equal(speed, last[Array.IndexOf(header, "Speed")]);
+                Assert.Equal(new[] { "0,3", "0,5", "0,4", "0,75", "1", "1", "1" },
+                    new[] { "SteerPos", "Pedal1Pos", "Pedal2Pos", "Pedal3Pos", "Belt_T", "HandBrake", "BrakeTrailer" }.Select(column => last[Array.IndexOf(header, column)]));
+            }
+            finally
+            {
+                VehicleSystemsTests.ReleaseCabin();
+            }
         }
 
         /// <summary>
@@ -237,18 +253,29 @@ namespace Simulator.Tests
             Assert.Equal("1", indicators.ToValueString());
         }
 
+        /// <summary>
+        /// The cabin's wheel turned from 0.2 to 0.5 of its travel within a quarter of a second.
+        /// </summary>
         [Fact]
         public void TheSteerSpeedColumnIsTheSteerPositionsChangePerSecond()
         {
             IDataBusService bus = LiveBus();
             TelemetryConfig.GetConfig(bus, null).ToList();
-            bus.Write(DataBusKey.SteerPosition, 0.2f);
-            UnityPlayer.FrameDeltaTime = 0.25f;
-            UnityPlayer.Frame();
+            try
+            {
+                BabelInput.SetButtonValue(BabelSignal.Wheel, 0.6f);
+                UnityPlayer.Frame();
+                UnityPlayer.FrameDeltaTime = 0.25f;
+                BabelInput.SetButtonValue(BabelSignal.Wheel, 0.75f);
+                UnityPlayer.Run(2);
 
-            bus.Write(DataBusKey.SteerPosition, 0.5f);
-
-            Assert.Equal(1.2f, TelemetryConfig.GetDataForId(TelemetryId.SteerSpeed).ToValueFloat(), 4);
+                Assert.Equal(0.5f, bus.Read<float>(DataBusKey.SteerPosition), 4);
+                Assert.Equal(1.2f, TelemetryConfig.GetDataForId(TelemetryId.SteerSpeed).ToValueFloat(), 4);
+            }
+            finally
+            {
+                VehicleSystemsTests.ReleaseCabin();
+            }
         }
 
         [Fact]

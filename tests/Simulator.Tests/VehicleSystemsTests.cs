@@ -581,40 +581,59 @@ namespace Simulator.Tests
             Assert.False(animator.GetBool("Animate"));
         }
 
+        /// <summary>
+        /// The truck driven from the cabin as the trainee's product binds its input: its switches
+        /// read as they are put (the key from rest to contact to start, the side lights, a blinker,
+        /// the handbrake pulled and released).
+        /// </summary>
         [Fact]
-        public void TheLightSwitchStepsTheSideLightsOnAndOffAndABlinkerBlinksUntilItsCabinSwitchIsPressedAgain()
+        public void TheCabinsKeyLightSwitchesAndHandbrakeActOnTheTruckAsTheyArePut()
         {
             var lights = (VehicleLightsController)SimulatedRigidTruck(out BaseUserVehicle truck).Resolve<IVehicleLightsController>();
             Assert.True(lights.IsReady);
+            VehicleBase vehicle = truck.Dynamics.VehicleBase;
             var descriptor = truck.GetComponentInVehicle<VehicleLightsDescriptor>();
             Light sideLight = descriptor.positionLights[0];
             Light blinker = descriptor.leftBlinkerLights[0];
             Material lamps = descriptor.LightsMaterial.Single();
+            var keys = new List<int>();
+            try
+            {
+                foreach (BabelSignal key in new[] { null, BabelSignal.Key1, BabelSignal.Key2 })
+                {
+                    if (key != null)
+                    {
+                        BabelInput.SetButtonValue(key, 1f);
+                    }
+                    Frames(2);
+                    keys.Add(vehicle.data.Get(Channel.Input, 9));
+                }
+                Assert.Equal(new[] { -1, 0, 1 }, keys);
 
-            // The product's input filter steps the lights: the next light is the side lights.
-            OnGUIControllerForRewired.Instance.SetAction(Action(RewiredActions.Lights_NextLight), true);
-            Frames(2);
-            Assert.True(lights.GetLightStatus(VehicleLightsController.LightID.SideLight));
-            Assert.True(sideLight.enabled);
-            Assert.Equal(1f, lamps.GetFloat("_Position"));
+                BabelInput.SetButtonValue(BabelSignal.PositionLights, 1f);
+                BabelInput.SetButtonValue(BabelSignal.LeftBlinker, 1f);
+                BabelInput.SetButtonValue(BabelSignal.HandBrake, 1f);
+                Frames(2);
+                Assert.True(sideLight.enabled);
+                Assert.Equal(1f, lamps.GetFloat("_Position"));
+                Assert.True(blinker.enabled);
+                Assert.Equal(10000, vehicle.data.Get(Channel.Input, 3));
+                Frames(40);
+                Assert.False(blinker.enabled);
 
-            OnGUIControllerForRewired.Instance.SetAction(Action(RewiredActions.Lights_PreviousLight), true);
-            BabelInput.SetButtonValue(BabelSignal.LeftBlinker, 1f);
-            Frames(2);
-            Assert.False(sideLight.enabled);
-            Assert.Equal(0f, lamps.GetFloat("_Position"));
-            Assert.True(blinker.enabled);
-            Frames(40);
-            Assert.False(blinker.enabled);
-
-            // The filter latches the blinker switch: a second press switches it off.
-            BabelInput.SetButtonValue(BabelSignal.LeftBlinker, 0f);
-            Frames(1);
-            BabelInput.SetButtonValue(BabelSignal.LeftBlinker, 1f);
-            Frames(40);
-            Assert.False(lights.GetLightStatus(VehicleLightsController.LightID.LeftBlinker));
-            Assert.False(blinker.enabled);
-            BabelInput.SetButtonValue(BabelSignal.LeftBlinker, 0f);
+                BabelInput.SetButtonValue(BabelSignal.PositionLights, 0f);
+                BabelInput.SetButtonValue(BabelSignal.LeftBlinker, 0f);
+                BabelInput.SetButtonValue(BabelSignal.HandBrake, 0f);
+                Frames(2);
+                Assert.False(sideLight.enabled);
+                Assert.Equal(0f, lamps.GetFloat("_Position"));
+                Assert.False(lights.GetLightStatus(VehicleLightsController.LightID.LeftBlinker));
+                Assert.Equal(0, vehicle.data.Get(Channel.Input, 3));
+            }
+            finally
+            {
+                ReleaseCabin();
+            }
         }
 
         [Fact]

@@ -384,11 +384,15 @@ namespace TellaDor.Services.Bus
                 inputController = vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IVehicleInput>();
             }
 
-            bus.Write(DataBusKey.Steering, inputController.Steer());
+            bus.Write(DataBusKey.SteerPosition, inputController.Steer());
             bus.Write(DataBusKey.SteeringInput, input.GetAxis(InputCatalog.STEERING));
-            bus.Write(DataBusKey.FullBrakePedal, inputController.FrontBrake());
-            bus.Write(DataBusKey.FullAcceleration, inputController.Throttle());
-            bus.Write(DataBusKey.FullClutch, inputController.ClutchPedal());
+            bus.Write(DataBusKey.BrakePedal, inputController.FrontBrake());
+            bus.Write(DataBusKey.GasPedal, inputController.Throttle());
+            bus.Write(DataBusKey.ClutchPedal, inputController.ClutchPedal());
+            bus.Write(DataBusKey.HandBrake, inputController.IsHandbrake());
+            bus.Write(DataBusKey.Retarder, inputController.RetarderPosition());
+            bus.Write(DataBusKey.IsTrailerBrake, inputController.IsTrailerBrake());
+            bus.Write(DataBusKey.Belt, input.GetButton(RewiredActions.Vehicle_Belt));
 
             bus.Write(DataBusKey.HighBeamInput, input.GetButton(InputCatalog.HIGH_BEAM));
             bus.Write(DataBusKey.WiperButton, input.GetButton(InputCatalog.WIPER_TYPE));
