@@ -30,7 +30,11 @@ public static class BootScene
         RegisterProjectContext(productKey);
         SceneManager.RegisterScene(Name, () =>
         {
-            InputManagerData.SetUp();
+            // The input manager keeps its data when the boot scene loads again (a simulation's end).
+            if (Rewired.ReInput.players.GetPlayer(InputManagerData.PlayerName) == null)
+            {
+                InputManagerData.SetUp();
+            }
 
             new GameObject("SceneContext").AddComponent<SceneContext>();
             new GameObject("Boot").AddComponent<ProductConfigurator>();

@@ -169,6 +169,14 @@ namespace HutongGames.PlayMaker
             SwitchState(next);
         }
 
+        /// <summary>Leaves the active state for the named one at once, as PlayMaker's Fsm.SetState.</summary>
+        public void SetState(string stateName)
+        {
+            FsmState state = GetState(stateName);
+            if (state != null)
+                SwitchState(state);
+        }
+
         /// <summary>Sends the event to this FSM, the FSMs of a GameObject, or every enabled FSM (a null target is this FSM).</summary>
         public void Event(FsmEventTarget eventTarget, FsmEvent fsmEvent)
         {

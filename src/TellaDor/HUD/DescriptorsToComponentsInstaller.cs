@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using TellaDor.Configuration;
 using Zenject;
 
 namespace TellaDor.HUD
@@ -9,7 +10,8 @@ namespace TellaDor.HUD
     /// "descriptorsToComponents": descriptor type name -> handler type names (comma separated).
     /// A descriptor HDES_X is handled by HCOM_X; HDES_TP_Velocity by TPVelocityHandler and
     /// HDES_TP_RetarderAbsAsrOthers by TPRetarderABSAndOthersHandler. Only pairs whose two types
-    /// are built are mapped.
+    /// are built are mapped. Also the map the GUI service creates HUD elements by, with id
+    /// "typeHudElements": widget type name -> its prefab in Resources.
     /// </summary>
     public class DescriptorsToComponentsInstaller : Installer<DescriptorsToComponentsInstaller>
     {
@@ -19,6 +21,10 @@ namespace TellaDor.HUD
         public override void InstallBindings()
         {
             Container.Bind<Dictionary<string, string>>().WithId("descriptorsToComponents").FromInstance(CreateMap());
+            Container.Bind<List<Param>>().WithId("typeHudElements").FromInstance(new List<Param>
+            {
+                new Param { key = HWID_ExerciseParamHUnselectableButton.ToString(), value = "ExerciseParamButton" }
+            });
         }
 
         private static Dictionary<string, string> CreateMap()

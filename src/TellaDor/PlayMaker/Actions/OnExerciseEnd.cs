@@ -9,7 +9,8 @@ namespace TellaDor.PlayMaker.Actions
 	public class OnExerciseEnd : FsmStateAction
 	{
 		/// <summary>
-		/// Stays null until injection has happened; OnEnter checks for that.
+		/// Null until a simulation scene's container injects it (outside one there is none to
+		/// inject); OnEnter checks for that.
 		/// </summary>
 		private IOrchestrator orchestrator = null;
 		public OnExerciseEnd()
@@ -17,7 +18,7 @@ namespace TellaDor.PlayMaker.Actions
 		}
 
 		[Inject]
-		public void PostInject(IOrchestrator orchestrator)
+		public void PostInject([InjectOptional] IOrchestrator orchestrator)
 		{
 			this.orchestrator = orchestrator;
 		}
