@@ -1,3 +1,4 @@
+using TellaDor;
 using TellaDor.Services;
 using TellaDor.SimulatorModes;
 using TellaDor.Services.Network.Messages;
@@ -5,7 +6,8 @@ using Zenject;
 
 /// <summary>
 /// Wires close and leave notices between stations: the instructor side listens for the simulator
-/// closing, the simulation side relays instructor notices and raises signals.
+/// closing, the simulation side announces its session while the scene lasts, relays instructor
+/// notices and raises signals.
 /// </summary>
 public class NetworkSessionManager : IInitializeInScene, IFinalizeInScene
 {
@@ -14,6 +16,8 @@ public class NetworkSessionManager : IInitializeInScene, IFinalizeInScene
     private readonly PILeavingNetSessionSignal piLeavingSingal;
     private readonly PIClosedNetSessionSignal piClosedClosedSingal;
     private INetworkMessageService netMessageService;
+    private INetworkService netService;
+    private IContextService contextService;
 
     public NetworkSessionManager(SimClosingNetSessionSignal simClosingSingal,
         PILeavingNetSessionSignal piLeavingSingal, PIClosedNetSessionSignal piClosedClosedSingal)
@@ -25,10 +29,12 @@ public class NetworkSessionManager : IInitializeInScene, IFinalizeInScene
 
     [Inject]
     private void Inject(ISimulatorModes simModes, IOrchestrator orchestrator,
-        INetworkMessageService netMessageService)
+        INetworkMessageService netMessageService, INetworkService netService, IContextService contextService)
     {
         this.simModes = simModes;
         this.netMessageService = netMessageService;
+        this.netService = netService;
+        this.contextService = contextService;
         SubscribeToFlow(orchestrator);
     }
 
@@ -59,10 +65,22 @@ public class NetworkSessionManager : IInitializeInScene, IFinalizeInScene
             // Sent only by the instructor side; the host relays it and raises the PI closed signal.
             netMessageService.ClientSendMessageToServer(NetMessageType.PI_CLOSED);
         }
+        if (simModes.IsSimulationMode())
+        {
+            // The session ends: the instructor stations drop it once it is no longer announced.
+            netService.StopDiscovery();
+        }
     }
 
+    /// <summary>
+    /// Announces this simulator's session to the instructor stations (the network discovery): its
+    /// student, the session's status and the simulator's serial number.
+    /// </summary>
     private void InitHostMode()
     {
+        IStudent student = contextService.CurrentStudent;
+        netService.StartDiscovery(student == null ? null : student.Name, contextService.GetVariableValue<string>(ContextParamKeys.PARAM_SESSION_STATUS),
+            contextService.GetVariableValue<string>(ContextParamKeys.PARAM_SIM_SERIAL_NUMBER));
         // Relaying is registered for all three types, but this side only raises signals for the
         // first two.
         netMessageService.RegisterServerBroadcastOthers<EmptyNetMessage>(NetMessageType.PI_LEAVING_SESSION);

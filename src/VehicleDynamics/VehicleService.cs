@@ -97,8 +97,8 @@ namespace VehicleDynamics
     {
       var msg = netMsg as MotorVehicleInitNetMessage;
       // Ignores a repeated message for the remote vehicle already known, which stops the info
-      // exchange from echoing forever.
-      if (currentRemoteMotorVehicle != null && currentRemoteMotorVehicle == msg.InstanceId)
+      // exchange from echoing forever; none is known while the id is empty.
+      if (!currentRemoteMotorVehicle.IsEmpty() && currentRemoteMotorVehicle == msg.InstanceId)
         return;
 
       remoteMotorVehicle = ClientScene.FindLocalObject(msg.InstanceId);

@@ -37,7 +37,6 @@ namespace Simulator.Tests
         private IGUIService gui;
         private readonly List<(NetMessageType type, BaseNetMessage message)> sent = new List<(NetMessageType, BaseNetMessage)>();
         private INetworkMessageService messages;
-        private readonly List<int> spawnedAt = new List<int>();
         private readonly Dictionary<string, string> exerciseParameters = new Dictionary<string, string>();
         private readonly List<string> cameraCalls = new List<string>();
         private bool cloneView = true;
@@ -57,7 +56,7 @@ namespace Simulator.Tests
         /// scene GUI service of a simulation scene: its orchestrator's installer and the data's
         /// minimap installer, over a scenery of radius 300 centred at (100, 0, 200). The station hosts
         /// the session, its server writes down the panels' messages. The scene's other parts (spawn
-        /// points and spawn, cameras, environment, vehicles) record what they are asked.
+        /// points and spawn, cameras, environment, traffic, vehicles) record what they are asked.
         /// </summary>
         private void StartPIScreen(GameObject screen = null, Action<DiContainer> bind = null, bool minimap = true)
         {
@@ -93,8 +92,7 @@ namespace Simulator.Tests
             var sceneParts = contextObject.AddComponent<SceneTests.StartInstaller>();
             sceneParts.bind = c =>
             {
-                c.Bind<ISpawnPointService>().FromInstance(Fake<ISpawnPointService>.With(
-                    ("SpawnAt", a => { spawnedAt.Add((int)a[0]); return null; })));
+                c.Bind<ISpawnPointService>().FromInstance(Fake<ISpawnPointService>.With());
                 c.Bind<ISpawnService>().FromInstance(Fake<ISpawnService>.With(
                     ("Spawn", a => container.InstantiatePrefab((GameObject)a[0])),
                     ("add_OnGOSpawn", a => { spawned += (Action<GameObject>)a[0]; return null; })));
@@ -106,6 +104,10 @@ namespace Simulator.Tests
                     ("NextRemoteExternalCamera", a => { cameraCalls.Add("Student " + a[0]); return null; })));
                 c.Bind<IEnvironmentService>().FromInstance(Fake<IEnvironmentService>.With(
                     ("get_EnvironmentConfig", a => new TellaDor.Services.EnvironmentService.EnvironmentConfiguration())));
+                c.Bind<ITrafficService>().FromInstance(Fake<ITrafficService>.With());
+                var dustCloud = new GameObject("DustCloud").AddComponent<DustCloudEnvironment>();
+                c.Bind<TellaDor.Services.EnvironmentService.IEnvironmentComponents>().FromInstance(Fake<TellaDor.Services.EnvironmentService.IEnvironmentComponents>.With(
+                    ("get_DustCloudEnvironment", a => dustCloud)));
                 bind?.Invoke(c);
                 if (!c.HasBinding<VehicleDynamics.IVehicleService>())
                 {
@@ -326,7 +328,8 @@ namespace Simulator.Tests
             Click(fifth);
             Refused(NetError.TRAFFIC);
 
-            Assert.Equal(new[] { 2, 5 }, spawnedAt);
+            // The trainee's spawn actions, sent to the simulator.
+            Assert.Equal(new[] { RewiredActions.Debug_SpawnStudentOn2, RewiredActions.Debug_SpawnStudentOn5 }, Sent().Select(m => ((PIEventNetMessage)m.message).actionId));
             Assert.False(second.isOn);
 
             Refused(NetError.SPAWN);

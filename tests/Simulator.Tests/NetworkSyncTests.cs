@@ -218,6 +218,103 @@ namespace Simulator.Tests
                 handler.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(null));
             }
 
+            /// <summary>
+            /// The simulation scene of the instructor's last load.
+            /// </summary>
+            public static DiContainer Scene;
+
+            /// <summary>
+            /// The instructor station behind the checks, booted by its product on free ports, logged
+            /// in through its login FSM; the menu's scene shows its sessions screen.
+            /// </summary>
+            public static void BootInstructorBehindTheChecks()
+            {
+                Station = BootedSimulation.Boot("STPI", udpPort: TestPorts.OtherUdp);
+                UnityEngine.Object.FindObjectsOfType<PlayMakerFSM>().Single(f => f != BootScene.SimulatorFsm).SendEvent("Login");
+                UnityPlayer.Run(3);
+                ShowScreen("SimulatorSessionsScreen");
+            }
+
+            /// <summary>
+            /// A scene's ChangeScreenInDecoratorScene showing the screen given.
+            /// </summary>
+            private static void ShowScreen(string screen)
+            {
+                var decorator = new GameObject("Decorator");
+                decorator.AddComponent<ChangeScreenInDecoratorScene>().ScreenName = screen;
+                Station.InjectGameObject(decorator);
+            }
+
+            public static bool IsInstructorMode()
+            {
+                return Station.Resolve<ISimulatorModes>().IsInstructorMode();
+            }
+
+            public static int SessionRows()
+            {
+                return UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HDES_SimulatorSessions>().Grid.transform.childCount;
+            }
+
+            /// <summary>
+            /// A left click of the mouse on the middle of the target.
+            /// </summary>
+            private static void ClickAt(Transform target)
+            {
+                Input.SetMousePosition(target.position);
+                UnityPlayer.Frame();
+                Input.SetMouseButton(0, true);
+                UnityPlayer.Frame();
+                Input.SetMouseButton(0, false);
+                UnityPlayer.Frame();
+            }
+
+            /// <summary>
+            /// Clicks the first session's row; returns the remote simulator the context then names.
+            /// </summary>
+            public static string ChooseFirstSession()
+            {
+                ClickAt(UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HDES_SimulatorSessions>().Grid.transform.GetChild(0));
+                var context = Station.Resolve<IContextService>();
+                return context.GetVariableValue<string>(ContextParamKeys.PARAM_REMOTE_IP) + " " + context.GetVariableValue<string>(ContextParamKeys.PARAM_REMOTE_SERIAL_NUMBER);
+            }
+
+            /// <summary>
+            /// The instructor's simulation loads (the trainee's frames running beside it); once
+            /// loaded, the scene shows the PI screen.
+            /// </summary>
+            public static bool LoadInstructor(Action traineeFrame)
+            {
+                Scene = BootedSimulation.Load(Station, otherFrame: traineeFrame);
+                if (BootedSimulation.Loaded)
+                {
+                    ShowScreen("InGamePIScreen");
+                }
+                return BootedSimulation.Loaded;
+            }
+
+            /// <summary>
+            /// Clicks the PI screen's control at the path given.
+            /// </summary>
+            public static void ClickOnPIScreen(string path)
+            {
+                ClickAt(UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HSCR_InGamePIScreen>().transform.Find(path));
+            }
+
+            /// <summary>
+            /// The trainee's vehicle as the instructor's scene knows it (its menu key and the
+            /// position of its copy), null while unknown.
+            /// </summary>
+            public static string DescribeRemoteVehicle()
+            {
+                var vehicles = Scene.Resolve<VehicleDynamics.IVehicleService>();
+                return vehicles.RemoteMotorVehicle == null ? null : vehicles.RemoteStaticInfo.MenuKey + " " + vehicles.RemoteMotorVehicle.Position;
+            }
+
+            public static string StreamUrl()
+            {
+                return UnityEngine.Object.FindObjectOfType<TellaDor.HUD.PlayVLC>().Url;
+            }
+
             public static void SendEnvironmentError()
             {
                 Station.Resolve<INetworkMessageService>().ClientSendErrorMessage(NetError.ENVIRONMENT);
@@ -280,6 +377,11 @@ namespace Simulator.Tests
             public object Run(string method)
             {
                 return station.GetMethod(method).Invoke(null, null);
+            }
+
+            public object Run(string method, object argument)
+            {
+                return station.GetMethod(method).Invoke(null, new[] { argument });
             }
 
             /// <summary>
@@ -547,6 +649,61 @@ namespace Simulator.Tests
             UnityPlayer.Frame();
             Assert.False(input.GetButton(RewiredActions.Cargo_Weight75));
             Assert.Equal(1, presses);
+        }
+
+        /// <summary>
+        /// The trainee (ST) hosts its simulation on this machine, its scenery with spawn point 3
+        /// 100 ahead; the instructor station (STPI) on the other, each booted by its product on free
+        /// ports behind the checks. The instructor logs in (instructor mode), finds the trainee's
+        /// session, chooses it by a click (which joins it) and loads; then its mouse clicks on its PI
+        /// screen move the trainee to spawn 3, fill its traffic and puncture a wheel, and its panels
+        /// follow the trainee's vehicle (known by its info, its copy where it is, the cab stream of
+        /// the chosen simulator's camera).
+        /// </summary>
+        [Fact]
+        public void TheInstructorJoinsTheTraineesSessionItFindsAndDrivesItByClicksOnItsPIScreen()
+        {
+            OtherMachine instructor = OtherMachine.Get();
+            instructor.Run(nameof(NetStation.Shutdown));
+            DiContainer trainee = BootedSimulation.Boot();
+            BootedSimulation.Login(trainee, VehicleDatabase.MenuKey.Rigid_Truck);
+            var context = trainee.Resolve<IContextService>();
+            context.CurrentExerciseParameteres["SCENARIO"] = "Cityland";
+            // Behind the fleet's check: the simulator's serial number, one the camera data base holds.
+            FoscamConfigParam camera = trainee.Resolve<IConfiguration>().FoscamConfigurationDB.Parameters[0];
+            context.SetVariableValue(ContextParamKeys.PARAM_SIM_SERIAL_NUMBER, camera.key);
+            DiContainer scene = BootedSimulation.Load(trainee, s =>
+            {
+                BootedSimulation.Objects(s);
+                VehicleTests.AddSpawnZone(3, new Vector3(0f, 0f, 100f));
+            });
+            Assert.True(BootedSimulation.Loaded);
+
+            instructor.Run(nameof(NetStation.BootInstructorBehindTheChecks));
+            Assert.True((bool)instructor.Run(nameof(NetStation.IsInstructorMode)));
+            RunUntil(instructor, () => (int)instructor.Run(nameof(NetStation.SessionRows)) == 1);
+            Assert.Equal("127.0.0.1 " + camera.key, instructor.Run(nameof(NetStation.ChooseFirstSession)));
+            RunUntil(instructor, () => (bool)instructor.Run(nameof(NetStation.IsConnected)));
+            Action traineeFrame = () =>
+            {
+                UnityPlayer.Frame();
+                Thread.Sleep(5);
+            };
+            Assert.True((bool)instructor.Run(nameof(NetStation.LoadInstructor), traineeFrame));
+
+            var vehicles = scene.Resolve<VehicleDynamics.IVehicleService>();
+            var truck = (Component)vehicles.MainVehicle;
+            var breakdowns = truck.GetComponent<VehicleDynamics.Breakdown.BaseBreakdownController>();
+            float traffic = -1f;
+            scene.Resolve<ITrafficService>().OnTrafficIntensityChanged += intensity => traffic = intensity;
+            instructor.Run(nameof(NetStation.ClickOnPIScreen), "Spawn/Spawn3");
+            instructor.Run(nameof(NetStation.ClickOnPIScreen), "TrafficIntensity/Many");
+            instructor.Run(nameof(NetStation.ClickOnPIScreen), "Failure/Puncture");
+            RunUntil(instructor, () => truck.transform.position == new Vector3(0f, 0f, 100f) && traffic == 1f
+                && breakdowns.GetBrokendowns().Single(b => b.Id == VehicleDynamics.Breakdown.Id.Puncture).IsBrokenDown);
+
+            RunUntil(instructor, () => instructor.Run(nameof(NetStation.DescribeRemoteVehicle)) as string == vehicles.StaticInfo.MenuKey + " " + truck.transform.position);
+            Assert.Equal("rtsp://" + camera.User + ":" + camera.Password + "@" + camera.Ip + ":" + camera.Port + "/videoSub", instructor.Run(nameof(NetStation.StreamUrl)));
         }
 
         #endregion

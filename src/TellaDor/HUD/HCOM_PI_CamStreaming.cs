@@ -56,6 +56,17 @@ namespace TellaDor.HUD
             base.InitializeComponent(screen, descriptor);
 
             camStreamingDescriptor = (HDES_PI_CamStreaming)descriptor;
+            // A panel built once the simulation runs (its screen is shown after the load) starts
+            // the stream now: the start's event has passed and the panel was enabled before it
+            // had its descriptor.
+            if (_globalOrchestrator.InSimulation && _simMode.Mode != Mode.Replay)
+            {
+                onSimulation = true;
+                if (CamEnable)
+                {
+                    LoadFoscam();
+                }
+            }
         }
 
         #endregion

@@ -316,12 +316,13 @@ namespace TellaDor.Services
                 globalCameraService.OnServiceReady -= FinishInitialization;
 	        }
 
-	        // On a single display the popups and screens need one overlay canvas on this object;
-	        // multi-display monitors bring their own Canvas per display.
+	        // On a single display the popups and screens need one overlay canvas on this object,
+	        // with its raycaster for the pointer; multi-display monitors bring their own per display.
 	        if (!globalCameraService.IsMultiDisplay())
 	        {
 		        var canvas = gameObject.AddComponent<Canvas>();
 		        canvas.renderMode = RenderMode.ScreenSpaceOverlay;
+		        gameObject.AddComponent<GraphicRaycaster>();
 	        }
 
 	        CalculateMonitors();

@@ -202,14 +202,21 @@ namespace TellaDor.Services
 			}
 		}
 
+		/// <summary>
+		/// True from the simulation's start to its end, for what is made while it runs.
+		/// </summary>
+		public bool InSimulation { get; private set; }
+
 		public event Action OnBackFromSimulationEvent;
 		public void OnBackFromSimulation() {
+			InSimulation = false;
 			if (OnBackFromSimulationEvent.IsNotNull ()) {
 				OnBackFromSimulationEvent ();
 			}
 		}
 		public event Action OnGoToSimulationEvent;
 		public void OnGoToSimulation() {
+			InSimulation = true;
 			if (OnGoToSimulationEvent.IsNotNull ()) {
 				OnGoToSimulationEvent ();
 			}
