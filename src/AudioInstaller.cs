@@ -4,7 +4,7 @@ using Zenject;
 
 /// <summary>
 /// Binds the audio of a simulation scene: the vehicle audio service and the scene's audio
-/// managers (weather, blinkers, cameras), which the vehicle audio service starts once the scene
+/// managers (weather, cameras), which the vehicle audio service starts once the scene
 /// has loaded and ends with the scene.
 /// </summary>
 public class AudioInstaller : MonoInstaller
@@ -14,7 +14,6 @@ public class AudioInstaller : MonoInstaller
 		Container.Bind(typeof(IVehicleAudioService), typeof(ISceneService)).To<VehicleAudioService>().FromNewComponentOnNewGameObject().AsSingle();
 
 		Container.Bind<ISceneAudioManager>().To<EnvironmentAudioManager>().FromNewComponentOnNewGameObject().AsSingle();
-		Container.Bind<ISceneAudioManager>().To<BlinkersAudioManager>().FromNewComponentOnNewGameObject().AsSingle();
 		Container.Bind<ISceneAudioManager>().To<CameraAudioManager>().FromNewComponentOnNewGameObject().AsSingle();
 	}
 }

@@ -56,13 +56,14 @@ public class OrchestratorHelper : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The simulation scene ends: a simulation that had begun is over.
+	/// The simulation scene ends: a simulation that had begun finalises the scene and is over.
 	/// </summary>
 	void OnDestroy()
 	{
 		if (inSimulation)
 		{
 			inSimulation = false;
+			orchestrator.InvokeFinalizeInScene(null);
 			globalOrchestrator.OnBackFromSimulation();
 		}
 	}

@@ -1,7 +1,8 @@
 // Stand-in for Zenject 5's contexts: Context (a behaviour holding a container and its
 // MonoInstallers), SceneContext (one per scene, child of the project context; what its container
-// creates goes to the scene's root) and ProjectContext (one for the application, made on first use,
-// surviving scene loads with what its container creates, placed under it).
+// and its sub-containers create goes to the root of the context's scene) and ProjectContext (one
+// for the application, made on first use, surviving scene loads with what its container creates,
+// placed under it).
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -125,6 +126,7 @@ namespace Zenject
                 return;
             }
             _container = new DiContainer(ProjectContext.Instance.Container);
+            _container.SceneContextTransform = transform;
             _container.BindInstance(this);
             System.Action<DiContainer> preInstall = ExtraBindingsInstallMethod, postInstall = ExtraPostInstallMethod;
             ExtraBindingsInstallMethod = null;

@@ -15,6 +15,26 @@ namespace Zenject
         /// null. Not taken from the parent container; the project context sets its own transform.</summary>
         public Transform DefaultParent { get; set; }
 
+        private Transform _sceneContextTransform;
+
+        /// <summary>The scene context of this container or of the one it descends from: a game object it
+        /// creates without a parent goes to the root of that context's scene (not the active scene), as in
+        /// Zenject.</summary>
+        internal Transform SceneContextTransform
+        {
+            get { return _sceneContextTransform ?? (_parent != null ? _parent.SceneContextTransform : null); }
+            set { _sceneContextTransform = value; }
+        }
+
+        private void PlaceAtSceneRoot(GameObject gameObject)
+        {
+            if (SceneContextTransform != null)
+            {
+                gameObject.transform.SetParent(SceneContextTransform, false);
+                gameObject.transform.SetParent(null, false);
+            }
+        }
+
         partial void CheckNotComponent(Type type)
         {
             if (typeof(Component).IsAssignableFrom(type))
@@ -60,6 +80,10 @@ namespace Zenject
             {
                 source.SetActive(wasActive);
             }
+            if (parentTransform == null)
+            {
+                PlaceAtSceneRoot(copy);
+            }
             onCopied?.Invoke(copy);
             InjectGameObject(copy);
             copy.SetActive(wasActive);
@@ -94,6 +118,10 @@ namespace Zenject
             if (DefaultParent != null)
             {
                 gameObject.transform.SetParent(DefaultParent, false);
+            }
+            else
+            {
+                PlaceAtSceneRoot(gameObject);
             }
             return gameObject;
         }

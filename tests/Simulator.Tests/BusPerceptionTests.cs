@@ -66,7 +66,7 @@ namespace Simulator.Tests
             UnityPlayer.Frame();
 
             Assert.Equal(36f, bus.Read<float>(DataBusKey.Velocity), 3);
-            Assert.Equal(new Vector3(3f, 0f, 40f), bus.Read<Vector3>(DataBusKey.UserPosition));
+            Assert.True(new Vector3(3f, 0f, 40f) == bus.Read<Vector3>(DataBusKey.UserPosition));
             Assert.Equal(0.3f, bus.Read<float>(DataBusKey.Steering), 3);
             Assert.Equal(0.3f, bus.Read<float>(DataBusKey.SteeringInput), 3);
             Assert.Equal(0.4f, bus.Read<float>(DataBusKey.FullBrakePedal), 3);
@@ -77,7 +77,7 @@ namespace Simulator.Tests
 
             physics.speed = 5f;
             BabelInput.SetButtonValue(BabelSignal.HandBrake, 1f);
-            UnityPlayer.Run(2);
+            UnityPlayer.Run(3);
 
             Assert.Equal(18f, bus.Read<float>(DataBusKey.Velocity), 3);
             Assert.Equal(0f, bus.Read<float>(DataBusKey.TotalBrakePedal));

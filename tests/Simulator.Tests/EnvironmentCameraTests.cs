@@ -32,9 +32,9 @@ namespace Simulator.Tests
         /// <summary>
         /// The trainee's simulation after the boot with the exercise's parameters (put among the
         /// menu's choices) (and a snowy scenery's deformable ground on the environment installer
-        /// when asked).
+        /// when asked; the scenery's objects when given).
         /// </summary>
-        private static DiContainer StartScene(Dictionary<string, string> exerciseParameters, bool deformableSurface = false)
+        private static DiContainer StartScene(Dictionary<string, string> exerciseParameters, bool deformableSurface = false, Action<SceneryData> sceneryObjects = null)
         {
             DiContainer boot = BootedSimulation.Boot();
             BootedSimulation.Login(boot);
@@ -48,7 +48,7 @@ namespace Simulator.Tests
                 installer.settings.hasDeformableSurface = true;
                 installer.settings._deformableSurface = Resources.Load<GameObject>("Environment/DeformableSurface");
             }
-            DiContainer scene = BootedSimulation.Load(boot);
+            DiContainer scene = BootedSimulation.Load(boot, sceneryObjects);
             Assert.True(BootedSimulation.Loaded);
             return scene;
         }
@@ -461,13 +461,19 @@ namespace Simulator.Tests
         #region Cameras (J18)
 
         /// <summary>
-        /// The logic cameras follow the catalogue's truck, move to its external pivot (past the
-        /// last, the PI starts over) and switch their behaviours.
+        /// The logic cameras take the scenery's settings (the PI's horizontal field of view of 45
+        /// degrees, the PO's 60, on a 16:9 screen), follow the catalogue's truck, move to its external
+        /// pivot (past the last, the PI starts over) and switch their behaviours.
         /// </summary>
         [Fact]
         public void ThePIPOCameraServiceMovesItsLogicCamerasThroughThePivotsAndSwitchesTheirBehaviours()
         {
-            DiContainer container = StartScene(new Dictionary<string, string>());
+            DiContainer container = StartScene(new Dictionary<string, string>(), sceneryObjects: scenery =>
+            {
+                BootedSimulation.Objects(scenery);
+                scenery.PICameraSetting = Object.Instantiate(Resources.Load<LogicCameraSetting>("Cameras/PIExternalCamera"));
+                scenery.PICameraSetting.FieldOfView = 45f;
+            });
             var service = container.Resolve<IAWSPIPOCameraService>();
             var truck = (BaseUserVehicle)container.Resolve<IVehicleService>().MainVehicle;
             Transform external = truck.Model3D.GetComponentsInChildren<Pivot>().Single(p => p.Id == "External").transform;
@@ -481,6 +487,8 @@ namespace Simulator.Tests
             Assert.Equal(LOGIC_CAMERAS.PI_EXTERNAL, pi.Setting.CameraType);
             Assert.Equal(LOGIC_CAMERAS.PO_EXTERNAL, po.Setting.CameraType);
             Assert.Single(pi.EnvironmentCameras);
+            Assert.Equal(26.23f, pi.EnvironmentCameras[0].fieldOfView, 2);
+            Assert.Equal(35.98f, po.EnvironmentCameras[0].fieldOfView, 2);
             Assert.Equal(CAMERA_BEHAVIOUR.SMOOTH_FOLLOW, pi.CurrentBehaviour.Behaviour);
             Assert.Equal("SmoothFollow", pi.GetComponent<PlayMakerFSM>().ActiveStateName);
             Assert.Equal(truck.Model3D.transform.position, pi.transform.position);

@@ -23,8 +23,9 @@ namespace Simulator.Tests
     {
         /// <summary>
         /// Each exercise of the trainee's and the mining product (a vehicle kind each): its
-        /// vehicle is built and ready in the simulation after the boot, whose load runs through
-        /// the product's whole scene order (lights, audio, mirrors among them).
+        /// vehicle is built and ready in the simulation after the boot, in the scenery the exercise
+        /// names (its scene from the bundles), whose load runs through the product's whole scene
+        /// order (lights, audio, mirrors among them).
         /// </summary>
         [Theory]
         [InlineData("ST")]
@@ -37,7 +38,7 @@ namespace Simulator.Tests
                 DiContainer boot = BootedSimulation.Boot(product);
                 string vehicleType = exercise.Parameters.Single(p => p.key == ExerciseParamKeys.PARAM_VEHICLE_TYPE).value;
                 BootedSimulation.Login(boot, vehicleType);
-                DiContainer scene = BootedSimulation.Load(boot);
+                DiContainer scene = BootedSimulation.Load(boot, scenery: exercise.Parameters.Single(p => p.key == ExerciseParamKeys.PARAM_SCENARIO).value);
                 Assert.True(BootedSimulation.Loaded, exercise.Id + ": " + BootTests.ShownPopup(boot)?.message.text);
                 var vehicles = scene.Resolve<IVehicleService>();
                 Assert.Equal(vehicleType, vehicles.StaticInfo.MenuKey);

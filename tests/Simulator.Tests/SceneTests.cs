@@ -12,7 +12,9 @@ using TellaDor.Exceptions;
 using TellaDor.Services;
 using TellaDor.SimulatorModes;
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
+using TellaDor.Services.Network.Messages;
 using Xunit;
 using Zenject;
 using static Simulator.Tests.GuiServiceTests;
@@ -219,7 +221,9 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The simulation begins (for the instructor's camera stream and telemetry panels) when the
-        /// scene's load completes, and is over when the scene goes.
+        /// scene's load completes, and is over when the scene goes, which ends the scene's
+        /// services: after a second load the instructor's vehicle info is answered by the new
+        /// scene's vehicle service alone.
         /// </summary>
         [Fact]
         public void TheSimulationBeginsWhenTheSceneHasLoadedAndEndsWhenTheSceneGoes()
@@ -233,11 +237,34 @@ namespace Simulator.Tests
 
             Assert.Equal(new[] { "go to simulation" }, log);
 
+            DiContainer scene = BootedSimulation.Load(boot);
+            Assert.Equal(new[] { "go to simulation", "back from simulation", "go to simulation" }, log);
+            // The instructor's station joins the trainee's host and sends its vehicle's info.
+            var instructor = new NetworkClient();
+            var answers = new List<MotorVehicleInitNetMessage>();
+            instructor.RegisterHandler((short)NetMessageType.VEHICLE_INFO, message => answers.Add(message.ReadMessage<MotorVehicleInitNetMessage>()));
+            instructor.Connect("127.0.0.1", NetworkServer.listenPort);
+            RunUntil(() => instructor.isConnected);
+            instructor.Send((short)NetMessageType.VEHICLE_INFO, new MotorVehicleInitNetMessage(new NetworkInstanceId(999), VehicleDatabase.MenuKey.Urban_Bus));
+            RunUntil(() => answers.Count > 0);
+            var truck = scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle;
+            Assert.Equal(truck.GetComponentInVehicle<NetworkIdentity>().netId, Assert.Single(answers).InstanceId);
+
             SceneManager.RegisterScene("Menu", () => { });
             SceneManager.LoadScene("Menu");
             UnityPlayer.Run(2);
 
             Assert.Equal("back from simulation", log.Last());
+        }
+
+        /// <summary>Frames run (the network's threads given time) until the condition holds, at most about a second.</summary>
+        private static void RunUntil(Func<bool> condition)
+        {
+            for (int frame = 0; frame < 200 && !condition(); frame++)
+            {
+                UnityPlayer.Frame();
+                System.Threading.Thread.Sleep(5);
+            }
         }
 
         /// <summary>A scene object in the flow, like the scene's network and debug objects.</summary>
@@ -314,8 +341,8 @@ namespace Simulator.Tests
         /// <summary>
         /// The trainee's simulation after the boot: the vehicle audio service, in the product's order after
         /// the environment and the ground, puts the bundles' audio pieces in the truck's sounds;
-        /// once the scene has loaded, the scene's audio managers listen (the blinkers' sound
-        /// follows the bus's indicator on the truck) until the scene ends, which stops their sounds.
+        /// once the scene has loaded, the cabin's indicator switch sounds the indicator once, in
+        /// the truck's cabin sounds, until the scene goes, which stops the sounds.
         /// </summary>
         [Fact]
         public void OnceTheSceneHasLoadedItsAudioManagersSoundUntilTheSceneEnds()
@@ -324,14 +351,17 @@ namespace Simulator.Tests
             var truck = (TellaDor.Vehicles.BaseUserVehicle)scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle;
             Assert.True(scene.Resolve<IVehicleAudioService>().IsServiceReady);
             Assert.NotNull(truck.GetComponentInChildren<MotorAudio>(true));
-            Assert.NotNull(truck.GetComponentInChildren<CabinAudio>(true));
+            CabinAudio cabin = truck.GetComponentInChildren<CabinAudio>(true);
 
-            scene.Resolve<IDataBusService>().Write(DataBusKey.LeftBlinkerLights, true);
-            Assert.Equal(new[] { "Indicadores_On" }, Playing(truck.Model3D));
+            BabelInput.SetButtonValue(BabelSignal.LeftBlinker, 1f);
+            UnityPlayer.Run(2);
+            BabelInput.SetButtonValue(BabelSignal.LeftBlinker, 0f);
+            Assert.Equal(new[] { cabin.gameObject }, AkSoundEngine.Playing.Values.Where(p => Name(p.EventId) == "Indicadores_On").Select(p => p.GameObject));
 
-            scene.Resolve<IOrchestrator>().InvokeEndExercise();
-            scene.Resolve<IOrchestrator>().InvokeFinalizeInScene(() => { });
-            Assert.Empty(Playing(truck.Model3D));
+            SceneManager.RegisterScene("Menu", () => { });
+            SceneManager.LoadScene("Menu");
+            UnityPlayer.Run(2);
+            Assert.DoesNotContain(AkSoundEngine.Playing.Values, p => Name(p.EventId) == "Indicadores_On");
         }
 
         [Fact]
@@ -483,7 +513,7 @@ namespace Simulator.Tests
                 UnityPlayer.Frame();
 
             Assert.Equal("20261213.1-ES_es", bundles.ReadManifestVersions()["bundles"]);
-            Assert.Equal(new[] { "vehiclesounds", "vehicles", "traffic", "mining", "cityland" }, manager.bundlesDict.Keys);
+            Assert.Equal(new[] { "vehiclesounds", "vehicles", "traffic", "mining", "cityland", "dirttrack" }, manager.bundlesDict.Keys);
             Assert.Equal("xx_es_xx", manager.bundlesDict["vehiclesounds"].variant);
             Assert.NotNull(((GameObject)sounds).GetComponent<CabinAudio>());
             Assert.True(sceneBundleLoaded);

@@ -199,9 +199,13 @@ namespace Simulator.Tests
             Assert.All(results, r => Assert.True(r.Success));
             Assert.Equal("RECORDED-SESSION-1", context.GetVariableValue<string>("SessionID"));
 
-            // A recorded reply that is missing is an interop error of the interop group.
+            // A recorded sign-in reply that is missing is an interop error of the interop group; a
+            // missing session reply is only logged, no result.
             results.Clear();
             Application.dataPath = tempDir;
+            interop.BeginExercise();
+            interop.EndExercise(null);
+            Assert.Empty(results);
             interop.InitialLogin();
             IInterOpResult missing = results.Single();
             Assert.False(missing.Success);

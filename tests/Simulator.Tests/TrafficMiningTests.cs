@@ -507,10 +507,18 @@ namespace Simulator.Tests
             Assert.Equal(1, spawned.childCount);
         }
 
+        /// <summary>
+        /// The instructor's accident and pedestrian buttons; the pedestrian walks on the scenery's
+        /// ground, half a metre above the lanes.
+        /// </summary>
         [Fact]
         public void AnAccidentTheInstructorAsksForByDifficultyIsPlacedWhereTheMovingTruckCanStopInTime()
         {
-            Scene scene = Install();
+            Scene scene = Install(sceneryObjects: () =>
+            {
+                var ground = new GameObject("Ground") { layer = LayerMask.NameToLayer("P_Ground") }.AddComponent<BoxCollider>();
+                ground.size = new Vector3(200f, 1f, 300f);
+            });
             Start(scene);
             scene.vehicleService.MainVehicle.Dynamics.VehicleBase.speed = 10f;
 
@@ -523,6 +531,11 @@ namespace Simulator.Tests
             Assert.Equal("Crash", crash.name);
             Assert.Equal(scene.road.lanes[0].points[5].point, crash.position);
             Assert.Empty(scene.bindings.errorsSent);
+
+            Press(scene, RewiredActions.Traffic_Pedestrian0);
+            Frames(10);
+            Transform pedestrian = Object.FindObjectOfType<CrossingEntityMovement>().transform;
+            Assert.Equal(0.52f, pedestrian.position.y, 3);
         }
 
         [Fact]

@@ -646,15 +646,19 @@ namespace Simulator.Tests
         [Fact]
         public void TheForkRisesWithItsLeverUpToItsLiftLimit()
         {
-            // The forklift exercise in the simulation after the boot, the forklift put at its spawn
-            // point as the PI's spawn button does; the lift lever is an axis of the input
-            // manager's data, set on the on-screen source.
+            // The forklift exercise in the simulation after the boot, spawn point 3 of the scenery's
+            // three chosen: the load puts the forklift there, no respawn asked for; the lift lever
+            // is an axis of the input manager's data, set on the on-screen source.
             DiContainer boot = BootedSimulation.Boot("ST");
-            BootedSimulation.Login(boot, MenuKey.Toyota_8FG);
-            DiContainer scene = BootedSimulation.Load(boot);
+            BootedSimulation.Login(boot, MenuKey.Toyota_8FG, "3");
+            DiContainer scene = BootedSimulation.Load(boot, scenery =>
+            {
+                BootedSimulation.Objects(scenery);
+                VehicleTests.AddSpawnZone(2, new Vector3(-100f, 0f, 0f));
+                VehicleTests.AddSpawnZone(3, new Vector3(100f, 0f, 50f));
+            });
             var forklift = (BaseUserVehicle)scene.Resolve<IVehicleService>().MainVehicle;
-            scene.Resolve<ISpawnPointService>().SpawnAt(1);
-            Frames(10);
+            Assert.Equal(new Vector3(100f, 0f, 50f), forklift.transform.position);
             var fork = forklift.GetComponentInVehicle<RetractableFork>();
 
             OnGUIControllerForRewired.Instance.SetAction(Action(RewiredActions.Forklift_Forklift), 1f);

@@ -299,6 +299,9 @@ namespace Simulator.Tests
             AddSpawnZone(1, new Vector3(-300f, 0f, 0f));
             SpawnPointDescriptor spawnPoint = AddSpawnZone(2, new Vector3(100f, 0f, 50f));
 
+            int completed = 0;
+            container.Resolve<IVehicleService>().OnCompletedSpawn += () => completed++;
+
             IVehicleService vehicleService = StartScene(container);
 
             Assert.True(vehicleService.IsServiceReady);
@@ -308,9 +311,7 @@ namespace Simulator.Tests
             Assert.True(vehicleService.Trailers.Single().IsReady);
             Assert.Equal(MenuKey.Truck_with_Trailer, vehicleService.StaticInfo.MenuKey);
 
-            int completed = 0;
-            vehicleService.OnCompletedSpawn += () => completed++;
-            vehicleService.Spawn();
+            // Once ready, the spawn points send it to the exercise's point.
             Assert.True(vehicleService.IsSpawning);
             for (int frame = 0; frame < 10 && vehicleService.IsSpawning; frame++)
             {

@@ -9,8 +9,7 @@ namespace TellaDor.Services
 {
 	/// <summary>
 	/// Loads entity prefabs by name through the bundle service, keeps them for the scene and makes
-	/// instances of them injected by the scene's container. An instance is named after its entity,
-	/// the id the pool keeps it under.
+	/// instances of them. An instance is named after its entity, the id the pool keeps it under.
 	/// </summary>
 	public class EntityFactory : IAbstractEntityFactory
 	{
@@ -91,9 +90,12 @@ namespace TellaDor.Services
 			return instance;
 		}
 
+		/// <summary>
+		/// A copy of the prefab; the spawn service injects it when it hands it out, active.
+		/// </summary>
 		public GameObject CreateInstance(GameObject prefab)
 		{
-			GameObject instance = container.InstantiatePrefab(prefab);
+			GameObject instance = UnityEngine.Object.Instantiate(prefab);
 			instance.name = prefab.name;
 			return instance;
 		}

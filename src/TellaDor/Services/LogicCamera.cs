@@ -688,7 +688,9 @@ namespace TellaDor.Services
                 for (int c = 0; c < CamerasRoot.childCount; c++)
                 {
                     Transform cameraTransformParent = CamerasRoot.GetChild(c);
-                    Camera[] child = cameraTransformParent.gameObject.GetComponentsInChildren<Camera>();
+                    // The cameras switched on, also while this camera is still inactive (injected
+                    // before its activation).
+                    Camera[] child = cameraTransformParent.gameObject.GetComponentsInChildren<Camera>(true).Where(camera => camera.gameObject.activeSelf).ToArray();
                     if (child.Length == 0)
                     {
                         continue;

@@ -10,7 +10,8 @@ namespace TellaDor.Services
 	/// Scene service for the user vehicle's spawn points. The scene's zones register at
 	/// initialisation, their points snapped to the ground. Spawn point n (1 to 8, as the exercise's
 	/// SPAWN_POINT and the respawn buttons give it) is the first point of the zones with that index
-	/// that lets the exercise's vehicle spawn.
+	/// that lets the exercise's vehicle spawn. Once its zones are registered and the vehicle is
+	/// ready, the vehicle goes to the exercise's point.
 	/// </summary>
 	public class SpawnPointService : MonoService, ISpawnPointService
 	{
@@ -42,6 +43,7 @@ namespace TellaDor.Services
 			{
 				RegisterZone(zone);
 			}
+			vehicleService.SubscribeVehicleReady(Respawn);
 			IsServiceReady = true;
 			if (OnServiceReady != null)
 				OnServiceReady(this);

@@ -10,9 +10,9 @@ namespace TellaDor.Services
 {
 	/// <summary>
 	/// Scene service that loads entities by name through an entity pool (prefabs from the bundle
-	/// service, instances injected by the scene's container) and spawns them locally, over the
-	/// network or, in replay mode, for the replay. Its pool exists from injection, so the other scene
-	/// services can load their pieces while they initialise.
+	/// service) and spawns them, injected by the scene's container once out of the pool (active),
+	/// locally, over the network or, in replay mode, for the replay. Its pool exists from injection,
+	/// so the other scene services can load their pieces while they initialise.
 	/// </summary>
 	public class SpawnService : AbstractService, ISpawnService
 	{
@@ -20,6 +20,7 @@ namespace TellaDor.Services
 
 		private readonly EntityPool entityPool;
 		private readonly ISimulatorModes simMode;
+		private readonly DiContainer container;
 		private readonly HashSet<GameObject> pooledInstances = new HashSet<GameObject>();
 
 		public override event ServiceReady OnServiceReady;
@@ -32,6 +33,7 @@ namespace TellaDor.Services
 		public SpawnService(ServiceHelper serviceHelper, IBundleService bundleService, DiContainer container, ISimulatorModes simMode) : base(serviceHelper)
 		{
 			this.simMode = simMode;
+			this.container = container;
 			entityPool = new EntityPool(bundleService, container);
 		}
 
@@ -176,6 +178,7 @@ namespace TellaDor.Services
 
 		private GameObject Spawned(GameObject instance)
 		{
+			container.InjectGameObject(instance);
 			pooledInstances.Add(instance);
 			if (OnGOSpawn != null)
 			{
