@@ -67,8 +67,10 @@ public class NetworkSessionManager : IInitializeInScene, IFinalizeInScene
         }
         if (simModes.IsSimulationMode())
         {
-            // The session ends: the instructor stations drop it once it is no longer announced.
+            // The session ends: the instructor stations drop it once it is no longer announced,
+            // and those in it are told (the host relays the notice, their simulator closing signal).
             netService.StopDiscovery();
+            netMessageService.ClientSendMessageToServer(NetMessageType.SIM_CLOSE_SESSION);
         }
     }
 

@@ -5,7 +5,8 @@ using UnityEngine;
 /// <summary>
 /// Binds the replay's scene services: in simulation the record service and the scene's replay
 /// services object (on which the traffic lights, bus stops, mirrors and environment are
-/// recorded); in replay the replay service, which spawns the recorded objects back.
+/// recorded); in replay the replay service, which spawns the recorded objects back, that object
+/// registered as the replay asset it spawns the recorded one from.
 /// </summary>
 public class ReplayInstaller : SMKMonoInstaller
 {
@@ -16,6 +17,7 @@ public class ReplayInstaller : SMKMonoInstaller
 		if (SimMode.IsReplayMode())
 		{
 			Container.Bind(typeof(ISceneReplayService), typeof(ISceneService)).To<ReplaySceneService>().FromNewComponentOnNewGameObject().AsSingle();
+			Container.Resolve<ReplayRegisteredAssetsManager>().RegisterRuntimeGameObject(replayServices);
 		}
 		else if (SimMode.IsSimulationMode())
 		{

@@ -15,6 +15,15 @@ public class SceneGUIService : AbstractService, ISceneGUIService
     /// </summary>
     private readonly IGUIService guiService;
 
+    [Inject]
+    private ProductFsmFactory fsmFactory;
+
+    [Inject]
+    private ExitGUIControlSignal exitSignal;
+
+    [InjectOptional]
+    private SimClosingNetSessionSignal simClosingSignal;
+
     #region Constructor
     public SceneGUIService(ServiceHelper serviceHelper,DiContainer container,IGUIService guiService) : base(serviceHelper)
     {
@@ -48,6 +57,11 @@ public class SceneGUIService : AbstractService, ISceneGUIService
         // Subscription happens before the ready flag is set, so listeners notified as ready can
         // already rely on the GUI link.
         guiService.SubscribeSceneGUI(this); 
+        exitSignal.Listen(OnExit);
+        if (ObjectUtil.IsNotNull(simClosingSignal))
+        {
+            simClosingSignal.Listen(OnExit);
+        }
         IsServiceReady = true;
         if (ObjectUtil.IsNotNull(OnServiceReady))
         {
@@ -57,7 +71,11 @@ public class SceneGUIService : AbstractService, ISceneGUIService
 
     public void FinalizeInScene()
     {
-      
+        exitSignal.Unlisten(OnExit);
+        if (ObjectUtil.IsNotNull(simClosingSignal))
+        {
+            simClosingSignal.Unlisten(OnExit);
+        }
     }
 
     public void OnExerciseEndInScene()
@@ -67,4 +85,16 @@ public class SceneGUIService : AbstractService, ISceneGUIService
     }
 
     #endregion
+
+    /// <summary>
+    /// The scene's exit (the replay panel's Exit; at the instructor, the simulator closing its
+    /// session), heard from the scene's initialisation to its end, is passed on as the GUI's
+    /// buttons pass their events: Exit to the simulator and login FSMs, whose running sequence
+    /// leaves the scene.
+    /// </summary>
+    private void OnExit()
+    {
+        fsmFactory.CreateSimulatorFsm().GetComponent<PlayMakerFSM>().SendEvent("Exit");
+        fsmFactory.CreateLoginFsm().GetComponent<PlayMakerFSM>().SendEvent("Exit");
+    }
 }

@@ -224,25 +224,46 @@ namespace Simulator.Tests
             public static DiContainer Scene;
 
             /// <summary>
-            /// The instructor station behind the checks, booted by its product on free ports, logged
-            /// in through its login FSM; the menu's scene shows its sessions screen.
+            /// Exceptions the station logged since it was booted behind the checks.
+            /// </summary>
+            public static List<string> Exceptions = new List<string>();
+
+            /// <summary>
+            /// The instructor station behind the checks, booted by its product on free ports (its
+            /// scenery and simulation scene registered as their scene files hold them); the main
+            /// menu's Login button logs it in and its login FSM shows the sessions screen.
             /// </summary>
             public static void BootInstructorBehindTheChecks()
             {
                 Station = BootedSimulation.Boot("STPI", udpPort: TestPorts.OtherUdp);
-                UnityEngine.Object.FindObjectsOfType<PlayMakerFSM>().Single(f => f != BootScene.SimulatorFsm).SendEvent("Login");
-                UnityPlayer.Run(3);
-                ShowScreen("SimulatorSessionsScreen");
+                BootedSimulation.BehindTheLicence(Station);
+                BootedSimulation.RegisterScenes(Station);
+                Exceptions.Clear();
+                Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) Exceptions.Add(message); };
+                LogIn();
             }
 
             /// <summary>
-            /// A scene's ChangeScreenInDecoratorScene showing the screen given.
+            /// The main menu's Login button.
             /// </summary>
-            private static void ShowScreen(string screen)
+            public static void LogIn()
             {
-                var decorator = new GameObject("Decorator");
-                decorator.AddComponent<ChangeScreenInDecoratorScene>().ScreenName = screen;
-                Station.InjectGameObject(decorator);
+                Click(OnScreen<TellaDor.HUD.HDES_MainMenu>().loginButton.gameObject);
+                UnityPlayer.Run(3);
+            }
+
+            /// <summary>
+            /// A click on the button (its pointer click handlers, as the event system calls them).
+            /// </summary>
+            private static void Click(GameObject button)
+            {
+                UnityEngine.EventSystems.ExecuteEvents.Execute(button, new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current),
+                    UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
+            }
+
+            private static T OnScreen<T>() where T : Component
+            {
+                return ((Component)Station.Resolve<IGUIService>().CurrentScreen).GetComponentInChildren<T>();
             }
 
             public static bool IsInstructorMode()
@@ -252,7 +273,7 @@ namespace Simulator.Tests
 
             public static int SessionRows()
             {
-                return UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HDES_SimulatorSessions>().Grid.transform.childCount;
+                return OnScreen<TellaDor.HUD.HDES_SimulatorSessions>().Grid.transform.childCount;
             }
 
             /// <summary>
@@ -273,23 +294,103 @@ namespace Simulator.Tests
             /// </summary>
             public static string ChooseFirstSession()
             {
-                ClickAt(UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HDES_SimulatorSessions>().Grid.transform.GetChild(0));
+                ClickAt(OnScreen<TellaDor.HUD.HDES_SimulatorSessions>().Grid.transform.GetChild(0));
                 var context = Station.Resolve<IContextService>();
                 return context.GetVariableValue<string>(ContextParamKeys.PARAM_REMOTE_IP) + " " + context.GetVariableValue<string>(ContextParamKeys.PARAM_REMOTE_SERIAL_NUMBER);
             }
 
             /// <summary>
-            /// The instructor's simulation loads (the trainee's frames running beside it); once
-            /// loaded, the scene shows the PI screen.
+            /// The load the login FSM began (the trainee's frames running beside it); true once the
+            /// simulation is loaded and the PI screen shows.
             /// </summary>
             public static bool LoadInstructor(Action traineeFrame)
             {
-                Scene = BootedSimulation.Load(Station, otherFrame: traineeFrame);
-                if (BootedSimulation.Loaded)
-                {
-                    ShowScreen("InGamePIScreen");
-                }
-                return BootedSimulation.Loaded;
+                Scene = BootedSimulation.AwaitLoad(traineeFrame);
+                UnityPlayer.Run(2);
+                return BootedSimulation.Loaded && Station.Resolve<IGUIService>().CurrentScreen is TellaDor.HUD.HSCR_InGamePIScreen;
+            }
+
+            /// <summary>
+            /// True while the main menu shows and the start scene alone is loaded.
+            /// </summary>
+            public static bool ShowsMainMenu()
+            {
+                return Station.Resolve<IGUIService>().CurrentScreen is TellaDor.HUD.HSCR_ChooseLoginOrDemo && SceneManager.sceneCount == 1
+                    && SceneManager.GetSceneAt(0).name == BootScene.Name;
+            }
+
+            /// <summary>
+            /// Login, then the sessions screen's local replay button: the replay list shows.
+            /// </summary>
+            public static void OpenLocalReplays()
+            {
+                LogIn();
+                Click(OnScreen<TellaDor.HUD.HDES_SimulatorSessions>().LocalReplayButton.gameObject);
+                UnityPlayer.Run(3);
+            }
+
+            private static TellaDor.HUD.HFsmPIReplays ReplayRow(string session)
+            {
+                return UnityEngine.Object.FindObjectsOfType<TellaDor.HUD.HFsmPIReplays>().FirstOrDefault(row => row._SessionInfo.SessionId == session);
+            }
+
+            /// <summary>
+            /// The session's row in the replay list (its scenery and vehicle), null while none.
+            /// </summary>
+            public static string DescribeReplayRow(string session)
+            {
+                TellaDor.HUD.HFsmPIReplays row = ReplayRow(session);
+                return row == null ? null : row.sceneText.text + " " + row.vehicleText.text;
+            }
+
+            /// <summary>
+            /// Clicks the session's row's load; true once the replay scene loaded and the replay
+            /// screen shows.
+            /// </summary>
+            public static bool LoadReplay(string session)
+            {
+                Click(ReplayRow(session).loadReplayButton.gameObject);
+                Scene = BootedSimulation.AwaitLoad();
+                UnityPlayer.Run(2);
+                return BootedSimulation.Loaded && Scene.Resolve<ISceneReplayService>().IsServiceReady
+                    && OnScreen<TellaDor.HUD.HDES_Replay>() != null;
+            }
+
+            /// <summary>
+            /// The replay panel's play button (once), then up to the frames given while the replay
+            /// plays; returns where the replayed truck is.
+            /// </summary>
+            public static float[] PlayReplay(int frames)
+            {
+                var replay = Scene.Resolve<ISceneReplayService>();
+                if (!replay.IsPlaying)
+                    OnScreen<TellaDor.HUD.HDES_Replay>().playButton.OnPointerClick(null);
+                for (int frame = 0; frame < frames && replay.IsPlaying; frame++)
+                    UnityPlayer.Frame();
+                Vector3 truck = UnityEngine.Object.FindObjectsOfType<TellaDor.Services.Replay.ReplayIdentity>().Single(identity => identity.ReplayId == "truck").transform.position;
+                return new[] { truck.x, truck.y, truck.z };
+            }
+
+            /// <summary>
+            /// The replay panel's exit; true once the main menu shows again.
+            /// </summary>
+            public static bool ExitReplay()
+            {
+                Click(OnScreen<TellaDor.HUD.HDES_Replay_GeneralPanel>().ExitSession.gameObject);
+                UnityPlayer.Run(3);
+                return ShowsMainMenu();
+            }
+
+            /// <summary>
+            /// Clicks the load of the session's row, whose replay is gone; returns the popup shown
+            /// once the load stops.
+            /// </summary>
+            public static string LoadGoneReplay(string session)
+            {
+                Click(ReplayRow(session).loadReplayButton.gameObject);
+                BootedSimulation.AwaitLoad();
+                UnityPlayer.Run(2);
+                return UnityEngine.Object.FindObjectsOfType<TellaDor.HUD.PopupPanel>().First(popup => popup.gameObject.activeInHierarchy).message.text;
             }
 
             /// <summary>
@@ -652,23 +753,57 @@ namespace Simulator.Tests
         }
 
         /// <summary>
+        /// This station's own replay folder (the remote file service's local one, C:/\Telemetry)
+        /// is, on the product's platform, the telemetry folder the simulation records into
+        /// (C:/Telemetry); here the two paths name two folders, so the first is made a link to the
+        /// second (the system's part). Replays of earlier runs there are removed. Returns the
+        /// telemetry folder.
+        /// </summary>
+        private static string LinkTheLocalReplaysToTheTelemetryFolder(DiContainer station)
+        {
+            string telemetry = Path.GetFullPath(station.Resolve<IConfiguration>().GetStrValue("Configuration_TelemetryPath"));
+            Directory.CreateDirectory(telemetry);
+            foreach (string replay in Directory.GetFiles(telemetry, "replay_*"))
+                File.Delete(replay);
+            string local = Path.GetFullPath(station.Resolve<TellaDor.Services.RemoteFile.RemoteFileManager>()
+                .GetDirectoryPath(TellaDor.Services.RemoteFile.RemoteFileConstants.LOCAL_DIRECTORY));
+            if (new DirectoryInfo(local).LinkTarget == null)
+            {
+                if (Directory.Exists(local))
+                    Directory.Delete(local, true);
+                Directory.CreateSymbolicLink(local, telemetry);
+            }
+            return telemetry;
+        }
+
+        /// <summary>
         /// The trainee (ST) hosts its simulation on this machine, its scenery with spawn point 3
         /// 100 ahead; the instructor station (STPI) on the other, each booted by its product on free
-        /// ports behind the checks. The instructor logs in (instructor mode), finds the trainee's
-        /// session, chooses it by a click (which joins it) and loads; then its mouse clicks on its PI
-        /// screen move the trainee to spawn 3, fill its traffic and puncture a wheel, and its panels
-        /// follow the trainee's vehicle (known by its info, its copy where it is, the cab stream of
-        /// the chosen simulator's camera).
+        /// ports behind the checks. The instructor, by its screens: the main menu's Login
+        /// (instructor mode), the trainee's session found and chosen by a click (which joins it),
+        /// the scenery of the trainee's exercise loaded and the PI screen shown by its login FSM;
+        /// then its mouse clicks on the PI screen move the trainee to spawn 3, fill its traffic and
+        /// puncture a wheel, and its panels follow the trainee's vehicle (known by its info, its copy
+        /// where it is, the cab stream of the chosen simulator's camera). The trainee's exercise
+        /// ends (its replay saved) and its session closes: the instructor is back at its main menu.
+        /// There it opens the replay list (Login, the sessions screen's local replay button), whose
+        /// row of the session names its scenery and vehicle; the row's load plays the replay in the
+        /// replay scene (the truck where it was, then where the trainee left it), and the replay
+        /// panel's exit goes back to the main menu. A row whose replay is gone shows the 43.5 popup,
+        /// and nothing throws.
         /// </summary>
         [Fact]
-        public void TheInstructorJoinsTheTraineesSessionItFindsAndDrivesItByClicksOnItsPIScreen()
+        public void TheInstructorJoinsTheTraineesSessionDrivesItByClicksOnItsPIScreenAndReplaysIt()
         {
             OtherMachine instructor = OtherMachine.Get();
             instructor.Run(nameof(NetStation.Shutdown));
             DiContainer trainee = BootedSimulation.Boot();
+            string telemetry = LinkTheLocalReplaysToTheTelemetryFolder(trainee);
             BootedSimulation.Login(trainee, VehicleDatabase.MenuKey.Rigid_Truck);
             var context = trainee.Resolve<IContextService>();
             context.CurrentExerciseParameteres["SCENARIO"] = "Cityland";
+            string session = Guid.NewGuid().ToString("N");
+            context.SetVariableValue("SessionID", session);
             // Behind the fleet's check: the simulator's serial number, one the camera data base holds.
             FoscamConfigParam camera = trainee.Resolve<IConfiguration>().FoscamConfigurationDB.Parameters[0];
             context.SetVariableValue(ContextParamKeys.PARAM_SIM_SERIAL_NUMBER, camera.key);
@@ -678,12 +813,14 @@ namespace Simulator.Tests
                 VehicleTests.AddSpawnZone(3, new Vector3(0f, 0f, 100f));
             });
             Assert.True(BootedSimulation.Loaded);
+            var vehicles = scene.Resolve<VehicleDynamics.IVehicleService>();
+            var truck = (TellaDor.Vehicles.BaseUserVehicle)vehicles.MainVehicle;
+            Vector3 modelStart = truck.Model3D.transform.position;
 
             instructor.Run(nameof(NetStation.BootInstructorBehindTheChecks));
             Assert.True((bool)instructor.Run(nameof(NetStation.IsInstructorMode)));
             RunUntil(instructor, () => (int)instructor.Run(nameof(NetStation.SessionRows)) == 1);
             Assert.Equal("127.0.0.1 " + camera.key, instructor.Run(nameof(NetStation.ChooseFirstSession)));
-            RunUntil(instructor, () => (bool)instructor.Run(nameof(NetStation.IsConnected)));
             Action traineeFrame = () =>
             {
                 UnityPlayer.Frame();
@@ -691,8 +828,6 @@ namespace Simulator.Tests
             };
             Assert.True((bool)instructor.Run(nameof(NetStation.LoadInstructor), traineeFrame));
 
-            var vehicles = scene.Resolve<VehicleDynamics.IVehicleService>();
-            var truck = (Component)vehicles.MainVehicle;
             var breakdowns = truck.GetComponent<VehicleDynamics.Breakdown.BaseBreakdownController>();
             float traffic = -1f;
             scene.Resolve<ITrafficService>().OnTrafficIntensityChanged += intensity => traffic = intensity;
@@ -704,6 +839,29 @@ namespace Simulator.Tests
 
             RunUntil(instructor, () => instructor.Run(nameof(NetStation.DescribeRemoteVehicle)) as string == vehicles.StaticInfo.MenuKey + " " + truck.transform.position);
             Assert.Equal("rtsp://" + camera.User + ":" + camera.Password + "@" + camera.Ip + ":" + camera.Port + "/videoSub", instructor.Run(nameof(NetStation.StreamUrl)));
+
+            // The trainee's exercise ends and its scene with it (as its flow and the scene's end do).
+            Vector3 modelEnd = truck.Model3D.transform.position;
+            var orchestrator = scene.Resolve<IOrchestrator>();
+            orchestrator.InvokeEndExercise();
+            orchestrator.InvokeFinalizeInScene(null);
+            RunUntil(instructor, () => (bool)instructor.Run(nameof(NetStation.ShowsMainMenu)));
+
+            instructor.Run(nameof(NetStation.OpenLocalReplays));
+            RunUntil(instructor, () => instructor.Run(nameof(NetStation.DescribeReplayRow), session) != null);
+            Assert.Equal("Cityland Camión rígido", instructor.Run(nameof(NetStation.DescribeReplayRow), session));
+            Assert.True((bool)instructor.Run(nameof(NetStation.LoadReplay), session));
+            var shown = (float[])instructor.Run(nameof(NetStation.PlayReplay), 5);
+            Assert.True(Vector3.Distance(modelStart, new Vector3(shown[0], shown[1], shown[2])) < 1e-3f, modelStart + " " + string.Join(" ", shown));
+            shown = (float[])instructor.Run(nameof(NetStation.PlayReplay), 5000);
+            Assert.True(Vector3.Distance(modelEnd, new Vector3(shown[0], shown[1], shown[2])) < 1e-3f, modelEnd + " " + string.Join(" ", shown));
+            Assert.True((bool)instructor.Run(nameof(NetStation.ExitReplay)));
+
+            instructor.Run(nameof(NetStation.OpenLocalReplays));
+            RunUntil(instructor, () => instructor.Run(nameof(NetStation.DescribeReplayRow), session) != null);
+            File.Delete(Path.Combine(telemetry, "replay_" + session + ".rep"));
+            Assert.Contains("[43.5]", (string)instructor.Run(nameof(NetStation.LoadGoneReplay), session));
+            Assert.Empty((List<string>)instructor.Field(nameof(NetStation.Exceptions)));
         }
 
         #endregion

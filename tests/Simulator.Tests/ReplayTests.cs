@@ -150,7 +150,6 @@ namespace Simulator.Tests
             DiContainer instructor = BootedSimulation.Boot("STPI");
             instructor.Resolve<ISimulatorModes>().Mode = Mode.Replay;
             instructor.Resolve<IContextService>().SetVariableValue("ReplayFilePath", replay);
-            instructor.Resolve<ReplayRegisteredAssetsManager>().RegisterRuntimeGameObject(Resources.Load<GameObject>("ReplayServices"));
             DiContainer replayScene = BootedSimulation.Load(instructor);
             Assert.True(BootedSimulation.Loaded);
             return replayScene;
@@ -162,7 +161,7 @@ namespace Simulator.Tests
         /// telemetry folder under the session; the instructor's replay scene after its boot, in its
         /// product's replay order, opens
         /// that file, spawns the recorded truck's pieces from the replay assets the bundle manager
-        /// registered (the scene's replay services object from the data, as the scene holds it),
+        /// registered (the scene's replay services object, which its replay installer registers),
         /// puts the replay cameras on its driving pivot and takes its mirrors, and plays the
         /// truck's way back.
         /// </summary>
@@ -682,8 +681,8 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// A missing file and a file that is no replay both fail the plugin (file not found) and
-        /// leave no file open.
+        /// A missing file and a file that is no replay both fail the plugin (file not found) once,
+        /// throw nothing, go no further and leave no file open.
         /// </summary>
         [Theory]
         [InlineData(false)]
@@ -696,8 +695,9 @@ namespace Simulator.Tests
             var plugin = container.Instantiate<ReplayExerciseConfigurationPlugin>();
             var errors = new List<(int, int)>();
             plugin.OnPluginError += (group, code, reason) => errors.Add((group, code));
+            plugin.OnPluginInitialized += p => errors.Add((0, 0));
 
-            Assert.Throws<FileNotFoundException>(() => plugin.Initialize(null));
+            plugin.Initialize(null);
 
             Assert.Equal((43, 5), Assert.Single(errors));
             Assert.False(container.Resolve<ReplayFileManager>().IsOpen);

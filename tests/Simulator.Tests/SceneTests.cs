@@ -97,6 +97,8 @@ namespace Simulator.Tests
                         ("SubscribeSceneGUI", a => { log.Add("scene GUI"); return null; })));
                     c.Bind<IContextService>().FromInstance(Fake<IContextService>.With(
                         ("get_CurrentExerciseConfiguration", a => exercise)));
+                    c.Bind<TellaDor.ProductFsmFactory>().AsSingle();
+                    c.DeclareSignal<ExitGUIControlSignal>();
                     foreach (ISceneService service in services)
                         c.Bind<ISceneService>().FromInstance(service);
                 };

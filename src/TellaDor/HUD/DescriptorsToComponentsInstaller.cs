@@ -23,7 +23,8 @@ namespace TellaDor.HUD
             Container.Bind<Dictionary<string, string>>().WithId("descriptorsToComponents").FromInstance(CreateMap());
             Container.Bind<List<Param>>().WithId("typeHudElements").FromInstance(new List<Param>
             {
-                new Param { key = HWID_ExerciseParamHUnselectableButton.ToString(), value = "ExerciseParamButton" }
+                new Param { key = HWID_ExerciseParamHUnselectableButton.ToString(), value = "ExerciseParamButton" },
+                new Param { key = typeof(HFsmPIReplays).ToString(), value = "ReplayRow" }
             });
         }
 

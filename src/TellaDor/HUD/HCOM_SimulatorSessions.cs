@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using TellaDor.Services;
+using TellaDor.Services.RemoteFile;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
@@ -9,7 +10,9 @@ namespace TellaDor.HUD
     /// <summary>
     /// Lists the simulators' sessions that the network discovery finds, one row a session under the
     /// grid (its student, serial number and address). Choosing a row makes that simulator the
-    /// remote one of the context (Remote_IP, Remote_Serial_Number) and joins its session.
+    /// remote one of the context (Remote_IP, Remote_Serial_Number), joins its session and sends
+    /// Connect to the login FSM. The local replay button (its HFsmEventButton sends Replays) makes
+    /// this station's own replay folder the remote one, whose replays the replay list shows.
     /// </summary>
     public class HCOM_SimulatorSessions : AbstractHComponent
     {
@@ -17,6 +20,7 @@ namespace TellaDor.HUD
 
         [Inject] private INetworkService _networkService;
         [Inject] private IContextService _contextService;
+        [Inject] private ProductFsmFactory _fsmFactory;
 
         private HDES_SimulatorSessions sessionsDescriptor;
 
@@ -26,6 +30,7 @@ namespace TellaDor.HUD
             sessionsDescriptor = (HDES_SimulatorSessions)descriptor;
             _networkService.OnSimulationSessionReceived += OnSessionReceived;
             _networkService.OnSimulationSessionDeleted += OnSessionDeleted;
+            sessionsDescriptor.LocalReplayButton.onClick.AddListener(ChooseLocalReplays);
         }
 
         /// <summary>
@@ -83,6 +88,14 @@ namespace TellaDor.HUD
             _networkService.StopNetwork();
             _networkService.SetSimulationAddress(session.Address, session.Port);
             _networkService.StartNetwork();
+            _fsmFactory.CreateLoginFsm().GetComponent<PlayMakerFSM>().SendEvent("Connect");
+        }
+
+        private void ChooseLocalReplays()
+        {
+            _contextService.SetVariableValue<string>(ContextParamKeys.PARAM_REMOTE_IP, RemoteFileConstants.LOCAL_DIRECTORY);
+            _contextService.SetVariableValue<string>(ContextParamKeys.PARAM_REMOTE_SERIAL_NUMBER,
+                _contextService.GetVariableValue<string>(ContextParamKeys.PARAM_SIM_SERIAL_NUMBER));
         }
 
         private void OnDestroy()

@@ -1,14 +1,18 @@
 using HutongGames.PlayMaker;
 using TellaDor.Services;
+using TellaDor.SimulatorModes;
+using UnityEngine.Networking;
 using Zenject;
 
 namespace TellaDor.PlayMaker.Actions
 {
     /// <summary>
     /// Loads the scenery the exercise names (its SCENARIO parameter) through the scenery service;
-    /// the scenery's scene adds the simulation scene. Finishes when the simulation begins (the
-    /// simulation scene's load complete), once the FSM's actions have taken the simulation scene's
-    /// services from the scene the GUI service links (its orchestrator, which OnExerciseEnd ends).
+    /// the scenery's scene adds the simulation scene. In the instructor mode the exercise is first
+    /// asked of the simulator joined, as the instructor's scene asks it (its parameters become the
+    /// context's), once connected. Finishes when the simulation begins (the simulation scene's load
+    /// complete), once the FSM's actions have taken the simulation scene's services from the scene
+    /// the GUI service links (its orchestrator, which OnExerciseEnd ends).
     /// </summary>
     [ActionCategory("JALTALOR Configuration")]
     public class LoadSceneryAction : FsmStateAction
@@ -25,17 +29,53 @@ namespace TellaDor.PlayMaker.Actions
         [Inject]
         private IGUIService guiService;
 
+        [Inject]
+        private ISimulatorModes simulatorModes;
+
+        [Inject]
+        private INetworkService netService;
+
+        [Inject]
+        private INetworkMessageService networkMessageService;
+
         public override void OnEnter()
         {
-            string scenery;
-            contextService.CurrentExerciseParameteres.TryGetValue(ExerciseParamKeys.PARAM_SCENARIO, out scenery);
             globalOrchestrator.OnGoToSimulationEvent += OnGoToSimulation;
-            sceneryService.LoadScene(scenery);
+            if (!simulatorModes.IsInstructorMode())
+            {
+                LoadExerciseScenery();
+            }
+            else if (netService.IsConnected())
+            {
+                RequestExercise(null);
+            }
+            else
+            {
+                netService.OnClientConnected += RequestExercise;
+            }
         }
 
         public override void OnExit()
         {
             globalOrchestrator.OnGoToSimulationEvent -= OnGoToSimulation;
+            netService.OnClientConnected -= RequestExercise;
+        }
+
+        private void RequestExercise(NetworkConnection connection)
+        {
+            netService.OnClientConnected -= RequestExercise;
+            networkMessageService.RequestExerciseConfiguration((exercise, parameters) =>
+            {
+                contextService.ValidateParameters(parameters);
+                LoadExerciseScenery();
+            });
+        }
+
+        private void LoadExerciseScenery()
+        {
+            string scenery;
+            contextService.CurrentExerciseParameteres.TryGetValue(ExerciseParamKeys.PARAM_SCENARIO, out scenery);
+            sceneryService.LoadScene(scenery);
         }
 
         private void OnGoToSimulation()

@@ -22,7 +22,10 @@ namespace TellaDor.Services.Orchestrator.Plugins
 		public override void Initialize(IHUDMessage progressMessage)
 		{
 			base.Initialize(progressMessage);
-			DeserializeExercise();
+			if (!DeserializeExercise())
+			{
+				return;
+			}
 
 			context.ValidateParameters(ExerciseParams);
 
@@ -31,7 +34,7 @@ namespace TellaDor.Services.Orchestrator.Plugins
 
 		/// <summary>
 		/// If reading the variable throws, the failure is reported, the path stays null, and
-		/// File.Exists(null) is false, so the file-not-found path follows.
+		/// File.Exists(null) is false, so the file-not-found path follows: reported, null returned.
 		/// </summary>
 		private string ReplayFileName()
 		{
@@ -50,26 +53,32 @@ namespace TellaDor.Services.Orchestrator.Plugins
             if (!File.Exists(replayFilePath))
             {
                 Failed(5, string.Format("File [{0}] not found", replayFilePath));
-                throw new FileNotFoundException(string.Format("File [{0}] not found", replayFilePath));
+                return null;
             }
 
 			return replayFilePath;
 		}
 
 		/// <summary>
-		/// The file is kept open after the configuration is read, for later replay reading.
+		/// The file is kept open after the configuration is read, for later replay reading. False
+		/// once a failure is reported.
 		/// </summary>
-		private void DeserializeExercise()
+		private bool DeserializeExercise()
 		{
 			ReplayExercise replayExe = new ReplayExercise();
 			var filename = ReplayFileName();
+			if (filename == null)
+			{
+				return false;
+			}
 			if (!replayFile.ReadExerciseConfigurationAndKeepOpen(filename, out replayExe)) 
 			{
 				Failed (5, string.Format("File [{0}] not found", filename));
-				throw new FileNotFoundException (string.Format("File [{0}] not found", filename));
+				return false;
 			}
 			ExerciseConfiguration = replayExe.exerciseConfiguration;
 			ExerciseParams = replayExe.ExerciseParams;
+			return true;
 		}
 
 		public override void Dispose()
