@@ -11,7 +11,7 @@ public class AudioInstaller : MonoInstaller
 {
 	public override void InstallBindings()
 	{
-		Container.Bind(typeof(IVehicleAudioService), typeof(ISceneService)).To<VehicleAudioService>().FromNewComponentOnNewGameObject().AsSingle();
+		Container.Bind(typeof(IVehicleAudioService), typeof(ISceneService)).To<VehicleAudioService>().FromComponentInNewPrefabResource("VehicleAudioService").AsSingle();
 
 		Container.Bind<ISceneAudioManager>().To<EnvironmentAudioManager>().FromNewComponentOnNewGameObject().AsSingle();
 		Container.Bind<ISceneAudioManager>().To<BlinkersAudioManager>().FromNewComponentOnNewGameObject().AsSingle();

@@ -4,8 +4,9 @@ using Zenject;
 
 /// <summary>
 /// Binds the user vehicle's objects of the simulation scene, each a single instance: the wipers and
-/// the lights (started with the scene, they wait for the vehicle), the data bus writer (placed with
-/// the scene, it joins the scene's flow; not in a replay, whose bus is the recording's) and the
+/// the lights (started with the scene, they wait for the vehicle), the data bus writer and the force
+/// feedback's hardware connection (placed with the scene, they join the scene's flow; not in a
+/// replay, whose bus is the recording's) and the
 /// vehicle event log, built when first asked for, once the vehicles exist.
 /// </summary>
 public class UserVehicleSceneInstaller : SMKMonoInstaller
@@ -17,6 +18,7 @@ public class UserVehicleSceneInstaller : SMKMonoInstaller
 		if (!SimMode.IsReplayMode())
 		{
 			Container.Bind<DataBusWriter>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+			Container.Bind<VehicleDynamics.ForcefeedbackHardwareConnection>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
 		}
 		Container.Bind<IEventFactory>().To<VehicleEventLogFactory>().AsSingle();
 	}

@@ -2,9 +2,9 @@
 // in code with Resources.Register (stand-in member), then a file under Application.dataPath + "/Resources/"
 // whose name without its last extension is the path's last part: "*.prefab" is a prefab definition (a
 // GameObject template), "*.asset" a ScriptableObject definition, "*.mat" a material, "*.tex" a blank texture,
-// "*.renderTexture" a render texture (all: see PrefabLoader), "*.png" a sprite (its art is not read: blank), any
-// other file a TextAsset. Loaded files are cached per file. Load<T> of a component type on a GameObject asset returns
-// that component of the asset's root.
+// "*.renderTexture" a render texture (all: see PrefabLoader), "*.png" a sprite (its art is not read: blank), "*.mixer"
+// an audio mixer (nothing of it is read: no parameter set), any other file a TextAsset. Loaded files are cached per
+// file. Load<T> of a component type on a GameObject asset returns that component of the asset's root.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -98,7 +98,7 @@ namespace UnityEngine
         private static int Rank(string file)
         {
             string ext = Path.GetExtension(file).ToLowerInvariant();
-            return ext == ".prefab" ? 0 : ext == ".asset" || ext == ".mat" || ext == ".tex" || ext == ".rendertexture" ? 1 : 2;
+            return ext == ".prefab" ? 0 : ext == ".asset" || ext == ".mat" || ext == ".tex" || ext == ".rendertexture" || ext == ".mixer" ? 1 : 2;
         }
 
         private static Object LoadFile(string file)
@@ -115,6 +115,7 @@ namespace UnityEngine
                 else if (ext == ".rendertexture") asset = PrefabLoader.LoadRenderTexture(file, name);
                 else if (ext == ".tex") asset = PrefabLoader.LoadTexture(file, name);
                 else if (ext == ".png") asset = new Sprite { name = name };
+                else if (ext == ".mixer") asset = new Audio.AudioMixer { name = name };
                 else asset = new TextAsset(File.ReadAllBytes(file)) { name = name };
             }
             catch (Exception e)

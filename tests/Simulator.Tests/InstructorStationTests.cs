@@ -695,6 +695,52 @@ namespace Simulator.Tests
             Assert.Equal(2, minimap.MMUIRoot.childCount);
         }
 
+        /// <summary>
+        /// The trainee's simulation after the boot with the catalogue's truck, whose scenery holds
+        /// a minimap item of its own; the scene shows the PI screen (its
+        /// ChangeScreenInDecoratorScene). The minimap (shown 200 x 200) places the truck's, a
+        /// traffic car's and the scenery's items where its camera sees them; the instructor's animal
+        /// button, relayed by the trainee's host, spawns an animal crossing the road.
+        /// </summary>
+        [Fact]
+        public void TheSimulationsMinimapShowsTheTruckTheTrafficAndTheSceneryItemAndTheAnimalButtonSpawnsAnAnimal()
+        {
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.Login(boot);
+            DiContainer scene = BootedSimulation.Load(boot, scenery =>
+            {
+                BootedSimulation.Objects(scenery);
+                UnityEngine.Object.Instantiate(Resources.Load<GameObject>("MinimapItem")).transform.position = new Vector3(100f, 0f, 240f);
+            });
+            Assert.True(BootedSimulation.Loaded);
+            var screen = new GameObject("ScreenChange");
+            screen.SetActive(false);
+            screen.AddComponent<ChangeScreenInDecoratorScene>().ScreenName = "InGamePIScreen";
+            scene.InjectGameObject(screen);
+            screen.SetActive(true);
+            UnityPlayer.Frame();
+            LogicMinimap minimap = scene.Resolve<IMiniMapService>().MiniMap;
+            minimap.MinimapCamera.aspect = 1f;
+            Live<Toggle>("Cameras/Minimap").isOn = true;
+            minimap.MMUIRoot.sizeDelta = new Vector2(200, 200);
+            var crossing = new List<TCrossingEntityType>();
+            scene.Resolve<ITrafficService>().OnCrossingEntitySpawned += crossing.Add;
+
+            scene.Resolve<INetworkMessageService>().ServerSendMessageToAll(NetMessageType.PI_EVENT, new PIEventNetMessage(RewiredActions.Traffic_Animal));
+            UnityPlayer.Run(200);
+
+            // Where the camera looking down sees a point, on the map 200 wide for its view twice its half height.
+            Vector3 centre = minimap.MinimapCamera.transform.position;
+            Vector2 Seen(Vector3 target) => new Vector2(target.x - centre.x, target.z - centre.z) * (100f / minimap.MinimapCamera.orthographicSize);
+            List<Vector2> icons = minimap.MMUIRoot.Cast<RectTransform>().Select(icon => icon.anchoredPosition).ToList();
+            Transform truck = ((Component)scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle).transform;
+            Transform car = UnityEngine.Object.FindObjectOfType<SMKTrafficAI>().transform;
+            Assert.All(new[] { Seen(truck.position), Seen(car.position), Seen(new Vector3(100f, 0f, 240f)) },
+                seen => Assert.Contains(icons, icon => Vector2.Distance(icon, seen) < 0.01f));
+            Assert.Equal(new[] { TCrossingEntityType.animal }, crossing);
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<CrossingEntityMovement>(), entity => entity.Type == TCrossingEntityType.animal);
+        }
+
         [Fact]
         public void ItemsOnTheLeftAndOnTheRightEdgeOfTheMapAreBothOffIt()
         {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using TellaDor;
 using TellaDor.Configuration;
@@ -42,6 +43,18 @@ namespace Simulator.Tests
                 var vehicles = scene.Resolve<IVehicleService>();
                 Assert.Equal(vehicleType, vehicles.StaticInfo.MenuKey);
                 Assert.True(vehicles.MainVehicle.IsReady, exercise.Id);
+
+                // With its engine running, the motor's sound follows the engine's rpm and nothing the
+                // scene runs each frame (the bus writers, the audio, the force feedback) fails.
+                var exceptions = new List<string>();
+                Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(exercise.Id + ": " + message + stack); };
+                VehiclePhysics.VehicleBase physics = vehicles.MainVehicle.Dynamics.VehicleBase;
+                physics.data.Set(VehiclePhysics.Channel.Vehicle, 3, 1);
+                physics.data.Set(VehiclePhysics.Channel.Vehicle, 1, 1800000);
+                UnityPlayer.Run(10);
+                Assert.Empty(exceptions);
+                GameObject motorSound = ((Component)vehicles.MainVehicle).GetComponentInChildren<MotorAudio>(true).gameObject;
+                Assert.Equal(1800f, AkSoundEngine.GetRTPCValue(AkSoundEngine.GetIDFromString("Rpm"), motorSound));
             }
         }
 

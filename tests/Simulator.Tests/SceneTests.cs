@@ -334,6 +334,36 @@ namespace Simulator.Tests
             Assert.Empty(Playing(truck.Model3D));
         }
 
+        /// <summary>
+        /// The trainee's simulation after the boot: the vehicle audio service (of its prefab, with
+        /// its mixers) sets their levels as the listening position follows the camera (the outside
+        /// heard from the external camera, the inside from the driving one) and as the truck's
+        /// speed changes.
+        /// </summary>
+        [Fact]
+        public void TheVehicleAudiosMixersFollowTheCameraAndTheTrucksSpeed()
+        {
+            DiContainer scene = BootedSimulation.Start();
+            var truck = (TellaDor.Vehicles.BaseUserVehicle)scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle;
+            var audio = scene.Resolve<IVehicleAudioService>();
+
+            OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.Camera_External), true);
+            truck.Dynamics.VehicleBase.speed = 10f;
+            UnityPlayer.Run(2);
+            Assert.Equal(new[] { VehicleAudioManager.MUTED, 0f }, Levels(audio.GetMotorMixer(), VehicleAudioManager.INTERIOR_VOLUME, VehicleAudioManager.EXTERIOR_VOLUME));
+            Assert.Equal(new[] { 36f }, Levels(audio.GetCabinMixer(), VehicleAudioManager.SPEED_VOLUME));
+            Assert.True(Levels(audio.GetWheelsMixer(), VehicleAudioManager.SPEED_VOLUME)[0] > VehicleAudioManager.MUTED);
+            OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.Camera_Driving), true);
+            UnityPlayer.Run(2);
+            Assert.Equal(new[] { 0f, VehicleAudioManager.MUTED }, Levels(audio.GetWheelsMixer(), VehicleAudioManager.INTERIOR_VOLUME, VehicleAudioManager.EXTERIOR_VOLUME));
+        }
+
+        /// <summary>The levels of a mixer's parameters (an unset one fails).</summary>
+        private static float[] Levels(UnityEngine.Audio.AudioMixer mixer, params string[] parameters)
+        {
+            return parameters.Select(parameter => mixer.GetFloat(parameter, out float level) ? level : throw new Xunit.Sdk.XunitException(parameter + " not set")).ToArray();
+        }
+
         [Fact]
         public void TheMotorsRunningSoundIsPostedWithTheRpmGameParameterOnItsAudioPiece()
         {

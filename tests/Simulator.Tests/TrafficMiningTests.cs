@@ -56,7 +56,6 @@ namespace Simulator.Tests
 
             public override void InstallBindings()
             {
-                Container.Bind<ServiceHelper>().AsSingle();
                 BundleCheck.Bind(Container);
                 Container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
                 Container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
@@ -120,9 +119,10 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// A scene context with the scene bindings, the vehicle installers (the truck with trailer
-        /// as user vehicle), the instructor's input proxies, the mining installer and the spawn and
-        /// traffic installers (or the bindings and the mining installer alone), for the given product; the scenery objects
+        /// A scene context with the scene bindings, the orchestrator's installer, the vehicle
+        /// installers (the truck with trailer as user vehicle unless given), the instructor's input
+        /// proxies, the mining installer and the spawn, traffic and minimap installers (or the
+        /// bindings and the mining installer alone), for the given product; the scenery objects
         /// are made first.
         /// </summary>
         private static Scene Install(string productKey = "MQ", Mode mode = Mode.Simulation, Action sceneryObjects = null, bool userVehicle = true, string vehicleType = MenuKey.Truck_with_Trailer)
@@ -172,8 +172,9 @@ namespace Simulator.Tests
             var inputInstaller = contextObject.AddComponent<PIInputProxyInstaller>();
             var miningInstaller = Object.Instantiate(Resources.Load<GameObject>("Mining/MiningInstaller")).GetComponent<MiningOperationsServiceInstaller>();
             var trafficInstaller = Object.Instantiate(Resources.Load<GameObject>("TrafficInstaller")).GetComponent<TrafficInstaller>();
-            context.Installers = userVehicle ? new MonoInstaller[] { bindings, databaseInstaller, vehicleInstaller, inputInstaller, miningInstaller,
-                    contextObject.AddComponent<SpawnInstaller>(), trafficInstaller }
+            var minimapInstaller = Object.Instantiate(Resources.Load<GameObject>("MinimapInstaller")).GetComponent<MinimapInstaller>();
+            context.Installers = userVehicle ? new MonoInstaller[] { bindings, contextObject.AddComponent<OrchestratorInstaller>(), databaseInstaller, vehicleInstaller,
+                    inputInstaller, miningInstaller, contextObject.AddComponent<SpawnInstaller>(), trafficInstaller, minimapInstaller }
                 : new MonoInstaller[] { bindings, miningInstaller };
             contextObject.SetActive(true);
             BundleCheck.BeginBehind(context.Container);
@@ -349,7 +350,7 @@ namespace Simulator.Tests
         /// marker looking at where the bus's door stops, and a catcher that picks the pedestrians
         /// standing at the stop as its passengers.
         /// </summary>
-        private static BusStop AddBusStop(int passengers)
+        internal static BusStop AddBusStop(int passengers)
         {
             var stop = new GameObject("BusStop").AddComponent<BusStop>();
             RigidBodyObservable Trigger(string name)
@@ -396,31 +397,38 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The stop's pedestrians (picked while the scene started, the stop registered); the
-        /// instructor fills the stop; the bus (the user's vehicle, its body on the user vehicle layer where given) pulls
-        /// in: the stop trigger, then two of its colliders in the ready trigger.
+        /// instructor fills the stop; the bus (the user's vehicle) pulls in to the given place:
+        /// its bodies enter the stop trigger, then the ready trigger.
         /// </summary>
-        private static BusStop StopWithPassengersAndBusPullingIn(Scene scene, Vector3 busBody, out GameObject[] pedestrians)
+        private static BusStop StopWithPassengersAndBusPullingIn(Scene scene, Vector3 busPosition, out GameObject[] pedestrians)
         {
             BusStop stop = Object.FindObjectOfType<BusStop>();
             pedestrians = Object.FindObjectsOfType<Transform>().Where(body => body.name.StartsWith("Pedestrian")).Select(body => body.gameObject).ToArray();
             Frames(10);
             Press(scene, RewiredActions.Traffic_BusStopWithTravelers);
-            var bus = ((Component)scene.vehicleService.MainVehicle).gameObject.AddComponent<BoxCollider>();
-            bus.center = busBody;
-            bus.size = new Vector3(2f, 2f, 6f);
-            bus.gameObject.layer = LayerMask.NameToLayer("P_UserVehicle");
-            var rear = new GameObject("Rear").AddComponent<BoxCollider>();
-            bus.tag = rear.tag = "Player";
-            stop._busStopTrigger[0].SendMessage("OnTriggerEnter", bus);
-            stop._readyTriggers[0].SendMessage("OnTriggerEnter", bus);
-            stop._readyTriggers[0].SendMessage("OnTriggerEnter", rear);
+            PullIn((BaseUserVehicle)scene.vehicleService.MainVehicle, stop, busPosition);
             return stop;
+        }
+
+        /// <summary>
+        /// The physics' part of the bus pulling in to a place beside the stop: its body colliders
+        /// (tagged Player) enter the stop trigger and the ready trigger.
+        /// </summary>
+        internal static void PullIn(BaseUserVehicle bus, BusStop stop, Vector3 busPosition)
+        {
+            bus.transform.SetPositionAndRotation(busPosition, Quaternion.identity);
+            Collider[] bodies = bus.Physics.GetComponentsInChildren<Collider>().Where(body => body.CompareTag("Player")).ToArray();
+            foreach (Collider body in bodies)
+            {
+                stop._busStopTrigger[0].SendMessage("OnTriggerEnter", body);
+                stop._readyTriggers[0].SendMessage("OnTriggerEnter", body);
+            }
         }
 
         [Fact]
         public void ABusStopsPassengersBoardTheBusWhenItIsReadyAtTheStop()
         {
-            Scene scene = Install(sceneryObjects: () => AddBusStop(3));
+            Scene scene = Install(vehicleType: MenuKey.Urban_Bus, sceneryObjects: () => AddBusStop(3));
             var events = new List<TBusStopEventType>();
             bool readyBeforeStops = true;
             scene.container.Resolve<ITrafficService>().OnBusStopEvent += (e, busStop) => events.Add(e);
@@ -436,7 +444,7 @@ namespace Simulator.Tests
             bool filledAtStart = Object.FindObjectOfType<BusStop>().Occupied();
 
             scene.bindings.buttonPressedHandlers[RewiredActions.Traffic_BusStopRequest](default(InputEventData));
-            BusStop stop = StopWithPassengersAndBusPullingIn(scene, Vector3.zero, out GameObject[] pedestrians);
+            BusStop stop = StopWithPassengersAndBusPullingIn(scene, new Vector3(0f, 0f, -3f), out GameObject[] pedestrians);
 
             Assert.False(readyBeforeStops);
             Assert.False(filledAtStart);
@@ -452,13 +460,13 @@ namespace Simulator.Tests
         [Fact]
         public void AListenerThatSubscribesAfterTheStopsRegisteredHearsThem()
         {
-            Scene scene = Install(sceneryObjects: () => AddBusStop(3));
+            Scene scene = Install(vehicleType: MenuKey.Urban_Bus, sceneryObjects: () => AddBusStop(3));
             Start(scene);
             Frames(10);
             var events = new List<TBusStopEventType>();
             scene.container.Resolve<ITrafficService>().OnBusStopEvent += (e, busStop) => events.Add(e);
 
-            StopWithPassengersAndBusPullingIn(scene, Vector3.zero, out GameObject[] pedestrians);
+            StopWithPassengersAndBusPullingIn(scene, new Vector3(0f, 0f, -3f), out GameObject[] pedestrians);
 
             Assert.Contains(TBusStopEventType.OnStopEnter, events);
         }
@@ -466,19 +474,48 @@ namespace Simulator.Tests
         [Fact]
         public void ABusWhoseDoorDoesNotFaceTheStopEndsThePassengerFlowWrongAndNobodyBoards()
         {
-            Scene scene = Install(sceneryObjects: () => AddBusStop(3));
+            Scene scene = Install(vehicleType: MenuKey.Urban_Bus, sceneryObjects: () => AddBusStop(3));
             var passengers = scene.container.Resolve<IBusPassengersController>();
             var results = new List<BusStopResult>();
             passengers.OnPassengerFlowStop += results.Add;
             Start(scene);
 
-            BusStop stop = StopWithPassengersAndBusPullingIn(scene, new Vector3(0f, 0f, 12f), out GameObject[] pedestrians);
+            BusStop stop = StopWithPassengersAndBusPullingIn(scene, new Vector3(0f, 0f, 15f), out GameObject[] pedestrians);
 
             Assert.Equal(new[] { BusStopResult.BusStopFinishedWrong }, results);
             Assert.True(passengers.WrongPosition);
             Assert.Equal(0, passengers.PassengerCount);
             Assert.Equal(10, stop.PassengersCount);
             Assert.All(pedestrians, pedestrian => Assert.True(pedestrian.activeSelf));
+        }
+
+        /// <summary>
+        /// The catalogue's urban bus in the simulation after the boot, its scenery with a bus stop:
+        /// the bus pulling in beside the stop is seen by it (its stop and ready triggers, its door's
+        /// ray on the user vehicle's layer), so its passengers' flow ends well.
+        /// </summary>
+        [Fact]
+        public void TheUrbanBusLoadsAndTheBusStopSeesItPullIn()
+        {
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.Login(boot, MenuKey.Urban_Bus);
+            DiContainer scene = BootedSimulation.Load(boot, scenery =>
+            {
+                BootedSimulation.Objects(scenery);
+                AddBusStop(3);
+            });
+            Assert.True(BootedSimulation.Loaded, BootTests.ShownPopup(boot)?.message.text);
+            var events = new List<TBusStopEventType>();
+            scene.Resolve<ITrafficService>().OnBusStopEvent += (e, busStop) => events.Add(e);
+            var results = new List<BusStopResult>();
+            scene.Resolve<IBusPassengersController>().OnPassengerFlowStop += results.Add;
+            var bus = (BaseUserVehicle)scene.Resolve<IVehicleService>().MainVehicle;
+            Assert.Equal(MenuKey.Urban_Bus, scene.Resolve<IVehicleService>().StaticInfo.MenuKey);
+
+            PullIn(bus, Object.FindObjectOfType<BusStop>(), new Vector3(0f, 0f, -3f));
+
+            Assert.Equal(new[] { TBusStopEventType.OnStopEnter, TBusStopEventType.OnReady }, events);
+            Assert.Equal(new[] { BusStopResult.BusStopFinishedOk }, results);
         }
 
         [Fact]
@@ -703,6 +740,14 @@ namespace Simulator.Tests
             return scene;
         }
 
+        /// <summary>
+        /// The user vehicle's body collider (tagged Player), which the physics reports entering a zone.
+        /// </summary>
+        private static Collider Body(Scene scene)
+        {
+            return ((BaseUserVehicle)scene.vehicleService.MainVehicle).Physics.GetComponentsInChildren<Collider>().Single(body => body.CompareTag("Player"));
+        }
+
         [Fact]
         public void TheUserEnteringADumperCallZoneCallsAWaitingDumperOntoTheZonesLaneAndSandUnloadedIntoItCounts()
         {
@@ -711,8 +756,7 @@ namespace Simulator.Tests
             TSTrafficAI[] dumpers = GameObject.Find("CargoDumpers").GetComponentsInChildren<TSTrafficAI>(true);
             Assert.Equal(3, dumpers.Length);
             Assert.All(dumpers, dumper => Assert.False(dumper.gameObject.activeSelf));
-            var player = ((Component)scene.vehicleService.MainVehicle).gameObject.AddComponent<BoxCollider>();
-            player.tag = "Player";
+            Collider player = Body(scene);
 
             callZone.SendMessage("OnTriggerEnter", player);
             Frames(30);
@@ -755,8 +799,7 @@ namespace Simulator.Tests
         {
             Scene scene = StartMiningScene(out SandContainer truckBox, out UnloadZoneChecker checker, out RigidBodyObservable callZone);
             TSTrafficAI[] dumpers = GameObject.Find("CargoDumpers").GetComponentsInChildren<TSTrafficAI>(true);
-            var player = ((Component)scene.vehicleService.MainVehicle).gameObject.AddComponent<BoxCollider>();
-            player.tag = "Player";
+            Collider player = Body(scene);
             callZone.SendMessage("OnTriggerEnter", player);
             Frames(30);
             TSTrafficAI first = dumpers.Single(dumper => dumper.gameObject.activeSelf);
@@ -775,8 +818,7 @@ namespace Simulator.Tests
         public void CargoLeavingTheTruckAwayFromAnyZoneOrRocksOverASandDumperCountNowhere()
         {
             Scene scene = StartMiningScene(out SandContainer truckBox, out UnloadZoneChecker checker, out RigidBodyObservable callZone);
-            var player = ((Component)scene.vehicleService.MainVehicle).gameObject.AddComponent<BoxCollider>();
-            player.tag = "Player";
+            Collider player = Body(scene);
             callZone.SendMessage("OnTriggerEnter", player);
             Frames(30);
             Collider dumperBox = Object.FindObjectOfType<UnloadZoneContainer>().GetComponent<Collider>();

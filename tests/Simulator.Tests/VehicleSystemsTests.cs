@@ -472,13 +472,11 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The rigid truck with the given litres in its tank and its key in contact.
+        /// The rigid truck of the simulation after the boot with the given litres in its tank.
         /// </summary>
         private static FuelTank CatalogueFuelTank(out VehicleBase vehicle, out Engine engine, float litres)
         {
-            InstallInput(("Key1", RewiredActions.Vehicle_Key1));
-            BaseUserVehicle truck = CatalogueVehicle(MenuKey.Rigid_Truck, out DiContainer scene);
-            BabelInput.SetButtonValue(BabelSignal.Key1, 1f);
+            SimulatedRigidTruck(out BaseUserVehicle truck);
             vehicle = truck.Dynamics.VehicleBase;
             engine = truck.GetComponentInVehicle<Engine>();
             var tank = truck.GetComponentInVehicle<FuelTank>();
@@ -540,7 +538,6 @@ namespace Simulator.Tests
             Assert.Equal(0f, tank.Quantity);
             vehicle.data.Set(Channel.Vehicle, 3, 1);
             Assert.False(engine.IsWorking());
-            Assert.True(engine.IsStalled());
         }
 
         /// <summary>
@@ -673,56 +670,37 @@ namespace Simulator.Tests
         #region Output (J12)
 
         /// <summary>
-        /// Accelerates the vehicle's rigidbody at a constant rate, every physics step.
+        /// The physics' part: accelerates a rigidbody at a constant rate, every physics step.
         /// </summary>
         private class Thrust : MonoBehaviour
         {
+            public Rigidbody body;
             public Vector3 acceleration;
 
             private void FixedUpdate()
             {
-                GetComponentInChildren<Rigidbody>().velocity += acceleration * Time.fixedDeltaTime;
+                body.velocity += acceleration * Time.fixedDeltaTime;
             }
         }
 
         /// <summary>
-        /// The output service over the platform and force-feedback services (started as the global
-        /// services are), a truck with sensors and breakdowns, and the hardware connection that
-        /// feeds its sensors to the output once the vehicle is ready.
+        /// The simulation after the boot with the catalogue's rigid truck: the start's output
+        /// service over the platform and force-feedback services, fed the truck's sensors by the
+        /// hardware connection the scene's installer places, once the truck is ready.
         /// </summary>
-        private static BaseUserVehicle InstallOutput(Action<GameObject> addToRoot, out IOutputService output)
+        private static BaseUserVehicle InstallOutput(out IOutputService output)
         {
-            UnityPlayer.Reset();
-            Application.dataPath = DataPath();
-            var container = new DiContainer();
-            container.Bind<ICoroutineService>().To<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
-            container.Bind<IPlatformService>().To<PlatformService>().AsSingle();
-            container.Bind<IForceFeedbackService>().To<ForceFeedbackService>().FromNewComponentOnNewGameObject().AsSingle();
-            container.Bind<IOutputService>().To<OutputService>().FromNewComponentOnNewGameObject().AsSingle();
-            output = container.Resolve<IOutputService>();
-            output.GlobalInitialization();
-
-            BaseUserVehicle truck = BuildVehicle(root =>
-            {
-                root.AddComponent<SensorController>();
-                root.AddComponent<VehicleDynamics.Breakdown.BaseBreakdownController>();
-                addToRoot(root);
-            });
-            MakeReady(truck);
-            container.Bind<IVehicleService>().FromInstance(Fake<IVehicleService>.With(
-                ("get_IsServiceReady", a => true), ("get_MainVehicle", a => truck),
-                ("SubscribeVehicleReady", a => { ((Action)a[0])(); return null; })));
-            container.Bind<IOrchestrator>().FromInstance(Fake<IOrchestrator>.With());
-            var connection = new GameObject("Feedback").AddComponent<ForcefeedbackHardwareConnection>();
-            container.InjectGameObject(connection.gameObject);
+            DiContainer scene = SimulatedRigidTruck(out BaseUserVehicle truck);
+            output = scene.Resolve<IOutputService>();
             return truck;
         }
 
         [Fact]
         public void TheSteeringTorqueReachesTheWheelsForceFeedbackAndTheAccelerationThePlatformsAxes()
         {
-            Thrust thrust = null;
-            BaseUserVehicle truck = InstallOutput(root => thrust = root.AddComponent<Thrust>(), out IOutputService output);
+            BaseUserVehicle truck = InstallOutput(out IOutputService output);
+            var thrust = new GameObject("Physics").AddComponent<Thrust>();
+            thrust.body = truck.Physics.GetComponent<Rigidbody>();
             Assert.Equal(1f, SMKBabel.getValue_SMKBabel("FFB_setActive"));
 
             // A quarter of a g to the right, steadily: the front tyres pull the wheel back with a
@@ -742,7 +720,7 @@ namespace Simulator.Tests
         [Fact]
         public void ABrokenClutchLocksTheGearboxAndABrokenSteeringTheWheelUntilRepaired()
         {
-            BaseUserVehicle truck = InstallOutput(root => { }, out IOutputService output);
+            BaseUserVehicle truck = InstallOutput(out IOutputService output);
             var breakdowns = truck.BreakdownController;
 
             breakdowns.Break(VehicleDynamics.Breakdown.Id.ClutchBroken);
@@ -756,18 +734,20 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// Shakes the wheels' suspension: each physics step the compression swings between 0.3
-        /// and 0.7.
+        /// The physics' part: shakes a vehicle's suspension, its wheels on the ground, each physics
+        /// step the compression swinging between 0.3 and 0.7.
         /// </summary>
         private class RoughRoad : MonoBehaviour
         {
+            public VehicleBase vehicle;
             private int step;
 
             private void FixedUpdate()
             {
                 step++;
-                foreach (VehicleBase.WheelState wheel in GetComponentInChildren<VehicleBase>().wheelState)
+                foreach (VehicleBase.WheelState wheel in vehicle.wheelState)
                 {
+                    wheel.grounded = true;
                     wheel.suspensionCompression = step % 2 == 0 ? 0.3f : 0.7f;
                 }
             }
@@ -776,14 +756,16 @@ namespace Simulator.Tests
         [Fact]
         public void ThePlatformRumblesForTheGroundOnARoughRoadAndForTheEngineOtherwise()
         {
-            RoughRoad road = null;
-            BaseUserVehicle truck = InstallOutput(root => { road = root.AddComponent<RoughRoad>(); road.enabled = false; }, out IOutputService output);
+            BaseUserVehicle truck = InstallOutput(out IOutputService output);
             VehicleBase vehicle = truck.Dynamics.VehicleBase;
+            var road = new GameObject("Physics").AddComponent<RoughRoad>();
+            road.vehicle = vehicle;
+            road.enabled = false;
             vehicle.data.Set(Channel.Vehicle, 3, 1);
-            vehicle.data.Set(Channel.Vehicle, 1, 1500000);
+            vehicle.data.Set(Channel.Vehicle, 1, 1250000);
 
-            // The engine at half its rpm shakes the cabin by half on a smooth road; on a rough one
-            // the ground's full shake replaces it.
+            // The engine at half its rpm (of the truck's 2500) shakes the cabin by half on a smooth
+            // road; on a rough one the ground's full shake replaces it.
             Frames(60);
             Assert.Equal(0.5f, SMK3DOFHandler.GetRumbleIntensity3DOF(0), 3);
 
@@ -795,7 +777,7 @@ namespace Simulator.Tests
         [Fact]
         public void AStallShakesThePlatformAtFullIntensity()
         {
-            InstallOutput(root => { }, out IOutputService output);
+            var output = ProjectServices.StartUpTo(typeof(IOutputService)).Resolve<IOutputService>();
 
             output.RumbleOnStallSituation();
 

@@ -149,7 +149,7 @@ namespace Simulator.Tests
         /// <summary>
         /// What the rest of the program hands the vehicle's scene services where a test composed
         /// the cabin's input alone: the session's exercise parameters, the bundle service (begun
-        /// behind its check), the network (not connected).
+        /// behind its check), the scenery service (of no scenery), the network (not connected).
         /// </summary>
         private class SceneBindings : MonoInstaller
         {
@@ -161,6 +161,7 @@ namespace Simulator.Tests
                 Container.Bind<TellaDor.ZMS.IEventHUB>().To<TellaDor.ZMS.EventHUB>().AsSingle();
                 Container.Bind<IContextService>().FromInstance(Fake<IContextService>.With(("get_CurrentExerciseParameteres", a => exerciseParameters)));
                 BundleCheck.Bind(Container);
+                Container.Bind<ISceneryService>().To<SceneryService>().AsSingle();
                 Container.Bind<ISimulatorModes>().To<SimulatorModes>().AsSingle();
                 Container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
                 Container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With());
@@ -224,7 +225,9 @@ namespace Simulator.Tests
             {
                 userVehicleManagerPrefab = Resources.Load<GameObject>("UserVehicleManager")
             };
-            installers.AddRange(new MonoInstaller[] { vehicleInstaller, contextObject.AddComponent<SpawnInstaller>() });
+            // The vehicle's minimap item is injected with the scene's minimap.
+            installers.AddRange(new MonoInstaller[] { vehicleInstaller, contextObject.AddComponent<SpawnInstaller>(),
+                UnityEngine.Object.Instantiate(Resources.Load<GameObject>("MinimapInstaller")).GetComponent<MinimapInstaller>() });
             context.Installers = installers.ToArray();
             contextObject.SetActive(true);
             BundleCheck.BeginBehind(context.Container);
@@ -292,14 +295,29 @@ namespace Simulator.Tests
             return vehicleService;
         }
 
+        /// <summary>
+        /// The simulation after the boot with the truck and its trailer, for an exercise at the
+        /// spawn point given; the scenery holds a second zone of spawn points at (100, 0, 50).
+        /// </summary>
+        private static IVehicleService SimulatedTruckWithTrailer(string spawnPoint, out SpawnPointDescriptor secondZone)
+        {
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.Login(boot, MenuKey.Truck_with_Trailer, spawnPoint);
+            SpawnPointDescriptor zone = null;
+            DiContainer scene = BootedSimulation.Load(boot, scenery =>
+            {
+                BootedSimulation.Objects(scenery);
+                zone = AddSpawnZone(2, new Vector3(100f, 0f, 50f));
+            });
+            Assert.True(BootedSimulation.Loaded);
+            secondZone = zone;
+            return scene.Resolve<IVehicleService>();
+        }
+
         [Fact]
         public void TheUserVehicleIsBuiltByTheFactoryReachesReadyAndSpawnsAtTheExercisesSpawnPoint()
         {
-            DiContainer container = InstallVehicle(MenuKey.Truck_with_Trailer, "2");
-            AddSpawnZone(1, new Vector3(-300f, 0f, 0f));
-            SpawnPointDescriptor spawnPoint = AddSpawnZone(2, new Vector3(100f, 0f, 50f));
-
-            IVehicleService vehicleService = StartScene(container);
+            IVehicleService vehicleService = SimulatedTruckWithTrailer("2", out SpawnPointDescriptor spawnPoint);
 
             Assert.True(vehicleService.IsServiceReady);
             Assert.IsType<UserVehicleMotor>(vehicleService.MainVehicle);
@@ -333,7 +351,7 @@ namespace Simulator.Tests
             // The other machine hosts the session, this station is its client.
             NetworkSyncTests.OtherMachine host = NetworkSyncTests.HostAndClient();
             host.Run(typeof(OtherStation), nameof(OtherStation.ListenForVehicles));
-            DiContainer container = InstallVehicle(MenuKey.Truck_with_Trailer, "1", false, NetworkSyncTests.NetStation.Station);
+            DiContainer container = InstallVehicle(MenuKey.Toyota_8FG, "1", false, NetworkSyncTests.NetStation.Station);
             var handedOn = new List<IVehicleService>();
             container.Resolve<TellaDor.ZMS.IEventHUB>().Subscribe<IVehicleService>(handedOn.Add);
 
@@ -342,7 +360,7 @@ namespace Simulator.Tests
             Assert.Same(vehicleService, Assert.Single(handedOn));
             NetworkInstanceId netId = vehicleService.MainVehicle.GetComponentInVehicle<NetworkIdentity>().netId;
             NetworkSyncTests.RunUntil(host, () => ((string)host.Field(nameof(NetworkSyncTests.NetStation.Received)) ?? "").Contains("VEHICLE_TRANSFORM_SYNCS"));
-            Assert.Contains("VEHICLE_INFO " + MenuKey.Truck_with_Trailer + " " + netId + ";", (string)host.Field(nameof(NetworkSyncTests.NetStation.Received)));
+            Assert.Contains("VEHICLE_INFO " + MenuKey.Toyota_8FG + " " + netId + ";", (string)host.Field(nameof(NetworkSyncTests.NetStation.Received)));
         }
 
         [Fact]
@@ -352,8 +370,8 @@ namespace Simulator.Tests
 
             List<ISceneService> sceneServices = container.Resolve<List<ISceneService>>();
 
-            // The vehicle's three and the spawn installer's two.
-            Assert.Equal(5, sceneServices.Count);
+            // The vehicle's three, the spawn installer's two and the minimap.
+            Assert.Equal(6, sceneServices.Count);
             Assert.Contains(container.Resolve<ISpawnPointService>(), sceneServices);
             Assert.Contains(container.Resolve<IVehicleService>(), sceneServices);
             Assert.Contains(container.Resolve<IVehicleConfigurationParserService>(), sceneServices);
@@ -373,8 +391,14 @@ namespace Simulator.Tests
             parser.OnServiceFailed += (service, group, code, reason) => failures.Add((service, group, code));
             parser.InitializeInScene(null);
 
-            container = InstallVehicle(MenuKey.Urban_Bus, "1");
-            container.Resolve<IVehicleDatabaseService>().GlobalInitialization();
+            // A minibus set-up on a motor vehicle of its own, of which the catalogue has no pieces.
+            container = InstallVehicle(MenuKey.Minibus, "1");
+            var database = container.Resolve<IVehicleDatabaseService>();
+            UserData data = Data(database);
+            UserVehicle minibus = data.userVehicles.Create();
+            minibus.key = MenuKey.Minibus;
+            minibus.motorVehicleId = data.motorVehicles.Create().id;
+            database.GlobalInitialization();
             container.Resolve<IVehicleConfigurationParserService>().InitializeInScene(null);
             var factory = container.Resolve<IVehicleFactoryService>();
             factory.OnServiceFailed += (service, group, code, reason) => failures.Add((service, group, code));
@@ -389,15 +413,15 @@ namespace Simulator.Tests
         [Fact]
         public void ASpawnPointSkipsThePointsThatForbidTheVehicleAndAnUnknownIndexLeavesTheVehicleWhereItIs()
         {
-            DiContainer container = InstallVehicle(MenuKey.Truck_with_Trailer, "1");
+            DiContainer container = InstallVehicle(MenuKey.Toyota_8FG, "1");
             SpawnPointDescriptor forbidden = AddSpawnZone(3, new Vector3(0f, 0f, 200f));
-            forbidden.vehicles.Add(new SpawnPointDescriptor.VehicleIsSpawnable(MenuKey.Truck_with_Trailer, false));
+            forbidden.vehicles.Add(new SpawnPointDescriptor.VehicleIsSpawnable(MenuKey.Toyota_8FG, false));
             var allowed = new GameObject("SpawnPoint").AddComponent<SpawnPointDescriptor>();
             allowed.transform.SetParent(forbidden.transform.parent, false);
             allowed.transform.position = new Vector3(10f, 0f, 200f);
             IVehicleService vehicleService = StartScene(container);
             var spawnPoints = container.Resolve<ISpawnPointService>();
-            Transform truck = ((Component)vehicleService.MainVehicle).transform;
+            Transform forklift = ((Component)vehicleService.MainVehicle).transform;
 
             spawnPoints.SpawnAt(3);
             for (int frame = 0; frame < 10 && vehicleService.IsSpawning; frame++)
@@ -408,16 +432,15 @@ namespace Simulator.Tests
 
             Assert.Same(allowed, spawnPoints.CurrentSpawnPoint);
             Assert.False(vehicleService.IsSpawning);
-            Assert.Equal(new Vector3(10f, 0f, 200f), truck.position);
+            Assert.Equal(new Vector3(10f, 0f, 200f), forklift.position);
         }
 
         [Fact]
         public void ARespawnStopsTheVehicleAndGivesEachBodyBackTheKinematicStateItHad()
         {
-            DiContainer container = InstallVehicle(MenuKey.Truck_with_Trailer, "1");
-            IVehicleService vehicleService = StartScene(container);
+            IVehicleService vehicleService = SimulatedTruckWithTrailer("1", out _);
             var truck = (BaseUserVehicle)vehicleService.MainVehicle;
-            Rigidbody truckBody = truck.GetComponentInVehicle<Rigidbody>();
+            Rigidbody truckBody = truck.Physics.GetComponent<Rigidbody>();
             Rigidbody trailerBody = vehicleService.LastVehicle.GetComponentInVehicle<Rigidbody>();
             trailerBody.isKinematic = true;
             truckBody.velocity = new Vector3(0f, 0f, 20f);

@@ -22,6 +22,8 @@ namespace TellaDor.Services
 
         [Inject] private VehicleDynamics.IVehicleService vehicleService;
 
+        [Inject] private DiContainer container;
+
         private List<MinimapItem> shownItems;
 
         private bool pointsOfInterestMade;
@@ -83,13 +85,15 @@ namespace TellaDor.Services
         }
 
         /// <summary>
-        /// An item is shown once, however often its object is spawned again from the pool.
+        /// An item is shown once, however often its object is spawned again from the pool. An item
+        /// of a scene that no context injects (the scenery's) gets the minimap from this scene's.
         /// </summary>
         private void Show(MinimapItem item)
         {
             if (shownItems.Contains(item))
                 return;
             shownItems.Add(item);
+            container.Inject(item);
             item.Create(MiniMap.MMUIRoot);
         }
 
