@@ -14,6 +14,8 @@
 // - An event goes through the active state's own transition for its name, else through a global
 //   transition for it; with neither it is dropped. Events sent while a state is being left are
 //   dropped.
+// - RestartOnEnable (PlayMaker's "Reset On Disable", on by default): when its component is disabled
+//   the started FSM leaves its state (OnExit) and stops; enabled again, it starts at its start state.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -67,6 +69,8 @@ namespace HutongGames.PlayMaker
         }
 
         internal bool Started { get; private set; }
+
+        public bool RestartOnEnable { get; set; } = true;
 
         /// <summary>This FSM's event of that name (one instance per name).</summary>
         internal FsmEvent GetEvent(string eventName)
@@ -123,6 +127,16 @@ namespace HutongGames.PlayMaker
                 pendingEvents.RemoveAt(0);
                 Event(fsmEvent);
             }
+        }
+
+        /// <summary>Leaves the active state (OnExit) and stops, so Start enters the start state again.</summary>
+        internal void Stop()
+        {
+            if (!Started)
+                return;
+            ExitActiveState();
+            ActiveState = null;
+            Started = false;
         }
 
         internal void Update()

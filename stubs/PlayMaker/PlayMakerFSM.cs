@@ -1,7 +1,8 @@
 // Stand-in for PlayMaker's PlayMakerFSM component: runs one Fsm on its GameObject. The Fsm is
 // built from a definition (see FsmDefinitionLoader) when it is first asked for, which may be
 // before Awake (an injector reaching the actions while the prefab is instantiated); Start enters
-// the start state; Update, FixedUpdate and LateUpdate drive the actions.
+// the start state; Update, FixedUpdate and LateUpdate drive the actions; disabled, the FSM stops
+// and starts again when enabled (Fsm.RestartOnEnable).
 using System.Collections.Generic;
 using HutongGames.PlayMaker;
 using UnityEngine;
@@ -89,14 +90,26 @@ public class PlayMakerFSM : MonoBehaviour
         EnsureBuilt();
     }
 
+    private bool stoppedOnDisable;
+
     private void OnEnable()
     {
         EnabledFsms.Add(this);
+        if (stoppedOnDisable)
+        {
+            stoppedOnDisable = false;
+            fsm.Start();
+        }
     }
 
     private void OnDisable()
     {
         EnabledFsms.Remove(this);
+        if (fsm != null && fsm.Started && fsm.RestartOnEnable)
+        {
+            fsm.Stop();
+            stoppedOnDisable = true;
+        }
     }
 
     private void Start()

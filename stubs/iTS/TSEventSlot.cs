@@ -2,7 +2,8 @@
 // TSPlayerFinder and TSPlayerReservePoints. Their event arguments (LaneChangedEventArgs,
 // TrafficLightEventArgs, StopConnectorEventArgs, YieldConnectorEventArgs) are classes of the
 // project's own assembly, which the stand-ins cannot name, so these events take any handler
-// (`finder.LaneChanged += OnPointChanged;`, `-=` removes it) and Raise passes the arguments on.
+// (`finder.LaneChanged += OnPointChanged;`, `-=` removes it) and Raise passes the arguments on
+// (RaiseNew makes the argument object of the type the handler takes).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -29,6 +30,15 @@ public sealed class TSEventSlot
             if (i >= 0) slot._handlers.RemoveAt(i);
         }
         return slot;
+    }
+
+    /// <summary>Calls each handler with the sender and an event-argument object of the type the handlers'
+    /// second parameter declares, made from these constructor arguments.</summary>
+    public void RaiseNew(object sender, params object[] eventArgs)
+    {
+        if (_handlers.Count == 0) return;
+        ParameterInfo[] parameters = _handlers[0].Method.GetParameters();
+        Raise(sender, Activator.CreateInstance(parameters[parameters.Length - 1].ParameterType, eventArgs));
     }
 
     /// <summary>Calls each handler, in the order added, with these arguments.</summary>

@@ -1,8 +1,10 @@
 // Stand-in for the iTS traffic TSPlayerReservePoints: the player's vehicle holds the road point it is
 // on (found by the TSPlayerFinder beside it) under its id, so traffic treats it as taken, and gives
-// points it has left back every unReservePointTimeInterval seconds. StopConnectorFound and
-// TrafficLightFound (sender, StopConnectorEventArgs / TrafficLightEventArgs) are raised by the
-// owner through their Raise.
+// points it has left back every unReservePointTimeInterval seconds. Ahead of it on its lane, as far
+// as it can brake (speed^2 / 2c, at least to the next point), it finds the connectors at the lane's
+// end: once per lane, StopConnectorFound (sender, StopConnectorEventArgs(first point)) for a user's
+// stop and TrafficLightFound (sender, TrafficLightEventArgs(lane's light, point)) for one closed by
+// the lane's light.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -26,6 +28,7 @@ public class TSPlayerReservePoints : MonoBehaviour
     public TSEventSlot TrafficLightFound { get; set; } = new TSEventSlot();
 
     private readonly List<TSPoints> _reserved = new List<TSPoints>();
+    private int _signalsFoundOnLane = -1;
 
     public int Id => ID;
 
@@ -46,7 +49,35 @@ public class TSPlayerReservePoints : MonoBehaviour
 
     private void Update()
     {
-        if (playerFinder != null && playerFinder.currentPoint != null) ReservePoints();
+        if (playerFinder == null || playerFinder.currentPoint == null) return;
+        ReservePoints();
+        FindSignalsAhead();
+    }
+
+    /// <summary>The stop and the traffic light of the connectors at the end of the player's lane, once
+    /// that end is within its braking distance.</summary>
+    private void FindSignalsAhead()
+    {
+        if (manager == null || manager.lanes == null) return;
+        if (playerFinder.connectorFound != -1)
+        {
+            _signalsFoundOnLane = -1;
+            return;
+        }
+        int lane = playerFinder.laneFound;
+        TSLaneInfo info = manager.lanes[lane];
+        if (lane == _signalsFoundOnLane || info.connectors == null) return;
+        float speed = carBody != null ? carBody.velocity.magnitude : 0f;
+        float reach = (c > 0f ? speed * speed / (2f * c) : 0f) + playerFinder.currentPoint.distanceToNextPoint;
+        float ahead = 0f;
+        for (int p = playerFinder.pointFound; p < info.points.Length - 1; p++) ahead += info.points[p].distanceToNextPoint;
+        if (ahead > reach) return;
+        _signalsFoundOnLane = lane;
+        TSLaneConnector stop = Array.Find(info.connectors, connector => connector.userForcedStop && connector.points != null && connector.points.Length > 0);
+        if (stop != null)
+            StopConnectorFound.RaiseNew(this, stop.points[0]);
+        if (info.trafficLight != null && Array.Exists(info.connectors, connector => connector.connectorReservedByTrafficLight))
+            TrafficLightFound.RaiseNew(this, info.trafficLight, playerFinder.pointFound);
     }
 
     /// <summary>Holds the point the player is on, unless a traffic car holds it.</summary>

@@ -469,31 +469,170 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The infraction service of the simulation after the boot, its detectors from the data's
-        /// infractions prefab: the main vehicle's collision is recorded as one infraction, counted
-        /// in the statistics and logged with its description.
+        /// A scenery's lane network (50 km/h lanes along x, the way its spawn point faces, 5 m between
+        /// points): lane 0 from x 0, its light closing the connector to lane 1 (the light in front at
+        /// x 100); lane 1 from x 115, a stop before the connector to lane 2 (at x 215); lane 2 from
+        /// x 230. Each point lists the points before and after it, the lane's last and first points
+        /// those of the connectors.
+        /// </summary>
+        private static TSMainManager LightAndStopRoad(SceneryData scenery, TSTrafficLight light)
+        {
+            BootedSimulation.Objects(scenery);
+            TSMainManager road = scenery.trafficSpawner.manager;
+            TSPoints[] Points(int lane, int connector, float x, int count) => Enumerable.Range(0, count).Select(i => new TSPoints
+            {
+                point = new Vector3(x + 5f * i, 0f, 0f), distanceToNextPoint = 5f, otherConnectorsPoints = new TSPoints.PointReference[0],
+                nearbyPoints = new[] { i - 1, i + 1 }.Where(n => n >= 0 && n < count).Select(n => new TSPoints.PointReference { lane = lane, connector = connector, pointIndex = n }).ToArray()
+            }).ToArray();
+            void Join(TSPoints from, int lane, int connector, int point) =>
+                from.nearbyPoints = from.nearbyPoints.Append(new TSPoints.PointReference { lane = lane, connector = connector, pointIndex = point }).ToArray();
+            road.lanes = Enumerable.Range(0, 3).Select(lane => new TSLaneInfo
+            {
+                points = Points(lane, -1, 115f * lane, 20), conectorA = new Vector3(115f * lane - 5f, 0f, 0f), maxSpeed = 50f,
+                vehicleType = (TSLaneInfo.VehicleType)(1 << (int)TSLaneInfo.VehicleType.Car), totalDistance = 95f, trafficDensity = 1f,
+                connectors = lane == 2 ? new TSLaneConnector[0] : new[] { new TSLaneConnector
+                {
+                    points = Points(lane, 0, 115f * lane + 100f, 3), nextLane = lane + 1, connectorReservedByTrafficLight = lane == 0, userForcedStop = lane == 1
+                } }
+            }).ToArray();
+            road.lanes[0].trafficLight = light;
+            for (int lane = 0; lane < 2; lane++)
+            {
+                TSPoints[] connector = road.lanes[lane].connectors[0].points;
+                Join(road.lanes[lane].points[19], lane, 0, 0);
+                Join(connector[0], lane, -1, 19);
+                Join(connector[2], lane + 1, -1, 0);
+                Join(road.lanes[lane + 1].points[0], lane, 0, 2);
+            }
+            return road;
+        }
+
+        /// <summary>
+        /// Drives the truck along x to the given x at the given speed, a point (5 m) at a time, each
+        /// in the frames it takes at that speed.
+        /// </summary>
+        private static void Drive(Transform truck, VehiclePhysics.VehicleBase physics, float kmh, float x)
+        {
+            physics.speed = kmh / 3.6f;
+            while (truck.position.x < x)
+            {
+                truck.position += new Vector3(5f, 0f, 0f);
+                UnityPlayer.Run((int)Math.Ceiling(5f / physics.speed / UnityPlayer.FrameDeltaTime));
+            }
+        }
+
+        /// <summary>
+        /// The simulation after the boot with the catalogue's truck on a scenery's 50 km/h lanes, a
+        /// red light and a stop, its infraction detectors from the data's infractions prefab. Driven
+        /// within the limit, stopping at the light until it turns green and at the stop, it counts
+        /// nothing; driven at 80 km/h, through the red light, past the stop without stopping and into
+        /// two obstacles, each is counted once, logged with its description from the results data
+        /// base and written on the data bus. A collision while the instructor respawns the truck
+        /// (the detectors off) is not counted. The truck's filter leaves out the snow plough's
+        /// detectors.
         /// </summary>
         [Fact]
-        public void ACollisionDetectedIsRecordedByTheServiceCountedInTheStatisticsAndLogged()
+        public void TheTruckOverTheLimitThroughARedLightPastAStopAndIntoTwoObstaclesCountsEachOnce()
         {
-            DiContainer scene = BootedSimulation.Start();
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.Login(boot);
+            TSTrafficLight light = new GameObject("TrafficLight").AddComponent<TSTrafficLight>();
+            light.lights = new[] { new TSTrafficLight.TSLight { lightType = TSTrafficLight.LightType.Red }, new TSTrafficLight.TSLight { lightType = TSTrafficLight.LightType.Green } };
+            DiContainer scene = BootedSimulation.Load(boot, scenery => LightAndStopRoad(scenery, light));
+            Assert.True(BootedSimulation.Loaded);
             ResultDB results = scene.Resolve<IConfiguration>().ResultsParametersDB;
             IInfractionService service = scene.Resolve<IInfractionService>();
-            StatistInfractionCounter collisions = new StatistInfractionCounter("Collisions", InfractionId.Collision, service);
+            var collisions = new StatistInfractionCounter("Collisions", InfractionId.Collision, service);
             collisions.SubscribeBus(null);
-            List<InfractionHistoryLog> log = new List<InfractionHistoryLog>();
+            var log = new List<InfractionHistoryLog>();
             service.SubscribeAnyInfraction(infraction => log.Add(new DrivingErrorHistoryLog(infraction)));
+            var onBus = new List<InfractionEventData>();
+            scene.Resolve<IDataBusService>().SubscribeOnWriteValue(DataBusKey.Infraction, written => onBus.Add((InfractionEventData)written.Value));
+            var vehicles = scene.Resolve<VehicleDynamics.IVehicleService>();
+            Transform truck = ((Component)vehicles.MainVehicle).transform;
+            VehiclePhysics.VehicleBase physics = vehicles.MainVehicle.Dynamics.VehicleBase;
+            truck.position = Vector3.zero;
+            UnityPlayer.Run(5);
 
-            // The collision detector's OnCollision action sets its variable when the vehicle collides.
-            UnityEngine.Object.FindObjectsOfType<PlayMakerFSM>().Single(fsm => fsm.GetComponent<InfractionFSM>() != null).FsmVariables.GetFsmBool("Collision").Value = true;
-            UnityPlayer.Run(20);
+            Drive(truck, physics, 40f, 95f);
+            physics.speed = 0f;
+            UnityPlayer.Run(30);
+            light.lightToPlay = 1;
+            Drive(truck, physics, 30f, 210f);
+            physics.speed = 0f;
+            UnityPlayer.Run(90);
+            Drive(truck, physics, 30f, 250f);
+            Assert.Empty(log);
 
-            Assert.True(service.IsServiceReady);
-            Assert.Equal(1, service.Count(Category.Infraction));
-            Assert.Equal(1, collisions.GetResponse());
-            Assert.Equal(new[] { "032" }, log.Select(entry => entry.InfractionErrorId));
-            Assert.Equal(results.Parameters.Find(x => x.key.Equals("RESULTS_INFRACTIONS")).GetDescriptionById("032"), log[0].InfractionBody);
-            Assert.False(string.IsNullOrEmpty(log[0].InfractionBody));
+            truck.position = Vector3.zero;
+            light.lightToPlay = 0;
+            UnityPlayer.Run(5);
+            Drive(truck, physics, 80f, 250f);
+            physics.speed = 0f;
+            Collider Obstacle(string name) => new GameObject(name).AddComponent<BoxCollider>();
+            physics.SendMessage("OnCollisionEnter", new Collision { collider = Obstacle("Wall") });
+            UnityPlayer.Run(90);
+            physics.SendMessage("OnCollisionEnter", new Collision { collider = Obstacle("Bollard") });
+            UnityPlayer.Run(90);
+            // The instructor's spawn at 1, relayed by the trainee's host as it comes off the wire.
+            scene.Resolve<INetworkMessageService>().ServerSendMessageToAll(NetMessageType.PI_EVENT, new TellaDor.Services.Network.Messages.PIEventNetMessage(RewiredActions.Debug_SpawnStudentOn1));
+            for (int frame = 0; frame < 10 && !vehicles.IsSpawning; frame++)
+            {
+                UnityPlayer.Frame();
+            }
+            Assert.True(vehicles.IsSpawning);
+            physics.SendMessage("OnCollisionEnter", new Collision { collider = Obstacle("Kerb") });
+            UnityPlayer.Run(90);
+
+            var counted = new[] { InfractionId.SpeedLimit, InfractionId.ToRunARedLight, InfractionId.ToRunAStop, InfractionId.Collision, InfractionId.Collision };
+            Assert.Equal(counted.Select(id => ((int)id).ToString("000")), log.Select(entry => entry.InfractionErrorId));
+            Assert.Equal(counted.Select(id => results.Parameters.Find(x => x.key.Equals("RESULTS_INFRACTIONS")).GetDescriptionById(((int)id).ToString("000"))), log.Select(entry => entry.InfractionBody));
+            Assert.DoesNotContain(null, log.Select(entry => entry.InfractionBody));
+            Assert.Equal(counted, onBus.Select(infraction => infraction.Id));
+            Assert.Equal(5, service.Count(Category.Infraction));
+            Assert.Equal(2, collisions.GetResponse());
+            Assert.DoesNotContain(InfractionId.SpreadSaltWithoutEmergencyLights, UnityEngine.Object.FindObjectOfType<Infractions>().InfractionsEnabled);
+        }
+
+        /// <summary>
+        /// The snow plough's exercise after the boot, on a snowy scenery whose infraction filter
+        /// leaves out removing snow without the emergency lights: the service runs the plough's
+        /// detectors but those its filter and the scenery's leave out; moving with the shovel down on
+        /// no snow, and spreading salt (the on-screen salt switch held, its level up) without the
+        /// emergency lights, are counted once each.
+        /// </summary>
+        [Fact]
+        public void TheSnowPloughsDetectorsRunWhereItsAndTheSceneryFiltersLetThem()
+        {
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.Login(boot, VehicleDatabase.MenuKey.Snow_Plough);
+            var installer = Resources.Load<GameObject>("EnvironmentInstaller").GetComponent<TellaDor.Services.EnvironmentService.EnvironmentInstaller>();
+            installer.settings.hasDeformableSurface = true;
+            installer.settings._deformableSurface = Resources.Load<GameObject>("Environment/DeformableSurface");
+            DiContainer scene = BootedSimulation.Load(boot, scenery =>
+            {
+                BootedSimulation.Objects(scenery);
+                scenery.InfractionFilter = ScriptableObject.CreateInstance<InfractionFilter>();
+                scenery.InfractionFilter.notApplicableInfractions = new List<InfractionId> { InfractionId.RemoveSnowWithoutEmergencyLights };
+            });
+            Assert.True(BootedSimulation.Loaded);
+            IInfractionService service = scene.Resolve<IInfractionService>();
+            var counted = new List<InfractionId>();
+            service.SubscribeAnyInfraction(infraction => counted.Add(infraction.Id));
+            InfractionId[] enabled = UnityEngine.Object.FindObjectOfType<Infractions>().InfractionsEnabled;
+            Assert.Contains(InfractionId.SpreadSaltWithoutEmergencyLights, enabled);
+            Assert.DoesNotContain(InfractionId.RemoveSnowWithoutEmergencyLights, enabled);
+            Assert.DoesNotContain(InfractionId.DrivingWithForkRaised, enabled);
+
+            scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.VehicleBase.speed = 5f;
+            OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.SnowPlow_Salt_Spreader_Level), 1f);
+            for (int frame = 0; frame < 30; frame++)
+            {
+                OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.SnowPlow_Salt_Control), true);
+                UnityPlayer.Frame();
+            }
+
+            Assert.Equal(new[] { InfractionId.SpreadSaltWithoutEmergencyLights, InfractionId.DrivingWithoutSnowWithShovel }, counted.OrderBy(id => id));
         }
 
         /// <summary>

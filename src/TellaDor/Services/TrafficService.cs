@@ -831,7 +831,7 @@ namespace TellaDor.Services
             {
                 limit = float.PositiveInfinity;
             }
-            else if (_trafficNetworkManager.lanes != null && ((_trafficNetworkManager.lanes[laneindex].vehicleType & TSLaneInfo.VehicleType.VehicleTypeForbidden) <= 0))
+            else if (_trafficNetworkManager.lanes != null && ((_trafficNetworkManager.lanes[laneindex].vehicleType & (TSLaneInfo.VehicleType)(1 << (int)TSLaneInfo.VehicleType.VehicleTypeForbidden)) <= 0))
             {
                 limit = _trafficNetworkManager.lanes[laneindex].maxSpeed;
             }
