@@ -701,9 +701,10 @@ namespace Simulator.Tests
         /// <summary>
         /// The trainee's simulation after the boot with the catalogue's truck, whose scenery holds
         /// a minimap item of its own; the scene shows the PI screen (its
-        /// ChangeScreenInDecoratorScene). The minimap (shown 200 x 200) places the truck's, a
-        /// traffic car's and the scenery's items where its camera sees them; the instructor's animal
-        /// button, relayed by the trainee's host, spawns an animal crossing the road.
+        /// ChangeScreenInDecoratorScene) as a station that joined its session. The minimap (shown
+        /// 200 x 200) places the truck's, a traffic car's and the scenery's items where its camera
+        /// sees them; the instructor's animal button, relayed by the trainee's host, spawns an
+        /// animal crossing the road.
         /// </summary>
         [Fact]
         public void TheSimulationsMinimapShowsTheTruckTheTrafficAndTheSceneryItemAndTheAnimalButtonSpawnsAnAnimal()
@@ -716,6 +717,8 @@ namespace Simulator.Tests
                 UnityEngine.Object.Instantiate(Resources.Load<GameObject>("MinimapItem")).transform.position = new Vector3(100f, 0f, 240f);
             });
             Assert.True(BootedSimulation.Loaded);
+            // The PI screen is a station's that joined a simulator's session (the context names it).
+            boot.Resolve<IContextService>().SetVariableValue(ContextParamKeys.PARAM_REMOTE_SERIAL_NUMBER, "SN-0042");
             var screen = new GameObject("ScreenChange");
             screen.SetActive(false);
             screen.AddComponent<ChangeScreenInDecoratorScene>().ScreenName = "InGamePIScreen";

@@ -26,7 +26,7 @@ namespace Simulator.Tests
     /// engine, network and services are apart, and both talk over loopback.
     /// </summary>
     [Collection("Unity")]
-    public class NetworkSyncTests
+    public class NetworkSyncTests : IDisposable
     {
         #region Station
 
@@ -756,10 +756,10 @@ namespace Simulator.Tests
         /// This station's own replay folder (the remote file service's local one, C:/\Telemetry)
         /// is, on the product's platform, the telemetry folder the simulation records into
         /// (C:/Telemetry); here the two paths name two folders, so the first is made a link to the
-        /// second (the system's part). Replays of earlier runs there are removed. Returns the
-        /// telemetry folder.
+        /// second (the system's part) for the test's time. Replays of earlier runs there are
+        /// removed. Returns the telemetry folder.
         /// </summary>
-        private static string LinkTheLocalReplaysToTheTelemetryFolder(DiContainer station)
+        private string LinkTheLocalReplaysToTheTelemetryFolder(DiContainer station)
         {
             string telemetry = Path.GetFullPath(station.Resolve<IConfiguration>().GetStrValue("Configuration_TelemetryPath"));
             Directory.CreateDirectory(telemetry);
@@ -773,19 +773,34 @@ namespace Simulator.Tests
                     Directory.Delete(local, true);
                 Directory.CreateSymbolicLink(local, telemetry);
             }
+            replayLink = local;
             return telemetry;
         }
 
+        private string replayLink;
+
         /// <summary>
-        /// The trainee (ST) hosts its simulation on this machine, its scenery with spawn point 3
-        /// 100 ahead; the instructor station (STPI) on the other, each booted by its product on free
-        /// ports behind the checks. The instructor, by its screens: the main menu's Login
+        /// The link goes with its test: a later station's boot indexes its own replay folder, not
+        /// the replays that the tests' simulations leave in the telemetry folder (a frame each).
+        /// </summary>
+        public void Dispose()
+        {
+            if (replayLink != null)
+                Directory.Delete(replayLink);
+        }
+
+        /// <summary>
+        /// The trainee (ST) hosts its simulation on this machine, its practice begun by its flow's
+        /// screens, its scenery with spawn point 3 100 ahead; the instructor station (STPI) on the
+        /// other, each booted by its product on free ports behind the checks. The instructor, by its
+        /// screens: the main menu's Login
         /// (instructor mode), the trainee's session found and chosen by a click (which joins it),
         /// the scenery of the trainee's exercise loaded and the PI screen shown by its login FSM;
         /// then its mouse clicks on the PI screen move the trainee to spawn 3, fill its traffic and
         /// puncture a wheel, and its panels follow the trainee's vehicle (known by its info, its copy
-        /// where it is, the cab stream of the chosen simulator's camera). The trainee's exercise
-        /// ends (its replay saved) and its session closes: the instructor is back at its main menu.
+        /// where it is, the cab stream of the chosen simulator's camera). The trainee's in-game end
+        /// button ends its exercise (its replay saved) and its session closes: the instructor is back
+        /// at its main menu.
         /// There it opens the replay list (Login, the sessions screen's local replay button), whose
         /// row of the session names its scenery and vehicle; the row's load plays the replay in the
         /// replay scene (the truck where it was, then where the trainee left it), and the replay
@@ -799,20 +814,22 @@ namespace Simulator.Tests
             instructor.Run(nameof(NetStation.Shutdown));
             DiContainer trainee = BootedSimulation.Boot();
             string telemetry = LinkTheLocalReplaysToTheTelemetryFolder(trainee);
-            BootedSimulation.Login(trainee, VehicleDatabase.MenuKey.Rigid_Truck);
-            var context = trainee.Resolve<IContextService>();
-            context.CurrentExerciseParameteres["SCENARIO"] = "Cityland";
-            string session = Guid.NewGuid().ToString("N");
-            context.SetVariableValue("SessionID", session);
-            // Behind the fleet's check: the simulator's serial number, one the camera data base holds.
+            // Behind the fleet's check: the simulator's serial number, one the camera data base holds;
+            // the training server opens the session of a named student. The practice as its screen
+            // shows it (the rigid truck in Cityland) is accepted.
             FoscamConfigParam camera = trainee.Resolve<IConfiguration>().FoscamConfigurationDB.Parameters[0];
-            context.SetVariableValue(ContextParamKeys.PARAM_SIM_SERIAL_NUMBER, camera.key);
-            DiContainer scene = BootedSimulation.Load(trainee, s =>
+            BootedSimulation.BehindTheLicence(trainee, camera.key);
+            var context = trainee.Resolve<IContextService>();
+            context.CurrentStudent.ID = "52998224725";
+            BootedSimulation.RegisterScenes(trainee, s =>
             {
                 BootedSimulation.Objects(s);
                 VehicleTests.AddSpawnZone(3, new Vector3(0f, 0f, 100f));
             });
+            TraineeFlowTests.Click(TraineeFlowTests.Practice(trainee.Resolve<IGUIService>()).AcceptButton.gameObject);
+            DiContainer scene = BootedSimulation.AwaitLoad();
             Assert.True(BootedSimulation.Loaded);
+            string session = context.GetVariableValue<string>("SessionID");
             var vehicles = scene.Resolve<VehicleDynamics.IVehicleService>();
             var truck = (TellaDor.Vehicles.BaseUserVehicle)vehicles.MainVehicle;
             Vector3 modelStart = truck.Model3D.transform.position;
@@ -840,11 +857,9 @@ namespace Simulator.Tests
             RunUntil(instructor, () => instructor.Run(nameof(NetStation.DescribeRemoteVehicle)) as string == vehicles.StaticInfo.MenuKey + " " + truck.transform.position);
             Assert.Equal("rtsp://" + camera.User + ":" + camera.Password + "@" + camera.Ip + ":" + camera.Port + "/videoSub", instructor.Run(nameof(NetStation.StreamUrl)));
 
-            // The trainee's exercise ends and its scene with it (as its flow and the scene's end do).
+            // The trainee's in-game end button ends its exercise, and its scene with it.
             Vector3 modelEnd = truck.Model3D.transform.position;
-            var orchestrator = scene.Resolve<IOrchestrator>();
-            orchestrator.InvokeEndExercise();
-            orchestrator.InvokeFinalizeInScene(null);
+            TraineeFlowTests.Click(((Component)trainee.Resolve<IGUIService>().CurrentScreen).transform.Find("EndExercise").gameObject);
             RunUntil(instructor, () => (bool)instructor.Run(nameof(NetStation.ShowsMainMenu)));
 
             instructor.Run(nameof(NetStation.OpenLocalReplays));

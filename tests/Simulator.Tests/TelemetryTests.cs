@@ -445,7 +445,7 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The vehicle event log of the simulation scene, asked for once the scene has its vehicles,
-        /// logs the user vehicle's spawn with its position.
+        /// logs the user vehicle's spawn at the exercise's point with its position.
         /// </summary>
         [Fact]
         public void TheVehicleEventLogOfTheSceneLogsTheUserVehiclesSpawn()
@@ -457,7 +457,6 @@ namespace Simulator.Tests
             var logged = new List<EventHistoryLog>();
             scene.Resolve<TellaDor.EventLog.IEventFactory>().OnEvent += logged.Add;
 
-            vehicleService.Spawn();
             for (int frame = 0; frame < 10 && vehicleService.IsSpawning; frame++)
             {
                 UnityPlayer.Frame();

@@ -104,14 +104,14 @@ namespace Simulator.Tests
         }
 
         /// <summary>The main menu's Login button, then the practice screen's menu.</summary>
-        private static HDES_FreePracticeMenu Practice(IGUIService gui)
+        internal static HDES_FreePracticeMenu Practice(IGUIService gui)
         {
             Click(((Component)gui.CurrentScreen).GetComponentInChildren<HDES_MainMenu>().loginButton.gameObject);
             UnityPlayer.Run(3);
             return ((Component)gui.CurrentScreen).GetComponentInChildren<HDES_FreePracticeMenu>();
         }
 
-        private static void Click(GameObject button)
+        internal static void Click(GameObject button)
         {
             ExecuteEvents.Execute(button, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
         }

@@ -531,13 +531,22 @@ namespace Simulator.Tests
         {
             FuelTank tank = CatalogueFuelTank(out VehicleBase vehicle, out Engine engine, 0.001f);
             vehicle.data.Set(Channel.Vehicle, 9, 3600000);
+            // The cabin's key in contact.
+            BabelInput.SetButtonValue(BabelSignal.Key1, 1f);
+            try
+            {
+                Frames(30);
 
-            Frames(30);
-
-            Assert.True(tank.IsEmpty());
-            Assert.Equal(0f, tank.Quantity);
-            vehicle.data.Set(Channel.Vehicle, 3, 1);
-            Assert.False(engine.IsWorking());
+                Assert.True(tank.IsEmpty());
+                Assert.Equal(0f, tank.Quantity);
+                vehicle.data.Set(Channel.Vehicle, 3, 1);
+                Assert.False(engine.IsWorking());
+                Assert.True(engine.IsStalled());
+            }
+            finally
+            {
+                ReleaseCabin();
+            }
         }
 
         /// <summary>
@@ -709,12 +718,23 @@ namespace Simulator.Tests
         /// <summary>
         /// The simulation after the boot with the catalogue's rigid truck: the start's output
         /// service over the platform and force-feedback services, fed the truck's sensors by the
-        /// hardware connection the scene's installer places, once the truck is ready.
+        /// hardware connection the scene's installer places, once the truck is ready and, after its
+        /// spawn at the exercise's point, stable: the physics' part, its wheels rest on their
+        /// suspension.
         /// </summary>
         private static BaseUserVehicle InstallOutput(out IOutputService output)
         {
             DiContainer scene = SimulatedRigidTruck(out BaseUserVehicle truck);
             output = scene.Resolve<IOutputService>();
+            for (int frame = 0; frame < 10 && scene.Resolve<IVehicleService>().IsSpawning; frame++)
+            {
+                UnityPlayer.Frame();
+            }
+            foreach (VehicleBase.WheelState wheel in truck.Dynamics.VehicleBase.wheelState)
+            {
+                wheel.grounded = true;
+                wheel.suspensionCompression = 0.5f;
+            }
             return truck;
         }
 
@@ -726,10 +746,11 @@ namespace Simulator.Tests
             thrust.body = truck.Physics.GetComponent<Rigidbody>();
             Assert.Equal(1f, SMKBabel.getValue_SMKBabel("FFB_setActive"));
 
-            // A quarter of a g to the right, steadily: the front tyres pull the wheel back with a
-            // quarter of the torque that one g would give; the platform leans towards it (its
-            // lateral axis from 0.5 towards 1 as the smoothed acceleration nears its maximum).
-            thrust.acceleration = new Vector3(9.81f / 4f, 0f, 0f);
+            // A quarter of a g to the truck's right (as its spawn point turned it), steadily: the
+            // front tyres pull the wheel back with a quarter of the torque that one g would give;
+            // the platform leans towards it (its lateral axis from 0.5 towards 1 as the smoothed
+            // acceleration nears its maximum).
+            thrust.acceleration = truck.transform.right * (9.81f / 4f);
             Frames(90);
 
             Assert.True(output.IsServiceReady);

@@ -297,7 +297,8 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The simulation after the boot with the truck and its trailer, for an exercise at the
-        /// spawn point given; the scenery holds a second zone of spawn points at (100, 0, 50).
+        /// spawn point given; the scenery holds a second zone of spawn points at (100, 0, 50). Returns
+        /// once the spawn points sent the ready vehicle to the exercise's point.
         /// </summary>
         private static IVehicleService SimulatedTruckWithTrailer(string spawnPoint, out SpawnPointDescriptor secondZone)
         {
@@ -311,7 +312,12 @@ namespace Simulator.Tests
             });
             Assert.True(BootedSimulation.Loaded);
             secondZone = zone;
-            return scene.Resolve<IVehicleService>();
+            var vehicleService = scene.Resolve<IVehicleService>();
+            for (int frame = 0; frame < 10 && vehicleService.IsSpawning; frame++)
+            {
+                UnityPlayer.Frame();
+            }
+            return vehicleService;
         }
 
         [Fact]
@@ -327,11 +333,6 @@ namespace Simulator.Tests
             Assert.Equal(MenuKey.Truck_with_Trailer, vehicleService.StaticInfo.MenuKey);
 
             // Once ready, the spawn points sent it to the exercise's point.
-            for (int frame = 0; frame < 10 && vehicleService.IsSpawning; frame++)
-            {
-                UnityPlayer.Frame();
-            }
-
             Transform truck = ((Component)vehicleService.MainVehicle).transform;
             Assert.Equal(new Vector3(100f, 0f, 50f), truck.position);
             Assert.Equal(spawnPoint.CalculatedSpawnRotation, truck.rotation);
