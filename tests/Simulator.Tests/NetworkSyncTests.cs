@@ -411,6 +411,11 @@ namespace Simulator.Tests
                 return vehicles.RemoteMotorVehicle == null ? null : vehicles.RemoteStaticInfo.MenuKey + " " + vehicles.RemoteMotorVehicle.Position;
             }
 
+            public static string PIPanelTitle()
+            {
+                return UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HDES_PI_GeneralPanel>().Title.text;
+            }
+
             public static string StreamUrl()
             {
                 return UnityEngine.Object.FindObjectOfType<TellaDor.HUD.PlayVLC>().Url;
@@ -790,15 +795,16 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The trainee (ST) hosts its simulation on this machine, its practice begun by its flow's
-        /// screens, its scenery with spawn point 3 100 ahead; the instructor station (STPI) on the
-        /// other, each booted by its product on free ports behind the checks. The instructor, by its
-        /// screens: the main menu's Login
+        /// The trainee (ST) hosts its simulation on this machine, its practice (the truck with
+        /// trailer) begun by its flow's screens, its scenery with spawn point 3 100 ahead; the
+        /// instructor station (STPI) on the other, each booted by its product on free ports behind
+        /// the checks. The instructor, by its screens: the main menu's Login
         /// (instructor mode), the trainee's session found and chosen by a click (which joins it),
         /// the scenery of the trainee's exercise loaded and the PI screen shown by its login FSM;
         /// then its mouse clicks on the PI screen move the trainee to spawn 3, fill its traffic and
-        /// puncture a wheel, and its panels follow the trainee's vehicle (known by its info, its copy
-        /// where it is, the cab stream of the chosen simulator's camera). The trainee's in-game end
+        /// puncture a wheel, and its panels follow the trainee's vehicle (named on the general
+        /// panel, known by its info, its copy where it is, the cab stream of the chosen simulator's
+        /// camera). The trainee's in-game end
         /// button ends its exercise (its replay saved) and its session closes: the instructor is back
         /// at its main menu.
         /// There it opens the replay list (Login, the sessions screen's local replay button), whose
@@ -816,7 +822,8 @@ namespace Simulator.Tests
             string telemetry = LinkTheLocalReplaysToTheTelemetryFolder(trainee);
             // Behind the fleet's check: the simulator's serial number, one the camera data base holds;
             // the training server opens the session of a named student. The practice as its screen
-            // shows it (the rigid truck in Cityland) is accepted.
+            // shows it (Cityland), its vehicle the truck with trailer (the next after the rigid truck),
+            // is accepted.
             FoscamConfigParam camera = trainee.Resolve<IConfiguration>().FoscamConfigurationDB.Parameters[0];
             BootedSimulation.BehindTheLicence(trainee, camera.key);
             var context = trainee.Resolve<IContextService>();
@@ -826,7 +833,9 @@ namespace Simulator.Tests
                 BootedSimulation.Objects(s);
                 VehicleTests.AddSpawnZone(3, new Vector3(0f, 0f, 100f));
             });
-            TraineeFlowTests.Click(TraineeFlowTests.Practice(trainee.Resolve<IGUIService>()).AcceptButton.gameObject);
+            TellaDor.HUD.HDES_FreePracticeMenu practice = TraineeFlowTests.Practice(trainee.Resolve<IGUIService>());
+            TraineeFlowTests.Click(practice.GridGameObject.transform.GetChild(1).gameObject);
+            TraineeFlowTests.Click(practice.AcceptButton.gameObject);
             DiContainer scene = BootedSimulation.AwaitLoad();
             Assert.True(BootedSimulation.Loaded);
             string session = context.GetVariableValue<string>("SessionID");
@@ -855,6 +864,7 @@ namespace Simulator.Tests
                 && breakdowns.GetBrokendowns().Single(b => b.Id == VehicleDynamics.Breakdown.Id.Puncture).IsBrokenDown);
 
             RunUntil(instructor, () => instructor.Run(nameof(NetStation.DescribeRemoteVehicle)) as string == vehicles.StaticInfo.MenuKey + " " + truck.transform.position);
+            Assert.Equal("CAMIÓN CON REMOLQUE - CITYLAND", instructor.Run(nameof(NetStation.PIPanelTitle)));
             Assert.Equal("rtsp://" + camera.User + ":" + camera.Password + "@" + camera.Ip + ":" + camera.Port + "/videoSub", instructor.Run(nameof(NetStation.StreamUrl)));
 
             // The trainee's in-game end button ends its exercise, and its scene with it.
@@ -864,7 +874,7 @@ namespace Simulator.Tests
 
             instructor.Run(nameof(NetStation.OpenLocalReplays));
             RunUntil(instructor, () => instructor.Run(nameof(NetStation.DescribeReplayRow), session) != null);
-            Assert.Equal("Cityland Camión rígido", instructor.Run(nameof(NetStation.DescribeReplayRow), session));
+            Assert.Equal("Cityland Camión con remolque", instructor.Run(nameof(NetStation.DescribeReplayRow), session));
             Assert.True((bool)instructor.Run(nameof(NetStation.LoadReplay), session));
             var shown = (float[])instructor.Run(nameof(NetStation.PlayReplay), 5);
             Assert.True(Vector3.Distance(modelStart, new Vector3(shown[0], shown[1], shown[2])) < 1e-3f, modelStart + " " + string.Join(" ", shown));

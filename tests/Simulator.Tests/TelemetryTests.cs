@@ -471,8 +471,10 @@ namespace Simulator.Tests
         /// A scenery's lane network (50 km/h lanes along x, the way its spawn point faces, 5 m between
         /// points): lane 0 from x 0, its light closing the connector to lane 1 (the light in front at
         /// x 100); lane 1 from x 115, a stop before the connector to lane 2 (at x 215); lane 2 from
-        /// x 230. Each point lists the points before and after it, the lane's last and first points
-        /// those of the connectors.
+        /// x 230; lane 3 from x 0 beside lane 0 on its left (4 m), its connector to lane 1 starting
+        /// next to the second point of lane 0's, which has the right of way over it. Each point lists
+        /// the points before and after it and those beside it, the lane's last and first points those
+        /// of the connectors.
         /// </summary>
         private static TSMainManager LightAndStopRoad(SceneryData scenery, TSTrafficLight light)
         {
@@ -480,18 +482,19 @@ namespace Simulator.Tests
             TSMainManager road = scenery.trafficSpawner.manager;
             TSPoints[] Points(int lane, int connector, float x, int count) => Enumerable.Range(0, count).Select(i => new TSPoints
             {
-                point = new Vector3(x + 5f * i, 0f, 0f), distanceToNextPoint = 5f, otherConnectorsPoints = new TSPoints.PointReference[0],
+                point = new Vector3(x + 5f * i, 0f, lane == 3 ? 4f : 0f), distanceToNextPoint = 5f, otherConnectorsPoints = new TSPoints.PointReference[0],
                 nearbyPoints = new[] { i - 1, i + 1 }.Where(n => n >= 0 && n < count).Select(n => new TSPoints.PointReference { lane = lane, connector = connector, pointIndex = n }).ToArray()
             }).ToArray();
             void Join(TSPoints from, int lane, int connector, int point) =>
                 from.nearbyPoints = from.nearbyPoints.Append(new TSPoints.PointReference { lane = lane, connector = connector, pointIndex = point }).ToArray();
-            road.lanes = Enumerable.Range(0, 3).Select(lane => new TSLaneInfo
+            road.lanes = Enumerable.Range(0, 4).Select(lane => new TSLaneInfo
             {
-                points = Points(lane, -1, 115f * lane, 20), conectorA = new Vector3(115f * lane - 5f, 0f, 0f), maxSpeed = 50f,
+                points = Points(lane, -1, 115f * (lane % 3), 20), conectorA = new Vector3(115f * (lane % 3) - 5f, 0f, lane == 3 ? 4f : 0f), maxSpeed = 50f,
                 vehicleType = (TSLaneInfo.VehicleType)(1 << (int)TSLaneInfo.VehicleType.Car), totalDistance = 95f, trafficDensity = 1f,
                 connectors = lane == 2 ? new TSLaneConnector[0] : new[] { new TSLaneConnector
                 {
-                    points = Points(lane, 0, 115f * lane + 100f, 3), nextLane = lane + 1, connectorReservedByTrafficLight = lane == 0, userForcedStop = lane == 1
+                    points = Points(lane, 0, 115f * (lane % 3) + 100f, 3), nextLane = lane % 3 + 1, connectorReservedByTrafficLight = lane == 0, userForcedStop = lane == 1,
+                    priority = lane == 0 ? 1 : 0
                 } }
             }).ToArray();
             road.lanes[0].trafficLight = light;
@@ -503,6 +506,15 @@ namespace Simulator.Tests
                 Join(connector[2], lane + 1, -1, 0);
                 Join(road.lanes[lane + 1].points[0], lane, 0, 2);
             }
+            for (int point = 0; point < 20; point++)
+            {
+                Join(road.lanes[0].points[point], 3, -1, point);
+                Join(road.lanes[3].points[point], 0, -1, point);
+            }
+            Join(road.lanes[3].points[19], 3, 0, 0);
+            Join(road.lanes[3].connectors[0].points[0], 3, -1, 19);
+            Join(road.lanes[3].connectors[0].points[0], 0, 0, 1);
+            Join(road.lanes[0].connectors[0].points[1], 3, 0, 0);
             return road;
         }
 
@@ -527,8 +539,10 @@ namespace Simulator.Tests
         /// nothing; driven at 80 km/h, through the red light, past the stop without stopping and into
         /// two obstacles, each is counted once, logged with its description from the results data
         /// base and written on the data bus. A collision while the instructor respawns the truck
-        /// (the detectors off) is not counted. The truck's filter leaves out the snow plough's
-        /// detectors.
+        /// (the detectors off) is not counted. Back at the start: an ambulance coming up behind it in
+        /// its lane, a move to the lane on its left without the blinker, and a step from that lane's
+        /// connector onto the point of the crossing connector that a car, and later a pedestrian,
+        /// holds are each counted once. The truck's filter leaves out the snow plough's detectors.
         /// </summary>
         [Fact]
         public void TheTruckOverTheLimitThroughARedLightPastAStopAndIntoTwoObstaclesCountsEachOnce()
@@ -537,7 +551,8 @@ namespace Simulator.Tests
             BootedSimulation.Login(boot);
             TSTrafficLight light = new GameObject("TrafficLight").AddComponent<TSTrafficLight>();
             light.lights = new[] { new TSTrafficLight.TSLight { lightType = TSTrafficLight.LightType.Red }, new TSTrafficLight.TSLight { lightType = TSTrafficLight.LightType.Green } };
-            DiContainer scene = BootedSimulation.Load(boot, scenery => LightAndStopRoad(scenery, light));
+            TSMainManager road = null;
+            DiContainer scene = BootedSimulation.Load(boot, scenery => road = LightAndStopRoad(scenery, light));
             Assert.True(BootedSimulation.Loaded);
             ResultDB results = scene.Resolve<IConfiguration>().ResultsParametersDB;
             IInfractionService service = scene.Resolve<IInfractionService>();
@@ -583,12 +598,43 @@ namespace Simulator.Tests
             physics.SendMessage("OnCollisionEnter", new Collision { collider = Obstacle("Kerb") });
             UnityPlayer.Run(90);
 
-            var counted = new[] { InfractionId.SpeedLimit, InfractionId.ToRunARedLight, InfractionId.ToRunAStop, InfractionId.Collision, InfractionId.Collision };
+            // What the traffic's cars and pedestrians do as they go: hold the point they are on.
+            TSTrafficAI Holding(TSPoints point, TSLaneInfo.VehicleType type)
+            {
+                TSTrafficAI holder = new GameObject(type.ToString()).AddComponent<TSTrafficAI>();
+                holder.myVehicleType = type;
+                point.reservationID = holder.GetInstanceID();
+                point.carwhoReserved = holder;
+                return holder;
+            }
+            // Back at the start, the light green: an ambulance comes up behind the truck in its lane;
+            // the truck moves to the lane on its left without the blinker and drives on to its
+            // connector, from where it steps onto the crossing's point that a car holds and, back
+            // once that is forgotten, onto the same point that a pedestrian holds.
+            truck.position = Vector3.zero;
+            light.lightToPlay = 1;
+            Drive(truck, physics, 40f, 40f);
+            Holding(road.lanes[0].points[7], TSLaneInfo.VehicleType.Car).gameObject.AddComponent<MultiTag>().Tags.Add(Tags.Emergency);
+            UnityPlayer.Run(90);
+            truck.position += new Vector3(0f, 0f, 4f);
+            Drive(truck, physics, 40f, 100f);
+            TSPoints crossing = road.lanes[0].connectors[0].points[1];
+            Holding(crossing, TSLaneInfo.VehicleType.Car);
+            truck.position = crossing.point + Vector3.forward;
+            UnityPlayer.Run(200);
+            truck.position = road.lanes[3].connectors[0].points[0].point;
+            Holding(crossing, TSLaneInfo.VehicleType.Pedestrians);
+            UnityPlayer.Run(2);
+            truck.position = crossing.point + Vector3.forward;
+            UnityPlayer.Run(90);
+
+            var counted = new[] { InfractionId.SpeedLimit, InfractionId.ToRunARedLight, InfractionId.ToRunAStop, InfractionId.Collision, InfractionId.Collision,
+                InfractionId.ObstructionToEmergencyVehicles, InfractionId.LaneChange, InfractionId.PriorityNoRespected, InfractionId.PriorityNoRespectedInPedestrianCrossing };
             Assert.Equal(counted.Select(id => ((int)id).ToString("000")), log.Select(entry => entry.InfractionErrorId));
             Assert.Equal(counted.Select(id => results.Parameters.Find(x => x.key.Equals("RESULTS_INFRACTIONS")).GetDescriptionById(((int)id).ToString("000"))), log.Select(entry => entry.InfractionBody));
             Assert.DoesNotContain(null, log.Select(entry => entry.InfractionBody));
             Assert.Equal(counted, onBus.Select(infraction => infraction.Id));
-            Assert.Equal(5, service.Count(Category.Infraction));
+            Assert.Equal(9, service.Count(Category.Infraction));
             Assert.Equal(2, collisions.GetResponse());
             Assert.DoesNotContain(InfractionId.SpreadSaltWithoutEmergencyLights, UnityEngine.Object.FindObjectOfType<Infractions>().InfractionsEnabled);
         }
@@ -598,7 +644,8 @@ namespace Simulator.Tests
         /// leaves out removing snow without the emergency lights: the service runs the plough's
         /// detectors but those its filter and the scenery's leave out; moving with the shovel down on
         /// no snow, and spreading salt (the on-screen salt switch held, its level up) without the
-        /// emergency lights, are counted once each.
+        /// emergency lights, are counted once each, and so is, by its perception, passing a stop
+        /// trigger in its way without stopping.
         /// </summary>
         [Fact]
         public void TheSnowPloughsDetectorsRunWhereItsAndTheSceneryFiltersLetThem()
@@ -611,6 +658,8 @@ namespace Simulator.Tests
             DiContainer scene = BootedSimulation.Load(boot, scenery =>
             {
                 BootedSimulation.Objects(scenery);
+                // The spawn point faces the way its lanes run.
+                UnityEngine.Object.FindObjectOfType<SpawnPointDescriptor>().transform.rotation = Quaternion.identity;
                 scenery.InfractionFilter = ScriptableObject.CreateInstance<InfractionFilter>();
                 scenery.InfractionFilter.notApplicableInfractions = new List<InfractionId> { InfractionId.RemoveSnowWithoutEmergencyLights };
             });
@@ -623,15 +672,30 @@ namespace Simulator.Tests
             Assert.DoesNotContain(InfractionId.RemoveSnowWithoutEmergencyLights, enabled);
             Assert.DoesNotContain(InfractionId.DrivingWithForkRaised, enabled);
 
-            scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.VehicleBase.speed = 5f;
+            TellaDor.Vehicles.IUserVehicle plough = scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle;
+            plough.Dynamics.VehicleBase.speed = 5f;
             OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.SnowPlow_Salt_Spreader_Level), 1f);
             for (int frame = 0; frame < 30; frame++)
             {
                 OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.SnowPlow_Salt_Control), true);
                 UnityPlayer.Frame();
             }
+            // A stop trigger ahead, faced as the plough goes, enters its sight; its body goes through.
+            Transform sight = ((Component)plough.PerceptionController).transform;
+            GameObject stop = new GameObject("StopTrigger");
+            stop.transform.position = sight.position + 5f * sight.forward;
+            stop.transform.rotation = sight.rotation;
+            stop.AddComponent<BoxCollider>().isTrigger = true;
+            stop.AddComponent<MultiTag>().Tags.Add(Tags.StopTrigger);
+            stop.AddComponent<RigidBodyObservable>();
+            sight.GetComponentInChildren<ColliderAwareness>().OnTriggerEnter(stop.GetComponent<Collider>());
+            UnityPlayer.Run(2);
+            Collider body = sight.GetComponentsInChildren<Collider>().Single(collider => collider.CompareTag("Player"));
+            stop.SendMessage("OnTriggerEnter", body);
+            UnityPlayer.Run(2);
+            stop.SendMessage("OnTriggerExit", body);
 
-            Assert.Equal(new[] { InfractionId.SpreadSaltWithoutEmergencyLights, InfractionId.DrivingWithoutSnowWithShovel }, counted.OrderBy(id => id));
+            Assert.Equal(new[] { InfractionId.SpreadSaltWithoutEmergencyLights, InfractionId.DrivingWithoutSnowWithShovel, InfractionId.ToRunAStopWithTrigger }, counted.OrderBy(id => id));
         }
 
         /// <summary>

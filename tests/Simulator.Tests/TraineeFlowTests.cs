@@ -47,6 +47,7 @@ namespace Simulator.Tests
             Assert.Equal(new[] { "Param_param_scenario", "Param_param_vehicle_type", "Param_param_spawn_point" }, parameters.Select(p => p.name));
             Click(parameters[1].gameObject);
             Click(parameters[1].gameObject);
+            Click(parameters[1].gameObject);
             Click(parameters[2].gameObject);
             Assert.Equal("< vehicle_snow_plough >", parameters[1].GetComponent<HSelectionButton>().SelectionValueLabel.text);
             Click(practice.AcceptButton.gameObject);

@@ -645,10 +645,11 @@ namespace Simulator.Tests
         [Fact]
         public void TheSaltIsThrownWhileTheSpreaderIsOnAsThickAsItsSpreadRate()
         {
-            InstallSource<OnGUIControllerForRewired>("OnGUI",
-                new[] { RewiredActions.SnowPlow_Salt_Spreader_Level },
-                new[] { RewiredActions.SnowPlow_Salt_Control }, c => { });
-            BaseUserVehicle plough = CatalogueVehicle(MenuKey.Snow_Plough, out DiContainer scene);
+            // The snow plough's exercise in the simulation after the boot (its perception reads the
+            // scene's traffic).
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.Login(boot, MenuKey.Snow_Plough);
+            var plough = (BaseUserVehicle)BootedSimulation.Load(boot).Resolve<IVehicleService>().MainVehicle;
             ParticleSystem particles = plough.GetComponentInVehicle<SaltSpreaderHandler>().GetComponentInChildren<ParticleSystem>();
             // The cabin's salt switch stays where it is put.
             CustomController onScreen = ReInput.players.GetPlayer(PlayerName).controllers.GetControllerWithTag<CustomController>("OnGUI");
