@@ -45,11 +45,12 @@ namespace Simulator.Tests
             HDES_FreePracticeMenu practice = Practice(gui);
             Transform[] parameters = practice.GridGameObject.transform.Cast<Transform>().ToArray();
             Assert.Equal(new[] { "Param_param_scenario", "Param_param_vehicle_type", "Param_param_spawn_point" }, parameters.Select(p => p.name));
-            Click(parameters[1].gameObject);
-            Click(parameters[1].gameObject);
-            Click(parameters[1].gameObject);
+            for (int click = 0; click < 4; click++)
+            {
+                Click(parameters[1].gameObject);
+            }
             Click(parameters[2].gameObject);
-            Assert.Equal("< vehicle_snow_plough >", parameters[1].GetComponent<HSelectionButton>().SelectionValueLabel.text);
+            Assert.Equal("< Quitanieves >", parameters[1].GetComponent<HSelectionButton>().SelectionValueLabel.text);
             Click(practice.AcceptButton.gameObject);
             DiContainer scene = BootedSimulation.AwaitLoad();
             UnityPlayer.Run(2);
