@@ -82,8 +82,8 @@ namespace TellaDor.HUD
         /// </summary>
         private void ChooseSession(SimulatorNetSession session)
         {
-            _contextService.SetVariableValue<string>("Remote_IP", session.Address);
-            _contextService.SetVariableValue<string>("Remote_Serial_Number", session.SerialNumber);
+            _contextService.SetVariableValue<string>(ContextParamKeys.PARAM_REMOTE_IP, session.Address);
+            _contextService.SetVariableValue<string>(ContextParamKeys.PARAM_REMOTE_SERIAL_NUMBER, session.SerialNumber);
             _networkService.StopDiscovery();
             _networkService.StopNetwork();
             _networkService.SetSimulationAddress(session.Address, session.Port);
