@@ -18,19 +18,21 @@ namespace TellaDor.Services
 		protected IExtendedLogger logger = LogManager.Instance.GetLogger();
 
 		private readonly IBundleService bundleService;
-		private readonly DiContainer container;
 		private readonly Dictionary<string, GameObject> assets = new Dictionary<string, GameObject>();
 		private readonly Dictionary<string, List<Action<GameObject>>> pendingLoads = new Dictionary<string, List<Action<GameObject>>>();
 
-		private EntityFactory(IBundleService bundleService, DiContainer container)
+		private EntityFactory(IBundleService bundleService)
 		{
 			this.bundleService = bundleService;
-			this.container = container;
 		}
 
+		/// <summary>
+		/// The pool hands its container too; the spawn service injects what it hands out, so the
+		/// factory keeps none.
+		/// </summary>
 		public static EntityFactory Create(IBundleService bundleService, DiContainer container)
 		{
-			return new EntityFactory(bundleService, container);
+			return new EntityFactory(bundleService);
 		}
 
 		public bool IsLoaded(string entityName)
