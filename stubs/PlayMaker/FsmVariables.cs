@@ -29,6 +29,11 @@ namespace HutongGames.PlayMaker
             return Find(name) as FsmBool;
         }
 
+        public FsmString GetFsmString(string name)
+        {
+            return Find(name) as FsmString;
+        }
+
         public FsmGameObject GetFsmGameObject(string name)
         {
             return Find(name) as FsmGameObject;

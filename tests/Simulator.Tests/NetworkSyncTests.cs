@@ -394,6 +394,18 @@ namespace Simulator.Tests
             }
 
             /// <summary>
+            /// Accepts the popup shown; true once the replay list shows again and the start scene
+            /// alone is loaded.
+            /// </summary>
+            public static bool AcceptPopupShowsReplays()
+            {
+                UnityEngine.Object.FindObjectsOfType<TellaDor.HUD.PopupPanel>().First(popup => popup.gameObject.activeInHierarchy).buttons[0].ProcessOnClick();
+                UnityPlayer.Run(3);
+                return OnScreen<TellaDor.HUD.HDES_SimulatorReplays>() != null && SceneManager.sceneCount == 1
+                    && SceneManager.GetSceneAt(0).name == BootScene.Name;
+            }
+
+            /// <summary>
             /// Clicks the PI screen's control at the path given.
             /// </summary>
             public static void ClickOnPIScreen(string path)
@@ -811,7 +823,7 @@ namespace Simulator.Tests
         /// row of the session names its scenery and vehicle; the row's load plays the replay in the
         /// replay scene (the truck where it was, then where the trainee left it), and the replay
         /// panel's exit goes back to the main menu. A row whose replay is gone shows the 43.5 popup,
-        /// and nothing throws.
+        /// whose accept unloads its scenery and shows the replay list again, and nothing throws.
         /// </summary>
         [Fact]
         public void TheInstructorJoinsTheTraineesSessionDrivesItByClicksOnItsPIScreenAndReplaysIt()
@@ -821,13 +833,11 @@ namespace Simulator.Tests
             DiContainer trainee = BootedSimulation.Boot();
             string telemetry = LinkTheLocalReplaysToTheTelemetryFolder(trainee);
             // Behind the fleet's check: the simulator's serial number, one the camera data base holds;
-            // the training server opens the session of a named student. The practice as its screen
-            // shows it (Cityland), its vehicle the truck with trailer (the next after the rigid truck),
-            // is accepted.
+            // the practice as its screen shows it (Cityland), its vehicle the truck with trailer (the
+            // next after the rigid truck), is accepted and the student's number typed on the ID form.
             FoscamConfigParam camera = trainee.Resolve<IConfiguration>().FoscamConfigurationDB.Parameters[0];
             BootedSimulation.BehindTheLicence(trainee, camera.key);
             var context = trainee.Resolve<IContextService>();
-            context.CurrentStudent.ID = "52998224725";
             BootedSimulation.RegisterScenes(trainee, s =>
             {
                 BootedSimulation.Objects(s);
@@ -836,6 +846,7 @@ namespace Simulator.Tests
             TellaDor.HUD.HDES_FreePracticeMenu practice = TraineeFlowTests.Practice(trainee.Resolve<IGUIService>());
             TraineeFlowTests.Click(practice.GridGameObject.transform.GetChild(1).gameObject);
             TraineeFlowTests.Click(practice.AcceptButton.gameObject);
+            TraineeFlowTests.TypeOnTheIdForm("52998224725");
             DiContainer scene = BootedSimulation.AwaitLoad();
             Assert.True(BootedSimulation.Loaded);
             string session = context.GetVariableValue<string>("SessionID");
@@ -886,6 +897,7 @@ namespace Simulator.Tests
             RunUntil(instructor, () => instructor.Run(nameof(NetStation.DescribeReplayRow), session) != null);
             File.Delete(Path.Combine(telemetry, "replay_" + session + ".rep"));
             Assert.Contains("[43.5]", (string)instructor.Run(nameof(NetStation.LoadGoneReplay), session));
+            Assert.True((bool)instructor.Run(nameof(NetStation.AcceptPopupShowsReplays)));
             Assert.Empty((List<string>)instructor.Field(nameof(NetStation.Exceptions)));
         }
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using TellaDor.HUD;
 using TellaDor.Services;
@@ -12,59 +13,64 @@ namespace Simulator.Tests
 {
     /// <summary>
     /// The trainee's flow behind the licence, as the product's simulator and login FSMs and its
-    /// screens carry it, driven by screen buttons: the main menu, the free practice screen, the
-    /// session with the training server (ST's stand-in server), the scenery and the simulation, the
+    /// screens carry it, driven by the cabin's menu buttons: the main menu, the free practice screen,
+    /// the ID form, the session with the training server (ST's stand-in server), the scenery and the simulation, the
     /// exercise's end and the way back.
     /// </summary>
     [Collection("Unity")]
     public class TraineeFlowTests
     {
         /// <summary>
-        /// Main menu -> Login -> the practice's parameters, a vehicle and a spawn point chosen ->
-        /// accept: the simulator signs in and the session begins, the scenery the exercise names
-        /// loads with the chosen vehicle, the in-game screen and the truck's dashboard show; the
-        /// in-game end button ends the exercise and the session, unloads the simulation and goes
+        /// By the cabin's menu buttons only: main menu -> Login -> the practice's parameters, a
+        /// vehicle and a spawn point chosen -> accept -> the student's number typed on the ID form:
+        /// the simulator signs in and the session begins for that student, the scenery the exercise
+        /// names loads with the chosen vehicle, the in-game screen and the truck's dashboard show;
+        /// the in-game end button ends the exercise and the session, unloads the simulation and goes
         /// back to the main menu.
         /// </summary>
         [Fact]
-        public void ThePracticeChosenOnTheScreensIsDrivenInItsSessionAndEndsBackAtTheMainMenu()
+        public void ThePracticeChosenByTheCabinIsDrivenInTheStudentsSessionAndEndsBackAtTheMainMenu()
         {
             DiContainer boot = BootedSimulation.Boot();
             var gui = boot.Resolve<IGUIService>();
             var context = boot.Resolve<IContextService>();
             BootedSimulation.BehindTheLicence(boot);
-            // The trainee's identification (the CPF and fingerprint screens, outside this flow): the
-            // training server opens a session for a named student.
-            context.CurrentStudent.ID = "52998224725";
             BootedSimulation.RegisterScenes(boot, scenery =>
             {
                 BootedSimulation.Objects(scenery);
                 VehicleTests.AddSpawnZone(2, new Vector3(60f, 0f, 0f));
             });
 
-            HDES_FreePracticeMenu practice = Practice(gui);
+            Press(BabelSignal.DPadCenter);
+            UnityPlayer.Run(2);
+            HDES_FreePracticeMenu practice = ((Component)gui.CurrentScreen).GetComponentInChildren<HDES_FreePracticeMenu>();
             Transform[] parameters = practice.GridGameObject.transform.Cast<Transform>().ToArray();
             Assert.Equal(new[] { "Param_param_scenario", "Param_param_vehicle_type", "Param_param_spawn_point" }, parameters.Select(p => p.name));
-            for (int click = 0; click < 4; click++)
+            Press(BabelSignal.DPadDown);
+            for (int press = 0; press < 4; press++)
             {
-                Click(parameters[1].gameObject);
+                Press(BabelSignal.DPadCenter);
             }
-            Click(parameters[2].gameObject);
+            Press(BabelSignal.DPadDown);
+            Press(BabelSignal.DPadCenter);
             Assert.Equal("< Quitanieves >", parameters[1].GetComponent<HSelectionButton>().SelectionValueLabel.text);
-            Click(practice.AcceptButton.gameObject);
+            Press(BabelSignal.DPadDown);
+            Press(BabelSignal.DPadCenter);
+            TypeOnTheIdForm("52998224725");
             DiContainer scene = BootedSimulation.AwaitLoad();
             UnityPlayer.Run(2);
 
             Assert.Equal(new Dictionary<string, string> { { "SCENARIO", "Cityland" }, { "VEHICLE_TYPE", "SNOWPLOW_WEDGE" }, { "SPAWN_POINT", "2" } },
                 context.CurrentExerciseParameteres);
+            Assert.Equal("52998224725", context.CurrentStudent.ID);
             Assert.StartsWith("52998224725-", context.GetVariableValue<string>("SessionID"));
             Assert.Equal("SNOWPLOW_WEDGE", scene.Resolve<VehicleDynamics.IVehicleService>().StaticInfo.MenuKey);
             var spawnPoints = scene.Resolve<ISpawnPointService>();
             Assert.Equal("SpawnZone2", spawnPoints.GetSpawnPointDefault().transform.parent.name);
-            var inGame = Assert.IsType<HSCR_InGameScreen>(gui.CurrentScreen);
+            Assert.IsType<HSCR_InGameScreen>(gui.CurrentScreen);
             Assert.NotNull(Object.FindObjectOfType<HSCR_LiftDashboard>().GetComponentInChildren<TPVelocityHandler>());
 
-            Click(inGame.transform.Find("EndExercise").gameObject);
+            Press(BabelSignal.DPadCenter);
             UnityPlayer.Run(3);
 
             Assert.False(spawnPoints.IsServiceReady);
@@ -75,34 +81,137 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// A cancel on the practice screen goes back to the main menu without a session; a sign-in
-        /// the training server refuses (the fleet named no serial number) shows the server's message,
-        /// and its accept goes back to the main menu.
+        /// A cancel on the practice screen, and one on the ID form, go back to the main menu without
+        /// a session; with web services off and the recorded sign-in reply missing, the sign-in
+        /// fails with 31.0 and no session begins: its popup's accept goes back to the main menu.
         /// </summary>
         [Fact]
-        public void ACancelledPracticeBeginsNoSessionAndARefusedSignInShowsItsPopup()
+        public void ACancelBeginsNoSessionAndAFailedSignInShowsItsPopup()
         {
-            DiContainer boot = BootedSimulation.Boot();
+            string installation = Path.Combine(Path.GetTempPath(), "trainee-" + System.Guid.NewGuid());
+            // The installation without its recorded sign-in reply.
+            DiContainer boot = BootedSimulation.Boot(onSceneBuilt: c =>
+            {
+                CopyDirectory(Application.dataPath, installation);
+                File.Delete(Path.Combine(installation, "configuration", "fakes", "initialLoginResponse.xml"));
+                Application.dataPath = installation;
+                c.Resolve<TellaDor.Configuration.IConfiguration>().SetStrValue("Configuration_EnableWebservices", "0");
+                // The interop service reads the setting when it is injected, as it was with the project context.
+                c.Inject(c.Resolve<IInteropService>());
+            });
             var gui = boot.Resolve<IGUIService>();
-            BootedSimulation.BehindTheLicence(boot, null);
+            var context = boot.Resolve<IContextService>();
+            BootedSimulation.BehindTheLicence(boot);
 
-            Click(Practice(gui).CancelButton.gameObject);
+            // Up from the first parameter reaches the practice's cancel (its buttons' loop), up
+            // again its accept; up from the ID form's first key its cancel.
+            Press(BabelSignal.DPadCenter);
+            Press(BabelSignal.DPadUp);
+            Press(BabelSignal.DPadCenter);
             UnityPlayer.Run(2);
-
             Assert.IsType<HSCR_ChooseLoginOrDemo>(gui.CurrentScreen);
             Assert.Equal("Idle", LoginState(boot));
-            Assert.Null(boot.Resolve<IContextService>().GetVariableValue<string>("SessionID"));
 
-            Click(Practice(gui).AcceptButton.gameObject);
+            Press(BabelSignal.DPadCenter);
+            Press(BabelSignal.DPadUp);
+            Press(BabelSignal.DPadUp);
+            Press(BabelSignal.DPadCenter);
+            Assert.NotNull(((Component)gui.CurrentScreen).GetComponentInChildren<HDES_CPFDigits>());
+            Press(BabelSignal.DPadUp);
+            Press(BabelSignal.DPadCenter);
+            UnityPlayer.Run(2);
+            Assert.IsType<HSCR_ChooseLoginOrDemo>(gui.CurrentScreen);
+            Assert.Equal("Idle", LoginState(boot));
+            Assert.Null(context.GetVariableValue<string>("SessionID"));
+
+            Press(BabelSignal.DPadCenter);
+            Press(BabelSignal.DPadUp);
+            Press(BabelSignal.DPadUp);
+            Press(BabelSignal.DPadCenter);
+            TypeOnTheIdForm("52998224725");
             UnityPlayer.Run(2);
 
             PopupPanel popup = BootTests.ShownPopup(boot);
-            Assert.Equal("Simulator not identified", popup.message.text);
-            popup.buttons[0].ProcessOnClick();
+            Assert.NotNull(popup);
+            Assert.StartsWith("Error [31.0]", popup.message.text);
+            Assert.Null(context.GetVariableValue<string>("SessionID"));
+            Press(BabelSignal.DPadCenter);
             UnityPlayer.Run(2);
             Assert.IsType<HSCR_ChooseLoginOrDemo>(gui.CurrentScreen);
             Assert.Equal("Idle", LoginState(boot));
             Assert.Null(BootTests.ShownPopup(boot));
+            Assert.Equal(1, SceneManager.sceneCount);
+            Directory.Delete(installation, true);
+        }
+
+        /// <summary>
+        /// The training server refuses the session's end (a session it does not know): its popup
+        /// shows, and its accept unloads the simulation before the main menu shows.
+        /// </summary>
+        [Fact]
+        public void ARefusedEndUnloadsTheSimulationBeforeTheMainMenu()
+        {
+            DiContainer boot = BootedSimulation.Boot();
+            var gui = boot.Resolve<IGUIService>();
+            var context = boot.Resolve<IContextService>();
+            BootedSimulation.BehindTheLicence(boot);
+            BootedSimulation.RegisterScenes(boot);
+            Press(BabelSignal.DPadCenter);
+            Press(BabelSignal.DPadUp);
+            Press(BabelSignal.DPadUp);
+            Press(BabelSignal.DPadCenter);
+            TypeOnTheIdForm("52998224725");
+            DiContainer scene = BootedSimulation.AwaitLoad();
+            Assert.True(BootedSimulation.Loaded);
+            context.SetVariableValue("SessionID", "52998224725-unknown");
+
+            Press(BabelSignal.DPadCenter);
+            UnityPlayer.Run(2);
+            Assert.Equal("Unknown session 52998224725-unknown", BootTests.ShownPopup(boot).message.text);
+            Press(BabelSignal.DPadCenter);
+            UnityPlayer.Run(3);
+
+            Assert.False(scene.Resolve<ISpawnPointService>().IsServiceReady);
+            Assert.Equal(new[] { BootScene.Name }, Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name));
+            Assert.IsType<HSCR_ChooseLoginOrDemo>(gui.CurrentScreen);
+            Assert.Equal("Idle", LoginState(boot));
+        }
+
+        /// <summary>
+        /// A press of the cabin's menu button (its press and its release, a frame each).
+        /// </summary>
+        internal static void Press(BabelSignal button)
+        {
+            BabelInput.SetButtonValue(button, 1f);
+            UnityPlayer.Frame();
+            BabelInput.SetButtonValue(button, 0f);
+            UnityPlayer.Frame();
+        }
+
+        /// <summary>
+        /// Types the number on the ID form by the cabin's menu buttons: for each digit, its key
+        /// reached (up the previous, down the next) and accepted.
+        /// </summary>
+        internal static void TypeOnTheIdForm(string number)
+        {
+            foreach (char digit in number)
+            {
+                for (int press = 0; press < 10 && EventSystem.current.currentSelectedGameObject.name[0] != digit; press++)
+                {
+                    Press(EventSystem.current.currentSelectedGameObject.name[0] > digit ? BabelSignal.DPadUp : BabelSignal.DPadDown);
+                }
+                Press(BabelSignal.DPadCenter);
+            }
+        }
+
+        private static void CopyDirectory(string from, string to)
+        {
+            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            {
+                string copy = Path.Combine(to, Path.GetRelativePath(from, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy);
+            }
         }
 
         /// <summary>The main menu's Login button, then the practice screen's menu.</summary>

@@ -144,6 +144,12 @@ namespace TellaDor.HUD
 			foreach(var component in componentsToShow){
 				component.ShowComponent(screenData);
 			}
+			// A screen with a default selection takes it when shown, so the cabin's menu buttons
+			// reach it.
+			if (defaultSelectedObjectInScreen != null)
+			{
+				EventSystem.current.SetSelectedGameObject(defaultSelectedObjectInScreen);
+			}
 		}
 
 		public virtual void HideScreen()

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using TellaDor.Configuration;
 using TellaDor.Services;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Zenject;
 
@@ -13,7 +14,9 @@ namespace TellaDor.HUD
     /// button in the grid, titled by the parameter data base, showing the chosen value (the
     /// template's at first); a click on it chooses the parameter's next value. The choices are kept
     /// here (ICanStoreParameters); the accept button (HButtonAcceptExerciseAction) has them saved as
-    /// the context's exercise parameters before it sends its event.
+    /// the context's exercise parameters before it sends its event. The parameter buttons, accept
+    /// and cancel are linked in a loop (up the previous, down the next) and the first parameter is
+    /// selected, so the cabin's menu buttons reach them (its accept chooses the next value).
     /// </summary>
     public class HCOM_FreePracticeMenu : AbstractParametersHComponent, ICanStoreParameters
     {
@@ -37,6 +40,7 @@ namespace TellaDor.HUD
         public override void ShowComponent(object screenData)
         {
             Param[] practice = ((FreePracticeScreenData)screenData).ExerciseConfiguration.ExerciseTemplate.Parameters;
+            List<Selectable> selectables = new List<Selectable>();
             for (int i = 0; i < practice.Length; i++)
             {
                 ExerciseParam param = configuration.SimulationParametersDB.GetParamByID(practice[i].key);
@@ -51,7 +55,15 @@ namespace TellaDor.HUD
                     chosen.value = param.Values[(index + 1) % param.Values.Length].Value;
                     ShowValue(button, param, chosen);
                 });
+                selectables.Add(button.GetComponent<Button>());
             }
+            selectables.Add(menuDescriptor.AcceptButton);
+            selectables.Add(menuDescriptor.CancelButton);
+            for (int i = 0; i < selectables.Count; i++)
+            {
+                selectables[i].navigation = new Navigation { mode = Navigation.Mode.Explicit, selectOnUp = selectables[(i + selectables.Count - 1) % selectables.Count], selectOnDown = selectables[(i + 1) % selectables.Count] };
+            }
+            EventSystem.current.SetSelectedGameObject(selectables[0].gameObject);
         }
 
         /// <summary>
