@@ -875,6 +875,33 @@ namespace Simulator.Tests
             }
         }
 
+        /// <summary>
+        /// The cabin's key turned to contact with the engine stopped: the dashboard's lamps run
+        /// their self-test (every lamp lit for two seconds), then show the truck's own state.
+        /// </summary>
+        [Fact]
+        public void TheKeyAtContactRunsTheLampsSelfTestWhileTheEngineIsStopped()
+        {
+            GameObject shown = ShowTruckDashboard(out VehiclePhysics.VehicleBase truck);
+            Image handBrake = shown.transform.Find("HandBrake").GetComponent<Image>();
+            try
+            {
+                UnityPlayer.Run(2);
+                Assert.Equal(0f, handBrake.color.a);
+
+                BabelInput.SetButtonValue(BabelSignal.Key1, 1f);
+                UnityPlayer.Run(3);
+                Assert.Equal(1f, handBrake.color.a);
+
+                UnityPlayer.Run(120);
+                Assert.Equal(0f, handBrake.color.a);
+            }
+            finally
+            {
+                VehicleSystemsTests.ReleaseCabin();
+            }
+        }
+
         #endregion
     }
 }

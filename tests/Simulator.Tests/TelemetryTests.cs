@@ -139,6 +139,72 @@ namespace Simulator.Tests
         }
 
         /// <summary>
+        /// The trace file's last line, by column, of the vehicle's exercise in the trainee's
+        /// simulation after the boot, set going by drive (the physics' part, the cabin) for frames.
+        /// </summary>
+        private static Dictionary<string, string> LastTraceLine(string vehicleType, Action<TellaDor.Vehicles.BaseUserVehicle> drive, int frames)
+        {
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.Login(boot, vehicleType);
+            DiContainer scene = BootedSimulation.Load(boot);
+            try
+            {
+                drive((TellaDor.Vehicles.BaseUserVehicle)scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle);
+                UnityPlayer.Run(frames);
+                scene.Resolve<IOrchestrator>().InvokeEndExercise();
+            }
+            finally
+            {
+                VehicleSystemsTests.ReleaseCabin();
+            }
+            string[][] lines = TelemetryFile(scene);
+            var columns = new Dictionary<string, string>();
+            for (int i = 0; i < lines[0].Length; i++)
+            {
+                columns[lines[0][i]] = lines[lines.Length - 1][i];
+            }
+            return columns;
+        }
+
+        /// <summary>
+        /// Each vehicle's own values in its trace: the truck's speed (12.5 m/s of its 90 km/h) and
+        /// rpm (1250 of its 2500) normalised; the snow plough's blade raised to its top (0.5 m) and
+        /// its left wing turned to its end (35 degrees) by their levers, its salt spreader switched on
+        /// at its full level and the salt it has thrown (2 kg/s); the motorbike's front brake.
+        /// </summary>
+        [Fact]
+        public void EachVehiclesOwnValuesReachTheirTraceColumns()
+        {
+            Dictionary<string, string> truck = LastTraceLine(VehicleDatabase.MenuKey.Rigid_Truck, vehicle =>
+            {
+                VehiclePhysics.VehicleBase physics = vehicle.Dynamics.VehicleBase;
+                physics.data.Set(VehiclePhysics.Channel.Vehicle, 3, 1);
+                physics.data.Set(VehiclePhysics.Channel.Vehicle, 1, 1250000);
+                physics.data.Set(VehiclePhysics.Channel.Vehicle, 0, 12500);
+            }, 3);
+            Assert.Equal(new[] { "0,5", "0,5" }, new[] { truck["SpeedNormalized"], truck["RPM_NORM"] });
+
+            VehicleDynamics.ISaltSpreader spreader = null;
+            Dictionary<string, string> plough = LastTraceLine(VehicleDatabase.MenuKey.Snow_Plough, vehicle =>
+            {
+                spreader = vehicle.Dynamics.GetInteriorComponent<VehicleDynamics.ISnowPlow>().SaltSpreader;
+                var onScreen = Rewired.ReInput.players.GetPlayer("Default").controllers.GetControllerWithTag<Rewired.CustomController>("OnGUI");
+                onScreen.SetButtonValue(VehicleSystemsTests.ActionName(RewiredActions.SnowPlow_Blade_Control), true);
+                onScreen.SetButtonValue(VehicleSystemsTests.ActionName(RewiredActions.SnowPlow_Salt_Control), true);
+                foreach (int lever in new[] { RewiredActions.SnowPlow_Lift, RewiredActions.SnowPlow_Turn_Left, RewiredActions.SnowPlow_Salt_Spreader_Level })
+                {
+                    OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(lever), 1f);
+                }
+            }, 180);
+            Assert.Equal(new[] { "0,5", "35", "1" }, new[] { plough["ShovelHeight"], plough["LeftShovelAngle"], plough["SaltSpread"] });
+            Assert.InRange(float.Parse(plough["AmountOfSalt"], new System.Globalization.CultureInfo("es-ES")), spreader.SpreadAccumulated - 0.1f, spreader.SpreadAccumulated);
+            Assert.InRange(spreader.SpreadAccumulated, 5f, 6f);
+
+            Dictionary<string, string> motorbike = LastTraceLine(VehicleDatabase.MenuKey.Yamaha_YBR_125, vehicle => BabelInput.SetButtonValue(BabelSignal.Brake, 0.4f), 3);
+            Assert.Equal("0,4", motorbike["FrontBrake"]);
+        }
+
+        /// <summary>
         /// The catalogue's truck with a telemetry filter (its variable written as the catalogue's
         /// data holds it) is the simulation's vehicle: its filtered column is left out.
         /// </summary>
@@ -254,7 +320,8 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The cabin's wheel turned from 0.2 to 0.5 of its travel within a quarter of a second.
+        /// The cabin's wheel turned from 0.2 to 0.5 of its travel within a quarter of a second, then
+        /// held there.
         /// </summary>
         [Fact]
         public void TheSteerSpeedColumnIsTheSteerPositionsChangePerSecond()
@@ -271,6 +338,8 @@ namespace Simulator.Tests
 
                 Assert.Equal(0.5f, bus.Read<float>(DataBusKey.SteerPosition), 4);
                 Assert.Equal(1.2f, TelemetryConfig.GetDataForId(TelemetryId.SteerSpeed).ToValueFloat(), 4);
+                UnityPlayer.Frame();
+                Assert.Equal(0f, TelemetryConfig.GetDataForId(TelemetryId.SteerSpeed).ToValueFloat());
             }
             finally
             {

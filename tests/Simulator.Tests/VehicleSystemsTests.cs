@@ -351,7 +351,7 @@ namespace Simulator.Tests
             return input;
         }
 
-        private static string ActionName(int id)
+        internal static string ActionName(int id)
         {
             foreach (InputAction action in ReInput.mapping.Actions)
             {

@@ -49,6 +49,7 @@ namespace TellaDor.Services.Bus
         {
             bus.Write(DataBusKey.EngineTorque, component.Torque());
             bus.Write(DataBusKey.RPM, component.Rpm());
+            bus.Write(DataBusKey.RpmNormalized, component.Rpm() / component.MaxRpm);
             // MotorStatus is true only when the engine is working and not stalled, while
             // EngineRunning ignores stalling.
             bus.Write(DataBusKey.MotorStatus, component.IsWorking() && !component.IsStalled());
@@ -66,7 +67,8 @@ namespace TellaDor.Services.Bus
     {
         public void Write()
         {
-            bus.Write(DataBusKey.IgnitionKey, component.Status);
+            // The key as the vehicle and the dashboard read it: -1 off, 0 contact, 1 start.
+            bus.Write(DataBusKey.IgnitionKey, (int)component.Status - 1);
         }
 
         public void Dispose()
@@ -334,6 +336,7 @@ namespace TellaDor.Services.Bus
             bus.Write(DataBusKey.LaneDepartureWarning, component.LaneDepartureWarningStatus != VehicleDynamics.Sensor.LaneDepartureStatus.Off);
             bus.Write(DataBusKey.CollisionWarning, component.FrontCollisionWarningStatus != VehicleDynamics.Sensor.CollisionWarningStatus.Off ||
                                                     component.RearCollisionWarningStatus != VehicleDynamics.Sensor.CollisionWarningStatus.Off);
+            bus.Write(DataBusKey.VelocityNormalized, component.SpeedNormalized);
         }
 
         public void Dispose()
@@ -347,6 +350,15 @@ namespace TellaDor.Services.Bus
         {
             bus.Write(DataBusKey.SnowPlowDown, !component.IsSnowPlowUp);
             bus.Write(DataBusKey.SnowPlowUp, component.IsSnowPlowUp);
+            bus.Write(DataBusKey.ShovelHeight, component.Lift);
+            bus.Write(DataBusKey.LeftShovelAngle, component.LeftBlade.Turn);
+            bus.Write(DataBusKey.RightShovelAngle, component.RightBlade.Turn);
+            // The salt spreader, when the plough carries one (as its input module reads it).
+            if (component.SaltSpreader != null)
+            {
+                bus.Write(DataBusKey.SaltSpread, component.SaltSpreader.IsOn);
+                bus.Write(DataBusKey.AmountOfSalt, component.SaltSpreader.SpreadAccumulated);
+            }
         }
 
         public void Dispose()
@@ -387,6 +399,9 @@ namespace TellaDor.Services.Bus
             bus.Write(DataBusKey.SteerPosition, inputController.Steer());
             bus.Write(DataBusKey.SteeringInput, input.GetAxis(InputCatalog.STEERING));
             bus.Write(DataBusKey.BrakePedal, inputController.FrontBrake());
+            bus.Write(DataBusKey.FrontBrake, inputController.FrontBrake());
+            bus.Write(DataBusKey.RearBrake, inputController.RearBrake());
+            bus.Write(DataBusKey.IgnitionKey, inputController.KeyState());
             bus.Write(DataBusKey.GasPedal, inputController.Throttle());
             bus.Write(DataBusKey.ClutchPedal, inputController.ClutchPedal());
             bus.Write(DataBusKey.HandBrake, inputController.IsHandbrake());

@@ -3,7 +3,7 @@ namespace TellaDor.Services.Telemetry
 {
     /// <summary>
     /// Reports how fast a float bus value changes, in units per second of Time.time between two bus
-    /// updates.
+    /// writes (0 while the value is written unchanged).
     /// </summary>
     public class DeltaTelemetryData : TelemetryData
     {
@@ -35,11 +35,11 @@ namespace TellaDor.Services.Telemetry
         /// </summary>
         ~DeltaTelemetryData()
         {
-            busService.UnsubscribeOnChangeValue(key, OnValueChanged);
+            busService.UnsubscribeOnWriteValue(key, OnValueChanged);
         }
         protected override void SubscribeToBus()
         {
-            busService.SubscribeOnChangeValue(key, OnValueChanged);
+            busService.SubscribeOnWriteValue(key, OnValueChanged);
         }
 
         /// <summary>
