@@ -1,11 +1,12 @@
 namespace VehicleDatabase
 {
     /// <summary>
-    /// Used values are 0 to 4, 8, 9 and 11 to 13. Values 5 to 7 and 10 are free.
+    /// Used values are 0 to 5, 8, 9 and 11 to 13. Values 6, 7 and 10 are free.
     /// </summary>
     public static class VariableId
     {
         public const int IsBus = 1;
+        public const int IsMotorcycle = 5;
         public const int HUDDataVehicle = 8;
         public const int Infractions = 9;
         public const int Telemetry = 11;

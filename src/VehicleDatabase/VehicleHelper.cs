@@ -22,6 +22,14 @@ namespace VehicleDatabase
       return this.item.values.ExistsId((int)VariableId.IsBus);
     }
 
+    /// <summary>
+    /// Any entry with the IsMotorcycle id marks a motorcycle; its value is not read.
+    /// </summary>
+    public bool IsMotorcycle()
+    {
+      return this.item.values.ExistsId((int)VariableId.IsMotorcycle);
+    }
+
     public SerializedSettings SerializedSettings { get { return (this.item.values.Exists((int)VariableId.SerializableSettings)) ? this.item.values.ReadObject((int)VariableId.SerializableSettings) as SerializedSettings : null; } }
   }
 }

@@ -70,6 +70,8 @@ namespace VehicleDynamics
 	public class ForcefeedbackHardwareConnection : BaseForcefeedbackHardwareConnection
 	{
 		VehicleDynamics.Breakdown.IBreakdownController mainVehicleBreakdownController;
+		IEngine mainVehicleEngine;
+		bool isStalled;
 
 		// old name (changed 4/12/2020): groundRumbleMinBoundary
 		[Range(0f, 1f), FormerlySerializedAs("groundRumbleMinBoundary")]
@@ -78,6 +80,7 @@ namespace VehicleDynamics
 		public override void Init()
 		{
 			mainVehicleBreakdownController = vehicleService.MainVehicle.BreakdownController;
+			mainVehicleEngine = vehicleService.MainVehicle.Dynamics.GetInteriorComponent<IEngine>();
 			vehicleService.OnCompletedSpawn += OnCompletedVehicleRespawn;
 			mainVehicleBreakdownController.OnToggled += OnBreakdownToggled;
 			StartFeelingOutput();
@@ -114,6 +117,19 @@ namespace VehicleDynamics
 
 		void UpdatePlatformVibration()
 		{
+			// A stall shakes the platform once (the stall effect) in place of the engine's rumble,
+			// which stays off until the engine works again.
+			bool stalled = mainVehicleEngine.IsStalled();
+			if (stalled && !isStalled)
+			{
+				hardwareConnection.RumbleOnStallSituation();
+			}
+			isStalled = stalled;
+			if (stalled)
+			{
+				return;
+			}
+
 			float groundVibration = mainVehicleSensorController.GroundVibrationNormalized;
 			float engineVibration = mainVehicleSensorController.EngineVibrationNormalized;
 

@@ -819,14 +819,64 @@ namespace Simulator.Tests
             Assert.Equal(1f, SMK3DOFHandler.GetRumbleIntensity3DOF(0), 3);
         }
 
+        /// <summary>
+        /// The truck's engine rumbling at half its rpm, then stalled by its emptied tank (the key at
+        /// contact): the stall shakes the platform at full intensity in place of the engine's
+        /// rumble, which is not sent again while the engine is stalled.
+        /// </summary>
         [Fact]
-        public void AStallShakesThePlatformAtFullIntensity()
+        public void AStallShakesThePlatformAtFullIntensityAndStopsTheEnginesRumble()
         {
-            var output = ProjectServices.StartUpTo(typeof(IOutputService)).Resolve<IOutputService>();
+            BaseUserVehicle truck = InstallOutput(out IOutputService output);
+            VehicleBase vehicle = truck.Dynamics.VehicleBase;
+            var tank = truck.GetComponentInVehicle<FuelTank>();
+            vehicle.data.Set(Channel.Vehicle, 3, 1);
+            vehicle.data.Set(Channel.Vehicle, 1, 1250000);
+            BabelInput.SetButtonValue(BabelSignal.Key1, 1f);
+            try
+            {
+                Frames(60);
+                Assert.Equal(0.5f, SMK3DOFHandler.GetRumbleIntensity3DOF(0), 3);
 
-            output.RumbleOnStallSituation();
+                tank.SetFillRate(0.001f / tank.Capacity);
+                vehicle.data.Set(Channel.Vehicle, 9, 3600000);
+                Frames(30);
 
-            Assert.Equal(1f, SMK3DOFHandler.GetRumbleIntensity3DOF(0), 3);
+                Assert.True(truck.GetComponentInVehicle<Engine>().IsStalled());
+                Assert.Equal(1f, SMK3DOFHandler.GetRumbleIntensity3DOF(0), 3);
+            }
+            finally
+            {
+                ReleaseCabin();
+            }
+        }
+
+        /// <summary>
+        /// The catalogue's motorbike in the simulation after the boot: the scene places the
+        /// motorcycle's hardware connection, so its bars take its speed (8 m/s of its 90 km/h) and
+        /// the platform its engine's rumble (1500 of the 3000 rpm its sensor counts) until the rider
+        /// falls off (the on-screen fall button).
+        /// </summary>
+        [Fact]
+        public void TheMotorbikesBarsFollowItsSpeedAndItsRumbleStopsOnceTheRiderHasFallen()
+        {
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.Login(boot, MenuKey.Yamaha_YBR_125);
+            DiContainer scene = BootedSimulation.Load(boot);
+            VehicleBase bike = scene.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleBase;
+            bike.data.Set(Channel.Vehicle, 3, 1);
+            bike.data.Set(Channel.Vehicle, 1, 1500000);
+            bike.data.Set(Channel.Vehicle, 0, 8000);
+            Frames(10);
+            Assert.Equal(0.32f, SMKBabel.getValue_SMKBabel("FFB_vehicleSpeed"), 3);
+            Assert.Equal(0.5f, SMK3DOFHandler.GetRumbleIntensity3DOF(0), 3);
+
+            OnGUIControllerForRewired.Instance.SetAction(Action(RewiredActions.Motorcycle_FallOff), true);
+            Frames(3);
+
+            Assert.True(bike.GetComponentInParent<IUserVehicle>().Dynamics.GetInteriorComponent<IFallOff>().IsFallOff);
+            Assert.Equal(0f, SMK3DOFHandler.GetRumbleIntensity3DOF(0));
+            Assert.Equal(0.32f, SMKBabel.getValue_SMKBabel("FFB_vehicleSpeed"), 3);
         }
 
         #endregion
