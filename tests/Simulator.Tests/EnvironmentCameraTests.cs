@@ -136,11 +136,13 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The simulation scene's context with the scene's bindings and the camera and environment
-        /// installers of the data folder; the global camera service has read the product's screens.
+        /// installers of the data folder; the global input service has started and the global camera
+        /// service has read the product's screens.
         /// </summary>
         private DiContainer InstallScene()
         {
             DiContainer project = ProjectServices.Make();
+            ProjectServices.Start(project, typeof(IInputService));
             project.Resolve<ISimulatorModes>().Mode = Mode.Instructor;
             project.Resolve<ISceneryService>().SceneryData = new GameObject("Scenery").AddComponent<SceneryData>();
             // No product's scene order: the services' instance counts start empty, whatever a test before left.
@@ -514,6 +516,38 @@ namespace Simulator.Tests
             Assert.Equal("Free", po.GetComponent<PlayMakerFSM>().ActiveStateName);
             Assert.Equal("Parent", pi.GetComponent<PlayMakerFSM>().ActiveStateName);
             Assert.Null(changes.Last().pivot);
+        }
+
+        /// <summary>
+        /// The cab's camera buttons (pressed on screen) in the trainee's simulation after the boot:
+        /// the driving button puts both cameras (the view cloned) at the driver's seat, the truck's
+        /// driving pivot, and they follow it there; the external button puts them at the external
+        /// pivot.
+        /// </summary>
+        [Fact]
+        public void TheCabsCameraButtonsChangeTheViewToTheDriversSeatAndToTheExternalView()
+        {
+            DiContainer scene = BootedSimulation.Start();
+            var service = scene.Resolve<IAWSPIPOCameraService>();
+            var truck = (BaseUserVehicle)scene.Resolve<IVehicleService>().MainVehicle;
+            Pivot[] pivots = truck.Model3D.GetComponentsInChildren<Pivot>();
+            Transform driving = pivots.Single(p => p.Id == "Driving").transform;
+            Transform external = pivots.Single(p => p.Id == "External").transform;
+            UnityPlayer.Frame();
+
+            OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.Camera_Driving), true);
+            UnityPlayer.Run(2);
+            Assert.Equal(driving.position, service.PICamera.position);
+            Assert.Equal(driving.position, service.POCamera.position);
+            Assert.Equal("SmoothFollow", service.PICamera.GetComponent<PlayMakerFSM>().ActiveStateName);
+            truck.Model3D.transform.position += new Vector3(0f, 0f, 5f);
+            UnityPlayer.Frame();
+            Assert.Equal(driving.position, service.PICamera.position);
+
+            OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.Camera_External), true);
+            UnityPlayer.Run(2);
+            Assert.Equal(external.position, service.PICamera.position);
+            Assert.Equal(external.position, service.POCamera.position);
         }
 
         #endregion

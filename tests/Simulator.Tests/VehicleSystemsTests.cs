@@ -642,6 +642,28 @@ namespace Simulator.Tests
             }
         }
 
+        /// <summary>
+        /// The truck with trailer of the trainee's simulation after the boot: the fifth wheel's
+        /// button (on screen) opens the fifth wheel, as the bus tells, and its next press couples
+        /// the trailer again.
+        /// </summary>
+        [Fact]
+        public void TheFifthWheelButtonUncouplesTheTrailerAndCouplesItAgain()
+        {
+            DiContainer scene = BootedSimulation.Start();
+            IFifthWheel fifthWheel = scene.Resolve<IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<IFifthWheel>();
+            IDataBusService bus = scene.Resolve<IDataBusService>();
+            var coupled = new List<bool>();
+            for (int press = 0; press < 2; press++)
+            {
+                OnGUIControllerForRewired.Instance.SetAction(Action(RewiredActions.Trailer_FifthWheel), true);
+                Frames(2);
+                Assert.Equal(fifthWheel.IsCoupled, bus.Read<bool>(DataBusKey.FifthWheel));
+                coupled.Add(fifthWheel.IsCoupled);
+            }
+            Assert.Equal(new[] { false, true }, coupled);
+        }
+
         [Fact]
         public void TheSaltIsThrownWhileTheSpreaderIsOnAsThickAsItsSpreadRate()
         {

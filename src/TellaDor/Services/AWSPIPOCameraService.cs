@@ -121,7 +121,30 @@ namespace TellaDor.Services
 			CreateCameras();
 
             CloneView = true;
-            
+
+            _inputService.SubscribeButtonPressed(OnDrivingCameraButton, RewiredActions.Camera_Driving);
+            _inputService.SubscribeButtonPressed(OnExternalCameraButton, RewiredActions.Camera_External);
+        }
+
+        public override void FinalizeInScene()
+        {
+            base.FinalizeInScene();
+            _inputService.UnsubscribeButtonPressed(OnDrivingCameraButton, RewiredActions.Camera_Driving);
+            _inputService.UnsubscribeButtonPressed(OnExternalCameraButton, RewiredActions.Camera_External);
+        }
+
+        /// <summary>
+        /// The cab's camera buttons: the driving view, or the next external view, on the PI camera
+        /// or on both while the view is cloned (as the PI's camera buttons choose).
+        /// </summary>
+        private void OnDrivingCameraButton(InputEventData inputEventData)
+        {
+            ChangeToLocalDrivingCamera(CloneView ? APPLY_ON_CAMERA.BOTH : APPLY_ON_CAMERA.PI_CAMERA);
+        }
+
+        private void OnExternalCameraButton(InputEventData inputEventData)
+        {
+            NextLocalExternalCamera(CloneView ? APPLY_ON_CAMERA.BOTH : APPLY_ON_CAMERA.PI_CAMERA);
         }
         /// <summary>
         /// Readiness is raised only through the coroutine, once the external cameras are
@@ -193,19 +216,24 @@ namespace TellaDor.Services
             _pivotHandler.NextPivot(PIVOT_SOURCE.LOCAL, PIVOT_TYPE.DRIVING, applyOnCamera, out pivots);
             SetExternalCameraRenderMode(applyOnCamera);
 
-            // The local driving view follows the vehicle instead of parenting to the pivot. The
-            // pivot is passed along as the follow offset.
+            // The local driving view follows the driver's pivot (the model, for a vehicle without
+            // one) instead of parenting to it.
             if (ApplyOnContains(applyOnCamera, APPLY_ON_CAMERA.PI_CAMERA))
             {
-                ChangeBehaviour(mainCamera, CAMERA_BEHAVIOUR.SMOOTH_FOLLOW, _vehicleService.MainVehicle.Model3D, pivots[0]);
+                ChangeBehaviour(mainCamera, CAMERA_BEHAVIOUR.SMOOTH_FOLLOW, DrivingTarget(pivots[0]), pivots[0]);
                 NotifyPivotChanged(mainCamera, pivots[0], PIVOT_TYPE.DRIVING);
             }
 
             if (ApplyOnContains(applyOnCamera, APPLY_ON_CAMERA.PO_CAMERA))
             {
-                ChangeBehaviour(poCamera, CAMERA_BEHAVIOUR.SMOOTH_FOLLOW, _vehicleService.MainVehicle.Model3D, pivots[1]);
+                ChangeBehaviour(poCamera, CAMERA_BEHAVIOUR.SMOOTH_FOLLOW, DrivingTarget(pivots[1]), pivots[1]);
                 NotifyPivotChanged(poCamera, pivots[1], PIVOT_TYPE.DRIVING);
             }
+        }
+
+        private GameObject DrivingTarget(Pivot pivot)
+        {
+            return pivot != null ? pivot.gameObject : _vehicleService.MainVehicle.Model3D;
         }
         
         public void ActivateFreeCamera(APPLY_ON_CAMERA applyOnCamera, GameObject target)
