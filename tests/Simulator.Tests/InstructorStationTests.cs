@@ -703,8 +703,9 @@ namespace Simulator.Tests
         /// a minimap item of its own; the scene shows the PI screen (its
         /// ChangeScreenInDecoratorScene) as a station that joined its session. The minimap (shown
         /// 200 x 200) places the truck's, a traffic car's and the scenery's items where its camera
-        /// sees them; the instructor's animal button, relayed by the trainee's host, spawns an
-        /// animal crossing the road.
+        /// sees them, the driven truck's where its body is; the instructor's animal button, relayed
+        /// by the trainee's host, spawns an animal crossing the road, and the spawn button puts the
+        /// truck's body back at the spawn point.
         /// </summary>
         [Fact]
         public void TheSimulationsMinimapShowsTheTruckTheTrafficAndTheSceneryItemAndTheAnimalButtonSpawnsAnAnimal()
@@ -731,6 +732,9 @@ namespace Simulator.Tests
             minimap.MMUIRoot.sizeDelta = new Vector2(200, 200);
             var crossing = new List<TCrossingEntityType>();
             scene.Resolve<ITrafficService>().OnCrossingEntitySpawned += crossing.Add;
+            // The truck driven off the road: the physics moves its body, a child of its root.
+            Transform truck = ((TellaDor.Vehicles.BaseUserVehicle)scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle).Physics.transform;
+            truck.position += new Vector3(10f, 0f, 40f);
 
             scene.Resolve<INetworkMessageService>().ServerSendMessageToAll(NetMessageType.PI_EVENT, new PIEventNetMessage(RewiredActions.Traffic_Animal));
             UnityPlayer.Run(200);
@@ -739,12 +743,15 @@ namespace Simulator.Tests
             Vector3 centre = minimap.MinimapCamera.transform.position;
             Vector2 Seen(Vector3 target) => new Vector2(target.x - centre.x, target.z - centre.z) * (100f / minimap.MinimapCamera.orthographicSize);
             List<Vector2> icons = minimap.MMUIRoot.Cast<RectTransform>().Select(icon => icon.anchoredPosition).ToList();
-            Transform truck = ((Component)scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle).transform;
             Transform car = UnityEngine.Object.FindObjectOfType<SMKTrafficAI>().transform;
             Assert.All(new[] { Seen(truck.position), Seen(car.position), Seen(new Vector3(100f, 0f, 240f)) },
                 seen => Assert.Contains(icons, icon => Vector2.Distance(icon, seen) < 0.01f));
             Assert.Equal(new[] { TCrossingEntityType.animal }, crossing);
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<CrossingEntityMovement>(), entity => entity.Type == TCrossingEntityType.animal);
+
+            scene.Resolve<INetworkMessageService>().ServerSendMessageToAll(NetMessageType.PI_EVENT, new PIEventNetMessage(RewiredActions.Debug_SpawnStudentOn1));
+            UnityPlayer.Run(10);
+            Assert.Equal(scene.Resolve<ISpawnPointService>().CurrentSpawnPoint.CalculatedSpawnPoint, truck.position);
         }
 
         [Fact]

@@ -10,7 +10,8 @@ using B = VehicleDynamics.Breakdown;
 namespace TellaDor.Vehicles {
   /// <summary>
   /// The root of one part of the user vehicle (the motor vehicle or a trailer). Create hangs the
-  /// physics and 3D model pieces from it; a trailer is hitched behind the part before it, joining
+  /// physics and 3D model pieces from it, the minimap item of the root following the physics piece
+  /// (the body the physics moves); a trailer is hitched behind the part before it, joining
   /// that part's rear joint with its own front joint. Initialize waits for the dynamics, hands the
   /// vehicle to the components that rely on it and then reports ready.
   /// </summary>
@@ -47,6 +48,9 @@ namespace TellaDor.Vehicles {
       Model3D = factory.InstantiateModel3D();
       AddChild(Model3D.transform);
       rigidbodies = GetComponentsInVehicle<Rigidbody>();
+      var minimapItem = GetComponent<minimap.MinimapItem>();
+      if (minimapItem != null)
+        minimapItem.Target = Physics.transform;
       PhysicsEnabled = true;
       if (lastVehicle != null)
         HitchBehind(lastVehicle);
@@ -152,10 +156,13 @@ namespace TellaDor.Vehicles {
     }
 
     /// <summary>
-    /// The motor vehicle moves to the pose; a trailer, moved after the part before it, is hitched
-    /// behind that part again.
+    /// The pieces go back onto the root, from which the physics moved the body; then the motor
+    /// vehicle moves to the pose and a trailer, moved after the part before it, is hitched behind
+    /// that part again.
     /// </summary>
     public void SetPosition(Vector3 position, Quaternion rotation) {
+      AddChild(Physics.transform);
+      AddChild(Model3D.transform);
       if (lastVehicle != null) {
         HitchBehind(lastVehicle);
         return;
