@@ -734,13 +734,14 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The user drives the catalogue's mining dumper, whose physics piece carries a sand box with
-        /// an unload zone checker; a call zone of the scenery calls dumpers on lane 1.
+        /// The user drives the catalogue's mining dumper (or the machine given), whose physics piece
+        /// carries a sand box with an unload zone checker (the excavator's and the loader's bucket,
+        /// at their digger); a call zone of the scenery calls dumpers on lane 1.
         /// </summary>
-        private static Scene StartMiningScene(out SandContainer truckBox, out UnloadZoneChecker checker, out RigidBodyObservable callZone)
+        private static Scene StartMiningScene(out SandContainer truckBox, out UnloadZoneChecker checker, out RigidBodyObservable callZone, string vehicleType = MenuKey.KomatsuHD985)
         {
             RigidBodyObservable zone = null;
-            Scene scene = Install(vehicleType: MenuKey.KomatsuHD985, sceneryObjects: () =>
+            Scene scene = Install(vehicleType: vehicleType, sceneryObjects: () =>
             {
                 zone = new GameObject("DumperCallZone").AddComponent<RigidBodyObservable>();
                 zone.gameObject.AddComponent<BoxCollider>().isTrigger = true;
@@ -789,6 +790,23 @@ namespace Simulator.Tests
             Assert.Equal(30f, cargo.SandUnloadedOnDumper, 3);
             Assert.Equal(10f, cargo.CargoInVehicle, 3);
             Assert.Equal(0f, cargo.SandUnloadedOnGround);
+        }
+
+        [Fact]
+        public void SandTheExcavatorPoursOverACalledDumpersBoxCountsOnIt()
+        {
+            Scene scene = StartMiningScene(out SandContainer bucket, out UnloadZoneChecker digger, out RigidBodyObservable callZone, MenuKey.KomatsuPC3000);
+            callZone.SendMessage("OnTriggerEnter", Body(scene));
+            Frames(30);
+            bucket.SetCargo(50f, TCargoType.Sand);
+
+            // The bucket over the dumper's box, its lever pushed out: it pours.
+            digger.SendMessage("OnTriggerEnter", Object.FindObjectOfType<UnloadZoneContainer>().GetComponent<Collider>());
+            scene.bindings.axes[RewiredActions.Machinery_Bucket] = -1f;
+            Frames(10);
+
+            Assert.Equal(0f, bucket.GetCargo());
+            Assert.Equal(50f, scene.container.Resolve<IMiningOperationsService>().GetCargoManager().SandUnloadedOnDumper, 3);
         }
 
         [Fact]
