@@ -56,6 +56,13 @@ namespace Simulator.Tests
                 Assert.Empty(exceptions);
                 GameObject motorSound = ((Component)vehicles.MainVehicle).GetComponentInChildren<MotorAudio>(true).gameObject;
                 Assert.Equal(1800f, AkSoundEngine.GetRTPCValue(AkSoundEngine.GetIDFromString("Rpm"), motorSound));
+                if (vehicleType == MenuKey.Yamaha_YBR_125)
+                {
+                    // The motorbike's engine revs on past the truck's 2500 rpm, up to its own maximum.
+                    physics.data.Set(VehiclePhysics.Channel.Vehicle, 1, 8000000);
+                    UnityPlayer.Run(10);
+                    Assert.Equal(8000f, AkSoundEngine.GetRTPCValue(AkSoundEngine.GetIDFromString("Rpm"), motorSound));
+                }
             }
         }
 
