@@ -20,9 +20,10 @@ namespace Simulator.Tests
     public class TraineeFlowTests
     {
         /// <summary>
-        /// Main menu -> Login -> the practice's parameters, a vehicle and a spawn point chosen ->
-        /// accept: the simulator signs in and the session begins, the scenery the exercise names
-        /// loads with the chosen vehicle, the in-game screen and the truck's dashboard show; the
+        /// Main menu -> Login -> the practice's parameters, a vehicle, a spawn point, the daytime and
+        /// the weather chosen -> accept: the simulator signs in and the session begins, the scenery
+        /// the exercise names loads with the chosen vehicle, daytime and weather, the in-game screen
+        /// and the truck's dashboard show (the plough's ABS lamp off with its engine running); the
         /// in-game end button ends the exercise and the session, unloads the simulation and goes
         /// back to the main menu.
         /// </summary>
@@ -44,25 +45,37 @@ namespace Simulator.Tests
 
             HDES_FreePracticeMenu practice = Practice(gui);
             Transform[] parameters = practice.GridGameObject.transform.Cast<Transform>().ToArray();
-            Assert.Equal(new[] { "Param_param_scenario", "Param_param_vehicle_type", "Param_param_spawn_point" }, parameters.Select(p => p.name));
+            Assert.Equal(new[] { "Param_param_scenario", "Param_param_vehicle_type", "Param_param_spawn_point", "Param_param_daytime",
+                "Param_param_weather_type", "Param_param_weather_intensity", "Param_param_wind_intensity", "Param_param_wind_direction" }, parameters.Select(p => p.name));
             for (int click = 0; click < 4; click++)
             {
                 Click(parameters[1].gameObject);
             }
             Click(parameters[2].gameObject);
+            // Night, rain at its highest intensity.
+            foreach (int parameter in new[] { 3, 3, 4, 4, 5, 5, 5 })
+            {
+                Click(parameters[parameter].gameObject);
+            }
             Assert.Equal("< Quitanieves >", parameters[1].GetComponent<HSelectionButton>().SelectionValueLabel.text);
             Click(practice.AcceptButton.gameObject);
             DiContainer scene = BootedSimulation.AwaitLoad();
             UnityPlayer.Run(2);
 
-            Assert.Equal(new Dictionary<string, string> { { "SCENARIO", "Cityland" }, { "VEHICLE_TYPE", "SNOWPLOW_WEDGE" }, { "SPAWN_POINT", "2" } },
-                context.CurrentExerciseParameteres);
+            Assert.Equal(new Dictionary<string, string> { { "SCENARIO", "Cityland" }, { "VEHICLE_TYPE", "SNOWPLOW_WEDGE" }, { "SPAWN_POINT", "2" }, { "DAYTIME", "NIGHT" },
+                { "WEATHER_TYPE", "RAINY" }, { "WEATHER_INTENSITY", "HIGH" }, { "WIND_INTENSITY", "NONE" }, { "WIND_DIRECTION", "NORTH" } }, context.CurrentExerciseParameteres);
+            var environment = scene.Resolve<IEnvironmentService>().EnvironmentConfig;
+            Assert.Equal((TDaytime.NIGHT, TWeather.RAINY, TIntensity.HIGH), (environment.CurrentDaytime, environment.CurrentWeather, environment.CurrentIntensity));
             Assert.StartsWith("52998224725-", context.GetVariableValue<string>("SessionID"));
             Assert.Equal("SNOWPLOW_WEDGE", scene.Resolve<VehicleDynamics.IVehicleService>().StaticInfo.MenuKey);
             var spawnPoints = scene.Resolve<ISpawnPointService>();
             Assert.Equal("SpawnZone2", spawnPoints.GetSpawnPointDefault().transform.parent.name);
             var inGame = Assert.IsType<HSCR_InGameScreen>(gui.CurrentScreen);
             Assert.NotNull(Object.FindObjectOfType<HSCR_LiftDashboard>().GetComponentInChildren<TPVelocityHandler>());
+            // With the engine running the plough's dashboard shows its ABS on: the lamp is off.
+            scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.VehicleBase.data.Set(VehiclePhysics.Channel.Vehicle, 3, 1);
+            UnityPlayer.Run(3);
+            Assert.Equal(0f, Object.FindObjectOfType<HDES_TP_RetarderAbsAsrOthers>().ABS.color.a);
 
             Click(inGame.transform.Find("EndExercise").gameObject);
             UnityPlayer.Run(3);
