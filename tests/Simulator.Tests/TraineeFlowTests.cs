@@ -22,10 +22,12 @@ namespace Simulator.Tests
     {
         /// <summary>
         /// By the cabin's menu buttons only: main menu -> Login -> the practice's parameters, a
-        /// vehicle and a spawn point chosen -> accept -> the student's number typed on the ID form:
-        /// the simulator signs in and the session begins for that student, the scenery the exercise
-        /// names loads with the chosen vehicle, the in-game screen and the truck's dashboard show;
-        /// the in-game end button ends the exercise and the session, unloads the simulation and goes
+        /// vehicle, a spawn point, the daytime and the weather chosen -> accept -> the student's
+        /// number typed on the ID form: the simulator signs in and the session begins for that
+        /// student, the scenery the exercise names loads with the chosen vehicle, daytime and weather,
+        /// the in-game screen and the truck's dashboard show (the plough's ABS lamp off with its
+        /// engine running); the in-game end button ends the exercise and the session, unloads the
+        /// simulation and goes
         /// back to the main menu.
         /// </summary>
         [Fact]
@@ -45,30 +47,48 @@ namespace Simulator.Tests
             UnityPlayer.Run(2);
             HDES_FreePracticeMenu practice = ((Component)gui.CurrentScreen).GetComponentInChildren<HDES_FreePracticeMenu>();
             Transform[] parameters = practice.GridGameObject.transform.Cast<Transform>().ToArray();
-            Assert.Equal(new[] { "Param_param_scenario", "Param_param_vehicle_type", "Param_param_spawn_point" }, parameters.Select(p => p.name));
+            Assert.Equal(new[] { "Param_param_scenario", "Param_param_vehicle_type", "Param_param_spawn_point", "Param_param_daytime",
+                "Param_param_weather_type", "Param_param_weather_intensity", "Param_param_wind_intensity", "Param_param_wind_direction" }, parameters.Select(p => p.name));
             Press(BabelSignal.DPadDown);
             for (int press = 0; press < 4; press++)
             {
                 Press(BabelSignal.DPadCenter);
             }
-            Press(BabelSignal.DPadDown);
-            Press(BabelSignal.DPadCenter);
+            // Spawn point 2, night, rain at its highest intensity.
+            foreach (int presses in new[] { 1, 2, 2, 3 })
+            {
+                Press(BabelSignal.DPadDown);
+                for (int press = 0; press < presses; press++)
+                {
+                    Press(BabelSignal.DPadCenter);
+                }
+            }
             Assert.Equal("< Quitanieves >", parameters[1].GetComponent<HSelectionButton>().SelectionValueLabel.text);
-            Press(BabelSignal.DPadDown);
+            // Past the wind's two parameters to accept.
+            for (int press = 0; press < 3; press++)
+            {
+                Press(BabelSignal.DPadDown);
+            }
             Press(BabelSignal.DPadCenter);
             TypeOnTheIdForm("52998224725");
             DiContainer scene = BootedSimulation.AwaitLoad();
             UnityPlayer.Run(2);
 
-            Assert.Equal(new Dictionary<string, string> { { "SCENARIO", "Cityland" }, { "VEHICLE_TYPE", "SNOWPLOW_WEDGE" }, { "SPAWN_POINT", "2" } },
-                context.CurrentExerciseParameteres);
+            Assert.Equal(new Dictionary<string, string> { { "SCENARIO", "Cityland" }, { "VEHICLE_TYPE", "SNOWPLOW_WEDGE" }, { "SPAWN_POINT", "2" }, { "DAYTIME", "NIGHT" },
+                { "WEATHER_TYPE", "RAINY" }, { "WEATHER_INTENSITY", "HIGH" }, { "WIND_INTENSITY", "NONE" }, { "WIND_DIRECTION", "NORTH" } }, context.CurrentExerciseParameteres);
             Assert.Equal("52998224725", context.CurrentStudent.ID);
+            var environment = scene.Resolve<IEnvironmentService>().EnvironmentConfig;
+            Assert.Equal((TDaytime.NIGHT, TWeather.RAINY, TIntensity.HIGH), (environment.CurrentDaytime, environment.CurrentWeather, environment.CurrentIntensity));
             Assert.StartsWith("52998224725-", context.GetVariableValue<string>("SessionID"));
             Assert.Equal("SNOWPLOW_WEDGE", scene.Resolve<VehicleDynamics.IVehicleService>().StaticInfo.MenuKey);
             var spawnPoints = scene.Resolve<ISpawnPointService>();
             Assert.Equal("SpawnZone2", spawnPoints.GetSpawnPointDefault().transform.parent.name);
             Assert.IsType<HSCR_InGameScreen>(gui.CurrentScreen);
             Assert.NotNull(Object.FindObjectOfType<HSCR_LiftDashboard>().GetComponentInChildren<TPVelocityHandler>());
+            // With the engine running the plough's dashboard shows its ABS on: the lamp is off.
+            scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.VehicleBase.data.Set(VehiclePhysics.Channel.Vehicle, 3, 1);
+            UnityPlayer.Run(3);
+            Assert.Equal(0f, Object.FindObjectOfType<HDES_TP_RetarderAbsAsrOthers>().ABS.color.a);
 
             Press(BabelSignal.DPadCenter);
             UnityPlayer.Run(3);
