@@ -1,7 +1,11 @@
 // Stand-in for Unity's UnityEngine.Canvas, CanvasGroup, CanvasRenderer and RenderMode: plain data of the
-// UI's drawing surface; nothing is drawn. A root screen-space-overlay canvas spans the screen (its rect
-// is the screen in pixels) so UI rects and pointer positions share one space. A CanvasGroup's flags are
-// read by the selectables (interactable) and the raycaster (blocksRaycasts).
+// UI's drawing surface; nothing is drawn. A root screen-space-overlay canvas spans the screen of its
+// display (its rect is the screen in pixels, set when its render mode is and at each frame's end, as
+// Unity's canvas update does, whatever the code set) so UI rects and pointer positions share one
+// space. A CanvasGroup's flags are read by the selectables (interactable) and the raycaster
+// (blocksRaycasts).
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public enum RenderMode
@@ -44,20 +48,35 @@ namespace UnityEngine
         /// <summary>The display a screen-space overlay canvas is drawn on; plain data.</summary>
         public int targetDisplay { get; set; }
 
-        private void OnEnable() => FitScreen();
+        private static readonly List<Canvas> s_Enabled = new List<Canvas>();
+
+        private void OnEnable() => s_Enabled.Add(this);
+
+        private void OnDisable() => s_Enabled.Remove(this);
+
+        /// <summary>The player loop's canvas update, after LateUpdate.</summary>
+        internal static void FitEnabled()
+        {
+            foreach (Canvas canvas in s_Enabled.ToArray())
+                if (canvas != null) canvas.FitScreen();
+        }
 
         /// <summary>A root overlay canvas covers the screen: a Screen.width x height rect, bottom-left at the origin.</summary>
         private void FitScreen()
         {
             if (m_RenderMode != RenderMode.ScreenSpaceOverlay || !(transform is RectTransform rt)) return;
             if (rt.parent != null && rt.parent.GetComponentInParent<Canvas>() != null) return;
-            rt.localRotation = Quaternion.identity;
+            var size = new Vector2(Screen.width, Screen.height);
+            var centre = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f);
+            if (rt.anchorMin == Vector2.zero && rt.anchorMax == Vector2.zero && rt.pivot == new Vector2(0.5f, 0.5f)
+                && rt.sizeDelta == size && rt.position == centre && rt.rotation == Quaternion.identity && rt.lossyScale == Vector3.one) return;
+            rt.rotation = Quaternion.identity;
             rt.localScale = Vector3.one;
             rt.anchorMin = Vector2.zero;
             rt.anchorMax = Vector2.zero;
             rt.pivot = new Vector2(0.5f, 0.5f);
-            rt.sizeDelta = new Vector2(Screen.width, Screen.height);
-            rt.localPosition = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0f);
+            rt.sizeDelta = size;
+            rt.position = centre;
         }
     }
 

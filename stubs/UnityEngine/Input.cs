@@ -51,6 +51,7 @@ namespace UnityEngine
         private static readonly Dictionary<string, ButtonState> s_Buttons = new Dictionary<string, ButtonState>();
         private static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
         private static Vector3 s_MousePosition;
+        internal static int s_MouseDisplay;
         private static string s_Typed = "";
         private static int s_TypedFrame = -1;
 
@@ -89,7 +90,14 @@ namespace UnityEngine
 
         public static void SetMouseButton(int button, bool pressed) => SetKey(KeyCode.Mouse0 + button, pressed);
 
-        public static void SetMousePosition(Vector3 position) => s_MousePosition = position;
+        public static void SetMousePosition(Vector3 position) => SetMousePosition(position, 0);
+
+        /// <summary>Puts the mouse on a display (of several, each with its own pixels from the bottom-left).</summary>
+        public static void SetMousePosition(Vector3 position, int display)
+        {
+            s_MousePosition = position;
+            s_MouseDisplay = display;
+        }
 
         /// <summary>Types text (read as inputString in the next frame; several calls in one frame add up).</summary>
         public static void TypeText(string text)
@@ -112,6 +120,7 @@ namespace UnityEngine
             s_Buttons.Clear();
             s_Axes.Clear();
             s_MousePosition = Vector3.zero;
+            s_MouseDisplay = 0;
             s_Typed = "";
             s_TypedFrame = -1;
         }

@@ -58,6 +58,7 @@ namespace UnityEngine
             Invoker.Run();
             CoroutineScheduler.RunFrame();
             Lifecycle.RunUpdate(i => i.LateUpdate);
+            Canvas.FitEnabled();
             GUIEngine.RunFrame();
             CoroutineScheduler.RunEndOfFrame();
             if (Application.s_QuitRequested && !s_QuitHandled)

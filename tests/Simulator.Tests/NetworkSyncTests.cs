@@ -230,25 +230,29 @@ namespace Simulator.Tests
 
             /// <summary>
             /// The instructor station behind the checks, booted by its product on free ports (its
-            /// scenery and simulation scene registered as their scene files hold them); the main
-            /// menu's Login button logs it in and its login FSM shows the sessions screen.
+            /// scenery, 300 in radius, and simulation scene registered as their scene files hold
+            /// them); the main menu's Login button logs it in and its login FSM shows the sessions screen.
             /// </summary>
             public static void BootInstructorBehindTheChecks()
             {
                 Station = BootedSimulation.Boot("STPI", udpPort: TestPorts.OtherUdp);
                 BootedSimulation.BehindTheLicence(Station);
-                BootedSimulation.RegisterScenes(Station);
+                BootedSimulation.RegisterScenes(Station, scenery =>
+                {
+                    BootedSimulation.Objects(scenery);
+                    scenery.SceneryRadius = 300f;
+                });
                 Exceptions.Clear();
                 Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) Exceptions.Add(message); };
                 LogIn();
             }
 
             /// <summary>
-            /// The main menu's Login button.
+            /// The main menu's Login button, clicked by the mouse.
             /// </summary>
             public static void LogIn()
             {
-                Click(OnScreen<TellaDor.HUD.HDES_MainMenu>().loginButton.gameObject);
+                ClickAt(OnScreen<TellaDor.HUD.HDES_MainMenu>().loginButton.transform);
                 UnityPlayer.Run(3);
             }
 
@@ -277,11 +281,11 @@ namespace Simulator.Tests
             }
 
             /// <summary>
-            /// A left click of the mouse on the middle of the target.
+            /// A left click of the mouse on the middle of the target, on the display of its canvas.
             /// </summary>
             private static void ClickAt(Transform target)
             {
-                Input.SetMousePosition(target.position);
+                Input.SetMousePosition(target.position, target.GetComponentsInParent<Canvas>().Last().targetDisplay);
                 UnityPlayer.Frame();
                 Input.SetMouseButton(0, true);
                 UnityPlayer.Frame();
@@ -320,13 +324,76 @@ namespace Simulator.Tests
             }
 
             /// <summary>
-            /// Login, then the sessions screen's local replay button: the replay list shows.
+            /// Login, then the sessions screen's local replay button (by the mouse): the replay list shows.
             /// </summary>
             public static void OpenLocalReplays()
             {
                 LogIn();
-                Click(OnScreen<TellaDor.HUD.HDES_SimulatorSessions>().LocalReplayButton.gameObject);
+                ShowLocalReplays();
+            }
+
+            public static void ShowLocalReplays()
+            {
+                ClickAt(OnScreen<TellaDor.HUD.HDES_SimulatorSessions>().LocalReplayButton.transform);
                 UnityPlayer.Run(3);
+            }
+
+            /// <summary>
+            /// The replay list's Back, by the mouse; true once the main menu shows again.
+            /// </summary>
+            public static bool LeaveReplays()
+            {
+                ClickAt(OnScreen<TellaDor.HUD.HDES_SimulatorReplays>().BackButton.transform);
+                UnityPlayer.Run(3);
+                return ShowsMainMenu();
+            }
+
+            /// <summary>
+            /// The graphics drawn (screens, popups) that do not lie wholly on their display, by name.
+            /// </summary>
+            public static string OffTheirDisplays()
+            {
+                var corners = new Vector3[4];
+                return string.Join(" ", UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Graphic>().Where(graphic =>
+                {
+                    graphic.rectTransform.GetWorldCorners(corners);
+                    return graphic.isActiveAndEnabled && corners.Any(c => c.x < 0f || c.y < 0f || c.x > Screen.width || c.y > Screen.height);
+                }).Select(graphic => graphic.name));
+            }
+
+            /// <summary>
+            /// The weather and daytime buttons of the PI's environment panel that are on.
+            /// </summary>
+            public static string ShownEnvironment()
+            {
+                var panel = UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HDES_PI_Environment>();
+                return string.Join(" ", new[] { panel.SunnyButton, panel.RainyButton, panel.CloudyButton, panel.FrozenButton, panel.HailButton,
+                    panel.SnowButton, panel.DayButton, panel.SunsetButton, panel.NightButton, panel.DawnButton }
+                    .Where(button => ((UnityEngine.UI.Toggle)button).isOn).Select(button => button.name));
+            }
+
+            /// <summary>
+            /// The cameras panel's minimap button shows the map; the mouse pressed in its middle moves
+            /// 200 pixels left and lets go. Returns how far the map's view, settled before and after,
+            /// moved along x.
+            /// </summary>
+            public static float DragMap()
+            {
+                ClickOnPIScreen("Cameras/Minimap");
+                Transform map = UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HSCR_InGamePIScreen>().transform.Find("Minimap/Map");
+                Transform view = Scene.Resolve<IMiniMapService>().MiniMap.transform;
+                UnityPlayer.Run(300);
+                float start = view.position.x;
+                int display = map.GetComponentsInParent<Canvas>().Last().targetDisplay;
+                Input.SetMousePosition(map.position, display);
+                UnityPlayer.Frame();
+                Input.SetMouseButton(0, true);
+                UnityPlayer.Frame();
+                Input.SetMousePosition(map.position + new Vector3(-200f, 0f, 0f), display);
+                UnityPlayer.Run(2);
+                Input.SetMouseButton(0, false);
+                UnityPlayer.Run(300);
+                return view.position.x - start;
             }
 
             private static TellaDor.HUD.HFsmPIReplays ReplayRow(string session)
@@ -758,6 +825,60 @@ namespace Simulator.Tests
         }
 
         /// <summary>
+        /// Another simulator on the network announcing its session (address, port, student, status,
+        /// serial number) to the station's discovery, as that simulator's network service does.
+        /// </summary>
+        private static void Announce(string session)
+        {
+            var listener = UnityEngine.Object.FindObjectOfType<TellaDor.Services.SimNetworkDiscovery.SimNetworkDiscovery>();
+            var discovery = new GameObject("OtherSimulator").AddComponent<NetworkDiscovery>();
+            discovery.broadcastPort = listener.broadcastPort;
+            discovery.broadcastKey = listener.broadcastKey;
+            discovery.broadcastVersion = listener.broadcastVersion;
+            discovery.broadcastSubVersion = listener.broadcastSubVersion;
+            discovery.broadcastData = session;
+            discovery.Initialize();
+            discovery.StartAsServer();
+        }
+
+        /// <summary>
+        /// The instructor station (STPI) booted by its product behind the checks, its four monitors
+        /// each on a display of its own; two simulators announce their sessions, the second a
+        /// guest's. By the mouse where the screens draw them: the main menu's Login shows the
+        /// sessions screen, a row a session, 40 high; its local replay button the replay list, whose
+        /// Back leads to the main menu; Login again and the middle of the first row chooses that
+        /// simulator. All these screens draw lies on their displays.
+        /// </summary>
+        [Fact]
+        public void TheInstructorsMenusAreReachedByTheMouseWhereTheyAreDrawnOnTheirDisplays()
+        {
+            OtherMachine other = OtherMachine.Get();
+            other.Run(nameof(NetStation.Shutdown));
+            NetStation.BootInstructorBehindTheChecks();
+            var monitors = NetStation.Station.Resolve<IGUIService>().GetMonitors;
+            Assert.Equal(new[] { 0, 1, 2, 3 }, monitors.Select(monitor => monitor.GetComponent<Canvas>().targetDisplay));
+            Announce("127.0.0.2:7777:Ann Lee:FREE:SN-2");
+            RunUntil(other, () => NetStation.SessionRows() == 1);
+            Announce("127.0.0.3:7777:-:FREE:SN-3");
+            RunUntil(other, () => NetStation.SessionRows() == 2);
+            Assert.Equal("", NetStation.OffTheirDisplays());
+            Transform grid = UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HDES_SimulatorSessions>().Grid.transform;
+            Assert.Equal(new[] { "AnnLee SN-2 127.0.0.2", "Invitado SN-3 127.0.0.3" },
+                grid.Cast<Transform>().Select(row => row.GetComponent<UnityEngine.UI.Text>().text));
+            Assert.All(grid.Cast<RectTransform>(), row => Assert.Equal(40f, row.rect.height));
+
+            NetStation.ShowLocalReplays();
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HDES_SimulatorReplays>());
+            Assert.Equal("", NetStation.OffTheirDisplays());
+            Assert.True(NetStation.LeaveReplays());
+            Assert.Equal("", NetStation.OffTheirDisplays());
+
+            NetStation.LogIn();
+            Assert.Equal("127.0.0.2 SN-2", NetStation.ChooseFirstSession());
+            Assert.Empty(NetStation.Exceptions);
+        }
+
+        /// <summary>
         /// This station's own replay folder (the remote file service's local one, C:/\Telemetry)
         /// is, on the product's platform, the telemetry folder the simulation records into
         /// (C:/Telemetry); here the two paths name two folders, so the first is made a link to the
@@ -862,6 +983,16 @@ namespace Simulator.Tests
             instructor.Run(nameof(NetStation.ClickOnPIScreen), "Failure/Puncture");
             RunUntil(instructor, () => truck.transform.position == new Vector3(0f, 0f, 100f) && traffic == 1f
                 && breakdowns.GetBrokendowns().Single(b => b.Id == VehicleDynamics.Breakdown.Id.Puncture).IsBrokenDown);
+            // The PI screen lies on its display; its weathers and daytimes are one choice each, and
+            // its map drags under the mouse.
+            Assert.Equal("", instructor.Run(nameof(NetStation.OffTheirDisplays)));
+            var environment = scene.Resolve<IEnvironmentService>().EnvironmentConfig;
+            instructor.Run(nameof(NetStation.ClickOnPIScreen), "Environment/Rainy");
+            instructor.Run(nameof(NetStation.ClickOnPIScreen), "Environment/Snow");
+            instructor.Run(nameof(NetStation.ClickOnPIScreen), "Environment/Night");
+            RunUntil(instructor, () => environment.CurrentWeather == TWeather.SNOW && environment.CurrentDaytime == TDaytime.NIGHT);
+            Assert.Equal("Snow Night", instructor.Run(nameof(NetStation.ShownEnvironment)));
+            Assert.True((float)instructor.Run(nameof(NetStation.DragMap)) > 0f);
 
             RunUntil(instructor, () => instructor.Run(nameof(NetStation.DescribeRemoteVehicle)) as string == vehicles.StaticInfo.MenuKey + " " + truck.transform.position);
             Assert.Equal("CAMIÓN CON REMOLQUE - CITYLAND", instructor.Run(nameof(NetStation.PIPanelTitle)));
@@ -886,6 +1017,7 @@ namespace Simulator.Tests
             RunUntil(instructor, () => instructor.Run(nameof(NetStation.DescribeReplayRow), session) != null);
             File.Delete(Path.Combine(telemetry, "replay_" + session + ".rep"));
             Assert.Contains("[43.5]", (string)instructor.Run(nameof(NetStation.LoadGoneReplay), session));
+            Assert.Equal("", instructor.Run(nameof(NetStation.OffTheirDisplays)));
             Assert.Empty((List<string>)instructor.Field(nameof(NetStation.Exceptions)));
         }
 

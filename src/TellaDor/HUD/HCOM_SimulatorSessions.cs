@@ -70,6 +70,7 @@ namespace TellaDor.HUD
                 var rowTransform = (RectTransform)row.transform;
                 rowTransform.SetParent(grid, false);
                 rowTransform.anchoredPosition = new Vector2(0f, -RowHeight * session.RowIndex);
+                rowTransform.sizeDelta = new Vector2(rowTransform.sizeDelta.x, RowHeight);
                 row.AddComponent<Text>().text = string.Format("{0} {1} {2}", session.Student.Name, session.SerialNumber, session.Address);
                 SimulatorNetSession chosen = session;
                 row.AddComponent<Button>().onClick.AddListener(() => ChooseSession(chosen));

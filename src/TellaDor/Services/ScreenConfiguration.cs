@@ -7,14 +7,18 @@ namespace TellaDor.Services
     /// <summary>
     /// Screen layout of the product, read by the global camera service: for each screen position,
     /// the display that shows it and its size in pixels. Positions that share a display lie side
-    /// by side on it, in the order listed.
+    /// by side on it, in the order listed. The instructor station's four screens stand Left,
+    /// Center, Right and Rear, each on a display of its own.
     /// </summary>
     public class ScreenConfiguration : ScriptableObject
     {
         public enum ScreenPosition
         {
             Left,
-            Eyes
+            Eyes,
+            Center,
+            Right,
+            Rear
         }
 
         [Serializable]

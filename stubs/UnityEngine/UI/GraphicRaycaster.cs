@@ -1,7 +1,7 @@
 // Stand-in for Unity's UnityEngine.UI.GraphicRaycaster: the graphics of its canvas under a screen point.
-// Only screen-space-overlay canvases are hit (their rects are in screen pixels, see Canvas); a graphic
-// is hit when it is active, a raycast target, not blocked by a CanvasGroup, and the point lies in its
-// rect. Graphics later in the hierarchy are drawn on top (higher depth).
+// Only screen-space-overlay canvases on the mouse's display are hit (their rects are in that display's
+// pixels, see Canvas); a graphic is hit when it is active, a raycast target, not blocked by a
+// CanvasGroup, and the point lies in its rect. Graphics later in the hierarchy are drawn on top (higher depth).
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 
@@ -13,7 +13,7 @@ namespace UnityEngine.UI
         public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
         {
             Canvas canvas = GetComponent<Canvas>();
-            if (canvas == null || canvas.renderMode != RenderMode.ScreenSpaceOverlay) return;
+            if (canvas == null || canvas.renderMode != RenderMode.ScreenSpaceOverlay || canvas.targetDisplay != Input.s_MouseDisplay) return;
             Graphic[] graphics = canvas.GetComponentsInChildren<Graphic>();
             for (int depth = 0; depth < graphics.Length; depth++)
             {
