@@ -959,6 +959,7 @@ namespace Simulator.Tests
             TraineeFlowTests.Click(practice.AcceptButton.gameObject);
             DiContainer scene = BootedSimulation.AwaitLoad();
             Assert.True(BootedSimulation.Loaded);
+            Assert.Equal("", NetStation.OffTheirDisplays());
             string session = context.GetVariableValue<string>("SessionID");
             var vehicles = scene.Resolve<VehicleDynamics.IVehicleService>();
             var truck = (TellaDor.Vehicles.BaseUserVehicle)vehicles.MainVehicle;
