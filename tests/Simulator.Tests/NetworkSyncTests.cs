@@ -373,8 +373,8 @@ namespace Simulator.Tests
             }
 
             /// <summary>
-            /// The cameras panel's minimap button shows the map; the mouse pressed in its middle moves
-            /// 200 pixels left and lets go. Returns how far the map's view, settled before and after,
+            /// The cameras panel's minimap button shows the map; the mouse pressed inside its lower left
+            /// corner, away from the icons, moves 200 pixels left and lets go. Returns how far the map's view, settled before and after,
             /// moved along x.
             /// </summary>
             public static float DragMap()
@@ -385,11 +385,14 @@ namespace Simulator.Tests
                 UnityPlayer.Run(300);
                 float start = view.position.x;
                 int display = map.GetComponentsInParent<Canvas>().Last().targetDisplay;
-                Input.SetMousePosition(map.position, display);
+                var corners = new Vector3[4];
+                ((RectTransform)map).GetWorldCorners(corners);
+                Vector3 press = corners[0] + new Vector3(2f, 2f, 0f);
+                Input.SetMousePosition(press, display);
                 UnityPlayer.Frame();
                 Input.SetMouseButton(0, true);
                 UnityPlayer.Frame();
-                Input.SetMousePosition(map.position + new Vector3(-200f, 0f, 0f), display);
+                Input.SetMousePosition(press + new Vector3(-200f, 0f, 0f), display);
                 UnityPlayer.Run(2);
                 Input.SetMouseButton(0, false);
                 UnityPlayer.Run(300);
