@@ -37,6 +37,13 @@ namespace TellaDor.Services
 
         public Dictionary<NetMessageType, NetworkMessageDelegate> serverHandlers =
             new Dictionary<NetMessageType, NetworkMessageDelegate>();
+
+        /// <summary>
+        /// The UNET handler of each type kept in clientHandlers, registered again on every new
+        /// connection (a station that joins another session connects anew).
+        /// </summary>
+        private readonly Dictionary<NetMessageType, NetworkMessageDelegate> clientDelegates =
+            new Dictionary<NetMessageType, NetworkMessageDelegate>();
         
         private readonly string logTag = "Network Message Service";
         private IExtendedLogger logger;
@@ -131,8 +138,19 @@ namespace TellaDor.Services
 
         private void OnClientConnected(NetworkConnection conn)
         {
-            // Queued registrations are replayed before the error handlers are registered.
+            // Queued registrations are replayed before the error handlers are registered; the
+            // handlers kept from an earlier connection hold on this one too.
             ApplyUnregisteredMessages();
+            foreach (var type in clientHandlers.Keys.Where(clientDelegates.ContainsKey))
+            {
+                conn.RegisterHandler((short) type, clientDelegates[type]);
+            }
+
+            if (errorMessage.IsNotNull())
+            {
+                UnRegisterClientMessageHandler(errorMessage);
+            }
+
             RegisterErrorMessage();
         }
 
@@ -288,6 +306,7 @@ namespace TellaDor.Services
         private void RegisterClientMessageHandler(NetMessageType type, NetworkMessageDelegate callback,
             NetworkMessageID id)
         {
+            clientDelegates[type] = callback;
             if (!netService.IsConnected())
             {
                 unregisteredMessages.Add(new UnregisterMessage(NETWORK_MODE.CLIENT, id, type, callback));
