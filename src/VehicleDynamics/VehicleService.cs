@@ -51,12 +51,14 @@ namespace VehicleDynamics
     {
       VehicleInfoInitialize();
       VehicleSyncInitialize();
+      PhysicsChangeInitialize();
     }
 
     private void NetFinalize()
     {
       VehicleInfoFinalize();
       VehicleSyncFinalize();
+      netMessageService.UnRegisterClientMessageHandler(physicsChangeMessage);
       StopAllCoroutines();
     }
 
@@ -115,6 +117,30 @@ namespace VehicleDynamics
       SendMotorVehicle();
     }
 
+    private NetworkMessageID physicsChangeMessage;
+
+    /// <summary>
+    /// The instructor's physics buttons (PI_PHYSICS_CHANGE, relayed by the host) freeze and free
+    /// the vehicles of this station.
+    /// </summary>
+    private void PhysicsChangeInitialize()
+    {
+      physicsChangeMessage = netMessageService.RegisterClientMessageHandler<PIPhysicsChangeNetMessage>(NetMessageType.PI_PHYSICS_CHANGE, OnPhysicsChange);
+      netMessageService.RegisterServerBroadcastOthers<PIPhysicsChangeNetMessage>(NetMessageType.PI_PHYSICS_CHANGE);
+    }
+
+    private void OnPhysicsChange(BaseNetMessage message)
+    {
+      bool enable = ((PIPhysicsChangeNetMessage)message).nextStatus;
+      foreach (var vehicle in vehicles.Where(vehicle => vehicle.PhysicsEnabled != enable))
+      {
+        if (enable)
+          vehicle.EnablePhysics();
+        else
+          vehicle.DisablePhysics();
+      }
+    }
+
     private NetworkMessageID vehicleSyncsMessage;
     private List<TransformSync> vehicleTransformSyncs;
     private List<TransformSync> remoteTransformSyncs;
@@ -164,22 +190,34 @@ namespace VehicleDynamics
       }
     }
 
+    /// <summary>
+    /// The syncs the network has spawned (on the host, once the scene's objects are spawned); a
+    /// vehicle the network never spawned (the instructor's own) has none to share.
+    /// </summary>
+    private IEnumerable<TransformSync> SpawnedTransformSyncs()
+    {
+      return vehicleTransformSyncs.Where(sync => !sync.netId.IsEmpty());
+    }
+
     private void SendTransformSyncs()
     {
-      netMessageService.ClientSendMessageToServer(NetMessageType.VEHICLE_TRANSFORM_SYNCS, new MultipleNetIdentityNetMessage(vehicleTransformSyncs.Select(sync => sync.netId).ToList()));
+      netMessageService.ClientSendMessageToServer(NetMessageType.VEHICLE_TRANSFORM_SYNCS, new MultipleNetIdentityNetMessage(SpawnedTransformSyncs().Select(sync => sync.netId).ToList()));
     }
 
     private void OnOtherSyncs(BaseNetMessage message)
     {
       var netMsg = message as MultipleNetIdentityNetMessage;
       // The list is rebuilt only when none exists yet or the count changes. A message with the
-      // same count keeps the existing list.
+      // same count keeps the existing list; a sync whose object has not arrived yet is left out,
+      // so the next message builds the list again.
       if (remoteTransformSyncs == null || netMsg.instancesId.Count != remoteTransformSyncs.Count)
       {
         remoteTransformSyncs = new List<TransformSync>();
         foreach (var insId in netMsg.instancesId)
         {
-          remoteTransformSyncs.Add(ClientScene.FindLocalObject(insId).GetComponent<TransformSync>());
+          GameObject remote = ClientScene.FindLocalObject(insId);
+          if (remote != null)
+            remoteTransformSyncs.Add(remote.GetComponent<TransformSync>());
         }
 
         // Sends our own list back so the peer can build its list too.
@@ -228,7 +266,7 @@ namespace VehicleDynamics
         }
           
         var timeStamp = Time.timeSinceLevelLoad;
-        foreach (var transformSync in vehicleTransformSyncs)
+        foreach (var transformSync in SpawnedTransformSyncs())
         {
           transformSync.SendTransforms(timeStamp, respawned > 0);
         }
