@@ -1,6 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using TellaDor.Log;
+using TellaDor.Services.Network.Messages;
+using TellaDor.SimulatorModes;
+using UnityEngine.Networking;
 using Zenject;
 
 namespace TellaDor.Services.Telemetry
@@ -10,7 +14,9 @@ namespace TellaDor.Services.Telemetry
     /// main vehicle's telemetry filter leaves out. Its header and then one line of values each frame
     /// are written as traces of the persistent service (the telemetry file), columns separated by
     /// ';'; the values are read by id, also through the global telemetry service, which holds it
-    /// from the exercise's start to its end.
+    /// from the exercise's start to its end. The station answers the other's TELEMETRY_REQUEST with
+    /// its values by id (TELEMETRY); the instructor's asks each frame and reads the answer's values,
+    /// so its panels show the trainee's vehicle.
     /// </summary>
     public class TelemetryService : ITelemetryService, IPersistent, ITickable
     {
@@ -29,7 +35,23 @@ namespace TellaDor.Services.Telemetry
         [Inject]
         private IGlobalTelemetryService globalTelemetryService;
 
+        [Inject]
+        private INetworkMessageService netMessageService;
+
+        [Inject]
+        private ISimulatorModes simulatorModes;
+
+        private static readonly TelemetryId[] allIds = typeof(TelemetryId).GetFields(BindingFlags.Public | BindingFlags.Static)
+            .Select(field => (TelemetryId)field.GetValue(null)).ToArray();
+
         private List<TelemetryData> columns;
+
+        private NetworkMessageID telemetryMessage;
+
+        /// <summary>
+        /// The other station's last values by id, at the instructor (null elsewhere).
+        /// </summary>
+        private Dictionary<int, float> remoteValues;
 
         public string ServiceName { get { return "TelemetryService"; } }
         public bool IsServiceReady { get; private set; }
@@ -47,6 +69,13 @@ namespace TellaDor.Services.Telemetry
             logger.Log(logTag, "Telemetry columns: " + columns.Count);
             PersistentRepresentation = string.Join(";", columns.Select(column => column.ToHeaderString()));
             persistentService.WriteTrace(this);
+            netMessageService.RegisterServerMessageHandler(NetMessageType.TELEMETRY_REQUEST, SendTelemetry);
+            if (simulatorModes.IsInstructorMode())
+            {
+                remoteValues = new Dictionary<int, float>();
+                telemetryMessage = netMessageService.RegisterClientMessageHandler<TelemetryNetMessage>(NetMessageType.TELEMETRY,
+                    message => remoteValues = ((TelemetryNetMessage)message).GetData());
+            }
 
             IsServiceReady = true;
             if (OnServiceReady != null)
@@ -64,6 +93,27 @@ namespace TellaDor.Services.Telemetry
             }
             PersistentRepresentation = string.Join(";", columns.Select(column => column.ToValueString()));
             persistentService.WriteTrace(this);
+            if (remoteValues != null)
+            {
+                netMessageService.ClientSendMessageToServer(NetMessageType.TELEMETRY_REQUEST);
+            }
+        }
+
+        /// <summary>
+        /// Answers the asking station with the values of this station's columns.
+        /// </summary>
+        private void SendTelemetry(NetworkMessage request)
+        {
+            var message = new TelemetryNetMessage();
+            foreach (TelemetryId id in allIds)
+            {
+                float value;
+                if (TryGetLocalValue(id, out value))
+                {
+                    message.AddData(id.Id, value);
+                }
+            }
+            netMessageService.ServerSendMessageToClient(request.conn, NetMessageType.TELEMETRY, message);
         }
 
         public float GetValue(TelemetryId id)
@@ -78,6 +128,15 @@ namespace TellaDor.Services.Telemetry
         /// </summary>
         public bool TryGetValue(TelemetryId id, out float value)
         {
+            if (remoteValues != null)
+            {
+                return remoteValues.TryGetValue(id.Id, out value);
+            }
+            return TryGetLocalValue(id, out value);
+        }
+
+        private bool TryGetLocalValue(TelemetryId id, out float value)
+        {
             TelemetryData column = IsServiceReady ? columns.FirstOrDefault(data => data == TelemetryConfig.GetDataForId(id)) : null;
             value = ObjectUtil.IsNotNull(column) ? column.ToValueFloat() : 0f;
             return ObjectUtil.IsNotNull(column);
@@ -91,6 +150,12 @@ namespace TellaDor.Services.Telemetry
 
         public void FinalizeInScene()
         {
+            netMessageService.UnRegisterServerMessageHandler(NetMessageType.TELEMETRY_REQUEST);
+            if (remoteValues != null)
+            {
+                netMessageService.UnRegisterClientMessageHandler(telemetryMessage);
+                remoteValues = null;
+            }
             columns = null;
         }
     }
