@@ -2,8 +2,10 @@ using System.Collections.Generic;
 using TellaDor.Configuration;
 using TellaDor.Services.AWSCamera;
 using TellaDor.Services.EnvironmentService;
+using TellaDor.Services.Network.Messages;
 using TellaDor.Services.VR;
 using UnityEngine;
+using UnityEngine.Networking;
 using VehicleDynamics;
 using VehicleFactory;
 
@@ -154,17 +156,88 @@ namespace TellaDor.Services
             externalCamerasRegistered = true;
         }
 
+        private NetworkMessageID pivotsMessage;
+
         /// <summary>
         /// The remote vehicle comes over the network, so its pivots are registered when it arrives.
+        /// Its copy is its root alone, so the pivots of its other pieces are asked of its station
+        /// (VEHICLE_CAMERA_PIVOTS, relayed by the host), which answers with its vehicle's.
         /// </summary>
         protected void NetInitialize()
         {
             _vehicleService.OnRemoteVehicle += RegisterScenePivots;
+            _vehicleService.OnRemoteVehicle += RequestRemotePivots;
+            pivotsMessage = _networkService.RegisterClientMessageHandler<VehicleCameraPivotsNetMessage>(NetMessageType.VEHICLE_CAMERA_PIVOTS, OnVehicleCameraPivots);
+            _networkService.RegisterServerBroadcastOthers<VehicleCameraPivotsNetMessage>(NetMessageType.VEHICLE_CAMERA_PIVOTS);
         }
 
         protected void NetFinalize()
         {
             _vehicleService.OnRemoteVehicle -= RegisterScenePivots;
+            _vehicleService.OnRemoteVehicle -= RequestRemotePivots;
+            _networkService.UnRegisterClientMessageHandler(pivotsMessage);
+        }
+
+        private void RequestRemotePivots()
+        {
+            _networkService.ClientSendMessageToServer(NetMessageType.VEHICLE_CAMERA_PIVOTS, new VehicleCameraPivotsNetMessage());
+        }
+
+        private void OnVehicleCameraPivots(BaseNetMessage message)
+        {
+            var pivots = (VehicleCameraPivotsNetMessage)message;
+            if (pivots.Pivots.Count == 0)
+                SendVehiclePivots();
+            else
+                AddRemotePivots(pivots);
+        }
+
+        /// <summary>
+        /// This station's vehicle's pivots, in its root, once the network has spawned it.
+        /// </summary>
+        private void SendVehiclePivots()
+        {
+            NetworkIdentity identity = _vehicleService.MainVehicle == null ? null : _vehicleService.MainVehicle.GetComponentInVehicle<NetworkIdentity>();
+            if (identity == null || identity.netId.IsEmpty())
+                return;
+            Transform root = identity.transform;
+            var message = new VehicleCameraPivotsNetMessage(identity.netId);
+            foreach (Pivot pivot in _vehicleService.MainVehicle.GetComponentsInVehicle<Pivot>())
+            {
+                var entry = new VehicleCameraPivotsNetMessage.PivotEntry
+                {
+                    Id = pivot.Id,
+                    Position = root.InverseTransformPoint(pivot.transform.position),
+                    Rotation = Quaternion.Inverse(root.rotation) * pivot.transform.rotation
+                };
+                pivot.Pivots.ForEach(type => entry.Types.Add(type.pivotType));
+                message.Pivots.Add(entry);
+            }
+            _networkService.ClientSendMessageToServer(NetMessageType.VEHICLE_CAMERA_PIVOTS, message);
+        }
+
+        /// <summary>
+        /// The other station's pivots put on its vehicle's copy (once) and registered as remote.
+        /// </summary>
+        private void AddRemotePivots(VehicleCameraPivotsNetMessage message)
+        {
+            GameObject vehicle = ClientScene.FindLocalObject(message.Vehicle);
+            if (vehicle == null)
+                return;
+            foreach (VehicleCameraPivotsNetMessage.PivotEntry entry in message.Pivots)
+            {
+                string name = "Pivot " + entry.Id;
+                if (vehicle.transform.Find(name) != null)
+                    continue;
+                var pivotObject = new GameObject(name);
+                pivotObject.transform.SetParent(vehicle.transform, false);
+                pivotObject.transform.localPosition = entry.Position;
+                pivotObject.transform.localRotation = entry.Rotation;
+                Pivot pivot = pivotObject.AddComponent<Pivot>();
+                pivot.Id = entry.Id;
+                entry.Types.ForEach(type => pivot.Pivots.Add(new PivotTypeIsUsed(type, true)));
+                _pivotHandler.AddPivot(pivot, PIVOT_SOURCE.REMOTE);
+            }
         }
 
         /// <summary>
