@@ -421,6 +421,65 @@ namespace Simulator.Tests
                 return UnityEngine.Object.FindObjectOfType<TellaDor.HUD.PlayVLC>().Url;
             }
 
+            /// <summary>
+            /// How many of the trainee's vehicle syncs the instructor's vehicle service holds (-1
+            /// while it has no list).
+            /// </summary>
+            public static int RemoteSyncs()
+            {
+                var syncs = (List<TransformSync>)typeof(VehicleDynamics.VehicleService).GetField("remoteTransformSyncs", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .GetValue(Scene.Resolve<VehicleDynamics.IVehicleService>());
+                return syncs == null ? -1 : syncs.Count;
+            }
+
+            /// <summary>
+            /// The PI's minimap, shown by its toggle's click, 200 x 200 with a square view.
+            /// </summary>
+            public static void ShowMinimap()
+            {
+                ClickOnPIScreen("Cameras/Minimap");
+                minimap.LogicMinimap map = Scene.Resolve<IMiniMapService>().MiniMap;
+                map.MinimapCamera.aspect = 1f;
+                map.MMUIRoot.sizeDelta = new Vector2(200, 200);
+            }
+
+            /// <summary>
+            /// True while an icon of the minimap stands where its camera, looking down, sees the
+            /// copy of the trainee's vehicle.
+            /// </summary>
+            public static bool MinimapShowsTheTraineesVehicle()
+            {
+                minimap.LogicMinimap map = Scene.Resolve<IMiniMapService>().MiniMap;
+                Vector3 centre = map.MinimapCamera.transform.position;
+                Vector3 target = Scene.Resolve<VehicleDynamics.IVehicleService>().RemoteMotorVehicle.Position;
+                Vector2 seen = new Vector2(target.x - centre.x, target.z - centre.z) * (100f / map.MinimapCamera.orthographicSize);
+                return map.MMUIRoot.Cast<RectTransform>().Any(icon => Vector2.Distance(icon.anchoredPosition, seen) < 0.01f);
+            }
+
+            /// <summary>
+            /// The PI vehicle panel's gear and speed.
+            /// </summary>
+            public static string VehicleTelemetry()
+            {
+                var panel = UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HDES_PI_VehicleTelemetry>();
+                return panel.GearText.text + " " + panel.TruckPanel.BasicSliders.SpeedValueText.text;
+            }
+
+            public static float[] PICameraPosition()
+            {
+                Vector3 position = Scene.Resolve<IAWSPIPOCameraService>().MainCamera.position;
+                return new[] { position.x, position.y, position.z };
+            }
+
+            /// <summary>
+            /// The message of the popup shown, null while none.
+            /// </summary>
+            public static string Popup()
+            {
+                var popup = UnityEngine.Object.FindObjectsOfType<TellaDor.HUD.PopupPanel>().FirstOrDefault(p => p.gameObject.activeInHierarchy);
+                return popup == null ? null : popup.message.text;
+            }
+
             public static void SendEnvironmentError()
             {
                 Station.Resolve<INetworkMessageService>().ClientSendErrorMessage(NetError.ENVIRONMENT);
@@ -887,6 +946,110 @@ namespace Simulator.Tests
             File.Delete(Path.Combine(telemetry, "replay_" + session + ".rep"));
             Assert.Contains("[43.5]", (string)instructor.Run(nameof(NetStation.LoadGoneReplay), session));
             Assert.Empty((List<string>)instructor.Field(nameof(NetStation.Exceptions)));
+        }
+
+        /// <summary>
+        /// The trainee's practice (the truck with trailer) begun by its flow's screens; returns its
+        /// simulation scene.
+        /// </summary>
+        private static DiContainer BeginPractice(DiContainer trainee)
+        {
+            TellaDor.HUD.HDES_FreePracticeMenu practice = TraineeFlowTests.Practice(trainee.Resolve<IGUIService>());
+            TraineeFlowTests.Click(practice.GridGameObject.transform.GetChild(1).gameObject);
+            TraineeFlowTests.Click(practice.AcceptButton.gameObject);
+            DiContainer scene = BootedSimulation.AwaitLoad();
+            Assert.True(BootedSimulation.Loaded);
+            return scene;
+        }
+
+        /// <summary>
+        /// The instructor at its sessions screen chooses the trainee's session by a click and loads
+        /// its PI screen.
+        /// </summary>
+        private static void JoinTheSession(OtherMachine instructor)
+        {
+            RunUntil(instructor, () => (int)instructor.Run(nameof(NetStation.SessionRows)) == 1);
+            instructor.Run(nameof(NetStation.ChooseFirstSession));
+            Action traineeFrame = () =>
+            {
+                UnityPlayer.Frame();
+                Thread.Sleep(5);
+            };
+            Assert.True((bool)instructor.Run(nameof(NetStation.LoadInstructor), traineeFrame));
+        }
+
+        /// <summary>
+        /// Both stations booted by their products behind the checks; the trainee's practice (the
+        /// truck with trailer) joined by the instructor's clicks. The instructor gets the trainee's
+        /// syncs list (its own truck, never spawned, has none to send); its spawn button moves the
+        /// trainee's truck 100 ahead, where its minimap shows it; its physics buttons freeze and free the
+        /// trainee's vehicles, its vehicle panel shows the trainee's gear and speed (54 km/h) and
+        /// its student camera button puts its view on the trainee's truck's pivot. The trainee's
+        /// session closing brings it back to its main menu; it joins the trainee's next session
+        /// (a new connection), where a refused request (an intensity step in sunny weather) shows
+        /// its popup, and that session's close brings it back to its main menu again. Nothing
+        /// throws at either station.
+        /// </summary>
+        [Fact]
+        public void TheJoinedInstructorFollowsFreezesAndWatchesTheTraineesVehicleAndLeavesEachSessionAtItsClose()
+        {
+            OtherMachine instructor = OtherMachine.Get();
+            instructor.Run(nameof(NetStation.Shutdown));
+            DiContainer trainee = BootedSimulation.Boot();
+            BootedSimulation.BehindTheLicence(trainee);
+            trainee.Resolve<IContextService>().CurrentStudent.ID = "52998224725";
+            BootedSimulation.RegisterScenes(trainee, s =>
+            {
+                BootedSimulation.Objects(s);
+                VehicleTests.AddSpawnZone(3, new Vector3(0f, 0f, 100f));
+            });
+            var exceptions = new List<string>();
+            Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+            DiContainer scene = BeginPractice(trainee);
+            var vehicles = scene.Resolve<VehicleDynamics.IVehicleService>();
+            var truck = (TellaDor.Vehicles.BaseUserVehicle)vehicles.MainVehicle;
+
+            instructor.Run(nameof(NetStation.BootInstructorBehindTheChecks));
+            JoinTheSession(instructor);
+            instructor.Run(nameof(NetStation.ClickOnPIScreen), "Spawn/Spawn3");
+            RunUntil(instructor, () => truck.transform.position == new Vector3(0f, 0f, 100f));
+
+            RunUntil(instructor, () => (int)instructor.Run(nameof(NetStation.RemoteSyncs)) == truck.GetComponentsInVehicle<TransformSync>().Length);
+            instructor.Run(nameof(NetStation.ShowMinimap));
+            RunUntil(instructor, () => (bool)instructor.Run(nameof(NetStation.MinimapShowsTheTraineesVehicle)));
+
+            instructor.Run(nameof(NetStation.ClickOnPIScreen), "Collision/Disable");
+            RunUntil(instructor, () => vehicles.Cast<TellaDor.Vehicles.BaseUserVehicle>().All(vehicle => !vehicle.PhysicsEnabled));
+            Assert.True(truck.Physics.GetComponentsInChildren<Rigidbody>().All(body => body.isKinematic));
+            instructor.Run(nameof(NetStation.ClickOnPIScreen), "Collision/Enable");
+            RunUntil(instructor, () => vehicles.Cast<TellaDor.Vehicles.BaseUserVehicle>().All(vehicle => vehicle.PhysicsEnabled));
+
+            truck.Dynamics.VehicleBase.data.Set(VehiclePhysics.Channel.Input, 5, 3);
+            truck.Dynamics.VehicleBase.speed = 15f;
+            RunUntil(instructor, () => instructor.Run(nameof(NetStation.VehicleTelemetry)) as string == "3 " + string.Format("{0:0.00}", 54f));
+
+            instructor.Run(nameof(NetStation.ClickOnPIScreen), "Cameras/StudentPI");
+            Vector3 pivot = truck.Model3D.transform.Find("External").position;
+            RunUntil(instructor, () =>
+            {
+                var camera = (float[])instructor.Run(nameof(NetStation.PICameraPosition));
+                return Vector3.Distance(pivot, new Vector3(camera[0], camera[1], camera[2])) < 1e-3f;
+            });
+
+            TraineeFlowTests.Click(((Component)trainee.Resolve<IGUIService>().CurrentScreen).transform.Find("EndExercise").gameObject);
+            RunUntil(instructor, () => (bool)instructor.Run(nameof(NetStation.ShowsMainMenu)));
+
+            BeginPractice(trainee);
+            instructor.Run(nameof(NetStation.LogIn));
+            JoinTheSession(instructor);
+            Assert.Null(instructor.Run(nameof(NetStation.Popup)));
+            instructor.Run(nameof(NetStation.ClickOnPIScreen), "Environment/LowIntensity");
+            RunUntil(instructor, () => instructor.Run(nameof(NetStation.Popup)) != null);
+
+            TraineeFlowTests.Click(((Component)trainee.Resolve<IGUIService>().CurrentScreen).transform.Find("EndExercise").gameObject);
+            RunUntil(instructor, () => (bool)instructor.Run(nameof(NetStation.ShowsMainMenu)));
+            Assert.Empty((List<string>)instructor.Field(nameof(NetStation.Exceptions)));
+            Assert.Empty(exceptions);
         }
 
         #endregion
