@@ -1026,12 +1026,7 @@ namespace Simulator.Tests
                 BootedSimulation.Objects(s);
                 VehicleTests.AddSpawnZone(3, new Vector3(0f, 0f, 100f));
             });
-            TellaDor.HUD.HDES_FreePracticeMenu practice = TraineeFlowTests.Practice(trainee.Resolve<IGUIService>());
-            TraineeFlowTests.Click(practice.GridGameObject.transform.GetChild(1).gameObject);
-            TraineeFlowTests.Click(practice.AcceptButton.gameObject);
-            TraineeFlowTests.TypeOnTheIdForm("52998224725");
-            DiContainer scene = BootedSimulation.AwaitLoad();
-            Assert.True(BootedSimulation.Loaded);
+            DiContainer scene = BeginPractice(trainee);
             Assert.Equal("", NetStation.OffTheirDisplays());
             string session = context.GetVariableValue<string>("SessionID");
             var vehicles = scene.Resolve<VehicleDynamics.IVehicleService>();
@@ -1105,6 +1100,7 @@ namespace Simulator.Tests
             TellaDor.HUD.HDES_FreePracticeMenu practice = TraineeFlowTests.Practice(trainee.Resolve<IGUIService>());
             TraineeFlowTests.Click(practice.GridGameObject.transform.GetChild(1).gameObject);
             TraineeFlowTests.Click(practice.AcceptButton.gameObject);
+            TraineeFlowTests.TypeOnTheIdForm("52998224725");
             DiContainer scene = BootedSimulation.AwaitLoad();
             Assert.True(BootedSimulation.Loaded);
             return scene;
