@@ -169,5 +169,10 @@ namespace Perception
         /// Event that is triggered when Players Exits from StopTrigger.
         /// </summary>
         event Action OnStopTriggerExit;
+
+        /// <summary>
+        /// True while the vehicle is in a stop trigger it entered from the right angle.
+        /// </summary>
+        bool IsInStopTrigger { get; }
     }
 }

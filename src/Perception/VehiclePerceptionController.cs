@@ -341,6 +341,11 @@ namespace Perception
 			remove { stopTriggerSensor.onStopTriggerExit -= value; }
 		}
 
+		public bool IsInStopTrigger
+		{
+			get { return stopTriggerSensor.IsInStopTrigger; }
+		}
+
 		#endregion
 
 

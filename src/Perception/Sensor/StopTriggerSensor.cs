@@ -8,7 +8,8 @@ namespace Perception.Sensor
 {
 	/// <summary>
 	/// Watches stop-trigger objects seen by sight and raises events when the player passes through
-	/// one it was facing at the time of detection.
+	/// one it was facing at the time of detection: the vehicle enters with the first of its bodies
+	/// (a bus has two) and leaves with the last.
 	/// </summary>
 	[Serializable]
 	public class StopTriggerSensor : SensorBase
@@ -16,6 +17,7 @@ namespace Perception.Sensor
 
         bool isInDictionary;
         Dictionary<GameObject, RigidBodyObservable> _stopTriggersObservables;
+        readonly Dictionary<GameObject, HashSet<Collider>> _bodiesInside = new Dictionary<GameObject, HashSet<Collider>>();
 
         GameObject stimulusGO;
         float range = 20;
@@ -24,6 +26,14 @@ namespace Perception.Sensor
 
 		public event Action onStopTriggerEnterFromRightAngle;
 		public event Action onStopTriggerExit;
+
+		/// <summary>
+		/// True while the vehicle is in a stop trigger it entered from the right angle.
+		/// </summary>
+		public bool IsInStopTrigger
+		{
+			get { return _bodiesInside.Count > 0; }
+		}
 
 		public void Init(IEnumerable<SightStimulus> entitiesDetected)
 		{
@@ -68,13 +78,17 @@ namespace Perception.Sensor
 
 		void OnStopTriggerEnterFromRightAngle(Collider col, GameObject self)
 		{
-			if (col.CompareTag("Player"))
+			if (!col.CompareTag("Player"))
+				return;
+			if (!_bodiesInside.TryGetValue(self, out var bodies))
+				_bodiesInside[self] = bodies = new HashSet<Collider>();
+			if (bodies.Add(col) && bodies.Count == 1)
 				onStopTriggerEnterFromRightAngle();
 		}
 
 		void OnStopTriggerExit(Collider col, GameObject self)
 		{
-			if(col.CompareTag("Player"))
+			if(col.CompareTag("Player") && _bodiesInside.TryGetValue(self, out var bodies) && bodies.Remove(col) && bodies.Count == 0)
 			{
                 var isAcute = EntitiesDetected.First(stim => stim.IsSameSource(self.transform)).YAngleDiff() <= 18;
                 if (isAcute)
@@ -95,6 +109,7 @@ namespace Perception.Sensor
             // Removal runs even with no component, keeping the dictionary consistent with
             // AddObservable.
             _stopTriggersObservables.Remove(go);
+            _bodiesInside.Remove(go);
 		}
 
 		private void AddObservable(GameObject go, RigidBodyObservable rigidbodyObservable)
@@ -112,6 +127,7 @@ namespace Perception.Sensor
 			// After this, Update or the trigger handlers would dereference null.
 			_stopTriggersObservables.Clear();
 			_stopTriggersObservables = null;
+			_bodiesInside.Clear();
 		}
 	}
 }

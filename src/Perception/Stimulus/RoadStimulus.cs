@@ -55,13 +55,14 @@ namespace Perception.Stimulus
 		{
 			if (stimulus is RoadStimulus)
 			{
-				// A forced update replaces the lane at once, skipping the crossing and time
-				// filters, and leaves isBridge unchanged.
+				// A forced update (the vehicle put on the road, as by a respawn) replaces the lane at
+				// once, skipping the crossing and time filters, and leaves isBridge unchanged; the
+				// vehicle did not drive there, so the new lane is the last one too (no lane change).
 				if (((RoadStimulus)stimulus).forceUpdate)
 				{
 					base.Refresh(stimulus);
-					lastLaneInfo = currentLaneInfo;
 					currentLaneInfo = ((RoadStimulus)stimulus).currentLaneInfo;
+					lastLaneInfo = currentLaneInfo;
 					return;
 				}
 

@@ -108,10 +108,12 @@ namespace TellaDor.PlayMaker.Actions
                 stopSuccess = true;
             }
 
-            // The verdict is given only while crossing (Doing). Finished always continues.
+            // The verdict is given only while crossing (Doing). Finished always continues. A stop
+            // whose line lies in a stop trigger is judged by the trigger (ToRunAStopWithTrigger
+            // instead of ToRunAStop).
             if (vehiclePerception.CurrentStopStatus == PrioritySignalStimulus.IntersectionStatus.Doing)
             {
-                if (stopSuccess)
+                if (stopSuccess || vehiclePerception.IsInStopTrigger)
                 {
                     Fsm.Event(eventTarget, sendContinueEvent);
                 }
