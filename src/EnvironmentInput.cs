@@ -1,17 +1,22 @@
 using TellaDor.Services;
+using TellaDor.Services.EnvironmentService;
+using TellaDor.Services.Network.Messages;
 using System;
 using UnityEngine;
 using Zenject;
 using EnvironmentService = TellaDor.Services.EnvironmentService;
 
 /// <summary>
-/// Maps panel buttons to environment changes: road modifiers, time of day, weather and effect
-/// intensity.
+/// Maps panel buttons to environment changes: road modifiers, time of day, weather, effect
+/// intensity and the snow thickness of the deformable ground.
 /// </summary>
 public class EnvironmentInput : BasicPIInputProxy
 {
 	[Inject]
 	private IEnvironmentService environmentService;
+
+	[Inject]
+	private INetworkMessageService netService;
 
 	private Action fogAction;
 
@@ -170,5 +175,18 @@ public class EnvironmentInput : BasicPIInputProxy
 		{
 			environmentService.DownIntensity();
 		});
+		// The snow thickness ids run 0 at 270, 30 at 271, 15 at 272 and 40 at 273.
+		CheckInputAndDo(270, () => SetSnowThickness(ThicknessSnowMode.Snow0));
+		CheckInputAndDo(272, () => SetSnowThickness(ThicknessSnowMode.Snow15));
+		CheckInputAndDo(271, () => SetSnowThickness(ThicknessSnowMode.Snow30));
+		CheckInputAndDo(273, () => SetSnowThickness(ThicknessSnowMode.Snow40));
+	}
+
+	/// <summary>
+	/// The deformable ground takes the thickness on every station: the host sends it to all.
+	/// </summary>
+	private void SetSnowThickness(ThicknessSnowMode thickness)
+	{
+		netService.ServerSendMessageToAll(NetMessageType.ENVIRONMENT_DEFORMABLE_SURFACE, new DeformableSurfaceMessage(true, thickness));
 	}
 }

@@ -9,7 +9,9 @@ namespace VehicleDynamics
     /// maxLift (m) at up to liftSpeed m/s and each blade's turn input turns that blade, while the
     /// blade control is on and the hydraulics work; it counts as up from upShare of its range. Its
     /// blades cut the snow above the lift at the vehicle's forward speed (data bus), which pushes
-    /// back with the drag of their section (Force, N). Its salt spreader is the one on it or below.
+    /// back with the drag of their section (Force, N); the snow's height is the ground's under the
+    /// plough (the scene's IPhysicEnvironmentService, where the plough is injected). Its salt
+    /// spreader is the one on it or below.
     /// Once the vehicle is ready it hands itself to the vehicle's salt spreader handlers and its
     /// hydraulics follow the vehicle's SnowPlowHydraulicFailure breakdown.
     /// </summary>
@@ -25,6 +27,9 @@ namespace VehicleDynamics
         [SerializeField] private float dragCoefficient = 1.2f;
         [SerializeField] private Blade leftBlade = new Blade { side = -1f, localBounds = new Bounds(new Vector3(-0.75f, 0.4f, 0f), new Vector3(1.5f, 0.8f, 0.3f)) };
         [SerializeField] private Blade rightBlade = new Blade { side = 1f };
+
+        [Zenject.InjectOptional]
+        private TellaDor.Services.IPhysicEnvironmentService physicEnvironment;
 
         private VehicleBase vehicle;
         private ISaltSpreader saltSpreader;
@@ -156,6 +161,10 @@ namespace VehicleDynamics
 
         private void Update()
         {
+            if (physicEnvironment != null)
+            {
+                SetSnowHeight(physicEnvironment.GetSnowHeight(transform.position));
+            }
             bool controlled = bladeControlEnabled && !isHydraulicFailure;
             if (controlled)
             {

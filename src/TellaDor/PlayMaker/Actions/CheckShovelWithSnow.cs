@@ -10,7 +10,8 @@ using TooltipAttribute = HutongGames.PlayMaker.TooltipAttribute;
 namespace TellaDor.PlayMaker.Actions
 {
     /// <summary>
-    /// Sends sendInfractionEvent once per continuous run of frames where all checks pass. Any
+    /// Sends sendInfractionEvent once per continuous run of frames where all checks pass (on snow,
+    /// moving, the shovel out of the snow, as the other snow actions judge snow and shovel). Any
     /// failed check re-arms the report.
     /// </summary>
     [Tooltip("Gets feedback when there is snow and the shovel is up")]
@@ -103,7 +104,7 @@ namespace TellaDor.PlayMaker.Actions
                 return;
             }
 
-            if (!IsShovelLowerThanTheSnow())
+            if (IsShovelLowerThanTheSnow())
             {
                 _reportedAvailable = true;
                 return;
@@ -127,13 +128,14 @@ namespace TellaDor.PlayMaker.Actions
                 return false;
             }
 
-            return _environmentComponents.DeformableSurfaceEnvironment.ThicknessSnowDefault.Equals(ThicknessSnowMode.Snow0);
+            return !_environmentComponents.DeformableSurfaceEnvironment.ThicknessSnowDefault.Equals(ThicknessSnowMode.Snow0);
         }
 
         /// <summary>
-        /// Uses the higher AffectedHeight of the two blades. After it falls to zero, any height is
-        /// treated as 0 for confirmationTime seconds. Example: confirmationTime 2, height hits 0 at
-        /// t=10 and rises at t=11; it only counts once t&gt;12.
+        /// Uses the higher AffectedHeight of the two blades. After it falls to zero the shovel
+        /// still counts as in the snow for confirmationTime seconds, the time that confirms the
+        /// snow is not being removed. Example: confirmationTime 2, height hits 0 at t=10; the
+        /// shovel counts as out of the snow once t&gt;12.
         /// </summary>
         private bool IsShovelLowerThanTheSnow()
         {
@@ -143,7 +145,7 @@ namespace TellaDor.PlayMaker.Actions
                 HDif = _snowPlow.RightBlade.AffectedHeight;
             }
 
-            float report = 0;
+            float report = float.MaxValue;
 
             if (HDif > 0.0f)
             {

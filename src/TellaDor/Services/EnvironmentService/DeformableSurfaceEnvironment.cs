@@ -8,7 +8,8 @@ namespace TellaDor.Services.EnvironmentService
     /// The deformable (snow-covered) ground of the scene. Deformation and the snow depth are
     /// switched by the deformable surface message, which the server relays to the other stations;
     /// each switch is told through OnEnvEvent. The surfaces under the cast position are tracked by
-    /// a DeformableSurfaceController while deformation is on.
+    /// a DeformableSurfaceController while deformation is on, and levelled to the message's snow
+    /// depth (the thickness's number in centimetres).
     /// </summary>
     public class DeformableSurfaceEnvironment : EnvironmentEvent, IDeformableSurfaceEnvironment
     {
@@ -78,9 +79,25 @@ namespace TellaDor.Services.EnvironmentService
                 _controller.InitEnabledDeformableSurfaces();
             }
             _enableDeformation = surfaceMessage.value;
+            _controller.FlattenOffsetMap(SnowDepth(_thicknessSnowDefault), _controller.ModifiedSurfaces);
 
             if (ObjectUtil.IsNotNull(OnEnvEvent))
                 OnEnvEvent.Invoke(this, _enableDeformation);
+        }
+
+        private static float SnowDepth(ThicknessSnowMode thickness)
+        {
+            switch (thickness)
+            {
+                case ThicknessSnowMode.Snow15:
+                    return 0.15f;
+                case ThicknessSnowMode.Snow30:
+                    return 0.3f;
+                case ThicknessSnowMode.Snow40:
+                    return 0.4f;
+                default:
+                    return 0f;
+            }
         }
 
         private void OnDestroy()
