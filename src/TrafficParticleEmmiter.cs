@@ -24,10 +24,12 @@ public class TrafficParticleEmmiter : MonoBehaviour, IInitializeInScene
     [Inject]
     private void Resolve(IOrchestrator orchestrator, IEnvironmentService environmentService, ISceneryService sceneryService)
     {
-        SubscribeToFlow(orchestrator);
-        
+        // The services are kept first: in a scene already initialised, the subscription
+        // initialises the emitter at once.
         _environmentService = environmentService;
         _sceneryService = sceneryService;
+
+        SubscribeToFlow(orchestrator);
     }
     
     public void SubscribeToFlow(IOrchestrator orchestrator)

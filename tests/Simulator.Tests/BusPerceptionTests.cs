@@ -269,8 +269,8 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The loaded truck's sight: an object seen only by its trigger stands at its distance
-        /// (outside the blind spot); of two stop triggers in sight, the truck's body leaving one and
-        /// entering the other counts one exit and one entry.
+        /// (outside the blind spot); of two stop triggers in sight, the truck's body passing through
+        /// one and entering the other counts one exit and two entries.
         /// </summary>
         [Fact]
         public void TheLoadedTrucksSightPlacesWhatItSeesAndCountsTheStopTriggersItsBodyCrosses()
@@ -290,11 +290,12 @@ namespace Simulator.Tests
             perception.OnStopTriggerExit += () => left++;
             UnityPlayer.Run(2);
 
+            first.SendMessage("OnTriggerEnter", body);
             first.SendMessage("OnTriggerExit", body);
             second.SendMessage("OnTriggerEnter", body);
 
             Assert.Equal(1, left);
-            Assert.Equal(1, entered);
+            Assert.Equal(2, entered);
             Assert.Empty(exceptions);
         }
 

@@ -699,6 +699,99 @@ namespace Simulator.Tests
         }
 
         /// <summary>
+        /// The trainee's practice chosen on its screens (behind the licence): the main menu's
+        /// Login, the vehicle's and the spawn point's buttons clicked the times given, accepted;
+        /// the scenery's objects made by sceneryObjects. Returns the simulation scene's container,
+        /// once loaded, and the exceptions logged from the start.
+        /// </summary>
+        private static (DiContainer scene, List<string> exceptions) ChosenPractice(int vehicleClicks, int spawnPointClicks, Action<SceneryData> sceneryObjects)
+        {
+            DiContainer boot = BootedSimulation.Boot();
+            var exceptions = new List<string>();
+            Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+            BootedSimulation.BehindTheLicence(boot);
+            boot.Resolve<IContextService>().CurrentStudent.ID = "52998224725";
+            BootedSimulation.RegisterScenes(boot, sceneryObjects);
+            HDES_FreePracticeMenu practice = TraineeFlowTests.Practice(boot.Resolve<IGUIService>());
+            for (int click = 0; click < vehicleClicks; click++)
+                TraineeFlowTests.Click(practice.GridGameObject.transform.GetChild(1).gameObject);
+            for (int click = 0; click < spawnPointClicks; click++)
+                TraineeFlowTests.Click(practice.GridGameObject.transform.GetChild(2).gameObject);
+            TraineeFlowTests.Click(practice.AcceptButton.gameObject);
+            DiContainer scene = BootedSimulation.AwaitLoad();
+            Assert.True(BootedSimulation.Loaded);
+            return (scene, exceptions);
+        }
+
+        /// <summary>An instructor's PI button, relayed by the trainee's host as it comes off the wire.</summary>
+        private static void PIButton(DiContainer scene, int action)
+        {
+            scene.Resolve<INetworkMessageService>().ServerSendMessageToAll(NetMessageType.PI_EVENT, new TellaDor.Services.Network.Messages.PIEventNetMessage(action));
+            UnityPlayer.Run(3);
+        }
+
+        /// <summary>
+        /// The rigid truck chosen on the practice screen at spawn point 2, on the lane left
+        /// of spawn point 1's, drives on along it. The PI's emergency vehicle button spawns an
+        /// ambulance behind it (the Emergency tag, its lights on), which, coming up behind the
+        /// truck, is counted once (354); the PI's dog, horse, cow, pig and bicycle buttons spawn
+        /// their kinds; the PI's respawn at spawn point 1, on the lane beside, counts no lane
+        /// change. Nothing throws.
+        /// </summary>
+        [Fact]
+        public void ThePIsAmbulanceComingUpBehindTheTruckCountsOnceItsObstaclesSpawnAndItsRespawnIsNoLaneChange()
+        {
+            TSMainManager road = null;
+            var (scene, exceptions) = ChosenPractice(0, 1, scenery =>
+            {
+                road = LightAndStopRoad(scenery, new GameObject("TrafficLight").AddComponent<TSTrafficLight>());
+                VehicleTests.AddSpawnZone(2, new Vector3(40f, 0f, 4f));
+                scenery.allowedGrounds = new[] { new PhysicMaterial { name = "Asphalt" } };
+            });
+            var counted = new List<InfractionId>();
+            scene.Resolve<IInfractionService>().SubscribeAnyInfraction(infraction => counted.Add(infraction.Id));
+            var crossing = new List<TCrossingEntityType>();
+            scene.Resolve<ITrafficService>().OnCrossingEntitySpawned += crossing.Add;
+            var vehicles = scene.Resolve<VehicleDynamics.IVehicleService>();
+            Assert.Equal(VehicleDatabase.MenuKey.Rigid_Truck, vehicles.StaticInfo.MenuKey);
+            Transform truck = ((Component)vehicles.MainVehicle).transform;
+            Assert.Equal(new Vector2(40f, 4f), new Vector2(truck.position.x, truck.position.z));
+            Drive(truck, vehicles.MainVehicle.Dynamics.VehicleBase, 40f, 95f);
+            vehicles.MainVehicle.Dynamics.VehicleBase.speed = 0f;
+
+            PIButton(scene, RewiredActions.Traffic_Emcy_Car);
+            EmergencyCarLightsController lights = Assert.Single(UnityEngine.Object.FindObjectsOfType<EmergencyCarLightsController>());
+            Assert.True(lights.enabled);
+            Assert.True(lights.gameObject.HasTag(Tags.Emergency));
+            Assert.True(lights.transform.position.x < truck.position.x);
+            // The traffic's part: the ambulance drives up behind the truck, holding the point it is on.
+            TSPoints behind = road.lanes[3].points[17];
+            var ambulance = lights.GetComponent<SMKTrafficAI>();
+            lights.transform.position = behind.point;
+            behind.reservationID = ambulance.GetInstanceID();
+            behind.carwhoReserved = ambulance;
+            UnityPlayer.Run(90);
+            Assert.Equal(new[] { InfractionId.ObstructionToEmergencyVehicles }, counted);
+            // It drives past: the point is free again.
+            behind.carwhoReserved = null;
+            UnityPlayer.Run(300);
+            Assert.Single(counted);
+
+            foreach (int obstacle in new[] { RewiredActions.Traffic_Dog, RewiredActions.Traffic_Horse, RewiredActions.Traffic_Cow, RewiredActions.Traffic_Pig, RewiredActions.Traffic_Bicycle })
+                PIButton(scene, obstacle);
+            Assert.Equal(new[] { TCrossingEntityType.dog, TCrossingEntityType.horse, TCrossingEntityType.cow, TCrossingEntityType.pig, TCrossingEntityType.bicycle }, crossing);
+            Assert.Equal(crossing.OrderBy(type => type), UnityEngine.Object.FindObjectsOfType<CrossingEntityMovement>().Select(entity => entity.Type).OrderBy(type => type));
+
+            PIButton(scene, RewiredActions.Debug_SpawnStudentOn1);
+            for (int frame = 0; frame < 30 && vehicles.IsSpawning; frame++)
+                UnityPlayer.Frame();
+            Assert.Equal(Vector2.zero, new Vector2(truck.position.x, truck.position.z));
+            UnityPlayer.Run(300);
+            Assert.Equal(new[] { InfractionId.ObstructionToEmergencyVehicles }, counted);
+            Assert.Empty(exceptions);
+        }
+
+        /// <summary>
         /// An infraction detector of the test data: an FSM whose Infraction action hands the
         /// variable Infringing to the detector every frame; initialised as the infraction service
         /// initialises its detectors.
