@@ -792,6 +792,74 @@ namespace Simulator.Tests
         }
 
         /// <summary>
+        /// The snow plough chosen on the practice screen, on a scenery whose ground is a deformable
+        /// snow surface: the PI's 30 cm snow thickness button reaches the trainee's surface, the
+        /// ground's snow height under the plough, which its blade, down, cuts as it moves. With its
+        /// emergency and rotating lights on and its blade in the snow nothing is counted and nothing
+        /// throws; an expansion joint in its sight with the blade down is counted once (56), and the
+        /// blade lifted out of the snow once its confirmation time is past (54).
+        /// </summary>
+        [Fact]
+        public void ThePIsSnowThicknessReachesThePloughsBladeAndItsSnowDetectorsCountTheirCasesOnce()
+        {
+            var (scene, exceptions) = ChosenPractice(4, 0, scenery =>
+            {
+                var installer = Resources.Load<GameObject>("EnvironmentInstaller").GetComponent<TellaDor.Services.EnvironmentService.EnvironmentInstaller>();
+                installer.settings.hasDeformableSurface = true;
+                installer.settings._deformableSurface = Resources.Load<GameObject>("Environment/DeformableSurface");
+                BootedSimulation.Objects(scenery);
+                // The spawn point faces the way its lanes run; the snow surface lies below the
+                // surface's cast point.
+                UnityEngine.Object.FindObjectOfType<SpawnPointDescriptor>().transform.rotation = Quaternion.identity;
+                var snow = new GameObject("Snow") { layer = LayerMask.NameToLayer("Water") };
+                snow.transform.position = new Vector3(0f, -6f, 0f);
+                snow.AddComponent<BoxCollider>().size = new Vector3(1000f, 1f, 1000f);
+                snow.AddComponent<DeformableSurface>();
+            });
+            TellaDor.Vehicles.IUserVehicle plough = scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle;
+            var blade = (VehicleDynamics.SnowPlow)plough.Dynamics.GetInteriorComponent<VehicleDynamics.ISnowPlow>();
+            var counted = new List<InfractionId>();
+            scene.Resolve<IInfractionService>().SubscribeAnyInfraction(infraction => counted.Add(infraction.Id));
+            // The cabin's emergency and rotating light switches and the blade control on, the lift lever held.
+            void Drive(int frames, float lift)
+            {
+                for (int frame = 0; frame < frames; frame++)
+                {
+                    foreach (int action in new[] { RewiredActions.SnowPlow_Snowplow_Emergency_Lights, RewiredActions.Forklift_RotaryLights, RewiredActions.SnowPlow_Blade_Control })
+                        OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(action), true);
+                    OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.SnowPlow_Lift), lift);
+                    UnityPlayer.Frame();
+                }
+            }
+
+            PIButton(scene, RewiredActions.Environment_ThicknessSnow30);
+            var surface = scene.Resolve<TellaDor.Services.EnvironmentService.IEnvironmentComponents>().DeformableSurfaceEnvironment;
+            Assert.True(surface.EnableDeformation);
+            Assert.Equal(TellaDor.Services.EnvironmentService.ThicknessSnowMode.Snow30, surface.ThicknessSnowDefault);
+            // The physics' part: the plough moves at 5 m/s (the speed on its vehicle data, in mm/s).
+            plough.Dynamics.VehicleBase.speed = 5f;
+            plough.Dynamics.VehicleBase.data.Set(VehiclePhysics.Channel.Vehicle, 0, 5000);
+            Drive(120, 0f);
+            Assert.Equal(0.3f, blade.LeftBlade.AffectedHeight, 3);
+            Assert.True(blade.LeftBlade.SnowRemovedAccumulated > 0f);
+            Assert.Empty(counted);
+
+            Transform sight = ((Component)plough.PerceptionController).transform;
+            GameObject joint = new GameObject("ExpansionJoint");
+            joint.transform.position = sight.position + 5f * sight.forward;
+            joint.AddComponent<BoxCollider>().isTrigger = true;
+            joint.AddComponent<MultiTag>().Tags.Add(Tags.ExpansionJoint);
+            sight.GetComponentInChildren<ColliderAwareness>().OnTriggerEnter(joint.GetComponent<Collider>());
+            Drive(60, 0f);
+            Assert.Equal(new[] { InfractionId.HittingExpansionJoints }, counted);
+
+            Drive(300, 1f);
+            Assert.Equal(0f, blade.LeftBlade.AffectedHeight);
+            Assert.Equal(new[] { InfractionId.HittingExpansionJoints, InfractionId.DrivingOnSnowWithoutShovel }, counted);
+            Assert.Empty(exceptions);
+        }
+
+        /// <summary>
         /// An infraction detector of the test data: an FSM whose Infraction action hands the
         /// variable Infringing to the detector every frame; initialised as the infraction service
         /// initialises its detectors.
