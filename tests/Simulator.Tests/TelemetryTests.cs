@@ -792,6 +792,74 @@ namespace Simulator.Tests
         }
 
         /// <summary>
+        /// The urban bus chosen on the practice screen, on the scenery's lanes with the light green:
+        /// its two bodies go through a stop trigger lying on a stop's line without stopping, which
+        /// counts once, as a stop with a trigger (367), not as a stop (350); then through a stop
+        /// trigger in which it stops for 1.5 s, which counts nothing.
+        /// </summary>
+        [Fact]
+        public void TheBusStoppingInAStopTriggerCountsNothingAndPassingAStopWithATriggerCounts367Once()
+        {
+            var (scene, exceptions) = ChosenPractice(2, 0, scenery =>
+            {
+                var light = new GameObject("TrafficLight").AddComponent<TSTrafficLight>();
+                light.lights = new[] { new TSTrafficLight.TSLight { lightType = TSTrafficLight.LightType.Green, lightTime = 600f }, new TSTrafficLight.TSLight { lightType = TSTrafficLight.LightType.Red } };
+                LightAndStopRoad(scenery, light);
+            });
+            var vehicles = scene.Resolve<VehicleDynamics.IVehicleService>();
+            Assert.Equal(VehicleDatabase.MenuKey.Urban_Bus, vehicles.StaticInfo.MenuKey);
+            var counted = new List<InfractionId>();
+            scene.Resolve<IInfractionService>().SubscribeAnyInfraction(infraction => counted.Add(infraction.Id));
+            Transform bus = ((Component)vehicles.MainVehicle).transform;
+            VehiclePhysics.VehicleBase physics = vehicles.MainVehicle.Dynamics.VehicleBase;
+            Transform sight = ((Component)vehicles.MainVehicle.PerceptionController).transform;
+            Collider[] bodies = sight.GetComponentsInChildren<Collider>().Where(collider => collider.CompareTag("Player")).ToArray();
+            Assert.Equal(2, bodies.Length);
+            // A stop trigger at x, faced as the bus goes, that enters its sight.
+            GameObject Trigger(float x)
+            {
+                GameObject trigger = new GameObject("StopTrigger");
+                trigger.transform.position = new Vector3(x, 0f, 0f);
+                trigger.transform.rotation = bus.rotation;
+                trigger.AddComponent<BoxCollider>().isTrigger = true;
+                trigger.AddComponent<MultiTag>().Tags.Add(Tags.StopTrigger);
+                trigger.AddComponent<RigidBodyObservable>();
+                sight.GetComponentInChildren<ColliderAwareness>().OnTriggerEnter(trigger.GetComponent<Collider>());
+                UnityPlayer.Run(2);
+                return trigger;
+            }
+            void Bodies(GameObject trigger, string message)
+            {
+                foreach (Collider body in bodies)
+                {
+                    trigger.SendMessage(message, body);
+                    UnityPlayer.Run(10);
+                }
+            }
+
+            // The physics' part: the bus settles onto the road.
+            bus.position = Vector3.zero;
+            Drive(bus, physics, 30f, 210f);
+            GameObject atTheStop = Trigger(215f);
+            Bodies(atTheStop, "OnTriggerEnter");
+            Drive(bus, physics, 30f, 235f);
+            Bodies(atTheStop, "OnTriggerExit");
+            UnityPlayer.Run(60);
+            Assert.Equal(new[] { InfractionId.ToRunAStopWithTrigger }, counted);
+
+            Drive(bus, physics, 30f, 255f);
+            GameObject stopping = Trigger(260f);
+            Bodies(stopping, "OnTriggerEnter");
+            physics.speed = 0f;
+            UnityPlayer.Run(90);
+            Drive(bus, physics, 30f, 265f);
+            Bodies(stopping, "OnTriggerExit");
+            UnityPlayer.Run(60);
+            Assert.Single(counted);
+            Assert.Empty(exceptions);
+        }
+
+        /// <summary>
         /// The snow plough chosen on the practice screen, on a scenery whose ground is a deformable
         /// snow surface: the PI's 30 cm snow thickness button reaches the trainee's surface, the
         /// ground's snow height under the plough, which its blade, down, cuts as it moves. With its
