@@ -768,6 +768,235 @@ namespace Simulator.Tests
         }
 
         /// <summary>
+        /// The trainee's practice chosen on its screens (behind the licence): the main menu's
+        /// Login, the vehicle's and the spawn point's buttons clicked the times given, accepted;
+        /// the scenery's objects made by sceneryObjects. Returns the simulation scene's container,
+        /// once loaded, and the exceptions logged from the start.
+        /// </summary>
+        private static (DiContainer scene, List<string> exceptions) ChosenPractice(int vehicleClicks, int spawnPointClicks, Action<SceneryData> sceneryObjects)
+        {
+            DiContainer boot = BootedSimulation.Boot();
+            var exceptions = new List<string>();
+            Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+            BootedSimulation.BehindTheLicence(boot);
+            boot.Resolve<IContextService>().CurrentStudent.ID = "52998224725";
+            BootedSimulation.RegisterScenes(boot, sceneryObjects);
+            HDES_FreePracticeMenu practice = TraineeFlowTests.Practice(boot.Resolve<IGUIService>());
+            for (int click = 0; click < vehicleClicks; click++)
+                TraineeFlowTests.Click(practice.GridGameObject.transform.GetChild(1).gameObject);
+            for (int click = 0; click < spawnPointClicks; click++)
+                TraineeFlowTests.Click(practice.GridGameObject.transform.GetChild(2).gameObject);
+            TraineeFlowTests.Click(practice.AcceptButton.gameObject);
+            DiContainer scene = BootedSimulation.AwaitLoad();
+            Assert.True(BootedSimulation.Loaded);
+            return (scene, exceptions);
+        }
+
+        /// <summary>An instructor's PI button, relayed by the trainee's host as it comes off the wire.</summary>
+        private static void PIButton(DiContainer scene, int action)
+        {
+            scene.Resolve<INetworkMessageService>().ServerSendMessageToAll(NetMessageType.PI_EVENT, new TellaDor.Services.Network.Messages.PIEventNetMessage(action));
+            UnityPlayer.Run(3);
+        }
+
+        /// <summary>
+        /// The rigid truck chosen on the practice screen at spawn point 2, on the lane left
+        /// of spawn point 1's, drives on along it. The PI's emergency vehicle button spawns an
+        /// ambulance behind it (the Emergency tag, its lights on), which, coming up behind the
+        /// truck, is counted once (354); the PI's dog, horse, cow, pig and bicycle buttons spawn
+        /// their kinds; the PI's respawn at spawn point 1, on the lane beside, counts no lane
+        /// change. Nothing throws.
+        /// </summary>
+        [Fact]
+        public void ThePIsAmbulanceComingUpBehindTheTruckCountsOnceItsObstaclesSpawnAndItsRespawnIsNoLaneChange()
+        {
+            TSMainManager road = null;
+            var (scene, exceptions) = ChosenPractice(0, 1, scenery =>
+            {
+                road = LightAndStopRoad(scenery, new GameObject("TrafficLight").AddComponent<TSTrafficLight>());
+                VehicleTests.AddSpawnZone(2, new Vector3(40f, 0f, 4f));
+                scenery.allowedGrounds = new[] { new PhysicMaterial { name = "Asphalt" } };
+            });
+            var counted = new List<InfractionId>();
+            scene.Resolve<IInfractionService>().SubscribeAnyInfraction(infraction => counted.Add(infraction.Id));
+            var crossing = new List<TCrossingEntityType>();
+            scene.Resolve<ITrafficService>().OnCrossingEntitySpawned += crossing.Add;
+            var vehicles = scene.Resolve<VehicleDynamics.IVehicleService>();
+            Assert.Equal(VehicleDatabase.MenuKey.Rigid_Truck, vehicles.StaticInfo.MenuKey);
+            Transform truck = ((Component)vehicles.MainVehicle).transform;
+            Assert.Equal(new Vector2(40f, 4f), new Vector2(truck.position.x, truck.position.z));
+            Drive(truck, vehicles.MainVehicle.Dynamics.VehicleBase, 40f, 95f);
+            vehicles.MainVehicle.Dynamics.VehicleBase.speed = 0f;
+
+            PIButton(scene, RewiredActions.Traffic_Emcy_Car);
+            EmergencyCarLightsController lights = Assert.Single(UnityEngine.Object.FindObjectsOfType<EmergencyCarLightsController>());
+            Assert.True(lights.enabled);
+            Assert.True(lights.gameObject.HasTag(Tags.Emergency));
+            Assert.True(lights.transform.position.x < truck.position.x);
+            // The traffic's part: the ambulance drives up behind the truck, holding the point it is on.
+            TSPoints behind = road.lanes[3].points[17];
+            var ambulance = lights.GetComponent<SMKTrafficAI>();
+            lights.transform.position = behind.point;
+            behind.reservationID = ambulance.GetInstanceID();
+            behind.carwhoReserved = ambulance;
+            UnityPlayer.Run(90);
+            Assert.Equal(new[] { InfractionId.ObstructionToEmergencyVehicles }, counted);
+            // It drives past: the point is free again.
+            behind.carwhoReserved = null;
+            UnityPlayer.Run(300);
+            Assert.Single(counted);
+
+            foreach (int obstacle in new[] { RewiredActions.Traffic_Dog, RewiredActions.Traffic_Horse, RewiredActions.Traffic_Cow, RewiredActions.Traffic_Pig, RewiredActions.Traffic_Bicycle })
+                PIButton(scene, obstacle);
+            Assert.Equal(new[] { TCrossingEntityType.dog, TCrossingEntityType.horse, TCrossingEntityType.cow, TCrossingEntityType.pig, TCrossingEntityType.bicycle }, crossing);
+            Assert.Equal(crossing.OrderBy(type => type), UnityEngine.Object.FindObjectsOfType<CrossingEntityMovement>().Select(entity => entity.Type).OrderBy(type => type));
+
+            PIButton(scene, RewiredActions.Debug_SpawnStudentOn1);
+            for (int frame = 0; frame < 30 && vehicles.IsSpawning; frame++)
+                UnityPlayer.Frame();
+            Assert.Equal(Vector2.zero, new Vector2(truck.position.x, truck.position.z));
+            UnityPlayer.Run(300);
+            Assert.Equal(new[] { InfractionId.ObstructionToEmergencyVehicles }, counted);
+            Assert.Empty(exceptions);
+        }
+
+        /// <summary>
+        /// The urban bus chosen on the practice screen, on the scenery's lanes with the light green:
+        /// its two bodies go through a stop trigger lying on a stop's line without stopping, which
+        /// counts once, as a stop with a trigger (367), not as a stop (350); then through a stop
+        /// trigger in which it stops for 1.5 s, which counts nothing.
+        /// </summary>
+        [Fact]
+        public void TheBusStoppingInAStopTriggerCountsNothingAndPassingAStopWithATriggerCounts367Once()
+        {
+            var (scene, exceptions) = ChosenPractice(2, 0, scenery =>
+            {
+                var light = new GameObject("TrafficLight").AddComponent<TSTrafficLight>();
+                light.lights = new[] { new TSTrafficLight.TSLight { lightType = TSTrafficLight.LightType.Green, lightTime = 600f }, new TSTrafficLight.TSLight { lightType = TSTrafficLight.LightType.Red } };
+                LightAndStopRoad(scenery, light);
+            });
+            var vehicles = scene.Resolve<VehicleDynamics.IVehicleService>();
+            Assert.Equal(VehicleDatabase.MenuKey.Urban_Bus, vehicles.StaticInfo.MenuKey);
+            var counted = new List<InfractionId>();
+            scene.Resolve<IInfractionService>().SubscribeAnyInfraction(infraction => counted.Add(infraction.Id));
+            Transform bus = ((Component)vehicles.MainVehicle).transform;
+            VehiclePhysics.VehicleBase physics = vehicles.MainVehicle.Dynamics.VehicleBase;
+            Transform sight = ((Component)vehicles.MainVehicle.PerceptionController).transform;
+            Collider[] bodies = sight.GetComponentsInChildren<Collider>().Where(collider => collider.CompareTag("Player")).ToArray();
+            Assert.Equal(2, bodies.Length);
+            // A stop trigger at x, faced as the bus goes, that enters its sight.
+            GameObject Trigger(float x)
+            {
+                GameObject trigger = new GameObject("StopTrigger");
+                trigger.transform.position = new Vector3(x, 0f, 0f);
+                trigger.transform.rotation = bus.rotation;
+                trigger.AddComponent<BoxCollider>().isTrigger = true;
+                trigger.AddComponent<MultiTag>().Tags.Add(Tags.StopTrigger);
+                trigger.AddComponent<RigidBodyObservable>();
+                sight.GetComponentInChildren<ColliderAwareness>().OnTriggerEnter(trigger.GetComponent<Collider>());
+                UnityPlayer.Run(2);
+                return trigger;
+            }
+            void Bodies(GameObject trigger, string message)
+            {
+                foreach (Collider body in bodies)
+                {
+                    trigger.SendMessage(message, body);
+                    UnityPlayer.Run(10);
+                }
+            }
+
+            // The physics' part: the bus settles onto the road.
+            bus.position = Vector3.zero;
+            Drive(bus, physics, 30f, 210f);
+            GameObject atTheStop = Trigger(215f);
+            Bodies(atTheStop, "OnTriggerEnter");
+            Drive(bus, physics, 30f, 235f);
+            Bodies(atTheStop, "OnTriggerExit");
+            UnityPlayer.Run(60);
+            Assert.Equal(new[] { InfractionId.ToRunAStopWithTrigger }, counted);
+
+            Drive(bus, physics, 30f, 255f);
+            GameObject stopping = Trigger(260f);
+            Bodies(stopping, "OnTriggerEnter");
+            physics.speed = 0f;
+            UnityPlayer.Run(90);
+            Drive(bus, physics, 30f, 265f);
+            Bodies(stopping, "OnTriggerExit");
+            UnityPlayer.Run(60);
+            Assert.Single(counted);
+            Assert.Empty(exceptions);
+        }
+
+        /// <summary>
+        /// The snow plough chosen on the practice screen, on a scenery whose ground is a deformable
+        /// snow surface: the PI's 30 cm snow thickness button reaches the trainee's surface, the
+        /// ground's snow height under the plough, which its blade, down, cuts as it moves. With its
+        /// emergency and rotating lights on and its blade in the snow nothing is counted and nothing
+        /// throws; an expansion joint in its sight with the blade down is counted once (56), and the
+        /// blade lifted out of the snow once its confirmation time is past (54).
+        /// </summary>
+        [Fact]
+        public void ThePIsSnowThicknessReachesThePloughsBladeAndItsSnowDetectorsCountTheirCasesOnce()
+        {
+            var (scene, exceptions) = ChosenPractice(4, 0, scenery =>
+            {
+                var installer = Resources.Load<GameObject>("EnvironmentInstaller").GetComponent<TellaDor.Services.EnvironmentService.EnvironmentInstaller>();
+                installer.settings.hasDeformableSurface = true;
+                installer.settings._deformableSurface = Resources.Load<GameObject>("Environment/DeformableSurface");
+                BootedSimulation.Objects(scenery);
+                // The spawn point faces the way its lanes run; the snow surface lies below the
+                // surface's cast point.
+                UnityEngine.Object.FindObjectOfType<SpawnPointDescriptor>().transform.rotation = Quaternion.identity;
+                var snow = new GameObject("Snow") { layer = LayerMask.NameToLayer("Water") };
+                snow.transform.position = new Vector3(0f, -6f, 0f);
+                snow.AddComponent<BoxCollider>().size = new Vector3(1000f, 1f, 1000f);
+                snow.AddComponent<DeformableSurface>();
+            });
+            TellaDor.Vehicles.IUserVehicle plough = scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle;
+            var blade = (VehicleDynamics.SnowPlow)plough.Dynamics.GetInteriorComponent<VehicleDynamics.ISnowPlow>();
+            var counted = new List<InfractionId>();
+            scene.Resolve<IInfractionService>().SubscribeAnyInfraction(infraction => counted.Add(infraction.Id));
+            // The cabin's emergency and rotating light switches and the blade control on, the lift lever held.
+            void Drive(int frames, float lift)
+            {
+                for (int frame = 0; frame < frames; frame++)
+                {
+                    foreach (int action in new[] { RewiredActions.SnowPlow_Snowplow_Emergency_Lights, RewiredActions.Forklift_RotaryLights, RewiredActions.SnowPlow_Blade_Control })
+                        OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(action), true);
+                    OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.SnowPlow_Lift), lift);
+                    UnityPlayer.Frame();
+                }
+            }
+
+            PIButton(scene, RewiredActions.Environment_ThicknessSnow30);
+            var surface = scene.Resolve<TellaDor.Services.EnvironmentService.IEnvironmentComponents>().DeformableSurfaceEnvironment;
+            Assert.True(surface.EnableDeformation);
+            Assert.Equal(TellaDor.Services.EnvironmentService.ThicknessSnowMode.Snow30, surface.ThicknessSnowDefault);
+            // The physics' part: the plough moves at 5 m/s (the speed on its vehicle data, in mm/s).
+            plough.Dynamics.VehicleBase.speed = 5f;
+            plough.Dynamics.VehicleBase.data.Set(VehiclePhysics.Channel.Vehicle, 0, 5000);
+            Drive(120, 0f);
+            Assert.Equal(0.3f, blade.LeftBlade.AffectedHeight, 3);
+            Assert.True(blade.LeftBlade.SnowRemovedAccumulated > 0f);
+            Assert.Empty(counted);
+
+            Transform sight = ((Component)plough.PerceptionController).transform;
+            GameObject joint = new GameObject("ExpansionJoint");
+            joint.transform.position = sight.position + 5f * sight.forward;
+            joint.AddComponent<BoxCollider>().isTrigger = true;
+            joint.AddComponent<MultiTag>().Tags.Add(Tags.ExpansionJoint);
+            sight.GetComponentInChildren<ColliderAwareness>().OnTriggerEnter(joint.GetComponent<Collider>());
+            Drive(60, 0f);
+            Assert.Equal(new[] { InfractionId.HittingExpansionJoints }, counted);
+
+            Drive(300, 1f);
+            Assert.Equal(0f, blade.LeftBlade.AffectedHeight);
+            Assert.Equal(new[] { InfractionId.HittingExpansionJoints, InfractionId.DrivingOnSnowWithoutShovel }, counted);
+            Assert.Empty(exceptions);
+        }
+
+        /// <summary>
         /// An infraction detector of the test data: an FSM whose Infraction action hands the
         /// variable Infringing to the detector every frame; initialised as the infraction service
         /// initialises its detectors.
