@@ -1141,7 +1141,6 @@ namespace Simulator.Tests
             instructor.Run(nameof(NetStation.Shutdown));
             DiContainer trainee = BootedSimulation.Boot();
             BootedSimulation.BehindTheLicence(trainee);
-            trainee.Resolve<IContextService>().CurrentStudent.ID = "52998224725";
             BootedSimulation.RegisterScenes(trainee, s =>
             {
                 BootedSimulation.Objects(s);

@@ -769,7 +769,8 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The trainee's practice chosen on its screens (behind the licence): the main menu's
-        /// Login, the vehicle's and the spawn point's buttons clicked the times given, accepted;
+        /// Login, the vehicle's and the spawn point's buttons clicked the times given, accepted, the
+        /// student's number typed on the ID form;
         /// the scenery's objects made by sceneryObjects. Returns the simulation scene's container,
         /// once loaded, and the exceptions logged from the start.
         /// </summary>
@@ -779,7 +780,6 @@ namespace Simulator.Tests
             var exceptions = new List<string>();
             Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message); };
             BootedSimulation.BehindTheLicence(boot);
-            boot.Resolve<IContextService>().CurrentStudent.ID = "52998224725";
             BootedSimulation.RegisterScenes(boot, sceneryObjects);
             HDES_FreePracticeMenu practice = TraineeFlowTests.Practice(boot.Resolve<IGUIService>());
             for (int click = 0; click < vehicleClicks; click++)
@@ -787,6 +787,7 @@ namespace Simulator.Tests
             for (int click = 0; click < spawnPointClicks; click++)
                 TraineeFlowTests.Click(practice.GridGameObject.transform.GetChild(2).gameObject);
             TraineeFlowTests.Click(practice.AcceptButton.gameObject);
+            TraineeFlowTests.TypeOnTheIdForm("52998224725");
             DiContainer scene = BootedSimulation.AwaitLoad();
             Assert.True(BootedSimulation.Loaded);
             return (scene, exceptions);
