@@ -8,7 +8,9 @@ namespace VehicleDynamics
     /// (-1..1) turns it between minTurn and maxTurn at up to turnSpeed degrees per second. It cuts
     /// the snow above the plough's lift (AffectedHeight) over the width it clears, width times the
     /// cosine of its turn: that section (AffectedArea, m²) times the forward speed is the snow it
-    /// removes (m³/s), thrown aside for throwTime seconds at the sideways share of that speed.
+    /// removes (m³/s), thrown aside for throwTime seconds at the sideways share of that speed. The
+    /// throwing distance counts from the plough's centre line, as its readers measure the plough's
+    /// surroundings: the blade's outer end, then the throw.
     /// </summary>
     [Serializable]
     public class Blade : IBlade
@@ -50,7 +52,11 @@ namespace VehicleDynamics
 
         public float ThrowingDistance
         {
-            get { return RemovingRate > 0f ? speed * Mathf.Abs(Mathf.Sin(turn * Mathf.Deg2Rad)) * throwTime : 0f; }
+            get
+            {
+                float reach = Mathf.Abs(localBounds.center.x + side * localBounds.extents.x * Mathf.Cos(turn * Mathf.Deg2Rad));
+                return RemovingRate > 0f ? reach + speed * Mathf.Abs(Mathf.Sin(turn * Mathf.Deg2Rad)) * throwTime : 0f;
+            }
         }
 
         public Bounds LocalBounds { get { return localBounds; } }

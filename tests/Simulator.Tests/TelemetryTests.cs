@@ -934,8 +934,9 @@ namespace Simulator.Tests
         /// snow surface: the PI's 30 cm snow thickness button reaches the trainee's surface, the
         /// ground's snow height under the plough, which its blade, down, cuts as it moves. With its
         /// emergency and rotating lights on and its blade in the snow nothing is counted and nothing
-        /// throws; an expansion joint in its sight with the blade down is counted once (56), and the
-        /// blade lifted out of the snow once its confirmation time is past (54).
+        /// throws; an expansion joint in its sight with the blade down is counted once (56), a car
+        /// parked beside it in the reach of its turned blade's throw once (61), and the blade lifted
+        /// out of the snow once its confirmation time is past (54).
         /// </summary>
         [Fact]
         public void ThePIsSnowThicknessReachesThePloughsBladeAndItsSnowDetectorsCountTheirCasesOnce()
@@ -958,14 +959,15 @@ namespace Simulator.Tests
             var blade = (VehicleDynamics.SnowPlow)plough.Dynamics.GetInteriorComponent<VehicleDynamics.ISnowPlow>();
             var counted = new List<InfractionId>();
             scene.Resolve<IInfractionService>().SubscribeAnyInfraction(infraction => counted.Add(infraction.Id));
-            // The cabin's emergency and rotating light switches and the blade control on, the lift lever held.
-            void Drive(int frames, float lift)
+            // The cabin's emergency and rotating light switches and the blade control on, the lift and right blade levers held.
+            void Drive(int frames, float lift, float turn = 0f)
             {
                 for (int frame = 0; frame < frames; frame++)
                 {
                     foreach (int action in new[] { RewiredActions.SnowPlow_Snowplow_Emergency_Lights, RewiredActions.Forklift_RotaryLights, RewiredActions.SnowPlow_Blade_Control })
                         OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(action), true);
                     OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.SnowPlow_Lift), lift);
+                    OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.SnowPlow_Turn_Right), turn);
                     UnityPlayer.Frame();
                 }
             }
@@ -990,10 +992,19 @@ namespace Simulator.Tests
             sight.GetComponentInChildren<ColliderAwareness>().OnTriggerEnter(joint.GetComponent<Collider>());
             Drive(60, 0f);
             Assert.Equal(new[] { InfractionId.HittingExpansionJoints }, counted);
+            // A car parked on its right, 1.25 m from its side, in its sight: the right blade turned
+            // out throws the snow onto it, counted once (61).
+            GameObject car = new GameObject("ParkedCar");
+            car.transform.position = sight.position + 3.5f * sight.right;
+            car.AddComponent<BoxCollider>().size = new Vector3(2f, 1.5f, 4f);
+            car.AddComponent<MultiTag>().Tags.Add(Tags.ParkedVehicle);
+            sight.GetComponentInChildren<ColliderAwareness>().OnTriggerEnter(car.GetComponent<Collider>());
+            Drive(200, 0f, 1f);
+            Assert.Equal(new[] { InfractionId.HittingExpansionJoints, InfractionId.PourSnowOnVehicles }, counted);
 
             Drive(300, 1f);
             Assert.Equal(0f, blade.LeftBlade.AffectedHeight);
-            Assert.Equal(new[] { InfractionId.HittingExpansionJoints, InfractionId.DrivingOnSnowWithoutShovel }, counted);
+            Assert.Equal(new[] { InfractionId.HittingExpansionJoints, InfractionId.PourSnowOnVehicles, InfractionId.DrivingOnSnowWithoutShovel }, counted);
             Assert.Empty(exceptions);
         }
 
