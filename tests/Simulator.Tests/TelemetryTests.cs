@@ -930,9 +930,10 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The snow plough chosen on the practice screen, on a scenery whose ground is a deformable
-        /// snow surface: the PI's 30 cm snow thickness button reaches the trainee's surface, the
-        /// ground's snow height under the plough, which its blade, down, cuts as it moves. With its
+        /// The snow plough chosen on the practice screen at spawn point 2, on a scenery whose ground
+        /// is two stretches of deformable snow away from the scene's origin: the PI's 30 cm snow
+        /// thickness button reaches the trainee's surface, the ground's snow height under the
+        /// plough, on both stretches, which its blade, down, cuts as it moves. With its
         /// emergency and rotating lights on and its blade in the snow nothing is counted and nothing
         /// throws; an expansion joint in its sight with the blade down is counted once (56), a car
         /// parked beside it in the reach of its turned blade's throw once (61), and the blade lifted
@@ -941,19 +942,24 @@ namespace Simulator.Tests
         [Fact]
         public void ThePIsSnowThicknessReachesThePloughsBladeAndItsSnowDetectorsCountTheirCasesOnce()
         {
-            var (scene, exceptions) = ChosenPractice(4, 0, scenery =>
+            var (scene, exceptions) = ChosenPractice(4, 1, scenery =>
             {
                 var installer = Resources.Load<GameObject>("EnvironmentInstaller").GetComponent<TellaDor.Services.EnvironmentService.EnvironmentInstaller>();
                 installer.settings.hasDeformableSurface = true;
                 installer.settings._deformableSurface = Resources.Load<GameObject>("Environment/DeformableSurface");
                 BootedSimulation.Objects(scenery);
-                // The spawn point faces the way its lanes run; the snow surface lies below the
-                // surface's cast point.
-                UnityEngine.Object.FindObjectOfType<SpawnPointDescriptor>().transform.rotation = Quaternion.identity;
-                var snow = new GameObject("Snow") { layer = LayerMask.NameToLayer("Water") };
-                snow.transform.position = new Vector3(0f, -6f, 0f);
-                snow.AddComponent<BoxCollider>().size = new Vector3(1000f, 1f, 1000f);
-                snow.AddComponent<DeformableSurface>();
+                // The spawn points face the way their lanes run; the second stands on the first of
+                // two stretches of snow, away from the scene's origin.
+                VehicleTests.AddSpawnZone(2, new Vector3(100f, 0f, 0f));
+                foreach (SpawnPointDescriptor spawn in UnityEngine.Object.FindObjectsOfType<SpawnPointDescriptor>())
+                    spawn.transform.rotation = Quaternion.identity;
+                foreach (float x in new[] { 100f, 140f })
+                {
+                    var snow = new GameObject("Snow") { layer = LayerMask.NameToLayer("Water") };
+                    snow.transform.position = new Vector3(x, -6f, 0f);
+                    snow.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 40f);
+                    snow.AddComponent<DeformableSurface>();
+                }
             });
             TellaDor.Vehicles.IUserVehicle plough = scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle;
             var blade = (VehicleDynamics.SnowPlow)plough.Dynamics.GetInteriorComponent<VehicleDynamics.ISnowPlow>();
@@ -982,6 +988,10 @@ namespace Simulator.Tests
             Drive(120, 0f);
             Assert.Equal(0.3f, blade.LeftBlade.AffectedHeight, 3);
             Assert.True(blade.LeftBlade.SnowRemovedAccumulated > 0f);
+            // On to the next stretch of snow.
+            ((Component)plough).transform.position += new Vector3(40f, 0f, 0f);
+            Drive(30, 0f);
+            Assert.Equal(0.3f, blade.LeftBlade.AffectedHeight, 3);
             Assert.Empty(counted);
 
             Transform sight = ((Component)plough.PerceptionController).transform;

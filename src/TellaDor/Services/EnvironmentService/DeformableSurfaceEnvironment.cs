@@ -7,9 +7,10 @@ namespace TellaDor.Services.EnvironmentService
     /// <summary>
     /// The deformable (snow-covered) ground of the scene. Deformation and the snow depth are
     /// switched by the deformable surface message, which the server relays to the other stations;
-    /// each switch is told through OnEnvEvent. The surfaces under the cast position are tracked by
-    /// a DeformableSurfaceController while deformation is on, and levelled to the message's snow
-    /// depth (the thickness's number in centimetres).
+    /// each switch is told through OnEnvEvent. The surfaces under the cast position, which goes with
+    /// the main vehicle once it is ready, are tracked by a DeformableSurfaceController while
+    /// deformation is on, and levelled to the message's snow depth (the thickness's number in
+    /// centimetres), those it reaches later as they are first tracked.
     /// </summary>
     public class DeformableSurfaceEnvironment : EnvironmentEvent, IDeformableSurfaceEnvironment
     {
@@ -24,6 +25,10 @@ namespace TellaDor.Services.EnvironmentService
         private DeformableSurfaceController _controller;
         private INetworkMessageService _netService;
         private NetworkMessageID _networkMessageId;
+        private int _levelled;
+
+        [InjectOptional]
+        private VehicleDynamics.IVehicleService _vehicleService;
 
         public override event EnvironmentEventDelegate OnEnvEvent;
 
@@ -54,6 +59,16 @@ namespace TellaDor.Services.EnvironmentService
             _netService = netService;
             _netService.RegisterServerBroadcastOthers<DeformableSurfaceMessage>(NetMessageType.ENVIRONMENT_DEFORMABLE_SURFACE);
             _networkMessageId = _netService.RegisterClientMessageHandler<DeformableSurfaceMessage>(NetMessageType.ENVIRONMENT_DEFORMABLE_SURFACE, OnDeformableSurfaceMessage);
+            if (ObjectUtil.IsNotNull(_vehicleService))
+                _vehicleService.SubscribeVehicleReady(() => _surfaceCastPosition.SetParent(((Component)_vehicleService.MainVehicle).transform, false));
+        }
+
+        private void Update()
+        {
+            var tracked = _controller.ModifiedSurfaces;
+            if (_enableDeformation && tracked.Count > _levelled)
+                _controller.FlattenOffsetMap(SnowDepth(_thicknessSnowDefault), tracked.GetRange(_levelled, tracked.Count - _levelled));
+            _levelled = tracked.Count;
         }
 
         /// <summary>
