@@ -1110,7 +1110,7 @@ namespace Simulator.Tests
         /// The instructor at its sessions screen chooses the trainee's session by a click and loads
         /// its PI screen.
         /// </summary>
-        private static void JoinTheSession(OtherMachine instructor)
+        internal static void JoinTheSession(OtherMachine instructor)
         {
             RunUntil(instructor, () => (int)instructor.Run(nameof(NetStation.SessionRows)) == 1);
             instructor.Run(nameof(NetStation.ChooseFirstSession));

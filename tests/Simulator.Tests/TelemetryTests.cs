@@ -801,16 +801,19 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The rigid truck chosen on the practice screen at spawn point 2, on the lane left
-        /// of spawn point 1's, drives on along it. The PI's emergency vehicle button spawns an
-        /// ambulance behind it (the Emergency tag, its lights on), which, coming up behind the
-        /// truck, is counted once (354); the PI's dog, horse, cow, pig and bicycle buttons spawn
-        /// their kinds; the PI's respawn at spawn point 1, on the lane beside, counts no lane
-        /// change. Nothing throws.
+        /// The rigid truck chosen on the practice screen at spawn point 2, on the lane left of spawn
+        /// point 1's, drives on along it; the instructor station, booted behind the checks, joins
+        /// its session by its clicks. The emergency vehicle button, clicked on the instructor's PI
+        /// screen, spawns an ambulance behind it (the Emergency tag, its lights on), which, coming
+        /// up behind the truck, is counted once (354); the PI's dog, horse, cow, pig and bicycle
+        /// buttons (relayed by the trainee's host) spawn their kinds; the PI's respawn at spawn
+        /// point 1, on the lane beside, counts no lane change. Nothing throws at either station.
         /// </summary>
         [Fact]
         public void ThePIsAmbulanceComingUpBehindTheTruckCountsOnceItsObstaclesSpawnAndItsRespawnIsNoLaneChange()
         {
+            NetworkSyncTests.OtherMachine instructor = NetworkSyncTests.OtherMachine.Get();
+            instructor.Run(nameof(NetworkSyncTests.NetStation.Shutdown));
             TSMainManager road = null;
             var (scene, exceptions) = ChosenPractice(0, 1, scenery =>
             {
@@ -826,10 +829,13 @@ namespace Simulator.Tests
             Assert.Equal(VehicleDatabase.MenuKey.Rigid_Truck, vehicles.StaticInfo.MenuKey);
             Transform truck = ((Component)vehicles.MainVehicle).transform;
             Assert.Equal(new Vector2(40f, 4f), new Vector2(truck.position.x, truck.position.z));
+            instructor.Run(nameof(NetworkSyncTests.NetStation.BootInstructorBehindTheChecks));
+            NetworkSyncTests.JoinTheSession(instructor);
             Drive(truck, vehicles.MainVehicle.Dynamics.VehicleBase, 40f, 95f);
             vehicles.MainVehicle.Dynamics.VehicleBase.speed = 0f;
 
-            PIButton(scene, RewiredActions.Traffic_Emcy_Car);
+            instructor.Run(nameof(NetworkSyncTests.NetStation.ClickOnPIScreen), "Traffic/EmergencyVehicle");
+            NetworkSyncTests.RunUntil(instructor, () => UnityEngine.Object.FindObjectsOfType<EmergencyCarLightsController>().Any());
             EmergencyCarLightsController lights = Assert.Single(UnityEngine.Object.FindObjectsOfType<EmergencyCarLightsController>());
             Assert.True(lights.enabled);
             Assert.True(lights.gameObject.HasTag(Tags.Emergency));
@@ -859,6 +865,8 @@ namespace Simulator.Tests
             UnityPlayer.Run(300);
             Assert.Equal(new[] { InfractionId.ObstructionToEmergencyVehicles }, counted);
             Assert.Empty(exceptions);
+            Assert.Empty((List<string>)instructor.Field(nameof(NetworkSyncTests.NetStation.Exceptions)));
+            instructor.Run(nameof(NetworkSyncTests.NetStation.Shutdown));
         }
 
         /// <summary>
