@@ -348,6 +348,31 @@ namespace Simulator.Tests
                 return ShowsMainMenu();
             }
 
+            public static int ReplayRows()
+            {
+                return OnScreen<TellaDor.HUD.HDES_SimulatorReplays>().Grid.transform.childCount;
+            }
+
+            /// <summary>
+            /// The replay list's Update, by the mouse.
+            /// </summary>
+            public static void UpdateReplays()
+            {
+                ClickAt(OnScreen<TellaDor.HUD.HDES_SimulatorReplays>().UpdateButton.transform);
+            }
+
+            /// <summary>
+            /// Clicks the middle of the replay list's row at the index; returns the row's session and
+            /// the replay file the context then names (the download).
+            /// </summary>
+            public static string ChooseReplayRow(int index)
+            {
+                Transform row = OnScreen<TellaDor.HUD.HDES_SimulatorReplays>().Grid.transform.GetChild(index);
+                ClickAt(row);
+                return row.GetComponent<TellaDor.HUD.HFsmPIReplays>()._SessionInfo.SessionId + " "
+                    + Path.GetFileName(Station.Resolve<IContextService>().GetVariableValue<string>(ContextParamKeys.PARAM_REPLAY_FILE));
+            }
+
             /// <summary>
             /// The graphics drawn (screens, popups) that do not lie wholly on their display, by name.
             /// </summary>
@@ -420,6 +445,14 @@ namespace Simulator.Tests
             public static bool LoadReplay(string session)
             {
                 Click(ReplayRow(session).loadReplayButton.gameObject);
+                return AwaitReplay();
+            }
+
+            /// <summary>
+            /// True once the replay scene a row's load began is loaded and the replay screen shows.
+            /// </summary>
+            public static bool AwaitReplay()
+            {
                 Scene = BootedSimulation.AwaitLoad();
                 UnityPlayer.Run(2);
                 return BootedSimulation.Loaded && Scene.Resolve<ISceneReplayService>().IsServiceReady
@@ -919,9 +952,11 @@ namespace Simulator.Tests
         /// The instructor station (STPI) booted by its product behind the checks, its four monitors
         /// each on a display of its own; two simulators announce their sessions, the second a
         /// guest's. By the mouse where the screens draw them: the main menu's Login shows the
-        /// sessions screen, a row a session, 40 high; its local replay button the replay list, whose
-        /// Back leads to the main menu; Login again and the middle of the first row chooses that
-        /// simulator. All these screens draw lies on their displays.
+        /// sessions screen, a row a session, 40 high; its local replay button the replay list (this
+        /// station's replays), whose Update lists a replay added since and whose Back leads to the
+        /// main menu; there again, the middle of its second row plays that row's replay, whose exit
+        /// leads to the main menu; Login again and the middle of the first session's row chooses
+        /// that simulator. All these screens draw lies on their displays.
         /// </summary>
         [Fact]
         public void TheInstructorsMenusAreReachedByTheMouseWhereTheyAreDrawnOnTheirDisplays()
@@ -941,11 +976,24 @@ namespace Simulator.Tests
                 grid.Cast<Transform>().Select(row => row.GetComponent<UnityEngine.UI.Text>().text));
             Assert.All(grid.Cast<RectTransform>(), row => Assert.Equal(40f, row.rect.height));
 
+            // This station's replays: one listed, a second listed by the list's Update; Back leads
+            // to the main menu. Shown again, the middle of the second row downloads and plays its
+            // replay, whose exit goes back to the main menu.
+            WriteLocalReplay("menu1");
             NetStation.ShowLocalReplays();
-            Assert.NotNull(UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HDES_SimulatorReplays>());
+            RunUntil(other, () => NetStation.ReplayRows() == 1);
+            WriteLocalReplay("menu2");
+            NetStation.UpdateReplays();
+            RunUntil(other, () => NetStation.ReplayRows() == 2);
             Assert.Equal("", NetStation.OffTheirDisplays());
             Assert.True(NetStation.LeaveReplays());
             Assert.Equal("", NetStation.OffTheirDisplays());
+            NetStation.OpenLocalReplays();
+            RunUntil(other, () => NetStation.ReplayRows() == 2);
+            string chosen = NetStation.ChooseReplayRow(1);
+            Assert.Matches(@"^(menu\d) replay_\1\.rep$", chosen);
+            Assert.True(NetStation.AwaitReplay());
+            Assert.True(NetStation.ExitReplay());
 
             NetStation.LogIn();
             Assert.Equal("127.0.0.2 SN-2", NetStation.ChooseFirstSession());
@@ -979,6 +1027,45 @@ namespace Simulator.Tests
 
         private string replayLink;
 
+        private readonly List<string> localReplays = new List<string>();
+
+        /// <summary>
+        /// A replay of the session, in Cityland, in the booted station's own replay folder (gone
+        /// with the test).
+        /// </summary>
+        private string WriteLocalReplay(string session)
+        {
+            string folder = NetStation.Station.Resolve<TellaDor.Services.RemoteFile.RemoteFileManager>()
+                .GetDirectoryPath(TellaDor.Services.RemoteFile.RemoteFileConstants.LOCAL_DIRECTORY);
+            string path = Path.Combine(Path.GetFullPath(folder), "replay_" + session + ".rep");
+            var top = new TellaDor.Services.Replay.ReplayTopInformation
+            {
+                version = TellaDor.Services.Replay.ReplayVersion.v0,
+                header = new SessionInfo("01/02/2026", "10:30", "Ana", "Cityland", "-"),
+                exercise = new TellaDor.Services.Replay.ReplayExercise
+                {
+                    exerciseConfiguration = new ExerciseConfiguration(NetStation.Station.Resolve<IConfiguration>().ExerciseTemplatesDB["FREE_TRUCK"]) { Scenery = "Cityland" },
+                    ExerciseParams = new Dictionary<string, string> { { "SCENARIO", "Cityland" } }
+                }
+            };
+            // The recording: its step, its last index and the truck and its mirrors, with no recorder.
+            var recording = new MemoryStream();
+            var writer = new BinaryWriter(recording);
+            writer.Write(0.02f);
+            writer.Write(0);
+            foreach (string piece in new[] { "truck", "truckrearviews" })
+            {
+                writer.Write(piece);
+                writer.Write(piece.Length);
+                writer.Write((short)TellaDor.Services.Replay.RecorderID.END_GAMEOBJECT);
+            }
+            writer.Write("@EF");
+            writer.Flush();
+            NetStation.Station.Resolve<TellaDor.Services.Replay.ReplayFileManager>().WriteFile(path, top, recording);
+            localReplays.Add(path);
+            return path;
+        }
+
         /// <summary>
         /// The link goes with its test: a later station's boot indexes its own replay folder, not
         /// the replays that the tests' simulations leave in the telemetry folder (a frame each).
@@ -987,6 +1074,7 @@ namespace Simulator.Tests
         {
             if (replayLink != null)
                 Directory.Delete(replayLink);
+            localReplays.ForEach(File.Delete);
         }
 
         /// <summary>

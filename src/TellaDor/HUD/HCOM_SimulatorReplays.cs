@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using TellaDor.Services;
+using UnityEngine;
 using Zenject;
 
 namespace TellaDor.HUD
@@ -11,9 +12,13 @@ namespace TellaDor.HUD
     /// Connect to the simulator FSM. A row's click first makes its session's scenery the
     /// context's exercise scenery, the one the scenery's load reads (the replay's own parameters
     /// take its place once the replay scene opens the file). The update button lists them again.
+    /// The rows are laid out one under the other, RowHeight apart and high, as the grid's layout
+    /// group does.
     /// </summary>
     public class HCOM_SimulatorReplays : AbstractHComponent
     {
+        private const float RowHeight = 40f;
+
         [Inject] private IRemoteFileService _remoteFileService;
         [Inject] private IContextService _contextService;
 
@@ -49,6 +54,9 @@ namespace TellaDor.HUD
                 replay.RowIndex = i;
                 var row = (HFsmPIReplays)_guiService.CreateHUDElement(typeof(HFsmPIReplays).ToString(), replaysDescriptor.Grid.gameObject);
                 row.ParentComponent = this;
+                var rowTransform = (RectTransform)row.transform;
+                rowTransform.anchoredPosition = new Vector2(0f, -RowHeight * i);
+                rowTransform.sizeDelta = new Vector2(rowTransform.sizeDelta.x, RowHeight);
                 row.loadReplayButton.onClick.AddListener(() => _contextService.ValidateParameters(
                     new Dictionary<string, string> { { ExerciseParamKeys.PARAM_SCENARIO, replay.Scenery } }));
                 row.ApplyData(replay);
