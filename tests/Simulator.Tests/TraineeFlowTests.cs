@@ -165,6 +165,32 @@ namespace Simulator.Tests
         }
 
         /// <summary>
+        /// The main menu's Update (shown once the updater announces a version through the user's
+        /// environment, which this platform does not keep: the test sends its event) asks whether
+        /// to update; the question's cancel goes back to the main menu, its accept hands over to
+        /// the updater: the simulator quits.
+        /// </summary>
+        [Fact]
+        public void TheMainMenusUpdateAsksWhetherToUpdateAndItsAcceptQuitsForTheUpdater()
+        {
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.BehindTheLicence(boot);
+            BootScene.SimulatorFsm.SendEvent("Update");
+            UnityPlayer.Run(2);
+            PopupPanel popup = BootTests.ShownPopup(boot);
+            Assert.Equal("Actualización disponible", popup.title.text);
+            popup.buttons.Single(button => button.DialogSignal == DIALOG_SIGNAL.CANCEL).ProcessOnClick();
+            UnityPlayer.Run(2);
+            Assert.IsType<HSCR_ChooseLoginOrDemo>(boot.Resolve<IGUIService>().CurrentScreen);
+            Assert.False(UnityPlayer.QuitRequested);
+
+            BootScene.SimulatorFsm.SendEvent("Update");
+            UnityPlayer.Run(2);
+            Press(BabelSignal.DPadCenter);
+            Assert.True(UnityPlayer.QuitRequested);
+        }
+
+        /// <summary>
         /// The training server refuses the session's end (a session it does not know): its popup
         /// shows, and its accept unloads the simulation before the main menu shows.
         /// </summary>
