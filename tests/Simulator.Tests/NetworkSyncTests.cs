@@ -497,12 +497,12 @@ namespace Simulator.Tests
             }
 
             /// <summary>
-            /// Accepts the popup shown; true once the replay list shows again and the start scene
+            /// Accepts the popup shown by a click on its accept; true once the replay list shows again and the start scene
             /// alone is loaded.
             /// </summary>
             public static bool AcceptPopupShowsReplays()
             {
-                UnityEngine.Object.FindObjectsOfType<TellaDor.HUD.PopupPanel>().First(popup => popup.gameObject.activeInHierarchy).buttons[0].ProcessOnClick();
+                ClickAt(UnityEngine.Object.FindObjectsOfType<TellaDor.HUD.PopupPanel>().First(popup => popup.gameObject.activeInHierarchy).buttons[0].transform);
                 UnityPlayer.Run(3);
                 return OnScreen<TellaDor.HUD.HDES_SimulatorReplays>() != null && SceneManager.sceneCount == 1
                     && SceneManager.GetSceneAt(0).name == BootScene.Name;

@@ -47,8 +47,8 @@ namespace Simulator.Tests
             UnityPlayer.Run(2);
             HDES_FreePracticeMenu practice = ((Component)gui.CurrentScreen).GetComponentInChildren<HDES_FreePracticeMenu>();
             Transform[] parameters = practice.GridGameObject.transform.Cast<Transform>().ToArray();
-            Assert.Equal(new[] { "Param_param_scenario", "Param_param_vehicle_type", "Param_param_spawn_point", "Param_param_daytime",
-                "Param_param_weather_type", "Param_param_weather_intensity", "Param_param_wind_intensity", "Param_param_wind_direction" }, parameters.Select(p => p.name));
+            Assert.Equal(new[] { "Param_Escenario", "Param_Vehículo", "Param_Punto de salida", "Param_Hora del día", "Param_Clima",
+                "Param_Intensidad del clima", "Param_Intensidad del viento", "Param_Dirección del viento" }, parameters.Select(p => p.name));
             Press(BabelSignal.DPadDown);
             for (int press = 0; press < 4; press++)
             {
