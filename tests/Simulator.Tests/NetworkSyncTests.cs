@@ -398,6 +398,15 @@ namespace Simulator.Tests
             }
 
             /// <summary>
+            /// The names of the PI panel's toggles that are on.
+            /// </summary>
+            public static string ShownOn(string panel)
+            {
+                return string.Join(" ", UnityEngine.Object.FindObjectOfType<TellaDor.HUD.HSCR_InGamePIScreen>().transform.Find(panel)
+                    .GetComponentsInChildren<UnityEngine.UI.Toggle>().Where(toggle => toggle.isOn).Select(toggle => toggle.name));
+            }
+
+            /// <summary>
             /// The cameras panel's minimap button shows the map; the mouse pressed inside its lower left
             /// corner, away from the icons, moves 200 pixels left and lets go. Returns how far the map's view, settled before and after,
             /// moved along x.
@@ -1214,7 +1223,8 @@ namespace Simulator.Tests
         /// Both stations booted by their products behind the checks; the trainee's practice (the
         /// truck with trailer) joined by the instructor's clicks. The instructor gets the trainee's
         /// syncs list (its own truck, never spawned, has none to send); its spawn button moves the
-        /// trainee's truck 100 ahead, where its minimap shows it; its physics buttons freeze and free the
+        /// trainee's truck 100 ahead, where its minimap shows it; its traffic intensities are one
+        /// choice, as are its PI and its PO cameras; its physics buttons freeze and free the
         /// trainee's vehicles, its vehicle panel shows the trainee's gear and speed (54 km/h) and
         /// its student camera button puts its view on the trainee's truck's pivot. The trainee's
         /// session closing brings it back to its main menu; it joins the trainee's next session
@@ -1244,6 +1254,12 @@ namespace Simulator.Tests
             JoinTheSession(instructor);
             instructor.Run(nameof(NetStation.ClickOnPIScreen), "Spawn/Spawn3");
             RunUntil(instructor, () => truck.transform.position == new Vector3(0f, 0f, 100f));
+            float traffic = -1f;
+            scene.Resolve<ITrafficService>().OnTrafficIntensityChanged += intensity => traffic = intensity;
+            instructor.Run(nameof(NetStation.ClickOnPIScreen), "TrafficIntensity/Few");
+            instructor.Run(nameof(NetStation.ClickOnPIScreen), "TrafficIntensity/Many");
+            RunUntil(instructor, () => traffic == 1f);
+            Assert.Equal("Many", instructor.Run(nameof(NetStation.ShownOn), "TrafficIntensity"));
 
             RunUntil(instructor, () => (int)instructor.Run(nameof(NetStation.RemoteSyncs)) == truck.GetComponentsInVehicle<TransformSync>().Length);
             instructor.Run(nameof(NetStation.ShowMinimap));
@@ -1266,6 +1282,7 @@ namespace Simulator.Tests
                 var camera = (float[])instructor.Run(nameof(NetStation.PICameraPosition));
                 return Vector3.Distance(pivot, new Vector3(camera[0], camera[1], camera[2])) < 1e-3f;
             });
+            Assert.Equal("StudentPI StudentPO Clone Minimap", instructor.Run(nameof(NetStation.ShownOn), "Cameras"));
 
             TraineeFlowTests.Click(((Component)trainee.Resolve<IGUIService>().CurrentScreen).transform.Find("EndExercise").gameObject);
             RunUntil(instructor, () => (bool)instructor.Run(nameof(NetStation.ShowsMainMenu)));
