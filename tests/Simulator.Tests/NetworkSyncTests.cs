@@ -460,26 +460,52 @@ namespace Simulator.Tests
             }
 
             /// <summary>
-            /// The replay panel's play button (once), then up to the frames given while the replay
+            /// The replay panel's play button (once, by the mouse), then up to the frames given while the replay
             /// plays; returns where the replayed truck is.
             /// </summary>
             public static float[] PlayReplay(int frames)
             {
                 var replay = Scene.Resolve<ISceneReplayService>();
                 if (!replay.IsPlaying)
-                    OnScreen<TellaDor.HUD.HDES_Replay>().playButton.OnPointerClick(null);
+                    ClickAt(OnScreen<TellaDor.HUD.HDES_Replay>().playButton.transform);
                 for (int frame = 0; frame < frames && replay.IsPlaying; frame++)
                     UnityPlayer.Frame();
+                return ReplayedTruck();
+            }
+
+            private static float[] ReplayedTruck()
+            {
                 Vector3 truck = UnityEngine.Object.FindObjectsOfType<TellaDor.Services.Replay.ReplayIdentity>().Single(identity => identity.ReplayId == "truck").transform.position;
                 return new[] { truck.x, truck.y, truck.z };
             }
 
             /// <summary>
-            /// The replay panel's exit; true once the main menu shows again.
+            /// The replay panel's pause, then a click on its slider at the place given (0 its left
+            /// end, 1 a pixel inside its right one), by the mouse; returns where the replayed truck
+            /// then is, null while the replay plays.
+            /// </summary>
+            public static float[] PauseAndSeekReplay(float place)
+            {
+                TellaDor.HUD.HDES_Replay panel = OnScreen<TellaDor.HUD.HDES_Replay>();
+                ClickAt(panel.pauseButton.transform);
+                var corners = new Vector3[4];
+                ((RectTransform)panel.slider.transform).GetWorldCorners(corners);
+                Input.SetMousePosition(new Vector3(Mathf.Lerp(corners[0].x, corners[2].x - 1f, place), panel.slider.transform.position.y, 0f),
+                    panel.GetComponentsInParent<Canvas>().Last().targetDisplay);
+                UnityPlayer.Frame();
+                Input.SetMouseButton(0, true);
+                UnityPlayer.Frame();
+                Input.SetMouseButton(0, false);
+                UnityPlayer.Run(3);
+                return Scene.Resolve<ISceneReplayService>().IsPlaying ? null : ReplayedTruck();
+            }
+
+            /// <summary>
+            /// The replay panel's exit, by the mouse; true once the main menu shows again.
             /// </summary>
             public static bool ExitReplay()
             {
-                Click(OnScreen<TellaDor.HUD.HDES_Replay_GeneralPanel>().ExitSession.gameObject);
+                ClickAt(OnScreen<TellaDor.HUD.HDES_Replay_GeneralPanel>().ExitSession.transform);
                 UnityPlayer.Run(3);
                 return ShowsMainMenu();
             }
@@ -1092,8 +1118,9 @@ namespace Simulator.Tests
         /// at its main menu.
         /// There it opens the replay list (Login, the sessions screen's local replay button), whose
         /// row of the session names its scenery and vehicle; the row's load plays the replay in the
-        /// replay scene (the truck where it was, then where the trainee left it), and the replay
-        /// panel's exit goes back to the main menu. A row whose replay is gone shows the 43.5 popup,
+        /// replay scene (the truck where it was; paused, the slider's ends show it where the trainee
+        /// left it and where it was; played, where the trainee left it), and the replay panel's exit
+        /// goes back to the main menu; its controls are clicked by the mouse. A row whose replay is gone shows the 43.5 popup,
         /// whose accept unloads its scenery and shows the replay list again, and nothing throws.
         /// </summary>
         [Fact]
@@ -1165,6 +1192,10 @@ namespace Simulator.Tests
             Assert.Equal("Cityland Camión con remolque", instructor.Run(nameof(NetStation.DescribeReplayRow), session));
             Assert.True((bool)instructor.Run(nameof(NetStation.LoadReplay), session));
             var shown = (float[])instructor.Run(nameof(NetStation.PlayReplay), 5);
+            Assert.True(Vector3.Distance(modelStart, new Vector3(shown[0], shown[1], shown[2])) < 1e-3f, modelStart + " " + string.Join(" ", shown));
+            shown = (float[])instructor.Run(nameof(NetStation.PauseAndSeekReplay), 1f);
+            Assert.True(Vector3.Distance(modelEnd, new Vector3(shown[0], shown[1], shown[2])) < 1e-3f, modelEnd + " " + string.Join(" ", shown));
+            shown = (float[])instructor.Run(nameof(NetStation.PauseAndSeekReplay), 0f);
             Assert.True(Vector3.Distance(modelStart, new Vector3(shown[0], shown[1], shown[2])) < 1e-3f, modelStart + " " + string.Join(" ", shown));
             shown = (float[])instructor.Run(nameof(NetStation.PlayReplay), 5000);
             Assert.True(Vector3.Distance(modelEnd, new Vector3(shown[0], shown[1], shown[2])) < 1e-3f, modelEnd + " " + string.Join(" ", shown));

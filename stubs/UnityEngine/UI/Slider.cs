@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.UI.Slider: a value kept between minValue and maxValue (a range
-// change clamps the value again).
+// change clamps the value again); pressing it moves the value to the pointer's place, left to right.
 namespace UnityEngine.UI
 {
     public class Slider : Selectable
@@ -32,6 +32,15 @@ namespace UnityEngine.UI
         {
             get => m_Value;
             set => m_Value = Mathf.Clamp(value, m_MinValue, m_MaxValue);
+        }
+
+        public override void OnPointerDown(EventSystems.PointerEventData eventData)
+        {
+            base.OnPointerDown(eventData);
+            if (eventData.button != EventSystems.PointerEventData.InputButton.Left || !IsInteractable()) return;
+            var rect = (RectTransform)transform;
+            Vector3 local = rect.InverseTransformPoint(eventData.position);
+            value = Mathf.Lerp(m_MinValue, m_MaxValue, Mathf.InverseLerp(rect.rect.xMin, rect.rect.xMax, local.x));
         }
     }
 }
