@@ -1285,16 +1285,17 @@ namespace Simulator.Tests
             JoinTheSession(instructor);
             instructor.Run(nameof(NetStation.ClickOnPIScreen), "Spawn/Spawn3");
             RunUntil(instructor, () => truck.transform.position == new Vector3(0f, 0f, 100f));
-            float traffic = -1f;
-            scene.Resolve<ITrafficService>().OnTrafficIntensityChanged += intensity => traffic = intensity;
-            instructor.Run(nameof(NetStation.ClickOnPIScreen), "TrafficIntensity/Few");
-            instructor.Run(nameof(NetStation.ClickOnPIScreen), "TrafficIntensity/Many");
-            RunUntil(instructor, () => traffic == 1f);
-            Assert.Equal("Many", instructor.Run(nameof(NetStation.ShownOn), "TrafficIntensity"));
 
             RunUntil(instructor, () => (int)instructor.Run(nameof(NetStation.RemoteSyncs)) == truck.GetComponentsInVehicle<TransformSync>().Length);
             instructor.Run(nameof(NetStation.ShowMinimap));
             RunUntil(instructor, () => (bool)instructor.Run(nameof(NetStation.MinimapShowsTheTraineesVehicle)));
+            float traffic = -1f;
+            scene.Resolve<ITrafficService>().OnTrafficIntensityChanged += intensity => traffic = intensity;
+            instructor.Run(nameof(NetStation.ClickOnPIScreen), "TrafficIntensity/Few");
+            RunUntil(instructor, () => traffic > 0f);
+            instructor.Run(nameof(NetStation.ClickOnPIScreen), "TrafficIntensity/Many");
+            RunUntil(instructor, () => traffic == 1f);
+            Assert.Equal("Many", instructor.Run(nameof(NetStation.ShownOn), "TrafficIntensity"));
 
             instructor.Run(nameof(NetStation.ClickOnPIScreen), "Collision/Disable");
             RunUntil(instructor, () => vehicles.Cast<TellaDor.Vehicles.BaseUserVehicle>().All(vehicle => !vehicle.PhysicsEnabled));
