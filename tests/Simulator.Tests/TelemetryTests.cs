@@ -751,20 +751,29 @@ namespace Simulator.Tests
             }
             // A stop trigger ahead, faced as the plough goes, enters its sight; its body goes through.
             Transform sight = ((Component)plough.PerceptionController).transform;
-            GameObject stop = new GameObject("StopTrigger");
-            stop.transform.position = sight.position + 5f * sight.forward;
-            stop.transform.rotation = sight.rotation;
-            stop.AddComponent<BoxCollider>().isTrigger = true;
-            stop.AddComponent<MultiTag>().Tags.Add(Tags.StopTrigger);
-            stop.AddComponent<RigidBodyObservable>();
-            sight.GetComponentInChildren<ColliderAwareness>().OnTriggerEnter(stop.GetComponent<Collider>());
-            UnityPlayer.Run(2);
+            GameObject stop = StopTriggerInSight(sight, sight.position + 5f * sight.forward, sight.rotation);
             Collider body = sight.GetComponentsInChildren<Collider>().Single(collider => collider.CompareTag("Player"));
             stop.SendMessage("OnTriggerEnter", body);
             UnityPlayer.Run(2);
             stop.SendMessage("OnTriggerExit", body);
 
             Assert.Equal(new[] { InfractionId.SpreadSaltWithoutEmergencyLights, InfractionId.DrivingWithoutSnowWithShovel, InfractionId.ToRunAStopWithTrigger }, counted.OrderBy(id => id));
+        }
+
+        /// <summary>
+        /// A stop trigger at the pose given that enters the vehicle's sight.
+        /// </summary>
+        private static GameObject StopTriggerInSight(Transform sight, Vector3 position, Quaternion rotation)
+        {
+            GameObject trigger = new GameObject("StopTrigger");
+            trigger.transform.position = position;
+            trigger.transform.rotation = rotation;
+            trigger.AddComponent<BoxCollider>().isTrigger = true;
+            trigger.AddComponent<MultiTag>().Tags.Add(Tags.StopTrigger);
+            trigger.AddComponent<RigidBodyObservable>();
+            sight.GetComponentInChildren<ColliderAwareness>().OnTriggerEnter(trigger.GetComponent<Collider>());
+            UnityPlayer.Run(2);
+            return trigger;
         }
 
         /// <summary>
@@ -893,19 +902,6 @@ namespace Simulator.Tests
             Transform sight = ((Component)vehicles.MainVehicle.PerceptionController).transform;
             Collider[] bodies = sight.GetComponentsInChildren<Collider>().Where(collider => collider.CompareTag("Player")).ToArray();
             Assert.Equal(2, bodies.Length);
-            // A stop trigger at x, faced as the bus goes, that enters its sight.
-            GameObject Trigger(float x)
-            {
-                GameObject trigger = new GameObject("StopTrigger");
-                trigger.transform.position = new Vector3(x, 0f, 0f);
-                trigger.transform.rotation = bus.rotation;
-                trigger.AddComponent<BoxCollider>().isTrigger = true;
-                trigger.AddComponent<MultiTag>().Tags.Add(Tags.StopTrigger);
-                trigger.AddComponent<RigidBodyObservable>();
-                sight.GetComponentInChildren<ColliderAwareness>().OnTriggerEnter(trigger.GetComponent<Collider>());
-                UnityPlayer.Run(2);
-                return trigger;
-            }
             void Bodies(GameObject trigger, string message)
             {
                 foreach (Collider body in bodies)
@@ -918,7 +914,7 @@ namespace Simulator.Tests
             // The physics' part: the bus settles onto the road.
             bus.position = Vector3.zero;
             Drive(bus, physics, 30f, 210f);
-            GameObject atTheStop = Trigger(215f);
+            GameObject atTheStop = StopTriggerInSight(sight, new Vector3(215f, 0f, 0f), bus.rotation);
             Bodies(atTheStop, "OnTriggerEnter");
             Drive(bus, physics, 30f, 235f);
             Bodies(atTheStop, "OnTriggerExit");
@@ -926,7 +922,7 @@ namespace Simulator.Tests
             Assert.Equal(new[] { InfractionId.ToRunAStopWithTrigger }, counted);
 
             Drive(bus, physics, 30f, 255f);
-            GameObject stopping = Trigger(260f);
+            GameObject stopping = StopTriggerInSight(sight, new Vector3(260f, 0f, 0f), bus.rotation);
             Bodies(stopping, "OnTriggerEnter");
             physics.speed = 0f;
             UnityPlayer.Run(90);
