@@ -103,7 +103,8 @@ namespace Simulator.Tests
         /// <summary>
         /// A cancel on the practice screen, and one on the ID form, go back to the main menu without
         /// a session; with web services off and the recorded sign-in reply missing, the sign-in
-        /// fails with 31.0 and no session begins: its popup's accept goes back to the main menu.
+        /// fails with 31.0 and no session begins: its popup's accept goes back to the main menu, where
+        /// the cabin pushes Login.
         /// </summary>
         [Fact]
         public void ACancelBeginsNoSessionAndAFailedSignInShowsItsPopup()
@@ -161,19 +162,23 @@ namespace Simulator.Tests
             Assert.Equal("Idle", LoginState(boot));
             Assert.Null(BootTests.ShownPopup(boot));
             Assert.Equal(1, SceneManager.sceneCount);
+            // The cabin reaches Login there and pushes it.
+            Press(BabelSignal.DPadCenter);
+            Assert.NotNull(((Component)gui.CurrentScreen).GetComponentInChildren<HDES_FreePracticeMenu>());
             Directory.Delete(installation, true);
         }
 
         /// <summary>
         /// The main menu's Update (shown once the updater announces a version through the user's
         /// environment, which this platform does not keep: the test sends its event) asks whether
-        /// to update; the question's cancel goes back to the main menu, its accept hands over to
+        /// to update; the question's cancel goes back to the main menu (the cabin pushes Login), its accept hands over to
         /// the updater: the simulator quits.
         /// </summary>
         [Fact]
         public void TheMainMenusUpdateAsksWhetherToUpdateAndItsAcceptQuitsForTheUpdater()
         {
             DiContainer boot = BootedSimulation.Boot();
+            var gui = boot.Resolve<IGUIService>();
             BootedSimulation.BehindTheLicence(boot);
             BootScene.SimulatorFsm.SendEvent("Update");
             UnityPlayer.Run(2);
@@ -181,8 +186,13 @@ namespace Simulator.Tests
             Assert.Equal("Actualización disponible", popup.title.text);
             popup.buttons.Single(button => button.DialogSignal == DIALOG_SIGNAL.CANCEL).ProcessOnClick();
             UnityPlayer.Run(2);
-            Assert.IsType<HSCR_ChooseLoginOrDemo>(boot.Resolve<IGUIService>().CurrentScreen);
+            Assert.IsType<HSCR_ChooseLoginOrDemo>(gui.CurrentScreen);
             Assert.False(UnityPlayer.QuitRequested);
+            // The cabin reaches Login there and pushes it.
+            Press(BabelSignal.DPadCenter);
+            Assert.NotNull(((Component)gui.CurrentScreen).GetComponentInChildren<HDES_FreePracticeMenu>());
+            Press(BabelSignal.DPadUp);
+            Press(BabelSignal.DPadCenter);
 
             BootScene.SimulatorFsm.SendEvent("Update");
             UnityPlayer.Run(2);
@@ -192,7 +202,8 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The training server refuses the session's end (a session it does not know): its popup
-        /// shows, and its accept unloads the simulation before the main menu shows.
+        /// shows, and its accept unloads the simulation before the main menu shows, where the cabin
+        /// pushes Login.
         /// </summary>
         [Fact]
         public void ARefusedEndUnloadsTheSimulationBeforeTheMainMenu()
@@ -221,6 +232,9 @@ namespace Simulator.Tests
             Assert.Equal(new[] { BootScene.Name }, Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name));
             Assert.IsType<HSCR_ChooseLoginOrDemo>(gui.CurrentScreen);
             Assert.Equal("Idle", LoginState(boot));
+            // The cabin reaches Login there and pushes it.
+            Press(BabelSignal.DPadCenter);
+            Assert.NotNull(((Component)gui.CurrentScreen).GetComponentInChildren<HDES_FreePracticeMenu>());
         }
 
         /// <summary>
