@@ -882,7 +882,9 @@ namespace Simulator.Tests
         /// The urban bus chosen on the practice screen, on the scenery's lanes with the light green:
         /// its two bodies go through a stop trigger lying on a stop's line without stopping, which
         /// counts once, as a stop with a trigger (367), not as a stop (350); then through a stop
-        /// trigger in which it stops for 1.5 s, which counts nothing.
+        /// trigger in which it stops for 1.5 s, which counts nothing. Back at the start, its bodies
+        /// leaving a stop trigger on the stop's line while still crossing: after a stop there,
+        /// nothing is counted; passed without a stop, 367 once (no 350).
         /// </summary>
         [Fact]
         public void TheBusStoppingInAStopTriggerCountsNothingAndPassingAStopWithATriggerCounts367Once()
@@ -930,6 +932,23 @@ namespace Simulator.Tests
             Bodies(stopping, "OnTriggerExit");
             UnityPlayer.Run(60);
             Assert.Single(counted);
+
+            // Back at the start twice, through a stop trigger on the stop's line that its bodies
+            // leave while crossing: stopping in it for 1.5 s counts nothing, passing it 367 once.
+            foreach (bool stops in new[] { true, false })
+            {
+                bus.position = Vector3.zero;
+                Drive(bus, physics, 30f, 210f);
+                GameObject onTheLine = StopTriggerInSight(sight, new Vector3(215f, 0f, 0f), bus.rotation);
+                Bodies(onTheLine, "OnTriggerEnter");
+                physics.speed = stops ? 0f : physics.speed;
+                UnityPlayer.Run(90);
+                Drive(bus, physics, 30f, 220f);
+                Bodies(onTheLine, "OnTriggerExit");
+                Drive(bus, physics, 30f, 235f);
+                UnityPlayer.Run(60);
+            }
+            Assert.Equal(new[] { InfractionId.ToRunAStopWithTrigger, InfractionId.ToRunAStopWithTrigger }, counted);
             Assert.Empty(exceptions);
         }
 

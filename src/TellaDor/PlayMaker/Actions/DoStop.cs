@@ -110,14 +110,14 @@ namespace TellaDor.PlayMaker.Actions
 
             // The verdict is given only while crossing (Doing). Finished always continues. A stop
             // whose line lies in a stop trigger is judged by the trigger (ToRunAStopWithTrigger
-            // instead of ToRunAStop).
+            // instead of ToRunAStop): no event while in it, so the crossing is not left before it ends.
             if (vehiclePerception.CurrentStopStatus == PrioritySignalStimulus.IntersectionStatus.Doing)
             {
-                if (stopSuccess || vehiclePerception.IsInStopTrigger)
+                if (stopSuccess)
                 {
                     Fsm.Event(eventTarget, sendContinueEvent);
                 }
-                else
+                else if (!vehiclePerception.IsInStopTrigger)
                 {
                     Fsm.Event(eventTarget, sendInfractionEvent);
                 }
