@@ -284,6 +284,43 @@ namespace Simulator.Tests
         }
 
 
+        /// <summary>
+        /// A practice whose weather (clicks on its parameter past the others) and intensity are
+        /// chosen on the practice screen, loaded; returns its scene's container.
+        /// </summary>
+        private static DiContainer ChosenWeather(IGUIService gui, int weatherClicks, int intensityClicks)
+        {
+            TellaDor.HUD.HDES_FreePracticeMenu practice = TraineeFlowTests.Practice(gui);
+            for (int click = 0; click < weatherClicks + intensityClicks; click++)
+                TraineeFlowTests.Click(practice.GridGameObject.transform.GetChild(click < weatherClicks ? 4 : 5).gameObject);
+            TraineeFlowTests.Click(practice.AcceptButton.gameObject);
+            TraineeFlowTests.TypeOnTheIdForm("52998224725");
+            DiContainer scene = BootedSimulation.AwaitLoad();
+            Assert.True(BootedSimulation.Loaded);
+            return scene;
+        }
+
+        /// <summary>
+        /// Snow at its low intensity chosen on the practice screen, the practice ended by its
+        /// in-game end button; the next practice, with rain, has no snow.
+        /// </summary>
+        [Fact]
+        public void ASnowyPracticeLeavesNoSnowInTheNextRainyOne()
+        {
+            DiContainer boot = BootedSimulation.Boot();
+            var gui = boot.Resolve<IGUIService>();
+            BootedSimulation.BehindTheLicence(boot);
+            BootedSimulation.RegisterScenes(boot);
+            ChosenWeather(gui, 5, 1);
+            Assert.Equal(0.3f, Shader.GetGlobalFloat("_SnowIntensity"));
+            TraineeFlowTests.Click(((Component)gui.CurrentScreen).transform.Find("EndExercise").gameObject);
+            UnityPlayer.Run(3);
+
+            DiContainer scene = ChosenWeather(gui, 2, 1);
+            Assert.Equal(TWeather.RAINY, scene.Resolve<IEnvironmentService>().EnvironmentConfig.CurrentWeather);
+            Assert.Equal(0f, Shader.GetGlobalFloat("_SnowIntensity"));
+        }
+
         [Fact]
         public void RainLightsTheReflectionsOfBothCamerasUntilAnotherWeatherRevertsItAndWeathersWithoutIntensityRefuseSteps()
         {

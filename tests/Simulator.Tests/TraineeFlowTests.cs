@@ -24,7 +24,7 @@ namespace Simulator.Tests
         /// By the cabin's menu buttons only: main menu -> Login -> the practice's parameters, a
         /// vehicle, a spawn point, the daytime and the weather chosen -> accept -> the student's
         /// number typed on the ID form: the simulator signs in and the session begins for that
-        /// student, the scenery the exercise names loads with the chosen vehicle, daytime and weather,
+        /// student, the scenery the exercise names loads with the chosen vehicle, daytime and weather (the rain's sound playing),
         /// the in-game screen and the truck's dashboard show (the plough's ABS lamp off with its
         /// engine running); the in-game end button ends the exercise and the session, unloads the
         /// simulation and goes
@@ -79,6 +79,10 @@ namespace Simulator.Tests
             Assert.Equal("52998224725", context.CurrentStudent.ID);
             var environment = scene.Resolve<IEnvironmentService>().EnvironmentConfig;
             Assert.Equal((TDaytime.NIGHT, TWeather.RAINY, TIntensity.HIGH), (environment.CurrentDaytime, environment.CurrentWeather, environment.CurrentIntensity));
+            // The rain sounds from the load: its switch set and the weather's event playing.
+            GameObject weather = Object.FindObjectOfType<TellaDor.Services.Audio.Managers.EnvironmentAudioManager>().gameObject;
+            Assert.Equal(AkSoundEngine.GetIDFromString("Rain_High"), AkSoundEngine.GetSwitch(AkSoundEngine.GetIDFromString("Weather"), weather));
+            Assert.Contains(AkSoundEngine.Playing.Values, p => p.GameObject == weather && p.EventId == AkSoundEngine.GetIDFromString("Weather_On"));
             Assert.StartsWith("52998224725-", context.GetVariableValue<string>("SessionID"));
             Assert.Equal("SNOWPLOW_WEDGE", scene.Resolve<VehicleDynamics.IVehicleService>().StaticInfo.MenuKey);
             var spawnPoints = scene.Resolve<ISpawnPointService>();

@@ -5,7 +5,7 @@ namespace TellaDor.Services.EnvironmentService
 {
     /// <summary>
     /// Initialises the modifier managers when built and keeps the ones whose modifier is enabled.
-    /// Dispose disposes every manager and forgets the enabled ones.
+    /// Dispose reverts the enabled managers, disposes every manager and forgets the enabled ones.
     /// </summary>
     public class ManagersEnvironmentHandler : IDisposable
     {
@@ -33,6 +33,9 @@ namespace TellaDor.Services.EnvironmentService
 
         public void Dispose()
         {
+            // Scene-wide changes (global shader values) would otherwise outlive the scene.
+            foreach (IModifiersManager manager in _modifiersManagersEnabled)
+                manager.Revert();
             foreach (IModifiersManager manager in _modifiersManagers)
             {
                 if (ObjectUtil.IsNotNull(manager))

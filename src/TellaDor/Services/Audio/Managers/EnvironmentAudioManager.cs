@@ -25,6 +25,8 @@ namespace TellaDor.Services.Audio.Managers
 
             InitEnvironmentSwitchs();
             environmentService.OnModifierEnabled += OnModifierEnabled;
+            // The load has already applied the exercise's weather: it sounds from the start.
+            OnModifierEnabled(null);
         }
 
         protected override void FinalizeManager() {
