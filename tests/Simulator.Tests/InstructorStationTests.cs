@@ -100,7 +100,7 @@ namespace Simulator.Tests
                     ("get_CloneView", a => cloneView),
                     ("set_CloneView", a => { cloneView = (bool)a[0]; return null; }),
                     ("ActivateFreeCamera", a => { cameraCalls.Add("Free " + a[0] + (a[1] == null ? "" : " " + ((GameObject)a[1]).name)); return null; }),
-                    ("ChangeToLocalDrivingCamera", a => { cameraCalls.Add("Driving " + a[0]); return null; }),
+                    ("ChangeToRemoteDrivingCamera", a => { cameraCalls.Add("Driving " + a[0]); return null; }),
                     ("NextRemoteExternalCamera", a => { cameraCalls.Add("Student " + a[0]); return null; })));
                 c.Bind<IEnvironmentService>().FromInstance(Fake<IEnvironmentService>.With(
                     ("get_EnvironmentConfig", a => new TellaDor.Services.EnvironmentService.EnvironmentConfiguration())));

@@ -615,9 +615,13 @@ namespace Simulator.Tests
                 return panel.GearText.text + " " + panel.TruckPanel.BasicSliders.SpeedValueText.text;
             }
 
-            public static float[] PICameraPosition()
+            /// <summary>
+            /// The PI camera's position, or the PO camera's.
+            /// </summary>
+            public static float[] CameraPosition(bool po)
             {
-                Vector3 position = Scene.Resolve<IAWSPIPOCameraService>().MainCamera.position;
+                var cameras = Scene.Resolve<IAWSPIPOCameraService>();
+                Vector3 position = (po ? cameras.POCamera : cameras.MainCamera).position;
                 return new[] { position.x, position.y, position.z };
             }
 
@@ -1257,11 +1261,12 @@ namespace Simulator.Tests
         /// trainee's truck 100 ahead, where its minimap shows it; its traffic intensities are one
         /// choice, as are its PI and its PO cameras; its physics buttons freeze and free the
         /// trainee's vehicles, its vehicle panel shows the trainee's gear and speed (54 km/h) and
-        /// its student camera button puts its view on the trainee's truck's pivot. The trainee's
-        /// session closing brings it back to its main menu; it joins the trainee's next session
-        /// (a new connection), where a refused request (an intensity step in sunny weather) shows
-        /// its popup, and that session's close brings it back to its main menu again. Nothing
-        /// throws at either station.
+        /// its student camera button puts its view on the trainee's truck's pivot, its driving
+        /// buttons its PI and PO views at the truck's driver's seat; its spawn points are one choice
+        /// (spawn 1 after 3 is the only one on). The trainee's session closing brings it back to
+        /// its main menu; it joins the trainee's next session (a new connection), where a refused
+        /// request (an intensity step in sunny weather) shows its popup, and that session's close
+        /// brings it back to its main menu again. Nothing throws at either station.
         /// </summary>
         [Fact]
         public void TheJoinedInstructorFollowsFreezesAndWatchesTheTraineesVehicleAndLeavesEachSessionAtItsClose()
@@ -1307,14 +1312,20 @@ namespace Simulator.Tests
             truck.Dynamics.VehicleBase.speed = 15f;
             RunUntil(instructor, () => instructor.Run(nameof(NetStation.VehicleTelemetry)) as string == "3 " + string.Format("{0:0.00}", 54f));
 
-            instructor.Run(nameof(NetStation.ClickOnPIScreen), "Cameras/StudentPI");
-            Vector3 pivot = truck.Model3D.transform.Find("External").position;
-            RunUntil(instructor, () =>
+            Func<string, bool, bool> seesFrom = (pivot, po) =>
             {
-                var camera = (float[])instructor.Run(nameof(NetStation.PICameraPosition));
-                return Vector3.Distance(pivot, new Vector3(camera[0], camera[1], camera[2])) < 1e-3f;
-            });
+                var camera = (float[])instructor.Run(nameof(NetStation.CameraPosition), po);
+                return Vector3.Distance(truck.Model3D.transform.Find(pivot).position, new Vector3(camera[0], camera[1], camera[2])) < 1e-3f;
+            };
+            instructor.Run(nameof(NetStation.ClickOnPIScreen), "Cameras/StudentPI");
+            RunUntil(instructor, () => seesFrom("External", false));
             Assert.Equal("StudentPI StudentPO Clone Minimap", instructor.Run(nameof(NetStation.ShownOn), "Cameras"));
+            instructor.Run(nameof(NetStation.ClickOnPIScreen), "Cameras/DrivingPI");
+            instructor.Run(nameof(NetStation.ClickOnPIScreen), "Cameras/DrivingPO");
+            RunUntil(instructor, () => seesFrom("Driving", false) && seesFrom("Driving", true));
+            instructor.Run(nameof(NetStation.ClickOnPIScreen), "Spawn/Spawn1");
+            RunUntil(instructor, () => truck.transform.position.z == 0f);
+            Assert.Equal("Spawn1", instructor.Run(nameof(NetStation.ShownOn), "Spawn"));
 
             TraineeFlowTests.Click(((Component)trainee.Resolve<IGUIService>().CurrentScreen).transform.Find("EndExercise").gameObject);
             RunUntil(instructor, () => (bool)instructor.Run(nameof(NetStation.ShowsMainMenu)));
