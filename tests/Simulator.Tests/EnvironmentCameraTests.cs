@@ -521,8 +521,8 @@ namespace Simulator.Tests
         /// <summary>
         /// The cab's camera buttons (pressed on screen) in the trainee's simulation after the boot:
         /// the driving button puts both cameras (the view cloned) at the driver's seat, the truck's
-        /// driving pivot, and they follow it there; the external button puts them at the external
-        /// pivot.
+        /// driving pivot, where the main camera sees the mirrors' glass (their cameras render), and
+        /// they follow it there; the external button puts them at the external pivot.
         /// </summary>
         [Fact]
         public void TheCabsCameraButtonsChangeTheViewToTheDriversSeatAndToTheExternalView()
@@ -540,6 +540,7 @@ namespace Simulator.Tests
             Assert.Equal(driving.position, service.PICamera.position);
             Assert.Equal(driving.position, service.POCamera.position);
             Assert.Equal("SmoothFollow", service.PICamera.GetComponent<PlayMakerFSM>().ActiveStateName);
+            Assert.All(((RearviewService)scene.Resolve<IRearviewService>()).Rearviews, mirror => Assert.True(mirror.RearviewCamera.GetComponent<Camera>().enabled, mirror.name));
             truck.Model3D.transform.position += new Vector3(0f, 0f, 5f);
             UnityPlayer.Frame();
             Assert.Equal(driving.position, service.PICamera.position);
