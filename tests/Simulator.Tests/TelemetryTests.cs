@@ -803,7 +803,7 @@ namespace Simulator.Tests
         }
 
         /// <summary>An instructor's PI button, relayed by the trainee's host as it comes off the wire.</summary>
-        private static void PIButton(DiContainer scene, int action)
+        internal static void PIButton(DiContainer scene, int action)
         {
             scene.Resolve<INetworkMessageService>().ServerSendMessageToAll(NetMessageType.PI_EVENT, new TellaDor.Services.Network.Messages.PIEventNetMessage(action));
             UnityPlayer.Run(3);

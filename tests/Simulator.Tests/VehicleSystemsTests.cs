@@ -720,6 +720,40 @@ namespace Simulator.Tests
             Assert.False(fork.IsLifting);
         }
 
+        /// <summary>
+        /// The snow plough's, the forklift's and the motorbike's exercises in the simulation after
+        /// the boot: the PI's puncture button, as it comes off the wire, punctures each one's wheel;
+        /// the plough's cabin ABS switch held turns its ABS off, its differential lock switch locks it.
+        /// </summary>
+        [Fact]
+        public void APIFailureReachesEachVehicleAndThePloughsAidsFollowItsSwitches()
+        {
+            foreach (string vehicle in new[] { MenuKey.Snow_Plough, MenuKey.Toyota_8FG, MenuKey.Yamaha_YBR_125 })
+            {
+                DiContainer boot = BootedSimulation.Boot();
+                BootedSimulation.Login(boot, vehicle);
+                DiContainer scene = BootedSimulation.Load(boot);
+                var user = (BaseUserVehicle)scene.Resolve<IVehicleService>().MainVehicle;
+                TelemetryTests.PIButton(scene, RewiredActions.Breakdown_Wheel_Puncture);
+                Assert.True(user.BreakdownController.GetBrokendowns().Single(b => b.Id == VehicleDynamics.Breakdown.Id.Puncture).IsBrokenDown, vehicle);
+                if (vehicle != MenuKey.Snow_Plough)
+                    continue;
+                var aids = user.Dynamics.GetInteriorComponent<IAids>();
+                try
+                {
+                    BabelInput.SetButtonValue(BabelSignal.ABS, 1f);
+                    BabelInput.SetButtonValue(BabelSignal.DifferentialLock, 1f);
+                    Frames(2);
+                    Assert.False(aids.IsAbsActive);
+                    Assert.True(aids.IsDifferentialLockActive);
+                }
+                finally
+                {
+                    ReleaseCabin();
+                }
+            }
+        }
+
         #endregion
 
         #region Output (J12)
