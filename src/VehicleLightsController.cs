@@ -197,7 +197,7 @@ public class VehicleLightsController : MonoBehaviour, IVehicleLightsController, 
         // The null check looks only at the main vehicle's lights, although AllLightsOfType also
         // collects trailer lights.
         CheckAndAdd(LightID.Emergency, new VehicleLight(LightID.Emergency, "_Emergency", materials, delegate { return inputService.GetButton(LightID.Emergency.InputAction); },SetBlinker, AllLightsOfType(LightID.Emergency)), _vehicleLights.RearEmergencyLights);
-        CheckAndAdd(LightID.Rotary, new VehicleLight(LightID.Rotary, "_Rotative", materials, delegate { return inputService.GetButton(LightID.Rotary.InputAction); },SetLightsDefaultBehaviour, AllLightsOfType(LightID.Rotary)), _vehicleLights.RotatingLights);
+        CheckAndAdd(LightID.Rotary, new VehicleLight(LightID.Rotary, "_Rotative", materials, delegate { return inputService.GetButton(LightID.Rotary.InputAction) || inputService.GetButton(RotaryActionName); },SetLightsDefaultBehaviour, AllLightsOfType(LightID.Rotary)), _vehicleLights.RotatingLights);
         if (gearboxMainVehicle != null)
         {
             _lights.Add(LightID.RearGear, new VehicleLight(LightID.RearGear, "_BackGear", materials, delegate { return gearboxMainVehicle.Gear() < 0; },SetLightsDefaultBehaviour, AllLightsOfType(LightID.RearGear)));

@@ -714,7 +714,8 @@ namespace Simulator.Tests
         /// detectors but those its filter and the scenery's leave out; moving with the shovel down on
         /// no snow, and spreading salt (the on-screen salt switch held, its level up) without the
         /// emergency lights, are counted once each, and so is, by its perception, passing a stop
-        /// trigger in its way without stopping.
+        /// trigger in its way without stopping. Salt spread with the plough's emergency and rotating
+        /// light buttons held lights its rotating light and counts nothing.
         /// </summary>
         [Fact]
         public void TheSnowPloughsDetectorsRunWhereItsAndTheSceneryFiltersLetThem()
@@ -744,10 +745,21 @@ namespace Simulator.Tests
             TellaDor.Vehicles.IUserVehicle plough = scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle;
             plough.Dynamics.VehicleBase.speed = 5f;
             OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.SnowPlow_Salt_Spreader_Level), 1f);
-            for (int frame = 0; frame < 30; frame++)
+            // Salt spread first with the cabin's emergency and rotating light buttons held, then without.
+            foreach (bool lit in new[] { true, false })
             {
-                OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.SnowPlow_Salt_Control), true);
-                UnityPlayer.Frame();
+                for (int frame = 0; frame < 30; frame++)
+                {
+                    OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.SnowPlow_Salt_Control), true);
+                    foreach (int light in lit ? new[] { RewiredActions.SnowPlow_Snowplow_Emergency_Lights, RewiredActions.SnowPlow_Snowplow_Rotary_Lights } : new int[0])
+                        OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(light), true);
+                    UnityPlayer.Frame();
+                }
+                if (lit)
+                {
+                    Assert.True(scene.Resolve<IVehicleLightsController>().GetLightStatus(VehicleLightsController.LightID.Rotary));
+                    Assert.DoesNotContain(InfractionId.SpreadSaltWithoutEmergencyLights, counted);
+                }
             }
             // A stop trigger ahead, faced as the plough goes, enters its sight; its body goes through.
             Transform sight = ((Component)plough.PerceptionController).transform;
@@ -974,7 +986,7 @@ namespace Simulator.Tests
             {
                 for (int frame = 0; frame < frames; frame++)
                 {
-                    foreach (int action in new[] { RewiredActions.SnowPlow_Snowplow_Emergency_Lights, RewiredActions.Forklift_RotaryLights, RewiredActions.SnowPlow_Blade_Control })
+                    foreach (int action in new[] { RewiredActions.SnowPlow_Snowplow_Emergency_Lights, RewiredActions.SnowPlow_Snowplow_Rotary_Lights, RewiredActions.SnowPlow_Blade_Control })
                         OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(action), true);
                     OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.SnowPlow_Lift), lift);
                     OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.SnowPlow_Turn_Right), turn);
