@@ -170,7 +170,8 @@ namespace Simulator.Tests
         /// Each vehicle's own values in its trace: the truck's speed (12.5 m/s of its 90 km/h) and
         /// rpm (1250 of its 2500) normalised; the snow plough's blade raised to its top (0.5 m) and
         /// its left wing turned to its end (35 degrees) by their levers, its salt spreader switched on
-        /// at its full level and the salt it has thrown (2 kg/s); the motorbike's front brake.
+        /// at its full level and the salt it has thrown (2 kg/s), its rotating light and floating mode
+        /// switched on; the motorbike's front brake.
         /// </summary>
         [Fact]
         public void EachVehiclesOwnValuesReachTheirTraceColumns()
@@ -191,12 +192,14 @@ namespace Simulator.Tests
                 var onScreen = Rewired.ReInput.players.GetPlayer("Default").controllers.GetControllerWithTag<Rewired.CustomController>("OnGUI");
                 onScreen.SetButtonValue(VehicleSystemsTests.ActionName(RewiredActions.SnowPlow_Blade_Control), true);
                 onScreen.SetButtonValue(VehicleSystemsTests.ActionName(RewiredActions.SnowPlow_Salt_Control), true);
+                onScreen.SetButtonValue(VehicleSystemsTests.ActionName(RewiredActions.SnowPlow_Snowplow_Rotary_Lights), true);
+                onScreen.SetButtonValue(VehicleSystemsTests.ActionName(RewiredActions.SnowPlow_Floating_Mode), true);
                 foreach (int lever in new[] { RewiredActions.SnowPlow_Lift, RewiredActions.SnowPlow_Turn_Left, RewiredActions.SnowPlow_Salt_Spreader_Level })
                 {
                     OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(lever), 1f);
                 }
             }, 180);
-            Assert.Equal(new[] { "0,5", "35", "1" }, new[] { plough["ShovelHeight"], plough["LeftShovelAngle"], plough["SaltSpread"] });
+            Assert.Equal(new[] { "0,5", "35", "1", "1", "1" }, new[] { plough["ShovelHeight"], plough["LeftShovelAngle"], plough["SaltSpread"], plough["RotaryLight"], plough["FloatingMode"] });
             Assert.InRange(float.Parse(plough["AmountOfSalt"], new System.Globalization.CultureInfo("es-ES")), spreader.SpreadAccumulated - 0.1f, spreader.SpreadAccumulated);
             Assert.InRange(spreader.SpreadAccumulated, 5f, 6f);
 
@@ -943,6 +946,72 @@ namespace Simulator.Tests
             UnityPlayer.Run(60);
             Assert.Single(counted);
             Assert.Empty(exceptions);
+        }
+
+        /// <summary>
+        /// The instructor station's part, run on the other machine.
+        /// </summary>
+        public static class PloughInstructor
+        {
+            /// <summary>
+            /// The PI screen of a snow plough product: its vehicle panel the snowplow's (the truck
+            /// panel's lamps, its own shovel, salt and light views).
+            /// </summary>
+            public static void SnowplowPanel()
+            {
+                var panel = Resources.Load<GameObject>("InGamePIScreen").GetComponentInChildren<HDES_PI_VehicleTelemetry>(true);
+                T View<T>(string name) where T : Component
+                {
+                    var view = new GameObject(name, typeof(RectTransform));
+                    view.transform.SetParent(panel.transform, false);
+                    return view.AddComponent<T>();
+                }
+                HDES_PI_VehicleTelemetry.TruckIndicators truck = panel.TruckPanel;
+                panel.SnowplowPanel = new HDES_PI_VehicleTelemetry.SnowplowIndicators
+                {
+                    Available = true, RetarderText = truck.RetarderText, BasicIndicatorsImages = truck.BasicIndicatorsImages, OnboardTechnologiesImages = truck.OnboardTechnologiesImages,
+                    ShovelHeightText = View<UnityEngine.UI.Text>("ShovelHeight"), TurningShovel1Text = View<UnityEngine.UI.Text>("TurningShovel"), SaltSpreaderText = View<UnityEngine.UI.Text>("SaltSpreader"),
+                    ShovelHeightSlider = View<UnityEngine.UI.Slider>("ShovelHeightSlider"), TurningShovel1Slider = View<UnityEngine.UI.Slider>("TurningShovelSlider"), SaltSpreaderSlider = View<UnityEngine.UI.Slider>("SaltSpreaderSlider"),
+                    BeaconLightImage = View<UnityEngine.UI.Image>("BeaconLight"), FloatingModeImage = View<UnityEngine.UI.Image>("FloatingMode"), SpreaderSystemImage = View<UnityEngine.UI.Image>("SpreaderSystem")
+                };
+                truck.Available = false;
+                panel.TruckPanel = truck;
+            }
+
+            /// <summary>The PI's beacon light and floating mode lamps (their alphas).</summary>
+            public static string SnowplowLamps()
+            {
+                HDES_PI_VehicleTelemetry.SnowplowIndicators panel = UnityEngine.Object.FindObjectOfType<HDES_PI_VehicleTelemetry>().SnowplowPanel;
+                return panel.BeaconLightImage.canvasRenderer.GetAlpha() + " " + panel.FloatingModeImage.canvasRenderer.GetAlpha();
+            }
+        }
+
+        /// <summary>
+        /// The snow plough chosen on the practice screen; the instructor station of a plough
+        /// product, booted behind the checks, joins its session by its clicks: its PI vehicle panel's
+        /// beacon light and floating mode lamps follow the plough's rotating light and floating mode
+        /// buttons (on screen), on and off again. Nothing throws at the trainee's.
+        /// </summary>
+        [Fact]
+        public void ThePIsSnowplowPanelFollowsThePloughsRotatingLightAndFloatingMode()
+        {
+            NetworkSyncTests.OtherMachine instructor = NetworkSyncTests.OtherMachine.Get();
+            instructor.Run(nameof(NetworkSyncTests.NetStation.Shutdown));
+            var (scene, exceptions) = ChosenPractice(4, 0, BootedSimulation.Objects);
+            Assert.Equal(VehicleDatabase.MenuKey.Snow_Plough, scene.Resolve<VehicleDynamics.IVehicleService>().StaticInfo.MenuKey);
+            instructor.Run(nameof(NetworkSyncTests.NetStation.BootInstructorBehindTheChecks));
+            instructor.Run(typeof(PloughInstructor), nameof(PloughInstructor.SnowplowPanel));
+            NetworkSyncTests.JoinTheSession(instructor);
+            var onScreen = Rewired.ReInput.players.GetPlayer("Default").controllers.GetControllerWithTag<Rewired.CustomController>("OnGUI");
+            foreach (bool on in new[] { true, false })
+            {
+                foreach (int button in new[] { RewiredActions.SnowPlow_Snowplow_Rotary_Lights, RewiredActions.SnowPlow_Floating_Mode })
+                    onScreen.SetButtonValue(VehicleSystemsTests.ActionName(button), on);
+                string lamps = on ? "1 1" : "0 0";
+                NetworkSyncTests.RunUntil(instructor, () => (string)instructor.Run(typeof(PloughInstructor), nameof(PloughInstructor.SnowplowLamps)) == lamps);
+            }
+            Assert.Empty(exceptions);
+            instructor.Run(nameof(NetworkSyncTests.NetStation.Shutdown));
         }
 
         /// <summary>

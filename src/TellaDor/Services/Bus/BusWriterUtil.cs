@@ -353,6 +353,7 @@ namespace TellaDor.Services.Bus
             bus.Write(DataBusKey.ShovelHeight, component.Lift);
             bus.Write(DataBusKey.LeftShovelAngle, component.LeftBlade.Turn);
             bus.Write(DataBusKey.RightShovelAngle, component.RightBlade.Turn);
+            bus.Write(DataBusKey.FloatingMode, component.IsInFloatingMode);
             // The salt spreader, when the plough carries one (as its input module reads it).
             if (component.SaltSpreader != null)
             {
@@ -492,6 +493,7 @@ namespace TellaDor.Services.Bus
         public void Write()
         { 
             bus.Write(DataBusKey.SnowPlowLight,lightsController.GetLightStatus(VehicleLightsController.LightID.Emergency));
+            bus.Write(DataBusKey.SnowplowRotaryLights, lightsController.GetLightStatus(VehicleLightsController.LightID.Rotary));
         }
 
         public void Dispose()
