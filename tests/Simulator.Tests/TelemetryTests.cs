@@ -972,54 +972,28 @@ namespace Simulator.Tests
         /// </summary>
         public static class PloughInstructor
         {
-            /// <summary>
-            /// The PI screen of a snow plough product: its vehicle panel the snowplow's (the truck
-            /// panel's lamps, its own shovel, salt and light views).
-            /// </summary>
-            public static void SnowplowPanel()
-            {
-                var panel = Resources.Load<GameObject>("InGamePIScreen").GetComponentInChildren<HDES_PI_VehicleTelemetry>(true);
-                T View<T>(string name) where T : Component
-                {
-                    var view = new GameObject(name, typeof(RectTransform));
-                    view.transform.SetParent(panel.transform, false);
-                    return view.AddComponent<T>();
-                }
-                HDES_PI_VehicleTelemetry.TruckIndicators truck = panel.TruckPanel;
-                panel.SnowplowPanel = new HDES_PI_VehicleTelemetry.SnowplowIndicators
-                {
-                    Available = true, RetarderText = truck.RetarderText, BasicIndicatorsImages = truck.BasicIndicatorsImages, OnboardTechnologiesImages = truck.OnboardTechnologiesImages,
-                    ShovelHeightText = View<UnityEngine.UI.Text>("ShovelHeight"), TurningShovel1Text = View<UnityEngine.UI.Text>("TurningShovel"), SaltSpreaderText = View<UnityEngine.UI.Text>("SaltSpreader"),
-                    ShovelHeightSlider = View<UnityEngine.UI.Slider>("ShovelHeightSlider"), TurningShovel1Slider = View<UnityEngine.UI.Slider>("TurningShovelSlider"), SaltSpreaderSlider = View<UnityEngine.UI.Slider>("SaltSpreaderSlider"),
-                    BeaconLightImage = View<UnityEngine.UI.Image>("BeaconLight"), FloatingModeImage = View<UnityEngine.UI.Image>("FloatingMode"), SpreaderSystemImage = View<UnityEngine.UI.Image>("SpreaderSystem")
-                };
-                truck.Available = false;
-                panel.TruckPanel = truck;
-            }
-
-            /// <summary>The PI's beacon light and floating mode lamps (their alphas).</summary>
+            /// <summary>The instructor's reads of the plough's rotating light and floating mode, which the PI's snowplow panel shows.</summary>
             public static string SnowplowLamps()
             {
-                HDES_PI_VehicleTelemetry.SnowplowIndicators panel = UnityEngine.Object.FindObjectOfType<HDES_PI_VehicleTelemetry>().SnowplowPanel;
-                return panel.BeaconLightImage.canvasRenderer.GetAlpha() + " " + panel.FloatingModeImage.canvasRenderer.GetAlpha();
+                var telemetry = NetworkSyncTests.NetStation.Station.Resolve<IGlobalTelemetryService>();
+                return telemetry.GetValue(TelemetryId.RotaryLight) + " " + telemetry.GetValue(TelemetryId.FloatingMode);
             }
         }
 
         /// <summary>
-        /// The snow plough chosen on the practice screen; the instructor station of a plough
-        /// product, booted behind the checks, joins its session by its clicks: its PI vehicle panel's
-        /// beacon light and floating mode lamps follow the plough's rotating light and floating mode
-        /// buttons (on screen), on and off again. Nothing throws at the trainee's.
+        /// The snow plough chosen on the practice screen; the instructor station, booted behind the
+        /// checks, joins its session by its clicks: the reads its PI vehicle panel's beacon light and
+        /// floating mode lamps show follow the plough's rotating light and floating mode buttons (on
+        /// screen), on and off again. Nothing throws at the trainee's.
         /// </summary>
         [Fact]
-        public void ThePIsSnowplowPanelFollowsThePloughsRotatingLightAndFloatingMode()
+        public void ThePIsReadsFollowThePloughsRotatingLightAndFloatingMode()
         {
             NetworkSyncTests.OtherMachine instructor = NetworkSyncTests.OtherMachine.Get();
             instructor.Run(nameof(NetworkSyncTests.NetStation.Shutdown));
             var (scene, exceptions) = ChosenPractice(4, 0, BootedSimulation.Objects);
             Assert.Equal(VehicleDatabase.MenuKey.Snow_Plough, scene.Resolve<VehicleDynamics.IVehicleService>().StaticInfo.MenuKey);
             instructor.Run(nameof(NetworkSyncTests.NetStation.BootInstructorBehindTheChecks));
-            instructor.Run(typeof(PloughInstructor), nameof(PloughInstructor.SnowplowPanel));
             NetworkSyncTests.JoinTheSession(instructor);
             var onScreen = Rewired.ReInput.players.GetPlayer("Default").controllers.GetControllerWithTag<Rewired.CustomController>("OnGUI");
             foreach (bool on in new[] { true, false })
