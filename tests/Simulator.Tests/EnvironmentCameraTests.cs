@@ -521,8 +521,8 @@ namespace Simulator.Tests
         /// <summary>
         /// The cab's camera buttons (pressed on screen) in the trainee's simulation after the boot:
         /// the driving button puts both cameras (the view cloned) at the driver's seat, the truck's
-        /// driving pivot, and they follow it there; the external button puts them at the external
-        /// pivot.
+        /// driving pivot, and they follow it there as the physics drives the truck's body; the
+        /// external button puts them at the external pivot, which they follow.
         /// </summary>
         [Fact]
         public void TheCabsCameraButtonsChangeTheViewToTheDriversSeatAndToTheExternalView()
@@ -540,12 +540,20 @@ namespace Simulator.Tests
             Assert.Equal(driving.position, service.PICamera.position);
             Assert.Equal(driving.position, service.POCamera.position);
             Assert.Equal("SmoothFollow", service.PICamera.GetComponent<PlayMakerFSM>().ActiveStateName);
-            truck.Model3D.transform.position += new Vector3(0f, 0f, 5f);
-            UnityPlayer.Frame();
+            // The physics drives the truck's body: its model, and the views with it, follow.
+            Transform body = truck.Physics.transform;
+            Vector3 start = body.position;
+            VehicleTests.Drive.Body(truck, 10f);
+            UnityPlayer.Run(30);
+            Assert.True(Vector3.Distance(start, body.position) > 1f);
+            Assert.Equal(body.position, truck.Model3D.transform.position);
             Assert.Equal(driving.position, service.PICamera.position);
 
             OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.Camera_External), true);
             UnityPlayer.Run(2);
+            Assert.Equal(external.position, service.PICamera.position);
+            UnityPlayer.Run(10);
+            Assert.Equal(body.position, truck.Model3D.transform.position);
             Assert.Equal(external.position, service.PICamera.position);
             Assert.Equal(external.position, service.POCamera.position);
         }

@@ -594,16 +594,17 @@ namespace Simulator.Tests
             }
 
             /// <summary>
-            /// True while an icon of the minimap stands where its camera, looking down, sees the
-            /// copy of the trainee's vehicle.
+            /// True while the icon of the copy of the trainee's vehicle (the copy's own minimap
+            /// item) stands on the minimap where its camera, looking down, sees the copy.
             /// </summary>
             public static bool MinimapShowsTheTraineesVehicle()
             {
                 minimap.LogicMinimap map = Scene.Resolve<IMiniMapService>().MiniMap;
                 Vector3 centre = map.MinimapCamera.transform.position;
-                Vector3 target = Scene.Resolve<VehicleDynamics.IVehicleService>().RemoteMotorVehicle.Position;
-                Vector2 seen = new Vector2(target.x - centre.x, target.z - centre.z) * (100f / map.MinimapCamera.orthographicSize);
-                return map.MMUIRoot.Cast<RectTransform>().Any(icon => Vector2.Distance(icon.anchoredPosition, seen) < 0.01f);
+                Transform copy = Scene.Resolve<VehicleDynamics.IVehicleService>().RemoteMotorVehicle.Transform;
+                Vector2 seen = new Vector2(copy.position.x - centre.x, copy.position.z - centre.z) * (100f / map.MinimapCamera.orthographicSize);
+                var icon = (Component)typeof(minimap.MinimapItem).GetField("Graphic", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(copy.GetComponent<minimap.MinimapItem>());
+                return icon != null && icon.transform.parent == map.MMUIRoot && Vector2.Distance(((RectTransform)icon.transform).anchoredPosition, seen) < 0.01f;
             }
 
             /// <summary>
@@ -1254,8 +1255,9 @@ namespace Simulator.Tests
         /// Both stations booted by their products behind the checks; the trainee's practice (the
         /// truck with trailer) joined by the instructor's clicks. The instructor gets the trainee's
         /// syncs list (its own truck, never spawned, has none to send); its spawn button moves the
-        /// trainee's truck 100 ahead, where its minimap shows it; its traffic intensities are one
-        /// choice, as are its PI and its PO cameras; its physics buttons freeze and free the
+        /// trainee's truck 100 ahead, where its minimap shows the copy's own icon, and as the
+        /// physics drives the truck's body the copy and its icon follow; its traffic intensities
+        /// are one choice, as are its PI and its PO cameras; its physics buttons freeze and free the
         /// trainee's vehicles, its vehicle panel shows the trainee's gear and speed (54 km/h) and
         /// its student camera button puts its view on the trainee's truck's pivot. The trainee's
         /// session closing brings it back to its main menu; it joins the trainee's next session
@@ -1289,6 +1291,12 @@ namespace Simulator.Tests
             RunUntil(instructor, () => (int)instructor.Run(nameof(NetStation.RemoteSyncs)) == truck.GetComponentsInVehicle<TransformSync>().Length);
             instructor.Run(nameof(NetStation.ShowMinimap));
             RunUntil(instructor, () => (bool)instructor.Run(nameof(NetStation.MinimapShowsTheTraineesVehicle)));
+            // The physics drives the trainee's truck's body 10 m and more: the copy and its icon follow.
+            Rigidbody body = VehicleTests.Drive.Body(truck, 10f);
+            RunUntil(instructor, () => truck.transform.position.x > 10f);
+            body.velocity = Vector3.zero;
+            RunUntil(instructor, () => instructor.Run(nameof(NetStation.DescribeRemoteVehicle)) as string == vehicles.StaticInfo.MenuKey + " " + truck.transform.position
+                && (bool)instructor.Run(nameof(NetStation.MinimapShowsTheTraineesVehicle)));
             float traffic = -1f;
             scene.Resolve<ITrafficService>().OnTrafficIntensityChanged += intensity => traffic = intensity;
             instructor.Run(nameof(NetStation.ClickOnPIScreen), "TrafficIntensity/Few");

@@ -162,22 +162,25 @@ namespace Simulator.Tests
         /// product's replay order, opens
         /// that file, spawns the recorded truck's pieces from the replay assets the bundle manager
         /// registered (the scene's replay services object, which its replay installer registers),
-        /// puts the replay cameras on its driving pivot and takes its mirrors, and plays the
-        /// truck's way back.
+        /// puts the replay cameras on its driving pivot and takes its mirrors, and plays back the
+        /// truck's way, where the physics drove its body.
         /// </summary>
         [Fact]
         public void TheTraineesSceneRecordsTheExerciseAndTheInstructorsReplaySceneShowsIt()
         {
             DiContainer scene = BootedSimulation.Start();
             scene.Resolve<IContextService>().SetVariableValue("SessionID", session);
-            var truck = (TellaDor.Vehicles.BaseUserVehicle)scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle;
-            Vector3 start = truck.transform.position;
-            Vector3 modelStart = truck.Model3D.transform.position;
-            for (int index = 0; index < 40; index++)
+            var vehicles = scene.Resolve<VehicleDynamics.IVehicleService>();
+            var truck = (TellaDor.Vehicles.BaseUserVehicle)vehicles.MainVehicle;
+            for (int frame = 0; frame < 10 && vehicles.IsSpawning; frame++)
             {
-                truck.transform.position = start + index * Vector3.forward;
                 UnityPlayer.Frame();
             }
+            Vector3 modelStart = truck.Model3D.transform.position;
+            // Once spawned, the physics drives the truck's body along the spawn point's heading (east).
+            Rigidbody body = VehicleTests.Drive.Body(truck, 10f);
+            UnityPlayer.Run(40);
+            body.velocity = Vector3.zero;
             Vector3 modelEnd = truck.Model3D.transform.position;
             UnityPlayer.Run(20);
             string replay = EndExercise(scene);
@@ -192,8 +195,8 @@ namespace Simulator.Tests
             replayService.StartReplay(0f);
             UnityPlayer.Run(10);
             Vector3 shown = replayed.transform.position;
-            Assert.Equal(modelStart.x, shown.x, 3);
-            Assert.InRange(shown.z, modelStart.z + 1f, modelEnd.z - 1f);
+            Assert.Equal(modelStart.z, shown.z, 3);
+            Assert.InRange(shown.x, modelStart.x + 1f, modelEnd.x - 1f);
             UnityPlayer.Run(80);
             Assert.True(Vector3.Distance(modelEnd, replayed.transform.position) < 1e-3f, modelEnd + " " + replayed.transform.position);
             File.Delete(replay);

@@ -271,6 +271,28 @@ namespace Simulator.Tests
         }
 
         /// <summary>
+        /// The physics package's part on a vehicle's physics piece: each physics step it moves the
+        /// body (while not kinematic) by its velocity.
+        /// </summary>
+        internal class Drive : MonoBehaviour
+        {
+            /// <summary>The vehicle's body, set going at speed metres a second along its heading.</summary>
+            internal static Rigidbody Body(IUserVehicle vehicle, float speed)
+            {
+                Rigidbody body = ((BaseUserVehicle)vehicle).Physics.AddComponent<Drive>().GetComponent<Rigidbody>();
+                body.velocity = body.transform.forward * speed;
+                return body;
+            }
+
+            private void FixedUpdate()
+            {
+                Rigidbody body = GetComponent<Rigidbody>();
+                if (!body.isKinematic)
+                    body.MovePosition(transform.position + body.velocity * Time.fixedDeltaTime);
+            }
+        }
+
+        /// <summary>
         /// The scene services in their order, each once the one before is ready: the parser, the
         /// factory (frames run until its pieces are loaded), the vehicle service and the spawn
         /// points; frames run until the vehicle is ready.
@@ -440,7 +462,13 @@ namespace Simulator.Tests
             Rigidbody truckBody = truck.Physics.GetComponent<Rigidbody>();
             Rigidbody trailerBody = vehicleService.LastVehicle.GetComponentInVehicle<Rigidbody>();
             trailerBody.isKinematic = true;
-            truckBody.velocity = new Vector3(0f, 0f, 20f);
+            // The physics drives the truck's body off: its model follows; the trailer, its body held, stays.
+            Transform trailerModel = ((BaseUserVehicle)vehicleService.LastVehicle).Model3D.transform;
+            Vector3 trailerAt = trailerModel.position;
+            Drive.Body(truck, 20f);
+            UnityPlayer.Run(30);
+            Assert.Equal(truckBody.transform.position, truck.Model3D.transform.position);
+            Assert.Equal(trailerAt, trailerModel.position);
 
             vehicleService.Spawn(new Vector3(5f, 0f, 5f), Quaternion.identity);
             for (int frame = 0; frame < 10 && vehicleService.IsSpawning; frame++)

@@ -11,8 +11,8 @@ namespace TellaDor.Services
     /// has handed it the canvas, map root and drag area; the map starts hidden and EnableMiniMap
     /// shows or hides the panel and the minimap camera. Once ready it hands the map the scene's
     /// items: the objects with a MinimapItem (in the scene, spawned later through the spawn service,
-    /// the user vehicles once spawned) and the points of interest (PointOfInterestDescriptor),
-    /// whose item the map makes.
+    /// the user vehicles once spawned, the other station's vehicle once known) and the points of
+    /// interest (PointOfInterestDescriptor), whose item the map makes.
     /// </summary>
     public class MiniMapService : MonoService, IMiniMapService
     {
@@ -70,6 +70,16 @@ namespace TellaDor.Services
             spawnService.OnGOSpawn += ShowItemsIn;
             vehicleService.OnCompletedSpawn -= ShowVehicles;
             vehicleService.OnCompletedSpawn += ShowVehicles;
+            vehicleService.OnRemoteVehicle -= ShowRemoteVehicle;
+            vehicleService.OnRemoteVehicle += ShowRemoteVehicle;
+        }
+
+        /// <summary>
+        /// The other station's vehicle, its copy that the network spawned here, once known.
+        /// </summary>
+        private void ShowRemoteVehicle()
+        {
+            ShowItemsIn(vehicleService.RemoteMotorVehicle.Transform.gameObject);
         }
 
         private void ShowVehicles()
@@ -116,6 +126,7 @@ namespace TellaDor.Services
             EnableMiniMap(false);
             spawnService.OnGOSpawn -= ShowItemsIn;
             vehicleService.OnCompletedSpawn -= ShowVehicles;
+            vehicleService.OnRemoteVehicle -= ShowRemoteVehicle;
         }
 
         public void OnExerciseEndInScene()

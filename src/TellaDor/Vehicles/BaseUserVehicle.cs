@@ -11,9 +11,9 @@ namespace TellaDor.Vehicles {
   /// <summary>
   /// The root of one part of the user vehicle (the motor vehicle or a trailer). Create hangs the
   /// physics and 3D model pieces from it, the minimap item of the root following the physics piece
-  /// (the body the physics moves); a trailer is hitched behind the part before it, joining
-  /// that part's rear joint with its own front joint. Initialize waits for the dynamics, hands the
-  /// vehicle to the components that rely on it and then reports ready.
+  /// (the body the physics moves), which the root follows each frame; a trailer is hitched behind
+  /// the part before it, joining that part's rear joint with its own front joint. Initialize waits
+  /// for the dynamics, hands the vehicle to the components that rely on it and then reports ready.
   /// </summary>
   public class BaseUserVehicle : MonoBehaviour, IUserVehicle {
 
@@ -108,7 +108,16 @@ namespace TellaDor.Vehicles {
         behaviours.Add(new D.ForkliftAnimationHandler(dynamics.GetInteriorComponent<D.IFork>(), forklift));
     }
 
+    /// <summary>
+    /// The physics moves the body, the physics piece: the root takes the body's pose, so the model
+    /// and the root's components follow it, and the piece goes back to the root's origin.
+    /// </summary>
     private void Update() {
+      if (Physics != null) {
+        transform.SetPositionAndRotation(Physics.transform.position, Physics.transform.rotation);
+        Physics.transform.localPosition = Vector3.zero;
+        Physics.transform.localRotation = Quaternion.identity;
+      }
       if (IsReady)
         foreach (var behaviour in behaviours)
           behaviour.Update();
