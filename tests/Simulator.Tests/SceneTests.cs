@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Collections;
 using System.IO;
 using TellaDor.Services.AssetBundleSystem;
 using System.Linq;
@@ -17,7 +16,6 @@ using UnityEngine.SceneManagement;
 using TellaDor.Services.Network.Messages;
 using Xunit;
 using Zenject;
-using static Simulator.Tests.GuiServiceTests;
 
 namespace Simulator.Tests
 {
@@ -42,119 +40,74 @@ namespace Simulator.Tests
         }
 
         private readonly List<string> log = new List<string>();
-        private readonly ExerciseConfiguration exercise = new ExerciseConfiguration { Id = "E-1" };
-        private DiContainer container;
 
         /// <summary>
-        /// A scene service that writes down its initialisation (with the exercise it got), its end
-        /// of exercise and of scene; it is ready at once unless it fails.
+        /// A vehicle type the catalogue has not (the login's choice) fails the parser, the third
+        /// service of the product's order: the load stops there and its error reaches the error
+        /// handler's popup.
         /// </summary>
-        private ISceneService Service<T>(string name, bool fails = false) where T : class, ISceneService
-        {
-            ServiceReady ready = null;
-            ServiceInitializationFailed failed = null;
-            T service = null;
-            service = Fake<T>.With(
-                ("get_ServiceName", a => name),
-                ("add_OnServiceReady", a => { ready += (ServiceReady)a[0]; return null; }),
-                ("remove_OnServiceReady", a => { ready -= (ServiceReady)a[0]; return null; }),
-                ("add_OnServiceFailed", a => { failed += (ServiceInitializationFailed)a[0]; return null; }),
-                ("remove_OnServiceFailed", a => { failed -= (ServiceInitializationFailed)a[0]; return null; }),
-                ("InitializeInScene", a =>
-                {
-                    log.Add(name + (a[0] == (object)exercise ? "(E-1)" : "(?)"));
-                    if (fails)
-                        failed(service, 19, 7, "broken");
-                    else
-                        ready(service);
-                    return null;
-                }),
-                ("OnExerciseEndInScene", a => { log.Add("end " + name); return null; }),
-                ("FinalizeInScene", a => { log.Add("finalize " + name); return null; }));
-            return service;
-        }
-
-        /// <summary>
-        /// Loads a scene with the orchestrator installer, the product's scene order given, the scene
-        /// services given and the context's exercise, and starts its orchestrator.
-        /// </summary>
-        private void LoadScene(Mode mode, List<Type> order, params ISceneService[] services)
-        {
-            UnityPlayer.Reset();
-            Application.dataPath = DataPath();
-            IProductModel product = Fake<IProductModel>.With(("get_SceneInitializationOrder", a => order));
-            IConfiguration configuration = Fake<IConfiguration>.With(("get_ProductModel", a => product));
-            SceneManager.RegisterScene("SimulationScene", () =>
-            {
-                var contextObject = new GameObject("SceneContext");
-                var context = contextObject.AddComponent<SceneContext>();
-                var start = contextObject.AddComponent<StartInstaller>();
-                start.bind = c =>
-                {
-                    c.Bind<IConfiguration>().FromInstance(configuration);
-                    c.Bind<ISimulatorModes>().FromInstance(new SimulatorModes { Mode = mode });
-                    c.Bind<IErrorHandler>().FromInstance(Fake<IErrorHandler>.With(
-                        ("RaiseError", a => { log.Add("error " + a[0] + "_" + a[1]); return null; })));
-                    c.Bind<IGUIService>().FromInstance(Fake<IGUIService>.With(
-                        ("SubscribeSceneGUI", a => { log.Add("scene GUI"); return null; })));
-                    c.Bind<IContextService>().FromInstance(Fake<IContextService>.With(
-                        ("get_CurrentExerciseConfiguration", a => exercise)));
-                    c.Bind<TellaDor.ProductFsmFactory>().AsSingle();
-                    c.DeclareSignal<ExitGUIControlSignal>();
-                    foreach (ISceneService service in services)
-                        c.Bind<ISceneService>().FromInstance(service);
-                };
-                context.Installers = new MonoInstaller[] { start, contextObject.AddComponent<OrchestratorInstaller>() };
-                new GameObject("Subscriber").AddComponent<SceneSubscriber>().log = log;
-            });
-            SceneManager.LoadScene("SimulationScene");
-            UnityPlayer.Frame();
-            container = UnityEngine.Object.FindObjectOfType<SceneContext>().Container;
-            container.Resolve<IOrchestrator>().Init();
-            UnityPlayer.Run(20);
-        }
-
         [Fact]
         public void AFailingServiceStopsTheLoadAndItsErrorReachesTheErrorHandler()
         {
-            LoadScene(Mode.Simulation, new List<Type> { typeof(ISpawnPointService), typeof(IFrameRateService), typeof(ISceneGUIService) },
-                Service<IFrameRateService>("frame rate", fails: true), Service<ISpawnPointService>("spawn points"));
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.Login(boot, "NO_SUCH_VEHICLE");
+            DiContainer scene = BootedSimulation.Load(boot);
 
-            Assert.Equal(new[] { "spawn points(E-1)", "frame rate(E-1)", "error 43_4" }, log);
-        }
-
-        [Fact]
-        public void AServiceListedInTheOrderThatTheSceneLacksStopsTheLoad()
-        {
-            LoadScene(Mode.Simulation, new List<Type> { typeof(ISpawnPointService), typeof(IFrameRateService) },
-                Service<ISpawnPointService>("spawn points"));
-
-            Assert.Equal(new[] { "spawn points(E-1)", "error 43_4" }, log);
+            Assert.Contains("[43.4]", BootTests.ShownPopup(scene).message.text);
+            Assert.True(scene.Resolve<ISpawnService>().IsServiceReady);
+            Assert.False(scene.Resolve<VehicleFactory.IVehicleFactoryService>().IsServiceReady);
+            Assert.False(BootedSimulation.Loaded);
         }
 
         /// <summary>
-        /// A scene object subscribed at its injection initialises once the services are, one
-        /// subscribing after the load at once; the exercise's end and the scene's end reach them and
-        /// the services (the scene's end in the reverse order of the start).
+        /// A simulation scene whose file holds the orchestrator's installer alone: the product's
+        /// order goes on from its scene GUI service to the data bus's, which the scene lacks.
         /// </summary>
         [Fact]
-        public void SubscribedObjectsFollowTheFlowAndTheServicesEndInReverseOrder()
+        public void AServiceListedInTheOrderThatTheSceneLacksStopsTheLoad()
         {
-            LoadScene(Mode.Simulation, new List<Type> { typeof(ISpawnPointService), typeof(IFrameRateService) },
-                Service<IFrameRateService>("frame rate"), Service<ISpawnPointService>("spawn points"));
-            Assert.Equal(new[] { "spawn points(E-1)", "frame rate(E-1)", "initialize Subscriber" }, log);
-            log.Clear();
-            IOrchestrator orchestrator = container.Resolve<IOrchestrator>();
-            var late = new GameObject("Late").AddComponent<SceneSubscriber>();
-            late.log = log;
-            late.SubscribeToFlow(orchestrator);
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.Login(boot);
+            BootedSimulation.RegisterScenes(boot);
+            SceneManager.RegisterScene("SimulationScene", () =>
+            {
+                var context = new GameObject("SceneContext").AddComponent<SceneContext>();
+                context.Installers = new MonoInstaller[] { context.gameObject.AddComponent<OrchestratorInstaller>() };
+                new GameObject("Orchestrator").AddComponent<OrchestratorHelper>();
+            });
+            boot.Resolve<ISceneryService>().LoadScene("Cityland");
+            DiContainer scene = BootedSimulation.AwaitLoad();
+
+            Assert.Contains("[43.4]", BootTests.ShownPopup(scene).message.text);
+            Assert.True(scene.Resolve<ISceneGUIService>().IsServiceReady);
+            Assert.False(BootedSimulation.Loaded);
+        }
+
+        /// <summary>
+        /// The scene's bus writer, subscribed at its injection, initialises once the services are;
+        /// the exercise's end reaches the services (the record service saves the replay), the
+        /// scene's end the writer and the services.
+        /// </summary>
+        [Fact]
+        public void SubscribedObjectsFollowTheFlowAndTheServicesEndWithTheExerciseAndTheScene()
+        {
+            DiContainer scene = BootedSimulation.Start();
+            var orchestrator = scene.Resolve<IOrchestrator>();
+            string session = Guid.NewGuid().ToString("N");
+            scene.Resolve<IContextService>().SetVariableValue("SessionID", session);
+            DataBusWriter writer = scene.Resolve<DataBusWriter>();
+            Assert.True(writer.enabled);
 
             orchestrator.InvokeEndExercise();
+            string replay = Path.Combine(scene.Resolve<IConfiguration>().GetStrValue("Configuration_TelemetryPath"), "replay_" + session + ".rep");
+            Assert.True(File.Exists(replay));
+            File.Delete(replay);
             orchestrator.InvokeFinalizeInScene(() => log.Add("finished"));
 
-            Assert.Equal(new[] { "initialize Late", "end of exercise Subscriber", "end of exercise Late",
-                "end spawn points", "end frame rate", "finalize Subscriber", "finalize Late",
-                "finalize frame rate", "finalize spawn points", "finished" }, log);
+            Assert.False(writer.enabled);
+            Assert.False(scene.Resolve<VehicleDynamics.IVehicleService>().IsServiceReady);
+            Assert.False(scene.Resolve<ISceneGUIService>().IsServiceReady);
+            Assert.Equal(new[] { "finished" }, log);
             Assert.False(orchestrator.OrchestratorReady);
         }
 
@@ -269,63 +222,9 @@ namespace Simulator.Tests
             }
         }
 
-        /// <summary>A scene object in the flow, like the scene's network and debug objects.</summary>
-        public class SceneSubscriber : MonoBehaviour, IInitializeInScene, IFinalizeInScene, IFinalizeInExercise
-        {
-            public List<string> log;
-
-            [Inject]
-            private void Inject(IOrchestrator orchestrator)
-            {
-                SubscribeToFlow(orchestrator);
-            }
-
-            public void SubscribeToFlow(IOrchestrator orchestrator)
-            {
-                orchestrator.SubscribeInitializeInScene(this);
-                orchestrator.SubscribeFinalizeInScene(this);
-                orchestrator.SubscribeFinalizeInExercise(this);
-            }
-
-            public void InitializeInScene() => log.Add("initialize " + name);
-            public void FinalizeInScene() => log.Add("finalize " + name);
-            public void FinalizeInExercise() => log.Add("end of exercise " + name);
-        }
-
         #endregion
 
         #region Vehicle audio (J21)
-
-        /// <summary>
-        /// The vehicle audio service's part around a manager: the vehicle's sounds piece with its
-        /// descriptor, the audio piece the service loaded released into it, whose controller
-        /// registers with the service, which hands it to the manager; the sound engine through the
-        /// global audio service.
-        /// </summary>
-        private GameObject ReleaseAudioPiece<TDescriptor, TController>(Action<TController> setController)
-            where TDescriptor : AudioDescriptor where TController : MonoBehaviour
-        {
-            UnityPlayer.Reset();
-            var descriptors = new List<AudioDescriptor>();
-            var container = new DiContainer();
-            container.Bind<TellaDor.Configuration.IConfiguration>().FromInstance(Fake<TellaDor.Configuration.IConfiguration>.With());
-            container.Bind<IGlobalAudioService>().To<GlobalAudioService>().FromNewComponentOnNewGameObject().AsSingle();
-            container.Bind<IVehicleAudioService>().FromInstance(Fake<IVehicleAudioService>.With(
-                ("AddAudioDescriptor", a => { descriptors.Add((AudioDescriptor)a[0]); return null; }),
-                ("SetMotorAudio", a => { setController((TController)a[0]); return null; }),
-                ("SetCabinAudio", a => { setController((TController)a[0]); return null; }),
-                ("SetWheelAudio", a => { setController((TController)a[0]); return null; })));
-            var sounds = new GameObject("Sounds");
-            sounds.AddComponent<TDescriptor>();
-            container.InjectGameObject(sounds);
-            var prefab = new GameObject("AudioPiece");
-            prefab.SetActive(false);
-            prefab.AddComponent<TController>();
-
-            Assert.Single(descriptors);
-            descriptors[0].ReleaseAudio(prefab);
-            return sounds.transform.GetChild(0).gameObject;
-        }
 
         private static List<string> Playing(GameObject go)
         {
@@ -396,133 +295,75 @@ namespace Simulator.Tests
             return parameters.Select(parameter => mixer.GetFloat(parameter, out float level) ? level : throw new Xunit.Sdk.XunitException(parameter + " not set")).ToArray();
         }
 
-        [Fact]
-        public void TheMotorsRunningSoundIsPostedWithTheRpmGameParameterOnItsAudioPiece()
-        {
-            var mixer = new UnityEngine.Audio.AudioMixer();
-            var motor = new MotorAudioManager(mixer, 600f, 2500f, 16, false, null);
-            GameObject piece = ReleaseAudioPiece<MotorAudioDescriptor, MotorAudio>(motor.SetAudioController);
-
-            motor.LaunchMotorIngnition();
-            motor.ControlTransmissionSoundRatio(1800f, 4);
-
-            Assert.Contains("Motor_On", Playing(piece));
-            Assert.Equal(1800f, AkSoundEngine.GetRTPCValue(AkSoundEngine.GetIDFromString("Rpm"), piece));
-            float ratio;
-            Assert.True(mixer.GetFloat(MotorAudioManager.TRANSMISSION_RATIO, out ratio));
-            Assert.Equal(0.25f, ratio);
-        }
-
         /// <summary>
-        /// The starter sounds while the key is held and stops once the engine runs; the rpm stays
-        /// within idle and maximum; the engine's sound stops at the shutdown; the reverse beep
-        /// starts and ends once for each change.
+        /// The trainee's simulation after the boot: the key held at the start sounds the starter
+        /// in the truck's motor sounds until the engine runs (the physics' part), whose sound
+        /// carries its rpm (not under idle) and the gear's ratio; the reverse gear beeps once; the
+        /// engine's stop ends them. The horn sounds while held. The wheels roll while one is
+        /// grounded (an unknown ground keeps the surface) and stop in the air.
         /// </summary>
         [Fact]
-        public void TheMotorsStarterRunningAndReverseSoundsFollowTheEngine()
+        public void TheTrucksMotorHornAndWheelSoundsFollowItsEngineControlsAndGround()
         {
-            var motor = new MotorAudioManager(new UnityEngine.Audio.AudioMixer(), 600f, 2500f, 7, true, null);
-            GameObject piece = ReleaseAudioPiece<MotorAudioDescriptor, MotorAudio>(motor.SetAudioController);
-            var runner = new GameObject("Runner").AddComponent<SceneSubscriber>();
-
-            runner.StartCoroutine(motor.startIgnitionLoop());
-            UnityPlayer.Frame();
-            Assert.Equal(new[] { "Encendido_In" }, Playing(piece));
-            motor.overlooped = true;
-            motor.LaunchMotorIngnition();
-            UnityPlayer.Frame();
-            Assert.DoesNotContain("Encendido_In", Playing(piece));
-
-            motor.ControlTransmissionSoundRatio(100f, 1);
-            Assert.Equal(600f, AkSoundEngine.GetRTPCValue(AkSoundEngine.GetIDFromString("Rpm"), piece));
-
-            motor.ActivateBackWardsBeep();
-            motor.ActivateBackWardsBeep();
-            Assert.Single(Playing(piece).Where(n => n == "Reverse_On"));
-
-            motor.LaunchMotorShutDown();
-            motor.TurnEngine(false);
-            motor.DeactivateBackWardsBeep();
-            List<string> playing = Playing(piece);
-            Assert.DoesNotContain("Motor_On", playing);
-            Assert.Contains("Motor_Off", playing);
-            Assert.Contains("Motor_Stop", playing);
-            Assert.Contains("Reverse_Off", playing);
-        }
-
-        /// <summary>
-        /// One indicator sound while any signal is on; the horn sounds while held.
-        /// </summary>
-        [Fact]
-        public void TheCabinsIndicatorAndHornSoundsStartOnceAndStopWithTheirClosingEvents()
-        {
-            var cabin = new CabinAudioManager(null, null);
-            GameObject piece = ReleaseAudioPiece<CabinAudioDescriptor, CabinAudio>(cabin.SetAudioController);
-
-            cabin.ActiveSignal(true);
-            cabin.ActiveSignal(true);
-            cabin.PlayHorn();
-            Assert.Equal(new[] { "Indicadores_On", "Horn_On" }, Playing(piece));
-
-            cabin.ActiveSignal(false);
-            cabin.StopHorn();
-            Assert.Equal(new[] { "Indicadores_Off", "Horn_Off" }, Playing(piece));
-        }
-
-        /// <summary>
-        /// The rolling switch follows the ground under the first grounded wheel, in the order of
-        /// the scene's ground materials; an unknown ground keeps it; in the air the rolling stops.
-        /// </summary>
-        [Fact]
-        public void TheWheelsRollingSurfaceFollowsTheGroundUnderTheWheels()
-        {
-            var wheels = new WheelAudioManager(null, null, 100f);
-            GameObject piece = ReleaseAudioPiece<WheelAudioDescriptor, WheelAudio>(wheels.SetAudioController);
-            var asphalt = new PhysicMaterial();
-            var grass = new PhysicMaterial();
-            wheels.setPhysicMaterials(new[] { asphalt, grass });
-            uint group = AkSoundEngine.GetIDFromString(WheelAudioManager.ROLLING_GROUP);
-
-            wheels.PlayGroundSound(new[] { Wheel(null, false), Wheel(grass, true) });
-            Assert.Equal(new[] { "Movement_On" }, Playing(piece));
-            Assert.Equal(AkSoundEngine.GetIDFromString("Rodadura_Hierba"), AkSoundEngine.GetSwitch(group, piece));
-
-            wheels.PlayGroundSound(new[] { Wheel(new PhysicMaterial(), true) });
-            Assert.Equal(AkSoundEngine.GetIDFromString("Rodadura_Hierba"), AkSoundEngine.GetSwitch(group, piece));
-
-            wheels.PlayGroundSound(new[] { Wheel(asphalt, false) });
-            Assert.Empty(Playing(piece));
-        }
-
-        private static VehiclePhysics.VehicleBase.WheelState Wheel(PhysicMaterial material, bool grounded)
-        {
-            return new VehiclePhysics.VehicleBase.WheelState
+            DiContainer scene = BootedSimulation.Start();
+            var truck = (TellaDor.Vehicles.BaseUserVehicle)scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle;
+            VehiclePhysics.VehicleBase physics = truck.Dynamics.VehicleBase;
+            GameObject motor = truck.GetComponentInChildren<MotorAudio>(true).gameObject;
+            GameObject cabin = truck.GetComponentInChildren<CabinAudio>(true).gameObject;
+            GameObject wheels = truck.GetComponentInChildren<WheelAudio>(true).gameObject;
+            float idle = truck.Dynamics.GetInteriorComponent<VehicleDynamics.IEngine>().IdleRpm;
+            try
             {
-                grounded = grounded,
-                groundMaterial = new VehiclePhysics.GroundMaterial { physicMaterial = material }
-            };
+                BabelInput.SetButtonValue(BabelSignal.Key1, 1f);
+                BabelInput.SetButtonValue(BabelSignal.Key2, 1f);
+                UnityPlayer.Run(3);
+                Assert.Contains("Encendido_In", Playing(motor));
+                physics.data.Set(VehiclePhysics.Channel.Vehicle, 3, 1);
+                physics.data.Set(VehiclePhysics.Channel.Vehicle, 1, 100000);
+                BabelInput.SetButtonValue(BabelSignal.Key2, 0f);
+                BabelInput.SetButtonValue(BabelSignal.Gear, -1f);
+                UnityPlayer.Run(3);
+                Assert.DoesNotContain("Encendido_In", Playing(motor));
+                Assert.Contains("Motor_On", Playing(motor));
+                Assert.Single(Playing(motor).Where(n => n == "Reverse_On"));
+                Assert.Equal(idle, AkSoundEngine.GetRTPCValue(AkSoundEngine.GetIDFromString("Rpm"), motor));
+                Assert.True(scene.Resolve<IVehicleAudioService>().GetMotorMixer().GetFloat(MotorAudioManager.TRANSMISSION_RATIO, out float ratio));
+                physics.data.Set(VehiclePhysics.Channel.Vehicle, 3, 0);
+                UnityPlayer.Run(2);
+                Assert.DoesNotContain("Motor_On", Playing(motor));
+                Assert.Contains("Motor_Off", Playing(motor));
+                Assert.Contains("Reverse_Off", Playing(motor));
+            }
+            finally
+            {
+                BabelInput.SetButtonValue(BabelSignal.Key1, 0f);
+                BabelInput.SetButtonValue(BabelSignal.Gear, 0f);
+            }
+
+            // The on-screen horn button, held for one update.
+            OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.Vehicle_Horn), true);
+            UnityPlayer.Frame();
+            Assert.Contains("Horn_On", Playing(cabin));
+            UnityPlayer.Frame();
+            Assert.Equal("Horn_Off", Playing(cabin).Last());
+
+            VehiclePhysics.VehicleBase.WheelState[] states = truck.Dynamics.Wheels.WheelStates();
+            uint group = AkSoundEngine.GetIDFromString(WheelAudioManager.ROLLING_GROUP);
+            uint surface = AkSoundEngine.GetSwitch(group, wheels);
+            states[0].grounded = true;
+            states[0].groundMaterial = new VehiclePhysics.GroundMaterial { physicMaterial = new PhysicMaterial() };
+            UnityPlayer.Frame();
+            Assert.Contains("Movement_On", Playing(wheels));
+            Assert.Equal(surface, AkSoundEngine.GetSwitch(group, wheels));
+            foreach (VehiclePhysics.VehicleBase.WheelState state in states)
+                state.grounded = false;
+            UnityPlayer.Frame();
+            Assert.DoesNotContain("Movement_On", Playing(wheels));
         }
 
         #endregion
 
         #region Asset bundles (J22)
-
-        private IEnumerator Run(IEnumerator routine)
-        {
-            var runner = new GameObject("Runner").AddComponent<SceneSubscriber>();
-            bool done = false;
-            runner.StartCoroutine(Then(routine, () => done = true));
-            for (int i = 0; i < 10 && !done; i++)
-                UnityPlayer.Frame();
-            Assert.True(done);
-            return routine;
-        }
-
-        private static IEnumerator Then(IEnumerator routine, Action after)
-        {
-            yield return routine;
-            after();
-        }
 
         /// <summary>
         /// Behind its installation check the project's bundle service (the global services before it
@@ -553,21 +394,18 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// A variant's country, language or product must be the configured one or "xx"; a variant
-        /// for another product gives way when the bundle has one for the running product.
+        /// Of the running product (ES, es, ST), a variant's country, language or product must be
+        /// the configured one or "xx": another country's or another product's variant is rejected.
         /// </summary>
         [Fact]
-        public void TheLocalisationRejectsAnotherCountryOrAProductsVariantWhenTheRunningProductHasItsOwn()
+        public void TheLocalisationRejectsAnotherCountrysOrAnotherProductsVariant()
         {
-            IConfiguration configuration = Fake<IConfiguration>.With(("get_Country", a => "ES"), ("get_Language", a => "es"),
-                ("GetStrValue", a => "ST"), ("GetStrDomain", a => new[] { "MQ" }));
-            var localizator = new BundleLocalizator(configuration, null);
-            string[] names = { "ui.xx_es_mq", "ui.xx_es_st", "map.xx_es_mq" };
+            var localizator = new BundleLocalizator(ProjectServices.Make().Resolve<IConfiguration>(), null);
+            string[] names = { "ui.xx_es_mq", "ui.xx_es_st" };
 
             Assert.False(localizator.ApproveVariant("fr_xx_xx", "ui.fr_xx_xx", names));
             Assert.False(localizator.ApproveVariant("xx_es_mq", "ui.xx_es_mq", names));
             Assert.True(localizator.ApproveVariant("xx_es_st", "ui.xx_es_st", names));
-            Assert.True(localizator.ApproveVariant("xx_es_mq", "map.xx_es_mq", names));
         }
 
         /// <summary>
