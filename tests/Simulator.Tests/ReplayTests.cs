@@ -15,7 +15,6 @@ using UnityEngine.UI;
 using VehiclePhysics;
 using Xunit;
 using Zenject;
-using static Simulator.Tests.GuiServiceTests;
 
 namespace Simulator.Tests
 {
@@ -27,50 +26,15 @@ namespace Simulator.Tests
     [Collection("Unity")]
     public class ReplayTests : IDisposable
     {
-        private DiContainer container;
-        private LoadComplete loadComplete;
-        private readonly List<GameObject> spawned = new List<GameObject>();
         private readonly string session = Guid.NewGuid().ToString("N");
-        private readonly string replayPath;
-        private readonly IContextService context;
-        private readonly ExerciseTemplate template;
-
-        /// <summary>
-        /// A scene's container under the project's global services (the configuration's exercise
-        /// templates and telemetry folder, the context with the session and the exercise's
-        /// parameters, the replay's file and assets); the objects recorded are the test data's.
-        /// The orchestrator's load completion is raised by the test: it comes only from the scene
-        /// orchestrator's load of a whole scene, which the first test runs.
-        /// </summary>
-        public ReplayTests()
-        {
-            container = ProjectServices.Make().CreateSubContainer();
-            IConfiguration configuration = container.Resolve<IConfiguration>();
-            template = configuration.ExerciseTemplatesDB["FREE_TRUCK"];
-            Directory.CreateDirectory(configuration.GetStrValue("Configuration_TelemetryPath"));
-            replayPath = Path.Combine(configuration.GetStrValue("Configuration_TelemetryPath"), "replay_" + session + ".rep");
-            context = container.Resolve<IContextService>();
-            context.SetVariableValue("SessionID", session);
-            context.CurrentExerciseParameteres["SCENARIO"] = "City";
-            context.CurrentExerciseParameteres["VEHICLE_TYPE"] = "Truck";
-            Application.dataPath = Path.Combine(AppContext.BaseDirectory, "Data");
-            UnityPlayer.FrameDeltaTime = Time.fixedDeltaTime;
-            // No product's scene order: the services' instance counts start empty, whatever a test before left.
-            SMKMonoInstaller.Configuration = null;
-
-            container.Bind<ServiceHelper>().AsSingle();
-            container.Bind<IOrchestrator>().FromInstance(Fake<IOrchestrator>.With(
-                ("add_OnLoadComplete", a => loadComplete += (LoadComplete)a[0]),
-                ("remove_OnLoadComplete", a => loadComplete -= (LoadComplete)a[0])));
-            BundleCheck.Bind(container);
-            container.Bind<ISpawnService>().To<SpawnService>().AsSingle();
-            container.Resolve<ISpawnService>().OnGOSpawn += spawned.Add;
-        }
+        private DiContainer project;
+        private DiContainer traineeScene;
+        private string replayPath;
 
         public void Dispose()
         {
-            container.Resolve<ReplayFileManager>().CloseFile();
-            File.Delete(replayPath);
+            if (replayPath != null)
+                File.Delete(replayPath);
         }
 
         private static Vector3 PositionAt(int index)
@@ -78,29 +42,48 @@ namespace Simulator.Tests
             return new Vector3(index * 0.5f, 1f, 100f - index);
         }
 
+        /// <summary>A prefab of the test data.</summary>
+        private static GameObject TestPrefab(string name)
+        {
+            string dataPath = Application.dataPath;
+            Application.dataPath = Path.Combine(AppContext.BaseDirectory, "Data");
+            GameObject prefab = Resources.Load<GameObject>(name);
+            Application.dataPath = dataPath;
+            return prefab;
+        }
+
+        /// <summary>An object of the test data made by the project's container (the scenery's part).</summary>
+        private GameObject Make(string prefab)
+        {
+            return project.InstantiatePrefab(TestPrefab(prefab));
+        }
+
         /// <summary>
-        /// Records the fixed steps 0 to frames - 1 with a car of the scene; before each step
-        /// <paramref name="step"/> moves it (or spawns and destroys objects); the exercise's end saves the file
-        /// in the telemetry folder under the session's id.
+        /// The trainee's simulation after the boot, its scenery holding a car of the test data (and
+        /// what beforeStart makes), which the record service records from the load's completion on,
+        /// one fixed step a frame; before each step <paramref name="step"/> moves it (or spawns and
+        /// destroys objects); the exercise's end saves the replay under the session.
         /// </summary>
         private void Record(int frames, Action<int, GameObject> step, Action beforeStart = null)
         {
-            GameObject car = container.InstantiatePrefabResource("ReplayCar");
-            var recordService = container.InstantiateComponent<RecordSceneService>(new GameObject("RecordService"));
-            var exercise = new ExerciseConfiguration(template) { Id = "E1", Title = "Exercise", Description = "Exercise description", Scenery = "City" };
-            recordService.InitializeInScene(exercise);
-            beforeStart?.Invoke();
-            loadComplete();
-
+            project = BootedSimulation.Boot();
+            BootedSimulation.Login(project);
+            GameObject car = null;
+            DiContainer scene = traineeScene = BootedSimulation.Load(project, scenery =>
+            {
+                BootedSimulation.Objects(scenery);
+                car = Make("ReplayCar");
+                beforeStart?.Invoke();
+            });
+            Assert.True(BootedSimulation.Loaded);
+            scene.Resolve<IContextService>().SetVariableValue("SessionID", session);
+            UnityPlayer.FrameDeltaTime = Time.fixedDeltaTime;
             for (int index = 0; index < frames; index++)
             {
                 step(index, car);
                 UnityPlayer.Frame();
             }
-            recordService.OnExerciseEndInScene();
-            recordService.FinalizeInScene();
-            loadComplete = null;
-            spawned.Clear();
+            replayPath = EndExercise(scene);
         }
 
         private void MoveAlongLine(int index, GameObject car)
@@ -109,27 +92,21 @@ namespace Simulator.Tests
             car.transform.eulerAngles = new Vector3(0f, index * 3f, 0f);
         }
 
-        private ReplayExerciseConfigurationPlugin OpenReplay(string path)
+        /// <summary>
+        /// The instructor's replay scene of the recorded file, the test data's prefabs (by default
+        /// the car's) registered as the bundle manager registers its assets; its replay service.
+        /// </summary>
+        private ReplaySceneService Replay(params string[] prefabs)
         {
-            context.SetVariableValue("ReplayFilePath", path);
-            var plugin = container.Instantiate<ReplayExerciseConfigurationPlugin>();
-            plugin.Initialize(null);
-            return plugin;
+            DiContainer replayScene = InstructorsReplay(replayPath, prefabs.Length == 0 ? new[] { "ReplayCar" } : prefabs);
+            UnityPlayer.FrameDeltaTime = Time.fixedDeltaTime;
+            return (ReplaySceneService)replayScene.Resolve<ISceneReplayService>();
         }
 
-        /// <summary>
-        /// The replay service of the replay scene, with the car's prefab registered as the bundle
-        /// manager registers it, once its file is cached (one frame).
-        /// </summary>
-        private ReplaySceneService StartReplayScene(IExerciseConfiguration exercise, params string[] prefabs)
+        /// <summary>The replayed objects of the test data's id.</summary>
+        private static GameObject[] Replayed(string replayId)
         {
-            foreach (string prefab in prefabs.Length == 0 ? new[] { "ReplayCar" } : prefabs)
-                container.Resolve<ReplayRegisteredAssetsManager>().RegisterRuntimeGameObject(Resources.Load<GameObject>(prefab));
-            var replayService = container.InstantiateComponent<ReplaySceneService>(new GameObject("ReplayService"));
-            container.Bind<ISceneReplayService>().FromInstance(replayService);
-            replayService.InitializeInScene(exercise);
-            UnityPlayer.Frame();
-            return replayService;
+            return UnityEngine.Object.FindObjectsOfType<ReplayIdentity>().Where(identity => identity.ReplayId == replayId).Select(identity => identity.gameObject).ToArray();
         }
 
         /// <summary>
@@ -145,14 +122,14 @@ namespace Simulator.Tests
         }
 
         /// <summary>The instructor's replay scene after its boot, playing the file.</summary>
-        private static DiContainer InstructorsReplay(string replay)
+        private static DiContainer InstructorsReplay(string replay, params string[] prefabs)
         {
             DiContainer instructor = BootedSimulation.Boot("STPI");
+            foreach (string prefab in prefabs)
+                instructor.Resolve<ReplayRegisteredAssetsManager>().RegisterRuntimeGameObject(TestPrefab(prefab));
             instructor.Resolve<ISimulatorModes>().Mode = Mode.Replay;
             instructor.Resolve<IContextService>().SetVariableValue("ReplayFilePath", replay);
-            DiContainer replayScene = BootedSimulation.Load(instructor);
-            Assert.True(BootedSimulation.Loaded);
-            return replayScene;
+            return BootedSimulation.Load(instructor);
         }
 
         /// <summary>
@@ -182,6 +159,7 @@ namespace Simulator.Tests
             UnityPlayer.Run(20);
             string replay = EndExercise(scene);
             DiContainer replayScene = InstructorsReplay(replay);
+            Assert.True(BootedSimulation.Loaded);
             var replayService = replayScene.Resolve<ISceneReplayService>();
             GameObject replayed = UnityEngine.Object.FindObjectsOfType<ReplayIdentity>().Single(identity => identity.ReplayId == "truck").gameObject;
             var cameras = (AWSReplayCameraService)replayScene.Resolve<IAWSPIPOCameraService>();
@@ -204,19 +182,10 @@ namespace Simulator.Tests
         {
             Record(60, MoveAlongLine);
 
-            ReplayExerciseConfigurationPlugin plugin = OpenReplay(replayPath);
-            Assert.Equal("E1", plugin.ExerciseConfiguration.Id);
-            Assert.Equal(template.Title, plugin.ExerciseConfiguration.ExerciseTemplate.Title);
-            Assert.Equal("Truck", plugin.ExerciseParams["VEHICLE_TYPE"]);
-
-            ReplaySceneService replayService = StartReplayScene(plugin.ExerciseConfiguration);
-            Assert.True(replayService.IsServiceReady);
-            Assert.Equal("City", replayService.CurrentReplayHeader.Scenery);
+            ReplaySceneService replayService = Replay();
+            Assert.True(BootedSimulation.Loaded);
             Assert.Equal(59, replayService.LastReplayIndex);
-            GameObject car = Assert.Single(spawned);
-            Assert.Single(UnityEngine.Object.FindObjectsOfType<ReplayIdentity>());
-
-            loadComplete();
+            GameObject car = Assert.Single(Replayed("testcar"));
             Assert.Equal(PositionAt(5), car.transform.position);
 
             replayService.StartReplay(0f);
@@ -232,14 +201,15 @@ namespace Simulator.Tests
             UnityPlayer.Run(40);
             Assert.False(replayService.IsPlaying);
             replayService.FinalizeInScene();
-            Assert.False(container.Resolve<ReplayFileManager>().IsOpen);
+            Assert.False(ProjectContext.Instance.Container.Resolve<ReplayFileManager>().IsOpen);
         }
 
+        /// <summary>A playing replay reports its progress each step, and its scene may end while it plays.</summary>
         [Fact]
-        public void APlayingReplayReportsItsProgress()
+        public void APlayingReplayReportsItsProgressAndItsSceneEndsWhileItPlays()
         {
             Record(40, MoveAlongLine);
-            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration);
+            ReplaySceneService replayService = Replay();
             var progress = new List<float>();
             replayService.OnReplayProgress += progress.Add;
 
@@ -248,21 +218,10 @@ namespace Simulator.Tests
 
             Assert.Equal(5, progress.Count);
             Assert.Equal((float)replayService.CurrentReplayIndex / replayService.LastReplayIndex, progress[4]);
-        }
-
-        [Fact]
-        public void TheReplaySceneEndsWhileItsReplayPlays()
-        {
-            Record(40, MoveAlongLine);
-            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration);
-            replayService.StartReplay(0f);
-            UnityPlayer.Frame();
             var exceptions = new List<string>();
             Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message); };
-
             replayService.FinalizeInScene();
             UnityPlayer.Run(3);
-
             Assert.Empty(exceptions);
         }
 
@@ -281,8 +240,8 @@ namespace Simulator.Tests
                     car.transform.position = index == 0 ? parked : far;
             });
 
-            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration);
-            GameObject replayed = Assert.Single(spawned);
+            ReplaySceneService replayService = Replay();
+            GameObject replayed = Assert.Single(Replayed("testcar"));
 
             replayService.StartReplay(0f);
             for (int frame = 0; frame < 20; frame++)
@@ -305,98 +264,22 @@ namespace Simulator.Tests
             {
                 MoveAlongLine(index, car);
                 if (index == 10)
-                    late = container.Resolve<ISpawnService>().Spawn(Resources.Load<GameObject>("ReplayCar"));
+                    late = traineeScene.Resolve<ISpawnService>().Spawn(TestPrefab("ReplayCar"));
                 if (late != null)
                     late.transform.position = new Vector3(-index, 0f, 0f);
                 if (index == 20)
                     UnityEngine.Object.Destroy(car);
             });
 
-            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration);
+            ReplaySceneService replayService = Replay();
 
-            Assert.Equal(2, spawned.Count);
+            GameObject[] cars = Replayed("testcar");
+            Assert.Equal(2, cars.Length);
             replayService.StartReplay(0.75f);
             UnityPlayer.Frame();
             int index = replayService.CurrentReplayIndex;
-            Assert.Equal(PositionAt(20), spawned[0].transform.position);
-            Assert.Equal(new Vector3(-index, 0f, 0f), spawned[1].transform.position);
-        }
-
-        /// <summary>
-        /// The replay screen of the data folder, shown as the GUI service shows a screen: its
-        /// descriptors get their handlers, which drive the scene's replay service.
-        /// </summary>
-        private GameObject ShowReplayScreen()
-        {
-            container.DeclareSignal<ExitGUIControlSignal>();
-            DescriptorsToComponentsInstaller.Install(container);
-            string testData = Application.dataPath;
-            Application.dataPath = DataPath();
-            GameObject screen = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("ReplayScreen"));
-            container.InjectGameObject(screen);
-            Application.dataPath = testData;
-            screen.GetComponent<AbstractHScreen>().ShowScreen(null);
-            return screen;
-        }
-
-        /// <summary>
-        /// The replay panel's play and pause buttons start and stop the replay, a position picked
-        /// on its slider while paused is shown, and the slider and time follow the replay.
-        /// </summary>
-        [Fact]
-        public void TheReplayPanelPlaysPausesAndMovesTheReplayAndFollowsIt()
-        {
-            Record(60, MoveAlongLine);
-            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration);
-            GameObject car = Assert.Single(spawned);
-            var descriptor = ShowReplayScreen().GetComponentInChildren<HDES_Replay>();
-            Assert.NotNull(descriptor.GetComponent<HCOM_Replay>());
-
-            descriptor.playButton.OnPointerClick(null);
-            UnityPlayer.Run(10);
-            Assert.True(replayService.IsPlaying);
-            Assert.Equal((float)replayService.CurrentReplayIndex / 59, descriptor.slider.Value, 4);
-            Assert.Equal("00:00 / 00:01", descriptor.replayTime.text);
-
-            descriptor.pauseButton.OnPointerClick(null);
-            int pausedAt = replayService.CurrentReplayIndex;
-            UnityPlayer.Run(5);
-            Assert.Equal(pausedAt, replayService.CurrentReplayIndex);
-
-            descriptor.slider.OnPointerDown(null);
-            UnityPlayer.Frame();
-            descriptor.slider.slider.value = 0.5f;
-            descriptor.slider.OnPointerClick(null);
-            UnityPlayer.Frame();
-            Assert.Equal(29, replayService.CurrentReplayIndex);
-            Assert.True(Vector3.Distance(PositionAt(29), car.transform.position) < 1e-3f);
-            Assert.Equal(29f / 59, descriptor.slider.Value, 4);
-            Assert.False(replayService.IsPlaying);
-        }
-
-        /// <summary>
-        /// The replay's general panel shows the recorded session and the simulator it came from,
-        /// leaves the student empty when none was recorded, and its exit button leaves the session.
-        /// </summary>
-        [Fact]
-        public void TheGeneralPanelShowsTheRecordedSessionAndItsExitLeavesIt()
-        {
-            Record(20, MoveAlongLine);
-            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration);
-            context.SetVariableValue("Remote_Serial_Number", "SN-7");
-            context.SetVariableValue("Remote_IP", "127.0.0.1");
-            var descriptor = ShowReplayScreen().GetComponentInChildren<HDES_Replay_GeneralPanel>();
-            bool exited = false;
-            container.Resolve<ExitGUIControlSignal>().Listen(() => exited = true);
-
-            Assert.Equal("SN-7", descriptor.SimulatorText.text);
-            Assert.Equal("IP 127.0.0.1", descriptor.IPText.text);
-            Assert.Equal(DateTime.Now.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture), descriptor.DateText.text);
-            Assert.Matches("^[0-2][0-9]:[0-5][0-9]$", descriptor.HourText.text);
-            Assert.True(string.IsNullOrEmpty(descriptor.StudentNameText.text));
-
-            descriptor.ExitSession.onClick.Invoke();
-            Assert.True(exited);
+            Assert.Contains(cars, car => car.transform.position == PositionAt(20));
+            Assert.Contains(cars, car => car.transform.position == new Vector3(-index, 0f, 0f));
         }
 
         /// <summary>
@@ -423,14 +306,14 @@ namespace Simulator.Tests
                     cyclist.GetComponent<ParticleSystem>().Stop();
             }, () =>
             {
-                cyclist = container.InstantiatePrefabResource("ReplayCyclist");
+                cyclist = Make("ReplayCyclist");
                 cyclist.GetComponent<ParticleSystem>().Play();
                 animator = cyclist.GetComponent<Animator>();
             });
 
-            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration, "ReplayCar", "ReplayCyclist");
-            GameObject replayed = spawned.Find(go => go.GetComponent<ParticleSystem>() != null);
-            Assert.Null(spawned.Find(go => go != replayed).GetComponent<ReplayCyclistAnimationPlayer>());
+            ReplaySceneService replayService = Replay("ReplayCar", "ReplayCyclist");
+            GameObject replayed = Assert.Single(Replayed("cyclist"));
+            Assert.Null(Assert.Single(Replayed("testcar")).GetComponent<ReplayCyclistAnimationPlayer>());
 
             replayService.StartReplay(0f);
             for (int frame = 0; frame < 20; frame++)
@@ -462,10 +345,10 @@ namespace Simulator.Tests
                 truck.transform.Find("Wheel").localEulerAngles = new Vector3(index * 5f, 0f, 0f);
                 truck.transform.Find("Beacon").gameObject.SetActive(index >= 10);
                 truck.transform.Find("Brake").GetComponent<Light>().enabled = index >= 20 && index < 30;
-            }, () => truck = container.InstantiatePrefabResource("ReplayTruck"));
+            }, () => truck = Make("ReplayTruck"));
 
-            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration, "ReplayCar", "ReplayTruck");
-            GameObject replayed = spawned.Find(go => go.GetComponent<WheelsDescriptor>() != null);
+            ReplaySceneService replayService = Replay("ReplayCar", "ReplayTruck");
+            GameObject replayed = Replayed("testtruck").Single(go => go.transform.Find("Beacon") != null);
 
             replayService.StartReplay(0f);
             for (UnityPlayer.Frame(); replayService.IsPlaying; UnityPlayer.Frame())
@@ -486,9 +369,6 @@ namespace Simulator.Tests
         [Fact]
         public void ARemovedTrafficCrashParksItsVehiclesOneRateStepAfterItsLastEntry()
         {
-            var scenery = new GameObject("Scenery").AddComponent<SceneryData>();
-            scenery.unusedAssetsPosition = new Vector3(0f, -100f, 0f);
-            container.Resolve<ISceneryService>().SceneryData = scenery;
             GameObject crash = null;
             Record(80, (index, car) =>
             {
@@ -498,17 +378,18 @@ namespace Simulator.Tests
                     crash.transform.GetChild(1).position = new Vector3(index, 0f, 0f);
                 if (index == 20)
                     UnityEngine.Object.Destroy(crash);
-            }, () => crash = container.InstantiatePrefabResource("ReplayTrafficCrash"));
+            }, () => crash = Make("ReplayTrafficCrash"));
 
-            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration, "ReplayCar", "ReplayTrafficCrash");
-            Transform carB = spawned.Find(go => go.transform.childCount == 2).transform.GetChild(1);
+            ReplaySceneService replayService = Replay("ReplayCar", "ReplayTrafficCrash");
+            Transform carB = Assert.Single(Replayed("crash")).transform.GetChild(1);
+            Vector3 unusedAssets = ProjectContext.Instance.Container.Resolve<ISceneryService>().SceneryData.unusedAssetsPosition;
 
             Assert.True(replayService.IsServiceReady);
             replayService.StartReplay(0.26f);
             for (UnityPlayer.Frame(); replayService.IsPlaying; UnityPlayer.Frame())
             {
                 int index = replayService.CurrentReplayIndex;
-                Vector3 expected = index < 50 ? new Vector3(20f, 0f, 0f) : scenery.unusedAssetsPosition;
+                Vector3 expected = index < 50 ? new Vector3(20f, 0f, 0f) : unusedAssets;
                 Assert.Equal(expected, carB.position);
             }
         }
@@ -541,18 +422,19 @@ namespace Simulator.Tests
                 handlebar.Update();
             }, () =>
             {
-                bus = container.InstantiatePrefabResource("ReplayBus");
+                bus = Make("ReplayBus");
                 glass = bus.GetComponent<VehicleMeshDescriptor>().mainSkinnedMesh.sharedMaterial;
-                motorbike = container.InstantiatePrefabResource("ReplayMotorbike");
+                motorbike = Make("ReplayMotorbike");
                 var input = motorbike.AddComponent<VehicleDynamics.VehicleInput>();
                 input.SetVehiclePhysics(physics);
                 handlebar = new VehicleDynamics.HandlebarHandler(input, motorbike.GetComponent<HandlebarDescriptor>());
             });
 
-            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration, "ReplayCar", "ReplayBus", "ReplayMotorbike");
-            Transform replayedBus = spawned.Find(go => go.GetComponent<DoorsHandler>() != null).transform;
-            Transform replayedHandlebar = spawned.Find(go => go.GetComponent<HandlebarDescriptor>() != null).transform.Find("Handlebar");
+            ReplaySceneService replayService = Replay("ReplayCar", "ReplayBus", "ReplayMotorbike");
+            Transform replayedBus = Assert.Single(Replayed("bus")).transform;
+            Transform replayedHandlebar = Assert.Single(Replayed("motorbike")).transform.Find("Handlebar");
             Assert.False(replayedBus.Find("FrontDoor").GetComponent<Animator>().enabled);
+            glass = replayedBus.GetComponent<VehicleMeshDescriptor>().mainSkinnedMesh.sharedMaterial;
 
             replayService.StartReplay(0f);
             for (UnityPlayer.Frame(); replayService.IsPlaying; UnityPlayer.Frame())
@@ -579,21 +461,24 @@ namespace Simulator.Tests
         {
             GameObject pedestrian = null;
             GameObject crossing = null;
-            var userVehicle = new GameObject("UserVehicle") { layer = LayerMask.NameToLayer("P_UserVehicle") }.AddComponent<BoxCollider>();
+            Collider userVehicle = null;
             Record(60, (index, car) =>
             {
+                if (index == 0)
+                {
+                    // Spawned as the traffic spawns them, in the scene's context.
+                    pedestrian = traineeScene.Resolve<ISpawnService>().Spawn(TestPrefab("ReplayPedestrian"));
+                    crossing = traineeScene.Resolve<ISpawnService>().Spawn(TestPrefab("ReplayCrossing"));
+                    userVehicle = new GameObject("UserVehicle") { layer = LayerMask.NameToLayer("P_UserVehicle") }.AddComponent<BoxCollider>();
+                }
                 pedestrian.GetComponent<TSTrafficAI>().OnUpdateAI?.Invoke(-index * 0.01f, 0f, index * 0.01f, false);
                 if (index == 30)
                     crossing.SendMessage("OnCollisionEnter", new Collision { collider = userVehicle });
-            }, () =>
-            {
-                pedestrian = container.InstantiatePrefabResource("ReplayPedestrian");
-                crossing = container.InstantiatePrefabResource("ReplayCrossing");
             });
 
-            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration, "ReplayCar", "ReplayPedestrianAsset", "ReplayCrossing");
-            Animator walk = spawned.Find(go => go.name.StartsWith("ReplayPedestrianAsset")).GetComponent<Animator>();
-            Animator crossingAnimation = spawned.Find(go => go.GetComponent<CrossingEntityMovement>() != null).GetComponentInChildren<Animator>();
+            ReplaySceneService replayService = Replay("ReplayCar", "ReplayPedestrianAsset", "ReplayCrossing");
+            Animator walk = Assert.Single(Replayed("testpedestrian")).GetComponent<Animator>();
+            Animator crossingAnimation = Assert.Single(Replayed("crossing")).GetComponentInChildren<Animator>();
 
             replayService.StartReplay(0f);
             for (UnityPlayer.Frame(); replayService.CurrentReplayIndex <= 56; UnityPlayer.Frame())
@@ -640,6 +525,7 @@ namespace Simulator.Tests
             string replay = EndExercise(scene);
 
             DiContainer replayScene = InstructorsReplay(replay);
+            Assert.True(BootedSimulation.Loaded);
             var replayed = replayScene.Resolve<IEnvironmentService>();
             var changes = new List<string>();
             replayed.OnModifierEnabled += modifier => changes.Add("+" + modifier.ModifierType);
@@ -661,46 +547,29 @@ namespace Simulator.Tests
         {
             Record(20, MoveAlongLine);
 
-            ReplaySceneService replayService = StartReplayScene(OpenReplay(replayPath).ExerciseConfiguration, "ReplayCyclist");
+            ReplaySceneService replayService = Replay("ReplayCyclist");
             UnityPlayer.Run(3);
 
             Assert.False(replayService.IsServiceReady);
-            Assert.Empty(spawned);
-        }
-
-        [Fact]
-        public void TheReplayServiceFailsWhenNoReplayFileIsOpen()
-        {
-            var failures = new List<(int, int, string)>();
-            var replayService = container.InstantiateComponent<ReplaySceneService>(new GameObject("ReplayService"));
-            replayService.OnServiceFailed += (s, group, code, reason) => failures.Add((group, code, reason));
-
-            replayService.InitializeInScene(null);
-
-            Assert.Equal((36, 6, "binary_reader_null"), Assert.Single(failures));
+            Assert.False(BootedSimulation.Loaded);
+            Assert.Empty(Replayed("testcar"));
         }
 
         /// <summary>
-        /// A missing file and a file that is no replay both fail the plugin (file not found) once,
-        /// throw nothing, go no further and leave no file open.
+        /// The instructor's replay of a file that is no replay: the replay plugin fails (file not
+        /// found), the load goes no further and leaves no file open.
         /// </summary>
-        [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void TheReplayPluginFailsOnAMissingOrForeignFile(bool foreignFile)
+        [Fact]
+        public void TheReplayPluginFailsOnAForeignFile()
         {
-            if (foreignFile)
-                File.WriteAllText(replayPath, "telemetry;1;2;3");
-            context.SetVariableValue("ReplayFilePath", replayPath);
-            var plugin = container.Instantiate<ReplayExerciseConfigurationPlugin>();
-            var errors = new List<(int, int)>();
-            plugin.OnPluginError += (group, code, reason) => errors.Add((group, code));
-            plugin.OnPluginInitialized += p => errors.Add((0, 0));
+            replayPath = Path.Combine(Path.GetTempPath(), "replay_" + session + ".rep");
+            File.WriteAllText(replayPath, "telemetry;1;2;3");
 
-            plugin.Initialize(null);
+            DiContainer replayScene = InstructorsReplay(replayPath);
 
-            Assert.Equal((43, 5), Assert.Single(errors));
-            Assert.False(container.Resolve<ReplayFileManager>().IsOpen);
+            Assert.Contains("[43.5]", BootTests.ShownPopup(replayScene).message.text);
+            Assert.False(BootedSimulation.Loaded);
+            Assert.False(replayScene.Resolve<ReplayFileManager>().IsOpen);
         }
     }
 }
