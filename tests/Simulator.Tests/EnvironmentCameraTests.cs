@@ -57,7 +57,7 @@ namespace Simulator.Tests
         /// The messages of a type that reach the server of the trainee's station (its host), as
         /// another station's server handler reads them.
         /// </summary>
-        private static List<T> AtTheServer<T>(DiContainer scene, NetMessageType type) where T : BaseNetMessage, new()
+        internal static List<T> AtTheServer<T>(DiContainer scene, NetMessageType type) where T : BaseNetMessage, new()
         {
             var received = new List<T>();
             scene.Resolve<INetworkMessageService>().RegisterServerMessageHandler(type, message => received.Add(message.ReadMessage<T>()));
@@ -65,7 +65,7 @@ namespace Simulator.Tests
         }
 
         /// <summary>What another station sends to the trainee's station, as it comes off the wire.</summary>
-        private static void FromTheServer(DiContainer scene, NetMessageType type, BaseNetMessage message)
+        internal static void FromTheServer(DiContainer scene, NetMessageType type, BaseNetMessage message)
         {
             scene.Resolve<INetworkMessageService>().ServerSendMessageToAll(type, message);
             UnityPlayer.Run(3);

@@ -416,38 +416,6 @@ namespace Simulator.Tests
         }
 
         [Fact]
-        public void TheAbsSwitchHeldTurnsTheAbsOffAndTheDifferentialLockSwitchHeldLocksIt()
-        {
-            DiContainer container = InstallInput(("ABS", RewiredActions.Special_Systems_ABS), ("DifferentialLock", RewiredActions.Special_Systems_DifferentialLock));
-            container.Bind<IVehicleService>().FromInstance(Fake<IVehicleService>.With());
-            Aids aids = null;
-            BaseUserVehicle truck = BuildVehicle(root =>
-            {
-                aids = root.AddComponent<Aids>();
-                var controls = root.AddComponent<EveryInputController>();
-                foreach (BaseInputModule module in ReflectionUtils.GetAllFields<BaseInputModule>(controls))
-                {
-                    module.enabled = module == controls.aidsInput;
-                }
-                container.InjectGameObject(root);
-            });
-            MakeReady(truck);
-
-            BabelInput.SetButtonValue(BabelSignal.ABS, 1f);
-            BabelInput.SetButtonValue(BabelSignal.DifferentialLock, 1f);
-            Frames(1);
-            Assert.False(aids.IsAbsActive);
-            Assert.True(aids.IsDifferentialLockActive);
-            Assert.True(aids.IsAsrActive);
-
-            BabelInput.SetButtonValue(BabelSignal.ABS, 0f);
-            BabelInput.SetButtonValue(BabelSignal.DifferentialLock, 0f);
-            Frames(1);
-            Assert.True(aids.IsAbsActive);
-            Assert.False(aids.IsDifferentialLockActive);
-        }
-
-        [Fact]
         public void SubscribingToAnActionTheInputManagerDoesNotHaveFails()
         {
             var input = InstallInput().Resolve<IInputService>();
@@ -723,7 +691,8 @@ namespace Simulator.Tests
         /// <summary>
         /// The snow plough's, the forklift's and the motorbike's exercises in the simulation after
         /// the boot: the PI's puncture button, as it comes off the wire, punctures each one's wheel;
-        /// the plough's cabin ABS switch held turns its ABS off, its differential lock switch locks it.
+        /// the plough's cabin ABS switch held turns its ABS off, its differential lock switch locks it;
+        /// let go, both come back.
         /// </summary>
         [Fact]
         public void APIFailureReachesEachVehicleAndThePloughsAidsFollowItsSwitches()
@@ -746,6 +715,10 @@ namespace Simulator.Tests
                     Frames(2);
                     Assert.False(aids.IsAbsActive);
                     Assert.True(aids.IsDifferentialLockActive);
+                    ReleaseCabin();
+                    Frames(2);
+                    Assert.True(aids.IsAbsActive);
+                    Assert.False(aids.IsDifferentialLockActive);
                 }
                 finally
                 {
