@@ -8,15 +8,12 @@ using TellaDor.Services;
 using TellaDor.Services.Network.Messages;
 using TellaDor.Services.AWSCamera;
 using TellaDor.Services.EnvironmentService;
-using TellaDor.Services.VR;
-using TellaDor.SimulatorModes;
 using TellaDor.Vehicles;
 using UnityEngine;
 using VehicleDynamics;
 using Xunit;
 using Zenject;
 using Object = UnityEngine.Object;
-using static Simulator.Tests.GuiServiceTests;
 
 namespace Simulator.Tests
 {
@@ -69,112 +66,6 @@ namespace Simulator.Tests
         {
             scene.Resolve<INetworkMessageService>().ServerSendMessageToAll(type, message);
             UnityPlayer.Run(3);
-        }
-
-        /// <summary>
-        /// The instructor station's scene on the project's global services (the station in
-        /// instructor mode), its other parts composed: an instructor-mode simulation after the
-        /// boot needs a trainee's host station in the same run, whose exercise the network's
-        /// exercise plugin waits for, so the user vehicle (its model with the camera pivots, ready
-        /// at once), the scene's flow, the network's messages (the wire, as the other station sees
-        /// it) and the data bus stay fakes here.
-        /// </summary>
-        private class SceneBindings : MonoInstaller
-        {
-            public GameObject vehicle;
-            public List<(NetMessageType type, BaseNetMessage message)> sentToServer = new List<(NetMessageType, BaseNetMessage)>();
-            public Dictionary<NetMessageType, NetMessageDelegate<BaseNetMessage>> clientHandlers = new Dictionary<NetMessageType, NetMessageDelegate<BaseNetMessage>>();
-            private readonly Dictionary<NetworkMessageID, NetMessageType> handlerTypes = new Dictionary<NetworkMessageID, NetMessageType>();
-
-            public override void InstallBindings()
-            {
-                IUserVehicle userVehicle = Fake<IUserVehicle>.With(("get_Model3D", a => vehicle),
-                    ("AddChild", a => { ((Transform)a[0]).SetParent(vehicle.transform, false); return null; }));
-                Container.Bind<IVehicleService>().FromInstance(Fake<IVehicleService>.With(
-                    ("SubscribeVehicleReady", a => { ((Action)a[0])(); return null; }),
-                    ("get_MainVehicle", a => userVehicle)));
-                Container.Bind<IOrchestrator>().FromInstance(Fake<IOrchestrator>.With());
-                Container.Bind<ServiceHelper>().AsSingle();
-                BundleCheck.Bind(Container);
-                Container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With(
-                    ("ClientSendMessageToServer", a => { sentToServer.Add(((NetMessageType)a[0], (BaseNetMessage)a[1])); return null; }),
-                    ("RegisterClientMessageHandler", a =>
-                    {
-                        clientHandlers[(NetMessageType)a[0]] = (NetMessageDelegate<BaseNetMessage>)a[1];
-                        NetworkMessageID id = NetworkMessageID.Create();
-                        handlerTypes[id] = (NetMessageType)a[0];
-                        return id;
-                    }),
-                    ("UnRegisterClientMessageHandler", a => { clientHandlers.Remove(handlerTypes[(NetworkMessageID)a[0]]); return null; })));
-                Container.Bind<IDataBusService>().FromInstance(Fake<IDataBusService>.With());
-            }
-        }
-
-        private SceneBindings bindings;
-
-        /// <summary>
-        /// A truck model 100 m along x with two external camera pivots, left and right of it.
-        /// </summary>
-        private static GameObject Truck()
-        {
-            var truck = new GameObject("Truck");
-            truck.transform.position = new Vector3(100f, 0f, 0f);
-            AddPivot(truck, "ExternalLeft", PIVOT_TYPE.EXTERNAL, new Vector3(-5f, 2f, 0f));
-            AddPivot(truck, "ExternalRight", PIVOT_TYPE.EXTERNAL, new Vector3(5f, 2f, 0f));
-            return truck;
-        }
-
-        private static Pivot AddPivot(GameObject parent, string id, PIVOT_TYPE type, Vector3 localPosition)
-        {
-            Pivot pivot = new GameObject(id).AddComponent<Pivot>();
-            pivot.transform.SetParent(parent.transform, false);
-            pivot.transform.localPosition = localPosition;
-            pivot.Id = id;
-            pivot.Pivots.Add(new PivotTypeIsUsed(type, true));
-            return pivot;
-        }
-
-        /// <summary>
-        /// The simulation scene's context with the scene's bindings and the camera and environment
-        /// installers of the data folder; the global input service has started and the global camera
-        /// service has read the product's screens.
-        /// </summary>
-        private DiContainer InstallScene()
-        {
-            DiContainer project = ProjectServices.Make();
-            ProjectServices.Start(project, typeof(IInputService));
-            project.Resolve<ISimulatorModes>().Mode = Mode.Instructor;
-            project.Resolve<ISceneryService>().SceneryData = new GameObject("Scenery").AddComponent<SceneryData>();
-            // No product's scene order: the services' instance counts start empty, whatever a test before left.
-            SMKMonoInstaller.Configuration = null;
-            var contextObject = new GameObject("SceneContext");
-            contextObject.SetActive(false);
-            var context = contextObject.AddComponent<SceneContext>();
-            bindings = contextObject.AddComponent<SceneBindings>();
-            bindings.vehicle = Truck();
-            var cameraInstaller = Object.Instantiate(Resources.Load<GameObject>("CameraInstaller")).GetComponent<AWSCameraInstaller>();
-            var environmentInstaller = Object.Instantiate(Resources.Load<GameObject>("EnvironmentInstaller")).GetComponent<EnvironmentInstaller>();
-            context.Installers = new MonoInstaller[] { bindings, cameraInstaller, environmentInstaller, contextObject.AddComponent<SpawnInstaller>() };
-            contextObject.SetActive(true);
-            context.Container.Resolve<IGlobalCameraService>().GlobalInitialization();
-            return context.Container;
-        }
-
-        /// <summary>
-        /// The scene services in their order (the cameras before the environment and the mirrors'
-        /// frame rate), and a frame.
-        /// </summary>
-        private static void StartServices(DiContainer container)
-        {
-            IExerciseConfiguration exercise = new ExerciseConfiguration();
-            var cameraService = container.Resolve<IAWSPIPOCameraService>();
-            cameraService.InitializeInScene(exercise);
-            container.Resolve<IEnvironmentService>().InitializeInScene(exercise);
-            container.Resolve<IFrameRateService>().InitializeInScene(exercise);
-            UnityPlayer.Frame();
-            Assert.True(cameraService.IsServiceReady);
-            Assert.True(container.Resolve<IEnvironmentService>().IsServiceReady);
-            Assert.True(container.Resolve<IFrameRateService>().IsServiceReady);
         }
 
         #endregion
@@ -374,44 +265,6 @@ namespace Simulator.Tests
             WindZone wind = Object.FindObjectsOfType<WindZone>().Single();
             Assert.Equal(1f, wind.windMain);
             Assert.Equal(90f, wind.transform.rotation.eulerAngles.y, 3);
-        }
-
-        [Fact]
-        public void ChangesGoToTheServerAndTheInstructorStationAppliesThoseItReceives()
-        {
-            DiContainer container = InstallScene();
-            StartServices(container);
-            var environment = container.Resolve<IEnvironmentService>();
-
-            bindings.sentToServer.Clear();
-            environment.SetModifier(TModifier.OIL);
-            Assert.Equal(new[] { NetMessageType.ENVIRONMENT_DAYTIME_WEATHER, NetMessageType.ENVIRONMENT_CHANGEPRESET }, bindings.sentToServer.Select(m => m.type));
-            Assert.Equal(TModifiers.OIL, ((ChangeEnvironmentPresetNetMessage)bindings.sentToServer[1].message).modifierType);
-
-            // What another station sent, as it comes off the wire.
-            var writer = new UnityEngine.Networking.NetworkWriter();
-            new EnvironmentConfigurationNetMessage(TDaytime.DUSK, TWeather.HAIL, TAmbient.CLOUDY, TIntensity.HIGH).Serialize(writer);
-            var received = new EnvironmentConfigurationNetMessage();
-            received.Deserialize(new UnityEngine.Networking.NetworkReader(writer));
-            bindings.clientHandlers[NetMessageType.ENVIRONMENT_DAYTIME_WEATHER](received);
-            bindings.clientHandlers[NetMessageType.ENVIRONMENT_CHANGEPRESET](new ChangeEnvironmentPresetNetMessage(TModifiers.FOG));
-
-            Assert.Equal(TDaytime.DUSK, environment.EnvironmentConfig.CurrentDaytime);
-            Assert.Equal(TWeather.HAIL, environment.EnvironmentConfig.CurrentWeather);
-            Assert.Equal(TIntensity.HIGH, environment.EnvironmentConfig.CurrentIntensity);
-            Assert.Contains(environment.EnvironmentConfig.ModifiersApplied, m => m.ModifierType == TModifiers.FOG);
-        }
-
-        [Fact]
-        public void TheInstructorStationsEnvironmentStopsApplyingWhatItReceivesOnceTheSceneEnds()
-        {
-            DiContainer container = InstallScene();
-            StartServices(container);
-
-            container.Resolve<IEnvironmentService>().FinalizeInScene();
-
-            Assert.False(bindings.clientHandlers.ContainsKey(NetMessageType.ENVIRONMENT_CHANGEPRESET));
-            Assert.False(bindings.clientHandlers.ContainsKey(NetMessageType.ENVIRONMENT_DAYTIME_WEATHER));
         }
 
         /// <summary>The dust cloud's key pressed (and let go) on the on-screen controls.</summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Assets.platform.installers;
 using Assets.tellador.platform.DeformableMeshes;
@@ -9,7 +8,6 @@ using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.Network.Messages;
-using TellaDor.SimulatorModes;
 using TellaDor.Vehicles;
 using UnityEngine;
 using VehicleDatabase;
@@ -418,6 +416,76 @@ namespace Simulator.Tests
 
             Assert.Equal(0, Spawner().Amount);
             Assert.Equal(new[] { NetError.TRAFFIC }, errors.Select(error => error.errorId));
+        }
+
+        /// <summary>
+        /// The instructor station's part, run on the other machine: booted behind the checks, its
+        /// scenery with the trainee's traffic light (id 3).
+        /// </summary>
+        public static class InstructorStation
+        {
+            public static void Boot()
+            {
+                NetworkSyncTests.NetStation.BootInstructorBehindTheChecks();
+                BootedSimulation.RegisterScenes(NetworkSyncTests.NetStation.Station, scenery =>
+                {
+                    BootedSimulation.Objects(scenery);
+                    scenery.SceneryRadius = 300f;
+                    AddTrafficLight(3);
+                });
+            }
+
+            /// <summary>Its traffic cars, the lamps of its light that are on and whether oil is on its road.</summary>
+            public static string Shown()
+            {
+                Transform lamps = Object.FindObjectOfType<LogicTrafficLight>().greenLight.transform.parent;
+                return Spawner().TrafficCars.Length + " " + string.Join(" ", lamps.Cast<Transform>().Where(lamp => lamp.gameObject.activeSelf).Select(lamp => lamp.name))
+                    + " " + NetworkSyncTests.NetStation.Scene.Resolve<IEnvironmentService>().EnvironmentConfig.ModifiersApplied.Any(m => m.ModifierType == TModifiers.OIL);
+            }
+
+            /// <summary>The environment's messages its network still hands on.</summary>
+            public static int EnvironmentHandlers()
+            {
+                var net = (NetworkMessageService)NetworkSyncTests.NetStation.Station.Resolve<INetworkMessageService>();
+                return new[] { NetMessageType.ENVIRONMENT_CHANGEPRESET, NetMessageType.ENVIRONMENT_DAYTIME_WEATHER }.Sum(type => net.clientHandlers.TryGetValue(type, out var handlers) ? handlers.Count : 0);
+            }
+        }
+
+        /// <summary>
+        /// The trainee's practice begun on its screens, its scenery with a traffic light; the
+        /// instructor station, booted behind the checks, joins its session by its clicks. The
+        /// instructor's station, with no traffic, shows the lamp the trainee's light sends and
+        /// the oil the trainee's PI button puts on the road; once the trainee ends its exercise,
+        /// the instructor's environment takes no more of the trainee's changes.
+        /// </summary>
+        [Fact]
+        public void TheJoinedInstructorStationShowsTheTraineesLampAndOilUntilTheExerciseEnds()
+        {
+            NetworkSyncTests.OtherMachine instructor = NetworkSyncTests.OtherMachine.Get();
+            instructor.Run(nameof(NetworkSyncTests.NetStation.Shutdown));
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.BehindTheLicence(boot);
+            LogicTrafficLight light = null;
+            BootedSimulation.RegisterScenes(boot, scenery =>
+            {
+                BootedSimulation.Objects(scenery);
+                light = AddTrafficLight(3);
+            });
+            TraineeFlowTests.Click(TraineeFlowTests.Practice(boot.Resolve<IGUIService>()).AcceptButton.gameObject);
+            TraineeFlowTests.TypeOnTheIdForm("52998224725");
+            DiContainer scene = BootedSimulation.AwaitLoad();
+            instructor.Run(typeof(InstructorStation), nameof(InstructorStation.Boot));
+            NetworkSyncTests.JoinTheSession(instructor);
+
+            TelemetryTests.PIButton(scene, RewiredActions.Environment_Oil);
+            NetworkSyncTests.RunUntil(instructor, () => (string)instructor.Run(typeof(InstructorStation), nameof(InstructorStation.Shown)) == "0 " + light.LightOn() + " True");
+            Assert.Equal(2, instructor.Run(typeof(InstructorStation), nameof(InstructorStation.EnvironmentHandlers)));
+
+            TraineeFlowTests.Click(((Component)boot.Resolve<IGUIService>().CurrentScreen).transform.Find("EndExercise").gameObject);
+            NetworkSyncTests.RunUntil(instructor, () => (bool)instructor.Run(nameof(NetworkSyncTests.NetStation.ShowsMainMenu)));
+            Assert.Equal(0, instructor.Run(typeof(InstructorStation), nameof(InstructorStation.EnvironmentHandlers)));
+            Assert.Empty((List<string>)instructor.Field(nameof(NetworkSyncTests.NetStation.Exceptions)));
+            instructor.Run(nameof(NetworkSyncTests.NetStation.Shutdown));
         }
 
         [Fact]
