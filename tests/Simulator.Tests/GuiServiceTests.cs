@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using TellaDor;
 using TellaDor.HUD;
 using TellaDor.Services;
@@ -145,34 +144,6 @@ namespace Simulator.Tests
                 dir = dir.Parent;
             }
             return Path.Combine(dir.FullName, "data");
-        }
-
-        /// <summary>
-        /// An implementation of a service interface that another part of the program provides:
-        /// the members given answer (a generic method's answer for one type argument as
-        /// "Name<Type>"), the others return their type's default.
-        /// </summary>
-        public class Fake<T> : DispatchProxy
-        {
-            private Dictionary<string, Func<object[], object>> members;
-
-            public static T With(params (string name, Func<object[], object> answer)[] answers)
-            {
-                T fake = Create<T, Fake<T>>();
-                ((Fake<T>)(object)fake).members = answers.ToDictionary(m => m.name, m => m.answer);
-                return fake;
-            }
-
-            protected override object Invoke(MethodInfo method, object[] args)
-            {
-                Func<object[], object> answer;
-                string typed = method.Name + "<" + string.Join(",", method.GetGenericArguments().Select(t => t.Name)) + ">";
-                if (members.TryGetValue(typed, out answer) || members.TryGetValue(method.Name, out answer))
-                {
-                    return answer(args);
-                }
-                return method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
-            }
         }
     }
 }

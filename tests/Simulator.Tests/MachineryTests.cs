@@ -10,7 +10,6 @@ using VehicleDynamics;
 using VehicleDatabase;
 using Xunit;
 using Zenject;
-using static Simulator.Tests.GuiServiceTests;
 using static Simulator.Tests.VehicleSystemsTests;
 
 namespace Simulator.Tests
@@ -69,32 +68,35 @@ namespace Simulator.Tests
         [Fact]
         public void ParkingWithTheDumpersBodyRaisedByItsLeverIsAnInfraction()
         {
-            InstallSource<OnGUIControllerForRewired>("OnGUI",
-                new[] { RewiredActions.Machinery_Dump, RewiredActions.Vehicle_Handbrake }, new int[0], c => { });
-            BaseUserVehicle dumperTruck = CatalogueVehicle(MenuKey.KomatsuHD985, out DiContainer scene);
-            var dumper = dumperTruck.GetComponentInVehicle<Dumper>();
-            var infraction = new GameObject("Infraction").AddComponent<ParkWithBucketRaisedInfraction>();
-            scene.Inject(infraction);
-            infraction.Init();
-            int infractions = 0;
-            infraction.OnInfraction += i => infractions++;
+            DiContainer boot = BootedSimulation.Boot("MQ");
+            BootedSimulation.Login(boot, MenuKey.KomatsuHD985);
+            DiContainer scene = BootedSimulation.Load(boot);
+            var dumper = ((BaseUserVehicle)scene.Resolve<IVehicleService>().MainVehicle).GetComponentInVehicle<Dumper>();
+            var counted = new List<InfractionId>();
+            scene.Resolve<IInfractionService>().SubscribeAnyInfraction(infraction => counted.Add(infraction.Id));
             var onScreen = OnGUIControllerForRewired.Instance;
+            try
+            {
+                BabelInput.SetButtonValue(BabelSignal.HandBrake, 1f);
+                Frames(30);
+                Assert.Empty(counted);
 
-            onScreen.SetAction(Action(RewiredActions.Vehicle_Handbrake), 1f);
-            Frames(30);
-            Assert.Equal(0, infractions);
+                onScreen.SetAction(Action(RewiredActions.Machinery_Dump), 1f);
+                Frames(60);
+                Assert.InRange(dumper.DumpPosition, 0.1f, 0.5f);
+                Assert.Equal(new[] { InfractionId.ParkWithBucketRaised }, counted);
+                Assert.True(Object.FindObjectOfType<ParkWithBucketRaisedInfraction>().IsInfringing());
 
-            onScreen.SetAction(Action(RewiredActions.Machinery_Dump), 1f);
-            Frames(60);
-            Assert.InRange(dumper.DumpPosition, 0.1f, 0.5f);
-            Assert.Equal(1, infractions);
-            Assert.True(infraction.IsInfringing());
-
-            onScreen.SetAction(Action(RewiredActions.Machinery_Dump), -1f);
-            Frames(150);
-            Assert.Equal(0f, dumper.DumpPosition);
-            Assert.Equal(Quaternion.identity, dumper.DumpLocalRotation);
-            Assert.False(infraction.IsInfringing());
+                onScreen.SetAction(Action(RewiredActions.Machinery_Dump), -1f);
+                Frames(150);
+                Assert.Equal(0f, dumper.DumpPosition);
+                Assert.Equal(Quaternion.identity, dumper.DumpLocalRotation);
+                Assert.False(Object.FindObjectOfType<ParkWithBucketRaisedInfraction>().IsInfringing());
+            }
+            finally
+            {
+                ReleaseCabin();
+            }
         }
     }
 }

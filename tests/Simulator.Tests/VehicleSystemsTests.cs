@@ -196,14 +196,15 @@ namespace Simulator.Tests
         [Fact]
         public void TheRidersLeanSteersTheBikeLessTheFasterItGoesAndTheModelsHandlebarAndRiderFollow()
         {
-            InstallInput(("Wheel", RewiredActions.Motorcycle_Lean));
-            BaseUserVehicle bike = CatalogueVehicle(MenuKey.Yamaha_YBR_125, out DiContainer scene);
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.Login(boot, MenuKey.Yamaha_YBR_125);
+            var bike = (BaseUserVehicle)BootedSimulation.Load(boot).Resolve<IVehicleService>().MainVehicle;
             VehicleBase vehicle = bike.Dynamics.VehicleBase;
             var lean = bike.GetComponentInVehicle<MotorcycleLeanWorkarround>();
             Transform handlebar = bike.GetComponentInVehicle<HandlebarDescriptor>().handlebar;
             Transform rider = bike.GetComponentInVehicle<BodyLeanDescriptor>().body;
 
-            BabelInput.SetButtonValue(BabelSignal.Wheel, 0.75f);
+            OnGUIControllerForRewired.Instance.SetAction(Action(RewiredActions.Motorcycle_Lean), 0.5f);
             Frames(3);
             Assert.Equal(0.5f, lean.LeanInput, 3);
             Assert.Equal(5000, vehicle.data.Get(Channel.Input, 0));
@@ -426,18 +427,6 @@ namespace Simulator.Tests
         #endregion
 
         #region Vehicle systems (J11)
-
-        /// <summary>
-        /// The catalogue's vehicle of the given set-up, built from its pieces by the vehicle
-        /// factory in a scene below the global services installed before, ready.
-        /// </summary>
-        internal static BaseUserVehicle CatalogueVehicle(string menuKey, out DiContainer scene)
-        {
-            scene = VehicleTests.InstallVehicle(menuKey, "1", true);
-            var vehicle = (BaseUserVehicle)VehicleTests.StartScene(scene).MainVehicle;
-            Assert.True(vehicle.IsReady);
-            return vehicle;
-        }
 
         /// <summary>
         /// The rigid truck of the simulation after the boot with the given litres in its tank.

@@ -147,79 +147,35 @@ namespace Simulator.Tests
         #region User vehicle (J9)
 
         /// <summary>
-        /// What the rest of the program hands the vehicle's scene services where a test composed
-        /// the cabin's input alone: the session's exercise parameters, the bundle service (begun
-        /// behind its check), the scenery service (of no scenery), the network (not connected).
-        /// </summary>
-        private class SceneBindings : MonoInstaller
-        {
-            public Dictionary<string, string> exerciseParameters;
-
-            public override void InstallBindings()
-            {
-                Container.Bind<ServiceHelper>().AsSingle();
-                Container.Bind<TellaDor.ZMS.IEventHUB>().To<TellaDor.ZMS.EventHUB>().AsSingle();
-                Container.Bind<IContextService>().FromInstance(Fake<IContextService>.With(("get_CurrentExerciseParameteres", a => exerciseParameters)));
-                BundleCheck.Bind(Container);
-                Container.Bind<ISceneryService>().To<SceneryService>().AsSingle();
-                Container.Bind<ISimulatorModes>().To<SimulatorModes>().AsSingle();
-                Container.Bind<INetworkService>().FromInstance(Fake<INetworkService>.With());
-                Container.Bind<INetworkMessageService>().FromInstance(Fake<INetworkMessageService>.With());
-            }
-        }
-
-        /// <summary>
         /// A scene context with the vehicle installers for an exercise with the given vehicle type
         /// and spawn point (put into the context service's parameters), below the global services
-        /// as the start binds them (those given, else made and started up to the network's),
-        /// or, where the caller installed the cabin's input alone, below that.
+        /// as the start binds them (those given, else made and started up to the network's).
         /// </summary>
-        internal static DiContainer InstallVehicle(string vehicleType, string spawnPoint, bool inputInstalled = false, DiContainer project = null)
+        internal static DiContainer InstallVehicle(string vehicleType, string spawnPoint, DiContainer project = null)
         {
             var exerciseParameters = new Dictionary<string, string>
             {
                 { ExerciseParamKeys.PARAM_VEHICLE_TYPE, vehicleType },
                 { ExerciseParamKeys.PARAM_SPAWN_POINT, spawnPoint }
             };
-            if (!inputInstalled)
+            if (project == null)
             {
-                if (project == null)
-                {
-                    // The station hosts its session on a free port of its own.
-                    project = ProjectServices.Make();
-                    Resources.Load<GameObject>("NetworkManager").GetComponent<SimNetworkManager>().networkPort = TestPorts.FreeTcpPort();
-                    ProjectServices.StartUpTo(project, typeof(INetworkService));
-                }
-                VehicleSystemsTests.ReleaseCabin();
-                project.Resolve<IContextService>().ValidateParameters(exerciseParameters);
+                // The station hosts its session on a free port of its own.
+                project = ProjectServices.Make();
+                Resources.Load<GameObject>("NetworkManager").GetComponent<SimNetworkManager>().networkPort = TestPorts.FreeTcpPort();
+                ProjectServices.StartUpTo(project, typeof(INetworkService));
             }
+            VehicleSystemsTests.ReleaseCabin();
+            project.Resolve<IContextService>().ValidateParameters(exerciseParameters);
             // No product's scene order: the services' instance counts start empty, whatever a test before left.
             SMKMonoInstaller.Configuration = null;
             var contextObject = new GameObject("SceneContext");
             contextObject.SetActive(false);
             var context = contextObject.AddComponent<SceneContext>();
             var installers = new List<MonoInstaller>();
-            if (inputInstalled)
-            {
-                var bindings = contextObject.AddComponent<SceneBindings>();
-                bindings.exerciseParameters = exerciseParameters;
-                installers.Add(bindings);
-            }
-            else
-            {
-                var serviceHelper = contextObject.AddComponent<SceneTests.StartInstaller>();
-                serviceHelper.bind = c => c.Bind<ServiceHelper>().AsSingle();
-                installers.Add(serviceHelper);
-            }
-            if (inputInstalled)
-            {
-                var databaseInstaller = contextObject.AddComponent<VehicleDatabaseInstaller>();
-                databaseInstaller.settings = new VehicleDatabaseInstaller.Settings
-                {
-                    databaseService = Resources.Load<GameObject>("VehicleDatabase").GetComponent<VehicleDatabaseService>()
-                };
-                installers.Add(databaseInstaller);
-            }
+            var serviceHelper = contextObject.AddComponent<SceneTests.StartInstaller>();
+            serviceHelper.bind = c => c.Bind<ServiceHelper>().AsSingle();
+            installers.Add(serviceHelper);
             var vehicleInstaller = contextObject.AddComponent<VehicleInstaller>();
             vehicleInstaller.vehicleSettings = new VehicleInstaller.Settings
             {
@@ -370,7 +326,7 @@ namespace Simulator.Tests
             // The other machine hosts the session, this station is its client.
             NetworkSyncTests.OtherMachine host = NetworkSyncTests.HostAndClient();
             host.Run(typeof(OtherStation), nameof(OtherStation.ListenForVehicles));
-            DiContainer container = InstallVehicle(MenuKey.Toyota_8FG, "1", false, NetworkSyncTests.NetStation.Station);
+            DiContainer container = InstallVehicle(MenuKey.Toyota_8FG, "1", NetworkSyncTests.NetStation.Station);
             var handedOn = new List<IVehicleService>();
             container.Resolve<TellaDor.ZMS.IEventHUB>().Subscribe<IVehicleService>(handedOn.Add);
 
