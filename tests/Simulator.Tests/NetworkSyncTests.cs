@@ -1332,7 +1332,7 @@ namespace Simulator.Tests
             instructor.Run(nameof(NetStation.ClickOnPIScreen), "Cameras/DrivingPO");
             RunUntil(instructor, () => seesFrom("Driving", false) && seesFrom("Driving", true));
             instructor.Run(nameof(NetStation.ClickOnPIScreen), "Spawn/Spawn1");
-            RunUntil(instructor, () => truck.transform.position.z == 0f);
+            RunUntil(instructor, () => truck.transform.position == Vector3.zero);
             Assert.Equal("Spawn1", instructor.Run(nameof(NetStation.ShownOn), "Spawn"));
 
             TraineeFlowTests.Click(((Component)trainee.Resolve<IGUIService>().CurrentScreen).transform.Find("EndExercise").gameObject);

@@ -209,7 +209,7 @@ namespace Simulator.Tests
 
         /// <summary>
         /// A zone of spawn points with the given index over a ground collider; its point stands 5 m
-        /// above the ground, facing east.
+        /// above the ground, facing east, and snaps to any layer but the user vehicle's.
         /// </summary>
         internal static SpawnPointDescriptor AddSpawnZone(int index, Vector3 position)
         {
@@ -222,7 +222,7 @@ namespace Simulator.Tests
             point.transform.SetParent(zone.transform, false);
             point.transform.position = position + 5f * Vector3.up;
             point.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
-            point.layers = ~0;
+            point.layers = ~(1 << LayerMask.NameToLayer("P_UserVehicle"));
             return point;
         }
 
