@@ -192,13 +192,9 @@ public class DustCloudEnvironment : TellaDor.Services.EnvironmentService.Environ
     
     private void SendEnvEvent()
     {
-        // The network message is sent only when a local handler is subscribed; with no listener,
-        // other stations are not told.
         if(ObjectUtil.IsNotNull(OnEnvEvent))
-        {
             OnEnvEvent.Invoke(this, _isVisible);
-            var msg = new SingleBoolNetMessage(_isVisible);
-            _netMessage.ClientSendMessageToServer(NetMessageType.ENVIRONMENT_EVENT, msg);
-        }
+        var msg = new SingleBoolNetMessage(_isVisible);
+        _netMessage.ClientSendMessageToServer(NetMessageType.ENVIRONMENT_EVENT, msg);
     }
 }

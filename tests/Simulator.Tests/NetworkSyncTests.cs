@@ -1262,7 +1262,8 @@ namespace Simulator.Tests
         /// trainee's truck 100 ahead, where its minimap shows the copy's own icon, and as the
         /// physics drives the truck's body the copy and its icon follow; its traffic intensities
         /// are one choice, as are its PI and its PO cameras; its physics buttons freeze and free the
-        /// trainee's vehicles, its vehicle panel shows the trainee's gear and speed (54 km/h) and
+        /// trainee's vehicles, its dust cloud button lights as the trainee's cloud rises and goes
+        /// dark as it settles, its vehicle panel shows the trainee's gear and speed (54 km/h) and
         /// its student camera button puts its view on the trainee's truck's pivot, its driving
         /// buttons its PI and PO views at the truck's driver's seat; its spawn points are one choice
         /// (spawn 1 after 3 is the only one on). The trainee's session closing brings it back to
@@ -1315,6 +1316,11 @@ namespace Simulator.Tests
             Assert.True(truck.Physics.GetComponentsInChildren<Rigidbody>().All(body => body.isKinematic));
             instructor.Run(nameof(NetStation.ClickOnPIScreen), "Collision/Enable");
             RunUntil(instructor, () => vehicles.Cast<TellaDor.Vehicles.BaseUserVehicle>().All(vehicle => vehicle.PhysicsEnabled));
+            Func<bool> dustLit = () => ((string)instructor.Run(typeof(InstructorStationTests.PIStation), nameof(InstructorStationTests.PIStation.Lit))).Split(' ').Contains("DustCloud");
+            instructor.Run(nameof(NetStation.ClickOnPIScreen), "WeatherModifiers/DustCloud");
+            RunUntil(instructor, dustLit);
+            instructor.Run(nameof(NetStation.ClickOnPIScreen), "WeatherModifiers/DustCloud");
+            RunUntil(instructor, () => !dustLit());
 
             truck.Dynamics.VehicleBase.data.Set(VehiclePhysics.Channel.Input, 5, 3);
             truck.Dynamics.VehicleBase.speed = 15f;
