@@ -1,7 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
+using TellaDor.Vehicles;
 using VehicleDynamics;
-using VehicleDynamics.Input;
+using VehicleDatabase;
 using VehiclePhysics;
 using Xunit;
 using Zenject;
@@ -16,44 +17,39 @@ namespace Simulator.Tests
     [Collection("Unity")]
     public class ChassisTests
     {
+        /// <summary>
+        /// The truck's and the motorbike's exercises in the simulation after the boot, their parts
+        /// their prefabs': the truck's door buttons (its one door the main one), the motorbike's
+        /// kickstand, fall, get-up and push.
+        /// </summary>
         [Fact]
         public void TheOnScreenControlsWorkTheDoorsTheKickstandTheRidersFallAndHisPush()
         {
-            InstallSource<OnGUIControllerForRewired>("OnGUI", new[] { RewiredActions.Motorcycle_Maneuver },
-                new[] { RewiredActions.Special_Systems_MainDoor, RewiredActions.Special_Systems_SecondaryDoors, RewiredActions.Motorcycle_KickStand,
-                    RewiredActions.Motorcycle_FallOff, RewiredActions.Motorcycle_GetUp }, c => { }, out DiContainer container);
-            DoorCollection doors = null;
-            Kickstand kickstand = null;
-            MotorcycleFallOff fall = null;
-            Maneuver push = null;
-            VehicleBase vehicle = BuildControlledTruck(container,
-                controls => new BaseInputModule[] { controls.doorsInput, controls.kickstandInput, controls.fallOffInput, controls.maneuverInput },
-                physics =>
-                {
-                    doors = physics.AddComponent<DoorCollection>();
-                    SetField(doors, "doorCount", 3);
-                    kickstand = physics.AddComponent<Kickstand>();
-                    fall = physics.AddComponent<MotorcycleFallOff>();
-                    push = physics.AddComponent<Maneuver>();
-                });
+            var doors = ((BaseUserVehicle)BootedSimulation.Start().Resolve<IVehicleService>().MainVehicle).GetComponentInVehicle<DoorCollection>();
             var toggled = new List<int>();
             doors.OnDoorToggled += (index, door) => toggled.Add(door.IsOpen ? index : -1 - index);
-            var falls = new List<string>();
-            fall.OnFallOff += () => falls.Add("off");
-            fall.OnGetUp += () => falls.Add("up");
-            var onScreen = OnGUIControllerForRewired.Instance;
             void Press(int action)
             {
-                onScreen.SetAction(Action(action), true);
+                OnGUIControllerForRewired.Instance.SetAction(Action(action), true);
                 Frames(1);
             }
 
             Press(RewiredActions.Special_Systems_MainDoor);
             Press(RewiredActions.Special_Systems_SecondaryDoors);
-            Assert.Equal(new[] { true, true, true }, doors.DoorsState);
+            Assert.Equal(new[] { true }, doors.DoorsState);
             Press(RewiredActions.Special_Systems_MainDoor);
-            Assert.Equal(new[] { 0, 1, 2, -1 }, toggled);
-            Assert.True(doors.IsSecondaryDoorsOpen());
+            Assert.Equal(new[] { 0, -1 }, toggled);
+
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.Login(boot, MenuKey.Yamaha_YBR_125);
+            var bike = (BaseUserVehicle)BootedSimulation.Load(boot).Resolve<IVehicleService>().MainVehicle;
+            VehicleBase vehicle = bike.Dynamics.VehicleBase;
+            var kickstand = bike.GetComponentInVehicle<Kickstand>();
+            var fall = bike.GetComponentInVehicle<MotorcycleFallOff>();
+            var push = bike.GetComponentInVehicle<Maneuver>();
+            var falls = new List<string>();
+            fall.OnFallOff += () => falls.Add("off");
+            fall.OnGetUp += () => falls.Add("up");
 
             Press(RewiredActions.Motorcycle_KickStand);
             Assert.False(kickstand.IsMounted);
@@ -62,11 +58,11 @@ namespace Simulator.Tests
             Press(RewiredActions.Motorcycle_GetUp);
             Assert.Equal(new[] { "off", "up" }, falls);
 
-            onScreen.SetAction(Action(RewiredActions.Motorcycle_Maneuver), 0.5f);
-            Frames(2);
-            Assert.Equal(new Vector3(0f, 0f, 750f), push.ResultForce);
+            OnGUIControllerForRewired.Instance.SetAction(Action(RewiredActions.Motorcycle_Maneuver), 0.5f);
+            Frames(3);
+            Assert.Equal(vehicle.transform.forward * 750f, push.ResultForce);
             Vector3 pushed = vehicle.cachedRigidbody.GetAccumulatedForce();
-            Assert.True(pushed.z >= 750f);
+            Assert.True(Vector3.Dot(pushed, vehicle.transform.forward) >= 750f);
             vehicle.speed = 3f;
             Frames(2);
             Assert.Equal(pushed, vehicle.cachedRigidbody.GetAccumulatedForce());

@@ -1,9 +1,8 @@
 using TellaDor.Services;
+using TellaDor.Vehicles;
 using VehicleDynamics;
-using VehicleDynamics.Input;
 using VehiclePhysics;
 using Xunit;
-using Zenject;
 using static Simulator.Tests.VehicleSystemsTests;
 
 namespace Simulator.Tests
@@ -26,12 +25,10 @@ namespace Simulator.Tests
         [Fact]
         public void TheMultifunctionLeverLimitsTheSpeedAtTheCurrentOneAndThrottlePastTheLimitIsReportedOnce()
         {
-            DiContainer container = InstallInput(("MultifunctionLeverButton", RewiredActions.Multifunction_Lever_Lever_Button),
-                ("MultifunctionLeverFront", RewiredActions.Multifunction_Lever_Lever_Front),
-                ("MultifunctionLeverUp", RewiredActions.Multifunction_Lever_Lever_Up), ("Throttle", RewiredActions.Vehicle_Throttle));
-            SpeedControlDevice device = null;
-            VehicleBase vehicle = BuildControlledTruck(container, controls => new BaseInputModule[] { controls.speedControlInput, controls.steeringWheelInput },
-                physics => device = physics.AddComponent<SpeedControlDevice>());
+            // The truck of the simulation after the boot, its device and the lever's module its prefab's.
+            var truck = (BaseUserVehicle)BootedSimulation.Start().Resolve<IVehicleService>().MainVehicle;
+            var device = truck.GetComponentInVehicle<SpeedControlDevice>();
+            VehicleBase vehicle = truck.Dynamics.VehicleBase;
             int reports = 0;
             device.OnTryingMoveFasterThanSpeedLimit += () => reports++;
             // 20 m/s.
@@ -48,17 +45,24 @@ namespace Simulator.Tests
             Assert.Equal(73f, device.TargetSpeedInKmH, 3);
 
             BabelInput.SetButtonValue(BabelSignal.Throttle, 0.5f);
-            Frames(3);
-            Assert.False(device.IsTriyingMoveFasterThanSpeedLimit);
-            // 75 km/h.
-            vehicle.data.Set(Channel.Vehicle, 0, 20833);
-            Frames(3);
-            Assert.True(device.IsTriyingMoveFasterThanSpeedLimit);
-            Assert.Equal(1, reports);
+            try
+            {
+                Frames(3);
+                Assert.False(device.IsTriyingMoveFasterThanSpeedLimit);
+                // 75 km/h.
+                vehicle.data.Set(Channel.Vehicle, 0, 20833);
+                Frames(3);
+                Assert.True(device.IsTriyingMoveFasterThanSpeedLimit);
+                Assert.Equal(1, reports);
 
-            Press(BabelSignal.MultifunctionLeverUp);
-            Assert.Equal(SpeedControlDevice.Status.Off, device.CurrentStatus);
-            Assert.False(device.IsTriyingMoveFasterThanSpeedLimit);
+                Press(BabelSignal.MultifunctionLeverUp);
+                Assert.Equal(SpeedControlDevice.Status.Off, device.CurrentStatus);
+                Assert.False(device.IsTriyingMoveFasterThanSpeedLimit);
+            }
+            finally
+            {
+                ReleaseCabin();
+            }
         }
     }
 }
