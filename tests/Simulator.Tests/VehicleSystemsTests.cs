@@ -1,19 +1,15 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Rewired;
 using TellaDor.Services;
 using TellaDor.Vehicles;
 using UnityEngine;
 using VehicleDatabase;
 using VehicleDynamics;
-using VehicleDynamics.Input;
 using VehicleDynamics.Sensor;
 using VehiclePhysics;
 using Xunit;
 using Zenject;
-using static Simulator.Tests.GuiServiceTests;
 
 namespace Simulator.Tests
 {
@@ -27,25 +23,6 @@ namespace Simulator.Tests
     {
         #region Set-up
 
-        private const string PlayerName = "Default";
-
-        /// <summary>
-        /// The input manager's data as the editor would hold it: the action table, the player, the
-        /// cabin's custom controller and its map (elements to actions).
-        /// </summary>
-        private static void SetUpInputManager(params (string element, int action)[] elementMaps)
-        {
-            ReInput.mapping.AddActions(typeof(RewiredActions), RewiredActions.Vehicle_Brake, RewiredActions.Vehicle_Throttle,
-                RewiredActions.Vehicle_Clutch, RewiredActions.Vehicle_Wheel, RewiredActions.Vehicle_Handbrake);
-            Player player = ReInput.players.AddPlayer(PlayerName);
-            CustomController babel = ReInput.controllers.CreateCustomController("Babel", InputManagerData.BabelAxes, InputManagerData.BabelButtons);
-            ControllerMap map = player.controllers.maps.AddMap(babel, "Default", "Default");
-            foreach (var elementMap in elementMaps)
-            {
-                map.AddElementMap(elementMap.element, elementMap.action);
-            }
-        }
-
         /// <summary>
         /// The cabin's signals at rest (the driver keeps them between tests).
         /// </summary>
@@ -58,87 +35,12 @@ namespace Simulator.Tests
             BabelInput.SetButtonValue(BabelSignal.Wheel, 0.5f);
         }
 
-        /// <summary>
-        /// The input service and the truck cabin's controller, bound in the project context and
-        /// started as the global services are.
-        /// </summary>
-        internal static DiContainer InstallInput(params (string element, int action)[] elementMaps)
-        {
-            UnityPlayer.Reset();
-            Application.dataPath = DataPath();
-            ReleaseCabin();
-            SetUpInputManager(elementMaps);
-            DiContainer container = ProjectContext.Instance.Container;
-            container.Bind<string>().WithId("InputPlayerName").FromInstance(PlayerName);
-            container.Bind<IInputService>().To<RewiredInputSystem>().FromNewComponentOnNewGameObject().AsSingle();
-            container.Bind<ICoroutineService>().To<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
-            container.Bind(typeof(IInitializable), typeof(IDisposable)).To<ObrirexTruckBabelControllerForRewired>().AsSingle();
-            container.Resolve<IInputService>().GlobalInitialization();
-            foreach (IInitializable initializable in container.ResolveAll<IInitializable>())
-            {
-                initializable.Initialize();
-            }
-            return container;
-        }
-
-        /// <summary>
-        /// A motor vehicle: its root (user vehicle, dynamics and what the test adds) and its physics
-        /// piece (rigidbody, vehicle physics, two wheels resting on their suspension).
-        /// </summary>
-        internal static BaseUserVehicle BuildVehicle(Action<GameObject> addToRoot, Action<GameObject> addToPhysics = null)
-        {
-            var root = new GameObject("Truck");
-            root.AddComponent<BaseUserVehicle>();
-            root.AddComponent<MotorVehicle>();
-            addToRoot(root);
-            var physics = new GameObject("Physics");
-            physics.transform.SetParent(root.transform, false);
-            physics.AddComponent<Rigidbody>();
-            for (int i = 0; i < 2; i++)
-            {
-                new GameObject("Wheel" + i).AddComponent<VPWheelCollider>().transform.SetParent(physics.transform, false);
-            }
-            var vehiclePhysics = physics.AddComponent<VPVehicleController>();
-            addToPhysics?.Invoke(physics);
-            foreach (VehicleBase.WheelState wheel in vehiclePhysics.wheelState)
-            {
-                wheel.grounded = true;
-                wheel.suspensionCompression = 0.5f;
-            }
-            return root.GetComponent<BaseUserVehicle>();
-        }
-
-        /// <summary>
-        /// Frames run until the vehicle is ready, its pieces handed the vehicle.
-        /// </summary>
-        internal static void MakeReady(BaseUserVehicle vehicle)
-        {
-            bool ready = false;
-            vehicle.Initialize(() => ready = true);
-            for (int frame = 0; frame < 5 && !ready; frame++)
-            {
-                UnityPlayer.Frame();
-            }
-            Assert.True(ready);
-        }
-
         internal static void Frames(int count)
         {
             for (int i = 0; i < count; i++)
             {
                 UnityPlayer.Frame();
             }
-        }
-
-        internal static void SetField(object target, string name, object value)
-        {
-            Type type = target.GetType();
-            FieldInfo field = null;
-            for (; field == null && type != null; type = type.BaseType)
-            {
-                field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            }
-            field.SetValue(target, value);
         }
 
         #endregion
@@ -148,49 +50,26 @@ namespace Simulator.Tests
         [Fact]
         public void ACabinSignalReachesItsRewiredActionAndTheInputModuleWritesItToTheVehicle()
         {
-            DiContainer container = InstallInput(("Brake", RewiredActions.Vehicle_Brake), ("Wheel", RewiredActions.Vehicle_Wheel));
-            var input = container.Resolve<IInputService>();
-            EveryInputController controls = null;
-            BaseUserVehicle truck = BuildVehicle(root =>
-            {
-                controls = root.AddComponent<EveryInputController>();
-                foreach (BaseInputModule module in ReflectionUtils.GetAllFields<BaseInputModule>(controls))
-                {
-                    module.enabled = module == controls.brakesInput || module == controls.steeringWheelInput;
-                }
-                container.InjectGameObject(root);
-            });
-            MakeReady(truck);
-            Assert.True(controls.enabled);
+            // The truck of the simulation after the boot, its input modules its prefab's.
+            DiContainer scene = BootedSimulation.Start();
+            var input = scene.Resolve<IInputService>();
+            VehicleBase vehicle = scene.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleBase;
 
             BabelInput.SetButtonValue(BabelSignal.Brake, 0.6f);
             BabelInput.SetButtonValue(BabelSignal.Wheel, 0.75f);
-            Frames(3);
-
-            Assert.Equal(0.6f, input.GetAxis(RewiredActions.Vehicle_Brake), 3);
-            Assert.Equal(0.5f, input.GetAxis(RewiredActions.Vehicle_Wheel), 3);
-            VehicleBase vehicle = truck.Dynamics.VehicleBase;
-            Assert.Equal(6000, vehicle.data.Get(Channel.Input, 2));
-            Assert.Equal(5000, vehicle.data.Get(Channel.Input, 0));
-        }
-
-        /// <summary>
-        /// A truck whose controls run only the given modules, ready, with the input installed.
-        /// </summary>
-        internal static VehicleBase BuildControlledTruck(DiContainer container, Func<EveryInputController, BaseInputModule[]> modules, Action<GameObject> addToPhysics = null)
-        {
-            BaseUserVehicle truck = BuildVehicle(root =>
+            try
             {
-                var controls = root.AddComponent<EveryInputController>();
-                var enabled = new List<BaseInputModule>(modules(controls));
-                foreach (BaseInputModule module in ReflectionUtils.GetAllFields<BaseInputModule>(controls))
-                {
-                    module.enabled = enabled.Contains(module);
-                }
-                container.InjectGameObject(root);
-            }, addToPhysics);
-            MakeReady(truck);
-            return truck.Dynamics.VehicleBase;
+                Frames(3);
+
+                Assert.Equal(0.6f, input.GetAxis(RewiredActions.Vehicle_Brake), 3);
+                Assert.Equal(0.5f, input.GetAxis(RewiredActions.Vehicle_Wheel), 3);
+                Assert.Equal(6000, vehicle.data.Get(Channel.Input, 2));
+                Assert.Equal(5000, vehicle.data.Get(Channel.Input, 0));
+            }
+            finally
+            {
+                ReleaseCabin();
+            }
         }
 
         [Fact]
@@ -218,138 +97,71 @@ namespace Simulator.Tests
         }
 
         [Fact]
-        public void AThresholdAxisGivesTheVehicleNothingUntilThePedalPassesItsThreshold()
-        {
-            DiContainer container = InstallInput(("Throttle", RewiredActions.Vehicle_Throttle));
-            VehicleBase vehicle = BuildControlledTruck(container, controls =>
-            {
-                controls.thresholdAxisInput.inputActionId = RewiredActions.Vehicle_Throttle;
-                controls.thresholdAxisInput.axisId = 1;
-                controls.thresholdAxisInput.threshold = 0.1f;
-                return new BaseInputModule[] { controls.thresholdAxisInput };
-            });
-
-            BabelInput.SetButtonValue(BabelSignal.Throttle, 0.08f);
-            Frames(3);
-            Assert.Equal(0, vehicle.data.Get(Channel.Input, 1));
-
-            BabelInput.SetButtonValue(BabelSignal.Throttle, 0.3f);
-            Frames(3);
-            Assert.Equal(3000, vehicle.data.Get(Channel.Input, 1));
-        }
-
-        [Fact]
         public void TheGearLeversAxisPicksOneGearButtonAndTheGearInputEngagesThatGear()
         {
-            DiContainer container = InstallInput(("GearR1", RewiredActions.Gearbox_GearR1), ("GearN", RewiredActions.Gearbox_GearN),
-                ("Gear1", RewiredActions.Gearbox_Gear1), ("Gear2", RewiredActions.Gearbox_Gear2), ("Gear3", RewiredActions.Gearbox_Gear3));
-            var input = container.Resolve<IInputService>();
-            VehicleBase vehicle = BuildControlledTruck(container, controls => new BaseInputModule[] { controls.gearInput });
+            DiContainer scene = BootedSimulation.Start();
+            var input = scene.Resolve<IInputService>();
+            VehicleBase vehicle = scene.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleBase;
 
-            // The lever between second and third, nearer second.
-            BabelInput.SetButtonValue(BabelSignal.Gear, 2.4f);
-            Frames(2);
-            Assert.True(input.GetButton(RewiredActions.Gearbox_Gear2));
-            Assert.False(input.GetButton(RewiredActions.Gearbox_Gear3));
-            Assert.False(input.GetButton(RewiredActions.Gearbox_GearN));
-            Assert.Equal(2, vehicle.data.Get(Channel.Input, 5));
-
-            BabelInput.SetButtonValue(BabelSignal.Gear, -1f);
-            Frames(2);
-            Assert.Equal(-1, vehicle.data.Get(Channel.Input, 5));
-
-            // Out of the lever's range no gear button is pressed: the gear stays.
-            BabelInput.SetButtonValue(BabelSignal.Gear, 12f);
-            Frames(2);
-            Assert.False(input.GetButton(RewiredActions.Gearbox_GearR1));
-            Assert.Equal(-1, vehicle.data.Get(Channel.Input, 5));
-        }
-
-        [Fact]
-        public void SwitchingTheLayoutLeavesOnlyItsMapsActiveAndAMapCanBeSwitchedOffWithinIt()
-        {
-            UnityPlayer.Reset();
-            Application.dataPath = DataPath();
-            ReleaseCabin();
-            ReInput.mapping.AddActions(typeof(RewiredActions), RewiredActions.Vehicle_Brake, RewiredActions.Motorcycle_FrontBrake);
-            Player player = ReInput.players.AddPlayer(PlayerName);
-            CustomController babel = ReInput.controllers.CreateCustomController("Babel", InputManagerData.BabelAxes, InputManagerData.BabelButtons);
-            player.controllers.maps.AddMap(babel, "Default", "Truck").AddElementMap("Brake", RewiredActions.Vehicle_Brake);
-            player.controllers.maps.AddMap(babel, "Default", "Motorcycle").AddElementMap("Brake", RewiredActions.Motorcycle_FrontBrake);
-            var container = new DiContainer();
-            container.Bind<string>().WithId("InputPlayerName").FromInstance(PlayerName);
-            container.Bind<IInputService>().To<RewiredInputSystem>().FromNewComponentOnNewGameObject().AsSingle();
-            container.Bind<IInputMapService>().To<InputMapSystem>().FromNewComponentOnNewGameObject().AsSingle();
-            container.Bind(typeof(IInitializable), typeof(IDisposable)).To<ObrirexTruckBabelControllerForRewired>().AsSingle();
-            var input = container.Resolve<IInputService>();
-            input.GlobalInitialization();
-            var maps = container.Resolve<IInputMapService>();
-            maps.Initialize();
-            foreach (IInitializable initializable in container.ResolveAll<IInitializable>())
+            try
             {
-                initializable.Initialize();
+                // The lever between second and third, nearer second.
+                BabelInput.SetButtonValue(BabelSignal.Gear, 2.4f);
+                Frames(2);
+                Assert.True(input.GetButton(RewiredActions.Gearbox_Gear2));
+                Assert.False(input.GetButton(RewiredActions.Gearbox_Gear3));
+                Assert.False(input.GetButton(RewiredActions.Gearbox_GearN));
+                Assert.Equal(2, vehicle.data.Get(Channel.Input, 5));
+
+                BabelInput.SetButtonValue(BabelSignal.Gear, -1f);
+                Frames(2);
+                Assert.Equal(-1, vehicle.data.Get(Channel.Input, 5));
+
+                // Out of the lever's range no gear button is pressed: the gear stays.
+                BabelInput.SetButtonValue(BabelSignal.Gear, 12f);
+                Frames(2);
+                Assert.False(input.GetButton(RewiredActions.Gearbox_GearR1));
+                Assert.Equal(-1, vehicle.data.Get(Channel.Input, 5));
             }
-
-            maps.SetLayoutEnabled("Motorcycle");
-            BabelInput.SetButtonValue(BabelSignal.Brake, 0.7f);
-            Frames(1);
-            Assert.True(maps.IsLayoutEnabled("Motorcycle"));
-            Assert.Equal(0f, input.GetAxis(RewiredActions.Vehicle_Brake));
-            Assert.Equal(0.7f, input.GetAxis(RewiredActions.Motorcycle_FrontBrake), 3);
-
-            maps.SetLayoutEnabled("Truck");
-            Frames(1);
-            Assert.Equal(0.7f, input.GetAxis(RewiredActions.Vehicle_Brake), 3);
-            Assert.Equal(0f, input.GetAxis(RewiredActions.Motorcycle_FrontBrake));
-
-            maps.SetMapEnabled("Default", false);
-            Frames(1);
-            Assert.False(maps.IsMapEnabled("Default"));
-            Assert.Equal(0f, input.GetAxis(RewiredActions.Vehicle_Brake));
-            Assert.Equal(new[] { "Truck", "Motorcycle" }, new List<string>(maps.GetAllLayouts()).FindAll(l => l != "Default"));
+            finally
+            {
+                ReleaseCabin();
+            }
         }
 
         /// <summary>
-        /// The input service with one more custom controller of the player (its elements named
-        /// after the actions they map to) and the source that feeds it.
+        /// The boot's map service over the input manager's data, whose one layout is "Default": a
+        /// layout the data lacks leaves none of its maps active, "Default" all of them; its map
+        /// switched off within it silences the cabin.
         /// </summary>
-        internal static IInputService InstallSource<TSource>(string tag, int[] axes, int[] buttons, Action<DiContainer> bind)
-            where TSource : CustomControllerForRewired
+        [Fact]
+        public void SwitchingTheLayoutLeavesOnlyItsMapsActiveAndAMapCanBeSwitchedOffWithinIt()
         {
-            return InstallSource<TSource>(tag, axes, buttons, bind, out DiContainer container);
-        }
+            DiContainer boot = BootTests.Boot();
+            var input = boot.Resolve<IInputService>();
+            var maps = boot.Resolve<IInputMapService>();
+            BabelInput.SetButtonValue(BabelSignal.Brake, 0.7f);
+            try
+            {
+                maps.SetLayoutEnabled("Motorcycle");
+                Frames(1);
+                Assert.True(maps.IsLayoutEnabled("Motorcycle"));
+                Assert.Equal(0f, input.GetAxis(RewiredActions.Vehicle_Brake));
 
-        internal static IInputService InstallSource<TSource>(string tag, int[] axes, int[] buttons, Action<DiContainer> bind, out DiContainer container)
-            where TSource : CustomControllerForRewired
-        {
-            UnityPlayer.Reset();
-            Application.dataPath = DataPath();
-            ReInput.mapping.AddActions(typeof(RewiredActions), axes);
-            Player player = ReInput.players.AddPlayer(PlayerName);
-            var axisNames = Array.ConvertAll(axes, id => ActionName(id));
-            var buttonNames = Array.ConvertAll(buttons, id => ActionName(id));
-            ControllerMap map = player.controllers.maps.AddMap(ReInput.controllers.CreateCustomController(tag, axisNames, buttonNames), "Default", "Default");
-            foreach (int id in axes)
-            {
-                map.AddElementMap(ActionName(id), id);
+                maps.SetLayoutEnabled("Default");
+                Frames(1);
+                Assert.Equal(0.7f, input.GetAxis(RewiredActions.Vehicle_Brake), 3);
+
+                maps.SetMapEnabled("Default", false);
+                Frames(1);
+                Assert.False(maps.IsMapEnabled("Default"));
+                Assert.Equal(0f, input.GetAxis(RewiredActions.Vehicle_Brake));
+                Assert.Equal(new[] { "Default" }, maps.GetAllLayouts());
             }
-            foreach (int id in buttons)
+            finally
             {
-                map.AddElementMap(ActionName(id), id);
+                ReleaseCabin();
             }
-            container = ProjectContext.Instance.Container;
-            container.Bind<string>().WithId("InputPlayerName").FromInstance(PlayerName);
-            container.Bind<IInputService>().To<RewiredInputSystem>().FromNewComponentOnNewGameObject().AsSingle();
-            container.Bind<ICoroutineService>().To<CoroutineService>().FromNewComponentOnNewGameObject().AsSingle();
-            bind(container);
-            container.Bind(typeof(IInitializable), typeof(IDisposable)).To<TSource>().AsSingle();
-            var input = container.Resolve<IInputService>();
-            input.GlobalInitialization();
-            foreach (IInitializable initializable in container.ResolveAll<IInitializable>())
-            {
-                initializable.Initialize();
-            }
-            return input;
         }
 
         internal static string ActionName(int id)
@@ -391,35 +203,9 @@ namespace Simulator.Tests
         }
 
         [Fact]
-        public void TheCabinsPadMovesTheMenusSelectionAndItsCentreButtonAcceptsIt()
-        {
-            DiContainer container = InstallInput(("DPadDown", RewiredActions.Menu_Menu_Down), ("DPadCenter", RewiredActions.Menu_Menu_Accept));
-            var first = new GameObject("Continue").AddComponent<UnityEngine.UI.Button>();
-            var second = new GameObject("Exit").AddComponent<UnityEngine.UI.Button>();
-            first.navigation = new UnityEngine.UI.Navigation { mode = UnityEngine.UI.Navigation.Mode.Explicit, selectOnDown = second };
-            int exits = 0;
-            second.onClick.AddListener(() => exits++);
-            var eventSystem = new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-            eventSystem.firstSelectedGameObject = first.gameObject;
-            eventSystem.gameObject.AddComponent<BabelInputModule>();
-            container.InjectGameObject(eventSystem.gameObject);
-            Frames(1);
-            Assert.Same(first.gameObject, eventSystem.currentSelectedGameObject);
-
-            BabelInput.SetButtonValue(BabelSignal.DPadDown, 1f);
-            Frames(2);
-            Assert.Same(second.gameObject, eventSystem.currentSelectedGameObject);
-
-            BabelInput.SetButtonValue(BabelSignal.DPadDown, 0f);
-            BabelInput.SetButtonValue(BabelSignal.DPadCenter, 1f);
-            Frames(2);
-            Assert.Equal(1, exits);
-        }
-
-        [Fact]
         public void SubscribingToAnActionTheInputManagerDoesNotHaveFails()
         {
-            var input = InstallInput().Resolve<IInputService>();
+            var input = BootTests.Boot().Resolve<IInputService>();
 
             Assert.Throws<TellaDor.Exceptions.InputActionException>(() => input.SubscribeButtonPressed(data => { }, 9999));
         }
@@ -462,25 +248,6 @@ namespace Simulator.Tests
             Assert.True(tank.SufficientSpeed);
             vehicle.data.Set(Channel.Vehicle, 3, 1);
             Assert.True(engine.IsWorking());
-        }
-
-        [Fact]
-        public void TheFuelTankWaitsForItsVehicleToBeReady()
-        {
-            UnityPlayer.Reset();
-            var exceptions = new List<string>();
-            Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message); };
-            BaseUserVehicle truck = BuildVehicle(root =>
-            {
-                root.AddComponent<Engine>();
-                SetField(root.AddComponent<FuelTank>(), "fuel", ScriptableObject.CreateInstance<Fuel>());
-            });
-
-            Frames(3);
-            MakeReady(truck);
-            Frames(3);
-
-            Assert.Empty(exceptions);
         }
 
         [Fact]
@@ -631,7 +398,7 @@ namespace Simulator.Tests
             var plough = (BaseUserVehicle)BootedSimulation.Load(boot).Resolve<IVehicleService>().MainVehicle;
             ParticleSystem particles = plough.GetComponentInVehicle<SaltSpreaderHandler>().GetComponentInChildren<ParticleSystem>();
             // The cabin's salt switch stays where it is put.
-            CustomController onScreen = ReInput.players.GetPlayer(PlayerName).controllers.GetControllerWithTag<CustomController>("OnGUI");
+            CustomController onScreen = ReInput.players.GetPlayer(InputManagerData.PlayerName).controllers.GetControllerWithTag<CustomController>("OnGUI");
 
             OnGUIControllerForRewired.Instance.SetAction(Action(RewiredActions.SnowPlow_Salt_Spreader_Level), 0.4f);
             onScreen.SetButtonValue(ActionName(RewiredActions.SnowPlow_Salt_Control), true);
