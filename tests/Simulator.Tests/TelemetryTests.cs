@@ -899,7 +899,8 @@ namespace Simulator.Tests
         /// counts once, as a stop with a trigger (367), not as a stop (350); then through a stop
         /// trigger in which it stops for 1.5 s, which counts nothing. Back at the start, its bodies
         /// leaving a stop trigger on the stop's line while still crossing: after a stop there,
-        /// nothing is counted; passed without a stop, 367 once (no 350).
+        /// nothing is counted; passed without a stop, 367 once (no 350). The PI's stop request
+        /// lights the stop-requested lamp of the bus's dashboard.
         /// </summary>
         [Fact]
         public void TheBusStoppingInAStopTriggerCountsNothingAndPassingAStopWithATriggerCounts367Once()
@@ -964,6 +965,10 @@ namespace Simulator.Tests
                 UnityPlayer.Run(60);
             }
             Assert.Equal(new[] { InfractionId.ToRunAStopWithTrigger, InfractionId.ToRunAStopWithTrigger }, counted);
+            // Its engine running (the physics' part), the PI's stop request lights its dashboard's lamp.
+            physics.data.Set(VehiclePhysics.Channel.Vehicle, 3, 1);
+            PIButton(scene, RewiredActions.Traffic_BusStopRequest);
+            Assert.Equal(1f, UnityEngine.Object.FindObjectOfType<HDES_TP_RetarderAbsAsrOthers>().StopRequested.color.a);
             Assert.Empty(exceptions);
         }
 
