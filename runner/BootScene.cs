@@ -12,7 +12,7 @@ using Zenject;
 /// catalogue's (its service from the VehicleDatabase prefab), so the global services outlive the
 /// boot scene; the scene's own context (no installers), the input manager's data (InputManagerData:
 /// the action table, the products' input player, the cabin's controller and its map), and the start
-/// behaviour, ProductConfigurator. Also where the
+/// behaviour, ProductConfigurator, and the performance debugger's manager. Also where the
 /// data folder is and whether the boot flow ended.
 /// </summary>
 public static class BootScene
@@ -38,6 +38,10 @@ public static class BootScene
 
             new GameObject("SceneContext").AddComponent<SceneContext>();
             new GameObject("Boot").AddComponent<ProductConfigurator>();
+            // The performance debugger, hidden until its button (it outlives the scene, and keeps one manager when the scene loads again).
+            var debugger = new GameObject("PerformanceDebugger").AddComponent<FENVENIA.PerformanceDebugger.Windows.PerformanceDebuggerManager>();
+            debugger.vrpd = new GameObject("VRPanel");
+            debugger.vrpd.transform.SetParent(debugger.transform, false);
         });
     }
 

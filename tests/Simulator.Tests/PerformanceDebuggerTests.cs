@@ -55,6 +55,22 @@ namespace Simulator.Tests
             Drag(drawn.center, drawn.center);
         }
 
+        /// <summary>
+        /// The boot scene holds the debugger's manager, hidden; behind the checks its button (247, on
+        /// the on-screen controls) shows it.
+        /// </summary>
+        [Fact]
+        public void TheBootScenesDebuggerShowsOnItsButton()
+        {
+            BootedSimulation.Boot();
+            var manager = UnityEngine.Object.FindObjectOfType<PerformanceDebuggerManager>();
+            Assert.False(manager.enabled);
+            OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.Debug_ProfilingWindow), true);
+            UnityPlayer.Frame();
+            UnityPlayer.Frame();
+            Assert.True(manager.enabled);
+        }
+
         [Fact]
         public void AWindowDraggedAwayIsSavedByTheSaveLayoutButtonAndTheNextStartReopensItThere()
         {
