@@ -141,9 +141,9 @@ namespace Simulator.Tests
             Assert.Equal("DrivingPO FreePI", instructor.Run(nameof(NetworkSyncTests.NetStation.ShownOn), "Cameras"));
             Assert.DoesNotContain("Clone", Lit().Split(' '));
 
-            Assert.Equal("http://localhost:8080/socrates Locution_0677 0 True", instructor.Run(typeof(PIStation), nameof(PIStation.WebPanel)));
+            Assert.Equal("http://localhost:8080/socrates Telemetría 0 True", instructor.Run(typeof(PIStation), nameof(PIStation.WebPanel)));
             instructor.Run(typeof(PIStation), nameof(PIStation.ShowTheWebPage));
-            Assert.Equal("http://localhost:8080/socrates Locution_0676 1 False", instructor.Run(typeof(PIStation), nameof(PIStation.WebPanel)));
+            Assert.Equal("http://localhost:8080/socrates Web de formación 1 False", instructor.Run(typeof(PIStation), nameof(PIStation.WebPanel)));
 
             var truck = (TellaDor.Vehicles.BaseUserVehicle)scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle;
             float traffic = -1f;
