@@ -446,8 +446,8 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The snow plough's, the forklift's and the motorbike's exercises in the simulation after
-        /// the boot: the PI's puncture button, as it comes off the wire, punctures each one's wheel;
-        /// the plough's cabin ABS switch held turns its ABS off, its differential lock switch locks it;
+        /// the boot: the PI's puncture button, as it comes off the wire, punctures each one's wheel,
+        /// the cabin's key at start reaches each one's input; the plough's cabin ABS switch held turns its ABS off, its differential lock switch locks it;
         /// let go, both come back.
         /// </summary>
         [Fact]
@@ -461,6 +461,11 @@ namespace Simulator.Tests
                 var user = (BaseUserVehicle)scene.Resolve<IVehicleService>().MainVehicle;
                 TelemetryTests.PIButton(scene, RewiredActions.Breakdown_Wheel_Puncture);
                 Assert.True(user.BreakdownController.GetBrokendowns().Single(b => b.Id == VehicleDynamics.Breakdown.Id.Puncture).IsBrokenDown, vehicle);
+                // The cabin's key turned to start reaches each one's input.
+                BabelInput.SetButtonValue(BabelSignal.Key2, 1f);
+                Frames(2);
+                ReleaseCabin();
+                Assert.True(user.Dynamics.VehicleBase.data.Get(Channel.Input, 9) == 1, vehicle);
                 if (vehicle != MenuKey.Snow_Plough)
                     continue;
                 var aids = user.Dynamics.GetInteriorComponent<IAids>();
