@@ -12,7 +12,7 @@ using Zenject;
 /// catalogue's (its service from the VehicleDatabase prefab), so the global services outlive the
 /// boot scene; the scene's own context (no installers), the input manager's data (InputManagerData:
 /// the action table, the products' input player, the cabin's controller and its map), and the start
-/// behaviour, ProductConfigurator, and the performance debugger's manager. Also where the
+/// behaviour, ProductConfigurator, the performance debugger's manager and the on-screen controls' panel. Also where the
 /// data folder is and whether the boot flow ended.
 /// </summary>
 public static class BootScene
@@ -42,6 +42,8 @@ public static class BootScene
             var debugger = new GameObject("PerformanceDebugger").AddComponent<FENVENIA.PerformanceDebugger.Windows.PerformanceDebuggerManager>();
             debugger.vrpd = new GameObject("VRPanel");
             debugger.vrpd.transform.SetParent(debugger.transform, false);
+            // The on-screen controls' panel, hidden until its button.
+            new GameObject("InputDebug").AddComponent<InputRuntimeDebug>();
         });
     }
 

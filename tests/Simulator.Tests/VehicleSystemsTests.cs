@@ -183,6 +183,21 @@ namespace Simulator.Tests
         }
 
         /// <summary>
+        /// The boot scene holds the on-screen controls' panel, hidden; behind the checks its button
+        /// (126) shows it.
+        /// </summary>
+        [Fact]
+        public void TheBootScenesInputPanelShowsOnItsButton()
+        {
+            BootedSimulation.Boot();
+            Frames(1);
+            Assert.Equal(Rect.zero, GUI.DrawnRect("Use Set Mode"));
+            OnGUIControllerForRewired.Instance.SetAction(Action(RewiredActions.Debug_InputDebug), true);
+            Frames(2);
+            Assert.NotEqual(Rect.zero, GUI.DrawnRect("Use Set Mode"));
+        }
+
+        /// <summary>
         /// The on-screen controls' source that the start joins to the (filtered) input service.
         /// </summary>
         [Fact]
