@@ -133,38 +133,49 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The trainee's simulation after the boot records while the exercise runs (its record
-        /// service in the product's order) and, at the exercise's end, saves the replay in the
-        /// telemetry folder under the session; the instructor's replay scene after its boot, in its
-        /// product's replay order, opens
-        /// that file, spawns the recorded truck's pieces from the replay assets the bundle manager
-        /// registered (the scene's replay services object, which its replay installer registers),
-        /// puts the replay cameras on its driving pivot and takes its mirrors, and plays back the
-        /// truck's way, where the physics drove its body.
+        /// The trainee's simulation after the boot, its practice the motorbike chosen on the
+        /// practice screen, records while the exercise runs (its record service in the product's
+        /// order) and, at the exercise's end, saves the replay in the telemetry folder under the
+        /// session; the instructor's replay scene after its boot, in its product's replay order,
+        /// opens that file, spawns the recorded bike's pieces from the replay assets the bundle
+        /// manager registered (the scene's replay services object, which its replay installer
+        /// registers), puts the replay cameras on its driving pivot and takes its mirrors (their
+        /// pivots on its handlebar), and plays back the bike's way, where the physics drove its body.
         /// </summary>
         [Fact]
         public void TheTraineesSceneRecordsTheExerciseAndTheInstructorsReplaySceneShowsIt()
         {
-            DiContainer scene = BootedSimulation.Start();
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.BehindTheLicence(boot);
+            BootedSimulation.RegisterScenes(boot);
+            HDES_FreePracticeMenu practice = TraineeFlowTests.Practice(boot.Resolve<IGUIService>());
+            // The vehicle's button, clicked six times, shows the motorbike.
+            for (int click = 0; click < 6; click++)
+                TraineeFlowTests.Click(practice.GridGameObject.transform.GetChild(1).gameObject);
+            TraineeFlowTests.Click(practice.AcceptButton.gameObject);
+            TraineeFlowTests.TypeOnTheIdForm("52998224725");
+            DiContainer scene = BootedSimulation.AwaitLoad();
+            Assert.True(BootedSimulation.Loaded);
             scene.Resolve<IContextService>().SetVariableValue("SessionID", session);
             var vehicles = scene.Resolve<VehicleDynamics.IVehicleService>();
-            var truck = (TellaDor.Vehicles.BaseUserVehicle)vehicles.MainVehicle;
+            var motorbike = (TellaDor.Vehicles.BaseUserVehicle)vehicles.MainVehicle;
+            Assert.Equal(VehicleDatabase.MenuKey.Yamaha_YBR_125, vehicles.StaticInfo.MenuKey);
             for (int frame = 0; frame < 10 && vehicles.IsSpawning; frame++)
             {
                 UnityPlayer.Frame();
             }
-            Vector3 modelStart = truck.Model3D.transform.position;
-            // Once spawned, the physics drives the truck's body along the spawn point's heading (east).
-            Rigidbody body = VehicleTests.Drive.Body(truck, 10f);
+            Vector3 modelStart = motorbike.Model3D.transform.position;
+            // Once spawned, the physics drives the bike's body along the spawn point's heading (east).
+            Rigidbody body = VehicleTests.Drive.Body(motorbike, 10f);
             UnityPlayer.Run(40);
             body.velocity = Vector3.zero;
-            Vector3 modelEnd = truck.Model3D.transform.position;
+            Vector3 modelEnd = motorbike.Model3D.transform.position;
             UnityPlayer.Run(20);
             string replay = EndExercise(scene);
             DiContainer replayScene = InstructorsReplay(replay);
             Assert.True(BootedSimulation.Loaded);
             var replayService = replayScene.Resolve<ISceneReplayService>();
-            GameObject replayed = UnityEngine.Object.FindObjectsOfType<ReplayIdentity>().Single(identity => identity.ReplayId == "truck").gameObject;
+            GameObject replayed = Assert.Single(Replayed("ybr125"));
             var cameras = (AWSReplayCameraService)replayScene.Resolve<IAWSPIPOCameraService>();
             UnityPlayer.Frame();
             Assert.Equal(replayed.transform.Find("Driving").position, cameras.PILogicCamera.CameraGameObject.transform.position);
