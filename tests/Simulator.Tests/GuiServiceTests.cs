@@ -97,13 +97,14 @@ namespace Simulator.Tests
 
         /// <summary>
         /// A network error's popup (the small block popup) shows its text without buttons and
-        /// closes by itself after five seconds; the monitor settings key opens the monitor settings
+        /// closes by itself after five seconds, the screen below taking its selection again; the monitor settings key opens the monitor settings
         /// popup, with its accept button.
         /// </summary>
         [Fact]
         public void TheNetworkErrorAndMonitorSettingsPopupsShowFromTheConfiguration()
         {
             gui = ProjectServices.StartUpTo(typeof(IInputService)).Resolve<IGUIService>();
+            gui.ChangeScreen("MainMenuScreen");
 
             var block = (PopupPanel)gui.ShowConfigurationNoAvailablePopup();
 
@@ -114,6 +115,7 @@ namespace Simulator.Tests
             Assert.True(block.gameObject.activeSelf);
             UnityPlayer.Run(20);
             Assert.True(block == null);
+            Assert.Equal("Login", EventSystem.current.currentSelectedGameObject.name);
 
             OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.Debug_MonitorSettings), true);
             UnityPlayer.Frame();

@@ -9,7 +9,7 @@ namespace TellaDor.HUD
     /// Popup with a title, a message and dialog buttons. Show copies what it needs from the data
     /// (the GUI service destroys the data right after) and shows the buttons whose flag is set in
     /// data.buttons; a button's signal goes to the callback given to Show. A popup whose data says
-    /// autoClose closes by itself closeAt seconds after it shows.
+    /// autoClose closes by itself closeAt seconds after it shows, through the GUI service.
     /// </summary>
     public class PopupPanel : MonoBehaviour, IPopupPanel
     {
@@ -45,11 +45,19 @@ namespace TellaDor.HUD
                 }
             }
 
-            CancelInvoke("Close");
+            CancelInvoke("CloseByItself");
             if (data.autoClose)
             {
-                Invoke("Close", data.closeAt);
+                Invoke("CloseByItself", data.closeAt);
             }
+        }
+
+        /// <summary>
+        /// Closed through the GUI service, as its last popup, so the screen below takes its selection again.
+        /// </summary>
+        private void CloseByItself()
+        {
+            guiManager.CloseLastPopup();
         }
 
         /// <summary>
