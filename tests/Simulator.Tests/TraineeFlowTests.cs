@@ -188,7 +188,12 @@ namespace Simulator.Tests
             UnityPlayer.Run(2);
             PopupPanel popup = BootTests.ShownPopup(boot);
             Assert.Equal("Actualización disponible", popup.title.text);
-            popup.buttons.Single(button => button.DialogSignal == DIALOG_SIGNAL.CANCEL).ProcessOnClick();
+            // The cabin goes right to the cancel and left back to the accept, not to the menu behind.
+            Press(BabelSignal.DPadRight);
+            Press(BabelSignal.DPadLeft);
+            Assert.Same(popup.buttons[0].gameObject, EventSystem.current.currentSelectedGameObject);
+            Press(BabelSignal.DPadRight);
+            Press(BabelSignal.DPadCenter);
             UnityPlayer.Run(2);
             Assert.IsType<HSCR_ChooseLoginOrDemo>(gui.CurrentScreen);
             Assert.False(UnityPlayer.QuitRequested);
