@@ -1220,6 +1220,8 @@ namespace Simulator.Tests
             File.Delete(Path.Combine(telemetry, "replay_" + session + ".rep"));
             Assert.Contains("[43.5]", (string)instructor.Run(nameof(NetStation.LoadGoneReplay), session));
             Assert.Equal("", instructor.Run(nameof(NetStation.OffTheirDisplays)));
+            // The list's Back, behind the popup, takes no click.
+            instructor.Run(nameof(NetStation.LeaveReplays));
             Assert.True((bool)instructor.Run(nameof(NetStation.AcceptPopupShowsReplays)));
             Assert.Empty((List<string>)instructor.Field(nameof(NetStation.Exceptions)));
         }
