@@ -457,6 +457,17 @@ namespace Simulator.Tests
             Frames(360);
             Assert.InRange(fork.Lift, 2.97f, 3f);
             Assert.False(fork.IsLifting);
+
+            // Moving, the load hits a shelf (its board's contact, as the physics reports it): one damaged load.
+            var counted = new List<TellaDor.Services.Infraction.InfractionEventData>();
+            scene.Resolve<TellaDor.Services.Infraction.IInfractionService>().SubscribeAnyInfraction(counted.Add);
+            forklift.Dynamics.VehicleBase.speed = 1f;
+            var shelf = new GameObject("Shelf").AddComponent<MultiTag>();
+            shelf.Tags.Add(Tags.Furniture);
+            var board = new GameObject("Board").AddComponent<BoxCollider>();
+            board.transform.SetParent(shelf.transform, false);
+            fork.GetPalletController().SendMessage("OnCollisionEnter", new Collision { collider = board, contacts = new ContactPoint[1] });
+            Assert.Equal(1, Assert.Single(counted).Count);
         }
 
         /// <summary>

@@ -44,6 +44,7 @@ public class DamagedLoadInfraction : InfractionMonobehaviour
     {
         forkPalletController = _fork.GetPalletController();
         forkPalletController.OnDamagedLoad += ForkPalletController_OnDamagedLoad;
+        _countDictionary.Add(id, 0);
 
     }
 
