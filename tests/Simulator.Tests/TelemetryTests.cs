@@ -517,7 +517,8 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The vehicle event log of the simulation scene, asked for once the scene has its vehicles,
-        /// logs the user vehicle's spawn at the exercise's point with its position.
+        /// logs the user vehicle's spawn at the exercise's point with its position, and a new load
+        /// with its weight, level and place.
         /// </summary>
         [Fact]
         public void TheVehicleEventLogOfTheSceneLogsTheUserVehiclesSpawn()
@@ -537,6 +538,14 @@ namespace Simulator.Tests
             EventHistoryLog spawn = Assert.Single(logged);
             Assert.Equal("100", spawn.Id);
             Assert.EndsWith(vehicleService.MainVehicle.Dynamics.VehicleTransform.Position.ToString(), spawn.Body);
+
+            // The half load button: once loaded, the log tells the load and where it lies.
+            OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.Cargo_Weight50), true);
+            UnityPlayer.Run(2);
+            OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.Cargo_Weight50), false);
+            UnityPlayer.Run(120);
+            var cargo = vehicleService.MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.ICargo>();
+            Assert.Equal($"Carga de {cargo.LoadWeight} kg, nivel {cargo.FillLevel()}: centro, centro, centro", logged.Last(entry => entry.Id == "7").Body);
         }
 
         /// <summary>
