@@ -998,7 +998,9 @@ namespace Simulator.Tests
         /// The snow plough chosen on the practice screen; the instructor station, booted behind the
         /// checks, joins its session by its clicks: the reads its PI vehicle panel's beacon light and
         /// floating mode lamps show follow the plough's rotating light and floating mode buttons (on
-        /// screen), on and off again. Nothing throws at the trainee's.
+        /// screen), on and off again. The trainee ends the practice: the instructor is back at its
+        /// main menu, and nothing throws at either station (the copy of the plough carries no salt
+        /// spreader handler, which only the trainee's own vehicle sets up).
         /// </summary>
         [Fact]
         public void ThePIsReadsFollowThePloughsRotatingLightAndFloatingMode()
@@ -1017,6 +1019,9 @@ namespace Simulator.Tests
                 string lamps = on ? "1 1" : "0 0";
                 NetworkSyncTests.RunUntil(instructor, () => (string)instructor.Run(typeof(PloughInstructor), nameof(PloughInstructor.SnowplowLamps)) == lamps);
             }
+            TraineeFlowTests.Click(((Component)scene.Resolve<IGUIService>().CurrentScreen).transform.Find("EndExercise").gameObject);
+            NetworkSyncTests.RunUntil(instructor, () => (bool)instructor.Run(nameof(NetworkSyncTests.NetStation.ShowsMainMenu)));
+            Assert.Empty((List<string>)instructor.Field(nameof(NetworkSyncTests.NetStation.Exceptions)));
             Assert.Empty(exceptions);
             instructor.Run(nameof(NetworkSyncTests.NetStation.Shutdown));
         }
