@@ -103,15 +103,8 @@ namespace Simulator.Tests
         {
             NetworkSyncTests.OtherMachine instructor = NetworkSyncTests.OtherMachine.Get();
             instructor.Run(nameof(NetworkSyncTests.NetStation.Shutdown));
-            DiContainer trainee = BootedSimulation.Boot();
-            BootedSimulation.BehindTheLicence(trainee);
-            BootedSimulation.RegisterScenes(trainee, s =>
-            {
-                BootedSimulation.Objects(s);
-                VehicleTests.AddSpawnZone(3, new Vector3(200f, 0f, 0f));
-            });
             var exceptions = new List<string>();
-            Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+            DiContainer trainee = NetworkSyncTests.BootTrainee(new Vector3(200f, 0f, 0f), exceptions);
             HDES_FreePracticeMenu practice = TraineeFlowTests.Practice(trainee.Resolve<IGUIService>());
             TraineeFlowTests.Click(practice.GridGameObject.transform.GetChild(1).gameObject);
             TraineeFlowTests.Click(practice.AcceptButton.gameObject);

@@ -1227,6 +1227,23 @@ namespace Simulator.Tests
         }
 
         /// <summary>
+        /// The trainee station booted behind the checks, its scenery's spawn zone 3 at the point
+        /// given; the exceptions logged from then on go to the list given.
+        /// </summary>
+        internal static DiContainer BootTrainee(Vector3 spawn3, List<string> exceptions)
+        {
+            DiContainer trainee = BootedSimulation.Boot();
+            BootedSimulation.BehindTheLicence(trainee);
+            BootedSimulation.RegisterScenes(trainee, s =>
+            {
+                BootedSimulation.Objects(s);
+                VehicleTests.AddSpawnZone(3, spawn3);
+            });
+            Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+            return trainee;
+        }
+
+        /// <summary>
         /// The trainee's practice (the truck with trailer) begun by its flow's screens; returns its
         /// simulation scene.
         /// </summary>
@@ -1278,15 +1295,8 @@ namespace Simulator.Tests
         {
             OtherMachine instructor = OtherMachine.Get();
             instructor.Run(nameof(NetStation.Shutdown));
-            DiContainer trainee = BootedSimulation.Boot();
-            BootedSimulation.BehindTheLicence(trainee);
-            BootedSimulation.RegisterScenes(trainee, s =>
-            {
-                BootedSimulation.Objects(s);
-                VehicleTests.AddSpawnZone(3, new Vector3(0f, 0f, 100f));
-            });
             var exceptions = new List<string>();
-            Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+            DiContainer trainee = BootTrainee(new Vector3(0f, 0f, 100f), exceptions);
             DiContainer scene = BeginPractice(trainee);
             var vehicles = scene.Resolve<VehicleDynamics.IVehicleService>();
             var truck = (TellaDor.Vehicles.BaseUserVehicle)vehicles.MainVehicle;
