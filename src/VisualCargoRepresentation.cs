@@ -23,7 +23,7 @@ public class VisualCargoRepresentation : MonoBehaviour {
     /// Initialize some service parameters
     /// </summary>
     [Inject]
-    void Initialize(IVehicleService vehicleService, global::TellaDor.Services.IMiningOperationsService miningOperationsService) {
+    void Initialize(IVehicleService vehicleService, [InjectOptional] global::TellaDor.Services.IMiningOperationsService miningOperationsService) {
         _vehicleService = vehicleService;
         _miningOperationsService = miningOperationsService;
         // Setup waits for the vehicle because the animator lives on the main vehicle.

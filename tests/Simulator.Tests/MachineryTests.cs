@@ -65,18 +65,27 @@ namespace Simulator.Tests
             }
         }
 
+        /// <summary>
+        /// The dumper chosen at the trainee product's practice screen (no mining service there) loads
+        /// and drives: the cabin's throttle reaches it, its lever raises its body.
+        /// </summary>
         [Fact]
         public void ParkingWithTheDumpersBodyRaisedByItsLeverIsAnInfraction()
         {
-            DiContainer boot = BootedSimulation.Boot("MQ");
+            DiContainer boot = BootedSimulation.Boot("ST");
             BootedSimulation.Login(boot, MenuKey.KomatsuHD985);
             DiContainer scene = BootedSimulation.Load(boot);
-            var dumper = ((BaseUserVehicle)scene.Resolve<IVehicleService>().MainVehicle).GetComponentInVehicle<Dumper>();
+            var user = (BaseUserVehicle)scene.Resolve<IVehicleService>().MainVehicle;
+            var dumper = user.GetComponentInVehicle<Dumper>();
             var counted = new List<InfractionId>();
             scene.Resolve<IInfractionService>().SubscribeAnyInfraction(infraction => counted.Add(infraction.Id));
             var onScreen = OnGUIControllerForRewired.Instance;
             try
             {
+                BabelInput.SetButtonValue(BabelSignal.Throttle, 0.5f);
+                Frames(3);
+                Assert.Equal(5000, user.Dynamics.VehicleBase.data.Get(VehiclePhysics.Channel.Input, 1));
+                BabelInput.SetButtonValue(BabelSignal.Throttle, 0f);
                 BabelInput.SetButtonValue(BabelSignal.HandBrake, 1f);
                 Frames(30);
                 Assert.Empty(counted);

@@ -677,14 +677,17 @@ namespace Simulator.Tests
         {
             DiContainer scene = StartMiningScene(out SandContainer truckBox, out UnloadZoneChecker checker, out RigidBodyObservable callZone);
             var loads = new List<float>();
+            // The box's sand shows the load: its animator at the load's share of its clip.
+            Animator sand = User(scene).GetComponentsInChildren<Animator>().Single(animator => animator.name == "Sand");
 
             foreach (int button in new[] { 166, 168, 167, 164 })
             {
                 Tap(button);
                 loads.Add(truckBox.GetCargo());
+                loads.Add(100f * sand.GetCurrentAnimatorStateInfo(0).normalizedTime);
             }
 
-            Assert.Equal(new[] { 50f, 100f, 25f, 0f }, loads);
+            Assert.Equal(new[] { 50f, 50f, 100f, 100f, 25f, 25f, 0f, 0f }, loads);
             Assert.Equal(TCargoType.Sand, truckBox.CargoType);
         }
 
