@@ -1,6 +1,7 @@
 // Stand-in for the iTS traffic TSNavigation: a traffic car's place on the road network (lane,
-// waypoints, connector), the points it holds reserved and the lanes it occupies, its speed limit.
-// Plain list logic on the lane data; it does not plan or follow paths.
+// waypoints, connector), the points it holds reserved (with the points of other connectors that
+// cross them) and the lanes it occupies, its speed limit. Plain list logic on the lane data; it does
+// not plan or follow paths.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -46,9 +47,24 @@ public class TSNavigation : MonoBehaviour
     /// <summary>Length the car takes up on a lane: its depth and its length margin.</summary>
     public float CarOcupationLenght { get; protected set; }
 
-    /// <summary>Where the car is heading relative to itself, every physics step.</summary>
+    /// <summary>Where the car is heading relative to itself, every physics step; the free points of
+    /// other connectors that cross a point it holds are held too.</summary>
     protected virtual void FixedUpdate()
     {
+        foreach (TSReservedPoints held in reservedPoints.ToArray())
+        {
+            TSPoints p = Resolve(held);
+            if (p == null || p.reservationID != myID || p.otherConnectorsPoints == null) continue;
+            foreach (TSPoints.PointReference other in p.otherConnectorsPoints)
+            {
+                var crossing = new TSReservedPoints { lane = other.lane, connector = other.connector, point = other.pointIndex };
+                TSPoints q = Resolve(crossing);
+                if (q == null || q.reservationID != 0) continue;
+                q.reservationID = myID;
+                q.carwhoReserved = carControllerAI;
+                reservedPoints.Enqueue(crossing);
+            }
+        }
         if (waypoints == null || myTransform == null || currentWaypoint < 0 || currentWaypoint >= waypoints.Length) return;
         RelativeWaypointPosition = myTransform.InverseTransformPoint(waypoints[currentWaypoint].point);
         relativeWPosMagnitude = RelativeWaypointPosition.magnitude;

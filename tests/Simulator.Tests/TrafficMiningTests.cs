@@ -7,6 +7,7 @@ using SimulatorRelease_Asset.Assets.Scripts.ClassScripts;
 using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
+using TellaDor.Services.Infraction;
 using TellaDor.Services.Network.Messages;
 using TellaDor.Vehicles;
 using UnityEngine;
@@ -486,6 +487,67 @@ namespace Simulator.Tests
             Assert.Equal(0, instructor.Run(typeof(InstructorStation), nameof(InstructorStation.EnvironmentHandlers)));
             Assert.Empty((List<string>)instructor.Field(nameof(NetworkSyncTests.NetStation.Exceptions)));
             instructor.Run(nameof(NetworkSyncTests.NetStation.Shutdown));
+        }
+
+        /// <summary>
+        /// A scenery whose spawner lists pedestrians, its road (lane 1, 10 points east from the
+        /// spawn point) ending in a turning connector (right of way 0) beside a straight one (right
+        /// of way 1); lane 0, for pedestrians, the crossing: 4 points north from the straight
+        /// connector's second point (x 55), which its first point crosses.
+        /// </summary>
+        private static TSMainManager CrossingRoad(SceneryData scenery)
+        {
+            TSPoints.PointReference At(int lane, int connector, int point) => new TSPoints.PointReference { lane = lane, connector = connector, pointIndex = point };
+            TSPoints Point(float x, float z, params TSPoints.PointReference[] nearby) => new TSPoints
+            {
+                point = new Vector3(x, 0f, z), distanceToNextPoint = 5f, nearbyPoints = nearby, otherConnectorsPoints = new TSPoints.PointReference[0]
+            };
+            TSLaneInfo Lane(int type, TSPoints[] points, params TSLaneConnector[] connectors) => new TSLaneInfo
+            {
+                points = points, connectors = connectors, conectorA = points[0].point - 5f * (points[1].point - points[0].point).normalized, maxSpeed = 50f,
+                vehicleType = (TSLaneInfo.VehicleType)(1 << type), totalDistance = 5f * (points.Length - 1), trafficDensity = 1f
+            };
+            scenery.trafficSpawner.VehiclesIds[0].Id = TrafficVehicleInfo.Id.Pedestrian;
+            TSMainManager road = scenery.trafficSpawner.manager;
+            TSLaneInfo crossing = Lane((int)TSLaneInfo.VehicleType.Pedestrians, Enumerable.Range(0, 4).Select(i => Point(55f, 5f * i, At(0, -1, Math.Max(i - 1, 0)), At(0, -1, Math.Min(i + 1, 3)))).ToArray());
+            crossing.points[0].otherConnectorsPoints = new[] { At(1, 1, 1) };
+            road.lanes = new[]
+            {
+                crossing,
+                Lane((int)TSLaneInfo.VehicleType.Car, Enumerable.Range(0, 10).Select(i => Point(5f * i, 0f, At(1, -1, Math.Max(i - 1, 0)), i < 9 ? At(1, -1, i + 1) : At(1, 0, 0))).ToArray(),
+                    new TSLaneConnector { points = new[] { Point(50f, 0f, At(1, 0, 1), At(1, 1, 1)), Point(55f, -5f, At(1, 0, 0)) }, direction = TSLaneConnector.Direction.Right },
+                    new TSLaneConnector { points = new[] { Point(50f, 0f, At(1, 1, 1)), Point(55f, 0f, At(1, 1, 0), At(1, 1, 2)), Point(60f, 0f, At(1, 1, 1)) }, priority = 1 })
+            };
+            return road;
+        }
+
+        /// <summary>
+        /// The factory builds the scenery's pedestrians (a placeholder body from the pedestrian
+        /// meshes) and the spawner puts one on the crossing, where it holds the straight connector's
+        /// point that the crossing goes over; the trainee's truck, driven into the turning connector
+        /// and on to that point, counts not giving way to the pedestrian (83) once.
+        /// </summary>
+        [Fact]
+        public void APedestrianOnTheCrossingHoldsItsPointAndTheTruckTakingItCountsOnce()
+        {
+            TSMainManager road = null;
+            DiContainer scene = Simulation(objects: scenery => road = CrossingRoad(scenery));
+            var counted = new List<InfractionId>();
+            scene.Resolve<IInfractionService>().SubscribeAnyInfraction(infraction => counted.Add(infraction.Id));
+
+            TSTrafficAI pedestrian = Spawner().TrafficCars.Single(walker => walker.gameObject.activeSelf);
+            Assert.Equal(TSLaneInfo.VehicleType.Pedestrians, pedestrian.myVehicleType);
+            Assert.NotNull(pedestrian.GetComponentInChildren<SkinnedMeshRenderer>());
+            Assert.Equal(road.lanes[0].points[0].point, pedestrian.transform.position);
+            Frames(2);
+            Assert.Same(pedestrian, road.lanes[1].connectors[1].points[1].carwhoReserved);
+
+            Transform truck = User(scene).transform;
+            VehicleTests.Drive.Body(User(scene), 10f);
+            Frames(400, () => truck.position.x > 58f);
+            Frames(200);
+
+            Assert.Equal(new[] { InfractionId.PriorityNoRespectedInPedestrianCrossing }, counted);
         }
 
         [Fact]
