@@ -595,16 +595,20 @@ namespace Simulator.Tests
 
             /// <summary>
             /// True while the icon of the copy of the trainee's vehicle (the copy's own minimap
-            /// item) stands on the minimap where its camera, looking down, sees the copy.
+            /// item) stands on the minimap where its camera, looking down, sees the copy, and the
+            /// instructor's own vehicles have no icon.
             /// </summary>
             public static bool MinimapShowsTheTraineesVehicle()
             {
                 minimap.LogicMinimap map = Scene.Resolve<IMiniMapService>().MiniMap;
                 Vector3 centre = map.MinimapCamera.transform.position;
-                Transform copy = Scene.Resolve<VehicleDynamics.IVehicleService>().RemoteMotorVehicle.Transform;
+                var vehicles = Scene.Resolve<VehicleDynamics.IVehicleService>();
+                Transform copy = vehicles.RemoteMotorVehicle.Transform;
                 Vector2 seen = new Vector2(copy.position.x - centre.x, copy.position.z - centre.z) * (100f / map.MinimapCamera.orthographicSize);
-                var icon = (Component)typeof(minimap.MinimapItem).GetField("Graphic", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(copy.GetComponent<minimap.MinimapItem>());
-                return icon != null && icon.transform.parent == map.MMUIRoot && Vector2.Distance(((RectTransform)icon.transform).anchoredPosition, seen) < 0.01f;
+                FieldInfo graphic = typeof(minimap.MinimapItem).GetField("Graphic", BindingFlags.NonPublic | BindingFlags.Instance);
+                var icon = (Component)graphic.GetValue(copy.GetComponent<minimap.MinimapItem>());
+                return icon != null && icon.transform.parent == map.MMUIRoot && Vector2.Distance(((RectTransform)icon.transform).anchoredPosition, seen) < 0.01f
+                    && vehicles.SelectMany(vehicle => ((Component)vehicle).GetComponentsInChildren<minimap.MinimapItem>()).All(item => graphic.GetValue(item) == null);
             }
 
             /// <summary>
@@ -1275,20 +1279,21 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// Both stations booted by their products behind the checks; the trainee's practice (the
-        /// truck with trailer) joined by the instructor's clicks. The instructor gets the trainee's
-        /// syncs list (its own truck, never spawned, has none to send); its spawn button moves the
-        /// trainee's truck 100 ahead, where its minimap shows the copy's own icon, and as the
-        /// physics drives the truck's body the copy and its icon follow; its traffic intensities
+        /// Both stations booted by their products behind the checks; the trainee's practice (the truck
+        /// with trailer) joined by the instructor's clicks. The instructor gets the trainee's syncs
+        /// list (its own truck, never spawned, has none to send); its spawn button moves the trainee's
+        /// truck 100 ahead, where its minimap shows the copy's own icon (none of its own truck), and as
+        /// the physics drives the truck's body the copy and its icon follow; its traffic intensities
         /// are one choice, as are its PI and its PO cameras; its physics buttons freeze and free the
-        /// trainee's vehicles, its dust cloud button lights as the trainee's cloud rises and goes
-        /// dark as it settles, its vehicle panel shows the trainee's gear and speed (54 km/h) and
-        /// its student camera button puts its view on the trainee's truck's pivot, its driving
-        /// buttons its PI and PO views at the truck's driver's seat; its spawn points are one choice
-        /// (spawn 1 after 3 is the only one on). The trainee's session closing brings it back to
-        /// its main menu; it joins the trainee's next session (a new connection), where a refused
-        /// request (an intensity step in sunny weather) shows its popup, and that session's close
-        /// brings it back to its main menu again. Nothing throws at either station.
+        /// trainee's vehicles, its dust cloud button lights as the trainee's cloud rises and goes dark
+        /// as it settles, its vehicle panel shows the trainee's gear and speed (54 km/h) and its
+        /// student camera button puts its view on the trainee's truck's pivot, its driving buttons its
+        /// PI and PO views at the truck's driver's seat; its spawn points are one choice (spawn 1 after
+        /// 3 is the only one on). The
+        /// trainee's session closing brings it back to its main menu; it joins the trainee's next
+        /// session (a new connection), where a refused request (an intensity step in sunny weather)
+        /// shows its popup, and that session's close brings it back to its main menu again. Nothing
+        /// throws at either station.
         /// </summary>
         [Fact]
         public void TheJoinedInstructorFollowsFreezesAndWatchesTheTraineesVehicleAndLeavesEachSessionAtItsClose()

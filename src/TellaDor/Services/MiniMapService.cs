@@ -24,6 +24,8 @@ namespace TellaDor.Services
 
         [Inject] private DiContainer container;
 
+        [Inject] private TellaDor.SimulatorModes.ISimulatorModes simMode;
+
         private List<MinimapItem> shownItems;
 
         private bool pointsOfInterestMade;
@@ -97,10 +99,11 @@ namespace TellaDor.Services
         /// <summary>
         /// An item is shown once, however often its object is spawned again from the pool. An item
         /// of a scene that no context injects (the scenery's) gets the minimap from this scene's.
+        /// The instructor's own vehicle, never driven, is not shown: its map shows the trainee's copy.
         /// </summary>
         private void Show(MinimapItem item)
         {
-            if (shownItems.Contains(item))
+            if (shownItems.Contains(item) || simMode.IsInstructorMode() && vehicleService.GetUserVehicleWithChild(item.transform) != null)
                 return;
             shownItems.Add(item);
             container.Inject(item);
