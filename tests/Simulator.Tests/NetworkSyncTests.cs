@@ -1289,7 +1289,7 @@ namespace Simulator.Tests
         /// as it settles, its vehicle panel shows the trainee's gear and speed (54 km/h) and its
         /// student camera button puts its view on the trainee's truck's pivot, its driving buttons its
         /// PI and PO views at the truck's driver's seat; its spawn points are one choice (spawn 1 after
-        /// 3 is the only one on). The
+        /// 3 is the only one on), and a spawn 7 the trainee refuses puts the panel back on 1. The
         /// trainee's session closing brings it back to its main menu; it joins the trainee's next
         /// session (a new connection), where a refused request (an intensity step in sunny weather)
         /// shows its popup, and that session's close brings it back to its main menu again. Nothing
@@ -1357,6 +1357,12 @@ namespace Simulator.Tests
             instructor.Run(nameof(NetStation.ClickOnPIScreen), "Spawn/Spawn1");
             RunUntil(instructor, () => truck.transform.position == Vector3.zero);
             Assert.Equal("Spawn1", instructor.Run(nameof(NetStation.ShownOn), "Spawn"));
+            // The scenery has no spawn point 7: the trainee refuses it, the panel goes back to 1 and
+            // the refusal's popup shows until it closes by itself.
+            instructor.Run(nameof(NetStation.ClickOnPIScreen), "Spawn/Spawn7");
+            Assert.Equal("Spawn7", instructor.Run(nameof(NetStation.ShownOn), "Spawn"));
+            RunUntil(instructor, () => instructor.Run(nameof(NetStation.ShownOn), "Spawn") as string == "Spawn1" && instructor.Run(nameof(NetStation.Popup)) != null);
+            RunUntil(instructor, () => instructor.Run(nameof(NetStation.Popup)) == null);
 
             TraineeFlowTests.Click(((Component)trainee.Resolve<IGUIService>().CurrentScreen).transform.Find("EndExercise").gameObject);
             RunUntil(instructor, () => (bool)instructor.Run(nameof(NetStation.ShowsMainMenu)));

@@ -21,6 +21,9 @@ namespace TellaDor.Services
 		[Inject]
 		private IContextService contextService;
 
+		[Inject]
+		private INetworkMessageService netMessageService;
+
 		private readonly List<SpawnZoneDescriptor> zones = new List<SpawnZoneDescriptor>();
 		private readonly string logTag = "Spawn Points";
 
@@ -88,7 +91,8 @@ namespace TellaDor.Services
 		}
 
 		/// <summary>
-		/// An index without a point for the vehicle is logged and leaves the vehicle where it is.
+		/// An index without a point for the vehicle is logged, answered with the spawn error (the
+		/// instructor's panel goes back to its previous point) and leaves the vehicle where it is.
 		/// </summary>
 		public void SpawnAt(int index)
 		{
@@ -96,6 +100,7 @@ namespace TellaDor.Services
 			if (spawnPoint == null)
 			{
 				logger.LogWarning(logTag, string.Format("No spawn point {0} for this vehicle", index));
+				netMessageService.ClientSendErrorMessage(NetError.SPAWN);
 				return;
 			}
 			CurrentSpawnPoint = spawnPoint;
