@@ -908,17 +908,22 @@ namespace Simulator.Tests
         /// counts once, as a stop with a trigger (367), not as a stop (350); then through a stop
         /// trigger in which it stops for 1.5 s, which counts nothing. Back at the start, its bodies
         /// leaving a stop trigger on the stop's line while still crossing: after a stop there,
-        /// nothing is counted; passed without a stop, 367 once (no 350). The PI's stop request
-        /// lights the stop-requested lamp of the bus's dashboard.
+        /// nothing is counted; passed without a stop, 367 once (no 350). The instructor station,
+        /// booted behind the checks, joins its session by its clicks: the PI's bus buttons fill the
+        /// scenery's bus stop and make a stop request, which lights the bus's dashboard's lamp.
         /// </summary>
         [Fact]
         public void TheBusStoppingInAStopTriggerCountsNothingAndPassingAStopWithATriggerCounts367Once()
         {
+            NetworkSyncTests.OtherMachine instructor = NetworkSyncTests.OtherMachine.Get();
+            instructor.Run(nameof(NetworkSyncTests.NetStation.Shutdown));
+            BusStop busStop = null;
             var (scene, exceptions) = ChosenPractice(2, 0, scenery =>
             {
                 var light = new GameObject("TrafficLight").AddComponent<TSTrafficLight>();
                 light.lights = new[] { new TSTrafficLight.TSLight { lightType = TSTrafficLight.LightType.Green, lightTime = 600f }, new TSTrafficLight.TSLight { lightType = TSTrafficLight.LightType.Red } };
                 LightAndStopRoad(scenery, light);
+                busStop = TrafficMiningTests.AddBusStop(3);
             });
             var vehicles = scene.Resolve<VehicleDynamics.IVehicleService>();
             Assert.Equal(VehicleDatabase.MenuKey.Urban_Bus, vehicles.StaticInfo.MenuKey);
@@ -976,9 +981,17 @@ namespace Simulator.Tests
             Assert.Equal(new[] { InfractionId.ToRunAStopWithTrigger, InfractionId.ToRunAStopWithTrigger }, counted);
             // Its engine running (the physics' part), the PI's stop request lights its dashboard's lamp.
             physics.data.Set(VehiclePhysics.Channel.Vehicle, 3, 1);
-            PIButton(scene, RewiredActions.Traffic_BusStopRequest);
-            Assert.Equal(1f, UnityEngine.Object.FindObjectOfType<HDES_TP_RetarderAbsAsrOthers>().StopRequested.color.a);
+            instructor.Run(nameof(NetworkSyncTests.NetStation.BootInstructorBehindTheChecks));
+            NetworkSyncTests.JoinTheSession(instructor);
+            var passengers = scene.Resolve<IBusPassengersController>();
+            Assert.Equal(0, busStop.PassengersCount);
+            instructor.Run(nameof(NetworkSyncTests.NetStation.ClickOnPIScreen), "Bus/TravelersWaiting");
+            instructor.Run(nameof(NetworkSyncTests.NetStation.ClickOnPIScreen), "Bus/StopRequest");
+            NetworkSyncTests.RunUntil(instructor, () => busStop.PassengersCount == 10 && passengers.IsRequestStop
+                && UnityEngine.Object.FindObjectOfType<HDES_TP_RetarderAbsAsrOthers>().StopRequested.color.a == 1f);
+            Assert.Empty((List<string>)instructor.Field(nameof(NetworkSyncTests.NetStation.Exceptions)));
             Assert.Empty(exceptions);
+            instructor.Run(nameof(NetworkSyncTests.NetStation.Shutdown));
         }
 
         /// <summary>
