@@ -1011,9 +1011,11 @@ namespace Simulator.Tests
         /// The snow plough chosen on the practice screen; the instructor station, booted behind the
         /// checks, joins its session by its clicks: the reads its PI vehicle panel's beacon light and
         /// floating mode lamps show follow the plough's rotating light and floating mode buttons (on
-        /// screen), on and off again. The trainee ends the practice: the instructor is back at its
-        /// main menu, and nothing throws at either station (the copy of the plough carries no salt
-        /// spreader handler, which only the trainee's own vehicle sets up).
+        /// screen), on and off again, and its failure panel's hydraulic button breaks the plough's
+        /// hydraulics. The trainee ends the practice: the instructor is back at its main menu; it
+        /// joins the trainee's next practice, the motorbike's, whose front and rear brakes its
+        /// front and rear brake buttons break. Nothing throws at either station (the copy of the
+        /// plough carries no salt spreader handler, which only the trainee's own vehicle sets up).
         /// </summary>
         [Fact]
         public void ThePIsReadsFollowThePloughsRotatingLightAndFloatingMode()
@@ -1032,8 +1034,33 @@ namespace Simulator.Tests
                 string lamps = on ? "1 1" : "0 0";
                 NetworkSyncTests.RunUntil(instructor, () => (string)instructor.Run(typeof(PloughInstructor), nameof(PloughInstructor.SnowplowLamps)) == lamps);
             }
-            TraineeFlowTests.Click(((Component)scene.Resolve<IGUIService>().CurrentScreen).transform.Find("EndExercise").gameObject);
-            NetworkSyncTests.RunUntil(instructor, () => (bool)instructor.Run(nameof(NetworkSyncTests.NetStation.ShowsMainMenu)));
+            var gui = scene.Resolve<IGUIService>();
+            foreach (string vehicle in new[] { VehicleDatabase.MenuKey.Snow_Plough, VehicleDatabase.MenuKey.Yamaha_YBR_125 })
+            {
+                if (vehicle == VehicleDatabase.MenuKey.Yamaha_YBR_125)
+                {
+                    HDES_FreePracticeMenu practice = TraineeFlowTests.Practice(gui);
+                    for (int click = 0; click < 6; click++)
+                        TraineeFlowTests.Click(practice.GridGameObject.transform.GetChild(1).gameObject);
+                    TraineeFlowTests.Click(practice.AcceptButton.gameObject);
+                    TraineeFlowTests.TypeOnTheIdForm("52998224725");
+                    scene = BootedSimulation.AwaitLoad();
+                    instructor.Run(nameof(NetworkSyncTests.NetStation.LogIn));
+                    NetworkSyncTests.JoinTheSession(instructor);
+                }
+                var user = (TellaDor.Vehicles.BaseUserVehicle)scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle;
+                Assert.Equal(vehicle, scene.Resolve<VehicleDynamics.IVehicleService>().StaticInfo.MenuKey);
+                var failures = vehicle == VehicleDatabase.MenuKey.Snow_Plough
+                    ? new Dictionary<string, VehicleDynamics.Breakdown.Id> { { "Failure/HydraulicSystem", VehicleDynamics.Breakdown.Id.SnowPlowHydraulicFailure } }
+                    : new Dictionary<string, VehicleDynamics.Breakdown.Id> { { "Failure/FrontBrake", VehicleDynamics.Breakdown.Id.FrontBrakeFailure }, { "Failure/BackBrake", VehicleDynamics.Breakdown.Id.RearBrakeFailure } };
+                foreach (var failure in failures)
+                {
+                    instructor.Run(nameof(NetworkSyncTests.NetStation.ClickOnPIScreen), failure.Key);
+                    NetworkSyncTests.RunUntil(instructor, () => user.BreakdownController.GetBrokendowns().Single(b => b.Id == failure.Value).IsBrokenDown);
+                }
+                TraineeFlowTests.Click(((Component)gui.CurrentScreen).transform.Find("EndExercise").gameObject);
+                NetworkSyncTests.RunUntil(instructor, () => (bool)instructor.Run(nameof(NetworkSyncTests.NetStation.ShowsMainMenu)));
+            }
             Assert.Empty((List<string>)instructor.Field(nameof(NetworkSyncTests.NetStation.Exceptions)));
             Assert.Empty(exceptions);
             instructor.Run(nameof(NetworkSyncTests.NetStation.Shutdown));
