@@ -908,17 +908,22 @@ namespace Simulator.Tests
         /// counts once, as a stop with a trigger (367), not as a stop (350); then through a stop
         /// trigger in which it stops for 1.5 s, which counts nothing. Back at the start, its bodies
         /// leaving a stop trigger on the stop's line while still crossing: after a stop there,
-        /// nothing is counted; passed without a stop, 367 once (no 350). The PI's stop request
-        /// lights the stop-requested lamp of the bus's dashboard.
+        /// nothing is counted; passed without a stop, 367 once (no 350). The instructor station,
+        /// booted behind the checks, joins its session by its clicks: the PI's bus buttons fill the
+        /// scenery's bus stop and make a stop request, which lights the bus's dashboard's lamp.
         /// </summary>
         [Fact]
         public void TheBusStoppingInAStopTriggerCountsNothingAndPassingAStopWithATriggerCounts367Once()
         {
+            NetworkSyncTests.OtherMachine instructor = NetworkSyncTests.OtherMachine.Get();
+            instructor.Run(nameof(NetworkSyncTests.NetStation.Shutdown));
+            BusStop busStop = null;
             var (scene, exceptions) = ChosenPractice(2, 0, scenery =>
             {
                 var light = new GameObject("TrafficLight").AddComponent<TSTrafficLight>();
                 light.lights = new[] { new TSTrafficLight.TSLight { lightType = TSTrafficLight.LightType.Green, lightTime = 600f }, new TSTrafficLight.TSLight { lightType = TSTrafficLight.LightType.Red } };
                 LightAndStopRoad(scenery, light);
+                busStop = TrafficMiningTests.AddBusStop(3);
             });
             var vehicles = scene.Resolve<VehicleDynamics.IVehicleService>();
             Assert.Equal(VehicleDatabase.MenuKey.Urban_Bus, vehicles.StaticInfo.MenuKey);
@@ -976,9 +981,17 @@ namespace Simulator.Tests
             Assert.Equal(new[] { InfractionId.ToRunAStopWithTrigger, InfractionId.ToRunAStopWithTrigger }, counted);
             // Its engine running (the physics' part), the PI's stop request lights its dashboard's lamp.
             physics.data.Set(VehiclePhysics.Channel.Vehicle, 3, 1);
-            PIButton(scene, RewiredActions.Traffic_BusStopRequest);
-            Assert.Equal(1f, UnityEngine.Object.FindObjectOfType<HDES_TP_RetarderAbsAsrOthers>().StopRequested.color.a);
+            instructor.Run(nameof(NetworkSyncTests.NetStation.BootInstructorBehindTheChecks));
+            NetworkSyncTests.JoinTheSession(instructor);
+            var passengers = scene.Resolve<IBusPassengersController>();
+            Assert.Equal(0, busStop.PassengersCount);
+            instructor.Run(nameof(NetworkSyncTests.NetStation.ClickOnPIScreen), "Bus/TravelersWaiting");
+            instructor.Run(nameof(NetworkSyncTests.NetStation.ClickOnPIScreen), "Bus/StopRequest");
+            NetworkSyncTests.RunUntil(instructor, () => busStop.PassengersCount == 10 && passengers.IsRequestStop
+                && UnityEngine.Object.FindObjectOfType<HDES_TP_RetarderAbsAsrOthers>().StopRequested.color.a == 1f);
+            Assert.Empty((List<string>)instructor.Field(nameof(NetworkSyncTests.NetStation.Exceptions)));
             Assert.Empty(exceptions);
+            instructor.Run(nameof(NetworkSyncTests.NetStation.Shutdown));
         }
 
         /// <summary>
@@ -998,9 +1011,11 @@ namespace Simulator.Tests
         /// The snow plough chosen on the practice screen; the instructor station, booted behind the
         /// checks, joins its session by its clicks: the reads its PI vehicle panel's beacon light and
         /// floating mode lamps show follow the plough's rotating light and floating mode buttons (on
-        /// screen), on and off again. The trainee ends the practice: the instructor is back at its
-        /// main menu, and nothing throws at either station (the copy of the plough carries no salt
-        /// spreader handler, which only the trainee's own vehicle sets up).
+        /// screen), on and off again, and its failure panel's hydraulic button breaks the plough's
+        /// hydraulics. The trainee ends the practice: the instructor is back at its main menu; it
+        /// joins the trainee's next practice, the motorbike's, whose front and rear brakes its
+        /// front and rear brake buttons break. Nothing throws at either station (the copy of the
+        /// plough carries no salt spreader handler, which only the trainee's own vehicle sets up).
         /// </summary>
         [Fact]
         public void ThePIsReadsFollowThePloughsRotatingLightAndFloatingMode()
@@ -1019,8 +1034,33 @@ namespace Simulator.Tests
                 string lamps = on ? "1 1" : "0 0";
                 NetworkSyncTests.RunUntil(instructor, () => (string)instructor.Run(typeof(PloughInstructor), nameof(PloughInstructor.SnowplowLamps)) == lamps);
             }
-            TraineeFlowTests.Click(((Component)scene.Resolve<IGUIService>().CurrentScreen).transform.Find("EndExercise").gameObject);
-            NetworkSyncTests.RunUntil(instructor, () => (bool)instructor.Run(nameof(NetworkSyncTests.NetStation.ShowsMainMenu)));
+            var gui = scene.Resolve<IGUIService>();
+            foreach (string vehicle in new[] { VehicleDatabase.MenuKey.Snow_Plough, VehicleDatabase.MenuKey.Yamaha_YBR_125 })
+            {
+                if (vehicle == VehicleDatabase.MenuKey.Yamaha_YBR_125)
+                {
+                    HDES_FreePracticeMenu practice = TraineeFlowTests.Practice(gui);
+                    for (int click = 0; click < 6; click++)
+                        TraineeFlowTests.Click(practice.GridGameObject.transform.GetChild(1).gameObject);
+                    TraineeFlowTests.Click(practice.AcceptButton.gameObject);
+                    TraineeFlowTests.TypeOnTheIdForm("52998224725");
+                    scene = BootedSimulation.AwaitLoad();
+                    instructor.Run(nameof(NetworkSyncTests.NetStation.LogIn));
+                    NetworkSyncTests.JoinTheSession(instructor);
+                }
+                var user = (TellaDor.Vehicles.BaseUserVehicle)scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle;
+                Assert.Equal(vehicle, scene.Resolve<VehicleDynamics.IVehicleService>().StaticInfo.MenuKey);
+                var failures = vehicle == VehicleDatabase.MenuKey.Snow_Plough
+                    ? new Dictionary<string, VehicleDynamics.Breakdown.Id> { { "Failure/HydraulicSystem", VehicleDynamics.Breakdown.Id.SnowPlowHydraulicFailure } }
+                    : new Dictionary<string, VehicleDynamics.Breakdown.Id> { { "Failure/FrontBrake", VehicleDynamics.Breakdown.Id.FrontBrakeFailure }, { "Failure/BackBrake", VehicleDynamics.Breakdown.Id.RearBrakeFailure } };
+                foreach (var failure in failures)
+                {
+                    instructor.Run(nameof(NetworkSyncTests.NetStation.ClickOnPIScreen), failure.Key);
+                    NetworkSyncTests.RunUntil(instructor, () => user.BreakdownController.GetBrokendowns().Single(b => b.Id == failure.Value).IsBrokenDown);
+                }
+                TraineeFlowTests.Click(((Component)gui.CurrentScreen).transform.Find("EndExercise").gameObject);
+                NetworkSyncTests.RunUntil(instructor, () => (bool)instructor.Run(nameof(NetworkSyncTests.NetStation.ShowsMainMenu)));
+            }
             Assert.Empty((List<string>)instructor.Field(nameof(NetworkSyncTests.NetStation.Exceptions)));
             Assert.Empty(exceptions);
             instructor.Run(nameof(NetworkSyncTests.NetStation.Shutdown));
