@@ -42,7 +42,7 @@ public static class BootScene
             var debugger = new GameObject("PerformanceDebugger").AddComponent<FENVENIA.PerformanceDebugger.Windows.PerformanceDebuggerManager>();
             debugger.vrpd = new GameObject("VRPanel");
             debugger.vrpd.transform.SetParent(debugger.transform, false);
-            // The on-screen controls' panel, hidden until its button.
+            // The on-screen controls' panel, hidden until its button (it outlives the scene, and keeps one panel when the scene loads again).
             new GameObject("InputDebug").AddComponent<InputRuntimeDebug>();
         });
     }

@@ -37,6 +37,16 @@ public class InputRuntimeDebug : MonoBehaviour
 	string axisSearch;
 	string buttonSearch;
 
+	void Awake()
+	{
+		// The panel outlives scene loads, as the input manager it reads does; the boot scene loaded
+		// again (a simulation's end) brings another, which goes.
+		if (FindObjectsOfType<InputRuntimeDebug>().Length > 1)
+			Destroy(gameObject);
+		else
+			DontDestroyOnLoad(gameObject);
+	}
+
 	void Start()
 	{
 		axisSearch = string.Empty;
@@ -135,10 +145,11 @@ public class InputRuntimeDebug : MonoBehaviour
 			GUILayout.Label(inputAction.name + ": " + axisValue.ToString("f2"), style);
 			if (setValues)
 			{
-				// In set mode the slider value, limited to -1..1, is written back every GUI pass,
-				// even without being moved.
-				axisValue = GUILayout.HorizontalSlider(axisValue, -1, 1);
-				OnGUIControllerForRewired.Instance.SetAction(inputAction, axisValue);
+				// In set mode a moved slider's value, limited to -1..1, is set (the axis keeps it); the
+				// read value is not written back, as the player reads the set one only at its next
+				// update and the frame's later GUI passes would undo the move.
+				float setValue = GUILayout.HorizontalSlider(axisValue, -1, 1);
+				if (setValue != axisValue) OnGUIControllerForRewired.Instance.SetAction(inputAction, setValue);
             }
 		}
 		else
@@ -148,10 +159,12 @@ public class InputRuntimeDebug : MonoBehaviour
 
 			if (setValues)
 			{
-				buttonValue = GUILayout.Toggle(buttonValue, inputAction.name);
-				// Writing the read value back each pass keeps the button at its current state
-				// until toggled.
-				OnGUIControllerForRewired.Instance.SetAction(inputAction, buttonValue);
+				// A toggled button is held, with the always-true ones that Update sets each frame,
+				// until toggled again.
+				if (GUILayout.Toggle(buttonValue, inputAction.name) != buttonValue)
+				{
+					if (buttonValue) actionsAlwaysTrue.Remove(inputAction); else actionsAlwaysTrue.Add(inputAction);
+				}
             }
 			else
 			{

@@ -36,7 +36,7 @@ namespace Simulator.Tests
 
         /// <summary>Presses the left button at a point of the screen's GUI coordinates (y from the top),
         /// moves the mouse to another and releases it there, a frame each, then runs a frame more.</summary>
-        private static void Drag(Vector2 from, Vector2 to)
+        internal static void Drag(Vector2 from, Vector2 to)
         {
             Input.SetMousePosition(new Vector3(from.x, Screen.height - from.y));
             Input.SetMouseButton(0, true);
@@ -48,7 +48,7 @@ namespace Simulator.Tests
             UnityPlayer.Frame();
         }
 
-        private static void Click(string control)
+        internal static void Click(string control)
         {
             Rect drawn = GUI.DrawnRect(control);
             Assert.NotEqual(Rect.zero, drawn);

@@ -183,18 +183,57 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The boot scene holds the on-screen controls' panel, hidden; behind the checks its button
-        /// (126) shows it.
+        /// The boot scene holds the on-screen controls' panel, hidden; behind the checks, in a
+        /// practice, its button (126) shows it: in its set mode the Horn toggle (the buttons found by
+        /// the search) holds the horn and the Throttle slider, clicked at 0.5, sets the throttle, both
+        /// reaching the truck; the next practice still shows the one panel.
         /// </summary>
         [Fact]
-        public void TheBootScenesInputPanelShowsOnItsButton()
+        public void TheBootScenesInputPanelShowsOnItsButtonInAPracticeAndItsSetModeDrivesTheVehicle()
         {
-            BootedSimulation.Boot();
+            DiContainer boot = BootedSimulation.Boot();
+            var gui = boot.Resolve<IGUIService>();
+            BootedSimulation.BehindTheLicence(boot);
+            BootedSimulation.RegisterScenes(boot);
             Frames(1);
             Assert.Equal(Rect.zero, GUI.DrawnRect("Use Set Mode"));
+            VehicleBase vehicle = Practice(gui).Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleBase;
             OnGUIControllerForRewired.Instance.SetAction(Action(RewiredActions.Debug_InputDebug), true);
             Frames(2);
+
+            PerformanceDebuggerTests.Click("Use Set Mode");
+            // The buttons' search (the empty field drawn last) narrowed to the horn, then the axes' to
+            // the throttle, whose slider, below its label, is clicked three quarters along: 0.5.
+            PerformanceDebuggerTests.Click("");
+            Input.TypeText("Horn");
+            Frames(2);
+            PerformanceDebuggerTests.Click("Horn");
+            Rect axisSearch = GUI.DrawnRect("");
+            PerformanceDebuggerTests.Click("");
+            Input.TypeText("Throttle");
+            Frames(2);
+            Vector2 half = new Vector2(axisSearch.x + 0.75f * axisSearch.width, axisSearch.center.y + 48f);
+            PerformanceDebuggerTests.Drag(half, half);
+            Frames(2);
+            Assert.True(boot.Resolve<IInputService>().GetButton(RewiredActions.Vehicle_Horn));
+            Assert.Contains(AkSoundEngine.Playing.Values, p => p.EventId == AkSoundEngine.GetIDFromString("Horn_On"));
+            Assert.Equal(5000, vehicle.data.Get(Channel.Input, 1));
+
+            TraineeFlowTests.Click(((Component)gui.CurrentScreen).transform.Find("EndExercise").gameObject);
+            UnityPlayer.Run(3);
+            Practice(gui);
+            Assert.Single(Object.FindObjectsOfType<InputRuntimeDebug>());
             Assert.NotEqual(Rect.zero, GUI.DrawnRect("Use Set Mode"));
+        }
+
+        /// <summary>The practice screen accepted as it opens and the student's number typed: the practice's scene.</summary>
+        private static DiContainer Practice(IGUIService gui)
+        {
+            TraineeFlowTests.Click(TraineeFlowTests.Practice(gui).AcceptButton.gameObject);
+            TraineeFlowTests.TypeOnTheIdForm("52998224725");
+            DiContainer scene = BootedSimulation.AwaitLoad();
+            Assert.True(BootedSimulation.Loaded);
+            return scene;
         }
 
         /// <summary>
