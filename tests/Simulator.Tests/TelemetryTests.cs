@@ -838,12 +838,15 @@ namespace Simulator.Tests
         /// point 1's, drives on along it; the instructor station, booted behind the checks, joins
         /// its session by its clicks. The emergency vehicle button, clicked on the instructor's PI
         /// screen, spawns an ambulance behind it (the Emergency tag, its lights on), which, coming
-        /// up behind the truck, is counted once (354); the PI's dog, horse, cow, pig and bicycle
-        /// buttons (relayed by the trainee's host) spawn their kinds; the PI's respawn at spawn
-        /// point 1, on the lane beside, counts no lane change. Nothing throws at either station.
+        /// up behind the truck, is counted once (354); the PI's pedestrian, dog, horse, cow, pig and
+        /// bicycle buttons (relayed by the trainee's host) spawn their kinds. The truck hitting a
+        /// traffic car of the scenery's traffic, the pedestrian, the dog and a wall counts 33, 37, 36
+        /// and 32, each once with its description; the PI's respawn at spawn point 1, on the lane
+        /// beside, within the second the wall is held, counts no lane change, and the wall hit again
+        /// after it counts again. Nothing throws at either station.
         /// </summary>
         [Fact]
-        public void ThePIsAmbulanceComingUpBehindTheTruckCountsOnceItsObstaclesSpawnAndItsRespawnIsNoLaneChange()
+        public void ThePIsAmbulanceComingUpBehindTheTruckCountsOnceItsObstaclesSpawnAndCountEachHitByWhatItIs()
         {
             NetworkSyncTests.OtherMachine instructor = NetworkSyncTests.OtherMachine.Get();
             instructor.Run(nameof(NetworkSyncTests.NetStation.Shutdown));
@@ -855,7 +858,8 @@ namespace Simulator.Tests
                 scenery.allowedGrounds = new[] { new PhysicMaterial { name = "Asphalt" } };
             });
             var counted = new List<InfractionId>();
-            scene.Resolve<IInfractionService>().SubscribeAnyInfraction(infraction => counted.Add(infraction.Id));
+            var described = new List<string>();
+            scene.Resolve<IInfractionService>().SubscribeAnyInfraction(infraction => { counted.Add(infraction.Id); described.Add(infraction.LocutionKey); });
             var crossing = new List<TCrossingEntityType>();
             scene.Resolve<ITrafficService>().OnCrossingEntitySpawned += crossing.Add;
             var vehicles = scene.Resolve<VehicleDynamics.IVehicleService>();
@@ -886,17 +890,31 @@ namespace Simulator.Tests
             UnityPlayer.Run(300);
             Assert.Single(counted);
 
-            foreach (int obstacle in new[] { RewiredActions.Traffic_Dog, RewiredActions.Traffic_Horse, RewiredActions.Traffic_Cow, RewiredActions.Traffic_Pig, RewiredActions.Traffic_Bicycle })
+            foreach (int obstacle in new[] { RewiredActions.Traffic_Pedestrian0, RewiredActions.Traffic_Dog, RewiredActions.Traffic_Horse, RewiredActions.Traffic_Cow, RewiredActions.Traffic_Pig, RewiredActions.Traffic_Bicycle })
                 PIButton(scene, obstacle);
-            Assert.Equal(new[] { TCrossingEntityType.dog, TCrossingEntityType.horse, TCrossingEntityType.cow, TCrossingEntityType.pig, TCrossingEntityType.bicycle }, crossing);
+            Assert.Equal(new[] { TCrossingEntityType.pedestrian, TCrossingEntityType.dog, TCrossingEntityType.horse, TCrossingEntityType.cow, TCrossingEntityType.pig, TCrossingEntityType.bicycle }, crossing);
             Assert.Equal(crossing.OrderBy(type => type), UnityEngine.Object.FindObjectsOfType<CrossingEntityMovement>().Select(entity => entity.Type).OrderBy(type => type));
 
+            void Hit(Component hit, int frames)
+            {
+                vehicles.MainVehicle.Dynamics.VehicleBase.SendMessage("OnCollisionEnter", new Collision { collider = hit.GetComponentInChildren<Collider>() });
+                UnityPlayer.Run(frames);
+            }
+            Component Crossing(TCrossingEntityType type) => UnityEngine.Object.FindObjectsOfType<CrossingEntityMovement>().First(entity => entity.Type == type);
+            Hit(UnityEngine.Object.FindObjectsOfType<SMKTrafficAI>().First(car => !car.gameObject.HasTag(Tags.Emergency)), 90);
+            Hit(Crossing(TCrossingEntityType.pedestrian), 90);
+            Hit(Crossing(TCrossingEntityType.dog), 90);
+            Collider wall = new GameObject("Wall").AddComponent<BoxCollider>();
+            Hit(wall, 20);
             PIButton(scene, RewiredActions.Debug_SpawnStudentOn1);
             for (int frame = 0; frame < 30 && vehicles.IsSpawning; frame++)
                 UnityPlayer.Frame();
             Assert.Equal(Vector2.zero, new Vector2(truck.position.x, truck.position.z));
             UnityPlayer.Run(300);
-            Assert.Equal(new[] { InfractionId.ObstructionToEmergencyVehicles }, counted);
+            Hit(wall, 90);
+            Assert.Equal(new[] { InfractionId.ObstructionToEmergencyVehicles, InfractionId.TrafficVehicleCollision, InfractionId.PedestrianCollision,
+                InfractionId.AnimalCollision, InfractionId.Collision, InfractionId.Collision }, counted);
+            Assert.Equal(counted.Select(id => "infraction_" + ((int)id).ToString("000") + "_description"), described);
             Assert.Empty(exceptions);
             Assert.Empty((List<string>)instructor.Field(nameof(NetworkSyncTests.NetStation.Exceptions)));
             instructor.Run(nameof(NetworkSyncTests.NetStation.Shutdown));

@@ -156,15 +156,20 @@ public class CollisionInfraction : InfractionMonobehaviour
         if (_query == null) return;
 
 
-        // Subscribes again when re-enabled, since OnDisable removed the handler; this only happens
+        // Subscribes again when re-enabled, since OnDisable removed the handlers; this only happens
         // once the vehicle dynamics exist.
+        _query.VehicleRigidbody.OnVehicleCollision += OnCollisionDetected;
         flankedCollisionSignalEdge.OnHigh += OnCollisionSignalEdgeDetected;
     }
 
     void OnDisable()
     {
         flankedCollisionSignalEdge.OnHigh -= OnCollisionSignalEdgeDetected;
-
+        // While off (the vehicle spawning) no collision is taken, and one still held ends, as the
+        // disable stops the coroutine that would end it.
+        _query.VehicleRigidbody.OnVehicleCollision -= OnCollisionDetected;
+        _isInfringing = false;
+        _infractionSent = false;
     }
     protected override void FireInfractionEvent()
     {
