@@ -191,10 +191,15 @@ public class JALTALORTrafficSimpleCar : TSSimpleCar
 
     /// <summary>
     /// Swaps in the material returned by GetInstanceBodyWorkMaterial, so a colour change is not
-    /// made through the shared material.
+    /// made through the shared material. The other station's copy, which the network spawns from
+    /// the root alone, has no graphics to take it from.
     /// </summary>
     public override void Start()
     {
+        if (_graphicsDescriptor == null)
+        {
+            return;
+        }
         _bodyWorkMaterial = _graphicsDescriptor.GetInstanceBodyWorkMaterial();
     }
 

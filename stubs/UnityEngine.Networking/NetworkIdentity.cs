@@ -35,6 +35,13 @@ namespace UnityEngine.Networking
 
         public NetworkConnection connectionToServer => m_ConnectionToServer;
 
+        /// <summary>A copy keeps its prefab's asset id however it is renamed later (Unity serialises the id
+        /// with the prefab): the stand-in takes it from the name the copy wakes with.</summary>
+        private void Awake()
+        {
+            if (!m_AssetId.IsValid()) m_AssetId = assetId;
+        }
+
         private void OnDestroy()
         {
             if (m_NetId.IsEmpty()) return;

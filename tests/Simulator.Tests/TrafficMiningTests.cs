@@ -443,6 +443,34 @@ namespace Simulator.Tests
                     + " " + NetworkSyncTests.NetStation.Scene.Resolve<IEnvironmentService>().EnvironmentConfig.ModifiersApplied.Any(m => m.ModifierType == TModifiers.OIL);
             }
 
+            /// <summary>
+            /// The station's traffic cars, crash, broken car, pedestrian and dog (the trainee's own,
+            /// or the instructor's copies) by name and place to the metre.
+            /// </summary>
+            public static string Traffic()
+            {
+                string[] names = { "CarRoot", "Crash", "BrokenCar", "Pedestrian", "Dog" };
+                return string.Join(" ", Object.FindObjectsOfType<UnityEngine.Networking.NetworkIdentity>()
+                    .Select(o => new { name = o.name.Split('(')[0], p = o.transform.position })
+                    .Where(o => names.Contains(o.name)).Select(o => o.name + string.Format("({0:0},{1:0},{2:0})", o.p.x, o.p.y, o.p.z)).OrderBy(o => o));
+            }
+
+            /// <summary>
+            /// The cars whose own icon stands on the minimap where its camera, looking down, sees them.
+            /// </summary>
+            public static int CarsOnTheMinimap()
+            {
+                minimap.LogicMinimap map = NetworkSyncTests.NetStation.Scene.Resolve<IMiniMapService>().MiniMap;
+                Vector3 centre = map.MinimapCamera.transform.position;
+                var graphic = typeof(minimap.MinimapItem).GetField("Graphic", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                return Object.FindObjectsOfType<SMKTrafficAI>().Count(car =>
+                {
+                    var icon = (Component)graphic.GetValue(car.GetComponent<minimap.MinimapItem>());
+                    Vector2 seen = new Vector2(car.transform.position.x - centre.x, car.transform.position.z - centre.z) * (100f / map.MinimapCamera.orthographicSize);
+                    return icon != null && icon.transform.parent == map.MMUIRoot && Vector2.Distance(((RectTransform)icon.transform).anchoredPosition, seen) < 0.01f;
+                });
+            }
+
             /// <summary>The environment's messages its network still hands on.</summary>
             public static int EnvironmentHandlers()
             {
@@ -455,8 +483,11 @@ namespace Simulator.Tests
         /// The trainee's practice begun on its screens, its scenery with a traffic light; the
         /// instructor station, booted behind the checks, joins its session by its clicks. The
         /// instructor's station, with no traffic, shows the lamp the trainee's light sends and
-        /// the oil the trainee's PI button puts on the road; once the trainee ends its exercise,
-        /// the instructor's environment takes no more of the trainee's changes.
+        /// the oil the trainee's PI button puts on the road. The trainee's traffic cars stand at
+        /// the instructor where the trainee has them, their icons on its minimap, and follow them;
+        /// so do the crash, broken car, pedestrian and dog the PI's buttons place (the dog walks
+        /// 5 m). Once the trainee ends its exercise, the instructor's environment takes no more of
+        /// the trainee's changes.
         /// </summary>
         [Fact]
         public void TheJoinedInstructorStationShowsTheTraineesLampAndOilUntilTheExerciseEnds()
@@ -480,6 +511,21 @@ namespace Simulator.Tests
             TelemetryTests.PIButton(scene, RewiredActions.Environment_Oil);
             NetworkSyncTests.RunUntil(instructor, () => (string)instructor.Run(typeof(InstructorStation), nameof(InstructorStation.Shown)) == "0 " + light.LightOn() + " True");
             Assert.Equal(2, instructor.Run(typeof(InstructorStation), nameof(InstructorStation.EnvironmentHandlers)));
+
+            // The trainee's cars, moved 20 m on by the traffic's physics, and what the PI's buttons place.
+            Func<bool> sameTraffic = () => (string)instructor.Run(typeof(InstructorStation), nameof(InstructorStation.Traffic)) == InstructorStation.Traffic();
+            NetworkSyncTests.RunUntil(instructor, sameTraffic);
+            instructor.Run(nameof(NetworkSyncTests.NetStation.ShowMinimap));
+            NetworkSyncTests.RunUntil(instructor, () => (int)instructor.Run(typeof(InstructorStation), nameof(InstructorStation.CarsOnTheMinimap)) == 2);
+            foreach (TSTrafficAI car in Spawner().TrafficCars)
+                car.transform.position += new Vector3(0f, 0f, 20f);
+            NetworkSyncTests.RunUntil(instructor, () => sameTraffic() && (int)instructor.Run(typeof(InstructorStation), nameof(InstructorStation.CarsOnTheMinimap)) == 2);
+            User(scene).Dynamics.VehicleBase.speed = 10f;
+            foreach (string button in new[] { "Traffic/Accident", "Traffic/DamagedVehicle", "Traffic/Pedestrian", "Traffic/Dog" })
+                instructor.Run(nameof(NetworkSyncTests.NetStation.ClickOnPIScreen), button);
+            NetworkSyncTests.RunUntil(instructor, () => GameObject.Find("SpawnedEntitiesContainer").transform.childCount == 4);
+            Vector3 dog = Object.FindObjectsOfType<CrossingEntityMovement>().Single(entity => entity.Type == TCrossingEntityType.dog).transform.position;
+            NetworkSyncTests.RunUntil(instructor, () => sameTraffic() && Vector3.Distance(dog, Object.FindObjectsOfType<CrossingEntityMovement>().Single(entity => entity.Type == TCrossingEntityType.dog).transform.position) > 5f);
 
             TraineeFlowTests.Click(((Component)boot.Resolve<IGUIService>().CurrentScreen).transform.Find("EndExercise").gameObject);
             NetworkSyncTests.RunUntil(instructor, () => (bool)instructor.Run(nameof(NetworkSyncTests.NetStation.ShowsMainMenu)));

@@ -107,6 +107,10 @@ namespace TellaDor.Services
             item.Create(MiniMap.MMUIRoot);
         }
 
+        /// <summary>
+        /// Shown, the map also takes the items of the other station's objects that the network
+        /// spawned here since (the trainee's traffic at the instructor).
+        /// </summary>
         public void EnableMiniMap(bool enabled)
         {
             MiniMap.MinimapCamera.enabled = enabled;
@@ -115,6 +119,12 @@ namespace TellaDor.Services
             panel.Background.SetActive(enabled);
             panel.RootPanel.SetActive(enabled);
             panel.DragArea.SetActive(enabled);
+            foreach (MinimapItem item in FindObjectsOfType<MinimapItem>())
+            {
+                var identity = item.GetComponent<UnityEngine.Networking.NetworkIdentity>();
+                if (enabled && identity != null && !identity.netId.IsEmpty() && !identity.hasAuthority)
+                    Show(item);
+            }
         }
 
         public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
