@@ -56,14 +56,21 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The boot scene holds the debugger's manager, hidden; behind the checks its button (247, on
-        /// the on-screen controls) shows it.
+        /// The boot scene holds the debugger's manager, hidden; behind the checks, after a practice
+        /// (the boot scene loaded again at its end), its button (247, on the on-screen controls)
+        /// shows the one manager.
         /// </summary>
         [Fact]
         public void TheBootScenesDebuggerShowsOnItsButton()
         {
-            BootedSimulation.Boot();
-            var manager = UnityEngine.Object.FindObjectOfType<PerformanceDebuggerManager>();
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.BehindTheLicence(boot);
+            BootedSimulation.RegisterScenes(boot);
+            var gui = boot.Resolve<IGUIService>();
+            VehicleSystemsTests.Practice(gui);
+            TraineeFlowTests.Click(((Component)gui.CurrentScreen).transform.Find("EndExercise").gameObject);
+            UnityPlayer.Run(3);
+            var manager = Assert.Single(UnityEngine.Object.FindObjectsOfType<PerformanceDebuggerManager>());
             Assert.False(manager.enabled);
             OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.Debug_ProfilingWindow), true);
             UnityPlayer.Frame();

@@ -227,7 +227,7 @@ namespace Simulator.Tests
         }
 
         /// <summary>The practice screen accepted as it opens and the student's number typed: the practice's scene.</summary>
-        private static DiContainer Practice(IGUIService gui)
+        internal static DiContainer Practice(IGUIService gui)
         {
             TraineeFlowTests.Click(TraineeFlowTests.Practice(gui).AcceptButton.gameObject);
             TraineeFlowTests.TypeOnTheIdForm("52998224725");

@@ -45,6 +45,14 @@ namespace FENVENIA.PerformanceDebugger.Windows
         [Inject]
         private void OnInject(IInputService inputService, DiContainer container)
         {
+            // Windows persist across scenes: the scene loaded again brings another manager, which goes
+            // here, as it is hidden below and starts only when shown (shown together, each would go).
+            if (FindObjectsOfType<PerformanceDebuggerManager>().Length > 1)
+            {
+                Destroy(gameObject);
+                return;
+            }
+
             this.inputService = inputService;
             this.container = container;
 
