@@ -268,12 +268,14 @@ namespace Simulator.Tests
 
         /// <summary>
         /// An object spawned while recording is recorded from then on, and one destroyed keeps what
-        /// it recorded before; both are spawned again for the replay.
+        /// it recorded before; both are spawned again for the replay, as are the scenery's traffic
+        /// pedestrian and the accident and broken car the PI's buttons place, where they were.
         /// </summary>
         [Fact]
         public void ObjectsSpawnedOrDestroyedWhileRecordingAreReplayed()
         {
             GameObject late = null;
+            string traffic = null;
             Record(40, (index, car) =>
             {
                 MoveAlongLine(index, car);
@@ -283,9 +285,18 @@ namespace Simulator.Tests
                     late.transform.position = new Vector3(-index, 0f, 0f);
                 if (index == 20)
                     UnityEngine.Object.Destroy(car);
-            });
+                if (index == 39)
+                {
+                    traineeScene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.VehicleBase.speed = 10f;
+                    TelemetryTests.PIButton(traineeScene, RewiredActions.Traffic_Accident);
+                    TelemetryTests.PIButton(traineeScene, RewiredActions.Traffic_Broken_Car);
+                    traffic = Placed();
+                }
+            }, () => TrafficMiningTests.CrossingRoad(UnityEngine.Object.FindObjectOfType<SceneryData>()));
 
             ReplaySceneService replayService = Replay();
+            Assert.Equal("accident brokencar trafficpedestrian", string.Join(" ", traffic.Split(' ').Select(placed => placed.Split('(')[0])));
+            Assert.Equal(traffic, Placed());
 
             GameObject[] cars = Replayed("testcar");
             Assert.Equal(2, cars.Length);
@@ -294,6 +305,14 @@ namespace Simulator.Tests
             int index = replayService.CurrentReplayIndex;
             Assert.Contains(cars, car => car.transform.position == PositionAt(20));
             Assert.Contains(cars, car => car.transform.position == new Vector3(-index, 0f, 0f));
+        }
+
+        /// <summary>The traffic's and the PI's replayed pieces by replay id and place.</summary>
+        private static string Placed()
+        {
+            string[] ids = { "accident", "brokencar", "trafficpedestrian" };
+            return string.Join(" ", UnityEngine.Object.FindObjectsOfType<ReplayIdentity>().Where(identity => ids.Contains(identity.ReplayId))
+                .Select(identity => identity.ReplayId + string.Format("({0},{1},{2})", identity.transform.position.x, identity.transform.position.y, identity.transform.position.z)).OrderBy(placed => placed));
         }
 
         /// <summary>

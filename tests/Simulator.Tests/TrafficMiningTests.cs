@@ -541,7 +541,7 @@ namespace Simulator.Tests
         /// of way 1); lane 0, for pedestrians, the crossing: 4 points north from the straight
         /// connector's second point (x 55), which its first point crosses.
         /// </summary>
-        private static TSMainManager CrossingRoad(SceneryData scenery)
+        internal static TSMainManager CrossingRoad(SceneryData scenery)
         {
             TSPoints.PointReference At(int lane, int connector, int point) => new TSPoints.PointReference { lane = lane, connector = connector, pointIndex = point };
             TSPoints Point(float x, float z, params TSPoints.PointReference[] nearby) => new TSPoints
@@ -617,20 +617,20 @@ namespace Simulator.Tests
             Application.LogCallback log = (message, stack, type) => logged.Add(message);
             Application.logMessageReceived += log;
 
-            var notLoaded = Assert.Throws<TellaDor.Exceptions.SMKException>(() => spawn.Spawn("Crash.prefab"));
+            var notLoaded = Assert.Throws<TellaDor.Exceptions.SMKException>(() => spawn.Spawn("PedestrianMesh.prefab"));
             GameObject first = null;
-            spawn.SafeSpawn("Crash.prefab", instance => first = instance);
+            spawn.SafeSpawn("PedestrianMesh.prefab", instance => first = instance);
             Frames(10, () => first != null);
-            GameObject second = spawn.Spawn("Crash.prefab");
+            GameObject second = spawn.Spawn("PedestrianMesh.prefab");
             spawn.Release(first);
             bool releasedActive = first.activeSelf;
-            GameObject third = spawn.Spawn("Crash.prefab");
+            GameObject third = spawn.Spawn("PedestrianMesh.prefab");
             spawn.GetEntity("NoSuchEntity.prefab", prefab => { });
             Frames(10);
             Application.logMessageReceived -= log;
 
             Assert.Equal(ErrorCodes.GROUP_SPAWN + "_" + ErrorCodes.CODE_SPAWN_GAMEOBJECT_NOT_AVAILABLE, notLoaded.FullErrorCode);
-            Assert.Equal("Crash.prefab", first.name);
+            Assert.Equal("PedestrianMesh.prefab", first.name);
             Assert.NotSame(first, second);
             Assert.False(releasedActive);
             Assert.Same(first, third);
