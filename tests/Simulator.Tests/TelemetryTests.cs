@@ -1023,6 +1023,16 @@ namespace Simulator.Tests
                 var telemetry = NetworkSyncTests.NetStation.Station.Resolve<IGlobalTelemetryService>();
                 return telemetry.GetValue(TelemetryId.RotaryLight) + " " + telemetry.GetValue(TelemetryId.FloatingMode);
             }
+
+            /// <summary>What the PI's telemetry panel holds, and whether the global telemetry's vehicle is the trainee's (null while unknown).</summary>
+            public static string TelemetryPanel()
+            {
+                Transform group = UnityEngine.Object.FindObjectOfType<HDES_PI_Telemetry>().TelemetryCanvasGroup.transform;
+                var vehicles = NetworkSyncTests.NetStation.Scene.Resolve<VehicleDynamics.IVehicleService>();
+                var telemetry = NetworkSyncTests.NetStation.Station.Resolve<IGlobalTelemetryService>();
+                return vehicles.RemoteMotorVehicle == null ? null
+                    : string.Join(" ", group.Cast<Transform>().Select(panel => panel.name)) + " " + (telemetry.VehicleInfo == vehicles.RemoteStaticInfo.HudData);
+            }
         }
 
         /// <summary>
@@ -1030,9 +1040,11 @@ namespace Simulator.Tests
         /// checks, joins its session by its clicks: the reads its PI vehicle panel's beacon light and
         /// floating mode lamps show follow the plough's rotating light and floating mode buttons (on
         /// screen), on and off again, and its failure panel's hydraulic button breaks the plough's
-        /// hydraulics. The trainee ends the practice: the instructor is back at its main menu; it
-        /// joins the trainee's next practice, the motorbike's, whose front and rear brakes its
-        /// front and rear brake buttons break. Nothing throws at either station (the copy of the
+        /// hydraulics. Its telemetry panel holds the trainee's vehicle's (its HUD data's) panel, that
+        /// data the global telemetry's vehicle. The trainee ends the practice: the instructor is back
+        /// at its main menu; it joins the trainee's next practice, the motorbike's, whose telemetry
+        /// panel is the motorbike's and whose front and rear brakes its front and rear brake
+        /// buttons break. Nothing throws at either station (the copy of the
         /// plough carries no salt spreader handler, which only the trainee's own vehicle sets up).
         /// </summary>
         [Fact]
@@ -1068,6 +1080,7 @@ namespace Simulator.Tests
                 }
                 var user = (TellaDor.Vehicles.BaseUserVehicle)scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle;
                 Assert.Equal(vehicle, scene.Resolve<VehicleDynamics.IVehicleService>().StaticInfo.MenuKey);
+                NetworkSyncTests.RunUntil(instructor, () => (string)instructor.Run(typeof(PloughInstructor), nameof(PloughInstructor.TelemetryPanel)) == "VehicleTelemetryPanel(Clone) True");
                 var failures = vehicle == VehicleDatabase.MenuKey.Snow_Plough
                     ? new Dictionary<string, VehicleDynamics.Breakdown.Id> { { "Failure/HydraulicSystem", VehicleDynamics.Breakdown.Id.SnowPlowHydraulicFailure } }
                     : new Dictionary<string, VehicleDynamics.Breakdown.Id> { { "Failure/FrontBrake", VehicleDynamics.Breakdown.Id.FrontBrakeFailure }, { "Failure/BackBrake", VehicleDynamics.Breakdown.Id.RearBrakeFailure } };

@@ -56,7 +56,8 @@ namespace TellaDor.HUD
             ISimulatorModes simulatorModes,
             IGlobalTelemetryService gloaGlobalTelemetryService,
             IVehicleDatabaseService vehicleDb,
-            ReplayFileManager replayFile)
+            ReplayFileManager replayFile,
+            VehicleDynamics.IVehicleService vehicleService)
         {
 
             _contextService = contextService;
@@ -67,6 +68,7 @@ namespace TellaDor.HUD
             _globaGlobalTelemetryService = gloaGlobalTelemetryService;
             _vehicleDb = vehicleDb;
             _replayFile = replayFile;
+            _sceneVehicleService = vehicleService;
        
             _globalOrchestrator.OnGoToSimulationEvent += OnEnterSimulation;
             _globalOrchestrator.OnBackFromSimulationEvent += OnExitSimulation;
@@ -90,6 +92,12 @@ namespace TellaDor.HUD
         TellaDor.ZMS.Subscription<VehicleDynamics.IVehicleService> _vehicleSubscription;
 
         private bool _subscribed;
+
+        /// <summary>
+        /// The scene's vehicle service, whose ready notice may have gone out before this screen
+        /// was built.
+        /// </summary>
+        private VehicleDynamics.IVehicleService _sceneVehicleService;
 
         private void OnReadyVehicleService(VehicleDynamics.IVehicleService obj)
         {
@@ -205,6 +213,10 @@ namespace TellaDor.HUD
             base.InitializeComponent(screen, descriptor);
             telemetryDescriptor = (HDES_PI_Telemetry)descriptor;
 
+            // The scene publishes its ready vehicle service while it loads, before the screen
+            // subscribes, so a service already ready is taken here.
+            if (_sceneVehicleService.IsServiceReady)
+                OnReadyVehicleService(_sceneVehicleService);
         }
 
         public override void ShowComponent(object screenData)
