@@ -122,10 +122,12 @@ namespace TellaDor.Services
             panel.Background.SetActive(enabled);
             panel.RootPanel.SetActive(enabled);
             panel.DragArea.SetActive(enabled);
+            if (!enabled)
+                return;
             foreach (MinimapItem item in FindObjectsOfType<MinimapItem>())
             {
                 var identity = item.GetComponent<UnityEngine.Networking.NetworkIdentity>();
-                if (enabled && identity != null && !identity.netId.IsEmpty() && !identity.hasAuthority)
+                if (identity != null && !identity.netId.IsEmpty() && !identity.hasAuthority)
                     Show(item);
             }
         }
