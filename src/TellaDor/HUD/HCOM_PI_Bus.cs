@@ -6,9 +6,5 @@ namespace TellaDor.HUD
     /// </summary>
     public class HCOM_PI_Bus : InstructorHComponent
     {
-        public override void ShowComponent(object screenData)
-        {
-            base.ShowComponent(screenData);
-        }
     }
 }
