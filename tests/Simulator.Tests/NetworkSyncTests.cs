@@ -1263,13 +1263,17 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The instructor at its sessions screen chooses the trainee's session by a click and loads
-        /// its PI screen.
+        /// The instructor at its sessions screen chooses the trainee's session by a click (or two in a
+        /// row, before the trainee answers) and loads its PI screen.
         /// </summary>
-        internal static void JoinTheSession(OtherMachine instructor)
+        internal static void JoinTheSession(OtherMachine instructor, bool twice = false)
         {
             RunUntil(instructor, () => (int)instructor.Run(nameof(NetStation.SessionRows)) == 1);
             instructor.Run(nameof(NetStation.ChooseFirstSession));
+            if (twice)
+            {
+                instructor.Run(nameof(NetStation.ChooseFirstSession));
+            }
             Action traineeFrame = () =>
             {
                 UnityPlayer.Frame();
@@ -1291,9 +1295,9 @@ namespace Simulator.Tests
         /// PI and PO views at the truck's driver's seat; its spawn points are one choice (spawn 1 after
         /// 3 is the only one on), and a spawn 7 the trainee refuses puts the panel back on 1. The
         /// trainee's session closing brings it back to its main menu; it joins the trainee's next
-        /// session (a new connection), where a refused request (an intensity step in sunny weather)
-        /// shows its popup, and that session's close brings it back to its main menu again. Nothing
-        /// throws at either station.
+        /// session (a new connection) by a double click on its row, where a refused request (an
+        /// intensity step in sunny weather) shows its popup, and that session's close brings it back
+        /// to its main menu again. Nothing throws at either station.
         /// </summary>
         [Fact]
         public void TheJoinedInstructorFollowsFreezesAndWatchesTheTraineesVehicleAndLeavesEachSessionAtItsClose()
@@ -1369,7 +1373,7 @@ namespace Simulator.Tests
 
             BeginPractice(trainee);
             instructor.Run(nameof(NetStation.LogIn));
-            JoinTheSession(instructor);
+            JoinTheSession(instructor, twice: true);
             Assert.Null(instructor.Run(nameof(NetStation.Popup)));
             instructor.Run(nameof(NetStation.ClickOnPIScreen), "Environment/LowIntensity");
             RunUntil(instructor, () => instructor.Run(nameof(NetStation.Popup)) != null);

@@ -10,7 +10,8 @@ namespace TellaDor.PlayMaker.Actions
     /// Loads the scenery the exercise names (its SCENARIO parameter) through the scenery service;
     /// the scenery's scene adds the simulation scene. In the instructor mode the exercise is first
     /// asked of the simulator joined, as the instructor's scene asks it (its parameters become the
-    /// context's), once connected. Finishes when the simulation begins (the simulation scene's load
+    /// context's), once connected and again on each connection made until it is answered (a session
+    /// row clicked again joins anew). Finishes when the simulation begins (the simulation scene's load
     /// complete), once the FSM's actions have taken the simulation scene's services from the scene
     /// the GUI service links (its orchestrator, which OnExerciseEnd ends).
     /// </summary>
@@ -63,9 +64,9 @@ namespace TellaDor.PlayMaker.Actions
 
         private void RequestExercise(NetworkConnection connection)
         {
-            netService.OnClientConnected -= RequestExercise;
             networkMessageService.RequestExerciseConfiguration((exercise, parameters) =>
             {
+                netService.OnClientConnected -= RequestExercise;
                 contextService.ValidateParameters(parameters);
                 LoadExerciseScenery();
             });
