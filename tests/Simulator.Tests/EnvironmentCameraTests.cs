@@ -193,10 +193,12 @@ namespace Simulator.Tests
 
         /// <summary>
         /// Snow at its low intensity chosen on the practice screen, the practice ended by its
-        /// in-game end button; the next practice, with rain, has no snow.
+        /// in-game end button; the next practice, with rain at its moderate intensity, has no snow
+        /// and the truck's windshield takes the rain's moderate drops; the one after, hail at its
+        /// low intensity, the hail's low drops.
         /// </summary>
         [Fact]
-        public void ASnowyPracticeLeavesNoSnowInTheNextRainyOne()
+        public void ASnowyPracticeLeavesNoSnowInTheNextRainyOneAndRainAndHailReachTheWindshield()
         {
             DiContainer boot = BootedSimulation.Boot();
             var gui = boot.Resolve<IGUIService>();
@@ -204,12 +206,16 @@ namespace Simulator.Tests
             BootedSimulation.RegisterScenes(boot);
             ChosenWeather(gui, 5, 1);
             Assert.Equal(0.3f, Shader.GetGlobalFloat("_SnowIntensity"));
-            TraineeFlowTests.Click(((Component)gui.CurrentScreen).transform.Find("EndExercise").gameObject);
-            UnityPlayer.Run(3);
-
-            DiContainer scene = ChosenWeather(gui, 2, 1);
-            Assert.Equal(TWeather.RAINY, scene.Resolve<IEnvironmentService>().EnvironmentConfig.CurrentWeather);
-            Assert.Equal(0f, Shader.GetGlobalFloat("_SnowIntensity"));
+            Func<DiContainer, float> drops = scene => WindshieldManager.GetGlassMaterial(((BaseUserVehicle)scene.Resolve<IVehicleService>().MainVehicle)
+                .GetComponentInVehicle<VehicleMeshDescriptor>().mainSkinnedMesh).GetFloat(GlassHelper.STATIC_RAIN_INTENSITY);
+            foreach (var (weather, intensity, preset) in new[] { (2, 2, 0.6f), (4, 1, 0.2f) })
+            {
+                TraineeFlowTests.Click(((Component)gui.CurrentScreen).transform.Find("EndExercise").gameObject);
+                UnityPlayer.Run(3);
+                DiContainer scene = ChosenWeather(gui, weather, intensity);
+                Assert.Equal(preset, drops(scene));
+                Assert.Equal(0f, Shader.GetGlobalFloat("_SnowIntensity"));
+            }
         }
 
         [Fact]

@@ -1128,8 +1128,8 @@ namespace Simulator.Tests
         /// the checks. The instructor, by its screens: the main menu's Login
         /// (instructor mode), the trainee's session found and chosen by a click (which joins it),
         /// the scenery of the trainee's exercise loaded and the PI screen shown by its login FSM;
-        /// then its mouse clicks on the PI screen move the trainee to spawn 3, fill its traffic and
-        /// puncture a wheel, and its panels follow the trainee's vehicle (named on the general
+        /// then its mouse clicks on the PI screen move the trainee to spawn 3, fill its traffic,
+        /// puncture a wheel, break and mud the windshield and restore it, and its panels follow the trainee's vehicle (named on the general
         /// panel, known by its info, its copy where it is, the cab stream of the chosen simulator's
         /// camera). The trainee's in-game end
         /// button ends its exercise (its replay saved) and its session closes: the instructor is back
@@ -1185,6 +1185,14 @@ namespace Simulator.Tests
             instructor.Run(nameof(NetStation.ClickOnPIScreen), "Failure/Puncture");
             RunUntil(instructor, () => truck.transform.position == new Vector3(0f, 0f, 100f) && traffic == 1f
                 && breakdowns.GetBrokendowns().Single(b => b.Id == VehicleDynamics.Breakdown.Id.Puncture).IsBrokenDown);
+            // Its glass failures break and mud the truck's windshield; its restore mends both.
+            Material glass = TellaDor.Vehicles.WindshieldManager.GetGlassMaterial(truck.GetComponentInVehicle<VehicleMeshDescriptor>().mainSkinnedMesh);
+            Func<string> glassState = () => glass.GetFloat(GlassHelper.BROKEN_GLASS_SHADER_PROPERTY) + " " + glass.GetFloat(GlassHelper.MUD_GLASS_SHADER_PROPERTY);
+            instructor.Run(nameof(NetStation.ClickOnPIScreen), "Failure/Glass");
+            instructor.Run(nameof(NetStation.ClickOnPIScreen), "Failure/MudGlass");
+            RunUntil(instructor, () => glassState() == "1 1");
+            instructor.Run(nameof(NetStation.ClickOnPIScreen), "Failure/Restore");
+            RunUntil(instructor, () => glassState() == "0 0");
             // The PI screen lies on its display; its weathers and daytimes are one choice each, and
             // its map drags under the mouse.
             Assert.Equal("", instructor.Run(nameof(NetStation.OffTheirDisplays)));

@@ -429,16 +429,16 @@ namespace Simulator.Tests
 
         /// <summary>
         /// A vehicle's parts through the resolver: an articulated bus's door leaves (their animator
-        /// switched off in the replay), bellows sections and windshield glass (broken, then muddy,
-        /// as GlassHelper sets it) and a motorbike's handlebar turning right then left, as its
-        /// handler turns it, are recorded at their rates and replayed.
+        /// switched off in the replay), bellows sections, the trainee's truck's windshield (broken,
+        /// then muddy, by the PI's glass buttons as they come off the wire) and a motorbike's
+        /// handlebar turning right then left, as its handler turns it, are recorded at their rates
+        /// and replayed.
         /// </summary>
         [Fact]
         public void ABussDoorsBellowsAndGlassAndAMotorbikesHandlebarAreRecordedAndReplayedThroughTheResolver()
         {
             GameObject bus = null;
             GameObject motorbike = null;
-            Material glass = null;
             VehicleBase physics = new GameObject("Physics").AddComponent<VPVehicleController>();
             Func<int, float> steerAt = index => index < 30 ? index * 0.03f : (30 - index) * 0.03f;
             VehicleDynamics.HandlebarHandler handlebar = null;
@@ -446,17 +446,15 @@ namespace Simulator.Tests
             {
                 bus.transform.Find("FrontDoor/Door_01").localEulerAngles = new Vector3(0f, index * 2f, 0f);
                 bus.transform.Find("Model/root/Section2").localEulerAngles = new Vector3(0f, index, 0f);
-                if (index == 25)
-                    new GlassHelper(bus).SetInteriorGlassState(glass, TellaDor.Vehicles.GLASS_STATE.BROKEN);
-                if (index == 50)
-                    new GlassHelper(bus).SetInteriorGlassState(glass, TellaDor.Vehicles.GLASS_STATE.MUD);
+                if (index == 20 || index == 40)
+                    traineeScene.Resolve<INetworkMessageService>().ServerSendMessageToAll(NetMessageType.PI_EVENT,
+                        new TellaDor.Services.Network.Messages.PIEventNetMessage(index == 20 ? RewiredActions.Breakdown_Break_Glass : RewiredActions.Breakdown_MudGlass));
                 // The steering as the input modules write it on the vehicle's bus.
                 physics.data.Set(Channel.Input, 0, (int)(steerAt(index) * VehicleDynamics.Utils.InputAxisScale));
                 handlebar.Update();
             }, () =>
             {
                 bus = Make("ReplayBus");
-                glass = bus.GetComponent<VehicleMeshDescriptor>().mainSkinnedMesh.sharedMaterial;
                 motorbike = Make("ReplayMotorbike");
                 var input = motorbike.AddComponent<VehicleDynamics.VehicleInput>();
                 input.SetVehiclePhysics(physics);
@@ -467,7 +465,8 @@ namespace Simulator.Tests
             Transform replayedBus = Assert.Single(Replayed("bus")).transform;
             Transform replayedHandlebar = Assert.Single(Replayed("motorbike")).transform.Find("Handlebar");
             Assert.False(replayedBus.Find("FrontDoor").GetComponent<Animator>().enabled);
-            glass = replayedBus.GetComponent<VehicleMeshDescriptor>().mainSkinnedMesh.sharedMaterial;
+            Material glass = ReplayUserVehicleGlassPlayer.GlassMaterial(Assert.Single(Replayed("truck")));
+            var glassStates = new List<string>();
 
             replayService.StartReplay(0f);
             for (UnityPlayer.Frame(); replayService.IsPlaying; UnityPlayer.Frame())
@@ -476,11 +475,13 @@ namespace Simulator.Tests
                 int entry = index / 2 * 2;
                 Assert.True(Quaternion.Angle(Quaternion.Euler(0f, entry * 2f, 0f), replayedBus.Find("FrontDoor/Door_01").rotation) < 0.1f, "door at " + index);
                 Assert.True(Quaternion.Angle(Quaternion.Euler(0f, entry, 0f), replayedBus.Find("Model/root/Section2").rotation) < 0.1f, "bellows at " + index);
-                Assert.Equal(index >= 25 ? 1f : 0f, glass.GetFloat(GlassHelper.BROKEN_GLASS_SHADER_PROPERTY));
-                Assert.Equal(index >= 50 ? 1f : 0f, glass.GetFloat(GlassHelper.MUD_GLASS_SHADER_PROPERTY));
+                string glassState = glass.GetFloat(GlassHelper.BROKEN_GLASS_SHADER_PROPERTY) + " " + glass.GetFloat(GlassHelper.MUD_GLASS_SHADER_PROPERTY);
+                if (glassStates.LastOrDefault() != glassState)
+                    glassStates.Add(glassState);
                 Assert.True(Quaternion.Angle(Quaternion.Euler(0f, steerAt(entry) * 30f, 0f), replayedHandlebar.localRotation) < 2f,
                     "handlebar at " + index + ": " + replayedHandlebar.localEulerAngles);
             }
+            Assert.Equal(new[] { "0 0", "1 0", "1 1" }, glassStates);
         }
 
         /// <summary>

@@ -25,6 +25,7 @@ namespace TellaDor.Vehicles {
     private bool[] kinematicBeforeDisable;
     private Coroutine readyCoroutine;
     private readonly List<IUserVehicleBehaviour> behaviours = new List<IUserVehicleBehaviour>();
+    private WindshieldManager windshield;
 
     public int Id { get; private set; }
     public bool IsReady { get; private set; }
@@ -82,9 +83,14 @@ namespace TellaDor.Vehicles {
     /// <summary>
     /// The model's moving parts that the vehicle has, each driven every frame by its handler from
     /// the dynamics: handlebar, rider's lean, motorbike wheels and suspension, dumper, excavator
-    /// and forklift.
+    /// and forklift; and its windshield, under the weather and the glass failures.
     /// </summary>
     private void CreateBehaviours(D.IVehicle dynamics) {
+      windshield = GetComponentInVehicle<WindshieldManager>();
+      if (windshield != null) {
+        windshield.Init(Model3D);
+        BreakdownController.OnToggled += SetGlassState;
+      }
       var handlebar = GetComponentInVehicle<HandlebarDescriptor>();
       if (handlebar != null)
         behaviours.Add(new D.HandlebarHandler(dynamics.GetInteriorComponent<D.IVehicleInput>(), handlebar));
@@ -109,6 +115,17 @@ namespace TellaDor.Vehicles {
     }
 
     /// <summary>
+    /// Broken glass breaks the windshield and its repair mends it; dirty glass muds it and its
+    /// repair cleans it.
+    /// </summary>
+    private void SetGlassState(B.Breakdown breakdown) {
+      if (breakdown.Id == B.Id.GlassBroken)
+        windshield.SetInteriorGlassState(breakdown.IsBrokenDown ? GLASS_STATE.BROKEN : GLASS_STATE.NORMAL);
+      else if (breakdown.Id == B.Id.DiryGlass)
+        windshield.SetInteriorGlassState(breakdown.IsBrokenDown ? GLASS_STATE.MUD : GLASS_STATE.CLEAN);
+    }
+
+    /// <summary>
     /// The physics moves the body, the physics piece: the root takes the body's pose, so the model
     /// and the root's components follow it, and the piece goes back to the root's origin.
     /// </summary>
@@ -126,6 +143,8 @@ namespace TellaDor.Vehicles {
     public void Dispose() {
       if (readyCoroutine != null)
         StopCoroutine(readyCoroutine);
+      if (windshield != null)
+        windshield.Dispose();
       IsReady = false;
       Destroy(gameObject);
     }

@@ -34,6 +34,7 @@ namespace TellaDor.Vehicles {
 
             var meshDescriptor = model.GetComponent<VehicleMeshDescriptor>();
             vehicleSkinnedMesh = meshDescriptor.mainSkinnedMesh;
+            glassMaterial = GetGlassMaterial(vehicleSkinnedMesh);
 
             // The helper must exist before SelectEffectsTexture, which reads its Camera.
             glassHelper = new GlassHelper(gameObject);
@@ -43,8 +44,6 @@ namespace TellaDor.Vehicles {
         }
 
         private void OnEnvironmentChanged(IModifierEnvironment preset) {
-            // glassMaterial is loaded lazily by SetInteriorGlassState, and until then this passes
-            // null.
             glassHelper.EnvModifier(preset, glassMaterial, environmentService);
         }
 
