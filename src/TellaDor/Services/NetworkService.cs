@@ -196,7 +196,6 @@ namespace TellaDor.Services
             NetworkIdentity identity = go.GetComponent<NetworkIdentity>();
             if (ObjectUtil.IsNull(identity))
             {
-                logger.LogError(logTag, string.Format("{0} has no NetworkIdentity and cannot be spawned", go.name));
                 return false;
             }
 
