@@ -39,12 +39,12 @@ public class AttachToVehicleGraphicSync : NetAuthorityBehaviour
 		if (lastId == NetworkInstanceId.Invalid) {
 			lastId = vehicleService.MainVehicle.Model3D.GetComponent<NetworkIdentity>().netId;
 		}
-		CmdSendParent(lastId);
+		CallCmdSendParent(lastId);
 	}
 
 	[Command(channel = 5)]
 	private void CmdSendParent(NetworkInstanceId id) {
-		RpcReceiveParent(id);
+		CallRpcReceiveParent(id);
 	}
 	
 	[ClientRpc(channel = 5)]
@@ -119,4 +119,47 @@ public class AttachToVehicleGraphicSync : NetAuthorityBehaviour
 	protected override void DefaultConfiguration() {
 		sendRate = 1;
 	}
+
+	#region Remote calls
+
+	private static int kCmdCmdSendParent;
+	private static int kRpcRpcReceiveParent;
+
+	public void CallCmdSendParent(NetworkInstanceId id) {
+		// A host runs the command itself.
+		if (isServer) {
+			CmdSendParent(id);
+			return;
+		}
+		NetworkWriter writer = new NetworkWriter();
+		writer.Write((short)0);
+		writer.Write(MsgType.Command);
+		writer.WritePackedUInt32((uint)kCmdCmdSendParent);
+		writer.Write(netId);
+		writer.Write(id);
+		SendCommandInternal(writer, 5, "CmdSendParent");
+	}
+
+	public void CallRpcReceiveParent(NetworkInstanceId id) {
+		NetworkWriter writer = new NetworkWriter();
+		writer.Write((short)0);
+		writer.Write(MsgType.Rpc);
+		writer.WritePackedUInt32((uint)kRpcRpcReceiveParent);
+		writer.Write(netId);
+		writer.Write(id);
+		SendRPCInternal(writer, 5, "RpcReceiveParent");
+	}
+
+	static AttachToVehicleGraphicSync() {
+		// The same numbers on every machine: commands and RPCs are dispatched by them.
+		kCmdCmdSendParent = -1539946126;
+		RegisterCommandDelegate(typeof(AttachToVehicleGraphicSync), kCmdCmdSendParent,
+			(obj, reader) => ((AttachToVehicleGraphicSync)obj).CmdSendParent(reader.ReadNetworkId()));
+
+		kRpcRpcReceiveParent = 1386436651;
+		RegisterRpcDelegate(typeof(AttachToVehicleGraphicSync), kRpcRpcReceiveParent,
+			(obj, reader) => ((AttachToVehicleGraphicSync)obj).RpcReceiveParent(reader.ReadNetworkId()));
+	}
+
+	#endregion
 }
