@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Loader;
+using System.Text.RegularExpressions;
 using System.Threading;
 using TellaDor;
 using TellaDor.Configuration;
@@ -580,6 +581,21 @@ namespace Simulator.Tests
                 var syncs = (List<TransformSync>)typeof(VehicleDynamics.VehicleService).GetField("remoteTransformSyncs", BindingFlags.NonPublic | BindingFlags.Instance)
                     .GetValue(Scene.Resolve<VehicleDynamics.IVehicleService>());
                 return syncs == null ? -1 : syncs.Count;
+            }
+
+            /// <summary>
+            /// The network's copies here of the trucks' and trailers' models (where they stand, how many
+            /// renderers they draw) and lights (where they stand, which lamps are lit).
+            /// </summary>
+            public static string DescribeTrucks()
+            {
+                return string.Join(" ", UnityEngine.Object.FindObjectsOfType<NetworkIdentity>()
+                    .Where(identity => !identity.netId.IsEmpty() && (identity.name.StartsWith("Truck") || identity.name.StartsWith("CargoTrailer")))
+                    .Where(identity => identity.GetComponent<VehicleMeshDescriptor>() != null || identity.GetComponent<VehicleLightsDescriptor>() != null)
+                    .Select(identity => identity.transform.position.ToString("F1") + " " + (identity.GetComponent<VehicleMeshDescriptor>() != null
+                        ? identity.GetComponentsInChildren<Renderer>().Length + " renderers"
+                        : string.Join(",", identity.GetComponentsInChildren<Light>().Where(lamp => lamp.enabled).Select(lamp => lamp.name)) + " lit"))
+                    .OrderBy(piece => piece));
             }
 
             /// <summary>
@@ -1293,7 +1309,9 @@ namespace Simulator.Tests
         /// <summary>
         /// Both stations booted by their products behind the checks; the trainee's practice (the truck
         /// with trailer) joined by the instructor's clicks. The instructor gets the trainee's syncs
-        /// list (its own truck, never spawned, has none to send); its spawn button moves the trainee's
+        /// list (its own truck, never spawned, has none to send) and shows the copies of the truck's and
+        /// trailer's models and lights where the trainee has them, the dipped beam switched on in the
+        /// cabin lit on both; its spawn button moves the trainee's
         /// truck 100 ahead, where its minimap shows the copy's own icon (none of its own truck), and as
         /// the physics drives the truck's body the copy and its icon follow; its traffic intensities
         /// are one choice, as are its PI and its PO cameras; its physics buttons freeze and free the
@@ -1323,7 +1341,16 @@ namespace Simulator.Tests
             instructor.Run(nameof(NetStation.ClickOnPIScreen), "Spawn/Spawn3");
             RunUntil(instructor, () => truck.transform.position == new Vector3(0f, 0f, 100f));
 
-            RunUntil(instructor, () => (int)instructor.Run(nameof(NetStation.RemoteSyncs)) == truck.GetComponentsInVehicle<TransformSync>().Length);
+            // The syncs the trainee gathers as its vehicle is ready: its truck's and trailer's roots and models (the lights
+            // hang from them later).
+            RunUntil(instructor, () => (int)instructor.Run(nameof(NetStation.RemoteSyncs)) == 4);
+            // The truck's and its trailer's models and lights stand at the instructor where the trainee has them, and the
+            // dipped beam switched on in the cabin is lit there too.
+            RunUntil(instructor, () => instructor.Run(nameof(NetStation.DescribeTrucks)) as string == NetStation.DescribeTrucks());
+            Assert.Equal(2, Regex.Matches(NetStation.DescribeTrucks(), " [1-9] renderers").Count);
+            BabelInput.SetButtonValue(BabelSignal.BeamLights, 1f);
+            RunUntil(instructor, () => NetStation.DescribeTrucks().Contains("Beam") && instructor.Run(nameof(NetStation.DescribeTrucks)) as string == NetStation.DescribeTrucks());
+            BabelInput.SetButtonValue(BabelSignal.BeamLights, 0f);
             instructor.Run(nameof(NetStation.ShowMinimap));
             RunUntil(instructor, () => (bool)instructor.Run(nameof(NetStation.MinimapShowsTheTraineesVehicle)));
             // The physics drives the trainee's truck's body 10 m and more: the copy and its icon follow.
