@@ -711,9 +711,9 @@ namespace Simulator.Tests
             /// <summary>
             /// Runs a static method of another station class of this assembly there.
             /// </summary>
-            public object Run(Type type, string method)
+            public object Run(Type type, string method, params object[] arguments)
             {
-                return station.Assembly.GetType(type.FullName).GetMethod(method).Invoke(null, null);
+                return station.Assembly.GetType(type.FullName).GetMethod(method).Invoke(null, arguments.Length == 0 ? null : arguments);
             }
 
             public object Field(string name)

@@ -1024,6 +1024,20 @@ namespace Simulator.Tests
                 return telemetry.GetValue(TelemetryId.RotaryLight) + " " + telemetry.GetValue(TelemetryId.FloatingMode);
             }
 
+            /// <summary>The world pose of the part at the path given in the first copy the network spawned that has it, null while none has.</summary>
+            public static float[] Spawned(string path)
+            {
+                Transform part = UnityEngine.Object.FindObjectsOfType<UnityEngine.Networking.NetworkIdentity>().Where(identity => !identity.netId.IsEmpty())
+                    .Select(identity => identity.transform.Find(path)).FirstOrDefault(t => t != null);
+                return part == null ? null : new[] { part.position.x, part.position.y, part.position.z, part.rotation.x, part.rotation.y, part.rotation.z, part.rotation.w };
+            }
+
+            /// <summary>Whether the beacon of a copy the network spawned turns (its animator's Rotate).</summary>
+            public static bool Rotates()
+            {
+                return UnityEngine.Object.FindObjectsOfType<VehicleRotaryLightsSync>().Any(sync => !sync.netId.IsEmpty() && sync.animator.GetBool("Rotate"));
+            }
+
             /// <summary>What the PI's telemetry panel holds, and whether the global telemetry's vehicle is the trainee's (null while unknown).</summary>
             public static string TelemetryPanel()
             {
@@ -1044,7 +1058,10 @@ namespace Simulator.Tests
         /// data the global telemetry's vehicle. The trainee ends the practice: the instructor is back
         /// at its main menu; it joins the trainee's next practice, the motorbike's, whose telemetry
         /// panel is the motorbike's and whose front and rear brakes its front and rear brake
-        /// buttons break. Nothing throws at either station (the copy of the
+        /// buttons break, and then the forklift's. Where the trainee has them, the instructor shows
+        /// the plough's beacon turning with its rotating light and its blade and left wing following
+        /// their levers, the motorbike's handlebar turned by the rider's lean and the
+        /// forklift's model. Nothing throws at either station (the copy of the
         /// plough carries no salt spreader handler, which only the trainee's own vehicle sets up).
         /// </summary>
         [Fact]
@@ -1062,15 +1079,19 @@ namespace Simulator.Tests
                 foreach (int button in new[] { RewiredActions.SnowPlow_Snowplow_Rotary_Lights, RewiredActions.SnowPlow_Floating_Mode })
                     onScreen.SetButtonValue(VehicleSystemsTests.ActionName(button), on);
                 string lamps = on ? "1 1" : "0 0";
-                NetworkSyncTests.RunUntil(instructor, () => (string)instructor.Run(typeof(PloughInstructor), nameof(PloughInstructor.SnowplowLamps)) == lamps);
+                NetworkSyncTests.RunUntil(instructor, () => (string)instructor.Run(typeof(PloughInstructor), nameof(PloughInstructor.SnowplowLamps)) == lamps
+                    && (bool)instructor.Run(typeof(PloughInstructor), nameof(PloughInstructor.Rotates)) == on);
             }
+            onScreen.SetButtonValue(VehicleSystemsTests.ActionName(RewiredActions.SnowPlow_Blade_Control), true);
+            foreach (int lever in new[] { RewiredActions.SnowPlow_Lift, RewiredActions.SnowPlow_Turn_Left })
+                OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(lever), 1f);
             var gui = scene.Resolve<IGUIService>();
-            foreach (string vehicle in new[] { VehicleDatabase.MenuKey.Snow_Plough, VehicleDatabase.MenuKey.Yamaha_YBR_125 })
+            foreach (string vehicle in new[] { VehicleDatabase.MenuKey.Snow_Plough, VehicleDatabase.MenuKey.Yamaha_YBR_125, VehicleDatabase.MenuKey.Toyota_8FG })
             {
-                if (vehicle == VehicleDatabase.MenuKey.Yamaha_YBR_125)
+                if (vehicle != VehicleDatabase.MenuKey.Snow_Plough)
                 {
                     HDES_FreePracticeMenu practice = TraineeFlowTests.Practice(gui);
-                    for (int click = 0; click < 6; click++)
+                    for (int click = 0; click < (vehicle == VehicleDatabase.MenuKey.Yamaha_YBR_125 ? 6 : 5); click++)
                         TraineeFlowTests.Click(practice.GridGameObject.transform.GetChild(1).gameObject);
                     TraineeFlowTests.Click(practice.AcceptButton.gameObject);
                     TraineeFlowTests.TypeOnTheIdForm("52998224725");
@@ -1080,10 +1101,21 @@ namespace Simulator.Tests
                 }
                 var user = (TellaDor.Vehicles.BaseUserVehicle)scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle;
                 Assert.Equal(vehicle, scene.Resolve<VehicleDynamics.IVehicleService>().StaticInfo.MenuKey);
+                OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.Motorcycle_Lean), 0.5f);
+                string path = vehicle == VehicleDatabase.MenuKey.Snow_Plough ? "Blade/Left" : vehicle == VehicleDatabase.MenuKey.Yamaha_YBR_125 ? "Handlebar" : "RailPiston";
+                Transform part = user.transform.Find(path) ?? user.Model3D.transform.Find(path);
+                NetworkSyncTests.RunUntil(instructor, () =>
+                {
+                    var shown = (float[])instructor.Run(typeof(PloughInstructor), nameof(PloughInstructor.Spawned), path);
+                    return (vehicle == VehicleDatabase.MenuKey.Toyota_8FG || Mathf.DeltaAngle(0f, part.localEulerAngles.y) > 10f) && shown != null && Vector3.Distance(part.position, new Vector3(shown[0], shown[1], shown[2])) < 1e-3f
+                        && Quaternion.Angle(part.rotation, new Quaternion(shown[3], shown[4], shown[5], shown[6])) < 0.1f;
+                });
                 NetworkSyncTests.RunUntil(instructor, () => (string)instructor.Run(typeof(PloughInstructor), nameof(PloughInstructor.TelemetryPanel)) == "VehicleTelemetryPanel(Clone) True");
                 var failures = vehicle == VehicleDatabase.MenuKey.Snow_Plough
                     ? new Dictionary<string, VehicleDynamics.Breakdown.Id> { { "Failure/HydraulicSystem", VehicleDynamics.Breakdown.Id.SnowPlowHydraulicFailure } }
-                    : new Dictionary<string, VehicleDynamics.Breakdown.Id> { { "Failure/FrontBrake", VehicleDynamics.Breakdown.Id.FrontBrakeFailure }, { "Failure/BackBrake", VehicleDynamics.Breakdown.Id.RearBrakeFailure } };
+                    : vehicle == VehicleDatabase.MenuKey.Yamaha_YBR_125
+                    ? new Dictionary<string, VehicleDynamics.Breakdown.Id> { { "Failure/FrontBrake", VehicleDynamics.Breakdown.Id.FrontBrakeFailure }, { "Failure/BackBrake", VehicleDynamics.Breakdown.Id.RearBrakeFailure } }
+                    : new Dictionary<string, VehicleDynamics.Breakdown.Id>();
                 foreach (var failure in failures)
                 {
                     instructor.Run(nameof(NetworkSyncTests.NetStation.ClickOnPIScreen), failure.Key);

@@ -81,8 +81,8 @@ namespace TellaDor.Vehicles {
 
     /// <summary>
     /// The model's moving parts that the vehicle has, each driven every frame by its handler from
-    /// the dynamics: handlebar, rider's lean, motorbike wheels and suspension, dumper, excavator
-    /// and forklift.
+    /// the dynamics: handlebar, rider's lean, motorbike wheels and suspension, dumper, excavator,
+    /// forklift and snow plough blade.
     /// </summary>
     private void CreateBehaviours(D.IVehicle dynamics) {
       var handlebar = GetComponentInVehicle<HandlebarDescriptor>();
@@ -106,6 +106,9 @@ namespace TellaDor.Vehicles {
       var forklift = GetComponentInVehicle<ForkliftDescriptor>();
       if (forklift != null)
         behaviours.Add(new D.ForkliftAnimationHandler(dynamics.GetInteriorComponent<D.IFork>(), forklift));
+      var snowPlow = GetComponentInVehicle<SnowPlowDescriptor>();
+      if (snowPlow != null)
+        behaviours.Add(new D.SnowPlowAnimationHandler(dynamics.GetInteriorComponent<D.ISnowPlow>(), snowPlow));
     }
 
     /// <summary>
