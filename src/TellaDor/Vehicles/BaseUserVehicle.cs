@@ -82,8 +82,8 @@ namespace TellaDor.Vehicles {
 
     /// <summary>
     /// The model's moving parts that the vehicle has, each driven every frame by its handler from
-    /// the dynamics: handlebar, rider's lean, motorbike wheels and suspension, dumper, excavator
-    /// and forklift; and its windshield, under the weather and the glass failures.
+    /// the dynamics: handlebar, rider's lean, motorbike wheels and suspension, dumper, excavator,
+    /// forklift and snow plough blade; and its windshield, under the weather and the glass failures.
     /// </summary>
     private void CreateBehaviours(D.IVehicle dynamics) {
       windshield = GetComponentInVehicle<WindshieldManager>();
@@ -112,6 +112,9 @@ namespace TellaDor.Vehicles {
       var forklift = GetComponentInVehicle<ForkliftDescriptor>();
       if (forklift != null)
         behaviours.Add(new D.ForkliftAnimationHandler(dynamics.GetInteriorComponent<D.IFork>(), forklift));
+      var snowPlow = GetComponentInVehicle<SnowPlowDescriptor>();
+      if (snowPlow != null)
+        behaviours.Add(new D.SnowPlowAnimationHandler(dynamics.GetInteriorComponent<D.ISnowPlow>(), snowPlow));
     }
 
     /// <summary>
