@@ -107,5 +107,44 @@ namespace Simulator.Tests
                 ReleaseCabin();
             }
         }
+
+        /// <summary>
+        /// The mining product's wheel loader: its boom lever raises its bucket, its bucket lever tilts
+        /// it and the cabin's steering wheel turns its front frame.
+        /// </summary>
+        [Fact]
+        public void TheWheelLoadersLeversRaiseAndTiltItsBucketAndItsSteeringTurnsItsFrontFrame()
+        {
+            DiContainer boot = BootedSimulation.Boot("MQ");
+            BootedSimulation.Login(boot, MenuKey.KomatsuWA900);
+            var user = (BaseUserVehicle)BootedSimulation.Load(boot).Resolve<IVehicleService>().MainVehicle;
+            var loader = user.GetComponentInVehicle<WheelLoaderDescriptor>();
+            Transform digger = user.GetComponentInVehicle<SandManipulator>().transform;
+            float height = digger.position.y;
+            Quaternion bucket = loader.bucketAxis.localRotation;
+            var onScreen = OnGUIControllerForRewired.Instance;
+            try
+            {
+                onScreen.SetAction(Action(RewiredActions.Machinery_Boom), 1f);
+                Frames(60);
+                onScreen.SetAction(Action(RewiredActions.Machinery_Boom), 0f);
+                Frames(1);
+                Assert.True(digger.position.y > height + 1f, height + " -> " + digger.position.y);
+                Assert.Equal(bucket, loader.bucketAxis.localRotation);
+
+                onScreen.SetAction(Action(RewiredActions.Machinery_Bucket), 1f);
+                Frames(30);
+                onScreen.SetAction(Action(RewiredActions.Machinery_Bucket), 0f);
+                Assert.True(Quaternion.Angle(bucket, loader.bucketAxis.localRotation) > 10f);
+
+                BabelInput.SetButtonValue(BabelSignal.Wheel, 0.75f);
+                Frames(3);
+                Assert.Equal(20f, loader.steeringAxis.localEulerAngles.y, 1);
+            }
+            finally
+            {
+                ReleaseCabin();
+            }
+        }
     }
 }

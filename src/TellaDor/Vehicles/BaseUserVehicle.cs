@@ -103,6 +103,9 @@ namespace TellaDor.Vehicles {
       var excavator = GetComponentInVehicle<ExcavatorDescriptor>();
       if (excavator != null)
         behaviours.Add(new D.ExcavatorAnimationHandler(dynamics.GetInteriorComponent<D.IExcavator>(), excavator));
+      var wheelLoader = GetComponentInVehicle<WheelLoaderDescriptor>();
+      if (wheelLoader != null)
+        behaviours.Add(new D.WheelLoaderAnimationHandler(dynamics.GetInteriorComponent<D.IWheelLoader>(), wheelLoader));
       var forklift = GetComponentInVehicle<ForkliftDescriptor>();
       if (forklift != null)
         behaviours.Add(new D.ForkliftAnimationHandler(dynamics.GetInteriorComponent<D.IFork>(), forklift));
