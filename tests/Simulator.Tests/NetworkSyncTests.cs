@@ -583,6 +583,20 @@ namespace Simulator.Tests
             }
 
             /// <summary>
+            /// The moving parts of the spawned machine models this station shows (the trainee's own
+            /// at the trainee, their copies at the instructor): the rotations of their axes and the
+            /// point of their sand's animation.
+            /// </summary>
+            public static string DescribeSpawnedMachines()
+            {
+                return string.Join(" ", UnityEngine.Object.FindObjectsOfType<MachineryDescriptor>()
+                    .Where(machine => !machine.GetComponent<NetworkIdentity>().netId.IsEmpty())
+                    .SelectMany(machine => machine.GetType().GetFields().Where(field => field.FieldType == typeof(Transform))
+                        .Select(field => field.Name + ((Transform)field.GetValue(machine)).localRotation)
+                        .Concat(machine.GetComponentsInChildren<Animator>().Where(sand => sand.name == "Sand").Select(sand => "sand" + sand.GetCurrentAnimatorStateInfo(0).normalizedTime))));
+            }
+
+            /// <summary>
             /// The PI's minimap, shown by its toggle's click, 200 x 200 with a square view.
             /// </summary>
             public static void ShowMinimap()
@@ -1248,13 +1262,16 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// The trainee's practice (the truck with trailer) begun by its flow's screens; returns its
-        /// simulation scene.
+        /// The trainee's practice (the truck with trailer, the next after the rigid truck, unless the
+        /// vehicle named) begun by its flow's screens; returns its simulation scene.
         /// </summary>
-        private static DiContainer BeginPractice(DiContainer trainee)
+        private static DiContainer BeginPractice(DiContainer trainee, string vehicle = null)
         {
             TellaDor.HUD.HDES_FreePracticeMenu practice = TraineeFlowTests.Practice(trainee.Resolve<IGUIService>());
-            TraineeFlowTests.Click(practice.GridGameObject.transform.GetChild(1).gameObject);
+            var vehicles = practice.GridGameObject.transform.GetChild(1).GetComponent<TellaDor.HUD.HSelectionButton>();
+            do
+                TraineeFlowTests.Click(vehicles.gameObject);
+            while (vehicle != null && !vehicles.SelectionValueLabel.text.Contains(vehicle));
             TraineeFlowTests.Click(practice.AcceptButton.gameObject);
             TraineeFlowTests.TypeOnTheIdForm("52998224725");
             DiContainer scene = BootedSimulation.AwaitLoad();
@@ -1377,6 +1394,46 @@ namespace Simulator.Tests
             TraineeFlowTests.Click(((Component)trainee.Resolve<IGUIService>().CurrentScreen).transform.Find("EndExercise").gameObject);
             RunUntil(instructor, () => (bool)instructor.Run(nameof(NetStation.ShowsMainMenu)));
             Assert.Empty((List<string>)instructor.Field(nameof(NetStation.Exceptions)));
+            Assert.Empty(exceptions);
+        }
+
+        /// <summary>
+        /// The trainee's practices with the mining dumper, the excavator and the wheel loader (its
+        /// practice screen's vehicles), each joined by the instructor's clicks: the trainee's levers
+        /// raise the dumper's body and move the excavator's and the loader's arms, and at the
+        /// instructor the copies' parts and the sand in the dumper's box follow them.
+        /// </summary>
+        [Fact]
+        public void TheJoinedInstructorSeesTheMiningMachinesPartsFollowTheTraineesLevers()
+        {
+            OtherMachine instructor = OtherMachine.Get();
+            instructor.Run(nameof(NetStation.Shutdown));
+            var exceptions = new List<string>();
+            DiContainer trainee = BootTrainee(Vector3.zero, exceptions);
+            instructor.Run(nameof(NetStation.BootInstructorBehindTheChecks));
+            var onScreen = OnGUIControllerForRewired.Instance;
+            int[] levers = { RewiredActions.Machinery_Dump, RewiredActions.Machinery_Boom, RewiredActions.Machinery_Bucket };
+            foreach (string machine in new[] { "HD985", "PC3000", "WA900" })
+            {
+                DiContainer scene = BeginPractice(trainee, machine);
+                JoinTheSession(instructor);
+                string still = NetStation.DescribeSpawnedMachines();
+                // The sand an excavator pours into the dumper's box (none in the others' buckets).
+                var sand = scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.GetComponentInVehicle<SimulatorRelease_Asset.Assets.Scripts.ClassScripts.SandContainer>();
+                sand.SetCargoRatio(machine == "HD985" ? 50f : 0f);
+                foreach (int lever in levers)
+                    onScreen.SetAction(VehicleSystemsTests.Action(lever), 1f);
+                VehicleSystemsTests.Frames(30);
+                foreach (int lever in levers)
+                    onScreen.SetAction(VehicleSystemsTests.Action(lever), 0f);
+                Assert.NotEqual(still, NetStation.DescribeSpawnedMachines());
+                RunUntil(instructor, () => instructor.Run(nameof(NetStation.DescribeSpawnedMachines)) as string == NetStation.DescribeSpawnedMachines());
+                Assert.Equal(machine == "HD985", NetStation.DescribeSpawnedMachines().EndsWith("sand0.5"));
+
+                TraineeFlowTests.Click(((Component)trainee.Resolve<IGUIService>().CurrentScreen).transform.Find("EndExercise").gameObject);
+                RunUntil(instructor, () => (bool)instructor.Run(nameof(NetStation.ShowsMainMenu)));
+                instructor.Run(nameof(NetStation.LogIn));
+            }
             Assert.Empty(exceptions);
         }
 
