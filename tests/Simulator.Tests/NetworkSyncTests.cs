@@ -584,8 +584,8 @@ namespace Simulator.Tests
 
             /// <summary>
             /// The moving parts of the spawned machine models this station shows (the trainee's own
-            /// at the trainee, their copies at the instructor): the rotations of their axes and the
-            /// point of their sand's animation.
+            /// at the trainee, their copies at the instructor): the rotations of their axes, the
+            /// speeds of their tracks' animations and the point of their sand's.
             /// </summary>
             public static string DescribeSpawnedMachines()
             {
@@ -593,7 +593,8 @@ namespace Simulator.Tests
                     .Where(machine => !machine.GetComponent<NetworkIdentity>().netId.IsEmpty())
                     .SelectMany(machine => machine.GetType().GetFields().Where(field => field.FieldType == typeof(Transform))
                         .Select(field => field.Name + ((Transform)field.GetValue(machine)).localRotation)
-                        .Concat(machine.GetComponentsInChildren<Animator>().Where(sand => sand.name == "Sand").Select(sand => "sand" + sand.GetCurrentAnimatorStateInfo(0).normalizedTime))));
+                        .Concat(machine.GetComponentsInChildren<Animator>().Select(animator => animator.name
+                            + (animator.name == "Sand" ? animator.GetCurrentAnimatorStateInfo(0).normalizedTime : animator.speed)))));
             }
 
             /// <summary>
@@ -1400,8 +1401,8 @@ namespace Simulator.Tests
         /// <summary>
         /// The trainee's practices with the mining dumper, the excavator and the wheel loader (its
         /// practice screen's vehicles), each joined by the instructor's clicks: the trainee's levers
-        /// raise the dumper's body and move the excavator's and the loader's arms, and at the
-        /// instructor the copies' parts and the sand in the dumper's box follow them.
+        /// raise the dumper's body, move the excavator's and the loader's arms and run the excavator's
+        /// tracks, and at the instructor the copies' parts and the sand in the dumper's box follow them.
         /// </summary>
         [Fact]
         public void TheJoinedInstructorSeesTheMiningMachinesPartsFollowTheTraineesLevers()
@@ -1412,7 +1413,7 @@ namespace Simulator.Tests
             DiContainer trainee = BootTrainee(Vector3.zero, exceptions);
             instructor.Run(nameof(NetStation.BootInstructorBehindTheChecks));
             var onScreen = OnGUIControllerForRewired.Instance;
-            int[] levers = { RewiredActions.Machinery_Dump, RewiredActions.Machinery_Boom, RewiredActions.Machinery_Bucket };
+            int[] levers = { RewiredActions.Machinery_Dump, RewiredActions.Machinery_Boom, RewiredActions.Machinery_Bucket, RewiredActions.Machinery_TracksForwards };
             foreach (string machine in new[] { "HD985", "PC3000", "WA900" })
             {
                 DiContainer scene = BeginPractice(trainee, machine);
@@ -1428,7 +1429,7 @@ namespace Simulator.Tests
                     onScreen.SetAction(VehicleSystemsTests.Action(lever), 0f);
                 Assert.NotEqual(still, NetStation.DescribeSpawnedMachines());
                 RunUntil(instructor, () => instructor.Run(nameof(NetStation.DescribeSpawnedMachines)) as string == NetStation.DescribeSpawnedMachines());
-                Assert.Equal(machine == "HD985", NetStation.DescribeSpawnedMachines().EndsWith("sand0.5"));
+                Assert.Equal(machine == "HD985", NetStation.DescribeSpawnedMachines().EndsWith("Sand0.5"));
 
                 TraineeFlowTests.Click(((Component)trainee.Resolve<IGUIService>().CurrentScreen).transform.Find("EndExercise").gameObject);
                 RunUntil(instructor, () => (bool)instructor.Run(nameof(NetStation.ShowsMainMenu)));
