@@ -9,13 +9,13 @@ public class GraphicLayerNetBehaviour : NetAuthorityBehaviour
 {
     protected override void NetUpdate()
     {
-        CmdBroadcastLayer(gameObject.layer);
+        CallCmdBroadcastLayer(gameObject.layer);
     }
 
     [Command(channel = 5)]
     private void CmdBroadcastLayer(int layer)
     {
-        RpcSetLayer(layer);
+        CallRpcSetLayer(layer);
     }
 
     [ClientRpc(channel = 5)]
@@ -48,4 +48,52 @@ public class GraphicLayerNetBehaviour : NetAuthorityBehaviour
     {
         sendRate = 1;
     }
+
+    #region Remote calls
+
+    private static int kCmdCmdBroadcastLayer;
+    private static int kRpcRpcSetLayer;
+
+    public void CallCmdBroadcastLayer(int layer)
+    {
+        // A host runs the command itself.
+        if (isServer)
+        {
+            CmdBroadcastLayer(layer);
+            return;
+        }
+
+        NetworkWriter writer = new NetworkWriter();
+        writer.Write((short)0);
+        writer.Write(MsgType.Command);
+        writer.WritePackedUInt32((uint)kCmdCmdBroadcastLayer);
+        writer.Write(netId);
+        writer.Write(layer);
+        SendCommandInternal(writer, 5, "CmdBroadcastLayer");
+    }
+
+    public void CallRpcSetLayer(int layer)
+    {
+        NetworkWriter writer = new NetworkWriter();
+        writer.Write((short)0);
+        writer.Write(MsgType.Rpc);
+        writer.WritePackedUInt32((uint)kRpcRpcSetLayer);
+        writer.Write(netId);
+        writer.Write(layer);
+        SendRPCInternal(writer, 5, "RpcSetLayer");
+    }
+
+    static GraphicLayerNetBehaviour()
+    {
+        // The same numbers on every machine: commands and RPCs are dispatched by them.
+        kCmdCmdBroadcastLayer = -1902557031;
+        RegisterCommandDelegate(typeof(GraphicLayerNetBehaviour), kCmdCmdBroadcastLayer,
+            (obj, reader) => ((GraphicLayerNetBehaviour)obj).CmdBroadcastLayer(reader.ReadInt32()));
+
+        kRpcRpcSetLayer = 795273114;
+        RegisterRpcDelegate(typeof(GraphicLayerNetBehaviour), kRpcRpcSetLayer,
+            (obj, reader) => ((GraphicLayerNetBehaviour)obj).RpcSetLayer(reader.ReadInt32()));
+    }
+
+    #endregion
 }

@@ -20,13 +20,13 @@ public class RigidBodySync : NetAuthorityBehaviour
 
     protected override void NetUpdate()
     {
-        CmdBroadcastVelocity(body.velocity);
+        CallCmdBroadcastVelocity(body.velocity);
     }
 
     [Command(channel = 4)]
     private void CmdBroadcastVelocity(Vector3 velocity)
     {
-        RpcSetVelocity(velocity);
+        CallRpcSetVelocity(velocity);
     }
 
     [ClientRpc(channel = 4)]
@@ -53,4 +53,52 @@ public class RigidBodySync : NetAuthorityBehaviour
     {
         sendRate = 10;
     }
+
+    #region Remote calls
+
+    private static int kCmdCmdBroadcastVelocity;
+    private static int kRpcRpcSetVelocity;
+
+    public void CallCmdBroadcastVelocity(Vector3 velocity)
+    {
+        // A host runs the command itself.
+        if (isServer)
+        {
+            CmdBroadcastVelocity(velocity);
+            return;
+        }
+
+        NetworkWriter writer = new NetworkWriter();
+        writer.Write((short)0);
+        writer.Write(MsgType.Command);
+        writer.WritePackedUInt32((uint)kCmdCmdBroadcastVelocity);
+        writer.Write(netId);
+        writer.Write(velocity);
+        SendCommandInternal(writer, 4, "CmdBroadcastVelocity");
+    }
+
+    public void CallRpcSetVelocity(Vector3 velocity)
+    {
+        NetworkWriter writer = new NetworkWriter();
+        writer.Write((short)0);
+        writer.Write(MsgType.Rpc);
+        writer.WritePackedUInt32((uint)kRpcRpcSetVelocity);
+        writer.Write(netId);
+        writer.Write(velocity);
+        SendRPCInternal(writer, 4, "RpcSetVelocity");
+    }
+
+    static RigidBodySync()
+    {
+        // The same numbers on every machine: commands and RPCs are dispatched by them.
+        kCmdCmdBroadcastVelocity = 1255873409;
+        RegisterCommandDelegate(typeof(RigidBodySync), kCmdCmdBroadcastVelocity,
+            (obj, reader) => ((RigidBodySync)obj).CmdBroadcastVelocity(reader.ReadVector3()));
+
+        kRpcRpcSetVelocity = -618390752;
+        RegisterRpcDelegate(typeof(RigidBodySync), kRpcRpcSetVelocity,
+            (obj, reader) => ((RigidBodySync)obj).RpcSetVelocity(reader.ReadVector3()));
+    }
+
+    #endregion
 }
