@@ -1038,6 +1038,15 @@ namespace Simulator.Tests
                 return UnityEngine.Object.FindObjectsOfType<VehicleRotaryLightsSync>().Any(sync => !sync.netId.IsEmpty() && sync.animator.GetBool("Rotate"));
             }
 
+            /// <summary>Where the spawned plough's lights stand and which of their lamps are lit, "model " first where they hang from a model.</summary>
+            public static string Lights()
+            {
+                VehicleLightsDescriptor lights = UnityEngine.Object.FindObjectsOfType<UnityEngine.Networking.NetworkIdentity>().Where(identity => !identity.netId.IsEmpty())
+                    .Select(identity => identity.GetComponent<VehicleLightsDescriptor>()).FirstOrDefault(descriptor => descriptor != null);
+                return lights == null ? null : (lights.GetComponentInParent<VehicleMeshDescriptor>() != null ? "model " : "") + lights.transform.position.ToString("F1") + " "
+                    + string.Join(",", lights.GetType().GetFields().Where(field => field.FieldType == typeof(Light[])).SelectMany(field => (Light[])field.GetValue(lights)).Where(lamp => lamp != null && lamp.enabled).Select(lamp => lamp.name));
+            }
+
             /// <summary>What the PI's telemetry panel holds, and whether the global telemetry's vehicle is the trainee's (null while unknown).</summary>
             public static string TelemetryPanel()
             {
@@ -1059,7 +1068,8 @@ namespace Simulator.Tests
         /// at its main menu; it joins the trainee's next practice, the motorbike's, whose telemetry
         /// panel is the motorbike's and whose front and rear brakes its front and rear brake
         /// buttons break, and then the forklift's. Where the trainee has them, the instructor shows
-        /// the plough's beacon turning with its rotating light and its blade and left wing following
+        /// the plough's beacon turning with its rotating light, its lights hung from its model's copy
+        /// with the rotating lamp lit, and its blade and left wing following
         /// their levers, the motorbike's handlebar turned by the rider's lean and the
         /// forklift's model. Nothing throws at either station (the copy of the
         /// plough carries no salt spreader handler, which only the trainee's own vehicle sets up).
@@ -1080,7 +1090,8 @@ namespace Simulator.Tests
                     onScreen.SetButtonValue(VehicleSystemsTests.ActionName(button), on);
                 string lamps = on ? "1 1" : "0 0";
                 NetworkSyncTests.RunUntil(instructor, () => (string)instructor.Run(typeof(PloughInstructor), nameof(PloughInstructor.SnowplowLamps)) == lamps
-                    && (bool)instructor.Run(typeof(PloughInstructor), nameof(PloughInstructor.Rotates)) == on);
+                    && (bool)instructor.Run(typeof(PloughInstructor), nameof(PloughInstructor.Rotates)) == on
+                    && (PloughInstructor.Lights() ?? "").EndsWith(on ? "Rotary" : " ") && instructor.Run(typeof(PloughInstructor), nameof(PloughInstructor.Lights)) as string == "model " + PloughInstructor.Lights());
             }
             onScreen.SetButtonValue(VehicleSystemsTests.ActionName(RewiredActions.SnowPlow_Blade_Control), true);
             foreach (int lever in new[] { RewiredActions.SnowPlow_Lift, RewiredActions.SnowPlow_Turn_Left })
