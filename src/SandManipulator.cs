@@ -44,7 +44,12 @@ public class SandManipulator : MonoBehaviour {
 		// second.
 		AmmountPerSec = maxAccDig * m_AmmountPerSecMultiplier;
 
-        vehicleService.OnCompletedSpawn += OnRespawn;
+        // The copy the network spawns at the other station is not injected: only the digger of
+        // the vehicle driven here follows its respawns.
+        if (ObjectUtil.IsNotNull(vehicleService))
+        {
+            vehicleService.OnCompletedSpawn += OnRespawn;
+        }
     }
 
     void OnRespawn()
@@ -262,7 +267,10 @@ public class SandManipulator : MonoBehaviour {
 
     private void OnDestroy() {
         // This keeps the service from calling into a destroyed component.
-        vehicleService.OnCompletedSpawn -= OnRespawn;
+        if (ObjectUtil.IsNotNull(vehicleService))
+        {
+            vehicleService.OnCompletedSpawn -= OnRespawn;
+        }
 
     }
 

@@ -1442,6 +1442,7 @@ namespace Simulator.Tests
         /// practice screen's vehicles), each joined by the instructor's clicks: the trainee's levers
         /// raise the dumper's body, move the excavator's and the loader's arms and run the excavator's
         /// tracks, and at the instructor the copies' parts and the sand in the dumper's box follow them.
+        /// Nothing throws at either station.
         /// </summary>
         [Fact]
         public void TheJoinedInstructorSeesTheMiningMachinesPartsFollowTheTraineesLevers()
@@ -1474,6 +1475,7 @@ namespace Simulator.Tests
                 RunUntil(instructor, () => (bool)instructor.Run(nameof(NetStation.ShowsMainMenu)));
                 instructor.Run(nameof(NetStation.LogIn));
             }
+            Assert.Empty((List<string>)instructor.Field(nameof(NetStation.Exceptions)));
             Assert.Empty(exceptions);
         }
 
