@@ -2,10 +2,27 @@ using UnityEngine.Networking;
 
 /// <summary>
 /// Mirrors the object's name from the authority to the other clients: copies are spawned under
-/// the prefab's name, and the authority may have renamed its own.
+/// the prefab's name, and the authority may have renamed its own. An object the server spawned
+/// and then puts away (inactive) leaves the other stations until it is shown again.
 /// </summary>
 public class GameObjectBasicSync : NetAuthorityBehaviour
 {
+    private void OnEnable()
+    {
+        if (NetworkServer.active && !netId.IsEmpty() && !isServer)
+        {
+            NetworkServer.Spawn(gameObject);
+        }
+    }
+
+    private void OnDisable()
+    {
+        if (isServer)
+        {
+            NetworkServer.UnSpawn(gameObject);
+        }
+    }
+
     protected override void NetUpdate()
     {
         CmdBroadcastName(name);

@@ -3,10 +3,11 @@ using UnityEngine;
 using UnityEngine.Networking;
 
 /// <summary>
-/// Sends the local position and rotation of its object and of the parts added with AddTransform
-/// from the copy with authority, stamped with the sender's time; the other copies keep the states
-/// received and move their parts between them as SyncTime, their own clock along the sender's
-/// times, advances. A state flagged as a respawn is applied at once. The authority sends on its own
+/// Sends the position and rotation of its object in the world (as Unity's NetworkTransform does: a
+/// piece hung on another at the authority stands alone at the other stations) and the local ones of
+/// the parts added with AddTransform from the copy with authority, stamped with the sender's time;
+/// the other copies keep the states received and move their parts between them as SyncTime, their
+/// own clock along the sender's times, advances. A state flagged as a respawn is applied at once. The authority sends on its own
 /// at the send rate until StopAutomaticSync, after which its owner calls SendTransforms.
 /// </summary>
 public class TransformSync : NetAuthorityBehaviour
@@ -98,8 +99,8 @@ public class TransformSync : NetAuthorityBehaviour
         var rotations = new Quaternion[transforms.Count];
         for (int i = 0; i < transforms.Count; i++)
         {
-            positions[i] = transforms[i].localPosition;
-            rotations[i] = transforms[i].localRotation;
+            positions[i] = i == 0 ? transforms[i].position : transforms[i].localPosition;
+            rotations[i] = i == 0 ? transforms[i].rotation : transforms[i].localRotation;
         }
 
         CallCmdSendTransforms(timeStamp, respawn, positions, rotations);
@@ -158,10 +159,19 @@ public class TransformSync : NetAuthorityBehaviour
     {
         for (int i = 0; i < transforms.Count; i++)
         {
-            transforms[i].localPosition = Vector3.Lerp(from.positions[i], to.positions[i], t);
-            transforms[i].localRotation = interpolateRotations[i]
+            Vector3 position = Vector3.Lerp(from.positions[i], to.positions[i], t);
+            Quaternion rotation = interpolateRotations[i]
                 ? Quaternion.Slerp(from.rotations[i], to.rotations[i], t)
                 : (t < 1 ? from.rotations[i] : to.rotations[i]);
+            if (i == 0)
+            {
+                transforms[i].SetPositionAndRotation(position, rotation);
+            }
+            else
+            {
+                transforms[i].localPosition = position;
+                transforms[i].localRotation = rotation;
+            }
         }
     }
 

@@ -111,7 +111,8 @@ namespace UnityEngine.Networking
             s_Objects.Remove(netId);
             if (identity == null) return;
             identity.m_IsClient = false;
-            if (!identity.isServer) Object.Destroy(identity.gameObject);
+            // The host's own client only forgets it: the object there is the server's own.
+            if (!identity.isServer && !(msg.conn is LocalConnection)) Object.Destroy(identity.gameObject);
         }
 
         internal static void Forget(NetworkIdentity identity)
