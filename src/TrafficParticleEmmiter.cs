@@ -93,8 +93,11 @@ public class TrafficParticleEmmiter : MonoBehaviour, IInitializeInScene
     private void OnDestroy()
     {
         // Unsubscribes from the environment event so the service does not keep calling a destroyed
-        // component.
-        _environmentService.OnEnvConfiguration -= OnEnvironmentConfiguration;
+        // component; the other station's copy, spawned by the network, never subscribed.
+        if (_environmentService != null)
+        {
+            _environmentService.OnEnvConfiguration -= OnEnvironmentConfiguration;
+        }
     }
 
     private void Update()

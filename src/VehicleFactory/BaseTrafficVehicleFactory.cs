@@ -7,8 +7,9 @@ using Zenject;
 namespace VehicleFactory
 {
     /// <summary>
-    /// Instantiates the pieces of the traffic vehicle last loaded (vehicle), injected by the scene's
-    /// container. Setup hands the factory the spawn service the pieces load through.
+    /// Spawns the pieces of the traffic vehicle last loaded (vehicle) through the spawn service the
+    /// pieces load through (Setup hands it to the factory): injected, and on every station for the
+    /// pieces that have a NetworkIdentity.
     /// </summary>
     public class BaseTrafficVehicleFactory
     {
@@ -71,7 +72,9 @@ namespace VehicleFactory
                 throw new SMKException(ErrorCodes.GROUP_VEHICLE_FACTORY, ErrorCodes.CODE_VEHICLEFACTORY_PREFAB_NOT_FOUND,
                     string.Format("Traffic vehicle {0}: piece '{1}' not loaded", vehicle.Id, entity));
             }
-            return container.InstantiatePrefab(piece.Prefab);
+            GameObject instance = null;
+            spawnService.NetSpawn(piece.Prefab, spawned => instance = spawned);
+            return instance;
         }
     }
 }

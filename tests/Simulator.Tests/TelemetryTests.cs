@@ -877,6 +877,10 @@ namespace Simulator.Tests
             Assert.True(lights.enabled);
             Assert.True(lights.gameObject.HasTag(Tags.Emergency));
             Assert.True(lights.transform.position.x < truck.position.x);
+            // It stands, with its body, at the instructor where it is here.
+            NetworkSyncTests.RunUntil(instructor, () => (string)instructor.Run(typeof(TrafficMiningTests.InstructorStation), nameof(TrafficMiningTests.InstructorStation.Traffic))
+                == TrafficMiningTests.InstructorStation.Traffic());
+            Assert.Contains("AmbulanceRoot", TrafficMiningTests.InstructorStation.Traffic());
             // The traffic's part: the ambulance drives up behind the truck, holding the point it is on.
             TSPoints behind = road.lanes[3].points[17];
             var ambulance = lights.GetComponent<SMKTrafficAI>();

@@ -445,14 +445,15 @@ namespace Simulator.Tests
             }
 
             /// <summary>
-            /// The station's traffic cars, crash, broken car, pedestrian and dog (the trainee's own,
-            /// or the instructor's copies) by name and place to the metre.
+            /// The station's traffic cars and their bodies (lit when their dip light is on), the
+            /// ambulance, crash, broken car, pedestrian and dog (the trainee's own, or the
+            /// instructor's copies) by name and place to the metre.
             /// </summary>
             public static string Traffic()
             {
-                string[] names = { "CarRoot", "Crash", "BrokenCar", "Pedestrian", "Dog" };
+                string[] names = { "CarRoot", "CarModel", "CarModel lit", "AmbulanceRoot", "Crash", "BrokenCar", "Pedestrian", "Dog" };
                 return string.Join(" ", Object.FindObjectsOfType<UnityEngine.Networking.NetworkIdentity>()
-                    .Select(o => new { name = o.name.Split('(')[0], p = o.transform.position })
+                    .Select(o => new { name = o.name.Split('(', '-')[0] + (o.GetComponent<SMKTrafficVehicleGraphicsDescriptor>()?.DipLight.gameObject.activeSelf == true ? " lit" : ""), p = o.transform.position })
                     .Where(o => names.Contains(o.name)).Select(o => o.name + string.Format("({0:0},{1:0},{2:0})", o.p.x, o.p.y, o.p.z)).OrderBy(o => o));
             }
 
@@ -472,6 +473,13 @@ namespace Simulator.Tests
                 });
             }
 
+            /// <summary>The station's traffic pedestrians' walk (their animator's speed) and place, and their bodies' places.</summary>
+            public static string Walkers()
+            {
+                return string.Join(" ", Object.FindObjectsOfType<SkinnedMeshRenderer>().Where(body => body.name.StartsWith("PedestrianMesh")).Select(body => body.transform.position.ToString()).Concat(Object.FindObjectsOfType<PedestrianController>()
+                    .Select(walker => walker.transform.position + " " + walker.GetComponent<Animator>().GetFloat(Animator.StringToHash("Speed")))));
+            }
+
             /// <summary>The environment's messages its network still hands on.</summary>
             public static int EnvironmentHandlers()
             {
@@ -485,9 +493,10 @@ namespace Simulator.Tests
         /// instructor station, booted behind the checks, joins its session by its clicks. The
         /// instructor's station, with no traffic, shows the lamp the trainee's light sends and
         /// the oil the trainee's PI button puts on the road. The trainee's traffic cars stand at
-        /// the instructor where the trainee has them, their icons on its minimap, and follow them;
-        /// so do the crash, broken car, pedestrian and dog the PI's buttons place (the dog walks
-        /// 5 m). Once the trainee ends its exercise, the instructor's environment takes no more of
+        /// the instructor where the trainee has them, with their bodies, their icons on its
+        /// minimap, and follow them; so do the crash, broken car, pedestrian and dog the PI's
+        /// buttons place (the dog walks 5 m). At night the bodies light their dip lights there
+        /// too; the PI's no-traffic click takes the cars off the road, and off the instructor's. Once the trainee ends its exercise, the instructor's environment takes no more of
         /// the trainee's changes.
         /// </summary>
         [Fact]
@@ -527,10 +536,47 @@ namespace Simulator.Tests
             NetworkSyncTests.RunUntil(instructor, () => GameObject.Find("SpawnedEntitiesContainer").transform.childCount == 4);
             Vector3 dog = Object.FindObjectsOfType<CrossingEntityMovement>().Single(entity => entity.Type == TCrossingEntityType.dog).transform.position;
             NetworkSyncTests.RunUntil(instructor, () => sameTraffic() && Vector3.Distance(dog, Object.FindObjectsOfType<CrossingEntityMovement>().Single(entity => entity.Type == TCrossingEntityType.dog).transform.position) > 5f);
+            // At night the cars' bodies light their dip lights; the PI's no-traffic click takes the cars off the road, and off its map.
+            TelemetryTests.PIButton(scene, RewiredActions.Environment_SetTimeNight);
+            NetworkSyncTests.RunUntil(instructor, () => sameTraffic() && InstructorStation.Traffic().Contains("CarModel lit(0,0,50)"));
+            instructor.Run(nameof(NetworkSyncTests.NetStation.ClickOnPIScreen), "TrafficIntensity/None");
+            NetworkSyncTests.RunUntil(instructor, () => sameTraffic() && !InstructorStation.Traffic().Contains("CarRoot") && (int)instructor.Run(typeof(InstructorStation), nameof(InstructorStation.CarsOnTheMinimap)) == 0);
 
             TraineeFlowTests.Click(((Component)boot.Resolve<IGUIService>().CurrentScreen).transform.Find("EndExercise").gameObject);
             NetworkSyncTests.RunUntil(instructor, () => (bool)instructor.Run(nameof(NetworkSyncTests.NetStation.ShowsMainMenu)));
             Assert.Equal(0, instructor.Run(typeof(InstructorStation), nameof(InstructorStation.EnvironmentHandlers)));
+            Assert.Empty((List<string>)instructor.Field(nameof(NetworkSyncTests.NetStation.Exceptions)));
+            instructor.Run(nameof(NetworkSyncTests.NetStation.Shutdown));
+        }
+
+        /// <summary>
+        /// The trainee's traffic pedestrian walks over the crossing; at the joined instructor its
+        /// copy walks too, where the trainee's is, its body with it.
+        /// </summary>
+        [Fact]
+        public void TheTraineesTrafficPedestrianWalksAtTheJoinedInstructorStation()
+        {
+            NetworkSyncTests.OtherMachine instructor = NetworkSyncTests.OtherMachine.Get();
+            instructor.Run(nameof(NetworkSyncTests.NetStation.Shutdown));
+            DiContainer boot = BootedSimulation.Boot();
+            BootedSimulation.BehindTheLicence(boot);
+            BootedSimulation.RegisterScenes(boot, scenery =>
+            {
+                BootedSimulation.Objects(scenery);
+                CrossingRoad(scenery);
+            });
+            TraineeFlowTests.Click(TraineeFlowTests.Practice(boot.Resolve<IGUIService>()).AcceptButton.gameObject);
+            TraineeFlowTests.TypeOnTheIdForm("52998224725");
+            BootedSimulation.AwaitLoad();
+            instructor.Run(nameof(NetworkSyncTests.NetStation.BootInstructorBehindTheChecks));
+            NetworkSyncTests.JoinTheSession(instructor);
+
+            // The traffic's part: its path driving hands the pedestrian full throttle.
+            TSTrafficAI pedestrian = Spawner().TrafficCars.Single(walker => walker.gameObject.activeSelf);
+            TSTrafficAI.UpdateAIDelegate walk = pedestrian.OnUpdateAI;
+            pedestrian.OnUpdateAI = (steering, brake, throttle, upsideDown) => walk(steering, brake, 1f, upsideDown);
+            NetworkSyncTests.RunUntil(instructor, () => InstructorStation.Walkers() == "(55.0, 0.0, 0.0) (55.0, 0.0, 0.0) 1"
+                && InstructorStation.Walkers() == (string)instructor.Run(typeof(InstructorStation), nameof(InstructorStation.Walkers)));
             Assert.Empty((List<string>)instructor.Field(nameof(NetworkSyncTests.NetStation.Exceptions)));
             instructor.Run(nameof(NetworkSyncTests.NetStation.Shutdown));
         }
@@ -604,7 +650,7 @@ namespace Simulator.Tests
 
             scene.Resolve<ITrafficVehicleFactoryService>().Create(TrafficVehicleInfo.Id.Bus, vehicle => built = vehicle);
 
-            Assert.Equal("CarRoot(Clone)", built.name);
+            Assert.Equal("CarRoot", built.name);
             Assert.NotNull(built.GetComponentInChildren<SMKTrafficVehiclePhysicsDescriptor>());
             Assert.Null(built.GetComponentInChildren<UnloadZoneContainer>());
         }
