@@ -25,13 +25,13 @@ public class GameObjectBasicSync : NetAuthorityBehaviour
 
     protected override void NetUpdate()
     {
-        CmdBroadcastName(name);
+        CallCmdBroadcastName(name);
     }
 
     [Command(channel = 5)]
     private void CmdBroadcastName(string objectName)
     {
-        RpcSetName(objectName);
+        CallRpcSetName(objectName);
     }
 
     [ClientRpc(channel = 5)]
@@ -57,4 +57,52 @@ public class GameObjectBasicSync : NetAuthorityBehaviour
     {
         sendRate = 1;
     }
+
+    #region Remote calls
+
+    private static int kCmdCmdBroadcastName;
+    private static int kRpcRpcSetName;
+
+    public void CallCmdBroadcastName(string objectName)
+    {
+        // A host runs the command itself.
+        if (isServer)
+        {
+            CmdBroadcastName(objectName);
+            return;
+        }
+
+        NetworkWriter writer = new NetworkWriter();
+        writer.Write((short)0);
+        writer.Write(MsgType.Command);
+        writer.WritePackedUInt32((uint)kCmdCmdBroadcastName);
+        writer.Write(netId);
+        writer.Write(objectName);
+        SendCommandInternal(writer, 5, "CmdBroadcastName");
+    }
+
+    public void CallRpcSetName(string objectName)
+    {
+        NetworkWriter writer = new NetworkWriter();
+        writer.Write((short)0);
+        writer.Write(MsgType.Rpc);
+        writer.WritePackedUInt32((uint)kRpcRpcSetName);
+        writer.Write(netId);
+        writer.Write(objectName);
+        SendRPCInternal(writer, 5, "RpcSetName");
+    }
+
+    static GameObjectBasicSync()
+    {
+        // The same numbers on every machine: commands and RPCs are dispatched by them.
+        kCmdCmdBroadcastName = -1836412705;
+        RegisterCommandDelegate(typeof(GameObjectBasicSync), kCmdCmdBroadcastName,
+            (obj, reader) => ((GameObjectBasicSync)obj).CmdBroadcastName(reader.ReadString()));
+
+        kRpcRpcSetName = 1537260934;
+        RegisterRpcDelegate(typeof(GameObjectBasicSync), kRpcRpcSetName,
+            (obj, reader) => ((GameObjectBasicSync)obj).RpcSetName(reader.ReadString()));
+    }
+
+    #endregion
 }

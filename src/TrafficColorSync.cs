@@ -12,13 +12,13 @@ public class TrafficColorSync : NetAuthorityBehaviour
 
     protected override void NetUpdate()
     {
-        CmdBroadcastColor(descriptor.CurrentColor);
+        CallCmdBroadcastColor(descriptor.CurrentColor);
     }
 
     [Command(channel = 3)]
     private void CmdBroadcastColor(Color color)
     {
-        RpcSetColor(color);
+        CallRpcSetColor(color);
     }
 
     [ClientRpc(channel = 3)]
@@ -47,4 +47,52 @@ public class TrafficColorSync : NetAuthorityBehaviour
     {
         sendRate = 1;
     }
+
+    #region Remote calls
+
+    private static int kCmdCmdBroadcastColor;
+    private static int kRpcRpcSetColor;
+
+    public void CallCmdBroadcastColor(Color color)
+    {
+        // A host runs the command itself.
+        if (isServer)
+        {
+            CmdBroadcastColor(color);
+            return;
+        }
+
+        NetworkWriter writer = new NetworkWriter();
+        writer.Write((short)0);
+        writer.Write(MsgType.Command);
+        writer.WritePackedUInt32((uint)kCmdCmdBroadcastColor);
+        writer.Write(netId);
+        writer.Write(color);
+        SendCommandInternal(writer, 3, "CmdBroadcastColor");
+    }
+
+    public void CallRpcSetColor(Color color)
+    {
+        NetworkWriter writer = new NetworkWriter();
+        writer.Write((short)0);
+        writer.Write(MsgType.Rpc);
+        writer.WritePackedUInt32((uint)kRpcRpcSetColor);
+        writer.Write(netId);
+        writer.Write(color);
+        SendRPCInternal(writer, 3, "RpcSetColor");
+    }
+
+    static TrafficColorSync()
+    {
+        // The same numbers on every machine: commands and RPCs are dispatched by them.
+        kCmdCmdBroadcastColor = 2094615073;
+        RegisterCommandDelegate(typeof(TrafficColorSync), kCmdCmdBroadcastColor,
+            (obj, reader) => ((TrafficColorSync)obj).CmdBroadcastColor(reader.ReadColor()));
+
+        kRpcRpcSetColor = -1427708319;
+        RegisterRpcDelegate(typeof(TrafficColorSync), kRpcRpcSetColor,
+            (obj, reader) => ((TrafficColorSync)obj).RpcSetColor(reader.ReadColor()));
+    }
+
+    #endregion
 }

@@ -110,6 +110,14 @@ namespace UnityEngine.Networking
             Write(value.w);
         }
 
+        public void Write(Color value)
+        {
+            Write(value.r);
+            Write(value.g);
+            Write(value.b);
+            Write(value.a);
+        }
+
         public void Write(NetworkInstanceId value) => WritePackedUInt32(value.Value);
 
         public void Write(NetworkHash128 value)

@@ -445,16 +445,16 @@ namespace Simulator.Tests
             }
 
             /// <summary>
-            /// The station's traffic cars and their bodies (lit when their dip light is on), the
-            /// ambulance, crash, broken car, pedestrian and dog (the trainee's own, or the
-            /// instructor's copies) by name and place to the metre.
+            /// The station's traffic cars and their bodies (lit when their dip light is on) in their
+            /// colour, the ambulance, crash, broken car, pedestrian and dog (the trainee's own, or the
+            /// instructor's copies) by name (a copy's clone mark aside) and place to the metre.
             /// </summary>
             public static string Traffic()
             {
-                string[] names = { "CarRoot", "CarModel", "CarModel lit", "AmbulanceRoot", "Crash", "BrokenCar", "Pedestrian", "Dog" };
-                return string.Join(" ", Object.FindObjectsOfType<UnityEngine.Networking.NetworkIdentity>()
-                    .Select(o => new { name = o.name.Split('(', '-')[0] + (o.GetComponent<SMKTrafficVehicleGraphicsDescriptor>()?.DipLight.gameObject.activeSelf == true ? " lit" : ""), p = o.transform.position })
-                    .Where(o => names.Contains(o.name)).Select(o => o.name + string.Format("({0:0},{1:0},{2:0})", o.p.x, o.p.y, o.p.z)).OrderBy(o => o));
+                string[] names = { "CarRoot", "CarModel", "AmbulanceRoot", "Crash", "BrokenCar", "Pedestrian", "Dog" };
+                return string.Join(" ", Object.FindObjectsOfType<UnityEngine.Networking.NetworkIdentity>().Where(o => names.Contains(o.name.Split('(', '-')[0]))
+                    .Select(o => new { name = o.name.Replace("(Clone)", "") + (o.GetComponent<SMKTrafficVehicleGraphicsDescriptor>()?.DipLight.gameObject.activeSelf == true ? " lit" : ""), p = o.transform.position, c = o.GetComponent<SMKTrafficVehicleGraphicsDescriptor>()?.CurrentColor })
+                    .Select(o => o.name + string.Format("({0:0},{1:0},{2:0})", o.p.x, o.p.y, o.p.z) + o.c).OrderBy(o => o));
             }
 
             /// <summary>
@@ -493,7 +493,8 @@ namespace Simulator.Tests
         /// instructor station, booted behind the checks, joins its session by its clicks. The
         /// instructor's station, with no traffic, shows the lamp the trainee's light sends and
         /// the oil the trainee's PI button puts on the road. The trainee's traffic cars stand at
-        /// the instructor where the trainee has them, with their bodies, their icons on its
+        /// the instructor where the trainee has them, under their names, with their bodies in
+        /// their colours, their icons on its
         /// minimap, and follow them; so do the crash, broken car, pedestrian and dog the PI's
         /// buttons place (the dog walks 5 m). At night the bodies light their dip lights there
         /// too; the PI's no-traffic click takes the cars off the road, and off the instructor's. Once the trainee ends its exercise, the instructor's environment takes no more of
