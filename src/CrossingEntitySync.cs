@@ -1,21 +1,22 @@
+using UnityEngine;
 using UnityEngine.Networking;
 
 public class CrossingEntitySync : NetAuthorityBehaviour {
 	
-	private CrossingEntityMovement crossingEntityMovement;
+	[SerializeField] private CrossingEntityMovement crossingEntityMovement;
 	private bool stop = false;
 	
 	protected override void NetUpdate() {
 		// The stop is sent once; the flag blocks a repeat on each NetUpdate.
 		if (!stop && crossingEntityMovement.Stop) {
-			CmdStop();
+			CallCmdStop();
 			stop = true;
 		}
 	}
 
 	[Command(channel = 3)]
 	private void CmdStop() {
-		RpcStop();
+		CallRpcStop();
 	}
 	
 	[ClientRpc(channel = 3)]
@@ -39,4 +40,43 @@ public class CrossingEntitySync : NetAuthorityBehaviour {
 	protected override void DefaultConfiguration() {
 		sendRate = 3;
 	}
+
+	#region Remote calls
+
+	private static int kCmdCmdStop;
+	private static int kRpcRpcStop;
+
+	public void CallCmdStop() {
+		// A host runs the command itself.
+		if (isServer) {
+			CmdStop();
+			return;
+		}
+		NetworkWriter writer = new NetworkWriter();
+		writer.Write((short)0);
+		writer.Write(MsgType.Command);
+		writer.WritePackedUInt32((uint)kCmdCmdStop);
+		writer.Write(netId);
+		SendCommandInternal(writer, 3, "CmdStop");
+	}
+
+	public void CallRpcStop() {
+		NetworkWriter writer = new NetworkWriter();
+		writer.Write((short)0);
+		writer.Write(MsgType.Rpc);
+		writer.WritePackedUInt32((uint)kRpcRpcStop);
+		writer.Write(netId);
+		SendRPCInternal(writer, 3, "RpcStop");
+	}
+
+	static CrossingEntitySync() {
+		// The same numbers on every machine: commands and RPCs are dispatched by them.
+		kCmdCmdStop = -938211570;
+		RegisterCommandDelegate(typeof(CrossingEntitySync), kCmdCmdStop, (obj, reader) => ((CrossingEntitySync)obj).CmdStop());
+
+		kRpcRpcStop = 1147934562;
+		RegisterRpcDelegate(typeof(CrossingEntitySync), kRpcRpcStop, (obj, reader) => ((CrossingEntitySync)obj).RpcStop());
+	}
+
+	#endregion
 }
