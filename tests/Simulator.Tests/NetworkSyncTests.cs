@@ -662,6 +662,18 @@ namespace Simulator.Tests
             }
 
             /// <summary>
+            /// Presses the camera button of the action (its driving or external view) and tells
+            /// whether the PI camera's pivot is then one of this station's own truck's.
+            /// </summary>
+            public static bool ViewsItsOwnTruck(int action)
+            {
+                OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(action), true);
+                UnityPlayer.Run(2);
+                var truck = (TellaDor.Vehicles.BaseUserVehicle)Scene.Resolve<VehicleDynamics.IVehicleService>().MainVehicle;
+                return Scene.Resolve<IAWSPIPOCameraService>().CurrentPivot.transform.IsChildOf(truck.Model3D.transform);
+            }
+
+            /// <summary>
             /// The message of the popup shown, null while none.
             /// </summary>
             public static string Popup()
@@ -1336,7 +1348,8 @@ namespace Simulator.Tests
         /// trainee's vehicles, its dust cloud button lights as the trainee's cloud rises and goes dark
         /// as it settles, its vehicle panel shows the trainee's gear and speed (54 km/h) and its
         /// student camera button puts its view on the trainee's truck's pivot, its driving buttons its
-        /// PI and PO views at the truck's driver's seat; its spawn points are one choice (spawn 1 after
+        /// PI and PO views at the truck's driver's seat, while its own camera buttons keep to its own
+        /// truck's pivots; its spawn points are one choice (spawn 1 after
         /// 3 is the only one on), and a spawn 7 the trainee refuses puts the panel back on 1. The
         /// trainee's session closing brings it back to its main menu; it joins the trainee's next
         /// session (a new connection) by a double click on its row, where a refused request (an
@@ -1411,6 +1424,9 @@ namespace Simulator.Tests
             instructor.Run(nameof(NetStation.ClickOnPIScreen), "Cameras/DrivingPI");
             instructor.Run(nameof(NetStation.ClickOnPIScreen), "Cameras/DrivingPO");
             RunUntil(instructor, () => seesFrom("Driving", false) && seesFrom("Driving", true));
+            // Its own camera buttons keep to its own truck's pivots, pressed twice (never the trainee's copy's).
+            Assert.All(new[] { RewiredActions.Camera_Driving, RewiredActions.Camera_Driving, RewiredActions.Camera_External, RewiredActions.Camera_External },
+                action => Assert.True((bool)instructor.Run(nameof(NetStation.ViewsItsOwnTruck), action)));
             instructor.Run(nameof(NetStation.ClickOnPIScreen), "Spawn/Spawn1");
             RunUntil(instructor, () => truck.transform.position == Vector3.zero);
             Assert.Equal("Spawn1", instructor.Run(nameof(NetStation.ShownOn), "Spawn"));

@@ -140,7 +140,8 @@ namespace TellaDor.Services
 
         /// <summary>
         /// Registers the pivots of the scene once the vehicle is ready: those of the remote vehicle
-        /// as remote, the rest as local.
+        /// as remote, the rest as local, but for those of the network's copies of the other
+        /// station's pieces, which its station sends as its vehicle's (AddRemotePivots).
         /// </summary>
         protected void CreateExternalCameras()
         {
@@ -151,6 +152,9 @@ namespace TellaDor.Services
         {
             foreach (Pivot pivot in FindObjectsOfType<Pivot>())
             {
+                NetworkIdentity identity = pivot.GetComponentInParent<NetworkIdentity>();
+                if (identity != null && !identity.netId.IsEmpty() && !identity.hasAuthority)
+                    continue;
                 _pivotHandler.AddPivot(pivot, _vehicleService.IsRemoteVehicle(pivot.transform) ? PIVOT_SOURCE.REMOTE : PIVOT_SOURCE.LOCAL);
             }
             externalCamerasRegistered = true;
@@ -160,8 +164,8 @@ namespace TellaDor.Services
 
         /// <summary>
         /// The remote vehicle comes over the network, so its pivots are registered when it arrives.
-        /// Its copy is its root alone, so the pivots of its other pieces are asked of its station
-        /// (VEHICLE_CAMERA_PIVOTS, relayed by the host), which answers with its vehicle's.
+        /// The copies of its pieces stand apart from its root's, so its pivots are asked of its
+        /// station (VEHICLE_CAMERA_PIVOTS, relayed by the host), which answers with its vehicle's.
         /// </summary>
         protected void NetInitialize()
         {
