@@ -584,6 +584,15 @@ namespace Simulator.Tests
             }
 
             /// <summary>
+            /// Where the network's dust cloud stands here, and whether it hangs from a vehicle's model.
+            /// </summary>
+            public static string DescribeDustCloud()
+            {
+                DustCloud cloud = UnityEngine.Object.FindObjectOfType<DustCloud>();
+                return cloud == null ? null : cloud.transform.position.ToString("F1") + " " + (cloud.transform.parent != null && cloud.transform.parent.GetComponent<VehicleMeshDescriptor>() != null);
+            }
+
+            /// <summary>
             /// The network's copies here of the trucks' and trailers' models (where they stand, how many
             /// renderers they draw) and lights (where they stand, which lamps are lit).
             /// </summary>
@@ -1333,7 +1342,8 @@ namespace Simulator.Tests
         /// truck 100 ahead, where its minimap shows the copy's own icon (none of its own truck), and as
         /// the physics drives the truck's body the copy and its icon follow; its traffic intensities
         /// are one choice, as are its PI and its PO cameras; its physics buttons freeze and free the
-        /// trainee's vehicles, its dust cloud button lights as the trainee's cloud rises and goes dark
+        /// trainee's vehicles, its dust cloud button lights as the trainee's cloud rises (its copy
+        /// hanging from the copy of the truck's model where the trainee's cloud is) and goes dark
         /// as it settles, its vehicle panel shows the trainee's gear and speed (54 km/h) and its
         /// student camera button puts its view on the trainee's truck's pivot, its driving buttons its
         /// PI and PO views at the truck's driver's seat; its spawn points are one choice (spawn 1 after
@@ -1393,6 +1403,9 @@ namespace Simulator.Tests
             Func<bool> dustLit = () => ((string)instructor.Run(typeof(InstructorStationTests.PIStation), nameof(InstructorStationTests.PIStation.Lit))).Split(' ').Contains("DustCloud");
             instructor.Run(nameof(NetStation.ClickOnPIScreen), "WeatherModifiers/DustCloud");
             RunUntil(instructor, dustLit);
+            // The trainee hangs its cloud on its truck; the cloud's copy hangs from the copy of the truck's model, where the trainee's is.
+            Transform cloud = truck.GetComponentInChildren<DustCloud>().transform;
+            RunUntil(instructor, () => instructor.Run(nameof(NetStation.DescribeDustCloud)) as string == cloud.position.ToString("F1") + " True");
             instructor.Run(nameof(NetStation.ClickOnPIScreen), "WeatherModifiers/DustCloud");
             RunUntil(instructor, () => !dustLit());
 
