@@ -139,9 +139,9 @@ namespace TellaDor.Services
         }
 
         /// <summary>
-        /// Registers the pivots of the scene once the vehicle is ready: those of the remote vehicle
-        /// as remote, the rest as local, but for those of the network's copies of the other
-        /// station's pieces, which its station sends as its vehicle's (AddRemotePivots).
+        /// Registers the pivots of the scene as local once the vehicle is ready, but for those of the
+        /// network's copies of the other station's pieces (its vehicle's among them), which its
+        /// station sends as its vehicle's (AddRemotePivots).
         /// </summary>
         protected void CreateExternalCameras()
         {
@@ -155,7 +155,7 @@ namespace TellaDor.Services
                 NetworkIdentity identity = pivot.GetComponentInParent<NetworkIdentity>();
                 if (identity != null && !identity.netId.IsEmpty() && !identity.hasAuthority)
                     continue;
-                _pivotHandler.AddPivot(pivot, _vehicleService.IsRemoteVehicle(pivot.transform) ? PIVOT_SOURCE.REMOTE : PIVOT_SOURCE.LOCAL);
+                _pivotHandler.AddPivot(pivot, PIVOT_SOURCE.LOCAL);
             }
             externalCamerasRegistered = true;
         }
