@@ -759,17 +759,56 @@ namespace Simulator.Tests
         private static DiContainer StartMiningScene(out SandContainer truckBox, out UnloadZoneChecker checker, out RigidBodyObservable callZone, string vehicleType = MenuKey.KomatsuHD985)
         {
             RigidBodyObservable zone = null;
-            DiContainer scene = Simulation(vehicleType, scenery =>
-            {
-                zone = new GameObject("DumperCallZone").AddComponent<RigidBodyObservable>();
-                zone.gameObject.AddComponent<BoxCollider>().isTrigger = true;
-                zone.gameObject.AddComponent<DumperCallZoneDescriptor>().LaneID = 1;
-            }, "MQ");
+            DiContainer scene = Simulation(vehicleType, scenery => zone = CallZone(), "MQ");
             Frames(10);
             truckBox = User(scene).GetComponentInVehicle<SandContainer>();
             checker = User(scene).GetComponentInVehicle<UnloadZoneChecker>();
             callZone = zone;
             return scene;
+        }
+
+        /// <summary>A scenery's dumper call zone: its trigger calls dumpers on lane 1.</summary>
+        private static RigidBodyObservable CallZone()
+        {
+            var zone = new GameObject("DumperCallZone").AddComponent<RigidBodyObservable>();
+            zone.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            zone.gameObject.AddComponent<DumperCallZoneDescriptor>().LaneID = 1;
+            return zone;
+        }
+
+        /// <summary>
+        /// A mining practice chosen on the product's screens, its scenery holding a dumper call
+        /// zone, ended by its in-game end button: the scene ends with nothing thrown, down to its
+        /// first scene service (the spawn points), and the next practice loads and runs.
+        /// </summary>
+        [Fact]
+        public void AMiningPracticeWithACallZoneEndsWholeAndTheNextOneLoadsAndRuns()
+        {
+            DiContainer boot = BootedSimulation.Boot("MQ");
+            var exceptions = new List<string>();
+            Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message + stack); };
+            var gui = boot.Resolve<IGUIService>();
+            BootedSimulation.BehindTheLicence(boot);
+            for (int practice = 0; practice < 2; practice++)
+            {
+                TraineeFlowTests.Click(TraineeFlowTests.Practice(gui).AcceptButton.gameObject);
+                BootedSimulation.RegisterScenes(boot, scenery =>
+                {
+                    BootedSimulation.Objects(scenery);
+                    CallZone();
+                }, scenery: boot.Resolve<IContextService>().CurrentExerciseParameteres[ExerciseParamKeys.PARAM_SCENARIO]);
+                TraineeFlowTests.TypeOnTheIdForm("52998224725");
+                DiContainer scene = BootedSimulation.AwaitLoad();
+                Assert.True(BootedSimulation.Loaded, BootTests.ShownPopup(boot)?.message.text);
+                Frames(10);
+                Assert.True(User(scene).IsReady);
+                Assert.Empty(exceptions);
+                if (practice == 1) break;
+                TraineeFlowTests.Click(((Component)gui.CurrentScreen).transform.Find("EndExercise").gameObject);
+                UnityPlayer.Run(3);
+                Assert.Empty(exceptions);
+                Assert.False(scene.Resolve<ISpawnPointService>().IsServiceReady);
+            }
         }
 
         /// <summary>

@@ -2,7 +2,7 @@
 // code: SceneManager.RegisterScene(name, build) (stand-in member) registers an action that creates the
 // scene's root objects; build indices follow registration order. A load builds the scene with all of
 // its objects created before any Awake (sorted by execution order), then raises the events. LoadScene
-// takes effect at the start of the next frame; LoadSceneAsync completes over the following frames.
+// and UnloadSceneAsync take effect at the start of the next frame; LoadSceneAsync completes over the following frames.
 // Single mode destroys the objects of the loaded scenes except those moved by DontDestroyOnLoad.
 using System;
 using System.Collections.Generic;
@@ -74,6 +74,7 @@ namespace UnityEngine.SceneManagement
         private sealed class PendingLoad
         {
             internal Registration Scene;
+            internal Record Unloaded;
             internal LoadSceneMode Mode;
             internal AsyncOperation Operation;
             internal int Ticks;
@@ -214,6 +215,13 @@ namespace UnityEngine.SceneManagement
             bool asyncSeen = false;
             foreach (PendingLoad p in s_Pending.ToArray())
             {
+                if (p.Unloaded != null)
+                {
+                    s_Pending.Remove(p);
+                    if (s_Loaded.Contains(p.Unloaded)) Unload(p.Unloaded);
+                    p.Operation.Complete();
+                    continue;
+                }
                 if (p.Operation == null)
                 {
                     s_Pending.Remove(p);
@@ -282,7 +290,8 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
         public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => UnloadSceneAsync(GetSceneByBuildIndex(sceneBuildIndex));
 
-        /// <summary>Unloads now (destroying the scene's objects) and returns a finished operation; refuses the last loaded scene.</summary>
+        /// <summary>Unloads (destroying the scene's objects) at the start of the next frame, in turn with the loads asked
+        /// before it; refuses the last loaded scene.</summary>
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {
             Record r = Get(scene.handle);
@@ -291,9 +300,8 @@ namespace UnityEngine.SceneManagement
                 Debug.LogWarning("Unloading the last loaded scene or an invalid scene is not supported.");
                 return null;
             }
-            Unload(r);
             var op = new AsyncOperation();
-            op.Complete();
+            s_Pending.Add(new PendingLoad { Unloaded = r, Operation = op });
             return op;
         }
     }
