@@ -607,6 +607,15 @@ namespace Simulator.Tests
                     .OrderBy(piece => piece));
             }
 
+            /// <summary>How broken and how muddy the glass of the network's truck models here is.</summary>
+            public static string TruckGlass()
+            {
+                return string.Join(" ", UnityEngine.Object.FindObjectsOfType<VehicleMeshDescriptor>()
+                    .Where(model => model.name.StartsWith("Truck") && !model.GetComponent<NetworkIdentity>().netId.IsEmpty())
+                    .Select(model => TellaDor.Vehicles.WindshieldManager.GetGlassMaterial(model.mainSkinnedMesh))
+                    .Select(glass => glass.GetFloat(GlassHelper.BROKEN_GLASS_SHADER_PROPERTY) + "/" + glass.GetFloat(GlassHelper.MUD_GLASS_SHADER_PROPERTY)));
+            }
+
             /// <summary>
             /// The moving parts of the spawned machine models this station shows (the trainee's own
             /// at the trainee, their copies at the instructor): the rotations of their axes, the
@@ -1361,8 +1370,9 @@ namespace Simulator.Tests
         /// PI and PO views at the truck's driver's seat, while its own camera buttons keep to its own
         /// truck's pivots; its spawn points are one choice (spawn 1 after
         /// 3 is the only one on), and a spawn 7 the trainee refuses puts the panel back on 1. The
-        /// trainee's session closing brings it back to its main menu; it joins the trainee's next
-        /// session (a new connection) by a double click on its row, where a refused request (an
+        /// trainee's session closing, its glass broken by the Glass failure, brings it back to its main menu; it joins the trainee's next
+        /// session (a new connection) by a double click on its row, whose truck's glass is whole and clean at
+        /// both stations until the Glass breaks it, where a refused request (an
         /// intensity step in sunny weather) shows its popup, and that session's close brings it back
         /// to its main menu again. Nothing throws at either station.
         /// </summary>
@@ -1449,6 +1459,9 @@ namespace Simulator.Tests
             Assert.Equal("Spawn7", instructor.Run(nameof(NetStation.ShownOn), "Spawn"));
             RunUntil(instructor, () => instructor.Run(nameof(NetStation.ShownOn), "Spawn") as string == "Spawn1" && instructor.Run(nameof(NetStation.Popup)) != null);
             RunUntil(instructor, () => instructor.Run(nameof(NetStation.Popup)) == null);
+            // The practice ends with its glass broken.
+            instructor.Run(nameof(NetStation.ClickOnPIScreen), "Failure/Glass");
+            RunUntil(instructor, () => NetStation.TruckGlass() == "1/0");
 
             TraineeFlowTests.Click(((Component)trainee.Resolve<IGUIService>().CurrentScreen).transform.Find("EndExercise").gameObject);
             RunUntil(instructor, () => (bool)instructor.Run(nameof(NetStation.ShowsMainMenu)));
@@ -1457,6 +1470,11 @@ namespace Simulator.Tests
             instructor.Run(nameof(NetStation.LogIn));
             JoinTheSession(instructor, twice: true);
             Assert.Null(instructor.Run(nameof(NetStation.Popup)));
+            // The next practice's truck begins with its glass whole and clean, at both stations, until the Glass breaks it.
+            Assert.Equal("0/0", NetStation.TruckGlass());
+            RunUntil(instructor, () => instructor.Run(nameof(NetStation.TruckGlass)) as string == "0/0");
+            instructor.Run(nameof(NetStation.ClickOnPIScreen), "Failure/Glass");
+            RunUntil(instructor, () => NetStation.TruckGlass() == "1/0" && instructor.Run(nameof(NetStation.TruckGlass)) as string == "1/0");
             instructor.Run(nameof(NetStation.ClickOnPIScreen), "Environment/LowIntensity");
             RunUntil(instructor, () => instructor.Run(nameof(NetStation.Popup)) != null);
 

@@ -83,12 +83,15 @@ namespace TellaDor.Vehicles {
     /// <summary>
     /// The model's moving parts that the vehicle has, each driven every frame by its handler from
     /// the dynamics: handlebar, rider's lean, motorbike wheels and suspension, dumper, excavator,
-    /// forklift and snow plough blade; and its windshield, under the weather and the glass failures.
+    /// forklift and snow plough blade; and its windshield, under the weather and the glass failures
+    /// (its glass, the model's shared material, first set as the failures stand now).
     /// </summary>
     private void CreateBehaviours(D.IVehicle dynamics) {
       windshield = GetComponentInVehicle<WindshieldManager>();
       if (windshield != null) {
         windshield.Init(Model3D);
+        foreach (var breakdown in BreakdownController.GetBrokendowns())
+          SetGlassState(breakdown);
         BreakdownController.OnToggled += SetGlassState;
       }
       var handlebar = GetComponentInVehicle<HandlebarDescriptor>();
