@@ -1247,13 +1247,11 @@ namespace Simulator.Tests
             RunUntil(instructor, () => truck.transform.position == new Vector3(0f, 0f, 100f) && traffic == 1f
                 && breakdowns.GetBrokendowns().Single(b => b.Id == VehicleDynamics.Breakdown.Id.Puncture).IsBrokenDown);
             // Its glass failures break and mud the truck's windshield; its restore mends both.
-            Material glass = TellaDor.Vehicles.WindshieldManager.GetGlassMaterial(truck.GetComponentInVehicle<VehicleMeshDescriptor>().mainSkinnedMesh);
-            Func<string> glassState = () => glass.GetFloat(GlassHelper.BROKEN_GLASS_SHADER_PROPERTY) + " " + glass.GetFloat(GlassHelper.MUD_GLASS_SHADER_PROPERTY);
             instructor.Run(nameof(NetStation.ClickOnPIScreen), "Failure/Glass");
             instructor.Run(nameof(NetStation.ClickOnPIScreen), "Failure/MudGlass");
-            RunUntil(instructor, () => glassState() == "1 1");
+            RunUntil(instructor, () => NetStation.TruckGlass() == "1/1");
             instructor.Run(nameof(NetStation.ClickOnPIScreen), "Failure/Restore");
-            RunUntil(instructor, () => glassState() == "0 0");
+            RunUntil(instructor, () => NetStation.TruckGlass() == "0/0");
             // The PI screen lies on its display; its weathers and daytimes are one choice each, and
             // its map drags under the mouse.
             Assert.Equal("", instructor.Run(nameof(NetStation.OffTheirDisplays)));
