@@ -36,18 +36,20 @@ namespace Simulator.Tests
         }
 
         /// <summary>
-        /// Boots the given product (null: the one the configuration names) with its station's UDP port.
+        /// Boots the given product (null: the one the configuration names) with its station's UDP port
+        /// (and the port its host serves, if given), set again on the data the hook points the boot at.
         /// </summary>
-        internal static DiContainer Boot(string productKey, int udpPort, Action<DiContainer> onSceneBuilt = null)
+        internal static DiContainer Boot(string productKey, int udpPort, Action<DiContainer> onSceneBuilt = null, int networkPort = 0)
         {
             UnityPlayer.Reset();
             Application.dataPath = BootScene.FindDataPath();
-            TestPorts.SetOnNetworkManager(udpPort);
+            TestPorts.SetOnNetworkManager(udpPort, networkPort);
             BootScene.Register(productKey);
             SceneManager.LoadScene(BootScene.Name);
             UnityPlayer.Frame();
             DiContainer container = Object.FindObjectOfType<SceneContext>().Container;
             onSceneBuilt?.Invoke(container);
+            TestPorts.SetOnNetworkManager(udpPort, networkPort);
             for (int frame = 0; frame < 120 && !BootScene.FlowEnded; frame++)
             {
                 UnityPlayer.Frame();

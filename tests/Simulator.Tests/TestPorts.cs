@@ -38,13 +38,13 @@ namespace Simulator.Tests
 
         /// <summary>
         /// Points the network manager prefab (as loaded since the last reset) at the test ports: its
-        /// server's, its discovery's and the given UDP one.
+        /// server's (the given one, else the shared one), its discovery's and the given UDP one.
         /// </summary>
-        public static void SetOnNetworkManager(int udpPort)
+        public static void SetOnNetworkManager(int udpPort, int networkPort = 0)
         {
             GameObject prefab = Resources.Load<GameObject>("NetworkManager");
             SimNetworkManager manager = prefab.GetComponent<SimNetworkManager>();
-            manager.networkPort = Network;
+            manager.networkPort = networkPort == 0 ? Network : networkPort;
             manager.udpPort = udpPort;
             prefab.GetComponent<SimNetworkDiscovery>().broadcastPort = Discovery;
         }
