@@ -5,7 +5,7 @@ using System;
 
 /// <summary>
 /// Maps sprite names to sprites. The list is serialized, but the dictionary used for lookups is
-/// not, so it is filled only by SetAtlas.
+/// not, so it is filled by SetAtlas or rebuilt from the list on first lookup.
 /// </summary>
 public class Atlas : ScriptableObject
 {
@@ -56,12 +56,24 @@ public class Atlas : ScriptableObject
         }
     }
     /// <summary>
-    /// Returns null for an unknown name. This throws if SetAtlas has not been called since the
-    /// asset was loaded, because the dictionary is then null.
+    /// Returns null for an unknown name. If SetAtlas has not been called since the asset was
+    /// loaded, the dictionary is rebuilt from the serialized list.
     /// </summary>
     public Sprite GetSprite(string zSpriteName)
     {
         Sprite sprite = null;
+
+        if (m_atlasSprites == null)
+        {
+            m_atlasSprites = new Dictionary<string, Sprite>();
+            if (m_spritesList != null)
+            {
+                foreach (var pair in m_spritesList)
+                {
+                    m_atlasSprites[pair.m_spriteName] = pair.m_sprite;
+                }
+            }
+        }
 
         if (m_atlasSprites.ContainsKey(zSpriteName))
         {
