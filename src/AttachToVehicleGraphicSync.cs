@@ -60,6 +60,10 @@ public class AttachToVehicleGraphicSync : NetAuthorityBehaviour
         if (id == lastId) {
             return;
         }
+        GameObject parentObj = ClientScene.FindLocalObject(id);
+        if (id != NetworkInstanceId.Invalid && parentObj == null) {
+            return;
+        }
         lastId = id;
 		// An invalid id detaches the object and hands its position back to NetworkTransform.
 		if (lastId == NetworkInstanceId.Invalid) {
@@ -67,7 +71,6 @@ public class AttachToVehicleGraphicSync : NetAuthorityBehaviour
 			netTransform.enabled = true;
 			return;
 		}
-		GameObject parentObj = ClientScene.FindLocalObject(lastId);
 		transform.parent = parentObj.transform;
 		SetToIdentity();
 	}
