@@ -224,6 +224,7 @@ public class BusStop : MonoBehaviour, IBusStop
         if(col.gameObject.tag == "TrafficCar")
         {
             _passengersGO.Add(col.transform.parent.gameObject);           
+            col.transform.parent.gameObject.SetActive(_passengers > 0);
             Debug.Log("Añadido pasajero: " + _passengersGO.Count + ". " + col.gameObject.name);
 
             // Only the collider is destroyed, so the same object is not added twice while the
