@@ -22,6 +22,14 @@ public class CameraPivotListener : MonoBehaviour
 		_cameraService.OnCameraPivotChanged += HandleOnCameraPivotChanged;
 	}
 
+	private void OnDestroy()
+	{
+		if (_cameraService != null)
+		{
+			_cameraService.OnCameraPivotChanged -= HandleOnCameraPivotChanged;
+		}
+	}
+
 	private void HandleOnCameraPivotChanged(ILogicCamera logicCamera, Pivot pivot, PIVOT_TYPE type) 
 	{
         // Any null pivot clears the label, whichever camera raised the event. The panel's
