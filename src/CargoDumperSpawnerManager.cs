@@ -147,6 +147,8 @@ public class CargoDumperSpawnerManager : MonoBehaviour
             && !hornPressed && dumper != null && dumper.CarSpeed <= 1f)
          {
             // Restores physics on the truck before resuming it.
+            StopCoroutine("KinematicDumper");
+            dumperRB = dumper.GetComponent<Rigidbody>();
             dumperRB.interpolation = RigidbodyInterpolation.Interpolate;
             dumperRB.isKinematic = false;
             hornPressed = true;
