@@ -225,13 +225,13 @@ public class CrossingEntityMovement : MonoBehaviour
             yield break;
         }
 
-        // The sign follows whether the target speed is above or below the current one. The loop
-        // below only runs while accelerating, and its last step can pass the target.
-        acceleration = Math.Abs(acceleration) * (toSpeed > kmhSpeed ? 1 : -1);
+        // The speed ramps up or down towards the target at the acceleration rate and stops
+        // exactly on the target.
+        acceleration = Math.Abs(acceleration);
 
-        while (kmhSpeed < toSpeed)
+        while (kmhSpeed != toSpeed)
         {
-            kmhSpeed = kmhSpeed + acceleration * Time.deltaTime;
+            kmhSpeed = Mathf.MoveTowards(kmhSpeed, toSpeed, acceleration * Time.deltaTime);
             UpdateAnimatorParameter();
             yield return null;
         }
