@@ -52,7 +52,7 @@ public class LiveDataBusService: MonoService, IDataBusService
     {
         try
         {
-            // A missing key returns null, so the generic Read<T> dereferences null for unknown
+            // A missing key returns null, so the generic Read<T> returns default for unknown
             // keys. The catch block covers failures such as busInfo being null after finalize.
             return busInfo.ContainsKey(id)? busInfo[id]: null;
         }
@@ -66,7 +66,8 @@ public class LiveDataBusService: MonoService, IDataBusService
 
     public T Read<T>(DataBusKey id)
     {
-        return (T) Read(id).Value;
+        DataBusObject readData = Read(id);
+        return readData != null ? (T) readData.Value : default;
     }
 
     public bool TryRead(DataBusKey id, out DataBusObject data)
@@ -96,11 +97,11 @@ public class LiveDataBusService: MonoService, IDataBusService
     public bool TryRead<T>(DataBusKey id, out T data)
     {
         DataBusObject readData = new DataBusObject();
-        // Returns false when the stored value equals default(T). For example, a bool key holding
-        // false or a float key holding 0 reads as "not found", though data still carries that
-        // value.
-        data = TryRead(id, out readData)? (T)readData.Value: default;
-        return !object.Equals(data, default(T));
+        // Returns whether the key exists. Data carries the stored value, or default(T) when the
+        // key is missing.
+        bool found = TryRead(id, out readData);
+        data = found? (T)readData.Value: default;
+        return found;
     }
 
     public Dictionary<DataBusKey, DataBusObject> GetBusStatus()
@@ -120,8 +121,8 @@ public class LiveDataBusService: MonoService, IDataBusService
             busInfo[id].Value = data;
             // Uses the previous value's Equals. For arrays, such as the doors state, this is
             // reference equality, so writing the same array instance never counts as a change. A
-            // stored null previous value would throw here.
-            if(!prevData.Equals(data))
+            // stored null previous value is compared by reference.
+            if(!object.Equals(prevData, data))
             {
                 Callback(id, busInfo[id], busCallbacksOnChange);
             }
@@ -204,9 +205,9 @@ public class LiveDataBusService: MonoService, IDataBusService
             return;
         }
 
-        // Iterates the live list. A subscriber that subscribes or unsubscribes the same key from
-        // inside its callback modifies the list during enumeration, which throws.
-        foreach (var action in dictionaryToCallBack[id])
+        // Iterates a copy of the list, so a subscriber may subscribe or unsubscribe the same key
+        // from inside its callback.
+        foreach (var action in dictionaryToCallBack[id].ToList())
         {
             action(value);
         }
