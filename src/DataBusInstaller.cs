@@ -16,8 +16,7 @@ public class DataBusInstaller : SMKMonoInstaller
 		}
 		else
 		{
-			Container.Bind<IDataBusService>().To<LiveDataBusService>().FromPrefab(dataBusService).AsSingle();
-            Container.Bind<ISceneService>().To<LiveDataBusService>().FromPrefab(dataBusService).AsSingle();
+			Container.Bind(typeof(IDataBusService), typeof(ISceneService)).To<LiveDataBusService>().FromPrefab(dataBusService).AsSingle();
 			// The telemetry reads the live bus and writes its trace file through the persistent
 			// service, closed when the scene ends.
 			Container.Bind(typeof(IPersistentService), typeof(System.IDisposable)).To<BasicPersistentService>().AsSingle();
