@@ -13,6 +13,7 @@ using Zenject;
 public class DustCloudEnvironment : TellaDor.Services.EnvironmentService.EnvironmentEvent, IInitializeInScene, IFinalizeInScene
 {
     [SerializeField] private DustCloud _dustCloud;
+    private DustCloud _dustCloudPrefab;
     private ISpawnService _spawnService;
     private TellaDor.Services.IEnvironmentService _envService;
     private IVehicleService _vehicleService;
@@ -47,6 +48,7 @@ public class DustCloudEnvironment : TellaDor.Services.EnvironmentService.Environ
     void Inject(IOrchestrator o, ISpawnService s, TellaDor.Services.IEnvironmentService e, IVehicleService v, IInputService i, INetworkMessageService nm)
     {
         _spawnService = s;
+        _dustCloudPrefab = _dustCloud;
         _envService = e;
         _vehicleService = v;
         _inputService = i;
@@ -115,6 +117,14 @@ public class DustCloudEnvironment : TellaDor.Services.EnvironmentService.Environ
     {
         _inputService.SubscribeButtonPressed(OnDustCloud, dustCloudInput);
         _envService.OnEnvConfiguration += OnEnvConfiguration;
+        if (_weatherAllowed == null)
+        {
+            _weatherAllowed = new List<TWeather>()
+            {
+                TWeather.SUNNY,
+                TWeather.CLOUDY
+            };
+        }
         _isVisible = false;
         // Reset per scene so the next toggle spawns a new cloud rather than using one from the
         // previous scene.
@@ -176,7 +186,7 @@ public class DustCloudEnvironment : TellaDor.Services.EnvironmentService.Environ
 
     private void CreateDustCloud()
     {
-        _spawnService.NetSpawn(_dustCloud.gameObject, OnNetSpawn);
+        _spawnService.NetSpawn(_dustCloudPrefab.gameObject, OnNetSpawn);
     }
 
     private void OnNetSpawn(GameObject gameObject)
