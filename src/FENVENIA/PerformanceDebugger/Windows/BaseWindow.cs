@@ -268,7 +268,11 @@ namespace FENVENIA.PerformanceDebugger.Windows
             // 1.5 to 2.5, so each drag nudges the value relative to where it is.
             value = GUILayout.HorizontalSlider(value, value - step, value + step);
             // Invariant culture keeps '.' as the decimal mark whatever the device locale.
-            value = float.Parse(GUILayout.TextField(value.ToString(System.Globalization.CultureInfo.InvariantCulture)), System.Globalization.CultureInfo.InvariantCulture);
+            float parsed;
+            if (float.TryParse(GUILayout.TextField(value.ToString(System.Globalization.CultureInfo.InvariantCulture)), System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out parsed))
+            {
+                value = parsed;
+            }
 
             if (newLine)
             {
