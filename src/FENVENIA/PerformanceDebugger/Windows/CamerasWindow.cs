@@ -24,6 +24,11 @@ namespace FENVENIA.PerformanceDebugger.Windows
         private float[] expFov;
         private float[] expAspect;
 
+        /// <summary>
+        /// Text typed in the six number fields of each camera, at index * 6 + field.
+        /// </summary>
+        private string[] fieldTexts;
+
         private Vector2 scrollPosition = Vector2.zero;
 
         private Camera cameraLayersInUse;
@@ -114,9 +119,9 @@ namespace FENVENIA.PerformanceDebugger.Windows
             GUILayout.EndHorizontal();
             GUILayout.BeginHorizontal();
             GUILayout.Label("Display: " + allCameras[index].targetDisplay);
-            // The float slider is truncated to int, so 3.9 becomes display 3. The top value 8 is
+            // The float slider is truncated to int, so 3.9 becomes display 3. The top value 7 is
             // only reached at the far end.
-            allCameras[index].targetDisplay = (int)GUILayout.HorizontalSlider(allCameras[index].targetDisplay, 1, 8);
+            allCameras[index].targetDisplay = (int)GUILayout.HorizontalSlider(allCameras[index].targetDisplay, 0, 7);
             GUILayout.Label("Eyes: " + allCameras[index].stereoTargetEye);
             if (GUILayout.Button("Change Eyes"))
             {
@@ -139,9 +144,9 @@ namespace FENVENIA.PerformanceDebugger.Windows
             GUILayout.Label("Near: ");
             // The fields hold buffered values and the camera only changes on Set. Text that does
             // not parse keeps the previous value.
-            nearClipPlane[index] = ParseFloat(GUILayout.TextArea(nearClipPlane[index].ToString()), nearClipPlane[index]);
+            nearClipPlane[index] = FloatField(index * 6, nearClipPlane[index]);
             GUILayout.Label("Far: ");
-            farClipPlane[index] = ParseFloat(GUILayout.TextArea(farClipPlane[index].ToString()), farClipPlane[index]);
+            farClipPlane[index] = FloatField(index * 6 + 1, farClipPlane[index]);
             if (GUILayout.Button("Set", GUILayout.Width(30)))
             {
                 allCameras[index].nearClipPlane = nearClipPlane[index];
@@ -159,13 +164,13 @@ namespace FENVENIA.PerformanceDebugger.Windows
             GUILayout.EndHorizontal();
             GUILayout.BeginHorizontal();
             GUILayout.Label("Near: ");
-            expNearClipPlane[index] = ParseFloat(GUILayout.TextArea(expNearClipPlane[index].ToString()), expNearClipPlane[index]);
+            expNearClipPlane[index] = FloatField(index * 6 + 2, expNearClipPlane[index]);
             GUILayout.Label("Far: ");
-            expFarClipPlane[index] = ParseFloat(GUILayout.TextArea(expFarClipPlane[index].ToString()), expFarClipPlane[index]);
+            expFarClipPlane[index] = FloatField(index * 6 + 3, expFarClipPlane[index]);
             GUILayout.Label("Fov: ");
-            expFov[index] = ParseFloat(GUILayout.TextArea(expFov[index].ToString()), expFov[index]);
+            expFov[index] = FloatField(index * 6 + 4, expFov[index]);
             GUILayout.Label("Aspect: ");
-            expAspect[index] = ParseFloat(GUILayout.TextArea(expAspect[index].ToString()), expAspect[index]);
+            expAspect[index] = FloatField(index * 6 + 5, expAspect[index]);
             if (GUILayout.Button("Set", GUILayout.Width(30)))
             {
                 // After a custom projection matrix is set, the camera stops deriving its
@@ -192,6 +197,16 @@ namespace FENVENIA.PerformanceDebugger.Windows
             return float.TryParse(text, out parsed) ? parsed : current;
         }
 
+        private float FloatField(int slot, float current)
+        {
+            if (fieldTexts[slot] == null)
+            {
+                fieldTexts[slot] = current.ToString();
+            }
+            fieldTexts[slot] = GUILayout.TextArea(fieldTexts[slot]);
+            return ParseFloat(fieldTexts[slot], current);
+        }
+
         private void ReloadCameras()
         {
             // Side windows are closed first because their camera may be gone and the indices
@@ -206,6 +221,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
             expFarClipPlane = new float[allCameras.Length];
             expFov = new float[allCameras.Length];
             expAspect = new float[allCameras.Length];
+            fieldTexts = new string[allCameras.Length * 6];
 
             // Each field starts at the camera's current setting, so pressing Set unchanged leaves
             // the camera as it was.
