@@ -162,6 +162,7 @@ namespace FENVENIA.PerformanceDebugger.Windows {
         /// Clearing here discards any loaded or earlier record before the new one starts.
         /// </summary>
         private void StartRecording() {
+            StopPlaying();
             isRecording = true;
             record.Clear();
             time = 0f;
@@ -202,6 +203,7 @@ namespace FENVENIA.PerformanceDebugger.Windows {
         /// entries or cannot be opened.
         /// </summary>
         private void LoadRecord() {
+            StopPlaying();
             record.Clear();
 
             if (!FENVENIA.FileManager.FileReaderUtils.OpenFile(fileName, "pdir")) {
