@@ -111,9 +111,9 @@ namespace FENVENIA.PerformanceDebugger.Windows {
 
         private void ShowMultiple() {
             showMultiple = true;
-            // Uses the first group's LODs as the starting template and assumes at least one group
-            // exists.
-            tempLods = groups[0].GetLODs();
+            // Uses the first group's LODs as the starting template, or no LODs when there are no
+            // groups.
+            tempLods = groups.Length > 0 ? groups[0].GetLODs() : new LOD[0];
         }
 
         private void HideMultiple() {
