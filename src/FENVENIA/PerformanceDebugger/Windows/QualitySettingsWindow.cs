@@ -16,6 +16,18 @@ namespace FENVENIA.PerformanceDebugger.Windows
 		private Vector2 size = new Vector2(300, 210);
 		private Vector2 scrollPosition = Vector2.zero;
 
+		private static int ParseIntOr(string text, int fallback)
+		{
+			int value;
+			return int.TryParse(text, out value) ? value : fallback;
+		}
+
+		private static float ParseFloatOr(string text, float fallback)
+		{
+			float value;
+			return float.TryParse(text, out value) ? value : fallback;
+		}
+
 		protected override Vector2 WindowSize()
 		{
 			return size;
@@ -183,9 +195,9 @@ namespace FENVENIA.PerformanceDebugger.Windows
 		{
 			GUILayout.BeginHorizontal();
 			GUILayout.Label(string.Format("LOD Maximum Level: {0}", QualitySettings.maximumLODLevel));
-			// The field is parsed again every frame, so any text that int.Parse rejects (empty, a
-			// sign alone, letters) throws in the middle of the GUI pass.
-			maximumLODLevel = int.Parse( GUILayout.TextArea(maximumLODLevel.ToString()));
+			// The field is parsed again every frame; text that int.TryParse rejects (empty, a
+			// sign alone, letters) keeps the previous value.
+			maximumLODLevel = ParseIntOr( GUILayout.TextArea(maximumLODLevel.ToString()), maximumLODLevel);
 			if(GUILayout.Button("Set",GUILayout.Width(30)))
 			{
 				QualitySettings.maximumLODLevel = maximumLODLevel;
@@ -197,9 +209,9 @@ namespace FENVENIA.PerformanceDebugger.Windows
 		{
 			GUILayout.BeginHorizontal();
 			GUILayout.Label(string.Format("LOD Bias: {0}", QualitySettings.lodBias));
-			// float.Parse uses the current culture, so the decimal separator the field accepts
+			// The parse uses the current culture, so the decimal separator the field accepts
 			// follows the machine's locale, the same one ToString writes.
-			lodBias = float.Parse( GUILayout.TextArea(lodBias.ToString()));
+			lodBias = ParseFloatOr( GUILayout.TextArea(lodBias.ToString()), lodBias);
 			if(GUILayout.Button("Set",GUILayout.Width(30)))
 			{
 				QualitySettings.lodBias= lodBias;
@@ -275,7 +287,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 		{
 			GUILayout.BeginHorizontal();
 			GUILayout.Label(string.Format("Shadow Distance: {0}",QualitySettings.shadowDistance));
-			shadowDistance = float.Parse( GUILayout.TextArea(shadowDistance.ToString()));
+			shadowDistance = ParseFloatOr( GUILayout.TextArea(shadowDistance.ToString()), shadowDistance);
 			if(GUILayout.Button("Set",GUILayout.Width(30)))
 			{
 				QualitySettings.shadowDistance  = shadowDistance;
@@ -288,7 +300,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 			GUILayout.BeginHorizontal();
 			GUILayout.Label(string.Format("Shadow Near Offset: {0}",
 			                              							QualitySettings.shadowNearPlaneOffset));
-			shadowNearPlaneOffset = float.Parse( GUILayout.TextArea(shadowNearPlaneOffset.ToString()));
+			shadowNearPlaneOffset = ParseFloatOr( GUILayout.TextArea(shadowNearPlaneOffset.ToString()), shadowNearPlaneOffset);
 			if(GUILayout.Button("Set",GUILayout.Width(30)))
 			{
 				QualitySettings.shadowNearPlaneOffset = shadowNearPlaneOffset;
@@ -347,7 +359,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 			                              							QualitySettings.shadowCascades));
 			// Whatever integer is typed goes straight to the engine when Set is pressed; this
 			// window adds no range check.
-			shadowCascades = int.Parse( GUILayout.TextArea(shadowCascades.ToString()));
+			shadowCascades = ParseIntOr( GUILayout.TextArea(shadowCascades.ToString()), shadowCascades);
 			if(GUILayout.Button("Set",GUILayout.Width(30)))
 			{
 				QualitySettings.shadowCascades= shadowCascades;
@@ -360,7 +372,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 			GUILayout.BeginHorizontal();
 			GUILayout.Label(string.Format("Shadow Cascade 2 Split: {0}",
 			                              							QualitySettings.shadowCascade2Split));
-			shadowCascade2Split = float.Parse( GUILayout.TextArea(shadowCascade2Split.ToString()));
+			shadowCascade2Split = ParseFloatOr( GUILayout.TextArea(shadowCascade2Split.ToString()), shadowCascade2Split);
 			if(GUILayout.Button("Set",GUILayout.Width(30)))
 			{
 				QualitySettings.shadowCascade2Split = shadowCascade2Split;
@@ -375,9 +387,9 @@ namespace FENVENIA.PerformanceDebugger.Windows
 			                              QualitySettings.shadowCascade4Split));
 			// The three splits share one row, each parsed on its own, and are sent as one vector
 			// only when Set is pressed.
-			shadowCascade4Split.x = float.Parse( GUILayout.TextArea(shadowCascade4Split.x.ToString()));
-			shadowCascade4Split.y = float.Parse( GUILayout.TextArea(shadowCascade4Split.y.ToString()));
-			shadowCascade4Split.z = float.Parse( GUILayout.TextArea(shadowCascade4Split.z.ToString()));
+			shadowCascade4Split.x = ParseFloatOr( GUILayout.TextArea(shadowCascade4Split.x.ToString()), shadowCascade4Split.x);
+			shadowCascade4Split.y = ParseFloatOr( GUILayout.TextArea(shadowCascade4Split.y.ToString()), shadowCascade4Split.y);
+			shadowCascade4Split.z = ParseFloatOr( GUILayout.TextArea(shadowCascade4Split.z.ToString()), shadowCascade4Split.z);
 			if(GUILayout.Button("Set",GUILayout.Width(30)))
 			{
 				QualitySettings.shadowCascade4Split = shadowCascade4Split;
@@ -406,7 +418,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 			GUILayout.Label(string.Format("VSync Count: {0}",QualitySettings.vSyncCount));
 			// The label shows the live count and the box the pending one, so the two differ until
 			// Set is pressed.
-			vSyncCount = int.Parse( GUILayout.TextArea(vSyncCount.ToString()));
+			vSyncCount = ParseIntOr( GUILayout.TextArea(vSyncCount.ToString()), vSyncCount);
 			if(GUILayout.Button("Set",GUILayout.Width(30)))
 			{
 				QualitySettings.vSyncCount = vSyncCount;
@@ -444,7 +456,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 		{
 			GUILayout.BeginHorizontal();
 			GUILayout.Label(string.Format("Pixel Light Count: {0}",QualitySettings.pixelLightCount));
-			pixelLightCount = int.Parse( GUILayout.TextArea(pixelLightCount.ToString()));
+			pixelLightCount = ParseIntOr( GUILayout.TextArea(pixelLightCount.ToString()), pixelLightCount);
 			if(GUILayout.Button("Set",GUILayout.Width(30)))
 			{
 				QualitySettings.pixelLightCount = pixelLightCount;
@@ -474,8 +486,8 @@ namespace FENVENIA.PerformanceDebugger.Windows
 			GUILayout.BeginHorizontal();
 			GUILayout.Label(string.Format("Max Queued Frames: {0}",QualitySettings.maxQueuedFrames));
 			// Same parse-every-frame rule as the other numeric fields: text that cannot be parsed
-			// throws during drawing.
-			maxQueuedFrames = int.Parse( GUILayout.TextArea(maxQueuedFrames.ToString()));
+			// keeps the previous value.
+			maxQueuedFrames = ParseIntOr( GUILayout.TextArea(maxQueuedFrames.ToString()), maxQueuedFrames);
 			if(GUILayout.Button("Set",GUILayout.Width(30)))
 			{
 				QualitySettings.maxQueuedFrames = maxQueuedFrames;
