@@ -36,12 +36,16 @@ namespace FENVENIA.PerformanceDebugger.Windows
 			GUILayout.BeginVertical();
 			GUILayout.BeginHorizontal();
 			GUILayout.Label("Width: ");
-			// Stored in a float Vector2 but parsed as int, so a decimal typed in the box throws
-			// rather than rounding.
-			resolution.x = int.Parse( GUILayout.TextArea( resolution.x.ToString()));
+			// Stored in a float Vector2 but parsed as int, so a decimal typed in the box is ignored
+			// rather than rounded.
+			int parsedWidth;
+			if (int.TryParse( GUILayout.TextArea( resolution.x.ToString()), out parsedWidth))
+				resolution.x = parsedWidth;
 			
 			GUILayout.Label("Height: ");
-			resolution.y = int.Parse( GUILayout.TextArea( resolution.y.ToString()));
+			int parsedHeight;
+			if (int.TryParse( GUILayout.TextArea( resolution.y.ToString()), out parsedHeight))
+				resolution.y = parsedHeight;
 			GUILayout.EndHorizontal();
 			fullScreen = GUILayout.Toggle(fullScreen, "FullScreen");
 			if(GUILayout.Button("Set Resolution"))
