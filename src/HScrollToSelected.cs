@@ -55,8 +55,8 @@ public class HScrollToSelected : MonoBehaviour
         // Get top anchor (right in the middle of the scroll view)
         Vector3 scrollTop = m_RectTransform.localPosition - m_SelectedRectTransform.localPosition;
 
-        // Scrollable range in pixels; normalizedPosition is multiplied and divided by it, so
-        // content no taller than the view gives zero or a negative range.
+        // Scrollable range in pixels; normalizedPosition is multiplied and divided by it. Content
+        // no taller than the view gives zero or a negative range and is not scrolled.
         float contentHeightMinusViewHeight = m_ContentRectTransform.rect.height - m_RectTransform.rect.height;
         float scrollDestination = m_ContentRectTransform.rect.height - scrollTop.y;
         float currentScrollLocation = m_ScrollRect.normalizedPosition.y * contentHeightMinusViewHeight;
@@ -67,7 +67,7 @@ public class HScrollToSelected : MonoBehaviour
         float scrollBoundMax = currentScrollLocation - m_SelectedRectTransform.rect.height / 2 + m_RectTransform.rect.height;
         float scrollBoundMin = currentScrollLocation + m_SelectedRectTransform.rect.height / 2;
 
-        if (scrollDestination > scrollBoundMax)
+        if (contentHeightMinusViewHeight > 0 && scrollDestination > scrollBoundMax)
         {
             float scrollDifference = scrollDestination - scrollBoundMax;
             float newScrollLocation = currentScrollLocation + scrollDifference;
@@ -79,7 +79,7 @@ public class HScrollToSelected : MonoBehaviour
             m_ScrollRect.normalizedPosition = Vector2.Lerp(m_ScrollRect.normalizedPosition, new Vector2(0, newScrollNorm), scrollSpeed * Time.deltaTime);
 
         }
-        else if (scrollDestination < scrollBoundMin)
+        else if (contentHeightMinusViewHeight > 0 && scrollDestination < scrollBoundMin)
         {
             float scrollDifference = scrollDestination - scrollBoundMin;
             float newScrollLocation = currentScrollLocation + scrollDifference;
