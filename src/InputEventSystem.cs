@@ -113,7 +113,7 @@ public class InputEventSystem
     {
         if (eventDic.ContainsKey(obj.actionId))
         {
-            var listActions = eventDic[obj.actionId];
+            var listActions = eventDic[obj.actionId].ToList();
             // Each callback gets its own wrapper over the same event data, in subscription order.
             listActions.ForEach(callBack => callBack.Invoke(new InputEventData(obj)));
         }
