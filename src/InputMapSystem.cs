@@ -106,9 +106,9 @@ public class InputMapSystem : MonoBehaviour, IInitializable, IInputMapService
         List<string> assignedMaps = new List<string>();
 		foreach (ControllerMap controllerMap in player.controllers.maps.GetAllMaps())
 		{
-			// Looked up against map categories by the map's source id; maps with no match are
+			// Looked up against map categories by the map's category id; maps with no match are
 			// skipped and duplicates are kept.
-			int idAssignedCategory = controllerMap.sourceMapId;
+			int idAssignedCategory = controllerMap.categoryId;
 			InputMapCategory category = ReInput.mapping.MapCategories.FirstOrDefault(mapIter => mapIter.id == idAssignedCategory);
 			if (category == null) continue;
 			assignedMaps.Add(category.name);

@@ -10,13 +10,12 @@ namespace Rewired
     {
         internal readonly Controller m_Controller;
         internal readonly List<ActionElementMap> m_ElementMaps = new List<ActionElementMap>();
-        private readonly int m_CategoryId;
 
         internal ControllerMap(int sourceMapId, Controller controller, int categoryId, int layoutId)
         {
             this.sourceMapId = sourceMapId;
             m_Controller = controller;
-            m_CategoryId = categoryId;
+            this.categoryId = categoryId;
             this.layoutId = layoutId;
         }
 
@@ -25,13 +24,14 @@ namespace Rewired
         /// <summary>Id of the map in the mapping data.</summary>
         public int sourceMapId { get; }
 
+        public int categoryId { get; }
         public int layoutId { get; }
         public int controllerId => m_Controller.id;
         public ControllerType controllerType => m_Controller.m_Type;
 
         public IEnumerable<ActionElementMap> ButtonMaps => m_ElementMaps.Where(m => !m.m_Element.IsAxis).ToArray();
 
-        internal string CategoryName => ReInput.mapping.GetMapCategory(m_CategoryId)?.name;
+        internal string CategoryName => ReInput.mapping.GetMapCategory(categoryId)?.name;
         internal string LayoutName => ReInput.mapping.GetLayout(controllerType, layoutId)?.name;
 
         /// <summary>Stand-in only: binds the controller's element of that name (an axis, else a button) to the action.</summary>
