@@ -1,8 +1,8 @@
 using System;
 
 /// <summary>
-/// Negates button, up and down for the listed ids. When a signal is inverted, down and up swap
-/// meaning.
+/// Negates button for the listed ids and swaps their down and up: when a signal is inverted, down
+/// and up swap meaning.
 /// </summary>
 public class InvertFilter : InputServiceDecorator
 {
@@ -15,12 +15,12 @@ public class InvertFilter : InputServiceDecorator
 
     public override bool GetButtonUp(int actionId)
     {
-        return InvertAction(actionId, base.GetButtonUp);
+        return IsInverted(actionId) ? base.GetButtonDown(actionId) : base.GetButtonUp(actionId);
     }
 
     public override bool GetButtonDown(int actionId)
     {
-        return InvertAction(actionId, base.GetButtonDown);
+        return IsInverted(actionId) ? base.GetButtonUp(actionId) : base.GetButtonDown(actionId);
     }
     
     /// <summary>
@@ -37,5 +37,10 @@ public class InvertFilter : InputServiceDecorator
         }
 
         return inputAction(actionId);
+    }
+
+    private bool IsInverted(int actionId)
+    {
+        return Array.IndexOf(invertedSignals, actionId) >= 0;
     }
 }
