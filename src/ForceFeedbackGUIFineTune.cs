@@ -70,7 +70,8 @@ public class ForceFeedbackGUIFineTune : MonoBehaviour
         var rect = GUILayoutUtility.GetLastRect();
         // Adds 40 pixels of margin below the last control; with a last yMax of 460 the height
         // becomes 500.
-        screenRect.height = rect.yMax + 40;
+        if (Event.current.type == EventType.Repaint)
+            screenRect.height = rect.yMax + 40;
         GUILayout.EndArea();
     }
 

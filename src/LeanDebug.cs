@@ -86,7 +86,8 @@ internal class LeanDebug : MonoBehaviour, IInitializeInScene, IFinalizeInScene
 		Rect lastRect = GUILayoutUtility.GetLastRect();
 		// The area height is grown to the last drawn control plus 40 pixels, so the box fits the
 		// content on the next repaint.
-		screenRect.height = lastRect.yMax + 40;
+		if (Event.current.type == EventType.Repaint)
+			screenRect.height = lastRect.yMax + 40;
 
 		// Close the window
 		GUILayout.EndArea();

@@ -71,18 +71,20 @@ namespace UnityEngine
         }
     }
 
-    internal enum GUIEventType { Layout, Repaint, MouseDown, MouseDrag, MouseUp, KeyDown, Used }
+    public enum EventType { Layout, Repaint, MouseDown, MouseDrag, MouseUp, KeyDown, Used }
 
     /// <summary>The event being handled; its mouse position is in screen GUI coordinates (top-left origin).</summary>
-    internal sealed class GUIEvent
+    public sealed class Event
     {
-        internal GUIEventType type;
+        public static Event current => GUIEngine.Current;
+
+        public EventType type;
         internal Vector2 mousePosition;
         internal char character;
 
-        internal bool IsMouse => type == GUIEventType.MouseDown || type == GUIEventType.MouseDrag || type == GUIEventType.MouseUp;
+        internal bool IsMouse => type == EventType.MouseDown || type == EventType.MouseDrag || type == EventType.MouseUp;
 
-        internal void Use() => type = GUIEventType.Used;
+        internal void Use() => type = EventType.Used;
     }
 
     /// <summary>A control's place in a layout group: its minimum size in the Layout pass, its rect after.</summary>
@@ -180,7 +182,7 @@ namespace UnityEngine
     internal static class GUIEngine
     {
         private static readonly Rect Dummy = new Rect(0, 0, 1, 1);
-        internal static GUIEvent Current = new GUIEvent { type = GUIEventType.Repaint };
+        internal static Event Current = new Event { type = EventType.Repaint };
         private static readonly List<GUIWindow> s_Windows = new List<GUIWindow>();
         private static readonly Dictionary<(int, int), GUILayoutGroup> s_Layouts = new Dictionary<(int, int), GUILayoutGroup>();
         private static readonly Stack<GUILayoutGroup> s_Groups = new Stack<GUILayoutGroup>();
@@ -202,7 +204,7 @@ namespace UnityEngine
             s_Drawn.Clear();
             s_Hot = s_Keyboard = null;
             s_LastMouse = Vector2.zero;
-            Current = new GUIEvent { type = GUIEventType.Repaint };
+            Current = new Event { type = EventType.Repaint };
         }
 
         #region Frame
@@ -210,32 +212,32 @@ namespace UnityEngine
         internal static void RunFrame()
         {
             var mouse = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
-            var events = new List<GUIEventType>();
+            var events = new List<EventType>();
             for (int button = 0; button < 3; button++)
             {
-                if (Input.GetMouseButtonDown(button)) events.Add(GUIEventType.MouseDown);
-                else if (Input.GetMouseButton(button) && mouse != s_LastMouse) events.Add(GUIEventType.MouseDrag);
-                if (Input.GetMouseButtonUp(button)) events.Add(GUIEventType.MouseUp);
+                if (Input.GetMouseButtonDown(button)) events.Add(EventType.MouseDown);
+                else if (Input.GetMouseButton(button) && mouse != s_LastMouse) events.Add(EventType.MouseDrag);
+                if (Input.GetMouseButtonUp(button)) events.Add(EventType.MouseUp);
             }
             s_LastMouse = mouse;
-            var queue = events.Select(type => new GUIEvent { type = type, mousePosition = mouse })
-                .Concat(Input.inputString.Select(c => new GUIEvent { type = GUIEventType.KeyDown, mousePosition = mouse, character = c }))
-                .Append(new GUIEvent { type = GUIEventType.Repaint, mousePosition = mouse });
-            foreach (GUIEvent e in queue)
+            var queue = events.Select(type => new Event { type = type, mousePosition = mouse })
+                .Concat(Input.inputString.Select(c => new Event { type = EventType.KeyDown, mousePosition = mouse, character = c }))
+                .Append(new Event { type = EventType.Repaint, mousePosition = mouse });
+            foreach (Event e in queue)
             {
-                GUIEventType type = e.type;
-                Dispatch(new GUIEvent { type = GUIEventType.Layout, mousePosition = mouse });
+                EventType type = e.type;
+                Dispatch(new Event { type = EventType.Layout, mousePosition = mouse });
                 Dispatch(e);
                 // A release frees the mouse even when the control that took it is gone.
-                if (type == GUIEventType.MouseUp) s_Hot = null;
+                if (type == EventType.MouseUp) s_Hot = null;
             }
         }
 
         /// <summary>One pass: OnGUI of each active, enabled behaviour, then the windows they showed.</summary>
-        private static void Dispatch(GUIEvent e)
+        private static void Dispatch(Event e)
         {
             Current = e;
-            if (e.type == GUIEventType.Repaint) s_Drawn.Clear();
+            if (e.type == EventType.Repaint) s_Drawn.Clear();
             foreach (GUIWindow w in s_Windows) w.Seen = false;
             var screen = new Rect(0, 0, Screen.width, Screen.height);
             foreach (Component c in Lifecycle.Scripts())
@@ -247,12 +249,12 @@ namespace UnityEngine
                 Lifecycle.Call(onGUI, c);
                 EndScope();
             }
-            bool input = e.type != GUIEventType.Layout && e.type != GUIEventType.Repaint;
+            bool input = e.type != EventType.Layout && e.type != EventType.Repaint;
             GUIWindow front = null;
             foreach (GUIWindow w in (input ? s_Windows : Enumerable.Reverse(s_Windows)).ToList())
             {
                 if (!w.Seen) continue;
-                if (e.type == GUIEventType.MouseDown && w.Rect.Contains(e.mousePosition)) front = w;
+                if (e.type == EventType.MouseDown && w.Rect.Contains(e.mousePosition)) front = w;
                 GUI.color = w.Color;
                 GUI.backgroundColor = w.BackgroundColor;
                 GUI.contentColor = w.ContentColor;
@@ -268,7 +270,7 @@ namespace UnityEngine
                 }
                 EndScope();
                 s_Window = null;
-                if (e.type == GUIEventType.MouseDown && w.Rect.Contains(e.mousePosition)) e.Use();
+                if (e.type == EventType.MouseDown && w.Rect.Contains(e.mousePosition)) e.Use();
             }
             s_Windows.RemoveAll(w => !w.Seen);
             if (front != null && s_Windows.Remove(front)) s_Windows.Insert(0, front);
@@ -302,7 +304,7 @@ namespace UnityEngine
             s_Spaces.Clear();
             s_Groups.Clear();
             s_LastRect = Dummy;
-            if (Current.type == GUIEventType.Layout || !s_Layouts.TryGetValue(key, out s_Root)) s_Root = new GUILayoutGroup();
+            if (Current.type == EventType.Layout || !s_Layouts.TryGetValue(key, out s_Root)) s_Root = new GUILayoutGroup();
             s_Root.Rewind();
             s_Groups.Push(s_Root);
         }
@@ -312,7 +314,7 @@ namespace UnityEngine
         private static void EndScope()
         {
             GUILayoutGroup root = s_Root;
-            if (Current.type != GUIEventType.Layout) return;
+            if (Current.type != EventType.Layout) return;
             root.Measure();
             GUIWindow w = s_Window;
             if (w != null && w.AutoSize)
@@ -346,7 +348,7 @@ namespace UnityEngine
 
         internal static Rect Place(GUILayoutEntry entry)
         {
-            if (Current.type == GUIEventType.Layout)
+            if (Current.type == EventType.Layout)
             {
                 Group.Children.Add(entry);
                 return s_LastRect = Dummy;
@@ -358,7 +360,7 @@ namespace UnityEngine
         internal static void BeginGroup(bool horizontal, bool scroll = false, Rect? area = null)
         {
             GUILayoutGroup group;
-            if (Current.type == GUIEventType.Layout)
+            if (Current.type == EventType.Layout)
                 Group.Children.Add(group = new GUILayoutGroup { Horizontal = horizontal, Scroll = scroll, Area = area });
             else
                 group = Group.Next() as GUILayoutGroup ?? new GUILayoutGroup { Rect = Dummy };
@@ -377,9 +379,9 @@ namespace UnityEngine
         {
             if (s_Groups.Count < 2) return;
             GUILayoutGroup group = s_Groups.Pop();
-            if (Current.type == GUIEventType.Layout) group.Measure();
+            if (Current.type == EventType.Layout) group.Measure();
             if ((group.Scroll || group.Area.HasValue) && s_Spaces.Count > 0) (s_Offset, s_Clip) = s_Spaces.Pop();
-            s_LastRect = Current.type == GUIEventType.Layout ? Dummy : group.Rect;
+            s_LastRect = Current.type == EventType.Layout ? Dummy : group.Rect;
         }
 
         /// <summary>Shifts the scroll view's content by its scroll position.</summary>
@@ -395,7 +397,7 @@ namespace UnityEngine
         /// <summary>Remembers where the Repaint pass drew a control with that text (screen GUI coordinates).</summary>
         private static void Drawn(Rect r, string text)
         {
-            if (Current.type == GUIEventType.Repaint && text != null && s_Clip.Contains(r.center + s_Offset))
+            if (Current.type == EventType.Repaint && text != null && s_Clip.Contains(r.center + s_Offset))
                 s_Drawn[text] = new Rect(r.position + s_Offset, r.size);
         }
 
@@ -406,14 +408,14 @@ namespace UnityEngine
             (int, int, int) id = NextId();
             switch (Current.type)
             {
-                case GUIEventType.MouseDown when Inside(r):
+                case EventType.MouseDown when Inside(r):
                     s_Hot = id;
                     Current.Use();
                     break;
-                case GUIEventType.MouseDrag when s_Hot == id:
+                case EventType.MouseDrag when s_Hot == id:
                     Current.Use();
                     break;
-                case GUIEventType.MouseUp when s_Hot == id:
+                case EventType.MouseUp when s_Hot == id:
                     s_Hot = null;
                     bool inside = Inside(r);
                     Current.Use();
@@ -426,9 +428,9 @@ namespace UnityEngine
         internal static float Slider(Rect r, float value, float left, float right)
         {
             (int, int, int) id = NextId();
-            if (Current.type == GUIEventType.MouseDown && Inside(r)) s_Hot = id;
+            if (Current.type == EventType.MouseDown && Inside(r)) s_Hot = id;
             if (s_Hot != id || !Current.IsMouse) return value;
-            if (Current.type == GUIEventType.MouseUp) s_Hot = null;
+            if (Current.type == EventType.MouseUp) s_Hot = null;
             else value = left + Mathf.Clamp01((Current.mousePosition.x - s_Offset.x - r.x) / Math.Max(r.width, 1f)) * (right - left);
             Current.Use();
             return value;
@@ -439,12 +441,12 @@ namespace UnityEngine
         {
             Drawn(r, text);
             (int, int, int) id = NextId();
-            if (Current.type == GUIEventType.MouseDown && Inside(r))
+            if (Current.type == EventType.MouseDown && Inside(r))
             {
                 s_Keyboard = id;
                 Current.Use();
             }
-            else if (Current.type == GUIEventType.KeyDown && s_Keyboard == id)
+            else if (Current.type == EventType.KeyDown && s_Keyboard == id)
             {
                 char c = Current.character == '\r' ? '\n' : Current.character;
                 if (c == '\b') text = string.IsNullOrEmpty(text) ? text : text.Substring(0, text.Length - 1);
@@ -473,17 +475,17 @@ namespace UnityEngine
             if (w == null) return;
             switch (Current.type)
             {
-                case GUIEventType.MouseDown when Inside(r):
+                case EventType.MouseDown when Inside(r):
                     s_Hot = id;
                     s_DragMouse = Current.mousePosition;
                     s_DragStart = w.Rect.position;
                     Current.Use();
                     break;
-                case GUIEventType.MouseDrag when s_Hot == id:
+                case EventType.MouseDrag when s_Hot == id:
                     w.Rect.position = s_DragStart + Current.mousePosition - s_DragMouse;
                     Current.Use();
                     break;
-                case GUIEventType.MouseUp when s_Hot == id:
+                case EventType.MouseUp when s_Hot == id:
                     s_Hot = null;
                     Current.Use();
                     break;
