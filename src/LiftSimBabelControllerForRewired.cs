@@ -57,8 +57,9 @@ public class LiftSimBabelControllerForRewired : AbstractBabelControllerForRewire
 
         AliftValue = BabelInput.GetAxisValue(BabelSignal.ForkLift);
         RliftValue = BabelInput.GetAxisValue(BabelSignal.RetractableForkLift);
-        // Each fork axis takes whichever of the two fork sets is deflected further from centre
-        // after scaling, so either set can drive it.
+        // Lift, tilt and side shift take whichever of the two fork sets is deflected further from
+        // centre after scaling, so either set can drive them. Forward shift follows the retractable
+        // lever only: set 1's HORQEXT1 is the accessory control button.
         rewiredController.SetAxisValue("Lift", GetMax(AliftValue, RliftValue));
 
         AliftValue = BabelInput.GetAxisValue(BabelSignal.ForkTilt);
@@ -72,7 +73,7 @@ public class LiftSimBabelControllerForRewired : AbstractBabelControllerForRewire
 
         AliftValue = BabelInput.GetAxisValue(BabelSignal.AccesorieControl1);
         RliftValue = BabelInput.GetAxisValue(BabelSignal.RetractableForkForwardShift);
-        rewiredController.SetAxisValue("ForwardShift", GetMax(AliftValue, RliftValue));
+        rewiredController.SetAxisValue("ForwardShift", ScaleVal(RliftValue));
     }
 
     /// <summary>
