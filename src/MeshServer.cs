@@ -823,8 +823,10 @@ public class MeshServer : MonoBehaviour
         VertexModified = new VextexModification[vertices_per_MeshServer_Side, vertices_per_MeshServer_Side];
 
         Init_Mesh();
+        Load_Height();
 
         Create_Tiles_Mesh();
+        StartCoroutine(CheckReadiness());
 
         Debug.Break();
     }
@@ -911,7 +913,7 @@ public class MeshServer : MonoBehaviour
     public static int Index2Layer(int layer)
     {
         // The inverse of Layer2Index. It expects the layer's name to parse as an integer.
-        return (int)(Enum.Parse(typeof(int), LayerMask.LayerToName(layer), true));
+        return int.Parse(LayerMask.LayerToName(layer));
     }
     
     void Adaptate()
@@ -987,9 +989,9 @@ public class MeshServer : MonoBehaviour
         // point.
         float range = Vector2.Distance(nw, se);
 
-        for (int i = (int)(triangle.x - (range / 2)); i < ((int)(triangle.x + (range / 2))); i++)
+        for (int i = Mathf.Max(0, (int)(triangle.x - (range / 2))); i < Mathf.Min(vertices_per_MeshServer_Side, (int)(triangle.x + (range / 2))); i++)
         {
-            for (int j = (int)(triangle.y - (range / 2)); j < (int)(triangle.y + (range / 2)); j++)
+            for (int j = Mathf.Max(0, (int)(triangle.y - (range / 2))); j < Mathf.Min(vertices_per_MeshServer_Side, (int)(triangle.y + (range / 2))); j++)
             {
                 test.Set(i, j);
                 
