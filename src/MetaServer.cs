@@ -108,10 +108,13 @@ public static class MetaServer
                 if (serverBeingRemoved == reference)
                     m_ServerDictionary.Remove(type);
                 else
+                {
                     Debug.LogWarning("Inconsistencia entre la referencia interna y el objeto que intenta hacer el Remove");
+                    return;
+                }
             }
         }
-        // Observers get "not ready" even when nothing was removed.
+        // Observers get "not ready" even when the type was not registered.
         metaNotify(type, false);
 
     }
@@ -132,11 +135,10 @@ public static class MetaServer
                         badIndex.Add(i);
                     }
                 }
-                // Removes by value, not index, so each pass takes out the first null still in the
-                // list.
-                for (var j = 0; j < badIndex.Count; j++)
+                // Removes by index from the end, so earlier indices stay valid.
+                for (var j = badIndex.Count - 1; j >= 0; j--)
                 {
-                    observerList.Remove(observerList[(badIndex[j])]);
+                    observerList.RemoveAt(badIndex[j]);
                 }
 
             }
@@ -185,7 +187,7 @@ public static class MetaServer
         {
             if (observerList == null || observerList.Count == 0)
                 return;
-            foreach (var observer in observerList)
+            foreach (var observer in observerList.ToArray())
             {
                 if(observer!=null)
                     observer.metaNotify(type, ready, reference);
