@@ -68,8 +68,8 @@ public class MiningParticleController : MonoBehaviour {
 	}
    	
 	void Update() {
-		// When the window has passed, throw and dig particles stop and Update turns off, so
-		// movement particles only change while that window is open.
+		// When the window has passed, throw and dig particles stop; Update keeps running only
+		// while there are movement particles to manage.
 		if (Time.timeSinceLevelLoad - _lastTime > particleOffsetTime) {
 			foreach (var descriptor in _throwParticleDescriptors) {
 				descriptor.ParticleEmmiter.Stop();
@@ -78,7 +78,7 @@ public class MiningParticleController : MonoBehaviour {
 			foreach (var descriptor in _diggParticleDescriptors) {
 				descriptor.ParticleEmmiter.Stop();
 			}
-			this.enabled = false;
+			this.enabled = _movementParticleDescriptors.Count > 0;
 		}
 
 		// Movement starts from a speed in metres per second but stops from a speed in kilometres
