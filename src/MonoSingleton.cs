@@ -27,9 +27,9 @@ public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T
     }
 
     private void Awake() {
-        // The first Awake claims the slot and runs Init; later duplicates neither replace it nor
-        // run Init.
-        if( m_Instance == null ) {
+        // The first Awake, or that of the instance a lookup already stored, claims the slot and
+        // runs Init; later duplicates neither replace it nor run Init.
+        if( m_Instance == null || m_Instance == this ) {
             m_Instance = this as T;
             m_Instance.Init();
         }
