@@ -89,6 +89,7 @@ public class NetControllerForRewired : CustomControllerForRewired
     private void ReceiveEvent(UnityEngine.Networking.MessageBase netMsg)
     {
         var typedMsg = netMsg as PIEventNetMessage;
+        if (!actionIdToButtonElementIdDict.ContainsKey(typedMsg.actionId)) return;
         // Only marks the action as pressed. The release is applied by GetInputsFromHardware on the
         // next update.
         currentStatus[typedMsg.actionId] = true;
