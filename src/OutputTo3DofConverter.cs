@@ -24,12 +24,12 @@ public class OutputTo3DofConverter {
     }
 
     /// <summary>
-    /// Inverse of To3DofAcceleration. For example, dof y = 0.75 gives vehicle x = -0.5.
+    /// Inverse of To3DofAcceleration. For example, dof y = 0.75 gives vehicle x = 0.5.
     /// </summary>
     public static Vector3 ToVehicleAcceleration(Vector3 dofAcceleration) {        
         return new Vector3(
-            -1*MathUtils.Scale(dofAcceleration.y, 0.0f, 1.0f, -1f, 1f), // x 
+            MathUtils.Scale(dofAcceleration.y, 0.0f, 1.0f, -1f, 1f), // x 
             MathUtils.Scale(dofAcceleration.z, 0.0f, 1.0f, -1f, 1f), // y
-            MathUtils.Scale(dofAcceleration.x, 0.0f, 1.0f, -1f, 1f)); // z
+            -1*MathUtils.Scale(dofAcceleration.x, 0.0f, 1.0f, -1f, 1f)); // z
     }
 }
