@@ -18,8 +18,8 @@ public class PalletController : MonoBehaviour
         if (OnPalletHitOnGroundOrFurniture == null)
             return;
 
-        // Entry looks up the tag through parents, but exit below checks only the object itself, so
-        // a tag held on a parent reports a hit with no matching exit.
+        // Entry and exit both look up the tag through parents, so a tag held on a parent reports
+        // a hit and its matching exit.
         MultiTag mt = collision.gameObject.GetComponentInParent<MultiTag>();
 
         if (mt != null)
@@ -36,7 +36,7 @@ public class PalletController : MonoBehaviour
         if (OnPalletNoHitOnGroundOrFurniture == null)
             return;
 
-        MultiTag mt = collision.gameObject.GetComponent<MultiTag>();
+        MultiTag mt = collision.gameObject.GetComponentInParent<MultiTag>();
 
         if (mt != null)
         {
