@@ -26,8 +26,8 @@ public class PedestrianController : MonoBehaviour
 
     void UpdateSpeed(out float carSpeed)
     {
-        // Reports world-space z velocity, not velocity along the pedestrian's facing.
-        carSpeed = body.velocity.z;
+        // Reports velocity along the pedestrian's facing.
+        carSpeed = Vector3.Dot(body.velocity, transform.forward);
     }
 
 	void OnAIUpdate(float steering, float brake, float throttle, bool isUpSideDown)
