@@ -34,6 +34,13 @@ namespace Perception
         /// </summary>
         static Dictionary<Collider, BasePerceptionController> dict;
         IAWSPIPOCameraService _pipoCameraService;
+        static int _instanceCount;
+
+        private void Awake()
+        {
+            _instanceCount++;
+        }
+
         public void InitializeInScene(IAWSCameraService cameraService)
         {
             if (dict == null)
@@ -49,9 +56,10 @@ namespace Perception
 
         public void OnDestroy()
         {
-            // Any trigger's destruction clears the shared map; OnTriggerEnter throws on null until
+            // The last trigger's destruction clears the shared map; OnTriggerEnter throws on null until
             // a trigger is initialised again.
-            if(dict != null)
+            _instanceCount--;
+            if(_instanceCount <= 0 && dict != null)
             {
                 dict.Clear();
                 dict = null;
