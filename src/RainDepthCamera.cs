@@ -165,8 +165,7 @@ public class RainDepthCamera : MonoBehaviour
             return;
         }
         
-        // A shader that cannot be found is let through here; only a shader found but unsupported
-        // disables the effect.
+        // A shader that cannot be found or is unsupported disables the effect.
         if (ShaderRain != null)
         {
             if (!ShaderRain.isSupported)
@@ -175,6 +174,12 @@ public class RainDepthCamera : MonoBehaviour
                 enabled = false;
                 return;
             }
+        }
+        else
+        {
+            Debug.LogWarning("Shader not found (ShaderRain).");
+            enabled = false;
+            return;
         }
 
         if (ShaderDepthNormal != null)
@@ -304,7 +309,7 @@ public class RainDepthCamera : MonoBehaviour
     private void Update()
     {
         //Si podemos capturar los colores de los pixeles, almacenamos los colores en un array que se usara en la captura de colores de la rain depth texture
-        if (getColors) {
+        if (getColors || colores == null) {
             // Depends on OnEnable having created m_Texture. GetPixels32 allocates a new array each
             // call.
             colores = m_Texture.GetPixels32();
