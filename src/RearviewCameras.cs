@@ -42,6 +42,8 @@ public class RearviewCameras : MonoBehaviour {
 
     void Awake() {
         m_Rotation = transform.localEulerAngles;
+        m_Rotation.x = Mathf.DeltaAngle(0f, m_Rotation.x);
+        m_Rotation.y = Mathf.DeltaAngle(0f, m_Rotation.y);
     }
 
     /// <summary>
@@ -53,8 +55,8 @@ public class RearviewCameras : MonoBehaviour {
         }
         Vector3 v = m_Rotation;
         v += m_Input * Time.deltaTime * m_DegreesPerSecond;
-        // Euler angles read in Awake may be in 0..360. A value such as 350 clamps to +20 rather
-        // than -10.
+        // Euler angles read in Awake are mapped to -180..180, so a value such as 350 is treated
+        // as -10.
         v.x = Mathf.Clamp(v.x, -m_AllowedRotationAngle, m_AllowedRotationAngle);
         v.y = Mathf.Clamp(v.y, -m_AllowedRotationAngle, m_AllowedRotationAngle);
         m_Rotation = v;
