@@ -92,9 +92,11 @@ public class RearviewRuntimeTool : MonoBehaviour
             return;
 
         rearViews.Add(go);
-        // The starting per-mirror factor is taken from the current X scale only. A mirror that is
-        // not scaled uniformly becomes uniform once OnGUI applies the scale.
-        scaleFactors.Add(rearViews.Last().transform.localScale.x);
+        // The starting per-mirror factor is taken from the current X scale only, with the general
+        // factor divided out. A mirror that is not scaled uniformly becomes uniform once OnGUI
+        // applies the scale.
+        float currentScale = rearViews.Last().transform.localScale.x;
+        scaleFactors.Add(scaleFactor != 0 ? currentScale / scaleFactor : currentScale);
     }
 
     /// <summary>
