@@ -24,10 +24,10 @@ public class SMK3DOFHandler
             return platformStarted;
         try
         {
-            // isActive is set after any call that does not throw, even when the driver returns 0.
+            // isActive is set only when the driver does not throw and returns a positive value.
             // The caller has to check the return value.
             platformStarted = SMK3DOF.start_SMK3DOF();
-            isActive = true;
+            isActive = platformStarted > 0;
         }
         catch (System.Exception e)
         {
