@@ -61,8 +61,14 @@ public class SMK3DOF
     public static extern bool close_SMK3DOF();
 
     /// <summary>
-    /// The returned native string is marshalled into a managed string.
+    /// The returned native string stays the driver's: it is copied into a managed string and not
+    /// freed.
     /// </summary>
-    [DllImport("SMK3DOF_HOSTDRIVER")]
-    public static extern string getLastCommError_SMK3DOF();
+    [DllImport("SMK3DOF_HOSTDRIVER", EntryPoint = "getLastCommError_SMK3DOF")]
+    private static extern System.IntPtr getLastCommErrorPtr_SMK3DOF();
+
+    public static string getLastCommError_SMK3DOF()
+    {
+        return Marshal.PtrToStringAnsi(getLastCommErrorPtr_SMK3DOF());
+    }
 }

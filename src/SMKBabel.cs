@@ -19,8 +19,13 @@ public class SMKBabel
     [DllImport("SMKBABEL_HOSTDRIVER")]
     public static extern int getStatus_SMKBabel();
 
-    [DllImport("SMKBABEL_HOSTDRIVER")]
-    public static extern string getLastCommError_SMKBabel();
+    [DllImport("SMKBABEL_HOSTDRIVER", EntryPoint = "getLastCommError_SMKBabel")]
+    private static extern IntPtr getLastCommErrorPtr_SMKBabel();
+
+    public static string getLastCommError_SMKBabel()
+    {
+        return Marshal.PtrToStringAnsi(getLastCommErrorPtr_SMKBabel());
+    }
     #endregion
 
 

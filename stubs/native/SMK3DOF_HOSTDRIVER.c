@@ -50,10 +50,11 @@ int close_SMK3DOF(void)
     return 1;
 }
 
-/* The marshaller frees a returned string, so each call hands out its own copy. */
+/* The returned string stays the driver's; the caller copies it and does not free it. */
 char *getLastCommError_SMK3DOF(void)
 {
-    return strdup("");
+    static char lastError[] = "";
+    return lastError;
 }
 
 /* A platform follows commands only while the driver is started. */

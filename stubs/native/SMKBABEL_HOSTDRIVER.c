@@ -86,10 +86,11 @@ int getStatus_SMKBabel(void)
     return s;
 }
 
-/* The marshaller frees a returned string, so each call hands out its own copy. */
+/* The returned string stays the driver's; the caller copies it and does not free it. */
 char *getLastCommError_SMKBabel(void)
 {
-    return strdup("");
+    static char lastError[] = "";
+    return lastError;
 }
 
 /* ---- generic signals ---- */
