@@ -112,8 +112,21 @@ public class SMKTrafficPlayerFinder : TSPlayerFinder
 
         if (currentPoint != newPoint)
         {
-            // Uses lane points even when the new point is on a connector.
-            if (pointFound >= manager.lanes[laneFound].points.Length - 1)
+            // Uses connector points when the new point is on a connector, lane points otherwise.
+            if (connectorFound != -1)
+            {
+                var connectorPoints = manager.lanes[laneFound].connectors[connectorFound].points;
+                if (pointFound >= connectorPoints.Length - 1)
+                {
+                    pointFound = connectorPoints.Length - 1;
+                    _laneDirection = connectorPoints[pointFound].point - connectorPoints[pointFound - 1].point;
+                }
+                else
+                {
+                    _laneDirection = connectorPoints[pointFound + 1].point - connectorPoints[pointFound].point;
+                }
+            }
+            else if (pointFound >= manager.lanes[laneFound].points.Length - 1)
             {
                 pointFound = manager.lanes[laneFound].points.Length - 1;
                 _laneDirection = manager.lanes[laneFound].points[pointFound].point -
