@@ -32,8 +32,8 @@ public abstract class SocratesWS : WS
 
     public override bool IsError(int errorCode)
     {
-        // Every code counts as an error here, including 0.
-        return true;
+        // Every nonzero code counts as an error here; 0 is success.
+        return errorCode != 0;
     }
 
     protected override void GetError(int internalErrorCode, string internalErrorMessage, out string groupErrorCode, out string errorCode, out string errorMessage, out bool hasToInterrupt)
