@@ -95,8 +95,8 @@ public class StatefulGODescriptor : MonoBehaviour
             ownRigidbody.isKinematic = true;
 
             var goState = goStates[0];  
-            transform.localPosition = goState.position;
-            transform.localRotation = goState.rotarion;
+            transform.position = goState.position;
+            transform.rotation = goState.rotarion;
 
             ownRigidbody.velocity = Vector3.zero;
             ownRigidbody.Sleep();
