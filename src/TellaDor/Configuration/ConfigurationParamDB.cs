@@ -15,13 +15,14 @@ namespace TellaDor.Configuration
         private List<ConfigurationParam> _parameters;
 
         /// <summary>
-        /// Built only in the Parameters setter; until then lookups throw NullReferenceException.
+        /// Created in the constructor and rebuilt in the Parameters setter.
         /// </summary>
         private Dictionary<string, ConfigurationParam> _parametersDictionary;
 
         public ConfigurationParamDB()
         {
             _parameters = new List<ConfigurationParam>();
+            _parametersDictionary = new Dictionary<string, ConfigurationParam>();
         }
 
         public ConfigurationParam GetParamByID(string id)
@@ -78,17 +79,20 @@ namespace TellaDor.Configuration
         }
 
         /// <summary>
-        /// Add and Remove touch only the list, so GetParamByID does not see the change until
-        /// Parameters is set again.
+        /// Add and Remove update both the list and the lookup used by GetParamByID.
         /// </summary>
         public void AddParameter(ConfigurationParam p)
         {
             _parameters.Add(p);
+            _parametersDictionary[p.key] = p;
         }
 
         public void RemoveParameter(ConfigurationParam p)
         {
-            _parameters.Remove(p);
+            if (_parameters.Remove(p))
+            {
+                _parametersDictionary.Remove(p.key);
+            }
         }
 
         public static ConfigurationParamDB LoadConfigFile(string configFilePath)
