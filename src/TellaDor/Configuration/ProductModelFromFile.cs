@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 using System.Xml.Serialization;
 using System.Linq;
 using UnityEngine;
@@ -451,12 +452,12 @@ namespace TellaDor.Configuration
 		public bool   ProductRestartAfterSession { get { var overrideValue = bool.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_RESTART_AFTER_SESSION].value); return overrideValue; } }
 
 		/// <summary>
-		/// float.Parse uses the current culture, so "1.5" can fail or misread on a machine whose
-		/// decimal separator is a comma.
+		/// float.Parse uses the invariant culture, so "1.5" reads the same whatever the machine's
+		/// decimal separator is.
 		/// </summary>
-		public float  ProductTimeout { get { var overrideValue = float.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_TIMEOUT].value); return overrideValue; } }
-		public float  ProductLogoutTime { get { var overrideValue = float.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_LOGOUT_TIME].value); return overrideValue; } }
-		public float  ProductResultsTime { get { var overrideValue = float.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_RESULTSTIME].value); return overrideValue; } }
+		public float  ProductTimeout { get { var overrideValue = float.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_TIMEOUT].value, CultureInfo.InvariantCulture); return overrideValue; } }
+		public float  ProductLogoutTime { get { var overrideValue = float.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_LOGOUT_TIME].value, CultureInfo.InvariantCulture); return overrideValue; } }
+		public float  ProductResultsTime { get { var overrideValue = float.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_RESULTSTIME].value, CultureInfo.InvariantCulture); return overrideValue; } }
 
 		public string ProductSocratesURL { get { return _overrideValuesOfKeys[ProductParamKeys.PRODUCT_SOCRATES_URL].value; } }
 

@@ -872,11 +872,11 @@ namespace TellaDor.Services
                 AnimDefinition b = new AnimDefinition();
                 b.atlas = anim.Attributes["atlas"].Value;
                 b.spritePrefix = anim.Attributes["prefix"].Value;
-                // Parsing uses the current culture; a decimal duration like "0.05" depends on the
-                // machine's separator, and any bad value throws out of PreInitialization.
+                // The duration parses with the invariant culture, so "0.05" reads the same on any
+                // machine; any bad value throws out of PreInitialization.
                 b.minValue = int.Parse(anim.Attributes["minValue"].Value);
                 b.maxValue = int.Parse(anim.Attributes["maxValue"].Value);
-                b.frameSeconds = float.Parse(anim.Attributes["duration"].Value);
+                b.frameSeconds = float.Parse(anim.Attributes["duration"].Value, System.Globalization.CultureInfo.InvariantCulture);
                 b.playbackType = (ANIM_PLAYBACK_MODE)System.Enum.Parse(typeof(ANIM_PLAYBACK_MODE), anim.Attributes["mode"].Value);
                 animDefinitions.Add(anim.Attributes["name"].Value, b);
             }
@@ -1086,9 +1086,9 @@ namespace TellaDor.Services
             HUDMonitor mon = Monitors[monitor];
             RectTransform rTrans = mon.gameObject.GetComponent<RectTransform>();
             // Monitor config is keyed by the index as a string, "0", "1" and so on; a missing id
-            // throws, and values parse with the current culture.
-            mon.m_offsetPosition = new Vector3(float.Parse(monitorsConfiguration[monitor.ToString()].posX), float.Parse(monitorsConfiguration[monitor.ToString()].posY), 0);
-            mon.m_offsetScale = new Vector3(float.Parse(monitorsConfiguration[monitor.ToString()].scaleX), float.Parse(monitorsConfiguration[monitor.ToString()].scaleY), 0);
+            // throws, and values parse with the invariant culture.
+            mon.m_offsetPosition = new Vector3(float.Parse(monitorsConfiguration[monitor.ToString()].posX, System.Globalization.CultureInfo.InvariantCulture), float.Parse(monitorsConfiguration[monitor.ToString()].posY, System.Globalization.CultureInfo.InvariantCulture), 0);
+            mon.m_offsetScale = new Vector3(float.Parse(monitorsConfiguration[monitor.ToString()].scaleX, System.Globalization.CultureInfo.InvariantCulture), float.Parse(monitorsConfiguration[monitor.ToString()].scaleY, System.Globalization.CultureInfo.InvariantCulture), 0);
             rTrans.localPosition = new Vector3(mon.m_localPosition.x + mon.m_offsetPosition.x, mon.m_localPosition.y + mon.m_offsetPosition.y, mon.m_localPosition.z);
             rTrans.localScale = new Vector3(mon.m_offsetScale.x + 1, mon.m_offsetScale.y + 1, 1);
             rTrans.anchoredPosition = new Vector2(mon.m_localPosition.x + mon.m_offsetPosition.x, mon.m_localPosition.y + mon.m_offsetPosition.y);

@@ -1517,10 +1517,10 @@ namespace TellaDor.Services
             if (_contextService.CurrentExerciseParameteres.TryGetValue("TRAFFIC_INTENSITY", out t)
             && _contextService.CurrentExerciseParameteres.TryGetValue("SCENARIO", out l))
             {
-                // float.Parse uses the current culture, so a comma decimal locale reads "0.5"
-                // differently.
+                // float.Parse uses the invariant culture, so "0.5" reads the same whatever the
+                // machine's decimal separator is.
                 _trafficSpawner.Amount = l.ToLower() == "testland" || l.ToLower() == "warehouse" ? 0
-                    : Mathf.RoundToInt(_trafficSpawner.Amount * float.Parse(t));
+                    : Mathf.RoundToInt(_trafficSpawner.Amount * float.Parse(t, System.Globalization.CultureInfo.InvariantCulture));
             }
         }
 
