@@ -11,6 +11,7 @@ namespace TellaDor
 		/// <summary>
 		/// Parses State, so it throws when State is null or not an integer.
 		/// </summary>
+		[XmlIgnore]
 		public int _State
 		{
 			get
