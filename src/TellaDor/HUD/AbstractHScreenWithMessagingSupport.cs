@@ -26,11 +26,11 @@ namespace TellaDor.HUD
 		{
 			base.ShowScreen(screenData);
 			// This runs after the base call, so handlers created there are found too. The list is
-			// never cleared, so repeated shows add duplicates.
+			// never cleared, so components already in it are skipped on repeated shows.
 			var components = transform.GetComponentsInChildren<AbstractHComponentWithMessagingSupport>();
 			for (int i = 0; i < components.Length; i++)
 			{
-				if (components[i] != null)
+				if (components[i] != null && !componentsThatCanShowMessages.Contains(components[i]))
 					componentsThatCanShowMessages.Add(components[i]);
 			}
 		}
