@@ -15,6 +15,7 @@ namespace TellaDor.HUD
         [Inject]
         private INetworkMessageService netMessageService;
         NetworkMessageID networkMessageId;
+        private bool isHandlerRegistered;
 
         public HCOM_PI_DistanceObstacles()
         {
@@ -28,7 +29,12 @@ namespace TellaDor.HUD
         [Inject]
         void Init()
         {
+            if (isHandlerRegistered)
+            {
+                return;
+            }
             this.networkMessageId = netMessageService.RegisterClientMessageHandler<CrossingSpawnDistanceNetMessage>(NetMessageType.PI_SPAWNDISTANCE, OnDistanceChanged);
+            isHandlerRegistered = true;
         }
 
         /// <summary>
@@ -86,9 +92,22 @@ namespace TellaDor.HUD
             OnClickDistanceObstacleButton(50);
         }
         
+        void OnEnable()
+        {
+            if (netMessageService != null)
+            {
+                Init();
+            }
+        }
+
         void OnDisable()
         {
+            if (!isHandlerRegistered)
+            {
+                return;
+            }
             netMessageService.UnRegisterClientMessageHandler(networkMessageId);
+            isHandlerRegistered = false;
         }
     }
 }
