@@ -81,6 +81,12 @@ namespace TellaDor.HUD {
             GetVehicleTitle();
             ShowComponent(_screenData);
         }
+
+        private void OnDestroy() {
+            if (_vehicleService != null) {
+                _vehicleService.OnRemoteVehicle -= OnRemoteVehicle;
+            }
+        }
         #endregion
     }
 }
