@@ -19,8 +19,8 @@ namespace TellaDor.HUD
         [Zenject.Inject] private INetworkMessageService networkMessageService;
 
         /// <summary>
-        /// Holds at most two entries: First is the previous choice and Last is the newest. Only
-        /// OnClickPISelectable adds to it.
+        /// Holds at most two entries: First is the previous choice and Last is the newest. The
+        /// preselected start point and OnClickPISelectable add to it.
         /// </summary>
         private LinkedList<Selectable> selectables = new LinkedList<Selectable>();
         public override void ShowComponent(object screenData)
@@ -93,21 +93,21 @@ namespace TellaDor.HUD
                 switch (spawnPoint)
                 {
                     case "1":
-                        spawnDescriptor.Spawn1Button.GetComponent<Toggle>().isOn = true; break;
+                        spawnDescriptor.Spawn1Button.GetComponent<Toggle>().isOn = true; selectables.AddLast(spawnDescriptor.Spawn1Button.GetComponent<Toggle>()); break;
                     case "2":
-                        spawnDescriptor.Spawn2Button.GetComponent<Toggle>().isOn = true; break;
+                        spawnDescriptor.Spawn2Button.GetComponent<Toggle>().isOn = true; selectables.AddLast(spawnDescriptor.Spawn2Button.GetComponent<Toggle>()); break;
                     case "3":
-                        spawnDescriptor.Spawn3Button.GetComponent<Toggle>().isOn = true; break;
+                        spawnDescriptor.Spawn3Button.GetComponent<Toggle>().isOn = true; selectables.AddLast(spawnDescriptor.Spawn3Button.GetComponent<Toggle>()); break;
                     case "4":
-                        spawnDescriptor.Spawn4Button.GetComponent<Toggle>().isOn = true; break;
+                        spawnDescriptor.Spawn4Button.GetComponent<Toggle>().isOn = true; selectables.AddLast(spawnDescriptor.Spawn4Button.GetComponent<Toggle>()); break;
                     case "5":
-                        spawnDescriptor.Spawn5Button.GetComponent<Toggle>().isOn = true; break;
+                        spawnDescriptor.Spawn5Button.GetComponent<Toggle>().isOn = true; selectables.AddLast(spawnDescriptor.Spawn5Button.GetComponent<Toggle>()); break;
                     case "6":
-                        spawnDescriptor.Spawn6Button.GetComponent<Toggle>().isOn = true; break;
+                        spawnDescriptor.Spawn6Button.GetComponent<Toggle>().isOn = true; selectables.AddLast(spawnDescriptor.Spawn6Button.GetComponent<Toggle>()); break;
                     case "7":
-                        spawnDescriptor.Spawn7Button.GetComponent<Toggle>().isOn = true; break;
+                        spawnDescriptor.Spawn7Button.GetComponent<Toggle>().isOn = true; selectables.AddLast(spawnDescriptor.Spawn7Button.GetComponent<Toggle>()); break;
                     case "8":
-                        spawnDescriptor.Spawn8Button.GetComponent<Toggle>().isOn = true; break;
+                        spawnDescriptor.Spawn8Button.GetComponent<Toggle>().isOn = true; selectables.AddLast(spawnDescriptor.Spawn8Button.GetComponent<Toggle>()); break;
                 }
             }
         }
