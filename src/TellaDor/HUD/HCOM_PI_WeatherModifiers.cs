@@ -29,8 +29,10 @@ namespace TellaDor.HUD
 
             weatherModifiersDescriptor = (HDES_PI_WeatherModifiers) descriptor;
 
-            // Subscriptions are made here but removed in OnDisable. A component that is disabled
-            // and re-enabled without re-initializing stops receiving updates.
+            // Subscriptions are made here, removed in OnDisable and restored in OnEnable.
+            environmentService.OnModifierEnabled-=OnEnvironmentModifierEnabled;
+            environmentService.OnModifierDisabled-=OnEnvironmentModifierDisabled;
+            _environmentComponents.DustCloudEnvironment.OnEnvEvent -= OnEnvironmentEvent;
             environmentService.OnModifierEnabled+=OnEnvironmentModifierEnabled;
             environmentService.OnModifierDisabled+=OnEnvironmentModifierDisabled;
 
@@ -87,6 +89,17 @@ namespace TellaDor.HUD
             {
                 ToggleVisualActivation( weatherModifiersDescriptor.DegradedAsphaltButton, false);
             }
+        }
+
+        private void OnEnable()
+        {
+            if (weatherModifiersDescriptor == null) return;
+            environmentService.OnModifierEnabled-= OnEnvironmentModifierEnabled;
+            environmentService.OnModifierDisabled-=OnEnvironmentModifierDisabled;
+            _environmentComponents.DustCloudEnvironment.OnEnvEvent -= OnEnvironmentEvent;
+            environmentService.OnModifierEnabled+= OnEnvironmentModifierEnabled;
+            environmentService.OnModifierDisabled+=OnEnvironmentModifierDisabled;
+            _environmentComponents.DustCloudEnvironment.OnEnvEvent += OnEnvironmentEvent;
         }
 
         private void OnDisable()
