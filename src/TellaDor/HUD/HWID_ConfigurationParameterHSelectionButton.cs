@@ -91,16 +91,18 @@ namespace TellaDor.HUD
                 if (_storeParams.GetParameter(currentParameter.key) != null && currentParameter.Values != null && currentParameter.Values.Length > 0)
                 {
                     // When the stored value differs from the shown one, the published value is
-                    // overwritten with "-1" in place, so the change stays on this button's current
-                    // value object.
+                    // set to "-1" only while it is published, then restored on this button's
+                    // current value object.
                     if (_storeParams.GetParameter(currentParameter.key).Equals(currentParameterValue.Value))
                     {
                         eventHUB.Publish<ConfigurationParamValue>(currentParameterValue);
                     }
                     else
                     {
+                        var previousValue = currentParameterValue.Value;
                         currentParameterValue.Value = "-1";
                         eventHUB.Publish<ConfigurationParamValue>(currentParameterValue);
+                        currentParameterValue.Value = previousValue;
                     }
                 }
             }
