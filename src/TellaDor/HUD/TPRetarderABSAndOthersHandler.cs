@@ -214,6 +214,7 @@ namespace TellaDor.HUD
             }
             else if (_keyState == -1)
             {
+                coroutineService.StopCoroutine(this, coroutine);
                 ForceDisplayIndicators(false);
             }
         }
@@ -428,8 +429,8 @@ namespace TellaDor.HUD
             //Si el motor esta encendido actualizamos el valor del cinturon y mostramos en el panel
             if (_isEngineRunning || _keyState == 0 && !_isEngineRunning)
             {
-                SetActive(_descRetarderAbsAsrOthers.Belt,
-                    !inputService.GetButton(inputEventData.GetActionId()));
+                initialStateBelt = !inputService.GetButton(inputEventData.GetActionId());
+                SetActive(_descRetarderAbsAsrOthers.Belt, initialStateBelt);
             }
             else //Si el motor está apagado mostramos el valor del cinturon en Off pero en secreto actualizamos el estado del cinturon
             {
