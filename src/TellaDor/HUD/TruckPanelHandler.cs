@@ -137,10 +137,10 @@ namespace TellaDor.HUD
         /// <returns></returns>
         protected IEnumerator<float> SmoothReverseRotation(AbstractHComponentDescriptor.Needle needle, Func<float> value)
         {
-            // The raw angle is read here without wrapping, so a pivot at 350 degrees lerps the
-            // long way round toward small targets.
-            float currentValue = needle.Pivot.localEulerAngles.z;
+            // The start angle is expressed relative to the target, so a pivot at 350 degrees
+            // takes the short way round toward small targets.
             float destinationValue = CalculateRotation(needle, CalculateNeedleValue(needle, value));
+            float currentValue = destinationValue + KeepAngleInBounds(needle.Pivot.localEulerAngles.z - destinationValue);
 
             // The loop ends once the needle is within 0.1 degrees. It also ends at once if the
             // needle starts there.
@@ -182,7 +182,7 @@ namespace TellaDor.HUD
             // handler.
             while (true)
             {
-                destinationValue = KeepAngleInBounds(CalculateRotation(needle, CalculateNeedleValue(needle, needleValue)));
+                destinationValue = currentValue + KeepAngleInBounds(CalculateRotation(needle, CalculateNeedleValue(needle, needleValue)) - currentValue);
 
                 yield return CoroutineUtils.WaitForTheNextFrame();
                 // Use lerp to smooth rotation between values
