@@ -63,6 +63,10 @@ namespace TellaDor.PlayMaker.Actions
 
         private void DoGetDoors()
         {
+            if (doorsOfMainVehicle == null || doorsInTrailers == null)
+            {
+                return;
+            }
 
             // Secondary doors are asked about only when the main vehicle reports more than one
             // door state; any open trailer door also counts as open.
