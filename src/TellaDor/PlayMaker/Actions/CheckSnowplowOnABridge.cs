@@ -72,12 +72,13 @@ namespace TellaDor.PlayMaker.Actions
         #region Override
         public override void OnUpdate()
         {
-            // Off the bridge this sends sendBridgeEvent but does not return, so the lane and snow
-            // checks still run this frame.
+            // Off the bridge this sends sendBridgeEvent and returns, so the lane and snow
+            // checks do not run this frame.
             if (!IsOnABridge())
             {
                 _reportedAvailable = true;
                 Fsm.Event(eventTarget, sendBridgeEvent);
+                return;
             }
 
             if (!IsOnTheOuterlaneOfTheBridge())
