@@ -125,11 +125,12 @@ namespace TellaDor.PlayMaker.Actions
             }
             else if (vehiclePerception.CurrentTrafficLightStatus == PrioritySignalStimulus.IntersectionStatus.Doing)
             {
-                // Crossing on red or yellow is always an infraction. Any other color also requires
-                // an earlier stop.
-                if (vehiclePerception.TrafficLightColor != TSTrafficLight.LightType.Red &&
+                // Crossing on red or yellow is always an infraction. Green needs no earlier stop;
+                // any other color requires one.
+                if (vehiclePerception.TrafficLightColor == TSTrafficLight.LightType.Green ||
+                    (vehiclePerception.TrafficLightColor != TSTrafficLight.LightType.Red &&
                     vehiclePerception.TrafficLightColor != TSTrafficLight.LightType.Yellow &&
-                    stopSuccess)
+                    stopSuccess))
                 {
                     Fsm.Event(eventTarget, sendContinueEvent);
                 }
