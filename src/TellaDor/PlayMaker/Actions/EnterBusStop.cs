@@ -56,8 +56,8 @@ namespace TellaDor.PlayMaker.Actions
         /// </summary>
         public override void OnEnter()
         {
-            // Subscribes again only when the flag is false. OnExit never clears it, so after the
-            // first exit the handler is not added back.
+            // Subscribes again only when the flag is false. OnExit clears it, so the handler is
+            // added back on each later entry.
             if (ObjectUtil.IsNotNull(this.trafficservice) && (!eventasigned))
             {
                 this.trafficservice.OnBusStopEvent += OnBusStopEvent;
@@ -71,6 +71,7 @@ namespace TellaDor.PlayMaker.Actions
         public override void OnExit()
         {
             this.trafficservice.OnBusStopEvent -= OnBusStopEvent;
+            eventasigned = false;
         }
 
         /// <summary>
