@@ -51,8 +51,8 @@ namespace TellaDor.PlayMaker.Actions
         /// </summary>
         public override void OnEnter()
         {
-            // OnExit leaves the flag set, so once the state has been left this block does not
-            // subscribe again.
+            // OnExit clears the flag, so once the state has been left this block subscribes
+            // again on the next entry.
             if (ObjectUtil.IsNotNull(this.trafficservice) && (!eventasigned))
             {
                 this.trafficservice.OnBusStopEvent += OnBusStopEvent;
@@ -66,6 +66,7 @@ namespace TellaDor.PlayMaker.Actions
         public override void OnExit()
         {
             this.trafficservice.OnBusStopEvent -= OnBusStopEvent;
+            eventasigned = false;
         }
 
         /// <summary>
