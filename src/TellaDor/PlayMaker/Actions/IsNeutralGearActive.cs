@@ -57,6 +57,11 @@ namespace TellaDor.PlayMaker.Actions
         {
             // Gear 0 is taken to be neutral. Any other value, including negative ones, counts as a
             // gear engaged.
+            if (gearboxController == null)
+            {
+                return;
+            }
+
             NeutralGear.Value = gearboxController.Gear() == 0;
         }
     }
