@@ -83,7 +83,7 @@ namespace TellaDor.PlayMaker.Actions
         /// </summary>
         private void OnBusStopEvent(BusStopResult result)
         {
-            this.result = result;
+            this.result.Value = result;
             if ((result == BusStopResult.BusStopFinishedOk)&&(ObjectUtil.IsNotNull(Success)))
             {
                 Fsm.Event(Success);
