@@ -67,8 +67,8 @@ namespace TellaDor.PlayMaker.Actions {
 
 
         /// <summary>
-        /// A second process with this product name sends eventError. Otherwise, if the listed
-        /// external executables give a non-empty list, eventWarn is sent. The popup data goes into
+        /// A second process with this product name sends eventError. Otherwise, if any of the
+        /// listed external executables is running, eventWarn is sent. The popup data goes into
         /// the matching FSM variable before each event.
         /// </summary>
         void ShowPopups() {
@@ -87,7 +87,8 @@ namespace TellaDor.PlayMaker.Actions {
                 ArrayList procList = new ArrayList();
 
                 foreach (string ee in ConfigurationExternalExecutables.EXECUTABLE_NAMES) {
-                    procList.Add(ee);
+                    if (Process.GetProcessesByName(ee).Length > 0)
+                        procList.Add(ee);
                 }
 
                 if (procList.Count > 0) {
