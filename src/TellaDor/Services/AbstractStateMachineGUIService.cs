@@ -342,7 +342,7 @@ namespace TellaDor.Services
 			MonitorSettingsPopupData monitorSettings = ScriptableObject.CreateInstance<MonitorSettingsPopupData>();
 			monitorSettings.title = "Monitor settings";
 			monitorSettings.hideScreenOnShow = false;
-			monitorSettings.defaultMonitor = false;
+			monitorSettings.defaultMonitor = true;
 			monitorSettings.numMonitorContainer = -1;
 			monitorSettings.autoClose = false;
 			monitorSettings.buttons = (int)DefaultPopupButtonsTypes.OkButtonPopUp;
@@ -609,7 +609,7 @@ namespace TellaDor.Services
             if (popup != null)
             {
                 // By default the popup goes to the main monitor; otherwise numMonitorContainer
-                // picks one, and -1 (monitor settings) still works with one monitor since
+                // picks one, and -1 still works with one monitor since
                 // PositionateInMonitor then forces index 0.
                 int selectedMonitor = GetMonitorIndex(m_MainMonitor);
 
@@ -755,10 +755,8 @@ namespace TellaDor.Services
 
             for (int i = 0; i < _typeHudElementMap.Count; i++)
             {
-                // This test uses the full descriptor while entries are stored under the cut
-                // prefix, so a repeated descriptor without a dot is skipped, but one with a dot is
-                // grouped again and its key added twice.
-                if (_PrefabNameToType.ContainsKey(_typeHudElementMap[i].value) == false)
+                // Each widget type is grouped once under the descriptor cut at its first dot.
+                if (_PrefabNameToType.Values.Any(list => list.Contains(_typeHudElementMap[i].key)) == false)
                 {
                     string map = _typeHudElementMap[i].value;
                     int dotIndex = map.IndexOf('.');
@@ -797,14 +795,13 @@ namespace TellaDor.Services
             {
                 UnityEngine.Object prefab = null;
 
-                // Descriptors are loaded whole (dot included) by Resources.Load, so a descriptor
-                // "Gauge.Big" loads the resource "Gauge.Big" but is indexed under "Gauge".
-                prefab = Resources.Load<UnityEngine.Object>(prefabsNames[i]);
+                // Descriptors are cut at their first dot, so "Gauge.Big" loads the resource
+                // "Gauge" and is indexed under "Gauge".
+                string prefabName = prefabsNames[i].Split('.')[0];
+                prefab = Resources.Load<UnityEngine.Object>(prefabName);
 
-                // The lookup key is the loaded asset's name, while _PrefabNameToType is keyed by
-                // the descriptor cut at its first dot; the two only meet when the prefab's asset
-                // name equals that prefix, otherwise this throws KeyNotFoundException.
-                List<string> keyTypes = _PrefabNameToType[prefab.name];
+                // The lookup key is the same cut descriptor that keys _PrefabNameToType.
+                List<string> keyTypes = _PrefabNameToType[prefabName];
 
                 for(int j = 0; j < keyTypes.Count; j ++)
                 {
@@ -933,11 +930,10 @@ namespace TellaDor.Services
         {
             foreach (HUDMonitor mon in Monitors)
             {
-                // Every non-main monitor triggers the call on the main monitor, so with 4 monitors
-                // it runs 3 times and with one monitor not at all.
+                // Every non-main monitor gets the background layers; with one monitor none does.
                 if (m_MainMonitor != mon)
                 {
-                    m_MainMonitor.ActivateBackgroundLayers(materialName);
+                    mon.ActivateBackgroundLayers(materialName);
                 }
             }
         }
