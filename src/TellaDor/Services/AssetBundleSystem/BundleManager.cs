@@ -443,7 +443,8 @@ namespace TellaDor.Services.AssetBundleSystem
                 logger.LogWarning(logTag, "InitBundles _Manifest(" + _Manifest.name + ")");
                 yield return StartCoroutine(_Manifest.LoadBundle(false));
                 _Manifest.LoadManifest();
-                bestBundleVariantPaths = GetBestBundleVariantPaths(_Manifest.bundlenames, logger);
+                if (_Manifest.bundlenames != null)
+                    bestBundleVariantPaths = GetBestBundleVariantPaths(_Manifest.bundlenames, logger);
             }
 
             // This check also catches a manifest that loaded but listed no bundles. In that case
