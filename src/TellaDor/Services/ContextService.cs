@@ -41,7 +41,7 @@ namespace TellaDor.Services
             CurrentInstructor = instructor;
         }
 
-        [Zenject.Inject]
+        [Zenject.InjectOptional]
         public IInstructor CurrentInstructor { get; private set; }
 
         [Zenject.Inject]
