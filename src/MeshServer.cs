@@ -310,7 +310,7 @@ public class MeshServer : MonoBehaviour
         int row = vertex / square_for_mesh;
         col = vertex % square_for_mesh;
         
-		if ((Limit_height != null && value_of_digg >= Limit_height[col, row]) || (Limit_height == null && value_of_digg >= minHeight))
+		if ((Limit_height != null && value_of_digg >= Limit_height[(mesh_ID % num_of_tiles) * (square_for_mesh - 1) + col, (mesh_ID / num_of_tiles) * (square_for_mesh - 1) + row]) || (Limit_height == null && value_of_digg >= minHeight))
         {
 		    int meshrow;
 			meshrow = mesh_ID / num_of_tiles;
@@ -1004,7 +1004,7 @@ public class MeshServer : MonoBehaviour
                 {
                     vertex_affected.Add(new Vector2(i, j));
                 }
-                if (PointInLine(test, nw, se))
+                if (PointInLine(test, nw, se) && test.x >= Mathf.Min(nw.x, se.x) && test.x <= Mathf.Max(nw.x, se.x) && test.y >= Mathf.Min(nw.y, se.y) && test.y <= Mathf.Max(nw.y, se.y))
                 {
                     vertex_affected.Add(new Vector2(i, j));
                 }

@@ -395,7 +395,7 @@ public class DeformableMeshZone:MonoBehaviour
 
                 }
 
-                if (PointInLine(p, _NW, _SE))
+                if (PointInLine(p, _NW, _SE) && p.x >= Mathf.Min(_NW.x, _SE.x) && p.x <= Mathf.Max(_NW.x, _SE.x) && p.y >= Mathf.Min(_NW.y, _SE.y) && p.y <= Mathf.Max(_NW.y, _SE.y))
                 {
                     points.Add(p);
 
@@ -884,7 +884,7 @@ public class DeformableMeshZone:MonoBehaviour
 
 
 
-        if ((_limitHeight!=null && value_of_digg >= _limitHeight[col, row]) || (_limitHeight==null && value_of_digg >=_minHeight))
+        if ((_limitHeight!=null && value_of_digg >= _limitHeight[(mesh_ID % _numOfTiles) * (_squareForMesh - 1) + col, (mesh_ID / _numOfTiles) * (_squareForMesh - 1) + row]) || (_limitHeight==null && value_of_digg >=_minHeight))
         {
             int meshrow, meshcol;
             meshrow = mesh_ID / _numOfTiles;
