@@ -99,11 +99,17 @@ namespace TellaDor.Services
 		private void OnObjectLoadedInFactory(GameObject obj)
 		{
 			gameObjectPool.Add(obj.name, obj);
-			// Queued callbacks are not removed after running, so a later load of the same name
-			// invokes them again.
-			for (int i = 0; i < onLoadCallbacks[obj.name].Count; i++)
+			// Queued callbacks are removed before running, so a later load of the same name
+			// only adds its instance to the pool.
+			List<Action<GameObject>> callbacks;
+			if (!onLoadCallbacks.TryGetValue(obj.name, out callbacks))
 			{
-				onLoadCallbacks[obj.name][i].Invoke(GetObject(obj.name));
+				return;
+			}
+			onLoadCallbacks.Remove(obj.name);
+			for (int i = 0; i < callbacks.Count; i++)
+			{
+				callbacks[i].Invoke(GetObject(obj.name));
 			}
 		}
 		public void ReleaseObject(GameObject obj)
