@@ -58,9 +58,10 @@ namespace TellaDor.Services.EnvironmentService
 
             foreach (var hit in hits)
             {
-                // Adds null for a Water collider that has no DeformableSurface, which would then
-                // throw in ActiveDeformableSurface.
-                deformableSurfaces.Add(hit.collider.gameObject.GetComponent<DeformableSurface>());
+                // Skips a Water collider that has no DeformableSurface.
+                var surface = hit.collider.gameObject.GetComponent<DeformableSurface>();
+                if (surface)
+                    deformableSurfaces.Add(surface);
             }
 
             return deformableSurfaces;
