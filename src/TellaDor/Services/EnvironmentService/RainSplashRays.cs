@@ -36,6 +36,8 @@ namespace TellaDor.Services.EnvironmentService
             // Budget of splashes available at once, refilled by ReplenishParticles.
             splashesRemaining = Max_Particles;
 
+            _environmentService.OnModifierEnabled -= OnEnvironmentEnabled;
+            _environmentService.OnModifierDisabled -= OnEnvironmentDisabled;
             _environmentService.OnModifierEnabled += OnEnvironmentEnabled;
             _environmentService.OnModifierDisabled += OnEnvironmentDisabled;
         }
@@ -49,7 +51,7 @@ namespace TellaDor.Services.EnvironmentService
                 _currentPreset = (RainyModifier)preset;
             }
 
-            _enabled = false;
+            _enabled = true;
         }
 
         private void OnEnvironmentDisabled(IModifierEnvironment preset)
