@@ -79,8 +79,8 @@ public class CollisionInfraction : InfractionMonobehaviour
         if (_query != null)
         {
             _query.VehicleRigidbody.OnVehicleCollision += OnCollisionDetected;
-            // The edge filter exists only when the vehicle has dynamics; Update and OnDisable
-            // assume it does.
+            // The edge filter exists only when the vehicle has dynamics; Update skips without it,
+            // OnDisable assumes it does.
             flankedCollisionSignalEdge = new FilteredSignalEdge(TimeToHigh, TimeToLowColdDownTime);
             flankedCollisionSignalEdge.Update(false);
             flankedCollisionSignalEdge.OnHigh += OnCollisionSignalEdgeDetected;
@@ -148,7 +148,7 @@ public class CollisionInfraction : InfractionMonobehaviour
 
     void Update()
     {
-        flankedCollisionSignalEdge.Update(_isInfringing);
+        if (flankedCollisionSignalEdge != null) flankedCollisionSignalEdge.Update(_isInfringing);
     }
 
     void OnEnable()
@@ -186,7 +186,7 @@ public class CollisionInfraction : InfractionMonobehaviour
         _countDictionary.Clear();
         _countDictionary = null;
         // The collision handler is removed only if Init completed.
-        if (_initialized)
+        if (_initialized && _query != null)
         {
             _query.VehicleRigidbody.OnVehicleCollision -= OnCollisionDetected;
         }
