@@ -71,9 +71,9 @@ namespace TellaDor.Services.Infraction
 
         private void OnStopTriggerExit()
         {
-            isInTrigger = false;
-            if (!hasStop)
+            if (isInTrigger && !hasStop)
                 FireInfractionEvent();
+            isInTrigger = false;
             // Cleared on exit, so the next stop trigger requires its own stop.
             hasStop = false;
         }
