@@ -151,6 +151,7 @@ namespace TellaDor.Services.Interop
         {
             // The same cached instance is filled and returned on each call, so earlier callers see
             // later changes.
+            if (cachedPopupData == null) cachedPopupData = UnityEngine.ScriptableObject.CreateInstance<PopUpData>();
             cachedPopupData.title = _Title;
             cachedPopupData.message = _Message;
             // Results that require interruption offer a retry button instead of OK.
