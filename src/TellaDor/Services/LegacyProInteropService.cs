@@ -682,9 +682,9 @@ namespace TellaDor.Services
 
 		public void Tick()
 		{
-			// Fires on every Tick after the deadline until a response clears
-			// isOperationInProgress, so listeners may receive repeated timeout results.
-			if(isOperationInProgress && (UnityEngine.Time.time - lastOperationTimeStamp) > operationsTimeOut){
+			// Fires once after the deadline; isOperationTimeout stays set until the next
+			// RegisterExecution, so listeners receive a single timeout result per request.
+			if(isOperationInProgress && !isOperationTimeout && (UnityEngine.Time.time - lastOperationTimeStamp) > operationsTimeOut){
 				isOperationTimeout = true;
 			
 				// The operation type number is used as the error code in the controller's error
