@@ -274,6 +274,11 @@ namespace TellaDor.Services
             isCreatingCameras = true;
 
             ConfigureNewCameraSettings(setting);
+
+            if (changeRenderModeCompleteAction != null)
+            {
+                changeRenderModeCompleteAction(this);
+            }
         }
 
         // Configures new camera settings dynamically
