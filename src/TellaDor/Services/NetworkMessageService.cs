@@ -178,6 +178,11 @@ namespace TellaDor.Services
             {
                 if (message.Mode.Equals(NETWORK_MODE.CLIENT))
                 {
+                    if (!NetMessageAlreadyRegistered(message.MessageType))
+                    {
+                        continue;
+                    }
+
                     RegisterClientMessageHandler(message.MessageType, message.NetDelegate, message.Id);
                 }
                 else
