@@ -254,7 +254,7 @@ namespace TellaDor.Services
 
             // Each press moves to the next mirror and turns off the camera input map while a
             // mirror is being adjusted. CheckToHidePopup turns it back on.
-            if (inputService.GetButtonDown(ShowRearviewConfigurationAction))
+            if (inputService.GetButtonDown(ShowRearviewConfigurationAction) && _rearviews.Count > 0)
             {
                 this.OnNextCameraConf();
                 inputmapService.SetMapEnabled("Camera", false);
