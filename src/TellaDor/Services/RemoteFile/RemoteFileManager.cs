@@ -20,6 +20,8 @@ namespace TellaDor.Services.RemoteFile
         [Inject] private ILocalizationService localizationService;
         [Inject] ErrorGUIControlSignal _errorGuiControlSignal;
 
+        private int runningFolderInfoWrites;
+
         public List<FileInfo> GetLocalReplayFiles()
         {
             return GetRemoteReplayFiles(RemoteFileConstants.LOCAL_DIRECTORY);
@@ -95,6 +97,7 @@ namespace TellaDor.Services.RemoteFile
                 return;
             }
 
+            runningFolderInfoWrites++;
             coroutineService.StartCoroutine(this, WriteFolderInfoAsync(ip, onRemoteFolderWritten));
         }
 
@@ -129,9 +132,14 @@ namespace TellaDor.Services.RemoteFile
 
             yield return CoroutineUtils.WaitForTheNextFrame();
 
-            // Stops every coroutine this manager started, including any other index write still
-            // running.
-            coroutineService.StopAllCoroutines(this);
+            // Once no other index write is still running, stops every coroutine this manager
+            // started.
+            runningFolderInfoWrites--;
+            if (runningFolderInfoWrites <= 0)
+            {
+                runningFolderInfoWrites = 0;
+                coroutineService.StopAllCoroutines(this);
+            }
 
             onFolderInfoWritten();
         }
