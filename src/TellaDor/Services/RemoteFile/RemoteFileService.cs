@@ -36,11 +36,21 @@ namespace TellaDor.Services.RemoteFile
 
         public void ReloadRemoteFolderInfo(string ip, Action onInfoReloaded)
         {
-            // The logon is released when this call returns, while the index write goes on in a
-            // coroutine on later frames.
-            using (Impersonation.LogonUser(remoteFile.GetDirectoryPath(ip), "ReplayUser", string.Empty, LogonType.NewCredentials))
+            // The logon is held while the index write goes on in a coroutine on later frames, and
+            // is released when that write's callback runs.
+            var logon = Impersonation.LogonUser(remoteFile.GetDirectoryPath(ip), "ReplayUser", string.Empty, LogonType.NewCredentials);
+            try
             {
-                remoteFile.WriteRemoteFolderInfo(ip, onInfoReloaded, true);
+                remoteFile.WriteRemoteFolderInfo(ip, () =>
+                {
+                    logon.Dispose();
+                    onInfoReloaded?.Invoke();
+                }, true);
+            }
+            catch
+            {
+                logon.Dispose();
+                throw;
             }
         }
 
