@@ -42,10 +42,10 @@ namespace TellaDor.Services.Replay.DataTypes
         /// </summary>
         public override void Write(BinaryWriter writer)
         {
-            writer.Write((ushort)(Rotation.x * 100f));
-            writer.Write((ushort)(Rotation.y * 100f));
-            writer.Write((ushort)(Rotation.z * 100f));
-            writer.Write((ushort)(Rotation.w * 100f));
+            writer.Write((ushort)(short)(Rotation.x * 100f));
+            writer.Write((ushort)(short)(Rotation.y * 100f));
+            writer.Write((ushort)(short)(Rotation.z * 100f));
+            writer.Write((ushort)(short)(Rotation.w * 100f));
         }
 
         /// <summary>
