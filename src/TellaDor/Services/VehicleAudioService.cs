@@ -575,14 +575,20 @@ namespace TellaDor.Services {
         /// </summary>
         private void HandleOnModifierEnabled(IModifierEnvironment environmentModifier)
 	    {
-	        CabinManager.StopHailSound();
-	        CabinManager.StopRainSound();
+	        if (ObjectUtil.IsNotNull(CabinManager))
+	        {
+	            CabinManager.StopHailSound();
+	            CabinManager.StopRainSound();
+	        }
 	    }
 
 	    private void HandleOnModifierDisabled(IModifierEnvironment environmentModifier)
 	    {
-	        CabinManager.StopHailSound();
-	        CabinManager.StopRainSound();
+	        if (ObjectUtil.IsNotNull(CabinManager))
+	        {
+	            CabinManager.StopHailSound();
+	            CabinManager.StopRainSound();
+	        }
 	    }
 
 		/// <summary>
