@@ -131,7 +131,8 @@ public class TrafficParticleEmmiter : MonoBehaviour, IInitializeInScene
         else
         {
             _emissionAuthorized = false;
-            _emitter.enabled = false;
+            if (ObjectUtil.IsNotNull(_dustCloud))
+                _emitter.enabled = false;
         }
     }
 }
