@@ -197,7 +197,7 @@ namespace VehicleDatabase.DataModel
 		{
 			// A taken name has its trailing digits raised by one and is checked again recursively
 			// until free, e.g. "Car9" leads to "Car10". A taken name without trailing digits gets
-			// "0" appended and is returned without another check.
+			// "0" appended and is checked again the same way.
 			if (!IsNameUnique(name))
 			{
 				var pattern = @"(\d+)$";
@@ -208,7 +208,7 @@ namespace VehicleDatabase.DataModel
 					name = Regex.Replace(name, pattern, m => (Convert.ToInt32(m.Groups[1].Value) + 1).ToString());
 					return GetUniqueName(name);
 				}
-				name += "0";
+				return GetUniqueName(name + "0");
 			}
 			return name;
 		}
