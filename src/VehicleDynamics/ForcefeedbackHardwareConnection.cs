@@ -186,7 +186,7 @@ namespace VehicleDynamics
 		/// </summary>
 		protected override bool IsReady()
 		{
-			if (!isReady)
+			if (!isReady && mainVehicleBreakdownController != null)
 				isReady = vehicleService.IsServiceReady && hardwareConnection.IsServiceReady && mainVehicleSensorController.IsSuspensionStable;
 			return isReady;
 		}
@@ -203,6 +203,7 @@ namespace VehicleDynamics
 			mainVehicleBreakdownController.OnToggled -= OnBreakdownToggled;
 			ResetForceFeedback();
 			isReady = false;
+			mainVehicleBreakdownController = null;
 		}
 	}
 
