@@ -65,6 +65,7 @@ namespace VehicleDynamics.Input
                 aids.SetAbsActive(!inputService.GetButton(abs));
                 aids.SetAsrActive(!inputService.GetButton(asr));
                 aids.SetDifferentialLockActive(inputService.GetButton(differentialLock));
+                aids.SetEspActive(inputService.GetButton(esp));
             }
         }
 
