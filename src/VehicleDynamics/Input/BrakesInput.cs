@@ -35,8 +35,8 @@ namespace VehicleDynamics.Input
 
         public void SetBrakeToMaximun()
         {
-            // Uses a scale of 1000, unlike the 10000 used for the axis brake input.
-            SetValue(2, Utils.Float2ODBII(1f, 1000f));
+            // Uses the same scale of 10000 as the axis brake input.
+            SetValue(2, Utils.Float2ODBII(1f, 10000f));
         }
 
         protected virtual void SetBrake()
