@@ -32,7 +32,8 @@ namespace VehicleDynamics.Input
 
         public override void Dispose()
         {
-            inputService.UnsubscribeButtonPressed(OnButtonPressed, inputActionId);
+            if (inputService != null)
+                inputService.UnsubscribeButtonPressed(OnButtonPressed, inputActionId);
         }
     }
 }
