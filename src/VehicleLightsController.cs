@@ -172,7 +172,8 @@ public class VehicleLightsController : MonoBehaviour, IVehicleLightsController, 
         }
         else
         {
-            _lights[LightID.Rotary].SetLights();
+            VehicleLight rotaryLight;
+            if (_lights.TryGetValue(LightID.Rotary, out rotaryLight)) rotaryLight.SetLights();
         }
     }
 
