@@ -41,6 +41,8 @@ public class VehicleLightsRuntimeEditor : MonoBehaviour
 
     void OnDestroy()
     {
+        if (inputService != null)
+            inputService.UnsubscribeButtonPressed(OnButtonPressed, VehicleLightsToolInputName);
         allLightsByDescriptor.Clear();
         allLightsByDescriptor = null;
     }
@@ -59,15 +61,22 @@ public class VehicleLightsRuntimeEditor : MonoBehaviour
     {
         allLightsByDescriptor.Clear();
         VehicleLightsDescriptor descriptor = vehicleService.MainVehicle.GetComponentInVehicle<VehicleLightsDescriptor>();
-        // Dictionary keys are object names, so two descriptors with the same name would make Add
-        // throw.
+        // Dictionary keys are object names; a repeated name gets a numeric suffix.
         allLightsByDescriptor.Add(descriptor.name, AllLightsFromDescriptor(descriptor));
         foreach (IUserVehicle trailer in vehicleService.Trailers)
         {
             VehicleLightsDescriptor trailerDescriptor = trailer.GetComponentInVehicle<VehicleLightsDescriptor>();
             if (ObjectUtil.IsNotNull(trailerDescriptor))
-                allLightsByDescriptor.Add(trailerDescriptor.name, AllLightsFromDescriptor(trailerDescriptor));
+                allLightsByDescriptor.Add(UniqueDescriptorKey(trailerDescriptor.name), AllLightsFromDescriptor(trailerDescriptor));
         }
+    }
+
+    private string UniqueDescriptorKey(string descriptorName)
+    {
+        string key = descriptorName;
+        for (int i = 2; allLightsByDescriptor.ContainsKey(key); i++)
+            key = descriptorName + " " + i;
+        return key;
     }
 
     /// <summary>
