@@ -161,6 +161,7 @@ public class VehicleWiperManager : MonoBehaviour, IVehicleWiperManager, IInitial
     public void Dispose() {
         // Input is unsubscribed before the dictionary is nulled, so no handler reads it
         // afterwards.
+        vehicleService.OnServiceReady -= OnReady;
         UnSubscribeInput();
         wiperStatusToVelocity.Clear();
         wiperStatusToVelocity = null;
