@@ -79,7 +79,7 @@ public abstract class WS
     private float m_StartingTime;
 
     /// <summary>
-    /// Seconds, measured against Time.time from the moment the request is sent.
+    /// Seconds, measured against Time.realtimeSinceStartup from the moment the request is sent.
     /// </summary>
     private float m_Timeout = 120;
 
@@ -183,7 +183,7 @@ public abstract class WS
         
         SetFakeResponse(ReadFakeResponse());
         // Start of the timeout window used by CheckResponse.
-        m_StartingTime = Time.time;
+        m_StartingTime = Time.realtimeSinceStartup;
 
         logger.Log(this.GetType().ToString() + "[" + this.GetHashCode() + "]" + Censor(GetRequest()) + ": " + RequestSummary());
         logger.Log(this.GetType().ToString() + "[" + this.GetHashCode() + "]" + Censor(GetRequest()) + ": " + RequestSummary());
@@ -235,7 +235,7 @@ public abstract class WS
                 SetResponse(string.Empty);
                 wsResult = GetWSResult();
             }
-            else if (Time.time - m_StartingTime >= m_Timeout)
+            else if (Time.realtimeSinceStartup - m_StartingTime >= m_Timeout)
             {
                 // For example, with an offset of 5300 this gives code 5315 after 120 s.
                 wsResult = new WSResult(ErrorOffset() + m_CallTimeoutReturnCode, "Simulator timeout exceded. Timeout: " + m_Timeout + " sec.\nRequest:\n" + GetRequest() + "\nResponse:\n" + GetResponse(), this);
@@ -259,7 +259,10 @@ public abstract class WS
             m_ResponseTarget = null;
         }
 
-        SetWSResult(null);
+        lock (this)
+        {
+            m_WSResult = null;
+        }
 
         return true;
     }
