@@ -100,8 +100,9 @@ public class WheelsDescriptor : BaseVehicleDescriptor
 
         public Axle()
         {
-            // A new axle has no unique wheel, so it needs both side wheels until one is set.
+            // A new axle's unique wheel is empty, so it needs both side wheels until one is set.
             index = 0;
+            uniqueWheel = new WheelDescriptor();
             leftWheel = new WheelDescriptor();
             rightWheel = new WheelDescriptor();
         }
