@@ -62,6 +62,9 @@ namespace minimap {
         void OnDestroy()
         {
             StopAllCoroutines();
+            if (cacheItem != null) {
+                Destroy(cacheItem);
+            }
         }
     
         void OnEnable()
