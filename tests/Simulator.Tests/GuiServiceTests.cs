@@ -124,6 +124,23 @@ namespace Simulator.Tests
             Assert.True(settings.buttons[0].gameObject.activeSelf);
         }
 
+        /// <summary>
+        /// On the instructor station's four monitors the monitor settings key opens its popup on
+        /// the main monitor.
+        /// </summary>
+        [Fact]
+        public void TheMonitorSettingsPopupShowsOnTheMainMonitorOfTheInstructorsFourMonitors()
+        {
+            gui = ProjectServices.StartUpTo(typeof(IInputService), "STPI").Resolve<IGUIService>();
+            Assert.Equal(4, gui.GetMonitors.Count);
+
+            OnGUIControllerForRewired.Instance.SetAction(VehicleSystemsTests.Action(RewiredActions.Debug_MonitorSettings), true);
+            UnityPlayer.Frame();
+
+            PopupPanel settings = UnityEngine.Object.FindObjectsOfType<PopupPanel>().Single(p => p.title.text == "Monitor settings");
+            Assert.Same(gui.GetMonitors[0].transform, settings.transform.parent);
+        }
+
         [Fact]
         public void TheMainMenuPollsTheUpdaterWithoutErrorsWhereNoRestartWasAsked()
         {
