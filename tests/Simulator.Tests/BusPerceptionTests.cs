@@ -67,6 +67,9 @@ namespace Simulator.Tests
             Assert.Equal(0.6f, bus.Read<float>(DataBusKey.TotalBrakePedal), 3);
             Assert.True(bus.Read<bool>(DataBusKey.HighBeamInput));
             Assert.False(bus.Read<bool>(DataBusKey.RightBlinkerLights));
+            // A key holding false is found; a key nothing writes reads as its type's default.
+            Assert.True(bus.TryRead(DataBusKey.RightBlinkerLights, out bool rightBlinker) && !rightBlinker);
+            Assert.Equal(0f, bus.Read<float>(DataBusKey.RocksUnloadedOnGround));
             Assert.Equal(0, bus.Read<int>(DataBusKey.WiperStatus));
 
             physics.speed = 5f;
