@@ -849,6 +849,20 @@ namespace Simulator.Tests
             Assert.Equal(0f, cargo.SandUnloadedOnGround);
         }
 
+        /// <summary>The horn sounded as soon as a called dumper appears sends it off under physics.</summary>
+        [Fact]
+        public void TheHornAsTheCalledDumperAppearsSendsItOff()
+        {
+            DiContainer scene = StartMiningScene(out _, out _, out RigidBodyObservable callZone);
+            callZone.SendMessage("OnTriggerEnter", Body(scene));
+            Tap(RewiredActions.Vehicle_Horn);
+            Frames(30);
+
+            TSTrafficAI called = GameObject.Find("CargoDumpers").GetComponentsInChildren<TSTrafficAI>().Single();
+            Assert.True(scene.Resolve<IMiningOperationsService>().GetCargoDumperSpawnerManager().DumperIsLeaving);
+            Assert.False(called.GetComponent<Rigidbody>().isKinematic);
+        }
+
         [Fact]
         public void SandTheExcavatorPoursOverACalledDumpersBoxCountsOnIt()
         {
