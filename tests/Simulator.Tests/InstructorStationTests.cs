@@ -362,11 +362,18 @@ namespace Simulator.Tests
 
             Assert.Equal(240f, pivot.eulerAngles.z, 1);
 
-            // Reversing reads as the same speed; past the dial's end the needle stays at it.
+            // Reversing reads as the same speed; past the dial's end the needle stays at it, reached
+            // the short way past 180 degrees, never back through the dial's start.
             truck.speed = -150f / 3.6f;
-            UnityPlayer.Run(500);
+            float lowest = 360f;
+            for (int frame = 0; frame < 500; frame++)
+            {
+                UnityPlayer.Frame();
+                lowest = Mathf.Min(lowest, pivot.eulerAngles.z);
+            }
 
             Assert.Equal(120f, pivot.eulerAngles.z, 1);
+            Assert.True(lowest > 119f, "lowest angle " + lowest);
         }
 
         /// <summary>
