@@ -105,6 +105,10 @@ namespace Simulator.Tests
             Assert.Equal(new[] { AllVehiclesId.Cargo_Trailer }, copy.trailersId);
             copy.values.Write(isBus);
             Assert.False(data.userVehicles[0].values.Exists(isBus));
+
+            // A second duplicate of the same source, its name and that name with 0 both taken.
+            Assert.True(data.userVehicles.Duplicate(0));
+            Assert.Equal("Truck with trailer1", data.userVehicles[1].name);
         }
 
         [Fact]
