@@ -90,6 +90,29 @@ namespace Simulator.Tests
             Assert.Empty(errors);
         }
 
+        /// <summary>
+        /// Two simulators' lists reloaded at once: the shorter one ending first leaves the other's
+        /// to end too.
+        /// </summary>
+        [Fact]
+        public void TwoSimulatorsListsReloadedAtOnceAreBothIndexed()
+        {
+            const string OtherMachine = "127.0.0.2";
+            IRemoteFileService service = Start();
+            string other = RemoteFolder(OtherMachine);
+            for (int i = 1; i <= 3; i++)
+                WriteReplay(Path.Combine(other, "replay_" + i + ".rep"), "Ana");
+            WriteReplay(Path.Combine(RemoteFolder(ThisMachine), "replay_9.rep"), "Luis");
+
+            var reloaded = new List<string>();
+            service.ReloadRemoteFolderInfo(OtherMachine, () => reloaded.Add(OtherMachine));
+            service.ReloadRemoteFolderInfo(ThisMachine, () => reloaded.Add(ThisMachine));
+            UnityPlayer.Run(10);
+
+            Assert.Equal(new[] { ThisMachine, OtherMachine }, reloaded);
+            Assert.Equal(3, service.GetAllRemoteReplays(OtherMachine).Count);
+        }
+
         [Fact]
         public void ASimulatorFolderThatCannotBeReadGivesNoReplaysAndShowsTheError()
         {
