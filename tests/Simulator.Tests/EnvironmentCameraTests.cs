@@ -172,6 +172,12 @@ namespace Simulator.Tests
             Assert.Equal(TWeather.SNOW, environment.EnvironmentConfig.CurrentWeather);
             Assert.Equal(TIntensity.LOW, environment.EnvironmentConfig.CurrentIntensity);
             Assert.Equal(0.3f, Shader.GetGlobalFloat("_SnowIntensity"));
+
+            // With two tunnels, one gone: the one left still puts the camera under its ceiling.
+            Perception.TunnelTrigger second = container.InstantiateComponent<Perception.TunnelTrigger>(new GameObject("Tunnel2"));
+            Object.DestroyImmediate(GameObject.Find("Tunnel"));
+            second.SendMessage("OnTriggerEnter", mainCamera);
+            Assert.Equal(TWeather.CLOUDY, environment.EnvironmentConfig.CurrentWeather);
         }
 
 
