@@ -17,8 +17,8 @@ using Zenject;
 namespace Simulator.Tests
 {
     /// <summary>
-    /// The data bus writer publishing the user vehicle each frame (J13) and the vehicle's perception
-    /// reporting the traffic signals to the traffic infraction actions (J14).
+    /// The data bus writer publishing the user vehicle each frame and the vehicle's perception
+    /// reporting the traffic signals to the traffic infraction actions.
     /// </summary>
     [Collection("Unity")]
     public class BusPerceptionTests : IDisposable
@@ -30,7 +30,7 @@ namespace Simulator.Tests
             VehicleSystemsTests.ReleaseCabin();
         }
 
-        #region Data bus writer (J13)
+        #region Data bus writer
 
         /// <summary>
         /// The simulation after the boot, its scene loaded with the user truck, whose data bus
@@ -126,7 +126,7 @@ namespace Simulator.Tests
 
         #endregion
 
-        #region Perception (J14)
+        #region Perception
 
         /// <summary>
         /// The scenery's road north from the spawn zone at the origin, a point every 5 m: lane 0

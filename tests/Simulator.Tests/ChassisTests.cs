@@ -11,7 +11,7 @@ using static Simulator.Tests.VehicleSystemsTests;
 namespace Simulator.Tests
 {
     /// <summary>
-    /// The chassis' interior components worked by the driver's controls (J10): the doors, the
+    /// The chassis' interior components worked by the driver's controls: the doors, the
     /// motorcycle's kickstand, the rider's fall and push.
     /// </summary>
     [Collection("Unity")]

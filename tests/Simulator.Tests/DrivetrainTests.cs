@@ -8,7 +8,7 @@ using static Simulator.Tests.VehicleSystemsTests;
 namespace Simulator.Tests
 {
     /// <summary>
-    /// Driving controls (J10) through the drivetrain: the cabin's levers and pedals through their
+    /// Driving controls through the drivetrain: the cabin's levers and pedals through their
     /// input modules to the vehicle's speed control device.
     /// </summary>
     [Collection("Unity")]

@@ -70,7 +70,7 @@ namespace Simulator.Tests
 
         #endregion
 
-        #region The simulation scene's cameras and mirrors (J18)
+        #region The simulation scene's cameras and mirrors
 
         /// <summary>
         /// The trainee's simulation after the boot: in the product's order the cameras start once
@@ -114,7 +114,7 @@ namespace Simulator.Tests
 
         #endregion
 
-        #region Environment (J17)
+        #region Environment
 
         /// <summary>
         /// The precipitation cones the weather effect handlers drive (the logic cameras' own roots
@@ -362,7 +362,7 @@ namespace Simulator.Tests
         }
         #endregion
 
-        #region Cameras (J18)
+        #region Cameras
 
         /// <summary>
         /// The logic cameras take the scenery's settings (the PI's horizontal field of view of 45

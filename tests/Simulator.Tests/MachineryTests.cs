@@ -15,7 +15,7 @@ using static Simulator.Tests.VehicleSystemsTests;
 namespace Simulator.Tests
 {
     /// <summary>
-    /// The machines' parts (mining, J19; infractions, J15): their levers through the input modules
+    /// The machines' parts (mining and infractions): their levers through the input modules
     /// into the parts, and what the program reads back from them.
     /// </summary>
     [Collection("Unity")]

@@ -9,7 +9,7 @@ using Zenject;
 namespace Simulator.Tests
 {
     /// <summary>
-    /// The performance debugger's windows (J27), used through the mouse as a user would: the
+    /// The performance debugger's windows, used through the mouse as a user would: the
     /// player loop's GUI passes run their OnGUI and the controls answer the clicks.
     /// </summary>
     [Collection("Unity")]

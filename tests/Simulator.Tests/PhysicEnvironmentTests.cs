@@ -9,7 +9,7 @@ using Zenject;
 namespace Simulator.Tests
 {
     /// <summary>
-    /// The scene's physic environment (the ground materials) as the vehicle audio service (J21)
+    /// The scene's physic environment (the ground materials) as the vehicle audio service
     /// uses it.
     /// </summary>
     [Collection("Unity")]

@@ -20,13 +20,13 @@ using Zenject;
 namespace Simulator.Tests
 {
     /// <summary>
-    /// The simulation scene's orchestration (J7): the orchestrator installer in the scene's
+    /// The simulation scene's orchestration: the orchestrator installer in the scene's
     /// context, started by OrchestratorHelper once the global services are ready.
     /// </summary>
     [Collection("Unity")]
     public class SceneTests
     {
-        #region Scene orchestration (J7)
+        #region Scene orchestration
 
         /// <summary>Binds what the start and the other parts of the scene provide.</summary>
         public class StartInstaller : MonoInstaller
@@ -224,7 +224,7 @@ namespace Simulator.Tests
 
         #endregion
 
-        #region Vehicle audio (J21)
+        #region Vehicle audio
 
         private static List<string> Playing(GameObject go)
         {
@@ -363,7 +363,7 @@ namespace Simulator.Tests
 
         #endregion
 
-        #region Asset bundles (J22)
+        #region Asset bundles
 
         /// <summary>
         /// Behind its installation check the project's bundle service (the global services before it

@@ -104,7 +104,7 @@ namespace Simulator.Tests
             return container;
         }
 
-        #region J4 Login and training-server session
+        #region Login and training-server session
 
         [Fact]
         public void TheSimulatorSignsInAndAnExerciseBeginsAndEndsWithTheTrainingServer()
@@ -287,7 +287,7 @@ namespace Simulator.Tests
 
         #endregion
 
-        #region J6 Session context and FSM plumbing
+        #region Session context and FSM plumbing
 
         [Fact]
         public void ContextActionsWriteAndReadTheSessionsVariables()

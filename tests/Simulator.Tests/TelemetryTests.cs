@@ -32,7 +32,7 @@ namespace Simulator.Tests
             SMKMonoInstaller.SimMode = null;
         }
 
-        #region Data bus and telemetry (J13)
+        #region Data bus and telemetry
 
         /// <summary>
         /// The live data bus of the trainee's simulation after the boot.
@@ -384,7 +384,7 @@ namespace Simulator.Tests
 
         #endregion
 
-        #region Perception (J14)
+        #region Perception
 
         /// <summary>
         /// A vehicle tagged Player with its consciousness, a collider awareness seeing layer 9 and a
@@ -513,7 +513,7 @@ namespace Simulator.Tests
 
         #endregion
 
-        #region Infractions (J15)
+        #region Infractions
 
         /// <summary>
         /// The vehicle event log of the simulation scene, asked for once the scene has its vehicles,

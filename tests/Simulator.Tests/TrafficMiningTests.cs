@@ -21,7 +21,7 @@ using Object = UnityEngine.Object;
 namespace Simulator.Tests
 {
     /// <summary>
-    /// Traffic (J16) and mining (J19) in the trainee's simulation after the boot (the mining
+    /// Traffic and mining in the trainee's simulation after the boot (the mining
     /// product's for mining), over the scenery's lane network.
     /// </summary>
     [Collection("Unity")]
@@ -146,7 +146,7 @@ namespace Simulator.Tests
 
         #endregion
 
-        #region Traffic (J16)
+        #region Traffic
 
         [Fact]
         public void TheTrafficServiceSpawnsTrafficVehiclesBuiltByTheFactoryOntoTheLanes()
@@ -688,7 +688,7 @@ namespace Simulator.Tests
 
         #endregion
 
-        #region Mining (J19)
+        #region Mining
 
         [Fact]
         public void DiggingLowersTheDeformableTerrainAndTheBucketsLoadGrows()

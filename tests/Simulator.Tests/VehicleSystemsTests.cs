@@ -14,7 +14,7 @@ using Zenject;
 namespace Simulator.Tests
 {
     /// <summary>
-    /// Driving controls (J10), vehicle systems (J11) and output (J12): the cabin's signals through
+    /// Driving controls, vehicle systems and output: the cabin's signals through
     /// the Babel driver into Rewired and the vehicle, the fuel, the wipers, the force feedback and
     /// the motion platform.
     /// </summary>
@@ -45,7 +45,7 @@ namespace Simulator.Tests
 
         #endregion
 
-        #region Driving controls (J10)
+        #region Driving controls
 
         [Fact]
         public void ACabinSignalReachesItsRewiredActionAndTheInputModuleWritesItToTheVehicle()
@@ -266,7 +266,7 @@ namespace Simulator.Tests
 
         #endregion
 
-        #region Vehicle systems (J11)
+        #region Vehicle systems
 
         /// <summary>
         /// The rigid truck of the simulation after the boot with the given litres in its tank.
@@ -555,7 +555,7 @@ namespace Simulator.Tests
 
         #endregion
 
-        #region Output (J12)
+        #region Output
 
         /// <summary>
         /// The physics' part: accelerates a rigidbody at a constant rate, every physics step.

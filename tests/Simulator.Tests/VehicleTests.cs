@@ -18,12 +18,12 @@ using static Simulator.Tests.GuiServiceTests;
 namespace Simulator.Tests
 {
     /// <summary>
-    /// The vehicle catalogue (J8) and the user vehicle (J9) as their installers bind them.
+    /// The vehicle catalogue and the user vehicle as their installers bind them.
     /// </summary>
     [Collection("Unity")]
     public class VehicleTests
     {
-        #region Vehicle catalogue (J8)
+        #region Vehicle catalogue
 
         /// <summary>
         /// A scene context with the vehicle database installer, its service from the data folder's
@@ -148,7 +148,7 @@ namespace Simulator.Tests
 
         #endregion
 
-        #region User vehicle (J9)
+        #region User vehicle
 
         /// <summary>
         /// A scene context with the vehicle installers for an exercise with the given vehicle type
