@@ -25,7 +25,7 @@ namespace TellaDor.HUD
 
         protected object _screenData = null;
 
-        protected IHScreen dop = null;
+        protected IHScreen _parentScreen = null;
 
         #region Dependencias de servicios externos
 
@@ -80,11 +80,11 @@ namespace TellaDor.HUD
         {
             get
             {
-                return dop;
+                return _parentScreen;
             }
             protected set
             {
-                dop = value;
+                _parentScreen = value;
             }
         }
 
@@ -99,7 +99,7 @@ namespace TellaDor.HUD
         /// </summary>
         public virtual void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
-            dop = screen;
+            _parentScreen = screen;
             ComponentDescriptor = descriptor;
 
             if (hudComponents == null)
