@@ -17,7 +17,7 @@ namespace TellaDor.HUD
     {
         [Inject] protected IDataBusService databus;
         [Inject] protected IVehicleDatabaseService vehicledb;
-        [Inject] protected IVehicleService ech;
+        [Inject] protected IVehicleService vehicleService;
         [Inject] protected ICoroutineService coroutineService;
 
 
