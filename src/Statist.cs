@@ -121,7 +121,7 @@ public class StatistActiveCounter : StatistCounter
 public class StatistCounter : Statist
 {
 	protected int counter;
-	protected object egf = 0;
+	protected object lastValue = 0;
 
 	public StatistCounter( string header, DataBusKey key ) : base( header, key )
 	{
@@ -131,7 +131,7 @@ public class StatistCounter : Statist
 	/// </summary>
 	protected override void OnChangedValue( DataBusObject obj )
 	{
-		egf=obj.Value;
+		lastValue=obj.Value;
         // For the gear-change statistic a value of zero is ignored, so it is never counted.
         if (obj.Id.key.Equals(TellaDor.Services.Statistics.StatisticId.GearNumberOfChanges.Header) && (int)obj.Value == 0)
         {
