@@ -145,7 +145,7 @@ namespace TellaDor.Services.Infraction
         {
             // Passing true also finds inactive children, so disabled detectors are still
             // candidates.
-            InfractionMonobehaviour[] interactionctions = infractions.gameObject.GetComponentsInChildren<InfractionMonobehaviour>(true);
+            InfractionMonobehaviour[] infractionBehaviours = infractions.gameObject.GetComponentsInChildren<InfractionMonobehaviour>(true);
 
             InfractionFilter vehicleFilter = this.vehicleService.StaticInfo.InfractionFilter;
             InfractionFilter sceneryFilter = this.sceneryService.SceneryData.InfractionFilter;
@@ -154,7 +154,7 @@ namespace TellaDor.Services.Infraction
             {
                 if (ObjectUtil.IsNull(sceneryFilter) || !sceneryFilter.notApplicableInfractions.Any())
                 {
-                    return interactionctions;
+                    return infractionBehaviours;
                 }
             }
 
@@ -178,7 +178,7 @@ namespace TellaDor.Services.Infraction
                 }
             }
 
-            foreach (InfractionMonobehaviour infraction in interactionctions)
+            foreach (InfractionMonobehaviour infraction in infractionBehaviours)
             {
                 // An excluded detector is destroyed here and does not appear in the returned list.
                 if (notApliacbleInfractions.Any(id => id == infraction.infractionId))
