@@ -11,7 +11,7 @@ namespace TellaDor.Login
     ///  Login factory class
     /// </summary>
     [Obsolete]
-    public class LoginFsmFactory : IExtendedLoggergerinFsmFactory
+    public class LoginFsmFactory : ILoginFsmFactory
     {
         [SerializeField]
         private Dictionary<string, string> loginPrefabsRegistry;

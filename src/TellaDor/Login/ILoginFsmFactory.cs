@@ -8,7 +8,7 @@ namespace TellaDor.Login
     /// Create an instance of FSM Login based on PrefabContext
     /// </summary>
     [System.Obsolete]
-    public interface IExtendedLoggergerinFsmFactory
+    public interface ILoginFsmFactory
     {
         /// <summary>
         /// Creates the login state machine for the given product and country; the overload without
