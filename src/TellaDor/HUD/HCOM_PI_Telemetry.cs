@@ -38,7 +38,7 @@ namespace TellaDor.HUD
 
         private ISimulatorModes _simulatorModes;
 
-        private IGlobalTelemetryService _globaGlobalTelemetryService;
+        private IGlobalTelemetryService _globalTelemetryService;
 
         private IVehicleDatabaseService _vehicleDb;
 
@@ -54,7 +54,7 @@ namespace TellaDor.HUD
             IEventHUB eventHub,
             DiContainer container,
             ISimulatorModes simulatorModes,
-            IGlobalTelemetryService gloaGlobalTelemetryService,
+            IGlobalTelemetryService globalTelemetryService,
             IVehicleDatabaseService vehicleDb,
             ReplayFileManager replayFile,
             VehicleDynamics.IVehicleService vehicleService)
@@ -65,7 +65,7 @@ namespace TellaDor.HUD
             _eventHub = eventHub;
             _container = container;
             _simulatorModes = simulatorModes;
-            _globaGlobalTelemetryService = gloaGlobalTelemetryService;
+            _globalTelemetryService = globalTelemetryService;
             _vehicleDb = vehicleDb;
             _replayFile = replayFile;
             _sceneVehicleService = vehicleService;
@@ -126,7 +126,7 @@ namespace TellaDor.HUD
             // telemetry file, when the panel is already loaded,
             // when there is no data source yet, or when the component is disabled. A later
             // callback retries.
-            if(ObjectUtil.IsNull(_globaGlobalTelemetryService) || (_simulatorModes.Mode == Mode.Replay && !ReplayFileManager.Exists(_contextService.GetVariableValue<string>("TelemetryFilePath"))) ||
+            if(ObjectUtil.IsNull(_globalTelemetryService) || (_simulatorModes.Mode == Mode.Replay && !ReplayFileManager.Exists(_contextService.GetVariableValue<string>("TelemetryFilePath"))) ||
                 _loaded || (ObjectUtil.IsNull(_vehicleService) && ObjectUtil.IsNull(_hudVehicleData)) || 
                 !this.enabled)
                 return;
@@ -138,7 +138,7 @@ namespace TellaDor.HUD
             if (_simulatorModes.Mode != Mode.Replay)
                 _hudVehicleData = _vehicleService.RemoteStaticInfo.HudData;
             
-            (_globaGlobalTelemetryService as GlobalTelemetryService).VehicleInfo = _hudVehicleData;
+            (_globalTelemetryService as GlobalTelemetryService).VehicleInfo = _hudVehicleData;
 
             //Destroy sample widget
             var defaultPanel = telemetryDescriptor.TelemetryCanvasGroup.transform.GetChild(0).gameObject;
