@@ -28,32 +28,32 @@ public class TrafficVehicleFactory : BaseTrafficVehicleFactory
 
     private void ResolveDescriptors(GameObject root, GameObject physics, GameObject graphics)
     {
-        JALTALORTrafficSimpleCar smktc = root.GetComponent<JALTALORTrafficSimpleCar>();
+        JALTALORTrafficSimpleCar trafficCar = root.GetComponent<JALTALORTrafficSimpleCar>();
         SMKTrafficAI smkAI = root.GetComponent<SMKTrafficAI>();
         SMKTrafficVehiclePhysicsDescriptor pd = physics.GetComponent<SMKTrafficVehiclePhysicsDescriptor>();
         SMKTrafficVehicleGraphicsDescriptor gd = graphics.GetComponent<SMKTrafficVehicleGraphicsDescriptor>();
 
-        smktc.GraphicsDescriptor = gd;
-        smktc.PhysicsDescriptor = pd;
+        trafficCar.GraphicsDescriptor = gd;
+        trafficCar.PhysicsDescriptor = pd;
 
-        smktc.DipLights.LightsComponents.Clear();
+        trafficCar.DipLights.LightsComponents.Clear();
 
         if (gd.DipLight != null)
         {
-            smktc.DipLights.LightsComponents.Add(gd.DipLight);
+            trafficCar.DipLights.LightsComponents.Add(gd.DipLight);
         }
 
         // Assumes the car's wheel arrays are at least as long as the descriptor's lists, since
         // elements are assigned by index.
         for (int index = 0; index < pd.FrontWheels.Count; index++)
         {
-            smktc.FrontWheels[index] = pd.FrontWheels[index];
+            trafficCar.FrontWheels[index] = pd.FrontWheels[index];
             smkAI.frontWheels[index] = pd.FrontWheels[index].transform;
         }
 
         for (int i = 0; i < pd.BackWheels.Count; i++)
         {
-            smktc.BackWheels[i] = pd.BackWheels[i];
+            trafficCar.BackWheels[i] = pd.BackWheels[i];
         }
 
         var visualWheels = physics.GetComponentsInChildren<Assets.platform.traffic.Core.iTS.Simple_Car_Physics.Scripts.JALTALORTrafficSimpleCar_Wheel>();
