@@ -9,15 +9,15 @@ public class FlankFilter : InputServiceDecorator
 {
     private readonly int[] flankedSignals =
     { 
-        37, 14, 15, 16,
-        20, 19, 17, 18, 13,
-        36, 69, 70, 239, 240
+        RewiredActions.Vehicle_Key1, RewiredActions.Lights_Sidelight, RewiredActions.Lights_Dipped_Beam_Headlights, RewiredActions.Lights_Full_Beam_Headlights,
+        RewiredActions.Lights_Rear_Fog_Lamps, RewiredActions.Lights_Front_Fog_Lamps, RewiredActions.Lights_Turn_Left_Signal, RewiredActions.Lights_Turn_Right_Signal, RewiredActions.Lights_Emergency_Lights,
+        RewiredActions.Vehicle_Handbrake, RewiredActions.Special_Systems_ABS, RewiredActions.Special_Systems_ASR, RewiredActions.Special_Systems_DifferentialLock, RewiredActions.Special_Systems_ESP
     };
 
     /// <summary>
     /// These two start latched on (true); every other listed signal starts off.
     /// </summary>
-    private readonly int[] invertedDefaultFlankedValue = new[] { 69, 70 };
+    private readonly int[] invertedDefaultFlankedValue = new[] { RewiredActions.Special_Systems_ABS, RewiredActions.Special_Systems_ASR };
     private const bool DEFAULT_FLANKED_VALUE = false;
     private Dictionary<int, bool> flankedDict;
 	

@@ -6,7 +6,7 @@ using System;
 /// </summary>
 public class InvertFilter : InputServiceDecorator
 {
-    private int[] invertedSignals = {69, 70, 240};
+    private int[] invertedSignals = {RewiredActions.Special_Systems_ABS, RewiredActions.Special_Systems_ASR, RewiredActions.Special_Systems_ESP};
 	
     public override bool GetButton(int actionId)
     {

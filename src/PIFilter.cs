@@ -9,19 +9,19 @@ public class PIFilter : InputServiceDecorator
 {
     private readonly int[] fakedSignals =
     {
-        39
+        RewiredActions.Vehicle_Belt
     };
 
-    private readonly int[] invertedSignals = { 37 };
+    private readonly int[] invertedSignals = { RewiredActions.Vehicle_Key1 };
 
 	private readonly int[] flankedSignals =
 	{ 
-		17, 18, 13, 36
+		RewiredActions.Lights_Turn_Left_Signal, RewiredActions.Lights_Turn_Right_Signal, RewiredActions.Lights_Emergency_Lights, RewiredActions.Vehicle_Handbrake
 	};
 
     private readonly int[] lightSignals =
     {
-        14, 15, 16
+        RewiredActions.Lights_Sidelight, RewiredActions.Lights_Dipped_Beam_Headlights, RewiredActions.Lights_Full_Beam_Headlights
     };
 
     private Dictionary<int, bool> flankedDict;
@@ -138,13 +138,13 @@ public class PIFilter : InputServiceDecorator
         // GetAxis(36) reads the latched value through the override, not the raw axis, so this
         // tests the latch and not the lever (the lever's value would set the latch again on the
         // press that released it).
-        if (GetAxis(36) > 0.5f && canChange)
+        if (GetAxis(RewiredActions.Vehicle_Handbrake) > 0.5f && canChange)
         {
-            flankedDict[36] = true;
+            flankedDict[RewiredActions.Vehicle_Handbrake] = true;
             canChange = false;
         }
 
-        if (GetAxis(36) < 0.5f)
+        if (GetAxis(RewiredActions.Vehicle_Handbrake) < 0.5f)
         {
             canChange = true;
         }
@@ -156,12 +156,12 @@ public class PIFilter : InputServiceDecorator
     /// </summary>
     private void CheckLights()
     {
-        if (GetButtonDown(143))
+        if (GetButtonDown(RewiredActions.Lights_PreviousLight))
         {
             SetPreviousLight();
         }
 
-        if (GetButtonDown(142))
+        if (GetButtonDown(RewiredActions.Lights_NextLight))
         {
             SetNextLight();
         }

@@ -100,8 +100,8 @@ namespace minimap
                 // throws.
                 if (inputService.IsServiceReady)
                 {
-                    inputService.SubscribeAxis(OnZoomIn, 222);
-                    inputService.SubscribeAxis(OnZoomOut, 223);
+                    inputService.SubscribeAxis(OnZoomIn, RewiredActions.Camera_MinimapZoomIn);
+                    inputService.SubscribeAxis(OnZoomOut, RewiredActions.Camera_MinimapZoomOut);
                 }
                 else
                 {
@@ -230,8 +230,8 @@ namespace minimap
 
         void SubscribeZoomButtons(IService service)
         {
-            inputService.SubscribeAxis(OnZoomIn, 222);
-            inputService.SubscribeAxis(OnZoomOut, 223);
+            inputService.SubscribeAxis(OnZoomIn, RewiredActions.Camera_MinimapZoomIn);
+            inputService.SubscribeAxis(OnZoomOut, RewiredActions.Camera_MinimapZoomOut);
             // Unsubscribed after the first call, so the handlers are added only once.
             inputService.OnServiceReady -= SubscribeZoomButtons;
         }

@@ -110,7 +110,7 @@ namespace VehicleDynamics.Input
             var axisRaw = inputService.GetAxis(axisId);
             var input = Utils.Float2ODBII(axisRaw, 10000f);
             // Action 34 gates the clutch; below half travel the clutch is written as 0.
-            if (inputService.GetAxis(34) < 0.5f)
+            if (inputService.GetAxis((int)Training.Input.RewiredActions.Clutch) < 0.5f)
             {
                 SetValue(idValue, 0);
             }

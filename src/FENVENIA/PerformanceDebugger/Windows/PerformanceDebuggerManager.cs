@@ -80,14 +80,14 @@ namespace FENVENIA.PerformanceDebugger.Windows
             }
 
             // This must use the same callback and code as the unsubscribe in OnDestroy.
-            inputService.SubscribeButtonPressed(ChangeAllWindowsStatus, 247);
+            inputService.SubscribeButtonPressed(ChangeAllWindowsStatus, RewiredActions.Debug_ProfilingWindow);
         }
 
         void OnDestroy()
         {
             if (inputService != null)
             {
-                inputService.UnsubscribeButtonPressed(ChangeAllWindowsStatus, 247);
+                inputService.UnsubscribeButtonPressed(ChangeAllWindowsStatus, RewiredActions.Debug_ProfilingWindow);
             }
         }
 

@@ -60,8 +60,8 @@ namespace TellaDor.Services.AWSCamera
             // When disabled the camera holds its current rotation rather than returning to rest.
             if (!EnableBehaviour.Value)
                 return;
-            leftPressed = _inputService.GetButton(79);
-            rightPressed = _inputService.GetButton(78);
+            leftPressed = _inputService.GetButton(RewiredActions.Camera_HeadLeft);
+            rightPressed = _inputService.GetButton(RewiredActions.Camera_HeadRight);
 
             // Left wins if both buttons are held. The slerp factor is smoothness times frame time
             // and is not clamped, so smoothness 5 at 60 fps moves about 8% of the remaining angle
