@@ -14,7 +14,6 @@ public class RearviewRuntimeTool : MonoBehaviour
     [Inject]
     private IInputService inputService;
 
-    private const int cameraToolInputName = 114;
     const string LeftRvName = "RearViewLeft_bn";
     const string RightRvName = "RearViewRight_bn";
     const string TopFrontRvName = "RearViewFrontSup_bn";
@@ -57,7 +56,7 @@ public class RearviewRuntimeTool : MonoBehaviour
         if (service != null)
             inputService.OnServiceReady -= OnInputReady;
 
-        inputService.SubscribeButtonPressed(OnButtonPressed, cameraToolInputName);
+        inputService.SubscribeButtonPressed(OnButtonPressed, RewiredActions.Debug_CameraTool);
     }
 
     /// <summary>

@@ -22,7 +22,6 @@ public class VehicleLightsController : MonoBehaviour, IVehicleLightsController, 
     [Inject] private IInputService inputService = null;
     private const string AnimationBoolName = "Rotate";
     private const string AnimationLayerName = "RotateLights";
-    private const int RotaryActionName = 286;
     private readonly string logTag = "VehicleLightsController";
     protected static TellaDor.Log.IExtendedLogger logger = Singleton<TellaDor.Log.LogManager>.Instance.GetLogger();
 
@@ -55,8 +54,8 @@ public class VehicleLightsController : MonoBehaviour, IVehicleLightsController, 
 
       private void SubscribeToInput()
       {
-          inputService.SubscribeButtonPressed(OnRotaryInputPressed,RotaryActionName);
-          inputService.SubscribeButtonReleased(OnRotaryInputReleased,RotaryActionName);
+          inputService.SubscribeButtonPressed(OnRotaryInputPressed,RewiredActions.SnowPlow_Snowplow_Rotary_Lights);
+          inputService.SubscribeButtonReleased(OnRotaryInputReleased,RewiredActions.SnowPlow_Snowplow_Rotary_Lights);
       }
       
       private void OnRotaryInputPressed(InputEventData obj)
@@ -198,7 +197,7 @@ public class VehicleLightsController : MonoBehaviour, IVehicleLightsController, 
         // The null check looks only at the main vehicle's lights, although AllLightsOfType also
         // collects trailer lights.
         CheckAndAdd(LightID.Emergency, new VehicleLight(LightID.Emergency, "_Emergency", materials, delegate { return inputService.GetButton(LightID.Emergency.InputAction); },SetBlinker, AllLightsOfType(LightID.Emergency)), _vehicleLights.RearEmergencyLights);
-        CheckAndAdd(LightID.Rotary, new VehicleLight(LightID.Rotary, "_Rotative", materials, delegate { return inputService.GetButton(LightID.Rotary.InputAction) || inputService.GetButton(RotaryActionName); },SetLightsDefaultBehaviour, AllLightsOfType(LightID.Rotary)), _vehicleLights.RotatingLights);
+        CheckAndAdd(LightID.Rotary, new VehicleLight(LightID.Rotary, "_Rotative", materials, delegate { return inputService.GetButton(LightID.Rotary.InputAction) || inputService.GetButton(RewiredActions.SnowPlow_Snowplow_Rotary_Lights); },SetLightsDefaultBehaviour, AllLightsOfType(LightID.Rotary)), _vehicleLights.RotatingLights);
         if (gearboxMainVehicle != null)
         {
             _lights.Add(LightID.RearGear, new VehicleLight(LightID.RearGear, "_BackGear", materials, delegate { return gearboxMainVehicle.Gear() < 0; },SetLightsDefaultBehaviour, AllLightsOfType(LightID.RearGear)));
@@ -351,8 +350,8 @@ public class VehicleLightsController : MonoBehaviour, IVehicleLightsController, 
     
     private void UnSubscribeInput()
     {
-        inputService.UnsubscribeButtonPressed(OnRotaryInputPressed,RotaryActionName);
-        inputService.UnsubscribeButtonReleased(OnRotaryInputReleased,RotaryActionName);
+        inputService.UnsubscribeButtonPressed(OnRotaryInputPressed,RewiredActions.SnowPlow_Snowplow_Rotary_Lights);
+        inputService.UnsubscribeButtonReleased(OnRotaryInputReleased,RewiredActions.SnowPlow_Snowplow_Rotary_Lights);
     }
 
     private void OnDestroy()

@@ -13,7 +13,6 @@ using Zenject;
 /// </summary>
 public class VehicleLightsRuntimeEditor : MonoBehaviour
 {
-    private const int VehicleLightsToolInputName = 121;
     /// <summary>
     /// Fixed culture so numbers are written with the same decimal separator on every machine.
     /// </summary>
@@ -36,13 +35,13 @@ public class VehicleLightsRuntimeEditor : MonoBehaviour
             Destroy(this);
             return;
         }
-        inputService.SubscribeButtonPressed(OnButtonPressed, VehicleLightsToolInputName);
+        inputService.SubscribeButtonPressed(OnButtonPressed, RewiredActions.Debug_VehicleLightsTool);
     }
 
     void OnDestroy()
     {
         if (inputService != null)
-            inputService.UnsubscribeButtonPressed(OnButtonPressed, VehicleLightsToolInputName);
+            inputService.UnsubscribeButtonPressed(OnButtonPressed, RewiredActions.Debug_VehicleLightsTool);
         allLightsByDescriptor.Clear();
         allLightsByDescriptor = null;
     }

@@ -18,12 +18,6 @@ public class VehicleWiperManager : MonoBehaviour, IVehicleWiperManager, IInitial
     public event Action OnStopWiper;
     protected static IExtendedLogger logger = LogManager.Instance.GetLogger();
 
-    /// <summary>
-    /// These are input action ids passed to inputService.
-    /// </summary>
-    private const int WiperSlowActionName = 41;
-    private const int WiperMidActionName = 42;
-    private const int WiperFastActionName = 43;
     private const string AnimationBoolName = "Animate";
 
     [Inject] private IInputService inputService;
@@ -57,12 +51,12 @@ public class VehicleWiperManager : MonoBehaviour, IVehicleWiperManager, IInitial
     }
 
     void SubscribeToInput() {
-        inputService.SubscribeButtonReleased(OnWiperInputChanged, WiperSlowActionName);
-        inputService.SubscribeButtonReleased(OnWiperInputChanged, WiperMidActionName);
-        inputService.SubscribeButtonReleased(OnWiperInputChanged, WiperFastActionName);
-        inputService.SubscribeButtonPressed(OnWiperInputChanged, WiperSlowActionName);
-        inputService.SubscribeButtonPressed(OnWiperInputChanged, WiperMidActionName);
-        inputService.SubscribeButtonPressed(OnWiperInputChanged, WiperFastActionName);
+        inputService.SubscribeButtonReleased(OnWiperInputChanged, RewiredActions.Vehicle_WiperSlow);
+        inputService.SubscribeButtonReleased(OnWiperInputChanged, RewiredActions.Vehicle_WiperMid);
+        inputService.SubscribeButtonReleased(OnWiperInputChanged, RewiredActions.Vehicle_WiperFast);
+        inputService.SubscribeButtonPressed(OnWiperInputChanged, RewiredActions.Vehicle_WiperSlow);
+        inputService.SubscribeButtonPressed(OnWiperInputChanged, RewiredActions.Vehicle_WiperMid);
+        inputService.SubscribeButtonPressed(OnWiperInputChanged, RewiredActions.Vehicle_WiperFast);
     }
 
     
@@ -133,13 +127,13 @@ public class VehicleWiperManager : MonoBehaviour, IVehicleWiperManager, IInitial
     /// The fastest held button wins: fast over mid over slow.
     /// </summary>
     int GetWiperStatusByInput() {
-        if (inputService.GetButton(WiperFastActionName)) {
+        if (inputService.GetButton(RewiredActions.Vehicle_WiperFast)) {
             return 3;
         }
-        if (inputService.GetButton(WiperMidActionName)) {
+        if (inputService.GetButton(RewiredActions.Vehicle_WiperMid)) {
             return 2;
         }
-        if (inputService.GetButton(WiperSlowActionName)) {
+        if (inputService.GetButton(RewiredActions.Vehicle_WiperSlow)) {
             return 1;
         }
         return 0;
@@ -168,12 +162,12 @@ public class VehicleWiperManager : MonoBehaviour, IVehicleWiperManager, IInitial
     }
 
     private void UnSubscribeInput() {
-        inputService.UnsubscribeButtonReleased(OnWiperInputChanged, WiperSlowActionName);
-        inputService.UnsubscribeButtonReleased(OnWiperInputChanged, WiperMidActionName);
-        inputService.UnsubscribeButtonReleased(OnWiperInputChanged, WiperFastActionName);
-        inputService.UnsubscribeButtonPressed(OnWiperInputChanged, WiperSlowActionName);
-        inputService.UnsubscribeButtonPressed(OnWiperInputChanged, WiperMidActionName);
-        inputService.UnsubscribeButtonPressed(OnWiperInputChanged, WiperFastActionName);
+        inputService.UnsubscribeButtonReleased(OnWiperInputChanged, RewiredActions.Vehicle_WiperSlow);
+        inputService.UnsubscribeButtonReleased(OnWiperInputChanged, RewiredActions.Vehicle_WiperMid);
+        inputService.UnsubscribeButtonReleased(OnWiperInputChanged, RewiredActions.Vehicle_WiperFast);
+        inputService.UnsubscribeButtonPressed(OnWiperInputChanged, RewiredActions.Vehicle_WiperSlow);
+        inputService.UnsubscribeButtonPressed(OnWiperInputChanged, RewiredActions.Vehicle_WiperMid);
+        inputService.UnsubscribeButtonPressed(OnWiperInputChanged, RewiredActions.Vehicle_WiperFast);
     }
 
     public Animator GetMainAnimator() {
