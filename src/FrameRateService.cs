@@ -154,7 +154,7 @@ public class FrameRateService : MonoService, IFrameRateService {
 
         if (CheckInstance()) {
 
-            if (OnServiceFailed != null) OnServiceFailed(this, 19, 1,
+            if (OnServiceFailed != null) OnServiceFailed(this, ErrorCodes.GROUP_SERVICES, ErrorCodes.CODE_SERVICES_INSTANCED_TWICE,
 
                     string.Format("Service {0} has been instanced twice", ServiceName));
 

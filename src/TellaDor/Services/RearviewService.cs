@@ -18,7 +18,6 @@ namespace TellaDor.Services
     /// </summary>
     public class RearviewService : AbstractService, IRearviewService, IDisposable, ITickable, ISceneService, IService
     {
-        private const int ServiceInitializedTwiceErrorCode = 19;
         private const int RearviewErrorCode = 29;
         private const int FatalErrorLevel = 2;
         private const int NonFatalErrorLevel = 1;
@@ -91,7 +90,7 @@ namespace TellaDor.Services
         {
             if (CheckInstance())
             {
-                if (OnServiceFailed != null) OnServiceFailed(this, ServiceInitializedTwiceErrorCode, 1,
+                if (OnServiceFailed != null) OnServiceFailed(this, ErrorCodes.GROUP_SERVICES, ErrorCodes.CODE_SERVICES_INSTANCED_TWICE,
                     string.Format(SERVICE_INITIALIZED_TWICE_ERRMSG, ServiceName));
                 return;
             }

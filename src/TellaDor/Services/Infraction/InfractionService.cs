@@ -61,7 +61,7 @@ namespace TellaDor.Services.Infraction
             {
                 if (OnServiceFailed != null)
                 {
-                    OnServiceFailed(this, 19, 1, string.Format(SERVICE_INITIALIZED_TWICE_ERRMSG, ServiceName));
+                    OnServiceFailed(this, ErrorCodes.GROUP_SERVICES, ErrorCodes.CODE_SERVICES_INSTANCED_TWICE, string.Format(SERVICE_INITIALIZED_TWICE_ERRMSG, ServiceName));
                 }
                 return;
             }

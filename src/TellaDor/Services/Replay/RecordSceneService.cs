@@ -76,7 +76,7 @@ namespace TellaDor.Services.Replay
         {
             if (CheckInstance())
             {
-                if (OnServiceFailed != null) OnServiceFailed(this, ErrorCodes.GROUP_SERVICES, 1,
+                if (OnServiceFailed != null) OnServiceFailed(this, ErrorCodes.GROUP_SERVICES, ErrorCodes.CODE_SERVICES_INSTANCED_TWICE,
                         string.Format("Service {0} has been instanced twice", ServiceName));
                 return;
             }

@@ -248,7 +248,7 @@ namespace TellaDor.Services.Replay {
             // A second instance reports failure and does no setup.
             if (CheckInstance()) {
 
-                if (OnServiceFailed != null) OnServiceFailed(this, 19, 1,
+                if (OnServiceFailed != null) OnServiceFailed(this, ErrorCodes.GROUP_SERVICES, ErrorCodes.CODE_SERVICES_INSTANCED_TWICE,
 
                         string.Format("Service {0} has been instanced twice", ServiceName));
 
@@ -260,7 +260,7 @@ namespace TellaDor.Services.Replay {
             // rebuilt.
             if (!replayFile.IsOpen) {
 
-                if (ObjectUtil.IsNotNull(OnServiceFailed)) OnServiceFailed(this, 36, 6, "binary_reader_null");
+                if (ObjectUtil.IsNotNull(OnServiceFailed)) OnServiceFailed(this, ErrorCodes.GROUP_REPLAY, ErrorCodes.CODE_REPLAY_READER_NULL, "binary_reader_null");
 
                 return;
 
