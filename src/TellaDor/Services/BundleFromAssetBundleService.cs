@@ -122,10 +122,10 @@ namespace TellaDor.Services
 				((ILogger)logger).LogError(logTag, message);
 				// The same error codes, 21 and 11, go to the error handler, to the OnServiceFailed
 				// listeners and to the logged exception, so all three report the same failure.
-				errorHandler.RaiseError(21, 11, message);
+				errorHandler.RaiseError(ErrorCodes.GROUP_BUNDLES, ErrorCodes.CODE_BUNDLES_ERROR_NOT_ENOUGH_SPACE, message);
 				if(OnServiceFailed != null)
-					OnServiceFailed(this, 21, 11, message);
-				((ILogger)logger).LogException(new SMKException(21, 11, message));
+					OnServiceFailed(this, ErrorCodes.GROUP_BUNDLES, ErrorCodes.CODE_BUNDLES_ERROR_NOT_ENOUGH_SPACE, message);
+				((ILogger)logger).LogException(new SMKException(ErrorCodes.GROUP_BUNDLES, ErrorCodes.CODE_BUNDLES_ERROR_NOT_ENOUGH_SPACE, message));
 			}
 		}
 

@@ -453,7 +453,7 @@ namespace TellaDor.Services.AssetBundleSystem
             {
                 string errormessage = "BundleManager: InitBundles -> Error Manifest " + _Manifest.path + " Not Found ";
 
-                SMKException error = new SMKException(21, 1, errormessage);
+                SMKException error = new SMKException(ErrorCodes.GROUP_BUNDLES, ErrorCodes.CODE_BUNDLES_MANIFEST_NOT_FOUND, errormessage);
                 logger.LogException(error);
 
                 yield break;
@@ -483,7 +483,7 @@ namespace TellaDor.Services.AssetBundleSystem
                     }
                     else
                     {
-                        logger.LogException(new SMKException(21, 10, "BundleManager: InitBundles -> Bundle repeated " + splitedBundleName[0]));
+                        logger.LogException(new SMKException(ErrorCodes.GROUP_BUNDLES, ErrorCodes.CODE_BUNDLES_ERROR_BUNDLE_REPEATED, "BundleManager: InitBundles -> Bundle repeated " + splitedBundleName[0]));
                         logger.LogError(logTag, "BundleManager: InitBundles -> There already is a bundle named " + splitedBundleName[0] + ". Something is wrong with the bundle structure.");
                     }
                 }
@@ -515,7 +515,7 @@ namespace TellaDor.Services.AssetBundleSystem
                             if (!_bundlesDict.TryGetValue(splittedDependency[0], out value))
                             {
                                 logger.LogError(logTag, "BundleManager: InitBundles -> Bundle not found " + splittedDependency[0]);
-                                logger.LogException(new SMKException(21, 2, "BundleManager: InitBundles -> Bundle not found " + splittedDependency[0]));
+                                logger.LogException(new SMKException(ErrorCodes.GROUP_BUNDLES, ErrorCodes.CODE_BUNDLES_BUNDLE_NOT_FOUND, "BundleManager: InitBundles -> Bundle not found " + splittedDependency[0]));
                             }
                             else
                             {
@@ -528,7 +528,7 @@ namespace TellaDor.Services.AssetBundleSystem
                     catch
                     {
                         logger.LogError(logTag, "InitBundles: Error " + bundle.completename + " does not exist in manifest dependencies.");
-                        logger.LogException(new SMKException(21, 2, "BundleManager: InitBundles -> Bundle not found " + bundle.completename));
+                        logger.LogException(new SMKException(ErrorCodes.GROUP_BUNDLES, ErrorCodes.CODE_BUNDLES_BUNDLE_NOT_FOUND, "BundleManager: InitBundles -> Bundle not found " + bundle.completename));
                     }
                 }
             }
@@ -604,7 +604,7 @@ namespace TellaDor.Services.AssetBundleSystem
                 resultObject = targetBundle.LoadAsset(assetName);
                 if (resultObject == null)
                 {
-                    logger.LogException(new SMKException(21, 3, "Asset not found " + assetName));
+                    logger.LogException(new SMKException(ErrorCodes.GROUP_BUNDLES, ErrorCodes.CODE_BUNDLES_ASSET_NOT_IN_BUNDLE, "Asset not found " + assetName));
                     logger.LogError(logTag, "BundleManager: LoadAsset -> Asset not found " + assetName + " in " + targetBundle.name + " bundle.");
                 }
                 AddLoadedBundle(targetBundle);
@@ -627,13 +627,13 @@ namespace TellaDor.Services.AssetBundleSystem
                     return result;
                 }
                 string message = "BundleManager: LoadAsset -> Bundle not found " + bundlename;
-                logger.LogException(new SMKException(21, 2, message));
+                logger.LogException(new SMKException(ErrorCodes.GROUP_BUNDLES, ErrorCodes.CODE_BUNDLES_BUNDLE_NOT_FOUND, message));
             }
             else
             {
                 string message = " BundleManager: LoadAsset -> Trying to load an unlocalizable asset (" + assetName +
                                  "). value is null or empty";
-                logger.LogException(new SMKException(21, 4, message));
+                logger.LogException(new SMKException(ErrorCodes.GROUP_BUNDLES, ErrorCodes.CODE_BUNDLES_ASSET_NOT_IN_ANY_BUNDLE, message));
             }
             return null;
         }
@@ -677,7 +677,7 @@ namespace TellaDor.Services.AssetBundleSystem
 
                     if (string.IsNullOrEmpty(bundlename))
                     {
-                        logger.LogException(new SMKException(21, 4, "BundleManager: LoadAssets -> Asset " + t + " was not found in any bundle."));
+                        logger.LogException(new SMKException(ErrorCodes.GROUP_BUNDLES, ErrorCodes.CODE_BUNDLES_ASSET_NOT_IN_ANY_BUNDLE, "BundleManager: LoadAssets -> Asset " + t + " was not found in any bundle."));
                         logger.LogError(logTag, "BundleManager: LoadAssets -> Asset " + t + " was not found in any bundle.");
                     }
                     else
@@ -691,7 +691,7 @@ namespace TellaDor.Services.AssetBundleSystem
                         }
                         else if (result == null)
                         {
-                            logger.LogException(new SMKException(21, 2, "Bundle not found " + bundlename));
+                            logger.LogException(new SMKException(ErrorCodes.GROUP_BUNDLES, ErrorCodes.CODE_BUNDLES_BUNDLE_NOT_FOUND, "Bundle not found " + bundlename));
                             logger.LogError(logTag, "BundleManager: LoadAssets -> Bundle not found " + bundlename);
                         }
                     }
@@ -700,7 +700,7 @@ namespace TellaDor.Services.AssetBundleSystem
                 {
                     string message = " BundleManager: LoadAssets -> Trying to load an unlocalizable asset (" + t +
                                      "). value is null or empty";
-                    logger.LogException(new SMKException(21, 4, message));
+                    logger.LogException(new SMKException(ErrorCodes.GROUP_BUNDLES, ErrorCodes.CODE_BUNDLES_ASSET_NOT_IN_ANY_BUNDLE, message));
                     logger.LogError(logTag, message);
                 }
             }
@@ -727,7 +727,7 @@ namespace TellaDor.Services.AssetBundleSystem
                     {
                         string assetname = (ObjectUtil.IsNull(t) ? "null" : t);
                         string message = string.IsNullOrEmpty(t) ? "BundleManager: LoadAssets -> Trying to load an asset with " + assetname + " invalid name" : "Unable to find asset " + t + " in the internal data structure";
-                        logger.LogException(new SMKException(21, 4, message));
+                        logger.LogException(new SMKException(ErrorCodes.GROUP_BUNDLES, ErrorCodes.CODE_BUNDLES_ASSET_NOT_IN_ANY_BUNDLE, message));
                         logger.LogError(logTag, message);
                     }
                 }
@@ -753,14 +753,14 @@ namespace TellaDor.Services.AssetBundleSystem
                     resultObject = bundle.LoadAsset(name);
                     if (resultObject == null)
                     {
-                        logger.LogException(new SMKException(21, 3, "Asset not found " + name));
+                        logger.LogException(new SMKException(ErrorCodes.GROUP_BUNDLES, ErrorCodes.CODE_BUNDLES_ASSET_NOT_IN_BUNDLE, "Asset not found " + name));
                         logger.LogError(logTag, "BundleManager: LoadAssetOfABundle -> Asset not found " + name + " in " + bundleName + " bundle.");
                     }
                     AddLoadedBundle(bundle);
                 }
                 else
                 {
-                    logger.LogException(new SMKException(21, 2, "Bundle not found " + bundleName));
+                    logger.LogException(new SMKException(ErrorCodes.GROUP_BUNDLES, ErrorCodes.CODE_BUNDLES_BUNDLE_NOT_FOUND, "Bundle not found " + bundleName));
                     logger.LogError(logTag, "BundleManager: LoadAssetOfABundle -> Bundle not found " + bundleName);
                 }
             }
@@ -789,7 +789,7 @@ namespace TellaDor.Services.AssetBundleSystem
                 }
                 else
                 {
-                    logger.LogException(new SMKException(21, 2, "Bundle not found " + bundleName));
+                    logger.LogException(new SMKException(ErrorCodes.GROUP_BUNDLES, ErrorCodes.CODE_BUNDLES_BUNDLE_NOT_FOUND, "Bundle not found " + bundleName));
                     logger.LogError(logTag, "BundleManager: LoadAssetsOfABundle -> Bundle not found " + bundleName);
                 }
             }
@@ -819,7 +819,7 @@ namespace TellaDor.Services.AssetBundleSystem
                 }
                 else
                 {
-                    logger.LogException(new SMKException(21, 2, "Bundle not found " + bundleName));
+                    logger.LogException(new SMKException(ErrorCodes.GROUP_BUNDLES, ErrorCodes.CODE_BUNDLES_BUNDLE_NOT_FOUND, "Bundle not found " + bundleName));
                     logger.LogError(logTag, "BundleManager: LoadAllTheAssetsOfABundle -> Bundle not found " + bundleName);
                 }
             }
@@ -852,14 +852,14 @@ namespace TellaDor.Services.AssetBundleSystem
                 else
                 {
                     string message = "BundleManager: LoadScene -> Bundle name " + bundlename + "cannot be found.";
-                    logger.LogException(new SMKException(21, 2, string.Empty));
+                    logger.LogException(new SMKException(ErrorCodes.GROUP_BUNDLES, ErrorCodes.CODE_BUNDLES_BUNDLE_NOT_FOUND, string.Empty));
                     logger.LogError(logTag, message);
                 }
             }
             else
             {
                 string message = string.IsNullOrEmpty(sceneName) ? "BundleManager: LoadScene -> Scene name is not valid, null or empty." : "BundleManager: LoadScene -> Scene not found " + sceneName;
-                logger.LogException(new SMKException(21, 5, message));
+                logger.LogException(new SMKException(ErrorCodes.GROUP_BUNDLES, ErrorCodes.CODE_BUNDLES_SCENE_NOT_FOUND, message));
                 logger.LogError(logTag, message);
             }
         }
@@ -914,7 +914,7 @@ namespace TellaDor.Services.AssetBundleSystem
                 }
                 else
                 {
-                    logger.LogException(new SMKException(21, 5, "Scene not found " + name));
+                    logger.LogException(new SMKException(ErrorCodes.GROUP_BUNDLES, ErrorCodes.CODE_BUNDLES_SCENE_NOT_FOUND, "Scene not found " + name));
                     logger.LogError(logTag, "BundleManager: LoadScenes -> Scene not found " + name);
                 }
             }
@@ -928,7 +928,7 @@ namespace TellaDor.Services.AssetBundleSystem
                 else
                 {
                     string message = string.IsNullOrEmpty(bundlename) ? "BundleManager: LoadScene -> Bundle name (" + bundlename + ") is not valid." : "BundleManager: LoadAssetsOfABundle -> Bundle name (" + bundlename + ") cannot be found.";
-                    logger.LogException(new SMKException(21, 2, string.Empty));
+                    logger.LogException(new SMKException(ErrorCodes.GROUP_BUNDLES, ErrorCodes.CODE_BUNDLES_BUNDLE_NOT_FOUND, string.Empty));
                     logger.LogError(logTag, message);
                 }
             }
