@@ -66,9 +66,7 @@ public class SocratesLoginWS : SocratesWS
 
     protected override string RequestSummary()
     {
-        string requestSummary = string.Empty;
-        
-        return requestSummary;
+        return string.Empty;
     }
 
     protected override string ResponseSummary()

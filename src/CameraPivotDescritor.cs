@@ -38,9 +38,7 @@ public class CameraPivotDescritor : BaseVehicleDescriptor {
 
     private bool CheckJoint() {
 
-        bool lockResult = CheckLocked();
-
-        return lockResult;
+        return CheckLocked();
 
     }
 

@@ -18,9 +18,7 @@ public class ProsimuladorConnectionManager : IConnectionManager
             prosimulador = new proSimSOAP();
         }
 
-        var result = prosimulador.sendSOAPMessage(request);
-
-        return result;
+        return prosimulador.sendSOAPMessage(request);
     }//Call
 
     /// <summary>

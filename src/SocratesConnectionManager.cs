@@ -17,9 +17,7 @@ public class SocratesConnectionManager : IConnectionManager
         {
             socrates = new socratesSOAP();
         }
-        var result = string.Empty;
-
-        return result;
+        return string.Empty;
     }//Call
 
     public string GetGroupErrorCode()

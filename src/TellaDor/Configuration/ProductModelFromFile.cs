@@ -52,9 +52,7 @@ namespace TellaDor.Configuration
 		{
 			get
 			{
-				var overrideValue = _overrideValuesOfKeys[ProductParamKeys.PRODUCT_KEY].value;
-
-				return overrideValue;
+				return _overrideValuesOfKeys[ProductParamKeys.PRODUCT_KEY].value;
 			}
 		}
 
@@ -144,9 +142,7 @@ namespace TellaDor.Configuration
 			{
 				// bool.Parse accepts only "true" or "false" in any case, with surrounding
 				// whitespace; "1", "yes" or an empty value throw.
-				var overrideValue = bool.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_TAKE_STUDENT_PICTURE].value);
-
-				return overrideValue;
+				return bool.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_TAKE_STUDENT_PICTURE].value);
 			}
 		}
 
@@ -154,9 +150,7 @@ namespace TellaDor.Configuration
 		{
 			get
 			{
-				var overrideValue = bool.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_EXIT_IF_NOSESSION_SCHEDULED].value);
-
-				return overrideValue;
+				return bool.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_EXIT_IF_NOSESSION_SCHEDULED].value);
 			}
 		}
 
@@ -164,9 +158,7 @@ namespace TellaDor.Configuration
 		{
 			get
 			{
-				var overrideValue = bool.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_RETURN_TO_MAINMENU_WHEN_END].value);
-
-				return overrideValue;
+				return bool.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_RETURN_TO_MAINMENU_WHEN_END].value);
 			}
 		}
 
@@ -174,9 +166,7 @@ namespace TellaDor.Configuration
 		{
 			get
 			{
-				var overrideValue = bool.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_NOTIFY_NOMORE_DEMOS_ALLOWED].value);
-
-				return overrideValue;
+				return bool.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_NOTIFY_NOMORE_DEMOS_ALLOWED].value);
 			}
 		}
 
@@ -184,9 +174,7 @@ namespace TellaDor.Configuration
 		{
 			get
 			{
-				var overrideValue = bool.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_SHOW_INFRACTION_DESCRIPTIONS].value);
-
-				return overrideValue;
+				return bool.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_SHOW_INFRACTION_DESCRIPTIONS].value);
 			}
 		}
 
@@ -194,9 +182,7 @@ namespace TellaDor.Configuration
 		{
 			get
 			{
-				var overrideValue = bool.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_REJECT_UNSUBSCRIBED_STUDENTS].value);
-
-				return overrideValue;
+				return bool.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_REJECT_UNSUBSCRIBED_STUDENTS].value);
 			}
 		}
 
@@ -204,9 +190,7 @@ namespace TellaDor.Configuration
 		{
 			get
 			{
-				var overrideValue = bool.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_ENABLE_WEBCAM].value);
-
-				return overrideValue;
+				return bool.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_ENABLE_WEBCAM].value);
 			}
 		}
 
@@ -220,9 +204,7 @@ namespace TellaDor.Configuration
 		{
 			get
 			{
-				var overrideValue = bool.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_SHOW_TRANSMISSION_TYPE].value);
-
-				return overrideValue;
+				return bool.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_SHOW_TRANSMISSION_TYPE].value);
 			}
 		}
 
@@ -230,9 +212,7 @@ namespace TellaDor.Configuration
 		{
 			get
 			{
-				var overrideValue = bool.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_SHOW_LOAD].value);
-
-				return overrideValue;
+				return bool.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_SHOW_LOAD].value);
 			}
 		}
 
@@ -240,9 +220,7 @@ namespace TellaDor.Configuration
 		{
 			get
 			{
-				var overrideValue = bool.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_SHOW_LOAD_TYPE].value);
-
-				return overrideValue;
+				return bool.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_SHOW_LOAD_TYPE].value);
 			}
 		}
 
@@ -306,9 +284,7 @@ namespace TellaDor.Configuration
 		{
 			get
 			{
-				var overrideValue = bool.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_RUN_EXERCISE_FOR_DEMO].value);
-
-				return overrideValue;
+				return bool.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_RUN_EXERCISE_FOR_DEMO].value);
 			}
 		}
 
@@ -321,9 +297,7 @@ namespace TellaDor.Configuration
 		{
 			get
 			{
-				var overrideValue = int.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_DEMO_BLOCK_ID].value);
-
-				return overrideValue;
+				return int.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_DEMO_BLOCK_ID].value);
 			}
 		}
 
@@ -331,9 +305,7 @@ namespace TellaDor.Configuration
 		{
 			get
 			{
-				var overrideValue = int.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_DEMO_EXERCISE_ID].value);
-
-				return overrideValue;
+				return int.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_DEMO_EXERCISE_ID].value);
 			}
 		}
 
@@ -341,9 +313,7 @@ namespace TellaDor.Configuration
 		{
 			get
 			{
-				var overrideValue = int.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_CALIBRATION_BLOCK].value);
-
-				return overrideValue;
+				return int.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_CALIBRATION_BLOCK].value);
 			}
 		}
 
@@ -351,9 +321,7 @@ namespace TellaDor.Configuration
 		{
 			get
 			{
-				var overrideValue = int.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_SHORT_CALIBRATION_BLOCK].value);
-
-				return overrideValue;
+				return int.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_SHORT_CALIBRATION_BLOCK].value);
 			}
 		}
 
@@ -447,9 +415,9 @@ namespace TellaDor.Configuration
 
 		#region IProductModel implementation
 
-		public bool   ProductDisconnectionByTime { get { var overrideValue = bool.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_DISCONNECTION_BYTIME].value);  return overrideValue; } }
-		public bool   ProductDisconnectionByCancel { get { var overrideValue = bool.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_DISCONNECTION_BYCANCEL].value); return overrideValue; } }
-		public bool   ProductRestartAfterSession { get { var overrideValue = bool.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_RESTART_AFTER_SESSION].value); return overrideValue; } }
+		public bool   ProductDisconnectionByTime { get { return bool.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_DISCONNECTION_BYTIME].value); } }
+		public bool   ProductDisconnectionByCancel { get { return bool.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_DISCONNECTION_BYCANCEL].value); } }
+		public bool   ProductRestartAfterSession { get { return bool.Parse(_overrideValuesOfKeys[ProductParamKeys.PRODUCT_RESTART_AFTER_SESSION].value); } }
 
 		/// <summary>
 		/// float.Parse uses the invariant culture, so "1.5" reads the same whatever the machine's

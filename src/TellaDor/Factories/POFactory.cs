@@ -33,8 +33,7 @@ namespace TellaDor.Factories
                 objectType = Type.GetType(type);
                 this.cache[type] = objectType;
             }
-            T newInstance = (T)Container.Instantiate(objectType);
-            return newInstance;
+            return (T)Container.Instantiate(objectType);
         }
 
         public void Dispose()

@@ -405,8 +405,7 @@ namespace TellaDor.Services
 			
 			// Any source other than Bundle returns null, so callers must be ready for a null
 			// result.
-			string[] names = null;
-			return names;
+			return null;
 		}
 
 		/// <summary>

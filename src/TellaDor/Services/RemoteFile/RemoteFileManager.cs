@@ -184,9 +184,7 @@ namespace TellaDor.Services.RemoteFile
                 Directory.CreateDirectory(path);
             }
 
-            DirectoryInfo info = new DirectoryInfo(path);
-
-            return info;
+            return new DirectoryInfo(path);
         }
 
         /// <summary>

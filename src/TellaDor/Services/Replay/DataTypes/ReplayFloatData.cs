@@ -47,9 +47,7 @@ namespace TellaDor.Services.Replay.DataTypes
         {
             ReplayFloatData Anterior = baseData as ReplayFloatData;
             ReplayFloatData Next = nextData as ReplayFloatData;
-            ReplayFloatData Result = new ReplayFloatData(Mathf.Lerp(Anterior.Value, Next.Value, time));
-
-            return Result;
+            return new ReplayFloatData(Mathf.Lerp(Anterior.Value, Next.Value, time));
         }
 
         public override void Clear()

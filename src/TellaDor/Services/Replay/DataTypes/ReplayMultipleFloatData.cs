@@ -92,9 +92,7 @@ namespace TellaDor.Services.Replay.DataTypes
                 result.Add(Mathf.Lerp(Anterior.Status[i], Next.Status[i], time));
             }
 
-            ReplayMultipleFloatData Result = new ReplayMultipleFloatData(result);
-
-            return Result;
+            return new ReplayMultipleFloatData(result);
         }
 
         /// <summary>

@@ -102,9 +102,7 @@ namespace TellaDor.Services.Replay.DataTypes
 
             // The result's length stays zero, so its Read does nothing and Equals against a
             // constructed instance of nonzero count is false.
-            ReplayMultipleTransformData Result = new ReplayMultipleTransformData() { Transforms = new List<ReplayTransformData>(result) };
-
-            return Result;
+            return new ReplayMultipleTransformData() { Transforms = new List<ReplayTransformData>(result) };
         }
 
         /// <summary>
