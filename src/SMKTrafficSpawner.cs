@@ -211,20 +211,14 @@ public class SMKTrafficSpawner : TSTrafficSpawner
     
     public override GameObject InstantiateVehicle(GameObject gameObject)
     {
-        SMKTrafficAI an = gameObject.GetComponent<SMKTrafficAI>();
-        SMKTrafficNavigator tn = gameObject.GetComponent<SMKTrafficNavigator>();
-        JALTALORTrafficSimpleCar tc = gameObject.GetComponent<JALTALORTrafficSimpleCar>();
-  
         // With a DI container and deferred initialization, the prefab is built through Zenject so
         // its [Inject] members get resolved. Otherwise the base instantiation is used.
         if (_container != null && !initializeOnStart)
         {
-            var veh = _container.InstantiatePrefab(gameObject);
-            return veh;
+            return _container.InstantiatePrefab(gameObject);
         }
 
-        var vehtospawn = base.InstantiateVehicle(gameObject);
-        return vehtospawn;
+        return base.InstantiateVehicle(gameObject);
     }
     
     /// <summary>
