@@ -540,7 +540,7 @@ public class MeshController : MonoBehaviour
         // the columns (and, below, of the rows).
         if (aux_NE.x > render_size.x / 2 && aux_NW.x > render_size.x / 2 && aux_SE.x > render_size.x / 2 && aux_SW.x > render_size.x / 2)
         {
-            x1 = (int)Num_X / 2;
+            x1 = Num_X / 2;
         }
         else
         {
@@ -548,7 +548,7 @@ public class MeshController : MonoBehaviour
         }
         if (aux_NE.x < render_size.x / 2 && aux_NW.x < render_size.x / 2 && aux_SE.x < render_size.x / 2 && aux_SW.x < render_size.x / 2)
         {
-            x2 = (int)Num_X / 2;
+            x2 = Num_X / 2;
         }
         else
         {
@@ -556,7 +556,7 @@ public class MeshController : MonoBehaviour
         }
         if (aux_NE.z > render_size.z / 2 && aux_NW.z > render_size.z / 2 && aux_SE.z > render_size.z / 2 && aux_SW.z > render_size.z / 2)
         {
-            y1 = (int)Num_Y / 2;
+            y1 = Num_Y / 2;
         }
         else
         {
@@ -564,7 +564,7 @@ public class MeshController : MonoBehaviour
         }
         if (aux_NE.z < render_size.z / 2 && aux_NW.z < render_size.z / 2 && aux_SE.z < render_size.z / 2 && aux_SW.z < render_size.z / 2)
         {
-            y2 = (int)Num_Y / 2;
+            y2 = Num_Y / 2;
         }
         else
         {
@@ -575,23 +575,23 @@ public class MeshController : MonoBehaviour
         {
             for (int j = x1; j < Num_X - x2; j++)
             {
-                val = signo_area(new Vector2(vertices[i * (int)Num_X + j].x, vertices[i * (int)Num_X + j].z), new Vector2(aux_SW.x, aux_SW.z), new Vector2(aux_SE.x, aux_SE.z)) +
-                      signo_area(new Vector2(vertices[i * (int)Num_X + j].x, vertices[i * (int)Num_X + j].z), new Vector2(aux_SE.x, aux_SE.z), new Vector2(aux_NW.x, aux_NW.z)) +
-                      signo_area(new Vector2(vertices[i * (int)Num_X + j].x, vertices[i * (int)Num_X + j].z), new Vector2(aux_NW.x, aux_NW.z), new Vector2(aux_SW.x, aux_SW.z));
+                val = signo_area(new Vector2(vertices[i * Num_X + j].x, vertices[i * Num_X + j].z), new Vector2(aux_SW.x, aux_SW.z), new Vector2(aux_SE.x, aux_SE.z)) +
+                      signo_area(new Vector2(vertices[i * Num_X + j].x, vertices[i * Num_X + j].z), new Vector2(aux_SE.x, aux_SE.z), new Vector2(aux_NW.x, aux_NW.z)) +
+                      signo_area(new Vector2(vertices[i * Num_X + j].x, vertices[i * Num_X + j].z), new Vector2(aux_NW.x, aux_NW.z), new Vector2(aux_SW.x, aux_SW.z));
                 // The three signs agree, ±3, only when the point is inside the triangle or on its
                 // edge. A point on the shared diagonal passes both tests and is dug twice.
                 if (val == 3 || val == -3)
                 {
                     count++;
-                    SetPointInMesh(vertices[i * (int)Num_X + j], value_of_digg);
+                    SetPointInMesh(vertices[i * Num_X + j], value_of_digg);
                 }
-                val = signo_area(new Vector2(vertices[i * (int)Num_X + j].x, vertices[i * (int)Num_X + j].z), new Vector2(aux_SE.x, aux_SE.z), new Vector2(aux_NE.x, aux_NE.z)) +
-                      signo_area(new Vector2(vertices[i * (int)Num_X + j].x, vertices[i * (int)Num_X + j].z), new Vector2(aux_NE.x, aux_NE.z), new Vector2(aux_NW.x, aux_NW.z)) +
-                      signo_area(new Vector2(vertices[i * (int)Num_X + j].x, vertices[i * (int)Num_X + j].z), new Vector2(aux_NW.x, aux_NW.z), new Vector2(aux_SE.x, aux_SE.z));
+                val = signo_area(new Vector2(vertices[i * Num_X + j].x, vertices[i * Num_X + j].z), new Vector2(aux_SE.x, aux_SE.z), new Vector2(aux_NE.x, aux_NE.z)) +
+                      signo_area(new Vector2(vertices[i * Num_X + j].x, vertices[i * Num_X + j].z), new Vector2(aux_NE.x, aux_NE.z), new Vector2(aux_NW.x, aux_NW.z)) +
+                      signo_area(new Vector2(vertices[i * Num_X + j].x, vertices[i * Num_X + j].z), new Vector2(aux_NW.x, aux_NW.z), new Vector2(aux_SE.x, aux_SE.z));
                 if (val == 3 || val == -3)
                 {
                     count++;
-                    SetPointInMesh(vertices[i * (int)Num_X + j], value_of_digg);
+                    SetPointInMesh(vertices[i * Num_X + j], value_of_digg);
                 }
             }
         }

@@ -895,7 +895,7 @@ public class MeshServer : MonoBehaviour
         {
             // Each int is turned into a layer name by its decimal text, so this works only for
             // layers whose names are numbers.
-            mask |= 1 << LayerMask.NameToLayer(((int)i).ToString());
+            mask |= 1 << LayerMask.NameToLayer(i.ToString());
         }
         return mask;
     }

@@ -66,7 +66,7 @@ public class ParticleServer : MonoBehaviour
     {
         // Throws KeyNotFoundException if no "SandParticle" prefab was listed; the same holds for
         // each Put and Throw method and its key.
-        GameObject temp = (GameObject)Instantiate(m_Map["Sand"], position, Quaternion.identity);
+        GameObject temp = Instantiate(m_Map["Sand"], position, Quaternion.identity);
         temp.transform.parent = mParent;
     }
 
@@ -87,26 +87,26 @@ public class ParticleServer : MonoBehaviour
 
     public void ThrowRock(Transform mParent, Vector3 position)
     {
-        GameObject temp = (GameObject)Instantiate(m_Map["Rock"], position, Quaternion.identity);
+        GameObject temp = Instantiate(m_Map["Rock"], position, Quaternion.identity);
         temp.transform.parent = mParent;
     }
 
     public void Put_Digg_Sand(Transform mParent, Vector3 position)
     {
         // Uses the prefab's own rotation rather than a caller-given one.
-        GameObject temp = (GameObject)Instantiate(m_Map["Digg dust"], position, m_Map["Digg dust"].transform.rotation);
+        GameObject temp = Instantiate(m_Map["Digg dust"], position, m_Map["Digg dust"].transform.rotation);
         temp.transform.parent = mParent;
     }
 
     public void Put_Sand_Fall(Transform mParent, Vector3 position, Quaternion rotation)
     {
-        GameObject temp = (GameObject)Instantiate(m_Map["Sand Fall"], position, rotation);
+        GameObject temp = Instantiate(m_Map["Sand Fall"], position, rotation);
         temp.transform.parent = mParent;
     }
 
     public void Put_Large_Dust_Storm(Transform mParent, Vector3 position, Quaternion rotation)
     {
-        GameObject temp = (GameObject)Instantiate(m_Map["LargeDustStorm"], position, rotation);
+        GameObject temp = Instantiate(m_Map["LargeDustStorm"], position, rotation);
         temp.transform.parent = mParent;
     }
     

@@ -258,7 +258,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
                 _ssrReflection.reflectionQuality = (ScreenSpaceReflectionModel.SSRResolution)GUILayout.SelectionGrid((int)_ssrReflection.reflectionQuality, System.Enum.GetNames(typeof(ScreenSpaceReflectionModel.SSRResolution)), 2);
 
                 GUILayout.Label("Reflection.maxDistance: " + _ssrReflection.maxDistance);
-                _ssrReflection.maxDistance = (float)GUILayout.HorizontalSlider(_ssrReflection.maxDistance, 0.1f, 300);
+                _ssrReflection.maxDistance = GUILayout.HorizontalSlider(_ssrReflection.maxDistance, 0.1f, 300);
 
                 GUILayout.Label("Reflection.iterationCount: " + _ssrReflection.iterationCount);
                 // Rounding makes iterationCount a whole number from 16 to 1024; stepSize below is
