@@ -18,9 +18,6 @@ namespace TellaDor.Services
     /// </summary>
     public class RearviewService : AbstractService, IRearviewService, IDisposable, ITickable, ISceneService, IService
     {
-        private const int RearviewErrorCode = 29;
-        private const int FatalErrorLevel = 2;
-        private const int NonFatalErrorLevel = 1;
         private const int ShowRearviewConfigurationAction = 281;
         private const int MouseAxisVAction = 280;
         private const int MouseAxisHAction = 279;
@@ -351,7 +348,7 @@ namespace TellaDor.Services
             {
                 var errorMessage = "Add RearviewCamera to list failed";
                 if (OnServiceFailed.IsNotNull())
-                    OnServiceFailed(this, RearviewErrorCode, FatalErrorLevel,
+                    OnServiceFailed(this, ErrorCodes.GROUP_REARVIEW, ErrorCodes.CODE_REARVIEW_LIST,
                         errorMessage);
 
                 logger.LogError(logTag, errorMessage);
@@ -388,7 +385,7 @@ namespace TellaDor.Services
             {
                 var errorMessage = "Set configuration RearviewCamera failed. Configuration is null";
                 if (OnServiceFailed.IsNotNull())
-                    OnServiceFailed(this, RearviewErrorCode, NonFatalErrorLevel,
+                    OnServiceFailed(this, ErrorCodes.GROUP_REARVIEW, ErrorCodes.CODE_REARVIEW_CONF,
                         errorMessage);
                 logger.LogWarning(logTag, errorMessage);
             }
