@@ -188,6 +188,23 @@ namespace TellaDor.HUD
             
         }
 
+        private void OnEnable()
+        {
+            if (chargePositionDescriptor == null) return;
+            OnDisable(); // drops handlers still attached (panel set up while inactive), so none is added twice
+            chargePositionDescriptor.LongitudinalChargeFrontalButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
+            chargePositionDescriptor.LongitudinalChargeCenterButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
+            chargePositionDescriptor.LongitudinalChargeBackButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
+
+            chargePositionDescriptor.LateralChargeRightButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
+            chargePositionDescriptor.LateralChargeCenterButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
+            chargePositionDescriptor.LateralChargeLeftButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
+
+            chargePositionDescriptor.VerticalChargeTopButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
+            chargePositionDescriptor.VerticalChargeUniformButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
+            chargePositionDescriptor.VerticalChargeBottomButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
+        }
+
         /// <summary>
         /// Removes exactly the handlers that ShowComponent added, so hiding and showing the panel
         /// never stacks duplicate handlers.

@@ -60,6 +60,15 @@ namespace TellaDor.HUD
             }
         }
 
+        void OnEnable()
+        {
+            if (_chargeViscosityDescriptor == null) return;
+            OnDisable(); // drops handlers still attached (panel set up while inactive), so none is added twice
+            _chargeViscosityDescriptor.LowViscositySelectable.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
+            _chargeViscosityDescriptor.MidViscositySelectable.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
+            _chargeViscosityDescriptor.HighViscositySelectable.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
+        }
+
         void OnDisable()
         {
             // Uses the descriptor set in InitializeComponent, so disabling before initialization

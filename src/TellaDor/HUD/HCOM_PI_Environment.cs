@@ -178,6 +178,14 @@ namespace TellaDor.HUD
                     break;
             }
         }
+        void OnEnable()
+        {
+            if (_environmentDescriptor == null) return;
+            OnDisable(); // drops handlers still attached (panel set up while inactive), so none is added twice
+            environmentService.OnEnvConfiguration += OnEnvironmentConfigurationChange;
+            networkMessageService.onNetError += RestoreCurrentState;
+        }
+
         void OnDisable()
         {
             environmentService.OnEnvConfiguration -= OnEnvironmentConfigurationChange;

@@ -38,6 +38,17 @@ namespace TellaDor.HUD {
             instCollisionDescriptor = (HDES_PI_InstructorCollision)descriptor;
         }
 
+        private void OnEnable() {
+            if (instCollisionDescriptor == null) return;
+            OnDisable(); // drops handlers still attached (panel set up while inactive), so none is added twice
+            instCollisionDescriptor.EnableButton.GetComponent<HCOM_PI_PhysicsButton>().OnClickPISelectable += OnClickPISelectable;
+            instCollisionDescriptor.DisableButton.GetComponent<HCOM_PI_PhysicsButton>().OnClickPISelectable += OnClickPISelectable;
+
+            if (ObjectUtil.IsNotNull(networkMessageService)) {
+                networkMessageService.onNetError += OnNetError;
+            }
+        }
+
         private void OnDisable() {
             instCollisionDescriptor.EnableButton.GetComponent<HCOM_PI_PhysicsButton>().OnClickPISelectable -= OnClickPISelectable;
             instCollisionDescriptor.DisableButton.GetComponent<HCOM_PI_PhysicsButton>().OnClickPISelectable -= OnClickPISelectable;

@@ -86,6 +86,14 @@ namespace TellaDor.HUD
             }
         }
 
+        private void OnEnable()
+        {
+            if (trafficIntensityDescriptor == null) return;
+            OnDisable(); // drops handlers still attached (panel set up while inactive), so none is added twice
+            trafficService.OnTrafficIntensityChanged += OnTrafficIntensityChanged;
+            networkMessageService.onNetError += RestoreCurrentState;
+        }
+
         private void OnDisable()
         {
             trafficService.OnTrafficIntensityChanged -= OnTrafficIntensityChanged;
