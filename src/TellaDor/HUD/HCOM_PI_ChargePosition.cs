@@ -93,7 +93,11 @@ namespace TellaDor.HUD
         public override void ShowComponent(object screenData)
         {
             base.ShowComponent(screenData);
+            AddHandlers();
+        }
 
+        private void AddHandlers()
+        {
             // These handlers are added on every show and removed in OnDisable, which keeps one
             // subscription per button while the panel is visible.
             chargePositionDescriptor.LongitudinalChargeFrontalButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
@@ -192,17 +196,7 @@ namespace TellaDor.HUD
         {
             if (chargePositionDescriptor == null) return;
             OnDisable(); // drops handlers still attached (panel set up while inactive), so none is added twice
-            chargePositionDescriptor.LongitudinalChargeFrontalButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-            chargePositionDescriptor.LongitudinalChargeCenterButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-            chargePositionDescriptor.LongitudinalChargeBackButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-
-            chargePositionDescriptor.LateralChargeRightButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-            chargePositionDescriptor.LateralChargeCenterButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-            chargePositionDescriptor.LateralChargeLeftButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-
-            chargePositionDescriptor.VerticalChargeTopButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-            chargePositionDescriptor.VerticalChargeUniformButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-            chargePositionDescriptor.VerticalChargeBottomButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
+            AddHandlers();
         }
 
         /// <summary>

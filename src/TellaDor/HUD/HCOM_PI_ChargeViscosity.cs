@@ -23,13 +23,16 @@ namespace TellaDor.HUD
         public override void ShowComponent(object screenData)
         {
             base.ShowComponent(screenData);
+            AddHandlers();
+        }
 
+        private void AddHandlers()
+        {
             // Handlers are attached each time the panel is shown and removed in OnDisable, so a
             // show without a disable in between would subscribe the same handler twice.
             _chargeViscosityDescriptor.LowViscositySelectable.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
             _chargeViscosityDescriptor.MidViscositySelectable.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
             _chargeViscosityDescriptor.HighViscositySelectable.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-       
         }
 
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
@@ -64,9 +67,7 @@ namespace TellaDor.HUD
         {
             if (_chargeViscosityDescriptor == null) return;
             OnDisable(); // drops handlers still attached (panel set up while inactive), so none is added twice
-            _chargeViscosityDescriptor.LowViscositySelectable.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-            _chargeViscosityDescriptor.MidViscositySelectable.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-            _chargeViscosityDescriptor.HighViscositySelectable.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
+            AddHandlers();
         }
 
         void OnDisable()

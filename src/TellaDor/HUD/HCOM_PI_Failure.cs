@@ -50,7 +50,11 @@ namespace TellaDor.HUD
         public override void ShowComponent(object screenData)
         {
             base.ShowComponent(screenData);
+            AddHandlers();
+        }
 
+        private void AddHandlers()
+        {
             // Buttons wrapped in a null check are optional and may be absent from some layouts;
             // the others are required and throw if missing.
             if (failureDescriptor.misalignmentWheelButton.IsNotNull())
@@ -568,84 +572,12 @@ namespace TellaDor.HUD
         {
             if (failureDescriptor == null) return;
             OnDisable(); // drops handlers still attached (panel set up while inactive), so none is added twice
-            if (failureDescriptor.misalignmentWheelButton.IsNotNull())
-            {
-                failureDescriptor.misalignmentWheelButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-            }
-
-            failureDescriptor.prickButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-            failureDescriptor.suspensionButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-            failureDescriptor.fuelButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-            failureDescriptor.overheatingButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-
-            if (failureDescriptor.brakeButton.IsNotNull())
-            {
-                failureDescriptor.brakeButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-            }
-
-            failureDescriptor.lightsButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-
-            if (failureDescriptor.glassBreakButton.IsNotNull())
-            {
-                failureDescriptor.glassBreakButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-            }
-
-            failureDescriptor.leftRearviewButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-            failureDescriptor.rightRearviewButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-            failureDescriptor.gearButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-            failureDescriptor.motorButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-
-            if (failureDescriptor.directionButton.IsNotNull())
-            {
-                failureDescriptor.directionButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-            }
-
-            if (failureDescriptor.fifthWheel.IsNotNull())
-            {
-                failureDescriptor.fifthWheel.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-            }
-
-            if (failureDescriptor.chargeDoor.IsNotNull())
-            {
-                failureDescriptor.chargeDoor.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-            }
-
-            failureDescriptor.restoreButton.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-
-            if (failureDescriptor.mudGlassSelectable.IsNotNull())
-            {
-                failureDescriptor.mudGlassSelectable.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-            }
-            failureDescriptor.AbsSelectable.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-            failureDescriptor.AsrSelectable.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-
-            if (failureDescriptor.EspSelectable.IsNotNull())
-            {
-                failureDescriptor.EspSelectable.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-            }
-
-            if (failureDescriptor.FrontBrakeSelectable.IsNotNull())
-            {
-                failureDescriptor.FrontBrakeSelectable.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-            }
-            if (failureDescriptor.BackBrakeSelectable.IsNotNull())
-            {
-                failureDescriptor.BackBrakeSelectable.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-            }
-            if (failureDescriptor.HydraulicSystemSelectable.IsNotNull())
-            {
-                failureDescriptor.HydraulicSystemSelectable.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPIButton;
-            }
-
-            if (networkMessageService.IsNotNull())
-            {
-                networkMessageService.onNetError += OnNetError;
-            }
+            AddHandlers();
         }
 
         /// <summary>
-        /// Every handler added in ShowComponent (and again in OnEnable) is removed here with the
-        /// same null checks, so the three lists must be changed together.
+        /// Every handler added in AddHandlers is removed here with the same null checks, so the
+        /// two lists must be changed together.
         /// </summary>
         private void OnDisable()
         {

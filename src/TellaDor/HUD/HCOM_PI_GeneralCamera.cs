@@ -27,7 +27,10 @@ namespace TellaDor.HUD {
         /// </summary>
         public override void ShowComponent(object screenData) {
             base.ShowComponent(screenData);
+            AddHandlers();
+        }
 
+        private void AddHandlers() {
             generalCameraDescriptor.NextStudentCameraPISelectable.GetComponent<HCOM_PI_CameraButton>().OnClickPISelectable += OnClickPISelectable;
             generalCameraDescriptor.NextStudentCameraPOSelectable.GetComponent<HCOM_PI_CameraButton>().OnClickPISelectable += OnClickPISelectable;
             // The next-instructor-camera buttons are optional in the descriptor, so every use of
@@ -125,22 +128,7 @@ namespace TellaDor.HUD {
         private void OnEnable() {
             if (generalCameraDescriptor == null) return;
             OnDisable(); // drops handlers still attached (panel set up while inactive), so none is added twice
-            generalCameraDescriptor.NextStudentCameraPISelectable.GetComponent<HCOM_PI_CameraButton>().OnClickPISelectable += OnClickPISelectable;
-            generalCameraDescriptor.NextStudentCameraPOSelectable.GetComponent<HCOM_PI_CameraButton>().OnClickPISelectable += OnClickPISelectable;
-            if (ObjectUtil.IsNotNull(generalCameraDescriptor.NextInstructorCameraPISelectable)) {
-                generalCameraDescriptor.NextInstructorCameraPISelectable.GetComponent<HCOM_PI_CameraButton>().OnClickPISelectable += OnClickPISelectable;
-            }
-            if (ObjectUtil.IsNotNull(generalCameraDescriptor.NextInstructorCameraPOSelectable)) {
-                generalCameraDescriptor.NextInstructorCameraPOSelectable.GetComponent<HCOM_PI_CameraButton>().OnClickPISelectable += OnClickPISelectable;
-            }
-            generalCameraDescriptor.FreeCameraPOSelectable.GetComponent<HCOM_PI_CameraButton>().OnClickPISelectable += OnClickPISelectable;
-            generalCameraDescriptor.FreeCameraPISelectable.GetComponent<HCOM_PI_CameraButton>().OnClickPISelectable += OnClickPISelectable;
-            generalCameraDescriptor.DrivingCameraPISelectable.GetComponent<HCOM_PI_CameraButton>().OnClickPISelectable += OnClickPISelectable;
-            generalCameraDescriptor.DrivingCameraPOSelectable.GetComponent<HCOM_PI_CameraButton>().OnClickPISelectable += OnClickPISelectable;
-            generalCameraDescriptor.CloneCameraSelectable.GetComponent<HCOM_PI_CameraButton>().OnClickPISelectable += OnClickPISelectable;
-            if ((generalCameraDescriptor.MinimapSelectable as Toggle) && minimapListener != null) {
-                (generalCameraDescriptor.MinimapSelectable as Toggle).onValueChanged.AddListener(minimapListener);
-            }
+            AddHandlers();
         }
 
         /// <summary>

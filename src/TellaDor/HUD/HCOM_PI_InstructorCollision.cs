@@ -24,12 +24,16 @@ namespace TellaDor.HUD {
         #region Public Methods
         public override void ShowComponent(object screenData) {
             base.ShowComponent(screenData);
-            instCollisionDescriptor.EnableButton.GetComponent<HCOM_PI_PhysicsButton>().OnClickPISelectable += OnClickPISelectable;
-            instCollisionDescriptor.DisableButton.GetComponent<HCOM_PI_PhysicsButton>().OnClickPISelectable += OnClickPISelectable;
-            networkMessageService.onNetError += OnNetError;
+            AddHandlers();
 
             // Each show resets the panel to physics disabled.
             instCollisionDescriptor.DisableButton.GetComponent<Toggle>().isOn = true;
+        }
+
+        private void AddHandlers() {
+            instCollisionDescriptor.EnableButton.GetComponent<HCOM_PI_PhysicsButton>().OnClickPISelectable += OnClickPISelectable;
+            instCollisionDescriptor.DisableButton.GetComponent<HCOM_PI_PhysicsButton>().OnClickPISelectable += OnClickPISelectable;
+            networkMessageService.onNetError += OnNetError;
         }
 
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor) {
@@ -41,12 +45,7 @@ namespace TellaDor.HUD {
         private void OnEnable() {
             if (instCollisionDescriptor == null) return;
             OnDisable(); // drops handlers still attached (panel set up while inactive), so none is added twice
-            instCollisionDescriptor.EnableButton.GetComponent<HCOM_PI_PhysicsButton>().OnClickPISelectable += OnClickPISelectable;
-            instCollisionDescriptor.DisableButton.GetComponent<HCOM_PI_PhysicsButton>().OnClickPISelectable += OnClickPISelectable;
-
-            if (ObjectUtil.IsNotNull(networkMessageService)) {
-                networkMessageService.onNetError += OnNetError;
-            }
+            AddHandlers();
         }
 
         private void OnDisable() {

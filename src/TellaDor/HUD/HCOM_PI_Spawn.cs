@@ -26,6 +26,11 @@ namespace TellaDor.HUD
         public override void ShowComponent(object screenData)
         {
             base.ShowComponent(screenData);
+            AddHandlers();
+        }
+
+        private void AddHandlers()
+        {
             // A spawn button carries either an HCOM_PI_SpawnValue or an HCOM_PI_Value. Both events
             // route to the same handler, so either kind of button feeds the rollback history.
             // OnDisable must unhook the same event for each button.
@@ -158,54 +163,7 @@ namespace TellaDor.HUD
         {
             if (spawnDescriptor == null) return;
             OnDisable(); // drops handlers still attached (panel set up while inactive), so none is added twice
-            if (ObjectUtil.IsNotNull(spawnDescriptor.Spawn1Button.GetComponent<HCOM_PI_SpawnValue>()))
-                spawnDescriptor.Spawn1Button.GetComponent<HCOM_PI_SpawnValue>().OnClickPISelectable += OnClickPISelectable;
-            else
-                spawnDescriptor.Spawn1Button.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPISelectable;
-
-            if (ObjectUtil.IsNotNull(spawnDescriptor.Spawn2Button.GetComponent<HCOM_PI_SpawnValue>()))
-                spawnDescriptor.Spawn2Button.GetComponent<HCOM_PI_SpawnValue>().OnClickPISelectable += OnClickPISelectable;
-            else
-                spawnDescriptor.Spawn2Button.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPISelectable;
-
-            if (ObjectUtil.IsNotNull(spawnDescriptor.Spawn3Button.GetComponent<HCOM_PI_SpawnValue>()))
-                spawnDescriptor.Spawn3Button.GetComponent<HCOM_PI_SpawnValue>().OnClickPISelectable += OnClickPISelectable;
-            else
-                spawnDescriptor.Spawn3Button.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPISelectable;
-
-            if (ObjectUtil.IsNotNull(spawnDescriptor.Spawn4Button.GetComponent<HCOM_PI_SpawnValue>()))
-                spawnDescriptor.Spawn4Button.GetComponent<HCOM_PI_SpawnValue>().OnClickPISelectable += OnClickPISelectable;
-            else
-                spawnDescriptor.Spawn4Button.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPISelectable;
-
-            if (ObjectUtil.IsNotNull(spawnDescriptor.Spawn5Button.GetComponent<HCOM_PI_SpawnValue>()))
-                spawnDescriptor.Spawn5Button.GetComponent<HCOM_PI_SpawnValue>().OnClickPISelectable += OnClickPISelectable;
-            else
-                spawnDescriptor.Spawn5Button.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPISelectable;
-
-            if (ObjectUtil.IsNotNull(spawnDescriptor.Spawn6Button.GetComponent<HCOM_PI_SpawnValue>()))
-                spawnDescriptor.Spawn6Button.GetComponent<HCOM_PI_SpawnValue>().OnClickPISelectable += OnClickPISelectable;
-            else
-                spawnDescriptor.Spawn6Button.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPISelectable;
-
-            if (ObjectUtil.IsNotNull(spawnDescriptor.Spawn7Button.GetComponent<HCOM_PI_SpawnValue>()))
-                spawnDescriptor.Spawn7Button.GetComponent<HCOM_PI_SpawnValue>().OnClickPISelectable += OnClickPISelectable;
-            else
-                spawnDescriptor.Spawn7Button.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPISelectable;
-
-            if (ObjectUtil.IsNotNull(spawnDescriptor.Spawn8Button.GetComponent<HCOM_PI_SpawnValue>()))
-                spawnDescriptor.Spawn8Button.GetComponent<HCOM_PI_SpawnValue>().OnClickPISelectable += OnClickPISelectable;
-            else
-                spawnDescriptor.Spawn8Button.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPISelectable;
-
-            if (ObjectUtil.IsNotNull(spawnDescriptor.SpawnFrontSelectable))
-                spawnDescriptor.SpawnFrontSelectable.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPISelectable;
-
-            if (ObjectUtil.IsNotNull(spawnDescriptor.SpawnBackSelectable))
-                spawnDescriptor.SpawnBackSelectable.GetComponent<HCOM_PI_Value>().OnClickPIButton += OnClickPISelectable;
-
-            if (ObjectUtil.IsNotNull(networkMessageService))
-                networkMessageService.onNetError += OnNetError;
+            AddHandlers();
         }
 
         /// <summary>
