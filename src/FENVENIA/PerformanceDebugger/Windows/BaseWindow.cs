@@ -252,6 +252,15 @@ namespace FENVENIA.PerformanceDebugger.Windows
         /// With newLine the field gets its own row. Otherwise it joins the caller's current layout
         /// group.
         /// </summary>
+        /// <summary>
+        /// Returns current when the text does not parse, such as an empty field.
+        /// </summary>
+        internal static float ParseFloat(string text, float current)
+        {
+            float parsed;
+            return float.TryParse(text, out parsed) ? parsed : current;
+        }
+
         protected float PrintFloat(string label, float value, float step, bool newLine = false)
         {
             if (newLine)

@@ -188,15 +188,6 @@ namespace FENVENIA.PerformanceDebugger.Windows
             GUILayout.EndHorizontal();
         }
 
-        /// <summary>
-        /// Returns current when the text does not parse, such as an empty field.
-        /// </summary>
-        private static float ParseFloat(string text, float current)
-        {
-            float parsed;
-            return float.TryParse(text, out parsed) ? parsed : current;
-        }
-
         private float FloatField(int slot, float current)
         {
             if (fieldTexts[slot] == null)

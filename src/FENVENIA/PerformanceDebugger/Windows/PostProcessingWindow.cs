@@ -44,15 +44,6 @@ namespace FENVENIA.PerformanceDebugger.Windows
         private float xSize = 300; //Size of the injected window 
 
 
-        /// <summary>
-        /// Returns fallback when the text does not parse, such as an empty box.
-        /// </summary>
-        private static float ParseFloatOr(string text, float fallback)
-        {
-            float value;
-            return float.TryParse(text, out value) ? value : fallback;
-        }
-
         public void SetCamera(Camera camera)
         {
             if (camera == null)
@@ -202,7 +193,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
                 GUILayout.Label("Radius: " + _ambientOcclusionSettings.radius);
                 // The box is parsed on every repaint; an empty box, a lone minus sign or any
                 // non-numeric text keeps the previous value.
-                _ambientOcclusionSettings.radius = ParseFloatOr(GUILayout.TextArea(_ambientOcclusionSettings.radius.ToString()), _ambientOcclusionSettings.radius);
+                _ambientOcclusionSettings.radius = BaseWindow.ParseFloat(GUILayout.TextArea(_ambientOcclusionSettings.radius.ToString()), _ambientOcclusionSettings.radius);
 
                 GUILayout.Label("SampleCount: " + _ambientOcclusionSettings.sampleCount);
                 _ambientOcclusionSettings.sampleCount = (AmbientOcclusionModel.SampleCount)GUILayout.SelectionGrid((int)_ambientOcclusionSettings.sampleCount, System.Enum.GetNames(typeof(AmbientOcclusionModel.SampleCount)), 2);
@@ -314,13 +305,13 @@ namespace FENVENIA.PerformanceDebugger.Windows
                 // Like the AO radius, these text boxes are parsed each frame with the current
                 // culture, and a cleared box keeps the previous value until it holds a valid
                 // number again. There is no range check, so min may end up above max.
-                _eyeAdaptionSettings.minLuminance = ParseFloatOr(GUILayout.TextArea(_eyeAdaptionSettings.minLuminance.ToString()), _eyeAdaptionSettings.minLuminance);
+                _eyeAdaptionSettings.minLuminance = BaseWindow.ParseFloat(GUILayout.TextArea(_eyeAdaptionSettings.minLuminance.ToString()), _eyeAdaptionSettings.minLuminance);
 
                 GUILayout.Label("MaxLuminance: " + _eyeAdaptionSettings.maxLuminance);
-                _eyeAdaptionSettings.maxLuminance = ParseFloatOr(GUILayout.TextArea(_eyeAdaptionSettings.maxLuminance.ToString()), _eyeAdaptionSettings.maxLuminance);
+                _eyeAdaptionSettings.maxLuminance = BaseWindow.ParseFloat(GUILayout.TextArea(_eyeAdaptionSettings.maxLuminance.ToString()), _eyeAdaptionSettings.maxLuminance);
 
                 GUILayout.Label("KeyValue: " + _eyeAdaptionSettings.keyValue);
-                _eyeAdaptionSettings.keyValue = ParseFloatOr(GUILayout.TextArea(_eyeAdaptionSettings.keyValue.ToString()), _eyeAdaptionSettings.keyValue);
+                _eyeAdaptionSettings.keyValue = BaseWindow.ParseFloat(GUILayout.TextArea(_eyeAdaptionSettings.keyValue.ToString()), _eyeAdaptionSettings.keyValue);
 
                 GUILayout.Label("DynamicKeyValue: " + _eyeAdaptionSettings.dynamicKeyValue);
                 _eyeAdaptionSettings.dynamicKeyValue = GUILayout.Toggle(_eyeAdaptionSettings.dynamicKeyValue, "DynamicKeyValue");
@@ -329,10 +320,10 @@ namespace FENVENIA.PerformanceDebugger.Windows
                 _eyeAdaptionSettings.adaptationType = (EyeAdaptationModel.EyeAdaptationType)GUILayout.SelectionGrid((int)_eyeAdaptionSettings.adaptationType, System.Enum.GetNames(typeof(EyeAdaptationModel.EyeAdaptationType)), 2);
 
                 GUILayout.Label("SpeedUp: " + _eyeAdaptionSettings.speedUp);
-                _eyeAdaptionSettings.speedUp = ParseFloatOr(GUILayout.TextArea(_eyeAdaptionSettings.speedUp.ToString()), _eyeAdaptionSettings.speedUp);
+                _eyeAdaptionSettings.speedUp = BaseWindow.ParseFloat(GUILayout.TextArea(_eyeAdaptionSettings.speedUp.ToString()), _eyeAdaptionSettings.speedUp);
 
                 GUILayout.Label("speedDown: " + _eyeAdaptionSettings.speedDown);
-                _eyeAdaptionSettings.speedDown = ParseFloatOr(GUILayout.TextArea(_eyeAdaptionSettings.speedDown.ToString()), _eyeAdaptionSettings.speedDown);
+                _eyeAdaptionSettings.speedDown = BaseWindow.ParseFloat(GUILayout.TextArea(_eyeAdaptionSettings.speedDown.ToString()), _eyeAdaptionSettings.speedDown);
 
                 GUILayout.Label("LogMin: " + _eyeAdaptionSettings.logMin);
                 // LogMin is rounded to a whole number from -16 to -1 and LogMax from 1 to 16, so

@@ -22,12 +22,6 @@ namespace FENVENIA.PerformanceDebugger.Windows
 			return int.TryParse(text, out value) ? value : fallback;
 		}
 
-		private static float ParseFloatOr(string text, float fallback)
-		{
-			float value;
-			return float.TryParse(text, out value) ? value : fallback;
-		}
-
 		protected override Vector2 WindowSize()
 		{
 			return size;
@@ -211,7 +205,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 			GUILayout.Label(string.Format("LOD Bias: {0}", QualitySettings.lodBias));
 			// The parse uses the current culture, so the decimal separator the field accepts
 			// follows the machine's locale, the same one ToString writes.
-			lodBias = ParseFloatOr( GUILayout.TextArea(lodBias.ToString()), lodBias);
+			lodBias = ParseFloat( GUILayout.TextArea(lodBias.ToString()), lodBias);
 			if(GUILayout.Button("Set",GUILayout.Width(30)))
 			{
 				QualitySettings.lodBias= lodBias;
@@ -287,7 +281,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 		{
 			GUILayout.BeginHorizontal();
 			GUILayout.Label(string.Format("Shadow Distance: {0}",QualitySettings.shadowDistance));
-			shadowDistance = ParseFloatOr( GUILayout.TextArea(shadowDistance.ToString()), shadowDistance);
+			shadowDistance = ParseFloat( GUILayout.TextArea(shadowDistance.ToString()), shadowDistance);
 			if(GUILayout.Button("Set",GUILayout.Width(30)))
 			{
 				QualitySettings.shadowDistance  = shadowDistance;
@@ -300,7 +294,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 			GUILayout.BeginHorizontal();
 			GUILayout.Label(string.Format("Shadow Near Offset: {0}",
 			                              							QualitySettings.shadowNearPlaneOffset));
-			shadowNearPlaneOffset = ParseFloatOr( GUILayout.TextArea(shadowNearPlaneOffset.ToString()), shadowNearPlaneOffset);
+			shadowNearPlaneOffset = ParseFloat( GUILayout.TextArea(shadowNearPlaneOffset.ToString()), shadowNearPlaneOffset);
 			if(GUILayout.Button("Set",GUILayout.Width(30)))
 			{
 				QualitySettings.shadowNearPlaneOffset = shadowNearPlaneOffset;
@@ -372,7 +366,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 			GUILayout.BeginHorizontal();
 			GUILayout.Label(string.Format("Shadow Cascade 2 Split: {0}",
 			                              							QualitySettings.shadowCascade2Split));
-			shadowCascade2Split = ParseFloatOr( GUILayout.TextArea(shadowCascade2Split.ToString()), shadowCascade2Split);
+			shadowCascade2Split = ParseFloat( GUILayout.TextArea(shadowCascade2Split.ToString()), shadowCascade2Split);
 			if(GUILayout.Button("Set",GUILayout.Width(30)))
 			{
 				QualitySettings.shadowCascade2Split = shadowCascade2Split;
@@ -387,9 +381,9 @@ namespace FENVENIA.PerformanceDebugger.Windows
 			                              QualitySettings.shadowCascade4Split));
 			// The three splits share one row, each parsed on its own, and are sent as one vector
 			// only when Set is pressed.
-			shadowCascade4Split.x = ParseFloatOr( GUILayout.TextArea(shadowCascade4Split.x.ToString()), shadowCascade4Split.x);
-			shadowCascade4Split.y = ParseFloatOr( GUILayout.TextArea(shadowCascade4Split.y.ToString()), shadowCascade4Split.y);
-			shadowCascade4Split.z = ParseFloatOr( GUILayout.TextArea(shadowCascade4Split.z.ToString()), shadowCascade4Split.z);
+			shadowCascade4Split.x = ParseFloat( GUILayout.TextArea(shadowCascade4Split.x.ToString()), shadowCascade4Split.x);
+			shadowCascade4Split.y = ParseFloat( GUILayout.TextArea(shadowCascade4Split.y.ToString()), shadowCascade4Split.y);
+			shadowCascade4Split.z = ParseFloat( GUILayout.TextArea(shadowCascade4Split.z.ToString()), shadowCascade4Split.z);
 			if(GUILayout.Button("Set",GUILayout.Width(30)))
 			{
 				QualitySettings.shadowCascade4Split = shadowCascade4Split;
