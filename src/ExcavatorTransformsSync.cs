@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 
 /// <summary>
-/// Registers each moving excavator part as a network child: the boom and bucket cylinders, the
+/// Registers each moving excavator part as a network child: the boom, stick and bucket cylinders, the
 /// bellcrank, and the swing, boom, stick and bucket axes.
 /// </summary>
 public class ExcavatorTransformsSync : NetAuthorityBehaviour {
@@ -16,6 +16,10 @@ public class ExcavatorTransformsSync : NetAuthorityBehaviour {
 		NetGameObjectUtils.AddNetChild(gameObject, excavator.boomCylinder.axis.gameObject, true);
 		NetGameObjectUtils.AddNetChild(gameObject, excavator.boomCylinder.piston.gameObject, true);
 		NetGameObjectUtils.AddNetChild(gameObject, excavator.boomCylinder.link.gameObject, true);
+
+		NetGameObjectUtils.AddNetChild(gameObject, excavator.stickCylinder.axis.gameObject, true);
+		NetGameObjectUtils.AddNetChild(gameObject, excavator.stickCylinder.piston.gameObject, true);
+		NetGameObjectUtils.AddNetChild(gameObject, excavator.stickCylinder.link.gameObject, true);
 
 		NetGameObjectUtils.AddNetChild(gameObject, excavator.bucketCylinder.axis.gameObject, true);
 		NetGameObjectUtils.AddNetChild(gameObject, excavator.bucketCylinder.piston.gameObject, true);
