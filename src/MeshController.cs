@@ -214,7 +214,7 @@ public class MeshController : MonoBehaviour
         }
         highResMesh.colors = auxVertexModColor;
         highResMesh.vertices = vertices;
-        highResMesh.vertices = vertices;
+        lowResMeshCol.vertices = vertices;
         highResMesh.uv = uv;
 
         // Each cell holds two triangles that share the (i+1, j) to (i, j+1) diagonal. The winding
