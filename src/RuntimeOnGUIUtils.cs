@@ -108,8 +108,8 @@ public class RuntimeOnGUIUtils {
 
     public static void PrintColor(string title, Color value, out Color outValue)
     {
-        // Alpha is never copied from value, so outValue always has alpha 0.
-        Color aux = new Color();
+        // Alpha has no slider, so outValue keeps value's alpha.
+        Color aux = new Color(0, 0, 0, value.a);
         // The background tint is set before each slider and reset to white at the end so later
         // controls are not tinted.
         GUI.backgroundColor = Color.red;
