@@ -50,7 +50,7 @@ namespace TellaDor.EventLog
         LightsFailure = 18,
         GlassBroken = 103,
         LeftMirrorBroken = 14,
-        RightMirrorBroken = 14,
+        RightMirrorBroken = 19,
         ClutchBroken = 104,
         EngineFailure = 105,
         SteeringBroken = 15,
