@@ -165,6 +165,7 @@ namespace TellaDor.HUD
             }
 
             var panelDescriptors = spawnedPanel.GetComponentsInChildren<AbstractHComponentDescriptor>();
+            componentsToShow.Clear();
             foreach (var descriptor in panelDescriptors)
             {
                 string descriptorType = descriptor.GetType().ToString();
