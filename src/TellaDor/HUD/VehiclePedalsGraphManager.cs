@@ -41,7 +41,7 @@ namespace TellaDor.HUD
 
         void OnHandBrakeValueChanged(bool status)
         {
-            // Channel 3 is the fourth channel added, which reads TelemetryId.BrakeTrailer.
+            // Channel 3 is the fourth channel added, which reads TelemetryId.HandBrake.
             ShowChannel(3, ((Toggle)HandBrakeToggle).isOn);
         }
 
@@ -52,7 +52,7 @@ namespace TellaDor.HUD
             base.AddChannel(Color.green, TelemetryId.GasPedal, false);
             base.AddChannel(Color.yellow, TelemetryId.ClutchPedal, false);
             // Keep this fourth so index 3 in OnHandBrakeValueChanged matches it.
-            base.AddChannel(Color.blue, TelemetryId.BrakeTrailer, false);
+            base.AddChannel(Color.blue, TelemetryId.HandBrake, false);
         }
     }
 }
