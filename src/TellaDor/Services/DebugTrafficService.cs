@@ -596,6 +596,7 @@ namespace TellaDor.Services
             //Add an encapsule collider with boundaries to determine distance to player
             EncapsulateColliderUtility collider = _encapsuleColliderFactory.Create();
             _playerFinder = _playerFinderFactory.Create();
+            _playerReservePoints = _playerFinder.gameObject.GetComponent<SMKPlayerReservePoints>();
             collider.gameObject.transform.position = Vector3.zero;
             collider.gameObject.transform.rotation = Quaternion.identity;
             _vehicleService.MainVehicle.AddChild(collider.transform);
@@ -662,7 +663,7 @@ namespace TellaDor.Services
                     laneChangedEventArgs.Point);
                 if (OnUserYieldNextNodeEnter != null)
                 {
-                    OnUserStopNextNodeEnter.Invoke(_trafficNetworkManager.lanes[laneChangedEventArgs.Lane],
+                    OnUserYieldNextNodeEnter.Invoke(_trafficNetworkManager.lanes[laneChangedEventArgs.Lane],
                         laneChangedEventArgs.Point);
                 }
             }
