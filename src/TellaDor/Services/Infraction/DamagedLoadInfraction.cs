@@ -45,6 +45,7 @@ public class DamagedLoadInfraction : InfractionMonobehaviour
         forkPalletController = _fork.GetPalletController();
         forkPalletController.OnDamagedLoad += ForkPalletController_OnDamagedLoad;
         _countDictionary.Add(id, 0);
+        _initialized = true;
 
     }
 
@@ -78,7 +79,6 @@ public class DamagedLoadInfraction : InfractionMonobehaviour
     {
         _countDictionary.Clear();
         _countDictionary = null;
-        // Unlike the others, Init never sets _initialized, so this unsubscribe never runs.
         if (_initialized)
         {
             forkPalletController.OnDamagedLoad -= ForkPalletController_OnDamagedLoad;
