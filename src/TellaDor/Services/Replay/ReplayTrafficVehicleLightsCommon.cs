@@ -28,5 +28,10 @@ namespace TellaDor.Services.Replay
             // Changes the shared material, so every renderer using it is affected.
             material.SetFloat(property, set ? 1 : 0);
         }
+
+        public static void SetPropertyStatus(MaterialPropertyBlock material, string property, bool set)
+        {
+            material.SetFloat(property, set ? 1 : 0);
+        }
     }
 }

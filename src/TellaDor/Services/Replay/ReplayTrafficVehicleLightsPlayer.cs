@@ -10,15 +10,15 @@ namespace TellaDor.Services.Replay
     public class ReplayTrafficVehicleLightsPlayer : ReplayBasePlayer<ReplayMultipleBoolData>
     {
         SMKTrafficVehicleGraphicsDescriptor descriptor;
-        Material material;
+        MaterialPropertyBlock block;
         int length;
 
         public override void InitPlayer()
         {
             descriptor = GetComponent<SMKTrafficVehicleGraphicsDescriptor>();
-            // Writes go to the shared body material found by name, not to a per-renderer property
-            // block.
-            material = ReplayTrafficVehicleLightsCommon.LoadMaterial(descriptor);
+            // Writes go to the chassis renderer's own property block, where the recorder read them,
+            // so vehicles sharing the body material keep their own lights.
+            block = new MaterialPropertyBlock();
         }
 
         public override void LoadDefaultData(BinaryReader reader)
@@ -42,10 +42,12 @@ namespace TellaDor.Services.Replay
         {
             ReplayMultipleBoolData data = RecordData.Get(index);
 
-            ReplayTrafficVehicleLightsCommon.SetPropertyStatus(material, "_PositionDips", data.Status[0]);
-            ReplayTrafficVehicleLightsCommon.SetPropertyStatus(material, "_Brakes", data.Status[1]);
-            ReplayTrafficVehicleLightsCommon.SetPropertyStatus(material, "_LBlinker", data.Status[2]);
-            ReplayTrafficVehicleLightsCommon.SetPropertyStatus(material, "_RBlinker", data.Status[3]);
+            descriptor.ChasisRenderer.GetPropertyBlock(block);
+            ReplayTrafficVehicleLightsCommon.SetPropertyStatus(block, "_PositionDips", data.Status[0]);
+            ReplayTrafficVehicleLightsCommon.SetPropertyStatus(block, "_Brakes", data.Status[1]);
+            ReplayTrafficVehicleLightsCommon.SetPropertyStatus(block, "_LBlinker", data.Status[2]);
+            ReplayTrafficVehicleLightsCommon.SetPropertyStatus(block, "_RBlinker", data.Status[3]);
+            descriptor.ChasisRenderer.SetPropertyBlock(block);
             descriptor.DipLight.gameObject.SetActive(data.Status[4]);
         }
     }
