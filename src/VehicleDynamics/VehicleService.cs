@@ -161,6 +161,7 @@ namespace VehicleDynamics
       // does not add it twice.
       OnCompletedSpawn -= SendRespawnToInterpolation; 
       StopAllCoroutines();
+      remoteTransformSyncs = null;
       if (vehicleTransformSyncs != null)
       {
         foreach (TransformSync transformSync in vehicleTransformSyncs)
