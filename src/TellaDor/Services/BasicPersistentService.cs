@@ -88,6 +88,9 @@ namespace TellaDor.Services {
             } catch(Exception e) {
                 logger.LogException(e);
                 logger.LogError(logTag, "Error initializing service " + ServiceName);
+                if(OnServiceFailed != null) {
+                    OnServiceFailed(this, ErrorCodes.GROUP_TELEMETRY, ErrorCodes.CODE_TELEMETRY_FILE_NOT_FOUND, e.Message);
+                }
             }
 
         }
