@@ -322,12 +322,15 @@ public class SMKTrafficSpawner : TSTrafficSpawner
         for (int i = 0; i < _vehiclestoSpawn.Count; i++)
         {
             go = _vehiclestoSpawn[i];
+            go.SetActive(true);
+            InitializeVehicle(ref go);
+            bun = CarSize(go);
+            go.SetActive(false);
 
             // Range(int,int) excludes the maximum, so the last lane and the last point are never
             // chosen.
             randomLane = UnityEngine.Random.Range(0, manager.lanes.Length - 1);
-            // bun still holds the previous car's bounds here (zero for the first car), because
-            // CarSize runs only later in the loop.
+            // The clearance is this car's own length.
             minimumSpaceFromPointToStart = bun.size.z + 3;
 
             randomPoint = UnityEngine.Random.Range(0, manager.lanes[randomLane].points.Length-1);
@@ -343,11 +346,6 @@ public class SMKTrafficSpawner : TSTrafficSpawner
             SMKTrafficAI tm = go.GetComponent<SMKTrafficAI>();
             SMKTrafficNavigator tn = go.GetComponent<SMKTrafficNavigator>();
             JALTALORTrafficSimpleCar tc = go.GetComponent<JALTALORTrafficSimpleCar>();
-
-            go.SetActive(true);
-            InitializeVehicle(ref go);
-            bun = CarSize(go);
-            go.SetActive(false);
 
 
             tn.lanes = manager.lanes;
