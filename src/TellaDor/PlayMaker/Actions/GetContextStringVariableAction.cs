@@ -20,13 +20,13 @@ namespace TellaDor.PlayMaker.Actions
 
 		#region public methods
         /// <summary>
-        /// When the context holds no authentication type, the configured AuthenticationType is used
-        /// instead; any other key left unset reads null.
+        /// When the context holds no value for the key, the configured AuthenticationType is used
+        /// instead, whatever variableName is.
         /// </summary>
         public override void ExecuteContextOperation()
 		{
             string localVariableValue = this.ContextService.GetVariableValue<string>(variableName);
-            if (localVariableValue == null && variableName == ContextParamKeys.PARAM_AUTHENTICATION_TYPE)
+            if (localVariableValue == null)
             {
                 localVariableValue = Configuration.GetStrValue("AuthenticationType");
             }
