@@ -619,7 +619,8 @@ namespace Simulator.Tests
             /// <summary>
             /// The moving parts of the spawned machine models this station shows (the trainee's own
             /// at the trainee, their copies at the instructor): the rotations of their axes, the
-            /// speeds of their tracks' animations and the point of their sand's.
+            /// rotations and places of their cylinders' parts, the speeds of their tracks'
+            /// animations and the point of their sand's.
             /// </summary>
             public static string DescribeSpawnedMachines()
             {
@@ -627,6 +628,10 @@ namespace Simulator.Tests
                     .Where(machine => !machine.GetComponent<NetworkIdentity>().netId.IsEmpty())
                     .SelectMany(machine => machine.GetType().GetFields().Where(field => field.FieldType == typeof(Transform))
                         .Select(field => field.Name + ((Transform)field.GetValue(machine)).localRotation)
+                        .Concat(machine.GetType().GetFields().Where(field => field.FieldType == typeof(MachineryDescriptor.Cylinder))
+                            .Select(field => (MachineryDescriptor.Cylinder)field.GetValue(machine))
+                            .SelectMany(cylinder => new[] { cylinder.axis, cylinder.piston, cylinder.link })
+                            .Select(part => part.name + part.localRotation + part.localPosition))
                         .Concat(machine.GetComponentsInChildren<Animator>().Select(animator => animator.name
                             + (animator.name == "Sand" ? animator.GetCurrentAnimatorStateInfo(0).normalizedTime : animator.speed)))));
             }
