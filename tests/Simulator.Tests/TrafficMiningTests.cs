@@ -699,10 +699,13 @@ namespace Simulator.Tests
                 Resources.Register("Mining/SandPileHeightMap", SandPileHeightMap());
                 zone = Object.Instantiate(Resources.Load<GameObject>("Mining/SandZone")).GetComponent<DeformableMeshZone>();
             }, "MQ");
+            MeshController tile = zone.ArrayMesh.Single();
+            // As loaded (before the collider's first refresh, half a second after the build), the
+            // tile's collider lies on the tile's grid, not at its origin.
+            Assert.Equal(tile.HighResMesh.vertices.Select(v => new Vector2(v.x, v.z)), tile.GetComponent<MeshCollider>().sharedMesh.vertices.Select(v => new Vector2(v.x, v.z)));
             // The tiles are built flat and rise to the loaded heights over the terrain's first
             // updates.
             Frames(80);
-            MeshController tile = zone.ArrayMesh.Single();
             Vector3 top = tile.HighResMesh.vertices[10 * 21 + 10];
             float foot = zone.VertexArray[10, 2];
             Assert.Equal(3f, top.y, 3);
