@@ -399,6 +399,17 @@ namespace Simulator.Tests
             var changes = new List<float>();
             scene.Resolve<ITrafficService>().OnTrafficIntensityChanged += changes.Add;
             List<ErrorNetMessage> errors = EnvironmentCameraTests.AtTheServer<ErrorNetMessage>(scene, NetMessageType.PI_ERROR);
+            // As loaded, each car on the road holds its lane's points over one and a half times its
+            // own clearance (its length and 3), the first of them that clearance before the end.
+            TSPoints[] lane = Spawner().manager.lanes[0].points;
+            TSTrafficAI[] onRoad = Spawner().TrafficCars.Where(car => car.gameObject.activeSelf).ToArray();
+            Assert.NotEmpty(onRoad);
+            Assert.All(onRoad, car =>
+            {
+                TSPoints[] held = lane.Where(point => point.carwhoReserved == car).ToArray();
+                Assert.True(held.Sum(point => point.distanceToNextPoint) >= 1.5f * (car.carDepth + 3f));
+                Assert.True(Array.IndexOf(lane, held[0]) < lane.Length - (car.carDepth + 3f));
+            });
 
             TelemetryTests.PIButton(scene, RewiredActions.Traffic_TrafficIntensityNone);
 
