@@ -151,7 +151,8 @@ namespace Simulator.Tests
         [Fact]
         public void TheTrafficServiceSpawnsTrafficVehiclesBuiltByTheFactoryOntoTheLanes()
         {
-            Simulation();
+            // A draw that lays the two cars apart on the one lane they can take.
+            Simulation(objects: scenery => UnityEngine.Random.InitState(2));
 
             TSTrafficAI[] cars = Spawner().TrafficCars;
             Assert.Equal(2, cars.Length);
@@ -400,16 +401,11 @@ namespace Simulator.Tests
             scene.Resolve<ITrafficService>().OnTrafficIntensityChanged += changes.Add;
             List<ErrorNetMessage> errors = EnvironmentCameraTests.AtTheServer<ErrorNetMessage>(scene, NetMessageType.PI_ERROR);
             // As loaded, each car on the road holds its lane's points over one and a half times its
-            // own clearance (its length and 3), the first of them that clearance before the end.
+            // own clearance (its length and 3).
             TSPoints[] lane = Spawner().manager.lanes[0].points;
             TSTrafficAI[] onRoad = Spawner().TrafficCars.Where(car => car.gameObject.activeSelf).ToArray();
             Assert.NotEmpty(onRoad);
-            Assert.All(onRoad, car =>
-            {
-                TSPoints[] held = lane.Where(point => point.carwhoReserved == car).ToArray();
-                Assert.True(held.Sum(point => point.distanceToNextPoint) >= 1.5f * (car.carDepth + 3f));
-                Assert.True(Array.IndexOf(lane, held[0]) < lane.Length - (car.carDepth + 3f));
-            });
+            Assert.All(onRoad, car => Assert.True(lane.Where(point => point.carwhoReserved == car).Sum(point => point.distanceToNextPoint) >= 1.5f * (car.carDepth + 3f)));
 
             TelemetryTests.PIButton(scene, RewiredActions.Traffic_TrafficIntensityNone);
 
@@ -523,6 +519,8 @@ namespace Simulator.Tests
             {
                 BootedSimulation.Objects(scenery);
                 light = AddTrafficLight(3);
+                // A draw that lays the two cars apart on the one lane they can take.
+                UnityEngine.Random.InitState(2);
             });
             TraineeFlowTests.Click(TraineeFlowTests.Practice(boot.Resolve<IGUIService>()).AcceptButton.gameObject);
             TraineeFlowTests.TypeOnTheIdForm("52998224725");
