@@ -307,6 +307,40 @@ namespace Simulator.Tests
             Assert.Contains(cars, car => car.transform.position == new Vector3(-index, 0f, 0f));
         }
 
+        /// <summary>
+        /// The scenery's traffic cars, their dip lights switched on by the PI's night button and off
+        /// again by its day button while recording, show them on and then off in the replay in
+        /// their chassis renderer's property block, where the live car sets them and the recorder
+        /// reads them, as they show their dip light.
+        /// </summary>
+        [Fact]
+        public void TrafficCarsLightsAreReplayedIntoTheirChassisRenderersPropertyBlock()
+        {
+            Record(40, (index, car) =>
+            {
+                if (index == 5 || index == 25)
+                    TelemetryTests.PIButton(traineeScene, index == 5 ? RewiredActions.Environment_SetTimeNight : RewiredActions.Environment_SetTimeDay);
+            });
+
+            ReplaySceneService replayService = Replay();
+            SMKTrafficVehicleGraphicsDescriptor[] cars = Replayed("car").Select(car => car.GetComponent<SMKTrafficVehicleGraphicsDescriptor>()).ToArray();
+            Assert.NotEmpty(cars);
+            var block = new MaterialPropertyBlock();
+            var shown = new List<string>();
+            replayService.StartReplay(0f);
+            for (UnityPlayer.Frame(); replayService.IsPlaying; UnityPlayer.Frame())
+            {
+                string state = string.Join(" ", cars.Select(car =>
+                {
+                    car.ChasisRenderer.GetPropertyBlock(block);
+                    return block.GetFloat("_PositionDips") + " " + car.DipLight.gameObject.activeSelf;
+                }).Distinct());
+                if (shown.LastOrDefault() != state)
+                    shown.Add(state);
+            }
+            Assert.Equal(new[] { "1 True", "0 False" }, shown);
+        }
+
         /// <summary>The traffic's and the PI's replayed pieces by replay id and place.</summary>
         private static string Placed()
         {
