@@ -49,8 +49,8 @@ public class ForkPalletController : MonoBehaviour
     }
 
     /// <summary>
-    /// Every contact replaces currentPalletController, so a hit on something that is not a pallet
-    /// sets it to null.
+    /// A pallet contact replaces currentPalletController; a hit on something that is not a pallet
+    /// keeps it.
     /// </summary>
     void OnCollisionEnter(Collision collision)
     {
@@ -58,14 +58,16 @@ public class ForkPalletController : MonoBehaviour
 
         Vector3 collisionNormal = Vector3.zero;
 
-        currentPalletController = collision.collider.GetComponent<PalletController>();
+        PalletController palletController = collision.collider.GetComponent<PalletController>();
 
-        if (currentPalletController != null)
+        if (palletController != null)
         {
+            currentPalletController = palletController;
             if (OnPalletIn != null) OnPalletIn(currentPalletController.gameObject);
 
-            // Added on each entry, so repeated contact with the same pallet stacks duplicate
-            // handlers until they are removed.
+            // Removed first, so repeated contact with the same pallet keeps one handler of each.
+            currentPalletController.OnPalletHitOnGroundOrFurniture -= HandleOnPalletHitOnGroundOrFurniture;
+            currentPalletController.OnPalletNoHitOnGroundOrFurniture -= HandleOnPalletNoHitOnGroundOrFurniture;
             currentPalletController.OnPalletHitOnGroundOrFurniture += HandleOnPalletHitOnGroundOrFurniture;
             currentPalletController.OnPalletNoHitOnGroundOrFurniture += HandleOnPalletNoHitOnGroundOrFurniture;
         }
@@ -149,19 +151,19 @@ public class ForkPalletController : MonoBehaviour
 
     /// <summary>
     /// Looks for a MultiTag on the hit object first, then on its parent, and reads contact[0] only.
-    /// Requires the collider to have a parent.
+    /// A collider with no parent is never a tagged parent's.
     /// </summary>
     bool CheckMultiTagGO(Collision collision, ref Vector3 collisionNormal)
     {
         bool successful = false, lastCollision = false;
         MultiTag mt = collision.gameObject.GetComponent<MultiTag>();
 
-        if (mt == null)
+        if (mt == null && collision.transform.parent != null)
         {
             mt = collision.transform.parent.GetComponent<MultiTag>();
         }
 
-        if (collision.transform.parent.GetComponent<MultiTag>() != null)
+        if (collision.transform.parent != null && collision.transform.parent.GetComponent<MultiTag>() != null)
         {
             lastCollision = true;
         }

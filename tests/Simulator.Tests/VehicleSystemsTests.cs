@@ -507,6 +507,29 @@ namespace Simulator.Tests
             board.transform.SetParent(shelf.transform, false);
             fork.GetPalletController().SendMessage("OnCollisionEnter", new Collision { collider = board, contacts = new ContactPoint[1] });
             Assert.Equal(1, Assert.Single(counted).Count);
+
+            // The fork touches a pallet twice, and the ground (an object with no parent) while on
+            // it, then leaves both: the pallet's later hit on the shelf is one damaged load, and
+            // its leaving the shelf no longer stops the fork; the ground's leaving does.
+            ForkPalletController forkContacts = fork.GetPalletController();
+            int damaged = 0;
+            var stops = new List<GameObject>();
+            forkContacts.OnDamagedLoad += () => damaged++;
+            forkContacts.OnStopMovement += (hit, normal) => stops.Add(hit);
+            var pallet = new GameObject("Pallet").AddComponent<BoxCollider>();
+            pallet.gameObject.AddComponent<PalletController>();
+            var ground = new GameObject("Ground").AddComponent<MultiTag>();
+            ground.Tags.Add(Tags.Ground);
+            Collision Touch(Collider collider) => new Collision { collider = collider, contacts = new ContactPoint[1] };
+            foreach (string contact in new[] { "OnCollisionEnter", "OnCollisionExit", "OnCollisionEnter" })
+                forkContacts.SendMessage(contact, Touch(pallet));
+            forkContacts.SendMessage("OnCollisionEnter", Touch(ground.gameObject.AddComponent<BoxCollider>()));
+            forkContacts.SendMessage("OnCollisionExit", Touch(ground.GetComponent<BoxCollider>()));
+            forkContacts.SendMessage("OnCollisionExit", Touch(pallet));
+            pallet.SendMessage("OnCollisionEnter", Touch(board));
+            pallet.SendMessage("OnCollisionExit", Touch(board));
+            Assert.Equal(1, damaged);
+            Assert.Equal(new[] { ground.gameObject }, stops);
         }
 
         /// <summary>
