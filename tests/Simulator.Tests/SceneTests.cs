@@ -410,14 +410,15 @@ namespace Simulator.Tests
 
         /// <summary>
         /// The most specific variant of each bundle is kept ("xx" counts as unspecified): a language
-        /// variant over a bare bundle, more specified parts over fewer; between equals the first.
+        /// variant over a bare bundle, more specified parts over fewer (a later language-only one
+        /// too); between equals the first.
         /// </summary>
         [Fact]
         public void TheBundleManagerKeepsEachBundlesMostSpecificVariant()
         {
             string[] best = BundleManager.GetBestBundleVariantPaths(new[]
             {
-                "root/ui", "root/ui.xx_xx_es", "root/map.pc_xx_xx", "root/map.pc_hd_xx", "root/map.pc_sd_xx", "root/cityland"
+                "root/ui", "root/ui.xx_xx_es", "root/map.pc_xx_xx", "root/map.pc_hd_xx", "root/map.pc_sd_xx", "root/map.xx_xx_es", "root/cityland"
             });
 
             Assert.Equal(new[] { "root/ui.xx_xx_es", "root/map.pc_hd_xx", "root/cityland" }, best);

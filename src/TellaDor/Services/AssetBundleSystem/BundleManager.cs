@@ -280,9 +280,9 @@ namespace TellaDor.Services.AssetBundleSystem
         /// </summary>
         private static bool isBetterVariantThan(string[] variant, string[] reference)
         {
-            // Returning false on equal or more empty slots is not checked here. With fewer empty
-            // slots, the priority rules below are never reached.
+            // Fewer empty slots wins and more loses; the priority rules below settle equal counts.
             if(VariantNulls(variant) < VariantNulls(reference)) return true;
+            if(VariantNulls(variant) > VariantNulls(reference)) return false;
 
             if (!string.IsNullOrEmpty(variant[2]) &&
                 string.IsNullOrEmpty(reference[2]))
