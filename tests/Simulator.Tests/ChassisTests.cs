@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using TellaDor.Services;
 using TellaDor.Vehicles;
 using VehicleDynamics;
 using VehicleDatabase;
@@ -25,7 +26,8 @@ namespace Simulator.Tests
         [Fact]
         public void TheOnScreenControlsWorkTheDoorsTheKickstandTheRidersFallAndHisPush()
         {
-            var doors = ((BaseUserVehicle)BootedSimulation.Start().Resolve<IVehicleService>().MainVehicle).GetComponentInVehicle<DoorCollection>();
+            DiContainer truck = BootedSimulation.Start();
+            var doors = ((BaseUserVehicle)truck.Resolve<IVehicleService>().MainVehicle).GetComponentInVehicle<DoorCollection>();
             var toggled = new List<int>();
             doors.OnDoorToggled += (index, door) => toggled.Add(door.IsOpen ? index : -1 - index);
             void Press(int action)
@@ -35,6 +37,8 @@ namespace Simulator.Tests
             }
 
             Press(RewiredActions.Special_Systems_MainDoor);
+            // The truck's own door is no trailer's.
+            Assert.True(truck.Resolve<IDataBusService>().TryRead(DataBusKey.IsTrailerDoorOpen, out bool trailerDoor) && !trailerDoor);
             Press(RewiredActions.Special_Systems_SecondaryDoors);
             Assert.Equal(new[] { true }, doors.DoorsState);
             Press(RewiredActions.Special_Systems_MainDoor);

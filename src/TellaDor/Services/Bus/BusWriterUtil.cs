@@ -209,7 +209,7 @@ namespace TellaDor.Services.Bus
             }
 
             // Seeds the bus with the initial door state. Because the index is 0, it also writes
-            // false for IsTrailerDoorOpen.
+            // IsTrailerDoorOpen.
             OnDoorToogle(0,new Door(false));
         }
 
@@ -260,10 +260,11 @@ namespace TellaDor.Services.Bus
             // Always writes the same array instance. The bus's change check compares by reference,
             // so on-change subscribers fire only the first time this key is written.
             bus.Write(DataBusKey.Doors, doorsState);
-            // Index 0 is the door index the toggle event reports, whichever collection raised it.
+            // Index 0 is the door index the toggle event reports, whichever collection raised it, so
+            // the flag is read from the trailers' first doors.
             if (index == 0)
             {
-                bus.Write(DataBusKey.IsTrailerDoorOpen, door.IsOpen);
+                bus.Write(DataBusKey.IsTrailerDoorOpen, doorsOfTrailers.Any(trailer => trailer.DoorsState.FirstOrDefault()));
             }
         }
 
