@@ -268,6 +268,8 @@ namespace Simulator.Tests
                 seen => Assert.Contains(icons, icon => Vector2.Distance(icon, seen) < 0.01f));
             Assert.Equal(new[] { TCrossingEntityType.animal }, crossing);
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<CrossingEntityMovement>(), entity => entity.Type == TCrossingEntityType.animal);
+            // The trainee stands still, and the animal walks across the road (its lanes run north).
+            Assert.All(UnityEngine.Object.FindObjectsOfType<CrossingEntityMovement>(), entity => Assert.Equal(0f, entity.transform.forward.z, 3));
             Assert.NotEqual(daytime, Assert.Single(daytimes));
 
             scene.Resolve<INetworkMessageService>().ServerSendMessageToAll(NetMessageType.PI_EVENT, new PIEventNetMessage(RewiredActions.Debug_SpawnStudentOn1));

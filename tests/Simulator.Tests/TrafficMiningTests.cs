@@ -165,6 +165,16 @@ namespace Simulator.Tests
                 Assert.Contains(Spawner().manager.lanes[0].points, p => p.carwhoReserved == car);
                 Assert.Contains(Spawner().manager.lanes[0].points, p => p.point == car.transform.position);
             }
+
+            // A scenery whose one car two types share half and half (each share floored to none)
+            // still loads, with no car built.
+            Simulation(objects: scenery =>
+            {
+                scenery.trafficSpawner.Amount = 1;
+                scenery.trafficSpawner.VehiclesIds[0].Proportion = 50;
+                scenery.trafficSpawner.VehiclesIds.Add(new SMKTrafficSpawner.AIVehicleProportion { Id = TrafficVehicleInfo.Id.Bus, Proportion = 50 });
+            });
+            Assert.Empty(Spawner().TrafficCars);
         }
 
         /// <summary>

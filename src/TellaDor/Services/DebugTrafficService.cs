@@ -283,7 +283,7 @@ namespace TellaDor.Services
         #endregion
 
         #region LIFE_ESPECT_TRAFFIC_ENTITIES_SAPWNING
-        public void SpawnBrokenCarByDifficulty(TDifficulty diff)
+        public void SpawnAccidentByDifficulty(TDifficulty diff)
         {
             Vector3? position;
             Quaternion? rotation;
@@ -297,7 +297,7 @@ namespace TellaDor.Services
             }
         }
 
-        public void SpawnAccidentByDifficulty(TDifficulty diff)
+        public void SpawnBrokenCarByDifficulty(TDifficulty diff)
         {
             Vector3? position;
             Quaternion? rotation;
@@ -311,7 +311,7 @@ namespace TellaDor.Services
             }
         }
 
-        public void SpawnAccidentByDistance(float distance)
+        public void SpawnBrokenCarByDistance(float distance)
         {
             Vector3? position;
             Quaternion? rotation;
@@ -325,7 +325,7 @@ namespace TellaDor.Services
             }
         }
 
-        public void SpawnBrokenCarByDistance(float distance)
+        public void SpawnAccidentByDistance(float distance)
         {
             Vector3? position;
             Quaternion? rotation;
@@ -533,6 +533,10 @@ namespace TellaDor.Services
                 {
                     _trafficVehicleFactoryService.Create(_trafficSpawner.VehiclesIds[i].Id, OnVehicleCreated);
                 }
+            }
+            if (_totalcars == 0)
+            {
+                InitSpawner();
             }
         }
 

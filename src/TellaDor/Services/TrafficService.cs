@@ -894,6 +894,12 @@ namespace TellaDor.Services
                     _trafficVehicleFactoryService.Create(_trafficSpawner.VehiclesIds[i].Id, OnVehicleCreated);
                 }
             }
+            // With every share floored to 0 no vehicle is asked for and no callback comes, so the
+            // spawner starts here with the empty list.
+            if (_totalcars == 0)
+            {
+                InitSpawner();
+            }
         }
 
         private int CalculateTotalCars()
@@ -1193,8 +1199,7 @@ namespace TellaDor.Services
                 particle.Initialize();
             }
 
-            // The spawner starts only once every requested vehicle has arrived. If _totalcars is 0
-            // no callback comes, and this path never marks the system ready.
+            // The spawner starts only once every requested vehicle has arrived.
             if (_totalcars == _trafficVehicles.Count)
             {
                 InitSpawner();
@@ -1455,7 +1460,7 @@ namespace TellaDor.Services
                 return;
             }
 
-            while (nodesDistance < distance)
+            while (nodesDistance <= distance)
             {
                 if (lane < _trafficNetworkManager.lanes.Length && index < _trafficNetworkManager.lanes[lane].points.Length - 1)
                 {
