@@ -9,17 +9,19 @@ public abstract class CustomControllerDecorator : CustomControllerForRewired
     public CustomControllerForRewired controllerToDecorate;
 
     /// <summary>
-    /// Base.Initialize is not called here, so the decorator itself never subscribes to the update
-    /// event. Only the wrapped controller is driven by Rewired.
+    /// The wrapped controller subscribes first, so on each update the decorator's reading comes
+    /// last and its changes stand.
     /// </summary>
     public override void Initialize()
     {
         controllerToDecorate.Initialize();
+        base.Initialize();
     }
 
     public override void Dispose()
     {
         controllerToDecorate.Dispose();
+        base.Dispose();
     }
 
     public override string GetControllerName()

@@ -94,8 +94,7 @@ static public class SocratesParametersTranslator
         string ret = val;
         if (Int32.TryParse(val, out transmissionType))
         {
-            // Only 2 means AUTOMATIC. In the reverse direction AUTOMATIC becomes 1, so this round
-            // trip does not give back 2.
+            // Only 2 means AUTOMATIC.
             ret = (transmissionType == 2) ? "AUTOMATIC" : "MANUAL";
         }
 
@@ -170,8 +169,8 @@ static public class SocratesParametersTranslator
     static public string TranslateTransmissionTypeToSocrates(string val)
     {
         string ret = val;
-        // Anything other than MANUAL, including null, is sent as 1.
-        ret = (ret == "MANUAL") ? "0" : "1";
+        // Anything other than MANUAL, including null, is sent as 2 (AUTOMATIC).
+        ret = (ret == "MANUAL") ? "0" : "2";
         return ret;
     }
 

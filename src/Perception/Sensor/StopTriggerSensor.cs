@@ -124,7 +124,9 @@ namespace Perception.Sensor
 
 		public override void FinalizeInScene()
 		{
-			// After this, Update or the trigger handlers would dereference null.
+			// The trigger handlers are detached first; after this, Update would dereference null.
+			foreach (var observable in _stopTriggersObservables.ToList())
+				RemoveObservable(observable.Key, observable.Value);
 			_stopTriggersObservables.Clear();
 			_stopTriggersObservables = null;
 			_bodiesInside.Clear();

@@ -133,12 +133,10 @@ namespace TellaDor.Configuration
             Type interfaceImpl = Type.GetType(interfaceType);
             Type implementation = Type.GetType(implementationType);
             
-            // Unlike the other bindings, no scope is set, so the default scope applies instead of
-            // AsSingle.
             if (string.IsNullOrEmpty(identifier))
                 throw new SMKException(0, 100, "Identifier for InterfaceToSinglePrefabBindingDefinition cannot be null");
             else
-                container.Bind(new Type[] { interfaceImpl }).WithId(identifier).FromPrefabResource(prefab);
+                container.Bind(new Type[] { interfaceImpl }).WithId(identifier).FromPrefabResource(prefab).AsSingle();
         }
     }
 

@@ -232,6 +232,8 @@ namespace TellaDor.HUD
 
         private void OnDestroy()
         {
+            if (ObjectUtil.IsNotNull(_vehicleService))
+                _vehicleService.OnRemoteVehicle -= OnRemoteVehicle;
             _vehicleService = null;
             _subscribed = false;
             _eventHub.UnSubscribe(_vehicleSubscription);

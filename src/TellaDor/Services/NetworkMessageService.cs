@@ -412,10 +412,11 @@ namespace TellaDor.Services
 
         private void SendToOthers(NetMessageType netMessageType, BaseNetMessage msg, NetworkConnection conn)
         {
-            // Excludes by reference equality against the given connection.
+            // Excludes the given connection by its id, which the host's own client shares with its
+            // server-side connection.
             foreach (NetworkConnection connection in NetworkServer.connections)
             {
-                if (connection == conn)
+                if (connection.IsNotNull() && conn.IsNotNull() && connection.connectionId == conn.connectionId)
                 {
                     continue;
                 }

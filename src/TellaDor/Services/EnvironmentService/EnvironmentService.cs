@@ -466,6 +466,7 @@ namespace TellaDor.Services.EnvironmentService
         {
             int totalDaytime = Enum.GetValues(typeof(TDaytime)).Length;
             int currentDaytime = (int)EnvironmentConfig.CurrentDaytime;
+            int lastDaytime = currentDaytime + totalDaytime;
             do
             {
                 currentDaytime++;
@@ -479,7 +480,7 @@ namespace TellaDor.Services.EnvironmentService
                         continue;
                     return;
                 }
-            } while (currentDaytime < totalDaytime);
+            } while (currentDaytime < lastDaytime);
         }
 
         /// <summary>
@@ -489,6 +490,7 @@ namespace TellaDor.Services.EnvironmentService
         {
             int totalWeather = Enum.GetValues(typeof(TWeather)).Length;
             int currentWeather = (int)EnvironmentConfig.CurrentWeather;
+            int lastWeather = currentWeather + totalWeather;
             do
             {
                 currentWeather++;
@@ -501,7 +503,7 @@ namespace TellaDor.Services.EnvironmentService
                         continue;
                     return;
                 }
-            } while (currentWeather < totalWeather);
+            } while (currentWeather < lastWeather);
         }
 
         /// <summary>
